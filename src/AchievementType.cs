@@ -1,0 +1,15 @@
+using System.Xml.Serialization;
+
+/// <summary>
+/// Values follow declaration order; inserting a member shifts later numbers.
+/// </summary>
+public enum AchievementType
+{
+    everyday,			//每日成就
+    lifelong,			//終生成就
+    commander,			//指揮官成就
+    vip,				//VIP階級成就
+    monthCard,   	//月卡成就
+    challenge,		//挑戰成就
+    
+};

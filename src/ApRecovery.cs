@@ -1,0 +1,7 @@
+using UnityEngine;
+using XLSETuple;
+
+/// <summary>
+/// Takes no arguments and returns nothing, so listeners receive no amount.
+/// </summary>
+public delegate void ApRecoveryHandler();

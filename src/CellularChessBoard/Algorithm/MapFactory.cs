@@ -1,0 +1,10 @@
+namespace CellularChessBoard.Algorithm
+{
+    public static class MapFactory
+    {
+        public static IMap Create(int rows, int columns)
+        {
+            return null;
+        }
+    }
+}

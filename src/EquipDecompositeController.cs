@@ -1,0 +1,413 @@
+using Packet;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class EquipDecompositeController : MonoBehaviour
+{
+    [SerializeField]
+    private GameObject singleCanDecompositeEquipObject;
+
+    [SerializeField]
+    private UIScrollView canDecompositeEquipScrollView;
+
+    [SerializeField]
+    private UIGrid canDecompositeEquipGrid;
+
+    [SerializeField]
+    private UIButton groupDecompositeButton;
+
+    [SerializeField]
+    private GroupDecompositeEquipWindow groupDecompositeEquipWindow;
+
+    [SerializeField]
+    private UIButton sendDecompositePacketButton;
+
+    [SerializeField]
+    private UIButton resetDecompositeButton;
+
+    [SerializeField]
+    private Animator decompositeAnimator;
+
+    [SerializeField]
+    private UILabel selectedDecompositeEquipCount;
+
+    [SerializeField]
+    private HomepageEquipSystemVer5 homepageEquipSystem;
+
+    private List<int> selectedDecompositeEquipmentSIDs = new List<int>();
+
+    private List<SingleCanDecompositeEquipUI> canDecompositeUIs = new List<SingleCanDecompositeEquipUI>();
+
+    private void Start()
+    {
+        EventDelegate.Set(this.groupDecompositeButton.onClick, new EventDelegate.Callback(this.OnGroupDecompositeButtonClicked));
+        EventDelegate.Set(this.sendDecompositePacketButton.onClick, new EventDelegate.Callback(this.OnSendDecompositePacketButtonClickedToDo));
+        EventDelegate.Set(this.resetDecompositeButton.onClick, new EventDelegate.Callback(this.OnResetDecompositeButtonClickedToDo));
+    }
+
+    public void OpenEquipDecomposite()
+    {
+        this.homepageEquipSystem.CURRENT_LAYER = HomepageEquipSystemVer5.EquipLayerEnum.decompositeList;
+        this.CreateSingleCanDecompositeEquip();
+    }
+
+    private void CreateSingleCanDecompositeEquip()
+    {
+        base.gameObject.SetActive(true);
+        this.UpdateEquipDecomposite();
+    }
+
+    public void CloseEquipDecomposite()
+    {
+        this.selectedDecompositeEquipmentSIDs.Clear();
+        this.selectedDecompositeEquipCount.text = "0";
+        for (int i = 0; i < this.canDecompositeUIs.Count; i++)
+        {
+            if (this.canDecompositeUIs[i] != null && this.canDecompositeUIs[i].gameObject != null)
+            {
+                this.canDecompositeUIs[i].SwitchSelectedHint(false);
+            }
+        }
+        this.canDecompositeEquipScrollView.ResetPosition();
+        base.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Rebuilds the list of gear with no user, reusing row widgets and adding or destroying rows so
+    /// their count matches the gear count before filling them.
+    /// </summary>
+    public void UpdateEquipDecomposite()
+    {
+        IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+        List<Packet.Equipment> list = (from x in equipService.Equipments
+                                       where equipService.GetEquipmentUser(x.sid) == null
+                                       select x).ToList<Packet.Equipment>();
+        // With no unused gear left, every row is destroyed and the screen is switched away: to the
+        // owned-gear list if any gear exists, else to the fragment list.
+        if (list.Count <= 0 && this.canDecompositeUIs.Count > 0)
+        {
+            for (int i = 0; i < this.canDecompositeUIs.Count; i++)
+            {
+                UnityEngine.Object.DestroyImmediate(this.canDecompositeUIs[i].gameObject);
+            }
+            this.canDecompositeUIs.Clear();
+            if (equipService.Equipments.Count > 0)
+            {
+                this.homepageEquipSystem.OnMyEquipsButtonClickedToDo();
+            }
+            else
+            {
+                this.homepageEquipSystem.OnEquipSlicesButtonClickedToDo();
+            }
+            return;
+        }
+        // Row widgets are pooled, so only the difference in count is created or destroyed; rows
+        // are then refilled in sorted order, not matched by identity.
+        if (list.Count != this.canDecompositeUIs.Count)
+        {
+            if (list.Count > this.canDecompositeUIs.Count)
+            {
+                int num = list.Count - this.canDecompositeUIs.Count;
+                for (int j = 0; j < num; j++)
+                {
+                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.singleCanDecompositeEquipObject);
+                    SingleCanDecompositeEquipUI component = gameObject.GetComponent<SingleCanDecompositeEquipUI>();
+                    this.canDecompositeUIs.Add(component);
+                    gameObject.transform.parent = this.canDecompositeEquipGrid.transform;
+                    gameObject.transform.localScale = UnityEngine.Vector3.one;
+                }
+            }
+            else
+            {
+                int num2 = this.canDecompositeUIs.Count - list.Count;
+                for (int k = 0; k < num2; k++)
+                {
+                    // Always removes the first row; since every row is rewritten below, which rows
+                    // go does not matter.
+                    UnityEngine.Object.DestroyImmediate(this.canDecompositeUIs[0].gameObject);
+                    this.canDecompositeUIs.Remove(this.canDecompositeUIs[0]);
+                }
+            }
+        }
+        // LINQ orderby is a stable sort, so each later pass becomes the higher-priority key. Final
+        // order is rarity descending, then lockType, then equipPart, then star rank descending,
+        // then power level descending, then unidentified first, then id descending. Reordering
+        // these passes changes the priority.
+        list = (from x in list
+                orderby x.detail.id descending
+                select x).ToList<Packet.Equipment>();
+        list = (from x in list
+                orderby !x.IsIdentify() descending
+                select x).ToList<Packet.Equipment>();
+        list = (from x in list
+                orderby equipService.GetEquipPowerLevel(x.detail, x.forgeLv) descending
+                select x).ToList<Packet.Equipment>();
+        list = (from x in list
+                orderby x.starRank descending
+                select x).ToList<Packet.Equipment>();
+        list = (from x in list
+                orderby x.detail.equipPart
+                select x).ToList<Packet.Equipment>();
+        list = (from x in list
+                orderby x.detail.lockType
+                select x).ToList<Packet.Equipment>();
+        list = (from x in list
+                orderby x.detail.rare descending
+                select x).ToList<Packet.Equipment>();
+        // The gear whose id matches the tutorial's hide_equipment_id is swapped into the first
+        // slot, which moves the item that was first to its old place and breaks the sort for those
+        // two.
+        if ((from x in list
+             where x.detail.id == TutorialManager.Inst.hide_equipment_id
+             select x).Count<Packet.Equipment>() > 0)
+        {
+            for (int l = 0; l < list.Count; l++)
+            {
+                if (list[l].detail.id == TutorialManager.Inst.hide_equipment_id)
+                {
+                    Packet.Equipment value = list[l];
+                    list[l] = list[0];
+                    list[0] = value;
+                    break;
+                }
+            }
+        }
+        // Relies on the pool above holding exactly list.Count rows; a mismatch would index past
+        // the end or leave stale rows.
+        for (int m = 0; m < list.Count; m++)
+        {
+            this.canDecompositeUIs[m].SetEquipment(list[m], this);
+        }
+        this.canDecompositeEquipGrid.Reposition();
+        this.canDecompositeEquipScrollView.ResetPosition();
+        this.UpdateDecompositeButton();
+        this.homepageEquipSystem.UpdateTagButtons();
+    }
+
+    private void UpdateDecompositeButton()
+    {
+        // Both buttons are only enabled while at least one item is selected.
+        this.sendDecompositePacketButton.isEnabled = (this.selectedDecompositeEquipmentSIDs.Count > 0);
+        this.resetDecompositeButton.isEnabled = (this.selectedDecompositeEquipmentSIDs.Count > 0);
+        this.selectedDecompositeEquipCount.text = this.selectedDecompositeEquipmentSIDs.Count.ToString();
+    }
+
+    /// <summary>
+    /// Acts as a toggle: picking an already selected item deselects it instead of adding a
+    /// duplicate SID.
+    /// </summary>
+    public void SelectEquipToDecomposite(Packet.Equipment equipment_)
+    {
+        if (this.selectedDecompositeEquipmentSIDs.Contains(equipment_.sid))
+        {
+            this.CancelEquipToComposite(equipment_);
+            return;
+        }
+        this.selectedDecompositeEquipmentSIDs.Add(equipment_.sid);
+        SingleCanDecompositeEquipUI singleCanDecompositeEquipUI = this.canDecompositeUIs.FirstOrDefault((SingleCanDecompositeEquipUI x) => x.EQUIPMENT.sid == equipment_.sid);
+        if (singleCanDecompositeEquipUI != null)
+        {
+            singleCanDecompositeEquipUI.SwitchSelectedHint(true);
+        }
+        this.UpdateDecompositeButton();
+    }
+
+    /// <summary>
+    /// Does nothing for an item that is not selected, so repeated cancels are harmless.
+    /// </summary>
+    public void CancelEquipToComposite(Packet.Equipment equipment_)
+    {
+        if (!this.selectedDecompositeEquipmentSIDs.Contains(equipment_.sid))
+        {
+            return;
+        }
+        SingleCanDecompositeEquipUI singleCanDecompositeEquipUI = this.canDecompositeUIs.FirstOrDefault((SingleCanDecompositeEquipUI x) => x.EQUIPMENT.sid == equipment_.sid);
+        if (singleCanDecompositeEquipUI != null)
+        {
+            singleCanDecompositeEquipUI.SwitchSelectedHint(false);
+        }
+        this.selectedDecompositeEquipmentSIDs.Remove(equipment_.sid);
+        this.UpdateDecompositeButton();
+    }
+
+    private void OnGroupDecompositeButtonClicked()
+    {
+        this.groupDecompositeEquipWindow.OpenByScene();
+    }
+
+    /// <summary>
+    /// Replaces any manual selection. Equipment with a user is skipped. If both a job and a rarity
+    /// list are given, an item needs to match both; if only one is given, matching it is enough.
+    /// With both lists empty nothing is selected and a message is shown.
+    /// </summary>
+    public void DoGroupDecomposite(List<int> groupJobs_, List<int> groupRare_)
+    {
+        this.selectedDecompositeEquipmentSIDs.Clear();
+        for (int i = 0; i < this.canDecompositeUIs.Count; i++)
+        {
+            if (this.canDecompositeUIs[i] != null && this.canDecompositeUIs[i].gameObject != null)
+            {
+                this.canDecompositeUIs[i].SwitchSelectedHint(false);
+            }
+        }
+        this.UpdateDecompositeButton();
+        IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+        List<Packet.Equipment> list = new List<Packet.Equipment>();
+        list.AddRange(equipService.Equipments);
+        for (int j = 0; j < list.Count; j++)
+        {
+            if (equipService.GetEquipmentUser(list[j].sid) != null)
+            {
+                // Removing shifts later items down, so the index is stepped back to avoid skipping
+                // the next one.
+                list.Remove(list[j]);
+                j--;
+            }
+            else if (groupJobs_.Count > 0 && groupRare_.Count > 0)
+            {
+                if (groupJobs_.Contains(list[j].detail.lockType) && groupRare_.Contains(list[j].detail.rare))
+                {
+                    if (!this.selectedDecompositeEquipmentSIDs.Contains(list[j].sid))
+                    {
+                        this.selectedDecompositeEquipmentSIDs.Add(list[j].sid);
+                    }
+                }
+            }
+            else if (groupJobs_.Contains(list[j].detail.lockType) || groupRare_.Contains(list[j].detail.rare))
+            {
+                if (!this.selectedDecompositeEquipmentSIDs.Contains(list[j].sid))
+                {
+                    this.selectedDecompositeEquipmentSIDs.Add(list[j].sid);
+                }
+            }
+        }
+        if (this.selectedDecompositeEquipmentSIDs.Count <= 0)
+        {
+            FloatingMessage.OpenByResources(TeldatiaModuleManager.dataModule.GetGameText("EQUIP_SELECT_NOTHING_TO_DECOMPOSITE", new object[0]));
+            return;
+        }
+        // Group selection sends the request immediately, without waiting for the send button.
+        this.OnSendDecompositePacketButtonClickedToDo();
+    }
+
+    private void OnSendDecompositePacketButtonClickedToDo()
+    {
+        if (this.selectedDecompositeEquipmentSIDs == null || this.selectedDecompositeEquipmentSIDs.Count <= 0)
+        {
+            return;
+        }
+        TeldatiaModuleManager.audioMoule.PlaySE("se_ui_01");
+        DecomposeEquipmentPacket decomposeEquipmentPacket = new DecomposeEquipmentPacket();
+        for (int i = 0; i < this.selectedDecompositeEquipmentSIDs.Count; i++)
+        {
+            decomposeEquipmentPacket.equipmentSid.Add(this.selectedDecompositeEquipmentSIDs[i]);
+        }
+        View.SendPacketToServer<DecomposeEquipmentPacketRes>(decomposeEquipmentPacket, new Action<DecomposeEquipmentPacketRes>(this.OnReceiveDecompositeEquipmentPacketToDo), true);
+    }
+
+    /// <summary>
+    /// Only error code 0 applies the result; -201501 shows an error window and leaves the selection
+    /// in place. Any other code is ignored, and the selection also stays.
+    /// </summary>
+    private void OnReceiveDecompositeEquipmentPacketToDo(DecomposeEquipmentPacketRes packetRes_)
+    {
+        switch (packetRes_.errorCode)
+        {
+            case 0:
+                {
+                    TeldatiaModuleManager.audioMoule.PlaySE("se_wing_03");
+                    // The selection list must still hold the sent SIDs here, so it is only cleared
+                    // after each equipment is removed locally.
+                    for (int i = 0; i < this.selectedDecompositeEquipmentSIDs.Count; i++)
+                    {
+                        // The item is looked up before removal because RemoveEquipment needs the
+                        // object and the tutorial hook needs its equipId.
+                        Packet.Equipment equipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(this.selectedDecompositeEquipmentSIDs[i]);
+                        ItemData equipData = TeldatiaModuleManager.dataModule.equipService.GetEquipData(equipment.equipId);
+                        TeldatiaModuleManager.dataModule.equipService.RemoveEquipment(equipment);
+                        TutorialManager.OnDecomposeEquipment(equipment.equipId);
+                    }
+                    TeldatiaModuleManager.dataModule.bagService.AddAcquisition(packetRes_.items);
+                    this.selectedDecompositeEquipmentSIDs.Clear();
+                    base.StartCoroutine(this.WaitDecompositeAnimation(packetRes_.items.packs));
+                    break;
+                }
+            case -201501:
+                NewMessageWindow.ErrorCode(TeldatiaModuleManager.dataModule.GetGameText("ERROR_WINDOW_TITLE", new object[0]), packetRes_.errorCode, false, null, string.Empty, false);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Plays the first animation clip, waits for its length, then shows the gained materials in a
+    /// package window.
+    /// </summary>
+    private IEnumerator WaitDecompositeAnimation(List<Packet.Pack> packs_)
+    {
+        this.decompositeAnimator.gameObject.SetActive(true);
+        this.decompositeAnimator.Play(0);
+        yield return new WaitForSeconds(this.decompositeAnimator.runtimeAnimatorController.animationClips[0].length);
+        this.decompositeAnimator.gameObject.SetActive(false);
+        Packet.Package package_ = new Packet.Package();
+        package_.isLucky = 0;
+        package_.acquisition = new Packet.Acquisition();
+        // Stable sort again: final order puts everything with type other than 9 first, then type
+        // 9, each group by rarity descending.
+        packs_ = (from x in packs_
+                  orderby x.detail.rare descending
+                  select x).ToList<Pack>();
+        packs_ = (from x in packs_
+                  orderby x.detail.type != 9 descending
+                  select x).ToList<Pack>();
+        // Runs when the reward window is confirmed. It returns the scroll view to the origin, then
+        // rebuilds the list, which may leave this screen if no unused gear is left.
+        Action confirmFunc_ = delegate
+        {
+            if (this.canDecompositeEquipScrollView != null && this.canDecompositeEquipScrollView.panel != null)
+            {
+                this.canDecompositeEquipScrollView.transform.localPosition = UnityEngine.Vector3.zero;
+                this.canDecompositeEquipScrollView.panel.clipOffset = UnityEngine.Vector2.zero;
+            }
+            this.UpdateEquipDecomposite();
+            // Rows are reused, so selection highlights are cleared after the rebuild to avoid
+            // showing stale highlights.
+            for (int i = 0; i < this.canDecompositeUIs.Count; i++)
+            {
+                if (this.canDecompositeUIs[i] != null && this.canDecompositeUIs[i].gameObject != null)
+                {
+                    this.canDecompositeUIs[i].SwitchSelectedHint(false);
+                }
+            }
+        };
+        package_.acquisition.packs.AddRange(packs_);
+        PackageWindow.OpenNoDoubleByResources(package_, confirmFunc_);
+        yield break;
+    }
+
+    private void OnResetDecompositeButtonClickedToDo()
+    {
+        // Reset does nothing and plays no sound when there is no selection.
+        if (this.selectedDecompositeEquipmentSIDs == null || this.selectedDecompositeEquipmentSIDs.Count <= 0)
+        {
+            return;
+        }
+        TeldatiaModuleManager.audioMoule.PlaySE("se_ui_01");
+        this.selectedDecompositeEquipmentSIDs.Clear();
+        for (int i = 0; i < this.canDecompositeUIs.Count; i++)
+        {
+            if (this.canDecompositeUIs[i] != null && this.canDecompositeUIs[i].gameObject != null)
+            {
+                this.canDecompositeUIs[i].SwitchSelectedHint(false);
+            }
+        }
+        this.UpdateDecompositeButton();
+    }
+
+    public DynamicBatchingTexture GetDBTexture()
+    {
+        return this.homepageEquipSystem.GetDBTexture();
+    }
+}

@@ -1,0 +1,104 @@
+using UnityEngine;
+
+/// <summary>
+/// Progress bar toward the next invite reward for one counter type. The bar is filled as current
+/// over next goal.
+/// </summary>
+public class FBInviteTypeButton : MonoBehaviour
+{
+	[Tooltip("FB邀請類型：2:好友數量、3:好友等級、4:新進好友")]
+	public int FBType = 2;
+
+	public UISprite RewardBar;
+
+	public UILabel RewardNumber;
+
+	public GameObject RewardRemindObject;
+
+	private int NowCount;
+
+	public GameObject UnRegister;
+
+	public GameObject BarParent;
+
+	private void Awake()
+	{
+		// Any out-of-range inspector value is reset to type 2, the invite count.
+		if (FBType != 2 && FBType != 3 && FBType != 4)
+		{
+			FBType = 2;
+		}
+	}
+
+	private void OnEnable()
+	{
+		UpdateNumber();
+	}
+
+	public void UpdateNumber()
+	{
+		DataModule dataModule = TeldatiaModuleManager.dataModule;
+		if (!SocialModule.IsFacebookLoginingNow())
+		{
+			// The optional UnRegister object replaces the bar when not logged in. Without it, an
+			// empty bar with a message is shown.
+			if (UnRegister != null)
+			{
+				UnRegister.SetActive(true);
+				BarParent.SetActive(false);
+			}
+			else
+			{
+				BarParent.SetActive(true);
+				RewardBar.fillAmount = 0f;
+				GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_NOT_LOGIN_MESSAGE"));
+				RewardRemindObject.SetActive(false);
+			}
+			return;
+		}
+		if (UnRegister != null)
+		{
+			UnRegister.SetActive(false);
+			BarParent.SetActive(true);
+		}
+		IFriendService friendService = dataModule.friendService;
+		switch (FBType)
+		{
+		case 2:
+			NowCount = friendService.FBInviteCount;
+			break;
+		case 3:
+			NowCount = friendService.FBInviteLevelCount;
+			break;
+		case 4:
+			NowCount = friendService.FBInviteNewLevelCount;
+			break;
+		default:
+			NowCount = friendService.FBInviteCount;
+			break;
+		}
+		// Above zero is the next goal. Zero means every reward is done, and a negative value hides
+		// the bar.
+		int num = friendService.FacebookGetNextRewardCount(FBType);
+		if (num > 0)
+		{
+			GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_INVITE_SUCCESSED_COUNT", NowCount.ToString(), num.ToString()));
+			// The bar is clamped to full. With 7 invites and a goal of 5 it fills to 1 and the
+			// reminder shows.
+			RewardBar.fillAmount = Mathf.Min(1f, (float)NowCount / (float)num);
+			RewardRemindObject.SetActive((NowCount >= num) ? true : false);
+		}
+		else if (num == 0)
+		{
+			GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_GET_REWARD_SUCCESS"));
+			RewardBar.fillAmount = 1f;
+			RewardRemindObject.SetActive(false);
+		}
+		else
+		{
+			// Unlike the not-logged-in path, this uses UnRegister without a null check.
+			UnRegister.SetActive(true);
+			BarParent.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Titled information text.
+/// </summary>
+public class GameInfoData
+{
+    public int id;
+    public string title;
+    public string contents;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class IAudioEvent : MonoBehaviour
+{
+    void OnPlaySound(string id)
+    {
+        IAudioModule audioModule = TeldatiaModuleManager.audioMoule;
+        audioModule.PlaySE(id);     
+    }
+}

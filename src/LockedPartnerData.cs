@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Partner id that starts locked.
+/// </summary>
+public class LockedPartnerData
+{
+    public long id;
+}

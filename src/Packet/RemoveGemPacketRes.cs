@@ -1,0 +1,33 @@
+using ProtoBuf;
+using System;
+namespace Packet
+{
+    /// <summary>
+    /// Reply carrying only a result code; errorCode is required, so a reply without it fails to
+    /// decode.
+    /// </summary>
+    [Serializable, ProtoContract(Name="RemoveGemPacketRes")]
+    public class RemoveGemPacketRes : IExtensible
+    {
+        private int _errorCode;
+        private IExtension extensionObject;
+
+        [ProtoMember(1, IsRequired=true, DataFormat=DataFormat.TwosComplement, Name="errorCode")]
+        public int errorCode
+        {
+            get
+            {
+                return this._errorCode;
+            }
+            set
+            {
+                this._errorCode = value;
+            }
+        }
+        
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using ProtoBuf;
+using System;
+namespace Packet
+{
+    /// <summary>
+    /// Request to reset the talent tree of one partner, identified by a required 64-bit id.
+    /// </summary>
+    [Serializable, ProtoContract(Name="ResetTalentTreePacket")]
+    public class ResetTalentTreePacket : IExtensible
+    {
+        private long _partnerId;
+        private IExtension extensionObject;
+        
+        [ProtoMember(1, IsRequired=true, DataFormat=DataFormat.TwosComplement, Name="partnerId")]
+        public long partnerId
+        {
+            get
+            {
+                return this._partnerId;
+            }
+            set
+            {
+                this._partnerId = value;
+            }
+        }
+        
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Surname and given name parts for generated names.
+/// </summary>
+public class RandomNameData
+{
+    public long id;
+
+    public string surname;
+
+    public string name;
+}

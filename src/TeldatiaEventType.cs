@@ -1,0 +1,11 @@
+using UnityEngine;
+using XLSETuple;
+
+/// <summary>
+/// Values follow declaration order; add new kinds only at the end.
+/// </summary>
+public enum TeldatiaEventType 
+{
+    PlayerLevelUp,
+    ReceiveServerMessagePacket,
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json;
+using UnityEngine;
+
+public class TeldatiaStoryBundle
+{
+	public class StoryDataMeta
+	{
+		public string byteName;
+
+		public long[] storyId;
+	}
+
+	public static StoryData[] FindStoryRoutine(long storyId)
+	{
+		// Stories come only from the downloaded package; null means a file was missing, unlike the
+		// empty array of the Resources path.
+		return FindStoryFromSoftupdate(storyId);
+	}
+
+	private static StoryData[] FindStoryFromResource(long storyId)
+	{
+		string path = string.Format("storydata/{0}/{0}_StoryDataMeta", (object)Config.i18n);
+		TextAsset textAsset = Resources.Load<TextAsset>(path);
+		string storyDataName = GetStoryDataName(storyId, textAsset.text);
+		string path2 = string.Format("storydata/{0}/{1}", (object)Config.i18n, (object)storyDataName);
+		TextAsset textAsset2 = Resources.Load<TextAsset>(path2);
+		StoryData[] result = null;
+		if (textAsset2 == null)
+		{
+			TeldatiaDebug.LogError(path2 + " not Found.");
+			result = new StoryData[0];
+		}
+		else
+		{
+			result = ParseStoryData(storyId, textAsset2.text);
+		}
+		return result;
+	}
+
+	private static StoryData[] FindStoryFromSoftupdate(long storyId)
+	{
+		// The meta file is per locale, but the story files it names sit directly in the update
+		// folder without a locale prefix.
+		string path = string.Format("{0}/{1}_StoryDataMeta.txt", (object)SoftUpdateManager.softUpdatesPath, (object)Config.i18n);
+		string text = TeldatiaFile.ReadAllText(path);
+		if (text == null)
+		{
+			return null;
+		}
+		string storyDataName = GetStoryDataName(storyId, text);
+		// When no meta entry lists the id, the name is empty and the path becomes ".txt" in the
+		// update folder.
+		string path2 = string.Format("{0}/{1}.txt", (object)SoftUpdateManager.softUpdatesPath, (object)storyDataName);
+		string text2 = TeldatiaFile.ReadAllText(path2);
+		if (text2 == null)
+		{
+			return null;
+		}
+		return ParseStoryData(storyId, text2);
+	}
+
+	private static StoryData[] ParseStoryData(long storyId, string text)
+	{
+		// A file may hold several stories; only lines whose parsed id equals storyId are kept, in
+		// file order.
+		return (from x in TeldatiaTextParserEx.SplitLines(text)
+			select DataFactory.Create(typeof(StoryData).Name, x.Trim()) as StoryData into x
+			where x.id == storyId
+			select x).ToArray();
+	}
+
+	private static string GetStoryDataName(long storyId, string text)
+	{
+		StoryDataMeta[] array = JsonConvert.DeserializeObject<StoryDataMeta[]>(text);
+		// The first meta entry listing the id wins if several do.
+		StoryDataMeta storyDataMeta = array.FirstOrDefault((StoryDataMeta x) => x.storyId.Contains(storyId));
+		return (storyDataMeta != null) ? storyDataMeta.byteName : string.Empty;
+	}
+}

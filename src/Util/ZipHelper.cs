@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Text;
+using ICSharpCode.SharpZipLib.BZip2;
+
+namespace Util
+{
+    public class ZipHelper
+    {
+        /// <summary>
+        /// bzip压缩
+        /// </summary>
+        public static string Compress(string value)
+        {
+            // ASCII turns non-ASCII characters into '?', so only ASCII text round-trips.
+            byte[] bytes = Encoding.ASCII.GetBytes(value);
+            byte[] stream = Compress(bytes);
+            string base64String = Convert.ToBase64String(stream);
+            return base64String;
+        }
+
+        public static string Decompress(string base64Text)
+        {
+            byte[] stream = Convert.FromBase64String(base64Text);
+            byte[] bytes = Decompress(stream);
+            return Encoding.ASCII.GetString(bytes);
+        }
+
+        public static byte[] Compress(byte[] data)
+        {
+            MemoryStream zipStream = new MemoryStream();
+            BZip2OutputStream bZip2OutputStream = new BZip2OutputStream(zipStream);
+            bZip2OutputStream.Write(data, 0, data.Length);
+            // Closing flushes the final bzip2 block, so ToArray must come after it. ToArray still
+            // works on a closed MemoryStream.
+            bZip2OutputStream.Close();
+            byte[] byteArray = zipStream.ToArray();
+            zipStream.Close();
+            return byteArray;
+        }
+
+        public static byte[] Decompress(byte[] data)
+        {
+            MemoryStream input = new MemoryStream(data);
+            BZip2InputStream inputStream = new BZip2InputStream(input);
+            // The result matches the original bytes only where Encoding.Default decodes and
+            // re-encodes them unchanged, as with ASCII.
+            StreamReader reader = new StreamReader(inputStream, Encoding.Default);
+            string result = reader.ReadToEnd();
+            inputStream.Close();
+            input.Close();
+            return Encoding.Default.GetBytes(result);
+        }
+    }
+}

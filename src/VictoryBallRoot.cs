@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component with no behaviour, found by type.
+/// </summary>
+public class VictoryBallRoot : MonoBehaviour {
+}

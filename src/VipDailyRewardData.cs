@@ -1,0 +1,29 @@
+/// <summary>
+/// Daily VIP bonus with up to five item and amount pairs.
+/// </summary>
+public class VipDailyRewardData
+{
+	public long id;
+
+	public string title;
+
+	public ItemData bonus_1;
+
+	public int bonusAmount_1;
+
+	public ItemData bonus_2;
+
+	public int bonusAmount_2;
+
+	public ItemData bonus_3;
+
+	public int bonusAmount_3;
+
+	public ItemData bonus_4;
+
+	public int bonusAmount_4;
+
+	public ItemData bonus_5;
+
+	public int bonusAmount_5;
+}
