@@ -219,7 +219,7 @@ namespace UnityEngine
 			{
 				d -= 360f;
 			}
-			return d;
+			return d + 0f;
 		}
 
 		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
