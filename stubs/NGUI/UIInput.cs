@@ -1,0 +1,76 @@
+// Stands in for NGUI's UIInput: a text field. Its value (cut to the character limit) is shown on its label; changes
+// run onChange, Submit runs onSubmit. No keyboard is read.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	/// <summary>The input whose onChange or onSubmit list is running.</summary>
+	public static UIInput current;
+
+	public UILabel label;
+	public int characterLimit = 0;
+	public string savedAs;
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	[SerializeField] protected string mValue;
+	protected string mDefaultText = "";
+
+	public string defaultText
+	{
+		get { return mDefaultText; }
+		set
+		{
+			mDefaultText = value ?? "";
+			if (string.IsNullOrEmpty(mValue) && label != null) label.text = mDefaultText;
+		}
+	}
+
+	public string value
+	{
+		get { return mValue ?? ""; }
+		set { Set(value, true); }
+	}
+
+	public bool isSelected
+	{
+		get { return UICamera.selectedObject == gameObject; }
+		set
+		{
+			if (value) UICamera.selectedObject = gameObject;
+			else if (UICamera.selectedObject == gameObject) UICamera.selectedObject = null;
+		}
+	}
+
+	public void Set(string value, bool notify)
+	{
+		value = value ?? "";
+		if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+		if (value == mValue) return;
+		mValue = value;
+		if (!string.IsNullOrEmpty(savedAs)) PlayerPrefs.SetString(savedAs, value);
+		if (label != null) label.text = string.IsNullOrEmpty(value) ? mDefaultText : value;
+		if (notify) Run(onChange);
+	}
+
+	/// <summary>Runs the onSubmit list, as the return key would.</summary>
+	public void Submit()
+	{
+		Run(onSubmit);
+	}
+
+	void Run(List<EventDelegate> list)
+	{
+		if (current != null) return;
+		current = this;
+		try
+		{
+			EventDelegate.Execute(list);
+		}
+		finally
+		{
+			current = null;
+		}
+	}
+}
