@@ -109,8 +109,8 @@ public static class NGUITools
 		}
 		Camera main = Camera.main;
 		if (main != null && (main.cullingMask & mask) != 0) return main;
-		foreach (Camera cam in Object.FindObjectsOfType<Camera>())
-			if (cam != null && cam.enabled && (cam.cullingMask & mask) != 0) return cam;
+		foreach (Camera cam in Camera.allCameras)
+			if (cam != null && (cam.cullingMask & mask) != 0) return cam;
 		return null;
 	}
 
