@@ -20,7 +20,6 @@ public class EventDelegate
 	{
 		public UnityEngine.Object obj;
 		public string field;
-		public Type expectedType = typeof(void);
 
 		object mValue;
 		bool mHasValue;
@@ -48,15 +47,6 @@ public class EventDelegate
 			}
 			set { mValue = value; mHasValue = true; }
 		}
-
-		public Type type
-		{
-			get
-			{
-				object v = value;
-				return v != null ? v.GetType() : expectedType;
-			}
-		}
 	}
 
 	public bool oneShot = false;
@@ -66,23 +56,9 @@ public class EventDelegate
 	Parameter[] mParameters;
 	Callback mCallback;
 	MethodInfo mMethod;
-	bool mEnabled = true;
 
-	public EventDelegate() { }
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
-
-	public MonoBehaviour target
-	{
-		get { return mTarget; }
-		set { Set(value, mMethodName); }
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
-		set { Set(mTarget, value); }
-	}
 
 	/// <summary>One entry per parameter of the named method, to be filled in by the caller.</summary>
 	public Parameter[] parameters
@@ -94,22 +70,7 @@ public class EventDelegate
 		}
 	}
 
-	public bool isEnabled
-	{
-		get
-		{
-			if (!mEnabled) return false;
-			if (mCallback != null)
-			{
-				var owner = mCallback.Target as Behaviour;
-				return owner == null || owner.enabled;
-			}
-			return mTarget == null || mTarget.enabled;
-		}
-		set { mEnabled = value; }
-	}
-
-	public bool isValid
+	bool isValid
 	{
 		get
 		{
@@ -129,7 +90,7 @@ public class EventDelegate
 		mCallback = call;
 	}
 
-	public void Set(MonoBehaviour target, string methodName)
+	void Set(MonoBehaviour target, string methodName)
 	{
 		Clear();
 		mTarget = target;
@@ -142,13 +103,10 @@ public class EventDelegate
 			Debug.LogError("Could not find method '" + methodName + "' on " + target.GetType());
 			return;
 		}
-		ParameterInfo[] info = mMethod.GetParameters();
-		mParameters = new Parameter[info.Length];
-		for (int i = 0; i < info.Length; ++i)
-			mParameters[i] = new Parameter { expectedType = info[i].ParameterType };
+		mParameters = new Parameter[mMethod.GetParameters().Length];
 	}
 
-	public void Clear()
+	void Clear()
 	{
 		mTarget = null;
 		mMethodName = null;
@@ -158,7 +116,7 @@ public class EventDelegate
 	}
 
 	/// <summary>Runs the delegate; false when there was nothing valid to run.</summary>
-	public bool Execute()
+	bool Execute()
 	{
 		if (mCallback != null)
 		{
@@ -244,14 +202,6 @@ public class EventDelegate
 			}
 			++i;
 		}
-	}
-
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list == null) return false;
-		foreach (EventDelegate del in list)
-			if (del != null && del.isValid) return true;
-		return false;
 	}
 
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)

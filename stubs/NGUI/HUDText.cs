@@ -12,18 +12,15 @@ public class HUDText : MonoBehaviour
 		public UILabel label;
 	}
 
+	const float FadeDuration = 0.5f;
+	const float RiseHeight = 40f;
+
 	public int fontSize = 20;
-	public UILabel.Effect effect = UILabel.Effect.None;
-	public float fadeDuration = 0.5f;
-	public float riseHeight = 40f;
 
 	readonly List<Entry> mList = new List<Entry>();
 	int mCounter = 0;
 
-	/// <summary>True while a text is shown.</summary>
-	public bool isVisible { get { return mList.Count != 0; } }
-
-	/// <summary>Shows the text of the object in the colour for stayDuration seconds, above the texts already shown.</summary>
+	/// <summary>Shows the text of the object in the colour for stayDuration seconds, below the texts already shown.</summary>
 	public void Add(object obj, Color c, float stayDuration)
 	{
 		if (!enabled || obj == null) return;
@@ -32,21 +29,16 @@ public class HUDText : MonoBehaviour
 		go.name = "HUDText " + (mCounter++);
 		UILabel label = go.AddComponent<UILabel>();
 		label.fontSize = fontSize;
-		label.effectStyle = effect;
 		label.overflowMethod = UILabel.Overflow.ResizeFreely;
 		label.text = obj.ToString();
 		label.color = c;
 		label.depth = mCounter;
 
-		// The newest text goes at the bottom; the older ones move up by a line.
+		// The older texts move up by a line.
 		foreach (Entry e in mList)
-		{
-			Transform t = e.label.transform;
-			t.localPosition += new Vector3(0f, fontSize, 0f);
-		}
+			if (e.label != null) e.label.transform.localPosition += new Vector3(0f, fontSize, 0f);
 
-		var ent = new Entry { time = Time.realtimeSinceStartup, stay = stayDuration, label = label };
-		mList.Add(ent);
+		mList.Add(new Entry { time = Time.realtimeSinceStartup, stay = stayDuration, label = label });
 	}
 
 	protected virtual void OnDisable()
@@ -69,16 +61,15 @@ public class HUDText : MonoBehaviour
 			}
 			float fading = now - e.time - e.stay;
 			if (fading <= 0f) continue;
-			if (fading >= fadeDuration)
+			if (fading >= FadeDuration)
 			{
 				Destroy(e.label.gameObject);
 				mList.RemoveAt(i);
 				continue;
 			}
-			float f = fading / fadeDuration;
-			e.label.alpha = 1f - f;
+			e.label.alpha = 1f - fading / FadeDuration;
 			Vector3 pos = e.label.transform.localPosition;
-			pos.y += riseHeight * Time.unscaledDeltaTime / fadeDuration;
+			pos.y += RiseHeight * Time.unscaledDeltaTime / FadeDuration;
 			e.label.transform.localPosition = pos;
 		}
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 public static class NGUIMath
 {
 	/// <summary>Where the pivot lies in the widget's rectangle: (0,0) bottom-left to (1,1) top-right.</summary>
-	public static Vector2 GetPivotOffset(UIWidget.Pivot pv)
+	internal static Vector2 GetPivotOffset(UIWidget.Pivot pv)
 	{
 		Vector2 v = Vector2.zero;
 		if (pv == UIWidget.Pivot.Top || pv == UIWidget.Pivot.Center || pv == UIWidget.Pivot.Bottom) v.x = 0.5f;

@@ -45,7 +45,7 @@ public static class NGUIText
 	}
 
 	/// <summary>The text with every markup symbol removed.</summary>
-	public static string StripSymbols(string text)
+	internal static string StripSymbols(string text)
 	{
 		if (string.IsNullOrEmpty(text) || text.IndexOf('[') < 0) return text ?? "";
 		var sb = new StringBuilder(text.Length);

@@ -31,7 +31,6 @@ public static class NGUITools
 	}
 
 	public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f, 1f); }
-	public static AudioSource PlaySound(AudioClip clip, float volume) { return PlaySound(clip, volume, 1f); }
 
 	/// <summary>Plays the clip once on the audio listener's object, scaled by the UI sound volume.</summary>
 	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
@@ -63,6 +62,7 @@ public static class NGUITools
 		return go;
 	}
 
+	/// <summary>A new object under the parent holding a new T.</summary>
 	public static T AddChild<T>(GameObject parent) where T : Component
 	{
 		GameObject go = AddChild(parent);

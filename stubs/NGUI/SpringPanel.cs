@@ -6,9 +6,6 @@ public class SpringPanel : MonoBehaviour
 {
 	public delegate void OnFinished();
 
-	/// <summary>The spring whose onFinished is running.</summary>
-	public static SpringPanel current;
-
 	public Vector3 target = Vector3.zero;
 	public float strength = 10f;
 	public OnFinished onFinished;
@@ -49,12 +46,7 @@ public class SpringPanel : MonoBehaviour
 		if (done)
 		{
 			enabled = false;
-			if (onFinished != null)
-			{
-				current = this;
-				onFinished();
-				current = null;
-			}
+			if (onFinished != null) onFinished();
 		}
 	}
 

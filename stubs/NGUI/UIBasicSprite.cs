@@ -21,19 +21,10 @@ public abstract class UIBasicSprite : UIWidget
 		Radial360,
 	}
 
-	public enum Flip
-	{
-		Nothing,
-		Horizontally,
-		Vertically,
-		Both,
-	}
-
 	[SerializeField] protected Type mType = Type.Simple;
 	[SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
 	[SerializeField] protected float mFillAmount = 1f;
 	[SerializeField] protected bool mInvert = false;
-	[SerializeField] protected Flip mFlip = Flip.Nothing;
 
 	public virtual Type type
 	{
@@ -57,11 +48,5 @@ public abstract class UIBasicSprite : UIWidget
 	{
 		get { return mInvert; }
 		set { mInvert = value; }
-	}
-
-	public Flip flip
-	{
-		get { return mFlip; }
-		set { mFlip = value; }
 	}
 }

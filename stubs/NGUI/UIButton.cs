@@ -8,7 +8,6 @@ public class UIButton : UIButtonColor
 	/// <summary>The button whose onClick list is running.</summary>
 	public static UIButton current;
 
-	public bool dragHighlight = false;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	[SerializeField] string mNormalSprite;

@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIButtonColor: gives the target widget the colour of the button's state (normal, hover,
+// Stands in for NGUI's UIButtonColor: gives the object's widget the colour of the button's state (normal, hover,
 // pressed, disabled). The colour is set at once; no colour tween runs.
 using UnityEngine;
 
@@ -12,7 +12,6 @@ public class UIButtonColor : UIWidgetContainer
 		Disabled,
 	}
 
-	public GameObject tweenTarget;
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = Color.grey;
@@ -23,7 +22,7 @@ public class UIButtonColor : UIWidgetContainer
 	protected UIWidget mWidget;
 	protected State mState = State.Normal;
 
-	/// <summary>The colour of the normal state; at first, the target widget's own colour.</summary>
+	/// <summary>The colour of the normal state; at first, the widget's own colour.</summary>
 	public Color defaultColor
 	{
 		get
@@ -54,8 +53,7 @@ public class UIButtonColor : UIWidgetContainer
 	protected virtual void OnInit()
 	{
 		mInitDone = true;
-		if (tweenTarget == null) tweenTarget = gameObject;
-		mWidget = tweenTarget.GetComponent<UIWidget>();
+		mWidget = GetComponent<UIWidget>();
 		mDefaultColor = mWidget != null ? mWidget.color : Color.white;
 	}
 

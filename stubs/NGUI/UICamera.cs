@@ -5,11 +5,10 @@ using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
-	public static List<UICamera> list = new List<UICamera>();
+	internal static List<UICamera> list = new List<UICamera>();
 
 	public static GameObject hoveredObject;
 	public static GameObject selectedObject;
-	public static Camera currentCamera;
 
 	public Camera cachedCamera { get { return GetComponent<Camera>(); } }
 

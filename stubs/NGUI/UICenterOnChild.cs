@@ -7,8 +7,6 @@ public class UICenterOnChild : MonoBehaviour
 	public delegate void OnCenterCallback(GameObject centeredObject);
 
 	public float springStrength = 8f;
-	public float nextPageThreshold = 0f;
-	public SpringPanel.OnFinished onFinished;
 	public OnCenterCallback onCenter;
 
 	UIScrollView mScrollView;
@@ -81,7 +79,7 @@ public class UICenterOnChild : MonoBehaviour
 		offset.z = 0f;
 
 		mCenteredObject = target.gameObject;
-		SpringPanel.Begin(panel.gameObject, panelTrans.localPosition - offset, springStrength).onFinished = onFinished;
+		SpringPanel.Begin(panel.gameObject, panelTrans.localPosition - offset, springStrength);
 		if (onCenter != null) onCenter(mCenteredObject);
 	}
 }

@@ -7,14 +7,11 @@ public class UIFollowTarget : MonoBehaviour
 	public Transform target;
 	public Camera gameCamera;
 	public Camera uiCamera;
-	public bool disableIfInvisible = true;
-	public bool destroyWithTarget = true;
+	bool disableIfInvisible = true;
+	bool destroyWithTarget = true;
 
 	Transform mTrans;
 	int mIsVisible = -1;
-
-	/// <summary>Whether the target was on screen at the last frame.</summary>
-	public bool isVisible { get { return mIsVisible == 1; } }
 
 	protected virtual void Awake()
 	{

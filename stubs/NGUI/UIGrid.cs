@@ -6,8 +6,6 @@ using UnityEngine;
 
 public class UIGrid : UIWidgetContainer
 {
-	public delegate void OnReposition();
-
 	public enum Arrangement
 	{
 		Horizontal,
@@ -30,17 +28,7 @@ public class UIGrid : UIWidgetContainer
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool animateSmoothly = false;
 	public bool hideInactive = true;
-	public bool keepWithinPanel = false;
-	public OnReposition onReposition;
-	public Comparison<Transform> onCustomSort;
-
-	protected bool mReposition = false;
-	protected bool mInitDone = false;
-
-	/// <summary>Set to lay the children out at the next frame.</summary>
-	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
 
 	/// <summary>The children the grid lays out (active ones only, when inactive ones are hidden), in their sorted order.</summary>
 	public List<Transform> GetChildList()
@@ -57,7 +45,6 @@ public class UIGrid : UIWidgetContainer
 			if (sorting == Sorting.Alphabetic) StableSort(list, SortByName);
 			else if (sorting == Sorting.Horizontal) StableSort(list, SortHorizontal);
 			else if (sorting == Sorting.Vertical) StableSort(list, SortVertical);
-			else if (onCustomSort != null) StableSort(list, onCustomSort);
 			else Sort(list);
 		}
 		return list;
@@ -69,12 +56,8 @@ public class UIGrid : UIWidgetContainer
 		return index < list.Count ? list[index] : null;
 	}
 
-	public int GetIndex(Transform trans) { return GetChildList().IndexOf(trans); }
-
-	public void AddChild(Transform trans) { AddChild(trans, true); }
-
 	/// <summary>Puts the transform under the grid and lays the grid out again.</summary>
-	public void AddChild(Transform trans, bool sort)
+	public void AddChild(Transform trans)
 	{
 		if (trans == null) return;
 		trans.parent = transform;
@@ -93,29 +76,16 @@ public class UIGrid : UIWidgetContainer
 		return false;
 	}
 
-	protected virtual void Init()
-	{
-		mInitDone = true;
-	}
-
 	protected virtual void Start()
 	{
-		if (!mInitDone) Init();
 		Reposition();
-		enabled = false;
 	}
 
-	protected virtual void Update()
-	{
-		if (mReposition) Reposition();
-		enabled = false;
-	}
-
-	public static int SortByName(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); }
+	internal static int SortByName(Transform a, Transform b) { return string.CompareOrdinal(a.name, b.name); }
 	public static int SortHorizontal(Transform a, Transform b) { return a.localPosition.x.CompareTo(b.localPosition.x); }
-	public static int SortVertical(Transform a, Transform b) { return b.localPosition.y.CompareTo(a.localPosition.y); }
+	internal static int SortVertical(Transform a, Transform b) { return b.localPosition.y.CompareTo(a.localPosition.y); }
 
-	/// <summary>The order used with Sorting.Custom when no onCustomSort is given: the children's order.</summary>
+	/// <summary>The order used with Sorting.Custom: the children's order.</summary>
 	protected virtual void Sort(List<Transform> list) { }
 
 	static void StableSort(List<Transform> list, Comparison<Transform> cmp)
@@ -129,18 +99,13 @@ public class UIGrid : UIWidgetContainer
 		});
 	}
 
-	[ContextMenu("Execute")]
 	public virtual void Reposition()
 	{
-		if (!mInitDone) Init();
-		mReposition = false;
 		ResetPosition(GetChildList());
-		if (onReposition != null) onReposition();
 	}
 
 	protected void ResetPosition(List<Transform> list)
 	{
-		mReposition = false;
 		int x = 0, y = 0, maxX = 0, maxY = 0;
 
 		foreach (Transform t in list)

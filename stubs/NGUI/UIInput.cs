@@ -10,48 +10,23 @@ public class UIInput : MonoBehaviour
 
 	public UILabel label;
 	public int characterLimit = 0;
-	public string savedAs;
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] protected string mValue;
-	protected string mDefaultText = "";
-
-	public string defaultText
-	{
-		get { return mDefaultText; }
-		set
-		{
-			mDefaultText = value ?? "";
-			if (string.IsNullOrEmpty(mValue) && label != null) label.text = mDefaultText;
-		}
-	}
 
 	public string value
 	{
 		get { return mValue ?? ""; }
-		set { Set(value, true); }
-	}
-
-	public bool isSelected
-	{
-		get { return UICamera.selectedObject == gameObject; }
 		set
 		{
-			if (value) UICamera.selectedObject = gameObject;
-			else if (UICamera.selectedObject == gameObject) UICamera.selectedObject = null;
+			value = value ?? "";
+			if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+			if (value == mValue) return;
+			mValue = value;
+			if (label != null) label.text = value;
+			Run(onChange);
 		}
-	}
-
-	public void Set(string value, bool notify)
-	{
-		value = value ?? "";
-		if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
-		if (value == mValue) return;
-		mValue = value;
-		if (!string.IsNullOrEmpty(savedAs)) PlayerPrefs.SetString(savedAs, value);
-		if (label != null) label.text = string.IsNullOrEmpty(value) ? mDefaultText : value;
-		if (notify) Run(onChange);
 	}
 
 	/// <summary>Runs the onSubmit list, as the return key would.</summary>

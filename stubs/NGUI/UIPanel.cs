@@ -1,18 +1,13 @@
 // Stands in for NGUI's UIPanel: the container that orders (depth) and clips its widgets. The clip region and its
 // offset are kept and used for visibility; nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : UIRect
 {
-	public static List<UIPanel> list = new List<UIPanel>();
-
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] int mDepth = 0;
-	[SerializeField] int mSortingOrder = 0;
 	[SerializeField] UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
 	[SerializeField] Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-	[SerializeField] Vector2 mClipSoftness = new Vector2(4f, 4f);
 	[SerializeField] Vector2 mClipOffset = Vector2.zero;
 
 	public override float alpha
@@ -27,19 +22,11 @@ public class UIPanel : UIRect
 		set { mDepth = value; }
 	}
 
-	public int sortingOrder
-	{
-		get { return mSortingOrder; }
-		set { mSortingOrder = value; }
-	}
-
 	public UIDrawCall.Clipping clipping
 	{
 		get { return mClipping; }
 		set { mClipping = value; }
 	}
-
-	public bool hasClipping { get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; } }
 
 	/// <summary>The clip rectangle as centre x, y and size z (width), w (height), before the clip offset.</summary>
 	public Vector4 baseClipRegion
@@ -54,14 +41,8 @@ public class UIPanel : UIRect
 		set { mClipOffset = value; }
 	}
 
-	public Vector2 clipSoftness
-	{
-		get { return mClipSoftness; }
-		set { mClipSoftness = value; }
-	}
-
 	/// <summary>The clip rectangle moved by the clip offset.</summary>
-	public Vector4 finalClipRegion
+	internal Vector4 finalClipRegion
 	{
 		get { return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w); }
 	}
@@ -70,7 +51,7 @@ public class UIPanel : UIRect
 	public float height { get { return GetViewSize().y; } }
 
 	/// <summary>The clip region's size, or the screen's when the panel does not clip.</summary>
-	public Vector2 GetViewSize()
+	Vector2 GetViewSize()
 	{
 		if (mClipping != UIDrawCall.Clipping.None) return new Vector2(mClipRange.z, mClipRange.w);
 		return new Vector2(Screen.width, Screen.height);
@@ -79,15 +60,6 @@ public class UIPanel : UIRect
 	public void SetRect(float x, float y, float width, float height)
 	{
 		mClipRange = new Vector4(x, y, width, height);
-	}
-
-	/// <summary>True when the point, in world space, lies inside the clip region (always, for a panel that does not clip).</summary>
-	public bool IsVisible(Vector3 worldPos)
-	{
-		if (mClipping == UIDrawCall.Clipping.None || mClipping == UIDrawCall.Clipping.ConstrainButDontClip) return true;
-		Vector3 p = transform.InverseTransformPoint(worldPos);
-		Vector4 r = finalClipRegion;
-		return Mathf.Abs(p.x - r.x) <= r.z * 0.5f && Mathf.Abs(p.y - r.y) <= r.w * 0.5f;
 	}
 
 	/// <summary>True when any part of the widget overlaps the clip region.</summary>
@@ -107,15 +79,5 @@ public class UIPanel : UIRect
 			maxY = Mathf.Max(maxY, p.y);
 		}
 		return maxX >= r.x - r.z * 0.5f && minX <= r.x + r.z * 0.5f && maxY >= r.y - r.w * 0.5f && minY <= r.y + r.w * 0.5f;
-	}
-
-	protected virtual void OnEnable()
-	{
-		if (!list.Contains(this)) list.Add(this);
-	}
-
-	protected virtual void OnDisable()
-	{
-		list.Remove(this);
 	}
 }

@@ -9,7 +9,6 @@ public class UIPopupList : UIWidgetContainer
 	public static UIPopupList current;
 
 	public List<string> items = new List<string>();
-	public List<object> itemData = new List<object>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] string mSelectedItem;
@@ -21,43 +20,16 @@ public class UIPopupList : UIWidgetContainer
 		{
 			if (mSelectedItem == value) return;
 			mSelectedItem = value;
-			if (mSelectedItem == null) return;
-			if (current == null)
+			if (mSelectedItem == null || current != null) return;
+			current = this;
+			try
 			{
-				current = this;
-				try
-				{
-					EventDelegate.Execute(onChange);
-				}
-				finally
-				{
-					current = null;
-				}
+				EventDelegate.Execute(onChange);
+			}
+			finally
+			{
+				current = null;
 			}
 		}
-	}
-
-	/// <summary>The data paired with the chosen item.</summary>
-	public object data
-	{
-		get
-		{
-			int index = items.IndexOf(mSelectedItem);
-			return index >= 0 && index < itemData.Count ? itemData[index] : null;
-		}
-	}
-
-	public void Clear()
-	{
-		items.Clear();
-		itemData.Clear();
-	}
-
-	public void AddItem(string text) { AddItem(text, null); }
-
-	public void AddItem(string text, object data)
-	{
-		items.Add(text);
-		itemData.Add(data);
 	}
 }

@@ -17,9 +17,6 @@ public class UIProgressBar : UIWidgetContainer
 	public static UIProgressBar current;
 
 	public UIWidget foregroundWidget;
-	public UIWidget backgroundWidget;
-	public Transform thumb;
-	public int numberOfSteps = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
@@ -38,22 +35,16 @@ public class UIProgressBar : UIWidgetContainer
 		}
 	}
 
-	public bool isHorizontal { get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; } }
-	public bool isInverted { get { return mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom; } }
+	bool isHorizontal { get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; } }
 
-	/// <summary>The value, snapped to the number of steps where there are steps.</summary>
 	public float value
 	{
-		get
-		{
-			if (numberOfSteps > 1) return Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
-			return mValue;
-		}
+		get { return mValue; }
 		set
 		{
-			float before = this.value;
-			mValue = Mathf.Clamp01(value);
-			if (before == this.value) return;
+			float val = Mathf.Clamp01(value);
+			if (mValue == val) return;
+			mValue = val;
 			ForceUpdate();
 			// Only an active bar reports its changes.
 			if (current == null && enabled && gameObject.activeInHierarchy)
@@ -71,34 +62,20 @@ public class UIProgressBar : UIWidgetContainer
 		}
 	}
 
-	public float alpha
-	{
-		get
-		{
-			if (foregroundWidget != null) return foregroundWidget.alpha;
-			return backgroundWidget != null ? backgroundWidget.alpha : 1f;
-		}
-		set
-		{
-			if (foregroundWidget != null) foregroundWidget.alpha = value;
-			if (backgroundWidget != null) backgroundWidget.alpha = value;
-		}
-	}
-
 	/// <summary>Shows the value on the foreground widget.</summary>
-	public virtual void ForceUpdate()
+	protected virtual void ForceUpdate()
 	{
 		if (foregroundWidget == null) return;
 		var sprite = foregroundWidget as UIBasicSprite;
 		if (sprite != null && sprite.type == UIBasicSprite.Type.Filled)
 		{
 			sprite.fillDirection = isHorizontal ? UIBasicSprite.FillDirection.Horizontal : UIBasicSprite.FillDirection.Vertical;
-			sprite.invert = isInverted;
-			sprite.fillAmount = value;
+			sprite.invert = mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom;
+			sprite.fillAmount = mValue;
 			return;
 		}
 		if (mFullSize < 0) mFullSize = isHorizontal ? foregroundWidget.width : foregroundWidget.height;
-		int size = Mathf.RoundToInt(mFullSize * value);
+		int size = Mathf.RoundToInt(mFullSize * mValue);
 		if (isHorizontal) foregroundWidget.width = size;
 		else foregroundWidget.height = size;
 	}

@@ -33,17 +33,11 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorPoint topAnchor = new AnchorPoint(1f);
 
 	public Transform cachedTransform { get { return transform; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 
 	public abstract float alpha { get; set; }
 
-	public bool isAnchored
-	{
-		get { return leftAnchor.target != null || rightAnchor.target != null || bottomAnchor.target != null || topAnchor.target != null; }
-	}
-
 	/// <summary>Anchors all four sides to the target's edges.</summary>
-	public void SetAnchor(Transform t)
+	void SetAnchor(Transform t)
 	{
 		leftAnchor.target = t;
 		rightAnchor.target = t;
@@ -56,7 +50,4 @@ public abstract class UIRect : MonoBehaviour
 	}
 
 	public void SetAnchor(GameObject go) { SetAnchor(go != null ? go.transform : null); }
-
-	public void ResetAnchors() { }
-	public void UpdateAnchors() { }
 }

@@ -1,17 +1,6 @@
-// Stands in for NGUI's UIScrollBar: a progress bar whose value is the scroll position, with the bar's size showing
-// the visible part.
-using UnityEngine;
-
+// Stands in for NGUI's UIScrollBar: a slider whose value is a scroll view's position.
 public class UIScrollBar : UISlider
 {
-	[SerializeField] protected float mSize = 1f;
-
-	public float barSize
-	{
-		get { return mSize; }
-		set { mSize = Mathf.Clamp01(value); }
-	}
-
-	/// <summary>The foreground is the handle: it is not resized by the value.</summary>
-	public override void ForceUpdate() { }
+	/// <summary>The foreground is the handle: the value does not resize it.</summary>
+	protected override void ForceUpdate() { }
 }

@@ -6,8 +6,6 @@ using UnityEngine;
 
 public class UITable : UIWidgetContainer
 {
-	public delegate void OnReposition();
-
 	public enum Direction
 	{
 		Down,
@@ -20,23 +18,15 @@ public class UITable : UIWidgetContainer
 		Alphabetic,
 		Horizontal,
 		Vertical,
-		Custom,
 	}
 
 	public int columns = 0;
 	public Direction direction = Direction.Down;
 	public Sorting sorting = Sorting.None;
 	public bool hideInactive = true;
-	public bool keepWithinPanel = false;
 	public Vector2 padding = Vector2.zero;
-	public OnReposition onReposition;
-	public Comparison<Transform> onCustomSort;
 
-	protected bool mReposition = false;
-
-	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
-
-	public List<Transform> GetChildList()
+	List<Transform> GetChildList()
 	{
 		Transform myTrans = transform;
 		var list = new List<Transform>();
@@ -49,7 +39,6 @@ public class UITable : UIWidgetContainer
 		if (sorting == Sorting.Alphabetic) cmp = UIGrid.SortByName;
 		else if (sorting == Sorting.Horizontal) cmp = UIGrid.SortHorizontal;
 		else if (sorting == Sorting.Vertical) cmp = UIGrid.SortVertical;
-		else if (sorting == Sorting.Custom) cmp = onCustomSort;
 		if (cmp != null)
 		{
 			var order = new Dictionary<Transform, int>();
@@ -66,22 +55,12 @@ public class UITable : UIWidgetContainer
 	protected virtual void Start()
 	{
 		Reposition();
-		enabled = false;
 	}
 
-	protected virtual void LateUpdate()
-	{
-		if (mReposition) Reposition();
-		enabled = false;
-	}
-
-	[ContextMenu("Execute")]
 	public virtual void Reposition()
 	{
-		mReposition = false;
 		List<Transform> list = GetChildList();
 		if (list.Count > 0) RepositionVariableSize(list);
-		if (onReposition != null) onReposition();
 	}
 
 	protected void RepositionVariableSize(List<Transform> children)

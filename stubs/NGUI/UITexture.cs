@@ -5,16 +5,11 @@ public class UITexture : UIBasicSprite
 {
 	[SerializeField] Texture mTexture;
 	[SerializeField] Material mMat;
-	[SerializeField] Shader mShader;
 	[SerializeField] Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
 	public override Texture mainTexture
 	{
-		get
-		{
-			if (mTexture != null) return mTexture;
-			return mMat != null ? mMat.mainTexture : null;
-		}
+		get { return mTexture; }
 		set { mTexture = value; }
 	}
 
@@ -22,12 +17,6 @@ public class UITexture : UIBasicSprite
 	{
 		get { return mMat; }
 		set { mMat = value; }
-	}
-
-	public Shader shader
-	{
-		get { return mShader; }
-		set { mShader = value; }
 	}
 
 	public Rect uvRect

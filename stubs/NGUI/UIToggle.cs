@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class UIToggle : UIWidgetContainer
 {
-	public static List<UIToggle> list = new List<UIToggle>();
+	static List<UIToggle> list = new List<UIToggle>();
 
 	/// <summary>The toggle whose onChange list is running.</summary>
 	public static UIToggle current;
@@ -14,7 +14,6 @@ public class UIToggle : UIWidgetContainer
 	public UIWidget activeSprite;
 	public bool startsActive = false;
 	public bool optionCanBeNone = false;
-	public bool instantTween = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = true;
@@ -34,21 +33,13 @@ public class UIToggle : UIWidgetContainer
 		}
 	}
 
-	public bool isColliderEnabled
+	bool isColliderEnabled
 	{
 		get
 		{
 			Collider c = GetComponent<Collider>();
 			return c == null || c.enabled;
 		}
-	}
-
-	/// <summary>The active toggle of the group, if any.</summary>
-	public static UIToggle GetActiveToggle(int group)
-	{
-		foreach (UIToggle t in list)
-			if (t != null && t.group == group && t.mIsActive) return t;
-		return null;
 	}
 
 	protected virtual void OnEnable()
@@ -74,7 +65,7 @@ public class UIToggle : UIWidgetContainer
 		if (enabled && isColliderEnabled) value = !value;
 	}
 
-	public void Set(bool state)
+	void Set(bool state)
 	{
 		if (!mStarted)
 		{

@@ -42,29 +42,16 @@ public class UIWidget : UIRect
 		}
 	}
 
-	/// <summary>Alpha times the alpha of the panel the widget is under.</summary>
-	public float finalAlpha
-	{
-		get
-		{
-			UIPanel p = panel;
-			return p != null ? mColor.a * p.alpha : mColor.a;
-		}
-	}
-
-	public virtual int minWidth { get { return 2; } }
-	public virtual int minHeight { get { return 2; } }
-
 	public int width
 	{
 		get { return mWidth; }
-		set { mWidth = Mathf.Max(value, minWidth); }
+		set { mWidth = Mathf.Max(value, 2); }
 	}
 
 	public int height
 	{
 		get { return mHeight; }
-		set { mHeight = Mathf.Max(value, minHeight); }
+		set { mHeight = Mathf.Max(value, 2); }
 	}
 
 	public int depth
@@ -91,9 +78,7 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
-
-	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
+	Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
 
 	public void SetDimensions(int w, int h)
 	{
@@ -102,7 +87,7 @@ public class UIWidget : UIRect
 	}
 
 	/// <summary>The corners (bottom-left, top-left, top-right, bottom-right) in the widget's own space.</summary>
-	public Vector3[] localCorners
+	Vector3[] localCorners
 	{
 		get
 		{
@@ -132,8 +117,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } }
-
 	public virtual Texture mainTexture
 	{
 		get { return null; }
@@ -146,10 +129,20 @@ public class UIWidget : UIRect
 		set { }
 	}
 
+	/// <summary>Enabled, active, not faded out (with its panel's alpha) and inside its panel's clip region.</summary>
+	public bool isVisible
+	{
+		get
+		{
+			if (!enabled || !gameObject.activeInHierarchy) return false;
+			UIPanel p = NGUITools.FindInParents<UIPanel>(gameObject);
+			float a = p != null ? mColor.a * p.alpha : mColor.a;
+			return a > 0.001f && (p == null || p.IsVisible(this));
+		}
+	}
+
 	/// <summary>No geometry is built, so no draw call is ever made.</summary>
 	public UIDrawCall drawCall { get { return null; } }
-
-	public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
 
 	public virtual void MakePixelPerfect()
 	{

@@ -8,7 +8,6 @@ public class UIWrapContent : MonoBehaviour
 	public delegate void OnInitializeItem(GameObject go, int wrapIndex, int realIndex);
 
 	public int itemSize = 100;
-	public bool cullContent = true;
 	public int minIndex = 0;
 	public int maxIndex = 0;
 	public OnInitializeItem onInitializeItem;
@@ -45,22 +44,12 @@ public class UIWrapContent : MonoBehaviour
 	}
 
 	/// <summary>Orders the children along the scroll axis and lays them out one item size apart.</summary>
-	[ContextMenu("Sort Based on Scroll Movement")]
 	public virtual void SortBasedOnScrollMovement()
 	{
 		if (!CacheScrollView()) return;
 		CollectChildren();
 		if (mHorizontal) mChildren.Sort(UIGrid.SortHorizontal);
 		else mChildren.Sort(UIGrid.SortVertical);
-		ResetChildPositions();
-	}
-
-	[ContextMenu("Sort Alphabetically")]
-	public virtual void SortAlphabetically()
-	{
-		if (!CacheScrollView()) return;
-		CollectChildren();
-		mChildren.Sort(UIGrid.SortByName);
 		ResetChildPositions();
 	}
 
@@ -95,7 +84,6 @@ public class UIWrapContent : MonoBehaviour
 		float extents = itemSize * mChildren.Count * 0.5f;
 		Vector4 clip = mPanel.finalClipRegion;
 		Vector3 center = transform.InverseTransformPoint(mPanel.transform.TransformPoint(new Vector3(clip.x, clip.y, 0f)));
-		float viewHalf = (mHorizontal ? clip.z : clip.w) * 0.5f;
 		bool bounded = minIndex != maxIndex;
 
 		for (int i = 0; i < mChildren.Count; ++i)
@@ -117,15 +105,7 @@ public class UIWrapContent : MonoBehaviour
 				{
 					t.localPosition = next;
 					UpdateItem(t, i);
-					pos = next;
 				}
-			}
-
-			if (cullContent && mPanel.hasClipping)
-			{
-				float d = mHorizontal ? pos.x - center.x : pos.y - center.y;
-				bool visible = Mathf.Abs(d) <= viewHalf + itemSize;
-				if (t.gameObject.activeSelf != visible) t.gameObject.SetActive(visible);
 			}
 		}
 	}
