@@ -1,7 +1,4 @@
-using GameTable;
 using Packet;
-using PRDataTable;
-using PRUIFramework;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using DataTable;
 using UnityEngine;
 
 public class ActorManager : BaseComponet {

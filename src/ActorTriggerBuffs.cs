@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Common.DataManager.OtherSettingData;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.DataManager.OtherSettingData;
 
 /// <summary>
 /// Holds the per-trigger buff lists of one actor and applies them when the matching battle event is

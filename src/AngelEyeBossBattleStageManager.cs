@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 using Assets.Scripts.Battle;
-using Assets.Scripts.Common;
 using Assets.Scripts.Battle.View;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.View.ActorPackage;
@@ -13,7 +12,6 @@ using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.Manager;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Controller.ActorPackage.Base;
 
 public class AngelEyeBossBattleStageManager : StageManager
 {

@@ -1,12 +1,8 @@
-using Assets.Scripts.BattleBase.ObjectManager;
 using System.Collections;
 using System.Linq;
-using App.Scripts.Controls.Battle;
 using Assets.Scripts.Battle.Model;
-using DataModule;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Controller;
-using PauseForce;
 
 /// <summary>
 /// Boss battle view that swaps in for the stock BattleView at runtime; it owns its own stage

@@ -1,9 +1,6 @@
-using DataModule;
 using Packet;
 using System.Collections;
 using Assets.Scripts.Battle.Controller;
-using Assets.Scripts.Common.Managers;
-using App.Scripts.Controls.Battle;
 
 public class AngelEyeBossBattleViewTop : View {
     public AngelEyeBossBattleView angelEyeBossBattleView;

@@ -1,5 +1,4 @@
 using System.Collections;
-using DataModule;
 using System.Collections.Generic;
 
 public class AngelEyeButton : UnityEngine.MonoBehaviour {

@@ -1,4 +1,3 @@
-using DataModule;
 
 public class AngelEyeConfirmOneTouchReceiveWindow : FrontView {
     [UnityEngine.SerializeField]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XLSETuple;
 
 /// <summary>
 /// Takes no arguments and returns nothing, so listeners receive no amount.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using _BA.Extensions;
 
 public class ApplicationQuit : MonoBehaviour {
     void Start() {

@@ -3,15 +3,14 @@ using Assets.Scripts.Battle.Controller.Manager;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
-using DataPacket;
 using Packet;
 using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
 
-using BattleData = Packet.BattleData;
 using System.Collections.Generic;
+using Assets.Scripts.Battle.View.Effect;
 
 public class ArenaBattleInitializer : BattleInitializer
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Script.Common.Util;
 using Assets.Scripts.Battle.Controller;
 
 /// <summary>

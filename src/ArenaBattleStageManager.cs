@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using Packet;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Common.AI.Core;
-using Assets.Scripts.Battle.ProcessGraph;
 using Assets.Scripts.Battle.Event;
 
 /// <summary>

@@ -1,12 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DataPacket;
 
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Packet;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.GUI;
 
 public class ArenaBattleView : BattleView
 {

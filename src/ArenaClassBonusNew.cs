@@ -1,4 +1,3 @@
-using Assets.Scripts.Common.SpreadSheet;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

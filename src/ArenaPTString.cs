@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJson;
 
 /// <summary>
 /// Fills each threshold label with a class's minimum points plus the short point unit.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using galtarixStaticClass;
 
 public class ArenaSystem : View {
 	[Tooltip("對手列表")]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using galtarixStaticClass;
 
 public class ArenaTop : MonoBehaviour {
 	[Tooltip("目前排名")]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using galtarixStaticClass;
 
 public class ArenaTopSceneRoot : MonoBehaviour {
 	public static ArenaTopSceneRoot Inst;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.MiniJSON;
 using UnityEngine;
 using Packet;
 using System.Collections.Generic;

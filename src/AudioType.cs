@@ -1,5 +1,4 @@
 using UnityEngine;
-using XLSETuple;
 
 /// <summary>
 /// Implicit values: BGM is 0 and SE is 1; reordering changes them.

@@ -1,11 +1,8 @@
 using UnityEngine;
-using Common.Basic;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
 using Packet;
-using Common.Utility;
-using Common.GUI;
 
 /**
  * @class	BagWindow

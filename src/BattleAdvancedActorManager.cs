@@ -5,7 +5,6 @@ using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
 using Packet;
-using Net;
 
 public class BattleAdvancedActorManager : ActorManager
 {

@@ -2,16 +2,12 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Battle.ControllSystem;
 using Assets.Scripts.Battle.Controller.Manager;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View.ActorPackage;
-using Assets.Scripts.Battle.Controller.ControllerSystem;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.Service.AssetService;
-using Assets.Scripts.Battle.ControllSystem.AIControllSystem;
 
 /// <summary>
 /// Drives the tutorial battle as one coroutine chain; _tutorialStageNow is the handshake with the

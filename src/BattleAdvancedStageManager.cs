@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Battle.Controller.Manager;
 using Assets.Scripts.Battle.Controller;
-using Assets.Scripts.Battle.Model.DataPackage;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Service.AssetService;
 
 /// <summary>
 /// Tutorial stage manager: builds the map and managers, owns BattleAdvancedProcess and gates input

@@ -2,12 +2,7 @@ using UnityEngine;
 using Packet;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Controller.Skill;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Controller.ActorEffectPackage;
-using Assets.Scripts.Battle.Controller.AccessoryPackage;
-using Assets.Scripts.Battle.Helper;
-using BattleStageEnum = Assets.Scripts.Battle.Controller.StageManager.BattleEvent.BattleStageEnum;
 
 /// <summary>
 /// Tutorial overlay for the guided battle. Awake publishes the last-awakened instance through

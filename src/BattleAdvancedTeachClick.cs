@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Controller.Skill;
-using Assets.Scripts.Battle.Helper;
 
 /// <summary>
 /// One clickable tutorial page. Clicks first step through DialogueGrop, then open NextPage; with

@@ -1,6 +1,5 @@
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Helper;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View;
 using Packet;

@@ -2,7 +2,6 @@ using Packet;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using FateOnline;
 using UnityEngine;
 
 /// <summary>

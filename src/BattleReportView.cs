@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Teldatia;
 using UnityEngine;
-using P31.Foundation.ObjectExtension;
 
 public class BattleReportView : View
 {

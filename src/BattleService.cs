@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
-using BoltShukumei;
 
 /// <summary>
 /// Holds per-battle state for the current fight plus a few display and auto-attack flags that

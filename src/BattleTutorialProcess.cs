@@ -8,7 +8,6 @@ using Assets.Scripts.Battle.View.ActorPackage;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using System;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Model.Behavior;
 using Assets.Scripts.Battle.Controller.Manager;
 
 /// <summary>

@@ -12,8 +12,6 @@ using Assets.Scripts.Battle.View.ActorPackage;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.Utility;
-using Assets.Scripts.Battle.Props;
 using UnityEngine;
 
 /// <summary>

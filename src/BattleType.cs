@@ -1,4 +1,3 @@
-using XLSETuple;
 
 /// <summary>
 /// None is 0, so an unset result reads as None.

@@ -4,13 +4,8 @@ using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View.BattleUI;
 using Assets.Scripts.Battle.Controller;
 using System.Collections.Generic;
-using Assets.Scripts.Battle.Controller.SceneController;
 using System;
-using P31RestKit;
-using Assets.Scripts.Common.Util;
-using Assets.Scripts.Battle.BattleMain;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.BattleMain.Unit;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BaseUtils;
 
 /// <summary>
 /// Boss death sequence: stops the music, plays a dead-camera prefab in slow motion, then gathers

@@ -1,6 +1,6 @@
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.View;
-using Formula;
+using static Formula;
 using System.Linq;
 
 public class BuffManager : BaseView

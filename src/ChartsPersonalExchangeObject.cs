@@ -1,4 +1,4 @@
-using Constants;
+using static Constants;
 using Packet;
 using System;
 using System.Linq;

@@ -1,8 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using TeldatiaEvent;
-using E7;
-using DataType;
 using Packet;
 using System.Collections.Generic;
 using System;

@@ -2,7 +2,6 @@ using BestHTTP;
 using Packet;
 using System;
 using System.Collections;
-using UniRx;
 using UnityEngine;
 
 public class ChatroomServer

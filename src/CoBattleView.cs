@@ -4,7 +4,6 @@ using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.CoBattle.Controller;
 using Assets.Scripts.CoBattle.Controller.Net;
-using Assets.Scripts.CoBattle.Controller.Net.FlowSync;
 using Assets.Scripts.CoBattle.Model;
 using Assets.Scripts.CoBattle.View;
 using UnityEngine;

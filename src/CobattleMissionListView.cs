@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Lists the normal or active co-op missions, reusing one row per mission, and opens room search

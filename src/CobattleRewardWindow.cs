@@ -4,7 +4,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 using Packet;
-using Constants;
+using static Constants;
 
 public class CobattleRewardWindow : FrontView
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using UI_Listener;
 using UnityEngine;
-using Assets.Scripts.Common.ClassData;
 using Packet;
 
 /// <summary>

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Assets.Scripts.Battle.Model.GameSkillStepPackage;
-using Assets.Scripts.Battle.Controller.SkillPackage;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.ViewController;
 using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>

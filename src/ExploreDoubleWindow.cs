@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Holoville.HOTween;
 using Packet;
-using TeldatiaData;
 
 /*********************************************
  * 取得雙重獎勵介面

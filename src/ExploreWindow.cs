@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Holoville.HOTween;
 using Packet;
-using TeldatiaData;
 
 /*********************************************
  * 取得道具獎勵介面

@@ -1,5 +1,4 @@
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Script.Even.View;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Model;
 using Packet;

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Teldatia;
 using System;
 
 public class GameManager : MonoBehaviour

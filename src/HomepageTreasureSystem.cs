@@ -3,9 +3,6 @@ using Packet;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AssetBundleModuleCode;
-using RALRELOR.TeldatiaNGUI.Common;
-using RALRELOR.TeldatiaNGUI.CommonUI;
 
 /// <summary>
 /// Screen that switches between the owned-treasure list and the fragment list, sharing one batched

@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Assets.Scripts.Common.Managers;
-using Assets.Scripts.Common.Resource;
 
 /// <summary>
 /// Bonus-chance roller: three digit sprites spin, then stop on the clamped chance, and Label_Amount

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Common.Managers;
 
 /// <summary>
 /// One VIP reward slot showing the icon, amount, highlight and slice icon for an entry in

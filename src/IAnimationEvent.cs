@@ -7,7 +7,6 @@ using System.Linq;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.View.ActorPackage;
 
-using Effect.Module;
 
 public class IAnimationEvent : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Packet;
 
 using BattleActorPackage = Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.View.Config;
 
 /// <summary>
 /// State for the current battle, kept between the battle scene and the result screen.
@@ -106,7 +105,7 @@ public interface IBattleService
     /// <summary>
     /// Boss damage bonus from element and race killer.
     /// </summary>
-    void SetBossDamageAddRate(Assets.Scripts.Battle.Controller.Formula.ElementHurtAdd elementHurtAdd, bool raceKillerAdd);
+    void SetBossDamageAddRate(Formula.ElementHurtAdd elementHurtAdd, bool raceKillerAdd);
 
     /// <summary>
     /// 需要加载的Buff

@@ -1,6 +1,5 @@
 using System;
 using Packet;
-using PayPlugin;
 
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.View.ActorPackage;
 
-using Effect.Module;
 
 /// <summary>
 /// Event receiver for the show model. The hidden handlers stop the base versions from spawning,

@@ -2,9 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
-using StageBattle.Utility;
-using StageBattle.EnterRule;
 
 public class InfiniteBattleInfo : InfiniteBattleInfoView
 {

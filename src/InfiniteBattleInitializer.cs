@@ -1,6 +1,4 @@
 using UnityEngine;
-using StageBattle;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Endless-mode initializer whose only addition is an empty CreateStageManager.

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using DataCenter;
 using Packet;
 
 /// <summary>

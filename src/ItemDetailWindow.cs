@@ -1,4 +1,3 @@
-using PRDataTable;
 using Packet;
 using System;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using PRDataTable;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TeldatiaData;           //道具資料
 
 /// <summary>
 /// 持有道具課表

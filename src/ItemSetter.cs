@@ -1,7 +1,4 @@
-using GameTable;
-using PRDataTable;
 using Packet;
-using PRUIFramework;
 using UnityEngine;
 
 public class ItemSetter : ItemDetailWinSetter

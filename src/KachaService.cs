@@ -3,12 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Controller;
-using View;
-using PartnerandSkill;
 using Newtonsoft.Json;
-using TeldatiaCommon;
-using Constants;
+using static Constants;
 using Packet;
 
 /// <summary>

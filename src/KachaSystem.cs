@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Text;
 using Packet;
 using Newtonsoft.Json;
-using Constants;
 
 public class KachaSystem : View
 {

@@ -1,4 +1,3 @@
-using Teldatia.DataModel;
 using System;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using NetLib;
-using Teldatia.DataModel;
 
 public class LeagueMemberScrollItem : ScrollItem
 {

@@ -1,4 +1,3 @@
-using Assets.Scripts.Battle.View.AwakenBuffView;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.LeagueBattle;
 using Packet;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Packet;
-using LeagueInvestmentEnum = LeagueEnum.eLeagueInvestmentType;
 using LeagueBattleTimeState = Packet.LeagueBattleGetBattleOpenStateByLeaguePacketRes.LeagueTimeState;
 using LeagueMemberClass = Packet.LeagueMemberInfo.LeagueMemberClass;
 using SystemId = SystemIdEnum;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Packet;
-using Packet.DataBase;
 /// <summary>
 /// A guild research entry, drawn either as an open project with progress or as a closed one.
 /// </summary>

@@ -5,7 +5,6 @@ using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
 using UnityEngine;
-using Assets.Scripts.Battle.Controller.Proxy;
 using Packet;
 using Assets.Scripts.Battle.View;
 

@@ -1,7 +1,6 @@
 using Com.Teldatia.Network;
 using Packet;
 using System.Net.Sockets;
-using UniRx;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using ExtIL.Networking;
 using Packet;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using peldevex.ai.extension;
 using Holoville.HOTween;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using peldevex.ai.extension;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using TeldatiaFrameWork;
 using System;
 using UnityEngine;
 

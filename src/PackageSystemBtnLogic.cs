@@ -1,4 +1,3 @@
-using TeldatiaFrameWork;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

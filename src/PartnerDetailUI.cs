@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Packet;
 using UnityEngine;
-using Assets.Scripts.Common;
 
 /// <summary>
 /// Fills the companion detail panel from one Partner. OpenPartnerDetail fills every field and shows

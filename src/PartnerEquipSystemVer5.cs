@@ -1,11 +1,9 @@
-using MiniJSON;
 using Packet;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ViewConfig;
 
 /// <summary>
 /// Screen for one gear slot of a partner: shows the worn item's actions when the slot is filled,

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Const;
 using Packet;
 
 /// <summary>

@@ -3,7 +3,7 @@ using Packet;
 using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
-using PartnerService;
+using static PartnerService;
 
 /// <summary>
 /// UI의 Popup과 Window는 각각의 OSP로 관리함.

@@ -1,8 +1,6 @@
 using Packet;
-using Partner;
 using System.Collections;
 using System.Collections.Generic;
-using TalentTree;
 using UnityEngine;
 
 /// <summary>

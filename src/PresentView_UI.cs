@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using UnityEngine;
-using P31RestKit;
 
 public partial class PresentView : FrontView
 {

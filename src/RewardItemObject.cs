@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Const;
 using Packet;
 
 /// <summary> 通用副本獎勵物件DynamicObject 類別 </summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Teldatia;
 using Packet;
-using GameStruct;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -4,9 +4,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using AssetBundleModuleCode;
-using RALRELOR.TeldatiaNGUI.Common;
-using RALRELOR.TeldatiaNGUI.CommonUI;
 
 /// <summary>
 /// Lets the player pick a partner to equip the current treasure, comparing first if that partner

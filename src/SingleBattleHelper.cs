@@ -1,5 +1,4 @@
 using Packet;
-using Packet.SourceCache;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Teldatia;
-using GameStruct;
 using Packet;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Packet;
-using Big.Util;
 
 /// <summary>
 /// Entry in the holy treasure list. A click sends a change request for this treasure, and a long

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Packet;
-using Big.Util;
 
 /// <summary>
 /// Homepage card for one owned holy treasure. It shows the treasure's icon and name and whether a

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Packet;
-using AssetBundleModuleCode;
 
 /// <summary>
 /// One owned-treasure row; a click selects it in the list, and a long press opens the detail

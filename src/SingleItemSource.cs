@@ -1,5 +1,3 @@
-using TeldatiaDataModelLibrary;
-using TeldatiaModuleLibrary;
 using Packet;
 using UnityEngine;
 

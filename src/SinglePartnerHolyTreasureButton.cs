@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Big.Util;
 using Packet;
-using Soar;
 
 /// <summary>
 /// Button on a partner's page that shows the equipped holy treasure. When none is equipped, it

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using TeldatiaDataModelLibrary;
-using TeldatiaModuleLibrary;
 using Packet;
 using UnityEngine;
 

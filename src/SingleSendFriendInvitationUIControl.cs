@@ -1,6 +1,4 @@
 using System;
-using Teldatia;
-using GameStruct;
 using Packet;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Packet;
-using AssetBundleModuleCode;
-using RALRELOR.TeldatiaNGUI.Common;
 
 /// <summary>
 /// One fragment row showing the held amount and a remind mark when it can be combined.

@@ -12,7 +12,6 @@ using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using UnityEngine;
 using Assets.Scripts.Battle.View.Gesture;
 using Assets.Scripts.Battle.View.Effect;
-using Assets.Scripts.Battle.Model.EventPackage;
 using Packet;
 
 public class StageManager : MonoBehaviour

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using Packet;
-using RestAPIPacket;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using GameDataConfig;
 using UnityEngine;
 using System.Linq;
 

@@ -1,5 +1,4 @@
 using System;
-using Pocket_UI;
 public class StoryService : ServiceBase, IStoryService {
     public StoryService() {
     }

@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using TeldatiaDataModelLibrary;
-using TeldatiaModuleLibrary;
 using Packet;
 using UnityEngine;
 

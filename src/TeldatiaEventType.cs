@@ -1,5 +1,4 @@
 using UnityEngine;
-using XLSETuple;
 
 /// <summary>
 /// Values follow declaration order; add new kinds only at the end.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Common.Managers;
 
 /// <summary>
 /// 顯示玩家的上層UI，請勿移動到其他子節點內，TitleController屬性必須在Parent孤二子內請勿移動//

@@ -1,5 +1,3 @@
-using GameTable;
-using PRDataTable;
 using Packet;
 using System.Linq;
 using UnityEngine;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using TeldatiaDataModel;
-using TeldatiaCommand;
-using RestorationAlwaysOpen;
 using Packet;
 
 public class TreasureService : ServiceBase, ITreasureService

@@ -2,8 +2,6 @@ using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Model.DataStructure;
-using Assets.Scripts.Common.Config;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

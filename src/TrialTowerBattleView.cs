@@ -9,6 +9,7 @@ using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.View.Effect;
+using Assets.Scripts.Battle.Controller.ActorPackage;
 
 /// <summary>
 /// Trial tower version of BattleView; its fields are copied in from the stock BattleView by

@@ -5,7 +5,7 @@ using UnityEngine;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Controller;
-using Assets.Scripts.Battle.View.Model;
+using Assets.Scripts.Battle.View.Effect;
 
 /// <summary>
 /// Sends input to the active hero; events are ignored until isActivation is set and after the game

@@ -8,13 +8,9 @@ using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Controller.Manager;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Model.OutSideData;
-using Assets.Scripts.Battle.TrialTowerNameSpace;
 using Assets.Scripts.Battle.View;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
-using Assets.Scripts.Battle.View.Effect.HitFeedbackPackage;
-using Assets.Scripts.Battle.View.Manager;
 using Packet;
 using UnityEngine;
 

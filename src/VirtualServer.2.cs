@@ -2,11 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Packet;
-using Constants;
+using static Constants;
 using System.Linq;
 using System;
 using Com.Teldatia.Network;
-using DR;
 using System.Runtime.CompilerServices;
 
 public partial class VirtualServer : INetwork

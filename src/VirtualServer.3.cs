@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Newtonsoft.Json;
-using PlayFab;
-using PlayFab.ClientModels;
 using System.Linq;
 
 public partial class VirtualServer : INetwork

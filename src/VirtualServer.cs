@@ -1,7 +1,3 @@
-using cca;
-using connection;
-using ConstantLibrary;
-using PlayerDataLibrary;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Teldatia;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Teldatia;
 using System;
 using UnityEngine;
 

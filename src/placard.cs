@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts.Common.Managers;
-using Assets.Scripts.Common.Resource;
 using System;
 
 /// <summary>

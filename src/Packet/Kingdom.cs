@@ -2,11 +2,6 @@ using ProtoBuf;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SQLite4Unity3d;
-using I2.Loc;
-using SimpleJson;
-using Widget.BaseObject;
-using Constants;
 using Newtonsoft.Json;
 
 namespace Packet

@@ -5,10 +5,6 @@ using System.Text;
 using System.ComponentModel;
 using System.Linq;
 using System.Data;
-using SQLite4Unity3d;
-using I2.Loc;
-using SimpleJson;
-using Widget.BaseObject;
 using Newtonsoft.Json;
 
 namespace Packet

@@ -1,9 +1,6 @@
 using ProtoBuf;
 using System;
 using System.Linq;
-using SQLite4Unity3d;
-using I2.Loc;
-using SimpleJson;
 using Newtonsoft.Json;
 
 namespace Packet

@@ -1,11 +1,8 @@
 using ProtoBuf;
 using System;
 using System.Linq;
-using SQLite4Unity3d;
-using I2.Loc;
 using Newtonsoft.Json;
-using Widget.BaseObject;
-using Constants;
+using static Constants;
 
 namespace Packet
 {

@@ -1,7 +1,4 @@
-namespace Partner
-{
     using System;
-    using UUnit;
     using UnityEngine;
 
     /// <summary>
@@ -248,4 +245,3 @@ namespace Partner
             UpdateSelectHint();
         }
     }
-}

@@ -1,7 +1,4 @@
-namespace Partner
-{ 
     using UnityEngine;
-    using UUnit;
 
     /// <summary>
     /// One slot in the bond list: icon, class icon, level and lock state for a single character.
@@ -88,4 +85,3 @@ namespace Partner
             GetEquipMaterialHintWindow.OpenByResources(partnerData.sliceItem, GetEquipMaterialHintWindow.HINT_TITLE_TYPE.GetHint);
         }
     }
-}

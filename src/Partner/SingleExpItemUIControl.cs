@@ -1,9 +1,6 @@
-namespace Partner
-{ 
     using Packet;
     using System.Collections;
     using UnityEngine;
-    using UUnit;
 
     /// <summary>
     /// One experience item tile in the level-up screen; counts how many of that item are queued for
@@ -189,4 +186,3 @@ namespace Partner
             DestroyImmediate(this.gameObject);
         }
     }
-}

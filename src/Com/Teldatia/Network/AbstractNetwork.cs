@@ -1,9 +1,7 @@
-using Com.Teldatia.Serialization;
 using System;
 using System.Collections;
 using System.Net.Sockets;
 using System.Threading;
-using UniRx;
 using UnityEngine;
 
 namespace Com.Teldatia.Network

@@ -1,5 +1,4 @@
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Model.AI.Comparator;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,9 +6,9 @@ using Assets.Scripts.Battle;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.CoBattle.Controller.Net;
 using Assets.Scripts.CoBattle.Model;
-using Assets.Scripts.CoBattle.Service;
 using Packet;
 using UnityEngine;
+using Assets.Scripts.Battle.Model;
 #endregion
 
 namespace Assets.Scripts.CoBattle.Controller

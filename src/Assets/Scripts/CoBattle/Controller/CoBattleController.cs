@@ -4,13 +4,10 @@ using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Controller.FSM;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.Manager;
-using Assets.Scripts.Battle.ProxyObject;
-using Assets.Scripts.Battle.Wrapper;
 using Assets.Scripts.CoBattle.Controller.Flow.FSM;
-using Assets.Scripts.CoBattle.Model.Const;
 using Assets.Scripts.CoBattle.View;
 using UnityEngine;
+using Assets.Scripts.Battle.View.Effect;
 
 namespace Assets.Scripts.CoBattle.Controller
 {

@@ -4,7 +4,6 @@ using Assets.Scripts.CoBattle.Event;
 using Assets.Scripts.CoBattle.Controller.Net;
 using Assets.Scripts.Battle.Controller;
 using System;
-using Assets.Scripts.Battle.Controller.InputControl;
 using Assets.Scripts.CoBattle.Model;
 
 namespace Assets.Scripts.CoBattle.Model

@@ -2,12 +2,9 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Packet;
-using Spine;
-using Live2D;
 using Assets.Scripts.Battle;
 using Assets.Scripts.CoBattle.Test;
 using Assets.Scripts.CoBattle.Controller.Net;
-using Assets.Scripts.CoBattle.Controller.Battle;
 using Assets.Scripts.CoBattle.Model;
 
 namespace Assets.Scripts.CoBattle.Test {

@@ -1,9 +1,6 @@
 namespace Assets.Scripts.CoBattle.View
 {
-    using Battle.BattleMain;
-    using Network;
     using UnityEngine;
-    using Module.Log;
     using Packet;
     using System;
     using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.CoBattle.Controller;
-using Assets.Scripts.CoBattle.Controller.Net.FlowSync;
+using static Assets.Scripts.CoBattle.Controller.Net.FlowSync;
 using Assets.Scripts.CoBattle.Event;
 using Assets.Scripts.CoBattle.Model;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using P31;
 using Packet;
 using System;
 using Assets.Scripts.LeagueBattle.Controller.FSM;

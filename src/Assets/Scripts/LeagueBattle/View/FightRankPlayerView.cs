@@ -3,7 +3,6 @@ using System;
 using Packet;
 using Assets.Scripts.LeagueBattle.Event;
 using Assets.Scripts.LeagueBattle.Model;
-using Mobcast.Coffee.UI;
 
 namespace Assets.Scripts.LeagueBattle.View
 {

@@ -9,11 +9,9 @@ using System.Linq;
 /// Actor 的視覺表現
 /// </summary>
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using BaseUtils;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.Event;
-using PureMVC.interfaces;
 using System;
 
 namespace Assets.Scripts.Battle.View.ActorPackage

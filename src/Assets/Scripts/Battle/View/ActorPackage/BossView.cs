@@ -5,7 +5,6 @@ using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using System.Collections.Generic;
 using Assets.Scripts.Battle.View.Effect;
-using BaseUtils;
 
 namespace Assets.Scripts.Battle.View.ActorPackage
 {

@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.Battle.BattleMain.Unit;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
 using UnityEngine;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.View.BattleUI.Command;
 
 namespace Assets.Scripts.Battle.View.BattleUI
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using Assets.Scripts.Battle.View.ActorPackage.Throw;
 using Assets.Scripts.Battle.Model;
-using SavingIframework;
 
 namespace Assets.Scripts.Battle.View.Effect
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Controller.ActorPackage;
+using Assets.Scripts.Battle.Model;
 
 namespace Assets.Scripts.Battle.View.Gesture
 {

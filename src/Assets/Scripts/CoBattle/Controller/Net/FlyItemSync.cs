@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Controller.FlyItemPackage;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.Ai;

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.LeagueBattle.View;
-using Assets.Scripts.LeagueBattle.StateEnum;
 using Assets.Scripts.LeagueBattle.Event;
 using Packet;
 using Assets.Scripts.LeagueBattle.Model;

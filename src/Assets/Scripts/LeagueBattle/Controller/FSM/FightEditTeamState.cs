@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.LeagueBattle.View;
-using Assets.Scripts.LeagueBattle.StateEnum;
 using Assets.Scripts.LeagueBattle.Event;
 using Packet;
 using Assets.Scripts.LeagueBattle.Model;

@@ -1,5 +1,4 @@
 using System;
-using Assets.Scripts.LeagueBattle.StateEnum;
 using Assets.Scripts.LeagueBattle.Event;
 using Assets.Scripts.LeagueBattle.Model;
 using Packet;

@@ -2,7 +2,6 @@ using Assets.Scripts.LeagueBattle.Event;
 using Assets.Scripts.LeagueBattle.Model;
 using Assets.Scripts.LeagueBattle.View;
 using Assets.Scripts.LeagueBattle.View.GridMap;
-using LeagueBattleData;
 using Packet;
 using System;
 using System.Collections;

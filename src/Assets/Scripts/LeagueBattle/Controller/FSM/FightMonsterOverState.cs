@@ -1,7 +1,6 @@
 using Assets.Scripts.LeagueBattle.Event;
 using Assets.Scripts.LeagueBattle.Model;
 using Assets.Scripts.LeagueBattle.View;
-using LeagueBattleData;
 using Packet;
 using System;
 using System.Collections.Generic;

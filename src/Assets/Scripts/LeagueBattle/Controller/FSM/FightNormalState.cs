@@ -4,9 +4,7 @@ using Assets.Scripts.LeagueBattle.Model;
 using Assets.Scripts.LeagueBattle.View;
 using Assets.Scripts.LeagueBattle.View.GridMap;
 using Packet;
-using LeagueBattleData;
 using Util;
-using TeldatiaGame;
 using UnityEngine;
 
 namespace Assets.Scripts.LeagueBattle.Controller.FSM

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Formula;
 
 /// <summary>
 /// 作用於攻擊狀態

@@ -5,7 +5,6 @@ using Assets.Scripts.Battle.Controller.ActorPackage.FSM;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View.ActorPackage;
-using Assets.Scripts.Battle.Model.BeHaviorTree;
 
 namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 {

@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Battle.View;
 using Assets.Scripts.Battle.Controller.FSM;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Controller.Effect;
 using Assets.Scripts.Battle.Event;
 using UnityEngine;
 using Assets.Scripts.Battle.View.ActorPackage;

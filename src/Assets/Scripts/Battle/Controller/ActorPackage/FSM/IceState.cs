@@ -1,5 +1,6 @@
 using Assets.Scripts.Battle.Event;
 using UnityEngine;
+using Assets.Scripts.Battle.Controller.FSM;
 
 namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 {

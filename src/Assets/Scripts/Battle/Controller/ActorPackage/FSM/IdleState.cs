@@ -3,7 +3,6 @@ using Assets.Scripts.Battle.Event;
 using UnityEngine;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.Controller.FSM;
-using Assets.Scripts.Battle.Controller.BattleController;
 
 namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 {

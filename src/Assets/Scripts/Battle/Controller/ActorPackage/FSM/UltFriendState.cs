@@ -3,6 +3,7 @@ using UnityEngine;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.View.BattleUI;
+using Assets.Scripts.Battle.Controller.FSM;
 
 namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 {

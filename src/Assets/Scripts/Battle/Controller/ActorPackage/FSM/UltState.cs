@@ -4,6 +4,7 @@ using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.View.BattleUI;
 using System.Collections;
+using Assets.Scripts.Battle.Controller.FSM;
 
 namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 {

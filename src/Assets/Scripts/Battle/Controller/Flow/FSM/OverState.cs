@@ -4,7 +4,6 @@ using Assets.Scripts.Battle.Controller.FSM;
 using System.Collections.Generic;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Model.Data;
 using Assets.Scripts.Battle.Controller.Manager;
 using Assets.Scripts.Battle.View.BattleUI;
 using System.Collections;

@@ -3,6 +3,7 @@ using UnityEngine;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.FSM;
 using Assets.Scripts.Battle.Model;
+using Assets.Scripts.Battle.Event;
 
 namespace Assets.Scripts.Battle.Controller.Flow.FSM
 {

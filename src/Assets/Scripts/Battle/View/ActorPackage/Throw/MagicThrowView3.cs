@@ -6,8 +6,6 @@ using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.Model.AI;
-using Assets.Scripts.Battle.Model.ActorPackage;
 using Assets.Scripts.Battle.View;
 
 namespace Assets.Scripts.Battle.View.ActorPackage.Throw

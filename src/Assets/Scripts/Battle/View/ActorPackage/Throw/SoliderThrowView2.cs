@@ -2,8 +2,6 @@ using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Model.AI;
-using Assets.Scripts.Battle.Model.ActorPackage;
 using Assets.Scripts.Battle.View.Effect;
 using Assets.Scripts.Battle.View.Effect.FlyPackage;
 using UnityEngine;

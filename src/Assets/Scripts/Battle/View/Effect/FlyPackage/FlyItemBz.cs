@@ -1,4 +1,3 @@
-using Assets.Scripts.Battle.Utils;
 using System;
 using UnityEngine;
 

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Assets.Scripts.Battle.View.Table;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.Utils;
-using Assets.Scripts.Battle.View.Unit;
-using TeldatiaGUI;
 
 namespace Assets.Scripts.Battle.View.Effect.FlyPackage
 {

@@ -1,6 +1,5 @@
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
-using Com.Mygame;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Battle.Model;
-using Com.Mygame;
 using System;
 using UnityEngine;
 

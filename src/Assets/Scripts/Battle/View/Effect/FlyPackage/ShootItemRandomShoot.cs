@@ -1,4 +1,3 @@
-using Com.Mygame;
 using System;
 using UnityEngine;
 

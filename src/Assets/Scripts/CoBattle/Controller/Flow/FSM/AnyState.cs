@@ -4,8 +4,6 @@ using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.FSM;
 using Assets.Scripts.CoBattle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Controller.Effect;
-using Assets.Scripts.Battle.Controller.Strategy;
 
 using Battle = Assets.Scripts.Battle;
 using BattleModel = Assets.Scripts.Battle.Model.BattleModel;

@@ -5,21 +5,12 @@ using Assets.Scripts.Battle;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Controller.FSM;
-using Assets.Scripts.Battle.Controller.Strategy;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.Manager;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.CoBattle.Controller.Net;
 using Assets.Scripts.CoBattle.Model;
-using Assets.Scripts.CoBattle.Model.Const;
-using SimpleJson = Assets.Scripts.Framework.Tools.SimpleJson;
-using Assets.Scripts.CoBattle.Service;
 using Assets.Scripts.CoBattle.View;
 using Packet;
-using Assets.Scripts.Framework.Utils.Singleton;
-using Assets.Scripts.Battle.Controller.Strategy.FSM;
-using TeldatiaClient.Controller;
-using TeldatiaClient.View;
 
 namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
 {

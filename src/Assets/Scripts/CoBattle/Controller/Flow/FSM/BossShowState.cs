@@ -5,23 +5,13 @@ using Assets.Scripts.Battle;
 using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Controller.FSM;
-using Assets.Scripts.Battle.Controller.Strategy;
-using Assets.Scripts.Battle.Controller.Strategy.FSM;
 using Assets.Scripts.Battle.Event;
-using Assets.Scripts.Battle.Manager;
 using Assets.Scripts.Battle.Model;
-using Assets.Scripts.Battle.View.Manager;
 using Assets.Scripts.CoBattle.Controller.Net;
 using Assets.Scripts.CoBattle.Model;
-using Assets.Scripts.CoBattle.Model.Const;
-using SimpleJson = Assets.Scripts.Framework.Tools.SimpleJson;
-using Assets.Scripts.CoBattle.Service;
 using Assets.Scripts.CoBattle.View;
 using Packet;
-using Assets.Scripts.Framework.Utils.Singleton;
 
-using TeldatiaClient.Controller;
-using TeldatiaClient.View;
 
 namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
 {

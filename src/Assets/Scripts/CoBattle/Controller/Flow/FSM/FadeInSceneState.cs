@@ -4,11 +4,7 @@ using Assets.Scripts.Battle.Controller;
 using Assets.Scripts.Battle.Controller.FSM;
 using Assets.Scripts.CoBattle.Controller;
 using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Controller.Effect;
-using Assets.Scripts.Battle.Controller.Strategy;
-using Assets.Scripts.Battle.View.Controller;
 using Assets.Scripts.Battle.View.BattleUI;
-using Assets.Scripts.Battle.View.Prefab;
 using Battle = Assets.Scripts.Battle;
 using BattleModel = Assets.Scripts.Battle.Model.BattleModel;
 

@@ -7,7 +7,6 @@ using Assets.Scripts.Battle.Controller.FSM;
 using UnityEngine;
 using System.Collections;
 
-using Assets.Scripts.Battle.Controller.GroupBehaviourPackage;
 namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
 {
     public class RoundStartState : FlowFSMState<CoBattleController>

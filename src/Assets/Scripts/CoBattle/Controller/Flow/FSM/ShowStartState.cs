@@ -3,7 +3,6 @@ using Assets.Scripts.Battle.Controller.FSM;
 using Assets.Scripts.Battle.Event;
 using Assets.Scripts.Battle.Model;
 using Assets.Scripts.Battle.View.BattleUI;
-using Assets.Scripts.Battle.View.GUIPrefab;
 using UnityEngine;
 using System.Collections;
 namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
