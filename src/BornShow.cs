@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityStandardAssets.ImageEffects;
+using Assets.Scripts.Battle.Model;
 
 /// <summary>
 /// Boss entrance sequence: pauses the battle, plays an optional camera prefab and a 2D banner, then
