@@ -1,4 +1,3 @@
-using static Constants;
 using Packet;
 using System;
 using UnityEngine;
