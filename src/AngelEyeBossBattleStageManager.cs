@@ -253,7 +253,7 @@ public class AngelEyeBossBattleStageManager : StageManager
 
 
         var enemyCount = ActorManager.instance.GetInStageEnemyList();
-        int deadState = (int)Assets.Scripts.Battle.Controller.Base.BaseFSM.FsmState.DeadState;
+        int deadState = (int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.DeadState;
 
         // The enemy list is recounted every frame. A boss found in its dead state ends the wait
         // through the death show, whatever the count.
