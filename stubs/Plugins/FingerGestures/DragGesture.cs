@@ -1,0 +1,4 @@
+// Stand-in for FingerGestures: a drag.
+public class DragGesture : GestureEvent
+{
+}

@@ -1,0 +1,5 @@
+// Stand-in for FingerGestures: the event raised while a finger moves.
+public class FingerMotionEvent : FingerEvent
+{
+	public FingerMotionPhase Phase;
+}

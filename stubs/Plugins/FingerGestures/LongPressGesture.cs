@@ -1,0 +1,4 @@
+// Stand-in for FingerGestures: a recognized long press.
+public class LongPressGesture : GestureEvent
+{
+}

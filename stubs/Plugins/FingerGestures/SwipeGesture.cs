@@ -1,0 +1,4 @@
+// Stand-in for FingerGestures: a recognized swipe.
+public class SwipeGesture : GestureEvent
+{
+}

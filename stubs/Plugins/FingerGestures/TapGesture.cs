@@ -1,0 +1,4 @@
+// Stand-in for FingerGestures: a recognized tap.
+public class TapGesture : GestureEvent
+{
+}
