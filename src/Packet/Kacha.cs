@@ -1043,4 +1043,56 @@ namespace Packet
 			set { _rewardAmount = value; }
 		}
 	}
+
+	/// <summary>
+	/// Names the kacha pools. KachaDetail.kachaType carries one of these values as an int.
+	/// </summary>
+	[Serializable]
+	[ProtoContract(Name = "Kacha")]
+	public class Kacha : IExtensible
+	{
+		private IExtension extensionObject;
+
+		IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+		{
+			return Extensible.GetExtensionObject(ref extensionObject, createIfMissing);
+		}
+
+		[ProtoContract(Name = "KachaType")]
+		public enum KachaType
+		{
+			[ProtoEnum(Name = "FIRST_CHARACTOR", Value = 1)]
+			FIRST_CHARACTOR = 1,
+			[ProtoEnum(Name = "PURE_MONEY_21", Value = 2)]
+			PURE_MONEY_21 = 2,
+			[ProtoEnum(Name = "PURE_MONEY_49", Value = 3)]
+			PURE_MONEY_49 = 3,
+			[ProtoEnum(Name = "FIRST_EIQUIPMENT", Value = 4)]
+			FIRST_EIQUIPMENT = 4,
+			[ProtoEnum(Name = "FIRST_EIQUIPMENT_WEAPON", Value = 5)]
+			FIRST_EIQUIPMENT_WEAPON = 5,
+			[ProtoEnum(Name = "FIRST_EIQUIPMENT_FU", Value = 6)]
+			FIRST_EIQUIPMENT_FU = 6,
+			[ProtoEnum(Name = "FIRST_EIQUIPMENT_BOOK", Value = 7)]
+			FIRST_EIQUIPMENT_BOOK = 7,
+			[ProtoEnum(Name = "FIRST_EIQUIPMENT_ACC", Value = 8)]
+			FIRST_EIQUIPMENT_ACC = 8,
+			[ProtoEnum(Name = "COMMON_MONEY", Value = 9)]
+			COMMON_MONEY = 9,
+			[ProtoEnum(Name = "FRIEND", Value = 10)]
+			FRIEND = 10,
+			[ProtoEnum(Name = "FRIEND_2", Value = 11)]
+			FRIEND_2 = 11,
+			[ProtoEnum(Name = "CIRCLE", Value = 12)]
+			CIRCLE = 12,
+			[ProtoEnum(Name = "GODDESS", Value = 13)]
+			GODDESS = 13,
+			[ProtoEnum(Name = "ORIGIN", Value = 14)]
+			ORIGIN = 14,
+			[ProtoEnum(Name = "SEX", Value = 15)]
+			SEX = 15,
+			[ProtoEnum(Name = "UNION", Value = 16)]
+			UNION = 16
+		}
+	}
 }

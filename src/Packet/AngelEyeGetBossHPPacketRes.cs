@@ -1,0 +1,26 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"AngelEyeGetBossHPPacketRes")]
+    public class AngelEyeGetBossHPPacketRes : global::ProtoBuf.IExtensible
+    {
+        private long _bossHp;
+        private int _errorCode;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"bossHp", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public long bossHp
+        {
+            get { return _bossHp; }
+            set { _bossHp = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"errorCode", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int errorCode
+        {
+            get { return _errorCode; }
+            set { _errorCode = value; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

@@ -1,0 +1,26 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"ArenaEndFightPacket")]
+    public class ArenaEndFightPacket : global::ProtoBuf.IExtensible
+    {
+        private long _battleId;
+        private int _winner;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"battleId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public long battleId
+        {
+            get { return _battleId; }
+            set { _battleId = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"winner", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int winner
+        {
+            get { return _winner; }
+            set { _winner = value; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

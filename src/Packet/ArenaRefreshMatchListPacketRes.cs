@@ -1,0 +1,33 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"ArenaRefreshMatchListPacketRes")]
+    public class ArenaRefreshMatchListPacketRes : global::ProtoBuf.IExtensible
+    {
+        private int _errorCode;
+        private readonly global::System.Collections.Generic.List<global::Packet.ChartsPlayerInfo> _matchTeamList = new global::System.Collections.Generic.List<global::Packet.ChartsPlayerInfo>();
+        private long _nextRefreshTime;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"errorCode", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int errorCode
+        {
+            get { return _errorCode; }
+            set { _errorCode = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(2, Name = @"matchTeamList", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::System.Collections.Generic.List<global::Packet.ChartsPlayerInfo> matchTeamList
+        {
+            get { return _matchTeamList; }
+        }
+
+        [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"nextRefreshTime", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public long nextRefreshTime
+        {
+            get { return _nextRefreshTime; }
+            set { _nextRefreshTime = value; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

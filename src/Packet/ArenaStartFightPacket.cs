@@ -1,0 +1,25 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"ArenaStartFightPacket")]
+    public class ArenaStartFightPacket : global::ProtoBuf.IExtensible
+    {
+        private readonly global::System.Collections.Generic.List<long> _partnerIds = new global::System.Collections.Generic.List<long>();
+        private int _playerId;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, Name = @"partnerIds", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public global::System.Collections.Generic.List<long> partnerIds
+        {
+            get { return _partnerIds; }
+        }
+
+        [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"playerId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int playerId
+        {
+            get { return _playerId; }
+            set { _playerId = value; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"GetAchievementRewardPacket")]
+    public class GetAchievementRewardPacket : global::ProtoBuf.IExtensible
+    {
+        private long _id;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"id", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public long id
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

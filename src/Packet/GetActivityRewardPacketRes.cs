@@ -1,0 +1,43 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"GetActivityRewardPacketRes")]
+    public class GetActivityRewardPacketRes : global::ProtoBuf.IExtensible
+    {
+        private int _errorCode;
+        private global::Packet.Acquisition _items = null;
+        private int _vipExp;
+        private int _vipLv;
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"errorCode", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int errorCode
+        {
+            get { return _errorCode; }
+            set { _errorCode = value; }
+        }
+
+        [global::System.ComponentModel.DefaultValue(null)]
+        [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name = @"items", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::Packet.Acquisition items
+        {
+            get { return _items; }
+            set { _items = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"vipExp", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int vipExp
+        {
+            get { return _vipExp; }
+            set { _vipExp = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name = @"vipLv", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int vipLv
+        {
+            get { return _vipLv; }
+            set { _vipLv = value; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

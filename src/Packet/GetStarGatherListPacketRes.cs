@@ -1,0 +1,25 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"GetStarGatherListPacketRes")]
+    public class GetStarGatherListPacketRes : global::ProtoBuf.IExtensible
+    {
+        private int _errorCode;
+        private readonly global::System.Collections.Generic.List<global::Packet.StarGather> _startGatherList = new global::System.Collections.Generic.List<global::Packet.StarGather>();
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"errorCode", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int errorCode
+        {
+            get { return _errorCode; }
+            set { _errorCode = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(2, Name = @"startGatherList", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::System.Collections.Generic.List<global::Packet.StarGather> startGatherList
+        {
+            get { return _startGatherList; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}

@@ -1,0 +1,25 @@
+namespace Packet
+{
+    [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"LeagueEatFeastPacketRes")]
+    public class LeagueEatFeastPacketRes : global::ProtoBuf.IExtensible
+    {
+        private int _errorCode;
+        private readonly global::System.Collections.Generic.List<global::Packet.Pack> _point = new global::System.Collections.Generic.List<global::Packet.Pack>();
+        private global::ProtoBuf.IExtension extensionObject;
+
+        [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"errorCode", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int errorCode
+        {
+            get { return _errorCode; }
+            set { _errorCode = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(2, Name = @"point", DataFormat = global::ProtoBuf.DataFormat.Default)]
+        public global::System.Collections.Generic.List<global::Packet.Pack> point
+        {
+            get { return _point; }
+        }
+        global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+        { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+    }
+}
