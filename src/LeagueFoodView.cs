@@ -332,7 +332,7 @@ public class LeagueFoodView : MonoBehaviour {
 			}
 			else
 			{
-				if (dataModule.leagueService.SelfClass == Packet.LeagueMemberInfo.LeagueMemberClass.Normal)
+				if (dataModule.leagueService.SelfClass == Packet.LeagueMemberInfo.LeagueMemberClass.NORMAL)
 				{
 					setCloseAndTodayEndStatic(dataModule.GetGameText("LEAGUE_FOOD_NOT_OPEN"));
 					CloseGameObject.SetActive(true);
@@ -347,7 +347,7 @@ public class LeagueFoodView : MonoBehaviour {
 		{
 			if (dataModule.leagueService.HadFinishedEating)
 			{
-				if (dataModule.leagueService.SelfClass == Packet.LeagueMemberInfo.LeagueMemberClass.Normal)
+				if (dataModule.leagueService.SelfClass == Packet.LeagueMemberInfo.LeagueMemberClass.NORMAL)
 				{
 					FloatingMessage.OpenByResources(dataModule.GetGameText("LEAGUE_FEAST_EAT_ALREADY_MESSAGE"));
 					setFeastStatic();
@@ -369,7 +369,7 @@ public class LeagueFoodView : MonoBehaviour {
                 }
                 else
                 {
-					if (dataModule.leagueService.SelfClass == Packet.LeagueMemberInfo.LeagueMemberClass.Normal)
+					if (dataModule.leagueService.SelfClass == Packet.LeagueMemberInfo.LeagueMemberClass.NORMAL)
 					{
 						// The message follows whichever bound failed; exactly at FeastStartTime
 						// counts as not yet open.

@@ -5,7 +5,7 @@ namespace Packet
     {
         private long _id;
         private int _index;
-        private int _time;
+        private long _time;
         private int _type;
         private global::ProtoBuf.IExtension extensionObject;
 
@@ -24,7 +24,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"time", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public int time
+        public long time
         {
             get { return _time; }
             set { _time = value; }

@@ -194,5 +194,19 @@ namespace Packet
 		{
 			return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
 		}
+
+		/// <summary>
+		/// Chart types that the kacha screens look up; the detail's int type field carries one of these values.
+		/// </summary>
+		[ProtoBuf.ProtoContract(Name = @"Type")]
+		public enum Type
+		{
+			[ProtoBuf.ProtoEnum(Name = @"Kacha_1", Value = 1)]
+			Kacha_1 = 1,
+			[ProtoBuf.ProtoEnum(Name = @"Kacha_3", Value = 3)]
+			Kacha_3 = 3,
+			[ProtoBuf.ProtoEnum(Name = @"Kacha_4", Value = 4)]
+			Kacha_4 = 4
+		}
 	}
 }

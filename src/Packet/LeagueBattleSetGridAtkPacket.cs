@@ -106,5 +106,17 @@ namespace Packet
                 this._action = value;
             }
         }
+
+        /// <summary>
+        /// The int action field: an attack on the grid, or the lock taken before it.
+        /// </summary>
+        [ProtoBuf.ProtoContract(Name = @"Action")]
+        public enum Action
+        {
+            [ProtoBuf.ProtoEnum(Name = @"ATK", Value = 0)]
+            ATK = 0,
+            [ProtoBuf.ProtoEnum(Name = @"WILL_ATK", Value = 1)]
+            WILL_ATK = 1
+        }
     }
 }

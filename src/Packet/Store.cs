@@ -251,5 +251,25 @@ namespace Packet
             Guild = 5,
             Tutorial = 6,
         }
+
+        /// <summary>
+        /// The store a Store entry belongs to; its int type field carries one of these values.
+        /// </summary>
+        [ProtoBuf.ProtoContract(Name = @"Type")]
+        public enum Type
+        {
+            [ProtoBuf.ProtoEnum(Name = @"ChallengeArena", Value = 0)]
+            ChallengeArena = 0,
+            [ProtoBuf.ProtoEnum(Name = @"ChallengeTower", Value = 1)]
+            ChallengeTower = 1,
+            [ProtoBuf.ProtoEnum(Name = @"Guild", Value = 2)]
+            Guild = 2,
+            [ProtoBuf.ProtoEnum(Name = @"Dimension", Value = 3)]
+            Dimension = 3,
+            [ProtoBuf.ProtoEnum(Name = @"Adventureteam", Value = 4)]
+            Adventureteam = 4,
+            [ProtoBuf.ProtoEnum(Name = @"WaveInvasion", Value = 5)]
+            WaveInvasion = 5
+        }
     }
 }

@@ -361,5 +361,19 @@ namespace Packet
 			Mission,
 			Guild
 		}
+
+		/// <summary>
+		/// How buyCount limits a goods entry; its int limitStatus field carries one of these values.
+		/// </summary>
+		[ProtoBuf.ProtoContract(Name = @"LimitStatus")]
+		public enum LimitStatus
+		{
+			[ProtoBuf.ProtoEnum(Name = @"None", Value = 0)]
+			None = 0,
+			[ProtoBuf.ProtoEnum(Name = @"DailyLimit", Value = 1)]
+			DailyLimit = 1,
+			[ProtoBuf.ProtoEnum(Name = @"AccountLimit", Value = 2)]
+			AccountLimit = 2
+		}
 	}
 }
