@@ -38,6 +38,7 @@ namespace Packet
             get { return _threeStartTreasure; }
             set { _threeStartTreasure = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -30,6 +30,7 @@ namespace Packet
             get { return _gridDatas; }
             set { _gridDatas = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -33,6 +33,7 @@ namespace Packet
         {
             get { return _rewardPackets; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

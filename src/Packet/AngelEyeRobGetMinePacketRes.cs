@@ -45,6 +45,7 @@ namespace Packet
             get { return _robbedTimes; }
             set { _robbedTimes = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

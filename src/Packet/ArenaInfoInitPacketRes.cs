@@ -52,6 +52,7 @@ namespace Packet
             get { return _serverArenaId; }
             set { _serverArenaId = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -105,6 +105,7 @@ namespace Packet
             get { return _leaderTreasure; }
             set { _leaderTreasure = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

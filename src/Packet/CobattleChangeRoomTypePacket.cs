@@ -4,7 +4,7 @@ namespace Packet
     public class CobattleChangeRoomTypePacket : global::ProtoBuf.IExtensible
     {
         private int _roomId;
-        private CobattleChangeRoomTypePacket.RoomTypeEnum _roomType;
+        private global::Packet.CobattleChangeRoomTypePacket.RoomTypeEnum _roomType;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"roomId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
@@ -15,7 +15,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"roomType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public CobattleChangeRoomTypePacket.RoomTypeEnum roomType
+        public global::Packet.CobattleChangeRoomTypePacket.RoomTypeEnum roomType
         {
             get { return _roomType; }
             set { _roomType = value; }
@@ -29,6 +29,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"privateType", Value = 1)]
             privateType = 1
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

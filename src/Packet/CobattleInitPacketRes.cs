@@ -28,6 +28,7 @@ namespace Packet
             get { return _ticketAmount; }
             set { _ticketAmount = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -8,7 +8,7 @@ namespace Packet
         private int _index;
         private readonly global::System.Collections.Generic.List<global::Packet.CobattleMember> _members = new global::System.Collections.Generic.List<global::Packet.CobattleMember>();
         private int _roomId;
-        private CobattleJoinRoomPacketRes.RoomTypeEnum _roomType;
+        private global::Packet.CobattleJoinRoomPacketRes.RoomTypeEnum _roomType;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"cobattleMissionId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
@@ -46,7 +46,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(6, IsRequired = true, Name = @"roomType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public CobattleJoinRoomPacketRes.RoomTypeEnum roomType
+        public global::Packet.CobattleJoinRoomPacketRes.RoomTypeEnum roomType
         {
             get { return _roomType; }
             set { _roomType = value; }
@@ -60,6 +60,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"privateType", Value = 1)]
             privateType = 1
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -19,6 +19,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"ROOKIEMISSION", Value = 0)]
             ROOKIEMISSION = 0
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

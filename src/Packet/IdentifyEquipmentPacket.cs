@@ -4,7 +4,7 @@ namespace Packet
     public class IdentifyEquipmentPacket : global::ProtoBuf.IExtensible
     {
         private int _equipmentSid;
-        private IdentifyEquipmentPacket.IdentificationType _identificationType;
+        private global::Packet.IdentifyEquipmentPacket.IdentificationType _identificationType;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"equipmentSid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
@@ -15,7 +15,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"identificationType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public IdentifyEquipmentPacket.IdentificationType identificationType
+        public global::Packet.IdentifyEquipmentPacket.IdentificationType identificationType
         {
             get { return _identificationType; }
             set { _identificationType = value; }
@@ -29,6 +29,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"ADVANCED", Value = 1)]
             ADVANCED = 1
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

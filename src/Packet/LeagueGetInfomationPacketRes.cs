@@ -71,6 +71,7 @@ namespace Packet
             get { return _totalContribution; }
             set { _totalContribution = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -3,11 +3,11 @@ namespace Packet
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"LeagueGetTaskListPacket")]
     public class LeagueGetTaskListPacket : global::ProtoBuf.IExtensible
     {
-        private LeagueGetTaskListPacket.GetTaskType _getTaskType;
+        private global::Packet.LeagueGetTaskListPacket.GetTaskType _getTaskType;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"getTaskType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public LeagueGetTaskListPacket.GetTaskType getTaskType
+        public global::Packet.LeagueGetTaskListPacket.GetTaskType getTaskType
         {
             get { return _getTaskType; }
             set { _getTaskType = value; }
@@ -21,6 +21,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"REFRESH_WITH_DAIMOND", Value = 1)]
             REFRESH_WITH_DAIMOND = 1
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

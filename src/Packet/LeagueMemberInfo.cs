@@ -4,7 +4,7 @@ namespace Packet
     public class LeagueMemberInfo : global::ProtoBuf.IExtensible
     {
         private long _lastLoginTime;
-        private LeagueMemberInfo.LeagueMemberClass _leagueMemberClass;
+        private global::Packet.LeagueMemberInfo.LeagueMemberClass _leagueMemberClass;
         private int _lv;
         private string _nickname = "";
         private long _partnerId;
@@ -21,7 +21,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"leagueMemberClass", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public LeagueMemberInfo.LeagueMemberClass leagueMemberClass
+        public global::Packet.LeagueMemberInfo.LeagueMemberClass leagueMemberClass
         {
             get { return _leagueMemberClass; }
             set { _leagueMemberClass = value; }
@@ -82,6 +82,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"MEMBER", Value = 3)]
             MEMBER = 3
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -5,7 +5,7 @@ namespace Packet
     {
         private bool _isStudyResearch;
         private bool _isWorshiped;
-        private LeagueMyInfo.LeagueMemberClass _leagueMemberClass;
+        private global::Packet.LeagueMyInfo.LeagueMemberClass _leagueMemberClass;
         private int _remainTaskTimes;
         private global::ProtoBuf.IExtension extensionObject;
 
@@ -24,7 +24,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"leagueMemberClass", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public LeagueMyInfo.LeagueMemberClass leagueMemberClass
+        public global::Packet.LeagueMyInfo.LeagueMemberClass leagueMemberClass
         {
             get { return _leagueMemberClass; }
             set { _leagueMemberClass = value; }
@@ -49,6 +49,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"MEMBER", Value = 3)]
             MEMBER = 3
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

@@ -4,7 +4,7 @@ namespace Packet
     public class LeagueStudyResearchPacket : global::ProtoBuf.IExtensible
     {
         private int _researchType;
-        private LeagueStudyResearchPacket.StudyType _studyType;
+        private global::Packet.LeagueStudyResearchPacket.StudyType _studyType;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"researchType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
@@ -15,7 +15,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name = @"studyType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public LeagueStudyResearchPacket.StudyType studyType
+        public global::Packet.LeagueStudyResearchPacket.StudyType studyType
         {
             get { return _studyType; }
             set { _studyType = value; }
@@ -31,6 +31,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"TYPE_3", Value = 2)]
             TYPE_3 = 2
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

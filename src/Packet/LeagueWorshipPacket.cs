@@ -3,11 +3,11 @@ namespace Packet
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"LeagueWorshipPacket")]
     public class LeagueWorshipPacket : global::ProtoBuf.IExtensible
     {
-        private LeagueWorshipPacket.WorshipType _type;
+        private global::Packet.LeagueWorshipPacket.WorshipType _type;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public LeagueWorshipPacket.WorshipType type
+        public global::Packet.LeagueWorshipPacket.WorshipType type
         {
             get { return _type; }
             set { _type = value; }
@@ -23,6 +23,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"TYPE_3", Value = 3)]
             TYPE_3 = 3
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

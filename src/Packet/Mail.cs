@@ -87,6 +87,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"MAIL_ATTACHED", Value = 2)]
             MAIL_ATTACHED = 2
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

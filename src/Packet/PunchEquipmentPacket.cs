@@ -5,7 +5,7 @@ namespace Packet
     {
         private int _equipmentSid;
         private int _holeIndex;
-        private PunchEquipmentPacket.PunchType _punchType;
+        private global::Packet.PunchEquipmentPacket.PunchType _punchType;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"equipmentSid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
@@ -23,7 +23,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"punchType", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public PunchEquipmentPacket.PunchType punchType
+        public global::Packet.PunchEquipmentPacket.PunchType punchType
         {
             get { return _punchType; }
             set { _punchType = value; }
@@ -39,6 +39,7 @@ namespace Packet
             [global::ProtoBuf.ProtoEnum(Name = @"LEGEND", Value = 2)]
             LEGEND = 2
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }

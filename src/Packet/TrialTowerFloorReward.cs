@@ -21,6 +21,7 @@ namespace Packet
             get { return _rewardPackage; }
             set { _rewardPackage = value; }
         }
+
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
         { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }
