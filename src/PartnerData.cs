@@ -114,4 +114,21 @@ public class PartnerData
     public int shieldRecoverValue;
 
     public float shieldRecoverSpeed;
+
+    /// <summary>
+    /// Ability types as PartnerService.GetPartnerAbilityTypeName takes them, in the order of the
+    /// ability columns.
+    /// </summary>
+    public const int PHYSICAL_ATK = 1;
+    public const int MAGIC_ATK = 2;
+    public const int PHYSICAL_DEF = 3;
+    public const int MAGIC_DEF = 4;
+    public const int CRI = 5;
+    public const int ATK_SPEED = 6;
+    public const int HIT = 7;
+    public const int DODGE = 8;
+    public const int HP = 9;
+    public const int SP_MAX = 10;
+    public const int MOVE_SPEED = 11;
+    public const int RESISTANT = 12;
 }

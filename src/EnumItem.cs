@@ -1,0 +1,7 @@
+/// <summary>
+/// ItemData.type values that GUIModule filters the bag by (see Constants.ItemType).
+/// </summary>
+public enum EnumItem
+{
+    Equip = 8,
+}
