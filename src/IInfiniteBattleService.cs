@@ -25,7 +25,7 @@ public interface IInfiniteBattleService
   /// </summary>
   /// <param name="getState">Get state.</param>
   /// <param name="callback">Callback.</param>
-  void GetInitInfo(InfiniteBattleService.InfoState getState, Action<int> callback);
+  void GetInitInfo(InfiniteBattleService.InfoState getState, Action<int> callback = null);
 
   /// <summary>
   /// Gets the week rank.
