@@ -85,7 +85,7 @@ public class LoopScrollView : MonoBehaviour
 		return itemList;
 	}
 
-	public void Show<T> (GameObject prefab, int showMaxCount, List<T> data, OnItemClick onItemClick, string tipText = "")
+	public void Show<T> (GameObject prefab, int showMaxCount, List<T> data, OnItemClick onItemClick = null, string tipText = "")
 	{
 		Show (prefab, showMaxCount, data, onItemClick, Vector2.zero, tipText);
 	}

@@ -1,0 +1,99 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Base of the endless battle's stage info panes: the stage's name and rounds, its boss, its
+/// monsters and the partners it recommends, and the button that starts the fight. Subclasses wire
+/// the buttons in SetupButton.
+/// </summary>
+public class InfiniteBattleInfoView : MonoBehaviour
+{
+	[Tooltip("關卡名稱")]
+	public UILabel StageName;
+	[Tooltip("最高回合")]
+	public UILabel MaxRound;
+	[Tooltip("回合範圍")]
+	public UILabel RoundText;
+	[Tooltip("頭目資訊")]
+	public InfiniteMonsterInfo BossInfo;
+	[Tooltip("出戰按鈕")]
+	public UIButton GoFightButton;
+	[Tooltip("推薦角色按鈕")]
+	public UIButton recommendButton;
+
+	[Tooltip("怪物列表")]
+	public LoopScrollView monsterList;
+	[Tooltip("怪物列表項目")]
+	public GameObject monsterItem;
+	[Tooltip("推薦角色列表")]
+	public LoopScrollView heroList;
+	[Tooltip("推薦角色列表項目")]
+	public GameObject heroItem;
+	[Tooltip("推薦角色窗格")]
+	public GameObject recommendPane;
+
+	[Tooltip("列表顯示數量")]
+	public int listShowCount = 4;
+
+	protected IInfiniteBattleService infiniteService
+	{
+		get { return TeldatiaModuleManager.dataModule.infiniteService; }
+	}
+
+	protected virtual void Awake()
+	{
+		SetupButton();
+	}
+
+	/// <summary>
+	/// Makes the stage the one the battle is about, and waits a frame so the panes that read it
+	/// see the new stage.
+	/// </summary>
+	protected IEnumerator UpdateBossData(InfiniteStageData infiniteStageData)
+	{
+		infiniteService.infiniteStageData = infiniteStageData;
+		if (GoFightButton != null)
+		{
+			Collider collider = GoFightButton.GetComponent<Collider>();
+			if (collider != null)
+			{
+				collider.enabled = true;
+			}
+		}
+		yield return null;
+	}
+
+	protected void SetupMonsterList(InfiniteStageData infiniteStageData)
+	{
+		if (monsterList == null)
+		{
+			return;
+		}
+		monsterList.Show(monsterItem, listShowCount, infiniteService.GetMonsterDataList(infiniteStageData));
+	}
+
+	protected void SetupHeroList(InfiniteStageData infiniteStageData)
+	{
+		if (heroList == null)
+		{
+			return;
+		}
+		heroList.Show(heroItem, listShowCount, infiniteService.GetRecommendPartners(infiniteStageData));
+	}
+
+	/// <summary>
+	/// Shows or hides the recommended partners.
+	/// </summary>
+	public void OnRecommendClick()
+	{
+		if (recommendPane != null)
+		{
+			recommendPane.SetActive(!recommendPane.activeSelf);
+		}
+	}
+
+	[ContextMenu("自動設定按鈕事件")]
+	public virtual void SetupButton()
+	{
+	}
+}
