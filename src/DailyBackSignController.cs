@@ -18,7 +18,12 @@ public class DailyBackSignController : UIGetSaveData
 
     public override void UpdateData()
     {
+        // Without a stored cost, the cost of the next back-sign is shown.
         BackSignCostData data = GetData<BackSignCostData>();
+        if (data == null && DailyRewardManager.Instance != null)
+        {
+            data = DailyRewardManager.Instance.GetNextBackSignCost();
+        }
         if (data == null)
         {
             ClearData();
