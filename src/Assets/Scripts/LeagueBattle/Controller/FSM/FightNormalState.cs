@@ -73,7 +73,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             screenView.Open();
             // Only the first entry from the start state loads partner data and the grid init;
             // later entries refresh the team tip only.
-            if (preState.ID == StateID.StartState)
+            if (preState.ID == StateID.InitState)
             {
                 Action action = delegate
                 {
