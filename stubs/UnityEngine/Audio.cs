@@ -135,6 +135,17 @@ namespace UnityEngine
 		{
 		}
 
+		// No sound is played, so the output is silence.
+		public void GetOutputData(float[] samples, int channel)
+		{
+			System.Array.Clear(samples, 0, samples.Length);
+		}
+
+		public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
+		{
+			System.Array.Clear(samples, 0, samples.Length);
+		}
+
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{
 		}
@@ -142,6 +153,16 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
 		}
+	}
+
+	public enum FFTWindow
+	{
+		Rectangular,
+		Triangle,
+		Hamming,
+		Hanning,
+		Blackman,
+		BlackmanHarris
 	}
 
 	public enum AudioRolloffMode

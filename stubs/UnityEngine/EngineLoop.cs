@@ -43,6 +43,12 @@ namespace UnityEngine
 		// Length of one frame in unscaled seconds (30 frames a second by default).
 		public static float FrameDeltaTime = 1f / 30f;
 
+		// When true, each frame lasts at least FrameDeltaTime of wall-clock time (the loop sleeps the rest), so that
+		// network replies and other threads keep pace with the game's clock. Off by default: frames run at full speed.
+		public static bool Paced;
+
+		private static readonly System.Diagnostics.Stopwatch s_FrameWatch = new System.Diagnostics.Stopwatch();
+
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; internal set; }
 
@@ -67,6 +73,15 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
+			if (Paced && s_FrameWatch.IsRunning)
+			{
+				int rest = (int)(FrameDeltaTime * 1000f - s_FrameWatch.ElapsedMilliseconds);
+				if (rest > 0)
+				{
+					System.Threading.Thread.Sleep(rest);
+				}
+			}
+			s_FrameWatch.Restart();
 			Time.BeginFrame(FrameDeltaTime);
 			List<Action> before;
 			lock (s_BeforeFrame)
