@@ -4,9 +4,7 @@ using Assets.Scripts.LeagueBattle.Model;
 using Assets.Scripts.LeagueBattle.View;
 using Assets.Scripts.LeagueBattle.View.GridMap;
 using Packet;
-using LeagueBattleData;
 using Util;
-using TeldatiaGame;
 using UnityEngine;
 
 namespace Assets.Scripts.LeagueBattle.Controller.FSM
@@ -73,7 +71,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             screenView.Open();
             // Only the first entry from the start state loads partner data and the grid init;
             // later entries refresh the team tip only.
-            if (preState.ID == StateID.StartState)
+            if (preState.ID == StateID.InitState)
             {
                 Action action = delegate
                 {
