@@ -16,7 +16,6 @@ public class UIButton : UIButtonColor
 	[SerializeField] string mDisabledSprite;
 
 	bool mIsEnabled = true;
-	UISprite mSprite;
 
 	public override bool isEnabled
 	{
@@ -83,8 +82,8 @@ public class UIButton : UIButtonColor
 	protected override void OnInit()
 	{
 		base.OnInit();
-		mSprite = mWidget as UISprite;
-		if (mSprite != null && string.IsNullOrEmpty(mNormalSprite)) mNormalSprite = mSprite.spriteName;
+		var sprite = mWidget as UISprite;
+		if (sprite != null && string.IsNullOrEmpty(mNormalSprite)) mNormalSprite = sprite.spriteName;
 	}
 
 	public override void SetState(State state, bool instant)
@@ -102,9 +101,10 @@ public class UIButton : UIButtonColor
 	/// <summary>Shows the state's sprite, or the normal one when the state has none.</summary>
 	protected void SetSprite(string sp)
 	{
-		if (mSprite == null) return;
+		var sprite = mWidget as UISprite;
+		if (sprite == null) return;
 		if (string.IsNullOrEmpty(sp)) sp = mNormalSprite;
-		if (!string.IsNullOrEmpty(sp)) mSprite.spriteName = sp;
+		if (!string.IsNullOrEmpty(sp)) sprite.spriteName = sp;
 	}
 
 	/// <summary>Runs the onClick list, with <see cref="current"/> set to this button.</summary>

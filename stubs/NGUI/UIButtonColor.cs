@@ -18,6 +18,7 @@ public class UIButtonColor : UIWidgetContainer
 	public float duration = 0.2f;
 
 	protected Color mDefaultColor;
+	protected bool mDefaultColorSet = false;
 	protected bool mInitDone = false;
 	protected UIWidget mWidget;
 	protected State mState = State.Normal;
@@ -34,6 +35,7 @@ public class UIButtonColor : UIWidgetContainer
 		{
 			if (!mInitDone) OnInit();
 			mDefaultColor = value;
+			mDefaultColorSet = true;
 			if (mState == State.Normal && mWidget != null) mWidget.color = value;
 		}
 	}
@@ -64,8 +66,13 @@ public class UIButtonColor : UIWidgetContainer
 
 	public virtual void SetState(State state, bool instant)
 	{
-		// The widget may have been added after the button.
-		if (!mInitDone || mWidget == null) OnInit();
+		if (!mInitDone) OnInit();
+		else if (mWidget == null)
+		{
+			// The widget may have been added after the button; its colour is then the normal one.
+			mWidget = GetComponent<UIWidget>();
+			if (mWidget != null && !mDefaultColorSet) mDefaultColor = mWidget.color;
+		}
 		mState = state;
 		if (mWidget == null) return;
 		switch (state)
