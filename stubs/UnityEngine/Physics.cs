@@ -163,6 +163,23 @@ namespace UnityEngine
 		{
 		}
 
+		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public bool SweepTest(Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return false;
+		}
+
+		public RaycastHit[] SweepTestAll(Vector3 direction, float maxDistance)
+		{
+			return new RaycastHit[0];
+		}
+
 		public bool IsSleeping()
 		{
 			return m_Sleeping;

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Texture2D. Pixels are kept in memory; LoadImage reads the size of a PNG or JPEG
 // (the picture itself is not decoded, since nothing is drawn here).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -125,6 +126,99 @@ namespace UnityEngine
 		{
 			Init(width, height);
 			return true;
+		}
+
+		public Rect[] PackTextures(Texture2D[] textures, int padding)
+		{
+			return PackTextures(textures, padding, 2048, false);
+		}
+
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
+		{
+			return PackTextures(textures, padding, maximumAtlasSize, false);
+		}
+
+		// Packs the textures in rows (tallest first) into this texture, which takes the smallest power-of-two size
+		// that holds them (at most maximumAtlasSize, scaled down beyond it). The same texture given twice is
+		// packed once. Gives each input's place in UV coordinates (0..1), in input order.
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize, bool makeNoLongerReadable)
+		{
+			Dictionary<Texture2D, RectInt> places = new Dictionary<Texture2D, RectInt>();
+			List<Texture2D> unique = new List<Texture2D>();
+			foreach (Texture2D t in textures)
+			{
+				if (t != null && !unique.Contains(t))
+				{
+					unique.Add(t);
+				}
+			}
+			unique.Sort((a, b) => b.height != a.height ? b.height.CompareTo(a.height) : b.width.CompareTo(a.width));
+			int size = 1;
+			while (true)
+			{
+				places.Clear();
+				int x = 0, y = 0, rowHeight = 0;
+				bool fits = true;
+				foreach (Texture2D t in unique)
+				{
+					if (x > 0 && x + t.width > size)
+					{
+						x = 0;
+						y += rowHeight + padding;
+						rowHeight = 0;
+					}
+					if (t.width > size || y + t.height > size)
+					{
+						fits = false;
+						break;
+					}
+					places[t] = new RectInt(x, y, t.width, t.height);
+					x += t.width + padding;
+					rowHeight = Math.Max(rowHeight, t.height);
+				}
+				if (fits || size >= 8192)
+				{
+					break;
+				}
+				size *= 2;
+			}
+			int atlas = Math.Min(size, Math.Max(1, maximumAtlasSize));
+			float scale = (float)atlas / size;
+			Init(atlas, atlas);
+			foreach (KeyValuePair<Texture2D, RectInt> kv in places)
+			{
+				if (scale == 1f)
+				{
+					Color32[] src = kv.Key.m_Pixels;
+					for (int row = 0; row < kv.Value.height; row++)
+					{
+						Array.Copy(src, row * kv.Value.width, m_Pixels, (kv.Value.y + row) * atlas + kv.Value.x, kv.Value.width);
+					}
+				}
+			}
+			Rect[] rects = new Rect[textures.Length];
+			for (int i = 0; i < textures.Length; i++)
+			{
+				RectInt r;
+				if (textures[i] != null && places.TryGetValue(textures[i], out r))
+				{
+					rects[i] = new Rect((float)r.x / size, (float)r.y / size, (float)r.width / size, (float)r.height / size);
+				}
+			}
+			return rects;
+		}
+
+		private struct RectInt
+		{
+			public int x, y, width, height;
+
+			public RectInt(int x, int y, int width, int height)
+			{
+				this.x = x;
+				this.y = y;
+				this.width = width;
+				this.height = height;
+			}
 		}
 
 		public void ReadPixels(Rect source, int destX, int destY)
