@@ -156,6 +156,28 @@ namespace UnityEngine
 			return cond();
 		}
 
+		// Back to an empty world, for a fresh start (tests): every game object is destroyed now (OnDisable/OnDestroy
+		// run), and the pending coroutines, invokes, destroys and scene loads are dropped. Time keeps running.
+		public static void Reset()
+		{
+			foreach (GameObject go in GameObject.AllSnapshot())
+			{
+				if (go && (object)go.transform.parent == null)
+				{
+					SafeRun(() => Object.DestroyImmediate(go));
+				}
+			}
+			s_Behaviours.Clear();
+			s_Coroutines.Clear();
+			s_Invokes.Clear();
+			s_Destroys.Clear();
+			lock (s_BeforeFrame)
+			{
+				s_BeforeFrame.Clear();
+			}
+			QuitRequested = false;
+		}
+
 		internal static void Register(MonoBehaviour mb)
 		{
 			s_Behaviours.Add(mb);

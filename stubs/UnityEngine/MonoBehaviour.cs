@@ -122,12 +122,12 @@ namespace UnityEngine
 			return FindMessage(GetType(), methodName, 0) != null;
 		}
 
-		private static readonly Dictionary<string, MethodInfo> s_Messages = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> s_Messages = new Dictionary<(Type, string, int), MethodInfo>();
 
 		// argCount: 0 = no parameters only; 1 = one parameter (or none); -1 = none preferred, else one.
 		internal static MethodInfo FindMessage(Type type, string methodName, int argCount)
 		{
-			string key = type.AssemblyQualifiedName + ":" + methodName + ":" + argCount;
+			(Type, string, int) key = (type, methodName, argCount);
 			MethodInfo found;
 			lock (s_Messages)
 			{
