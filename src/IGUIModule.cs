@@ -137,7 +137,7 @@ public interface IGUIModule
 	/// Takes the server's boss battle result packet directly, so the caller must already hold the
 	/// response before switching views.
 	/// </summary>
-	void ChangeViewToAngelEyeBossBattleResult(AngelEyeBossBattleResultPacketRes resPacket);
+	void ChangeViewToAngelEyeBossBattleResult(Packet.AngelEyeBossBattleResultPacketRes resPacket);
 
 
 	/// <summary>

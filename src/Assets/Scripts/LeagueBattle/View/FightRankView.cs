@@ -5,6 +5,7 @@ using System.Linq;
 using Assets.Scripts.LeagueBattle.Event;
 using Assets.Scripts.LeagueBattle.Model;
 using Object = UnityEngine.Object;
+using UnityEngine;
 
 namespace Assets.Scripts.LeagueBattle.View
 {

@@ -3,6 +3,7 @@ using Packet;
 using System;
 using Assets.Scripts.LeagueBattle.Event;
 using Assets.Scripts.LeagueBattle.Controller.FSM;
+using UnityEngine;
 
 namespace Assets.Scripts.LeagueBattle.View
 {
