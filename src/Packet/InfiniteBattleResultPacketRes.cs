@@ -6,6 +6,7 @@ namespace Packet
         private readonly global::System.Collections.Generic.List<global::Packet.InfiniteCard> _cards = new global::System.Collections.Generic.List<global::Packet.InfiniteCard>();
         private float _ratio;
         private global::Packet.Pack _reward = null;
+        private int _errorCode;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, Name = @"cards", DataFormat = global::ProtoBuf.DataFormat.Default)]
@@ -27,6 +28,13 @@ namespace Packet
         {
             get { return _reward; }
             set { _reward = value; }
+        }
+
+        [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name = @"errorCode", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+        public int errorCode
+        {
+            get { return _errorCode; }
+            set { _errorCode = value; }
         }
 
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
