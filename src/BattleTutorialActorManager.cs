@@ -2,7 +2,6 @@ using System.Collections;
 
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
-using Packet;
 
 /// <summary>
 /// Actor manager of the first battle tutorial: its heroes are not the player's own, so they are
@@ -11,7 +10,7 @@ using Packet;
 /// </summary>
 public class BattleTutorialActorManager : ActorManager
 {
-    public override IEnumerator CreateTeamRoutine(Partner[] team = null)
+    public override IEnumerator CreateTeamRoutine(Packet.Partner[] team = null)
     {
         BattleTutorialView battleView = (BattleTutorialView)BattleView.instance;
 
