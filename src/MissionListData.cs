@@ -25,4 +25,29 @@ public class MissionListData
     /// Completion flag for the list, stored on the shared data row.
     /// </summary>
     public bool isCompleted;
+
+    /// <summary>
+    /// Kinds of list a country's nodes hold (type): the main story and its replay, the branch
+    /// stories and their replay, and the normal and difficult explorations (the same numbers as
+    /// Constants.MissionPlayerPrefs.MissionListType).
+    /// </summary>
+    public enum MissionListType
+    {
+        Story = 0,
+        Branch = 1,
+        BranchReset = 2,
+        Normal = 3,
+        Difficult = 4,
+        StoryReset = 5,
+    }
+
+    /// <summary>
+    /// Place of a list in its story chain (storyType): 1 is the list that clears the chapter.
+    /// </summary>
+    public enum MissionListStoryType
+    {
+        Normal = 0,
+        Last = 1,
+        Firest = 2,
+    }
 }

@@ -4,7 +4,7 @@ namespace CellularChessBoard.Algorithm
     {
         public static IMap Create(int rows, int columns)
         {
-            return null;
+            return new Map(rows, columns);
         }
     }
 }
