@@ -102,7 +102,7 @@ public class SmeltGemManager : MonoBehaviour
 
                 switch (resPacket.errorCode)
                 {
-                    case Packet.ErrorCodes.Ok:
+                    case Packet.ErrorCode.Ok:
                         TeldatiaModuleManager.dataModule.bagService.AddItems(resPacket.evoGem);
                         break;
 
