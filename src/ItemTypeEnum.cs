@@ -4,9 +4,9 @@
 /// </summary>
 public enum ItemTypeEnum
 {
-    HasGold_EXP = 17,
-    SetLock = 18,
-    HasAttrConsumable_CostHp = 21,
-    HasAttrConsumable_DelayCd = 22,
-    SpeedUp = 23,
+    HasGold_EXP = 22,
+    SetLock = 23,
+    HasAttrConsumable_CostHp = 24,
+    HasAttrConsumable_DelayCd = 25,
+    SpeedUp = 26,
 }

@@ -103,7 +103,7 @@ public class SystemTipWindow : FrontView
             // With no row given, any charts hint counts; a row checks only the message object it
             // has set, new charts first.
             case SystemIdEnum.CHARTS_ACTIVITY:
-                Charts.ChartsManager chartManager = TeldatiaModuleManager.dataModule.chartsService;
+                IChartsService chartManager = TeldatiaModuleManager.dataModule.chartsService;
                 if (inst == null)
                 {//既然啟動才檢查，就不需要兩項一起檢查.
                     return chartManager.CheckChartsHint();
