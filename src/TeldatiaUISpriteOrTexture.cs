@@ -10,7 +10,7 @@ public class TeldatiaUISpriteOrTexture : MonoBehaviour
     [Tooltip("不含語系的圖片名稱")]
     public string baseName;
 
-    private I18n? replacedI18n;
+    private Config.I18n? replacedI18n;
 
     /// <summary>
     /// Replaces the pictures of go and of its children, inactive ones included.
