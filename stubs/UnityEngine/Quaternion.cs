@@ -193,7 +193,7 @@ namespace UnityEngine
 				float ex, ey, ez;
 				float sx = Mathf.Clamp(-m12, -1f, 1f);
 				ex = (float)Math.Asin(sx);
-				if (Math.Abs(sx) < 0.9999f)
+				if (Math.Abs(sx) < 0.999999f)
 				{
 					ey = (float)Math.Atan2(m02, m22);
 					ez = (float)Math.Atan2(m10, m11);
