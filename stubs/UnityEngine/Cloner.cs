@@ -37,16 +37,19 @@ namespace UnityEngine
 				t.m_Parent = parent;
 				parent.m_Children.Add(t);
 				clone.m_Scene = parent.gameObject.m_Scene;
-				if (!worldPositionStays)
-				{
-					// Local values are kept as they were on the original.
-				}
-				else if (!position.HasValue)
+				// Without worldPositionStays the local values are kept as they were on the original.
+				if (worldPositionStays && !position.HasValue)
 				{
 					Transform src = sourceGo.transform;
 					t.position = src.position;
 					t.rotation = src.rotation;
 				}
+			}
+			else if (!position.HasValue && (object)sourceGo.transform.parent != null)
+			{
+				// A clone without parent stands where the original stands in the world.
+				t.localPosition = sourceGo.transform.position;
+				t.localRotation = sourceGo.transform.rotation;
 			}
 			if (position.HasValue)
 			{
