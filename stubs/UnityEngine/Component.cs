@@ -10,12 +10,20 @@ namespace UnityEngine
 
 		public GameObject gameObject
 		{
-			get { return m_GameObject; }
+			get
+			{
+				ThrowIfDestroyed();
+				return m_GameObject;
+			}
 		}
 
 		public Transform transform
 		{
-			get { return (object)m_GameObject == null ? null : m_GameObject.transform; }
+			get
+			{
+				ThrowIfDestroyed();
+				return (object)m_GameObject == null ? null : m_GameObject.transform;
+			}
 		}
 
 		public override string name

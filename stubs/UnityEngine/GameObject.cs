@@ -72,7 +72,11 @@ namespace UnityEngine
 
 		public Transform transform
 		{
-			get { return m_Transform; }
+			get
+			{
+				ThrowIfDestroyed();
+				return m_Transform;
+			}
 		}
 
 		public Scene scene
@@ -132,7 +136,8 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
-			if (m_Destroyed || m_ActiveSelf == value)
+			ThrowIfDestroyed();
+			if (m_ActiveSelf == value)
 			{
 				return;
 			}
@@ -206,10 +211,7 @@ namespace UnityEngine
 
 		internal Component AddComponentInternal(Type componentType, bool runAwake)
 		{
-			if (m_Destroyed)
-			{
-				return null;
-			}
+			ThrowIfDestroyed();
 			if (componentType == typeof(Transform))
 			{
 				return m_Transform;
@@ -249,6 +251,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
+			ThrowIfDestroyed();
 			foreach (Component c in m_Components)
 			{
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
@@ -634,27 +637,40 @@ namespace UnityEngine
 			}
 		}
 
+		// OnDestroy runs for the whole tree (children first) before any of it counts as destroyed.
 		private void DestroyTree()
 		{
-			foreach (Transform child in m_Transform.ChildrenSnapshot())
+			List<GameObject> tree = new List<GameObject>();
+			CollectTree(tree);
+			foreach (GameObject go in tree)
 			{
-				child.m_GameObject.DestroyTree();
-			}
-			for (int i = m_Components.Count - 1; i >= 0; i--)
-			{
-				Component c = m_Components[i];
-				MonoBehaviour mb = c as MonoBehaviour;
-				if ((object)mb != null && !mb.m_Destroyed)
+				for (int i = go.m_Components.Count - 1; i >= 0; i--)
 				{
-					mb.OnDestroying();
+					MonoBehaviour mb = go.m_Components[i] as MonoBehaviour;
+					if ((object)mb != null && !mb.m_Destroyed)
+					{
+						mb.OnDestroying();
+					}
 				}
 			}
-			foreach (Component c in m_Components)
+			foreach (GameObject go in tree)
 			{
-				c.m_Destroyed = true;
+				foreach (Component c in go.m_Components)
+				{
+					c.m_Destroyed = true;
+				}
+				go.m_Destroyed = true;
+				s_All.Remove(go);
 			}
-			m_Destroyed = true;
-			s_All.Remove(this);
+		}
+
+		private void CollectTree(List<GameObject> tree)
+		{
+			foreach (Transform child in m_Transform.m_Children)
+			{
+				child.m_GameObject.CollectTree(tree);
+			}
+			tree.Add(this);
 		}
 
 		internal override Object CloneSelf()

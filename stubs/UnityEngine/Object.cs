@@ -57,6 +57,15 @@ namespace UnityEngine
 			get { return !m_Destroyed; }
 		}
 
+		// What Unity does when a script goes on using an object it destroyed.
+		internal void ThrowIfDestroyed()
+		{
+			if (m_Destroyed)
+			{
+				throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+			}
+		}
+
 		private static bool CompareBaseObjects(Object a, Object b)
 		{
 			bool aNull = (object)a == null || a.m_Destroyed;
