@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.LeagueBattle.Model;
+using Assets.Scripts.LeagueBattle.Event;
 
 namespace Assets.Scripts.LeagueBattle.View
 {
