@@ -562,5 +562,10 @@ public enum PacketType
     VipBuyRewardPacket = 555,
     VipBuyRewardPacketRes = 556,
     VipGetInfoPacket = 557,
-    VipGetInfoPacketRes = 558
+    VipGetInfoPacketRes = 558,
+    GetBulletinUrlPacketRes = 559,
+    GetInviteAchievedCountPacketRes = 560,
+    InfiniteBattlePacketRes = 561,
+    InfiniteGetChartsPacketRes = 562,
+    InfiniteGetPlayerChartsPacketRes = 563
 }
