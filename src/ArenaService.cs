@@ -505,7 +505,7 @@ public class ArenaService : ServiceBase, IArenaService
 	public void SetupDefendTeam(long[] teamIds, Action<object> callback)
 	{
 		AddCallback("ArenaSetDefeatTeamPacketRes", callback);
-		TeldatiaModuleManager.playerPrefsModule.SetLongArray("DefendTeam", encrypt: true, teamIds);
+		TeldatiaModuleManager.playerPrefsModule.SetLongArray("DefendTeam", true, teamIds);
 		ArenaSetDefeatTeamPacket arenaSetDefeatTeamPacket = new ArenaSetDefeatTeamPacket();
 		arenaSetDefeatTeamPacket.partnerIds.AddRange(teamIds);
 		NetworkModule.SendPacketToServer(arenaSetDefeatTeamPacket, delegate(ArenaSetDefeatTeamPacketRes res)
@@ -516,12 +516,12 @@ public class ArenaService : ServiceBase, IArenaService
 
 	public void SetupDefendTeamNoSend(long[] teamIds)
 	{
-		TeldatiaModuleManager.playerPrefsModule.SetLongArray("DefendTeam", encrypt: true, teamIds);
+		TeldatiaModuleManager.playerPrefsModule.SetLongArray("DefendTeam", true, teamIds);
 	}
 
 	public long[] GetDefendTeamSelf()
 	{
-		return TeldatiaModuleManager.playerPrefsModule.GetLongArray("DefendTeam", -1L, 3L, encrypt: true);
+		return TeldatiaModuleManager.playerPrefsModule.GetLongArray("DefendTeam", -1L, 3L, true);
 	}
 
 	private void ReceiveSetupDefendTeam(ArenaSetDefeatTeamPacketRes resPacket)
@@ -531,12 +531,12 @@ public class ArenaService : ServiceBase, IArenaService
 
 	public void SetupAttackTeam(long[] attackTeam)
 	{
-		TeldatiaModuleManager.playerPrefsModule.SetLongArray("AttackTeam", encrypt: true, attackTeam);
+		TeldatiaModuleManager.playerPrefsModule.SetLongArray("AttackTeam", true, attackTeam);
 	}
 
 	public long[] GetAttackTeamIds()
 	{
-		return TeldatiaModuleManager.playerPrefsModule.GetLongArray("AttackTeam", -1L, 3L, encrypt: true);
+		return TeldatiaModuleManager.playerPrefsModule.GetLongArray("AttackTeam", -1L, 3L, true);
 	}
 
 	public Partner[] GetDefendTeam()
@@ -974,7 +974,7 @@ public class ArenaService : ServiceBase, IArenaService
 			NetworkModule.SendPacketToServer(arenaGetRankingRewardPacket, delegate(ArenaGetRankingRewardPacketRes res)
 			{
 				OnGetRankingRewardPacketRes(res);
-			}, respondInSameFrame: false);
+			}, false);
 		}
 	}
 

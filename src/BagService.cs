@@ -388,7 +388,7 @@ public class BagService : ServiceBase, IBagService
 		{
 			item = usedItem
 		};
-		base.View.SendPacketToServer(packet, delegate(UseItemPacketRes resPacket)
+		View.SendPacketToServer(packet, delegate(UseItemPacketRes resPacket)
 		{
 			// The bag is updated before the caller's callback so it sees the new amounts.
 			UseItemSuccess(usedItem, resPacket);
@@ -592,7 +592,7 @@ public class BagService : ServiceBase, IBagService
 		GetDoubleRewardPacket packet = new GetDoubleRewardPacket();
 		packet.packageIds.AddRange(from x in doublePackageList
 			select x.packageId);
-		base.View.SendPacketToServer(packet, onResponse, true);
+		View.SendPacketToServer(packet, onResponse, true);
 	}
 
 	public bool SetBagSystemHint()

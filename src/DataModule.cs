@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 
-public class DataModule : TeldatiaModule
+public class DataModule : TeldatiaModule, IDataModule
 {
     public string md5;
 

@@ -136,7 +136,7 @@ public class FriendInfoWindow : FrontView
 		{
 			playerId = playerID
 		};
-		SendPacketToServer(sendPacket, delegate(GetPlayerTeamInfoPacketRes resPacket)
+		View.SendPacketToServer(sendPacket, delegate(GetPlayerTeamInfoPacketRes resPacket)
 		{
 			Show(resPacket);
 		});
@@ -378,7 +378,7 @@ public class FriendInfoWindow : FrontView
 		{
 			id = thisFriend.id
 		};
-		SendPacketToServer(sendPacket, ReceiveInviteFriendPacketRes);
+		View.SendPacketToServer<InviteFriendPacketRes>(sendPacket, ReceiveInviteFriendPacketRes);
 	}
 
 	public void ReceiveInviteFriendPacketRes(InviteFriendPacketRes packetRes_)

@@ -228,7 +228,7 @@ public class HomepageView : View
 
     public IEnumerator ShowHomepageScene()
     {
-        StartCoroutine(TeldatiaModuleManager.audioMoule.PlayBGMRoutine("bgm_home", loop: false));
+        StartCoroutine(TeldatiaModuleManager.audioMoule.PlayBGMRoutine("bgm_home", playOneShot: false));
 
         // Hints, close states and store UI are refreshed only after the 3D scene has loaded, since
         // panels and buildings belong to it.

@@ -29,7 +29,7 @@ public interface IAssetModule
     /// </summary>
     IEnumerator LoadAsset<T>(string assetID, Action<T> endFunc) where T : UnityEngine.Object;
 
-    IEnumerator LoadAssets(string[] assetIds, Action<bool> endFunc);
+    IEnumerator LoadAssets(string[] assetIds, Action<bool> endFunc = null);
 
     /// <summary>
     /// Synchronous load from Resources, not from bundles.

@@ -308,7 +308,7 @@ public interface IGUIModule
   /// <summary>
   /// Changes the view to smelt system with parameter.
   /// </summary>
-  void ChangeViewToSmeltSystemWithParam(SmeltSystemEntrance.SmeltSystemTagEnum pageTag, int additionalId);
+  void ChangeViewToSmeltSystemWithParam(SmeltSystemEntrance.SmeltSystemTagEnum pageTag, int additionalId = -1);
 
   /// <summary>
   /// Changs the view to Equip Customize System.
@@ -318,7 +318,7 @@ public interface IGUIModule
   /// <summary>
   /// Changs the view to Equip Customize System with param.
   /// </summary>
-  void ChangeViewToEquipWarehouseSystemWithParam(EquipWarehouseSystem.EquipWarehouseTagEnum pageTag, int additionalId);
+  void ChangeViewToEquipWarehouseSystemWithParam(EquipWarehouseSystem.EquipWarehouseTagEnum pageTag, int additionalId = -1);
 
   /// <summary>
   /// The name is spelled "Chang" here; callers must match it exactly.

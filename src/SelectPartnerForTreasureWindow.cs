@@ -131,7 +131,7 @@ public class SelectPartnerForTreasureWindow : MonoBehaviour
     {
         // Partner is read from selectedPartner, so it must still be set when the compare window
         // calls back.
-        View.SendPacketToServer<ChangeTreasurePacketRes>(new ChangeTreasurePacket { partnerId = selectedPartner.id , treasureSid = treasure_.id }, OnReceiveChangeTreasurePacketToDo,sendSync:true);
+        View.SendPacketToServer<ChangeTreasurePacketRes>(new ChangeTreasurePacket { partnerId = selectedPartner.id , treasureSid = treasure_.id }, OnReceiveChangeTreasurePacketToDo,true);
     }
 
     private void OnReceiveChangeTreasurePacketToDo(ChangeTreasurePacketRes packetRes_)

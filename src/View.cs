@@ -55,7 +55,7 @@ public abstract class View : ViewAnchor
 	}
 
 	//用來替Home物件沒有指派時使用(沒有指派會給最上層物件GameObject，但是最上層沒有關掉，所以只有用來替Home物件)
-	public static void OpenHome(object param)
+	public static void OpenHome(object param = null)
 	{
 		currentChildView = ViewManager.Inst.CurrentView;
 		ViewManager.Inst.CurrentView.param = param;

@@ -89,12 +89,12 @@ public class ViewManager : MonoBehaviour
 	/// <summary>
 	/// 不自動關閉Loading畫面,由呼叫端自己動
 	/// </summary>
-	public static void LoadViewNonAutoCloseLoadingAni(string assetID, string childID, object param, System.Action endFunc)
+	public static void LoadViewNonAutoCloseLoadingAni(string assetID, string childID = null, object param = null, System.Action endFunc = null)
 	{
 		Inst.StartCoroutine(Inst.LoadView(assetID, childID, param, endFunc, false, true));
 	}
 
-	public static void LoadViewWithoutLoadingAni(string assetID, string childID, object param, System.Action endFunc)
+	public static void LoadViewWithoutLoadingAni(string assetID, string childID = null, object param = null, System.Action endFunc = null)
 	{
 		Inst.StartCoroutine(Inst.LoadView(assetID, childID, param, endFunc, false, false));
 	}

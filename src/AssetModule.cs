@@ -1,0 +1,235 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Assets by id. AssetTable (the soft update's AssetBundleData table) names the bundle of each id;
+/// an asset is looked for under Resources first ("AssetBundles/{bundle}/{id}", then "{id}"), then in
+/// its bundle through AssetBundleLoader. An id found nowhere gives null.
+/// </summary>
+public class AssetModule : TeldatiaModule, IAssetModule
+{
+    /// <summary>The table file of the soft update: AssetBundleData rows (assetId, bundleName).</summary>
+    public const string AssetTableFileName = "AssetBundleData.txt";
+
+    /// <summary>The bundle holding the AssetBundleManifest, as Unity names it after the build folder.</summary>
+    public const string ManifestBundleName = "AssetBundles";
+
+    /// <summary>Folder under Resources that mirrors the bundles.</summary>
+    public const string ResourcesFolder = "AssetBundles";
+
+    /// <summary>Loads from Resources, the way the assets are laid out before bundling.</summary>
+    private class ResourcesLoader : IAssetLoader
+    {
+        public IEnumerator Process(AssetReq req)
+        {
+            if (!string.IsNullOrEmpty(req.bundleName))
+            {
+                req.asset = Resources.Load(string.Format("{0}/{1}/{2}", ResourcesFolder, req.bundleName, req.assetName), req.type);
+            }
+            if (req.asset == null)
+            {
+                req.asset = Resources.Load(req.assetName, req.type);
+            }
+            yield break;
+        }
+
+        public void Clear()
+        {
+            Resources.UnloadUnusedAssets();
+        }
+    }
+
+    private IDictionary<string, AssetBundleData> assetTable;
+
+    private Dictionary<string, UnityEngine.Object> loaded = new Dictionary<string, UnityEngine.Object>();
+
+    private ResourcesLoader resourcesLoader = new ResourcesLoader();
+
+    private AssetBundleLoader bundleLoader;
+
+    /// <summary>Null until Initialize has read the table; callers wait on that.</summary>
+    public IDictionary<string, AssetBundleData> AssetTable
+    {
+        get { return assetTable; }
+    }
+
+    /// <summary>An asset already loaded under this id, else null.</summary>
+    public UnityEngine.Object this[string key]
+    {
+        get
+        {
+            UnityEngine.Object asset;
+            if (key != null && loaded.TryGetValue(key, out asset))
+            {
+                return asset;
+            }
+            return null;
+        }
+    }
+
+    public override IEnumerator Initialize()
+    {
+        TeldatiaThread.Initialize();
+
+        AssetBundleManifest manifest = null;
+        string manifestPath = Path.Combine(SoftUpdateManager.softUpdatesPath, ManifestBundleName);
+        if (File.Exists(manifestPath))
+        {
+            AssetBundle manifestBundle = AssetBundle.LoadFromFile(manifestPath);
+            if (manifestBundle != null)
+            {
+                manifest = manifestBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+            }
+        }
+        bundleLoader = new AssetBundleLoader(manifest, null);
+
+        Dictionary<string, AssetBundleData> table = new Dictionary<string, AssetBundleData>();
+        string text = TeldatiaAsset.GetSoftupdateText(AssetTableFileName);
+        if (!string.IsNullOrEmpty(text))
+        {
+            foreach (AssetBundleData data in TeldatiaTextParser.Parse<AssetBundleData>(text))
+            {
+                if (!string.IsNullOrEmpty(data.assetId))
+                {
+                    table[data.assetId] = data;
+                }
+            }
+        }
+        assetTable = table;
+        yield break;
+    }
+
+    public AssetWork CreateWork()
+    {
+        return new AssetWork(this);
+    }
+
+    public AssetReq<T> Parse<T>(string assetId) where T : UnityEngine.Object
+    {
+        return new AssetReq<T>(assetId, GetBundleName(assetId));
+    }
+
+    public IEnumerator LoadAsset(string assetID, Action<GameObject> endFunc)
+    {
+        return LoadAsset<GameObject>(assetID, endFunc);
+    }
+
+    public IEnumerator LoadAsset<T>(string assetID, Action<T> endFunc) where T : UnityEngine.Object
+    {
+        T asset = this[assetID] as T;
+        if (asset == null && !string.IsNullOrEmpty(assetID))
+        {
+            AssetReq<T> req = Parse<T>(assetID);
+            yield return TeldatiaThread.inst.StartCoroutine(Process(req));
+            asset = req.Asset;
+            if (asset != null)
+            {
+                loaded[assetID] = asset;
+            }
+            else
+            {
+                TeldatiaDebug.LogWarning(string.Format("AssetModule: asset '{0}' not found", assetID));
+            }
+        }
+
+        if (endFunc != null)
+        {
+            endFunc(asset);
+        }
+    }
+
+    /// <summary>endFunc gets whether every id was found.</summary>
+    public IEnumerator LoadAssets(string[] assetIds, Action<bool> endFunc = null)
+    {
+        bool isAllFound = true;
+        foreach (string id in assetIds.Distinct())
+        {
+            yield return TeldatiaThread.inst.StartCoroutine(LoadAsset<UnityEngine.Object>(id, x => isAllFound &= x != null));
+        }
+
+        if (endFunc != null)
+        {
+            endFunc(isAllFound);
+        }
+    }
+
+    public T LoadResource<T>(string path) where T : UnityEngine.Object
+    {
+        return Resources.Load<T>(path);
+    }
+
+    public void LoadEmptyScene()
+    {
+        TeldatiaSceneManager.LoadScene(Constants.SceneName.EmptySceneName);
+    }
+
+    /// <summary>Makes the scene's bundle available when the table names one, then loads the scene.</summary>
+    public IEnumerator LoadScene(string name)
+    {
+        string bundleName = GetBundleName(name);
+        if (bundleName != null && bundleLoader != null)
+        {
+            yield return TeldatiaThread.inst.StartCoroutine(bundleLoader.Process(new AssetReq(name, bundleName, typeof(UnityEngine.Object))));
+        }
+
+        AsyncOperation operation = TeldatiaSceneManager.LoadSceneAsync(name);
+        while (operation != null && !operation.isDone)
+        {
+            yield return null;
+        }
+    }
+
+    /// <summary>Forgets the work's assets and drops their bundles.</summary>
+    public void Unload(AssetWork work)
+    {
+        if (work == null)
+        {
+            return;
+        }
+
+        foreach (string id in work.LoadedIds)
+        {
+            loaded.Remove(id);
+            string bundleName = GetBundleName(id);
+            if (bundleName != null && bundleLoader != null && WWWRef.cache.ContainsKey(bundleName))
+            {
+                bundleLoader.Clear(bundleName);
+            }
+        }
+    }
+
+    public void UnloadAll()
+    {
+        loaded.Clear();
+        if (bundleLoader != null)
+        {
+            bundleLoader.Clear();
+        }
+        resourcesLoader.Clear();
+    }
+
+    private string GetBundleName(string assetId)
+    {
+        AssetBundleData data;
+        if (assetTable != null && assetId != null && assetTable.TryGetValue(assetId, out data))
+        {
+            return data.bundleName;
+        }
+        return null;
+    }
+
+    /// <summary>Resources first, then the bundle when the table names one.</summary>
+    private IEnumerator Process(AssetReq req)
+    {
+        yield return TeldatiaThread.inst.StartCoroutine(resourcesLoader.Process(req));
+
+        if (req.asset == null && req.bundleName != null && bundleLoader != null)
+        {
+            yield return TeldatiaThread.inst.StartCoroutine(bundleLoader.Process(req));
+        }
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the link module.
+/// </summary>
+public interface ILinkModule
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the social sign-in module (Google Play Games, Facebook, Game Center).
+/// </summary>
+public interface ISocialModule
+{
+}
