@@ -18,7 +18,7 @@ public class ActorAttributes
         protected float _percent;       //目前增減百分比
         protected float _value;         //實際數值 
 
-        public Property(float hero, Action<float> onChanged)
+        public Property(float hero, Action<float> onChanged = null)
             : this(hero, 0, onChanged)
         {
         }
@@ -95,7 +95,7 @@ public class ActorAttributes
 
     public class AtkSpeedProperty : Property
     {
-        public AtkSpeedProperty(float hero, Action<float> onChanged)
+        public AtkSpeedProperty(float hero, Action<float> onChanged = null)
             : base(hero, 0, onChanged)
         {
 
@@ -115,7 +115,7 @@ public class ActorAttributes
 
     public class HpSpProperty : Property
     {
-        public HpSpProperty(float hero, Action<float> onChanged)
+        public HpSpProperty(float hero, Action<float> onChanged = null)
             : base(hero, 0, onChanged)
         {
 
@@ -138,7 +138,7 @@ public class ActorAttributes
 
     public class MoveSpeedProperty : Property
     {
-        public MoveSpeedProperty(float hero, Action<float> onChanged)
+        public MoveSpeedProperty(float hero, Action<float> onChanged = null)
             : base(hero, 0, onChanged)
         {
 

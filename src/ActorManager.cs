@@ -81,11 +81,11 @@ public class ActorManager : BaseComponet {
     /// </summary>
     /// <param name="group"></param>
     /// <returns></returns>
-    public IEnumerable<Actor> GetEnemyList(int group) {
+    public IEnumerable<Actor> GetEnemyList(int group = 1) {
         return all.Values.Where(x => x.group != group);
     }
 
-    public IEnumerable<Actor> GetInStageEnemyList(int group) {
+    public IEnumerable<Actor> GetInStageEnemyList(int group = 1) {
         // Inactive actors are prepared but not on stage, so they are left out here.
         return all.Values.Where(x => x.gameObject.activeSelf && x.group != group);
     }

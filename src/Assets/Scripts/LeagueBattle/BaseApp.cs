@@ -120,7 +120,7 @@ namespace Assets.Scripts.LeagueBattle
         /// Registers a one-shot handler for reply type T1, then sends. Error messages are shown
         /// before the caller's callback runs, so callbacks only need to handle state.
         /// </summary>
-        public static void SendPackOnece<T1>(object sendPack, Action<T1> responseAction, bool showLoading)
+        public static void SendPackOnece<T1>(object sendPack, Action<T1> responseAction, bool showLoading = false)
         {
             if (showLoading)
                 LoadingAnimation.Open(LoadingAnimationType.NoMask);

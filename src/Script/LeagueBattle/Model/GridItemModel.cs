@@ -86,6 +86,16 @@ namespace Script.LeagueBattle.Model
             return coolTime == null || coolTime.IsArriver();
         }
 
+        /// <summary>
+        /// The mission fought against this grid's monsters: the grid's mission from the server,
+        /// else the stronghold's PVE mission.
+        /// </summary>
+        public MissionData GetPveMissionData()
+        {
+            long missionId = gridData != null && gridData.missionId != 0 ? gridData.missionId : warData.pveMissionId;
+            return TeldatiaModuleManager.dataModule.missionService.GetMissionData(missionId);
+        }
+
         public int GetAtkCost()
         {
             return warData.wpCostAttack;

@@ -9,7 +9,7 @@ namespace Assets.Scripts.Battle.Event
     public class Observable
     {
         //命名為handler
-        public event EventHandler handler;
+        public EventHandler handler;
 
         /// <summary>
         /// 發送事件給能收的聽者

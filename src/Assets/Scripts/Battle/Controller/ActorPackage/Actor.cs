@@ -348,7 +348,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		/// Returns a lazy query that is re-evaluated on each enumeration. It is sorted by distance
 		/// from this fighter, nearest first.
 		/// </summary>
-		public IEnumerable<Actor> FindMinDistanceTargets(int targetType, float[] conditionValue)
+		public IEnumerable<Actor> FindMinDistanceTargets(int targetType, float[] conditionValue = null)
 		{
 			if (ActorManager.instance == null)
 			{

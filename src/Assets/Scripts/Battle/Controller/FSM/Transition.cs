@@ -1,3 +1,5 @@
+using CoBattleStateID = Assets.Scripts.CoBattle.Controller.Flow.FSM.StateID;
+
 namespace Assets.Scripts.Battle.Controller.FSM
 {
     public class Transition
@@ -7,6 +9,25 @@ namespace Assets.Scripts.Battle.Controller.FSM
         public Transition(int stateId)
         {
             this.stateId = stateId;
+        }
+
+        /// <summary>
+        /// Co-op flow transitions by name, numbered as the co-op flow's StateID.
+        /// </summary>
+        public enum TransType
+        {
+            TT_INIT = (int)CoBattleStateID.InitState,
+            TT_SHOW_START = (int)CoBattleStateID.ShowStartState,
+            TT_ROUND_START = (int)CoBattleStateID.RoundStartState,
+            TT_ROUND_BUILD = (int)CoBattleStateID.RoundBuildState,
+            TT_ROUND_NEXT = (int)CoBattleStateID.RoundBuildState,
+            TT_ROUND_OVER = (int)CoBattleStateID.RoundOverState,
+            TT_CHANGE_SCENE = (int)CoBattleStateID.ChangeSceneState,
+            TT_OVER = (int)CoBattleStateID.OverState,
+        }
+
+        public Transition(TransType type) : this((int)type)
+        {
         }
         public int stateId { get; set; }
 

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Battle.View.BattleUI
         /// </summary>
         IEnumerator Start()
         {
-            if (BattleModel.instance.battleType == CommonBattleType.Campaign)
+            if (BattleModel.instance.battleType == CommonBattleType.Battle)
             {
                 // The Android back-button hookup is added only in campaign battles.
                 AddBackComponents();

@@ -492,7 +492,7 @@ namespace Assets.Scripts.Battle.View.Effect
             }
         }
 
-        public bool FireShootItem(Actor actor, Vector3 currentPos, string assetId, Transform parent)
+        public bool FireShootItem(Actor actor, Vector3 currentPos, string assetId, Transform parent = null)
         {
             for (int i = 0; i < shootItems.Length; i++)
             {

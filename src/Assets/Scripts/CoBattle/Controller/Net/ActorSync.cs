@@ -64,7 +64,7 @@ namespace Assets.Scripts.CoBattle.Controller.Net
             actor.GetActorMove().addNotify(new System.EventHandler(OnNotification));
             MoveSync moveSync = gameObject.AddComponent<MoveSync>();
             moveSync.partyIndex = partyIndex;
-            moveSync.cmdTarget = (int)CoBattleController.Target.Move;
+            moveSync.cmdTarget = (int)Target.ActorMove;
             if (actor is Hero)
             {
                 ActorThrowSync actorThrowSync = gameObject.AddComponent<ActorThrowSync>();

@@ -19,7 +19,7 @@ namespace Assets.Scripts.CoBattle.Controller.Net
 
         public ActorThrowSync()
         {
-            cmdTarget = (int)CoBattleController.Target.Actor;
+            cmdTarget = (int)Target.ActorThrow;
         }
 
         void Start()

@@ -17,7 +17,7 @@ namespace Assets.Scripts.CoBattle.Controller.Net
 
         public FlowSync()
         {
-            cmdTarget = (int)CoBattleController.Target.GameFlow;
+            cmdTarget = (int)Target.Flow;
         }
 
         void Start()

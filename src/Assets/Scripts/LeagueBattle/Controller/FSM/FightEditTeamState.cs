@@ -36,7 +36,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             // Stored so OK can branch on the origin and Return can go back to it.
             this.preState = preState;
             teamView.Show(true);
-            teamView.UpdateView(lbc.GetModel().GetCanFightList());
+            teamView.UpdateView(lbc.GetModel().GetCanFightList(), lbc.GetModel().ChangeListToPartner(lbc.GetModel().editTeam), lbc.GetModel().GetEditTeamPower());
         }
 
         public override void OnExit()
@@ -113,7 +113,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
         {
             LeagueBattleSetGridAtkPacket lbsgap = new LeagueBattleSetGridAtkPacket();
             lbsgap.gridIndex = LeagueBattleModel.selectGridIndex;
-            lbsgap.action = (long)LeagueAtkAction.GridDef;
+            lbsgap.action = (int)LeagueAtkAction.GridDef;
             lbsgap.partnerId.AddRange(lbc.GetModel().editTeam);
             BaseApp.SendPackOnece<Packet.LeagueBattleSetGridAtkPacketRes>(lbsgap, new Action<LeagueBattleSetGridAtkPacketRes>(FightSelfDef), true);
         }

@@ -33,7 +33,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             if (preState.ID == StateID.FightEditTeamState)
             {
                 BaseApp.SendPackOnece<Packet.LeagueBattleSetGridAtkPacketRes>
-                    (new LeagueBattleSetGridAtkPacket() { action = (long)LeagueAtkAction.GridResult, gridIndex = LeagueBattleModel.selectGridIndex },
+                    (new LeagueBattleSetGridAtkPacket() { action = (int)LeagueAtkAction.GridResult, gridIndex = LeagueBattleModel.selectGridIndex },
                     new Action<LeagueBattleSetGridAtkPacketRes>(Respose), true);
                 // Runs at once without waiting for the reply; it needs a non-empty edit team and
                 // an enemy team with at least one partner.

@@ -16,6 +16,14 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         public ActorMove actorMove;
         public ActorView actorView;
 
+        // Transition targets that the states name directly, as StateID numbers.
+        protected const int IdleState = (int)StateID.IdleState;
+        protected const int ShowStartState = (int)StateID.ShowStartState;
+        protected const int HurtState = (int)StateID.HurtState;
+        protected const int Hurt_FlyState = (int)StateID.HurtFlyState;
+        protected const int DownState = (int)StateID.DownState;
+        protected const int DieState = (int)StateID.DeadState;
+
         /// <summary>
         /// Move and view are fetched once here, so the actor must already have them when the state
         /// is built.
@@ -49,7 +57,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         {
             actor.PerformTransition(StateId.Roll, message);
         }
-        public void ToFever(object[] message)
+        public void ToFever(object[] message = null)
         {
             // Only heroes can enter fever; for other actors this does nothing.
             if (actor as Hero != null)

@@ -27,7 +27,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         public override void OnEnter(FSMState<Actor> preState, object message = null)
         {
             base.OnEnter(preState, message);
-            range = actorView.ShowRange(actorView.GetAttRangeType(StateID.AttackState));
+            range = actorView.ShowRange(actorView.GetAttRangeType(1));
             startAtk = false;
             atkCount = 0;
             hitcount = hero.hitcount;

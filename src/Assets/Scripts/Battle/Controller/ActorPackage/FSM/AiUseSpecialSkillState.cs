@@ -25,7 +25,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         public AiUseSpecialSkillState(Actor lbc, int state) : base(lbc, state)
         {
             toHurt = new Transition((int)StateID.HurtState);
-            toIdle = new Transition((int)StateID.CreateState);
+            toIdle = new Transition((int)StateID.IdleState);
             hero = this.actor as Hero;
             aiFindAtk = new AiFindAtk(actor);
         }
@@ -36,7 +36,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             index = (int)args[1];
             var cur = actor.fsm.currentState.stateID;
             // Never interrupts an ultimate, an AI combo, or the states with ids 18, 8, 13 and 30.
-            if (cur == StateID.ultskill_a || cur == 18 || cur == StateID.AiComboAttackState || cur == 8 || cur == 13 || cur == 30)
+            if (cur == (int)StateID.UltState || cur == 18 || cur == (int)StateID.AiComboAttackState || cur == 8 || cur == 13 || cur == 30)
             {
                 return false;
             }
@@ -88,11 +88,11 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 
         void Play()
         { 
-            // These battle types route index 0 through the ultskill_a state instead of playing it
+            // These battle types route index 0 through the ult state instead of playing it
             // directly.
-            if (BattleModel.instance.battleType == CommonBattleType.Personal || BattleModel.instance.battleType == CommonBattleType.InfiniteBattle || BattleModel.instance.battleType == CommonBattleType.BattleTutorial || BattleModel.instance.battleType == CommonBattleType.AngelEyeBossBattle || BattleModel.instance.battleType == CommonBattleType.LeaguePVEBattle || BattleModel.instance.battleType == CommonBattleType.BattleAdvanced )
+            if (BattleModel.instance.battleType == CommonBattleType.Battle || BattleModel.instance.battleType == CommonBattleType.InfiniteBattle || BattleModel.instance.battleType == CommonBattleType.BattleTutorial || BattleModel.instance.battleType == CommonBattleType.AngelEyeBossBattle || BattleModel.instance.battleType == CommonBattleType.LeaguePVEBattle || BattleModel.instance.battleType == CommonBattleType.BattleAdvanced )
             {
-                hero.PerformTransition(StateID.ultskill_a, new object[] { 0, true });
+                hero.PerformTransition((int)StateID.UltState, new object[] { 0, true });
                 return;
             }
             else

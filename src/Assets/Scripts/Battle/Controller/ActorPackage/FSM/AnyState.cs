@@ -82,7 +82,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
                 // every other case gets false.
                 if (ultID == 0) 
                 {
-                    if(BattleModel.instance.battleType == CommonBattleType.Normal || BattleModel.instance.battleType == CommonBattleType.InfiniteBattle ||
+                    if(BattleModel.instance.battleType == CommonBattleType.Battle || BattleModel.instance.battleType == CommonBattleType.InfiniteBattle ||
                         BattleModel.instance.battleType==CommonBattleType.BattleTutorial || BattleModel.instance.battleType == CommonBattleType.AngelEyeBossBattle || BattleModel.instance.battleType == CommonBattleType.LeaguePVEBattle ||
                         BattleModel.instance.battleType == CommonBattleType.BattleAdvanced)
                     {

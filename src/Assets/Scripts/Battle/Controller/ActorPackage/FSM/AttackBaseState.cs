@@ -109,7 +109,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             {
                 if (target == NormalEventArgs2.Action.JoystickComboDown.ToString())
                 {
-                    actor.PerformTransition(StateID.joystick_attack, ((NormalEventArgs2)e).model);
+                    actor.PerformTransition((int)StateID.JoystickAttackState, ((NormalEventArgs2)e).model);
                 }
                 else if(target == NormalEventArgs2.Action.JoystickFeverDown.ToString())
                 {

@@ -31,7 +31,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         /// </summary>
         public override void OnEnter(FSMState<Actor> preState, object message = null)
         {
-            range = actorView.ShowRange(actorView.GetAttRangeType(StateID.AttackState));
+            range = actorView.ShowRange(actorView.GetAttRangeType(1));
             startAtk = false;
             atkCount = 0;
             aiFindAtk.Run(range, actor.GetAttackTarget(), () =>

@@ -23,7 +23,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         Vector3 targetPos;
         public ChangeInState(Actor lbc, int state) : base(lbc, state)
         {
-            toIdle = new Transition((int)StateID.CreateState);
+            toIdle = new Transition((int)StateID.IdleState);
             this.hero = this.actor as Hero;
         }
 
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
                     // otherwise it goes idle.
                     if (ActorManager.instance.GetUseHero() != actor && actor.group == GroupType.Player)
                     {
-                        actor.fsm.PerformTransition(StateID.AiComboAttackState);
+                        actor.fsm.PerformTransition((int)StateID.AiComboAttackState);
                     }
                     else 
                     {

@@ -21,7 +21,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 
         public ChangeOutState(Actor lbc, int state) : base(lbc, state)
         {
-            toIdle = new Transition((int)StateID.CreateState);
+            toIdle = new Transition((int)StateID.IdleState);
             if (actor is Hero)
             {
                 this.hero = (Hero)actor;

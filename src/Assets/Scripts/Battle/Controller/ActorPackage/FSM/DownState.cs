@@ -16,7 +16,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         Weapon weapon;
         public DownState(Actor lbc, int state) : base(lbc, state)
         {
-            toIdle = new Transition((int)StateID.CreateState);
+            toIdle = new Transition((int)StateID.IdleState);
             toDie = new Transition((int)StateID.DeadState);
         }
 

@@ -26,7 +26,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 
         public JoystickAttackState(Actor lbc, int state) : base(lbc, state)
         {
-            toAttack = new Transition((int)StateID.joystick_attack);
+            toAttack = new Transition((int)StateID.JoystickAttackState);
             this.actorView = lbc.GetActorView();
             this.actorMove = lbc.GetActorMove();
             this.hero = this.actor as Hero;
@@ -34,7 +34,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 
         public override void OnEnter(FSMState<Actor> preState, object message = null)
         {
-            range = actorView.ShowRange(actorView.GetAttRangeType(StateID.AttackState));
+            range = actorView.ShowRange(actorView.GetAttRangeType(1));
             isFeverDown = false;
             next = 0;
             faceTarget = null;

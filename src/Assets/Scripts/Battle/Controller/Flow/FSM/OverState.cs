@@ -88,7 +88,7 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
             }
             else
             {
-                battleService.mBattleResultType = (int)BattleResult.BATTLE_WIN;
+                battleService.mBattleResultType = (int)BattleResult.Win;
                 // The result packet is sent before the victory animation so the reply can arrive
                 // while it plays.
                 stageManager.SendResultPacket();

@@ -20,7 +20,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
         public AnyState(CoBattleController lbc, int state)
             : base(lbc, state)
         {
-			toOver = new Transition((int)StateID.Over);
+			toOver = new Transition((int)StateID.OverState);
             toBossDead = new Transition((int)StateID.BossDeadState);
             // The boss is looked up once, when this state is built; a boss spawned later is never
             // seen by this check.
@@ -45,7 +45,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
 				}
 			}
 
-			if (heroAliveCount == 0 && (controller.fsm.currentState.stateID != (int)StateID.Over))
+			if (heroAliveCount == 0 && (controller.fsm.currentState.stateID != (int)StateID.OverState))
 				return true;
 
 			return false;
@@ -56,7 +56,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
             // The checks are skipped while the boss death show or the end state is running, so
             // Over is not entered twice.
             if (controller.fsm.currentState.stateID != (int)StateID.BossDeadState
-                && controller.fsm.currentState.stateID != (int)StateID.Over)
+                && controller.fsm.currentState.stateID != (int)StateID.OverState)
             {
                 if (IsGameOver())
                 {

@@ -26,7 +26,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
         public BossDeadState(CoBattleController lbc, int state)
             : base(lbc, state)
         {
-            toOverState = new Transition((int)StateID.Over);
+            toOverState = new Transition((int)StateID.OverState);
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
 		public BossShowState(CoBattleController lbc, int state)
 			: base(lbc, state)
 		{
-			toRoundStart = new Transition((int)StateID.RoundStart);
+			toRoundStart = new Transition((int)StateID.RoundStartState);
 		}
 
 		/// <summary>

@@ -24,7 +24,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
         public ChangeSceneState(CoBattleController lbc, int state)
             : base(lbc, state)
         {
-            toFadeInScene = new Transition((int)StateID.FadeInScene);
+            toFadeInScene = new Transition((int)StateID.FadeInSceneState);
             bossUIView = BattleView.instance.bossUI;
         }
 

@@ -20,8 +20,8 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
         public FadeInSceneState(CoBattleController lbc, int state)
             : base(lbc, state)
         {
-            toRoundStart = new Transition((int)StateID.RoundStart);
-            toBossShow = new Transition((int)StateID.BossShow);
+            toRoundStart = new Transition((int)StateID.RoundStartState);
+            toBossShow = new Transition((int)StateID.BossShowState);
             bossUIView = BattleView.instance.bossUI;
         }
 
