@@ -47,6 +47,10 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
             {
                 stageManager.StartCoroutine(LeaguePVEBattleReportRoutine(isGameOver));
             }
+            else if (BattleModel.instance.battleType == CommonBattleType.InfiniteBattle)
+            {
+                stageManager.StartCoroutine(((InfiniteBattleView)BattleView.instance).StageOverRoutine(isGameOver));
+            }
             else
             {
                 stageManager.StartCoroutine(ReportRoutine(isGameOver));
