@@ -176,7 +176,7 @@ public class BattleAdvancedController : BattleController
                 int controlType = ChangeContorlType();
                 // When switching to auto, the target is dropped and the hero is set idle, so it
                 // stops any manual attack and the move marker is hidden.
-                if (controlType == (int)OutSideData.eControlType.Auto)
+                if (controlType == (int)OutSideData.ControllerType.Auto)
                 {
                     hero.RemoveAttackTarget();
                     hero.OnNotification(sender, NormalEventArgs.GetInstance(NormalEventArgs.Action.Idle));

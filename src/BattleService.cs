@@ -338,7 +338,7 @@ public class BattleService : ServiceBase, IBattleService
 
     public void SetFinalHit(Weapon.WeaponType type)
     {
-        if(type == Weapon.WeaponType.ULT_ATTACK)
+        if(type == Weapon.WeaponType.SkillWeapon)
         {
             TeldatiaDebug.Log("playerUltFinalHit");
             playerUltFinalHit = true;

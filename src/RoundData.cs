@@ -13,6 +13,18 @@ public class RoundData
     public int triggerEvent;
 
     /// <summary>
+    /// Values of triggerEvent: how a round passes (a delay, or the monsters left alive).
+    /// </summary>
+    public static class TriggerEvent
+    {
+        public const int TimeWait = 0;
+        public const int AllClear = 1;
+        public const int HalfClear = 2;
+        public const int ThirdClear = 3;
+        public const int BossDead = 4;
+    }
+
+    /// <summary>
     /// delayTime holds one delay per spawn, and the monster groups spawn in order unless isRandom
     /// is set.
     /// </summary>

@@ -153,6 +153,26 @@ namespace Assets.Scripts.Battle.Model
         /// reachable through it.
         /// </summary>
         public static BattleModel instance;
+
+        /// <summary>
+        /// Asset ids the battle loads by name.
+        /// </summary>
+        public enum BundleName
+        {
+            CameraManager,
+            CharStartCamera,
+            MonsterDeadCamera01,
+        }
+
+        public enum LayerName
+        {
+            CameraEffectOnly,
+        }
+
+        public enum MusicName
+        {
+            bgm_battle_03,
+        }
         public float[] SizeMass;
         /// <summary>
         /// 角色擊飛位移

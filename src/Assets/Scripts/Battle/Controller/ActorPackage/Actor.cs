@@ -20,6 +20,13 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 	/// </summary>
 	public class Actor : BaseComponet
 	{
+		/// <summary>
+		/// Actor states that other code checks by number.
+		/// </summary>
+		public enum State
+		{
+			Dead = (int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.DeadState,
+		}
 		public ActorModel model;
 		public FSMSystem<Actor> fsm;
 		public bool isYMove;

@@ -127,7 +127,7 @@ public class TestActorManagerSync : NetSync
 		ActorManager.instance.all.Add(partyIndex,monster);
 
 		Monster monsterScript=(monster as Monster);
-		monsterScript.GetModel().InitProperties(partyIndex,GetMonsterData(), monsterScript);
+		monsterScript.GetModel().InitProperties(partyIndex,GetMonsterData(), monsterScript, 0);
 		monsterScript.GetComponent<AIController>().enabled=false;
 		ActorSync actorSync =  monster.gameObject.AddComponent<ActorSync>();
 		actorSync.partyIndex=partyIndex;
