@@ -1,4 +1,4 @@
-// Stands in for NGUI's UIButtonColor: gives the target widget the colour of the button's state (normal, hover,
+// Stands in for NGUI's UIButtonColor: gives the object's widget the colour of the button's state (normal, hover,
 // pressed, disabled). The colour is set at once; no colour tween runs.
 using UnityEngine;
 
@@ -12,18 +12,18 @@ public class UIButtonColor : UIWidgetContainer
 		Disabled,
 	}
 
-	public GameObject tweenTarget;
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = Color.grey;
 	public float duration = 0.2f;
 
 	protected Color mDefaultColor;
+	protected bool mDefaultColorSet = false;
 	protected bool mInitDone = false;
 	protected UIWidget mWidget;
 	protected State mState = State.Normal;
 
-	/// <summary>The colour of the normal state; at first, the target widget's own colour.</summary>
+	/// <summary>The colour of the normal state; at first, the widget's own colour.</summary>
 	public Color defaultColor
 	{
 		get
@@ -35,6 +35,7 @@ public class UIButtonColor : UIWidgetContainer
 		{
 			if (!mInitDone) OnInit();
 			mDefaultColor = value;
+			mDefaultColorSet = true;
 			if (mState == State.Normal && mWidget != null) mWidget.color = value;
 		}
 	}
@@ -54,8 +55,7 @@ public class UIButtonColor : UIWidgetContainer
 	protected virtual void OnInit()
 	{
 		mInitDone = true;
-		if (tweenTarget == null) tweenTarget = gameObject;
-		mWidget = tweenTarget.GetComponent<UIWidget>();
+		mWidget = GetComponent<UIWidget>();
 		mDefaultColor = mWidget != null ? mWidget.color : Color.white;
 	}
 
@@ -66,8 +66,13 @@ public class UIButtonColor : UIWidgetContainer
 
 	public virtual void SetState(State state, bool instant)
 	{
-		// The widget may have been added after the button.
-		if (!mInitDone || mWidget == null) OnInit();
+		if (!mInitDone) OnInit();
+		else if (mWidget == null)
+		{
+			// The widget may have been added after the button; its colour is then the normal one.
+			mWidget = GetComponent<UIWidget>();
+			if (mWidget != null && !mDefaultColorSet) mDefaultColor = mWidget.color;
+		}
 		mState = state;
 		if (mWidget == null) return;
 		switch (state)

@@ -43,6 +43,12 @@ namespace UnityEngine
 		// Length of one frame in unscaled seconds (30 frames a second by default).
 		public static float FrameDeltaTime = 1f / 30f;
 
+		// When true, each frame lasts at least FrameDeltaTime of wall-clock time (the loop sleeps the rest), so that
+		// network replies and other threads keep pace with the game's clock. Off by default: frames run at full speed.
+		public static bool Paced;
+
+		private static readonly System.Diagnostics.Stopwatch s_FrameWatch = new System.Diagnostics.Stopwatch();
+
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; internal set; }
 
@@ -67,6 +73,15 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
+			if (Paced && s_FrameWatch.IsRunning)
+			{
+				int rest = (int)(FrameDeltaTime * 1000f - s_FrameWatch.ElapsedMilliseconds);
+				if (rest > 0)
+				{
+					System.Threading.Thread.Sleep(rest);
+				}
+			}
+			s_FrameWatch.Restart();
 			Time.BeginFrame(FrameDeltaTime);
 			List<Action> before;
 			lock (s_BeforeFrame)
@@ -139,6 +154,28 @@ namespace UnityEngine
 				RunFrame();
 			}
 			return cond();
+		}
+
+		// Back to an empty world, for a fresh start (tests): every game object is destroyed now (OnDisable/OnDestroy
+		// run), and the pending coroutines, invokes, destroys and scene loads are dropped. Time keeps running.
+		public static void Reset()
+		{
+			foreach (GameObject go in GameObject.AllSnapshot())
+			{
+				if (go && (object)go.transform.parent == null)
+				{
+					SafeRun(() => Object.DestroyImmediate(go));
+				}
+			}
+			s_Behaviours.Clear();
+			s_Coroutines.Clear();
+			s_Invokes.Clear();
+			s_Destroys.Clear();
+			lock (s_BeforeFrame)
+			{
+				s_BeforeFrame.Clear();
+			}
+			QuitRequested = false;
 		}
 
 		internal static void Register(MonoBehaviour mb)
