@@ -345,7 +345,7 @@ public class BattleAdvancedProcess : Assets.Scripts.Battle.BaseComponet
 
         // Fixed 4 seconds for the born animation before the name banner.
         yield return new WaitForSeconds(4);
-        float delayTime = BattleView.instance.bossUI.BossEnter2DEffect(true, boss.model.monsterData.name);
+        float delayTime = BattleView.instance.bossUI.BossEnter2DEffect(true, boss.GetModel().monsterData.name);
         // BossEnter2DEffect returns its own duration; 0.2s extra lets it finish before it is
         // hidden.
         yield return new WaitForSeconds(delayTime+0.2f);
@@ -371,7 +371,7 @@ public class BattleAdvancedProcess : Assets.Scripts.Battle.BaseComponet
             // Animator is disabled so it stops driving the camera while it is moved to the main
             // camera pose.
             anim.enabled = false;
-            yield return StartCoroutine(CameraManager.instance.MoveTargetToMainCameraPos(cam.gameObject.transform));
+            yield return StartCoroutine(CameraManager.instance.MoveTargetToMainCameraPos(cam.gameObject.transform, 1.5f));
             if (cutOffComponent != null)
             {
                 cutOffComponent.StopCut();
@@ -511,7 +511,7 @@ public class BattleAdvancedProcess : Assets.Scripts.Battle.BaseComponet
         Time.timeScale = BattleParam.Inst.bossDeadShowTimeScale;
         yield return new WaitForSeconds(1.17f);
         var monsterView = boss.GetActorView() as BossView;
-        monsterView.DropLoot(boss.model);
+        monsterView.DropLoot(boss.GetModel());
 
         yield return new WaitForSeconds(0.5f);
         Time.timeScale = 1;

@@ -356,7 +356,7 @@ public class BattleTutorialProcess : BaseComponet
 
         // Fixed 4 seconds for the born animation before the boss name banner appears.
         yield return new WaitForSeconds(4.0f);
-        float delayTime = BattleView.instance.bossUI.BossEnter2DEffect(true, boss.model.monsterData.name);
+        float delayTime = BattleView.instance.bossUI.BossEnter2DEffect(true, boss.GetModel().monsterData.name);
 
         yield return new WaitForSeconds(delayTime + .2f);
 
@@ -521,7 +521,7 @@ public class BattleTutorialProcess : BaseComponet
         Time.timeScale = BattleParam.Inst.bossDeadShowTimeScale;
         yield return new WaitForSeconds(1.17f);
         BossView monsterView = boss.GetActorView() as BossView;
-        monsterView.DropLoot(boss.model);
+        monsterView.DropLoot(boss.GetModel());
         yield return new WaitForSeconds(0.5f);
         // Normal speed is restored before the loot wait.
         Time.timeScale = 1;
