@@ -71,23 +71,19 @@ public class InfiniteBattleView : BattleView
     }
 
     /// <summary>
-    /// Shows the run's points on the stage title.
+    /// Keeps the run's points for the rank buff's message.
     /// </summary>
     public void UpdateRankPoint(int rankPoint)
     {
         shownRankPoint = rankPoint;
-        if (stageUI != null && stageUI.NodeName != null)
-        {
-            stageUI.NodeName.text = rankPoint.ToString();
-        }
     }
 
     /// <summary>
-    /// A rank buff has started: the points shown are refreshed with it.
+    /// A rank buff has started: the run's points so far are shown with it.
     /// </summary>
     public void StartRankBuffUI()
     {
-        UpdateRankPoint(stageManager != null ? stageManager.rankPoint : shownRankPoint);
+        FloatingMessage.OpenByResources(shownRankPoint.ToString());
     }
 
     /// <summary>

@@ -36,12 +36,12 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			this.flyPath = new Vector3[3];
 		}
 		/// <summary>
-		/// The NavMeshAgent is only used in Currency battles, or when there is no BattleModel, and
-		/// only for heroes.
+		/// The NavMeshAgent is only used in e-coin (currency) battles, or when there is no
+		/// BattleModel, and only for heroes.
 		/// </summary>
 		private NavMeshAgent GetNav()
 		{
-			if (BattleModel.instance != null && BattleModel.instance.battleType != BattleType.Currency)
+			if (BattleModel.instance != null && TeldatiaModuleManager.dataModule.missionService.BattleType != BattleType.ECoin)
 			{
 				return null;
 			}
