@@ -59,8 +59,8 @@ public class EffectHeroManager : BaseComponet {
 		treasureList.Add(t);
 		HolyTreasure s = new HolyTreasure() { id = 4000, holyTreasureId = 1003};	// 可請參考 HolyTreasureData.id
 		holyTreasureList.Add(s);
-		StartCoroutine(ActorManager.instance.CreateHeroRoutine(isBot: false, partner: p, heroId: 1000, equiplist: equipList, treasureList: treasureList, holytreasureList: holyTreasureList, 
-		    shiningcostumeId: 0, team: null, useGroupWeapon: false,  cb: ((x) => {
+		StartCoroutine(ActorManager.instance.CreateHeroRoutine(our: true, partner: p, id: 1000, equipments: equipList, treasures: treasureList, holyTreasures: holyTreasureList, 
+		    _starSum: 0, leagueResearchList: null, isFriend: false,  callback: ((x) => {
 			x.transform.parent = ActorManager.instance.selfRoot.transform;
 			x.transform.localPosition = Vector3.zero;
 			thisActor = x.gameObject.GetComponent<Actor>();
