@@ -92,6 +92,14 @@ public static class GameObjectExtensions
             }
         };
 	}
+    /// <summary>
+    /// An instance of the prefab under parent, as CreateUtils.CreateByPrefab makes it.
+    /// </summary>
+    public static GameObject CreateByPrefab(this GameObject prefab, Transform parent, bool autoScale = true)
+	{
+		return CreateUtils.CreateByPrefab(prefab, parent, autoScale);
+	}
+
     public static string GetHierarchyPath(this GameObject go) {
         return GetGameObjectPath(go);
     }

@@ -67,7 +67,7 @@ public class TestNetworkModule : MonoBehaviour, INetworkModule
         network.RemoveAllHooks();
     }
 
-    public void SendPacket(object packet, bool isTimeout = true)
+    public void SendPacket(object packet, bool absolutelyAccuracy = true)
     {
         if (!IsConnected)
         {
