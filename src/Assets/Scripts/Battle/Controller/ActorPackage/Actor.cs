@@ -20,6 +20,13 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 	/// </summary>
 	public class Actor : BaseComponet
 	{
+		/// <summary>
+		/// Actor states that other code checks by number.
+		/// </summary>
+		public enum State
+		{
+			Dead = (int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.DeadState,
+		}
 		public ActorModel model;
 		public FSMSystem<Actor> fsm;
 		public bool isYMove;
@@ -348,7 +355,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		/// Returns a lazy query that is re-evaluated on each enumeration. It is sorted by distance
 		/// from this fighter, nearest first.
 		/// </summary>
-		public IEnumerable<Actor> FindMinDistanceTargets(int targetType, float[] conditionValue)
+		public IEnumerable<Actor> FindMinDistanceTargets(int targetType, float[] conditionValue = null)
 		{
 			if (ActorManager.instance == null)
 			{
