@@ -1,4 +1,5 @@
 using UnityEngine;
+using Packet;
 
 /// <summary>
 /// Row of the achievement view's wrap list: shows an AchievementData (daily, lifelong or

@@ -11,5 +11,10 @@ public enum AchievementType
     vip,				//VIP階級成就
     monthCard,   	//月卡成就
     challenge,		//挑戰成就
+    /// <summary>
+    /// State of a taken reward (AchievementData.type), as the noon and night roll-call rewards are
+    /// checked.
+    /// </summary>
+    HasGet = 2,
     
 };

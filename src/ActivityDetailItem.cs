@@ -166,7 +166,7 @@ public class ActivityDetailItem : MonoBehaviour
                 {                    
                     continue;
                 }
-                if (itemData.type == (int)Common.ItemType.EQUIPMENT)
+                if (itemData.type == (int)Constants.ItemType.EQUIPMENT)
                 {
                     // Equipment is counted by amount, e.g. two rewards of 3 and 1 equipment need
                     // room for 4.

@@ -7,6 +7,7 @@ using Packet;
 
 public class AngelEyeService : ServiceBase , IAngelEyeService{
     public enum AngelEyeGridType{
+        None = 0,               // under fog, not opened yet
         Cleansing = 1,
         Clear = 2,
         GoldChest=3,
@@ -15,6 +16,7 @@ public class AngelEyeService : ServiceBase , IAngelEyeService{
         Mine_Money=6,
         Mine_ShopCoin=7,
         Money=8,
+        None_Event = 9,         // cleansed with nothing found
     }
 
     const int ANGELEYE_COUNTRY_LOCK_STATUS_OPEN = 1;

@@ -69,7 +69,7 @@ public class BagManager : MonoBehaviour
         return packTypeItems;
     }
 
-    public void UseItem(Packet.Pack item, System.Action<Packet.UseItemPacketRes> callback, int useAmount, DemandBoxData _index)
+    public void UseItem(Packet.Pack item, System.Action<Packet.UseItemPacketRes> callback, int useAmount, DemandBoxData _index = null)
     {
         if (item == null)
         {

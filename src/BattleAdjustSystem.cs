@@ -1027,6 +1027,7 @@ public class BattleAdjustSystem : View
 		InfiniteBattle = 4,
 		Cobattle = 5,
 		AngelEyeBossBattle = 6,
-		None = 7
+		None = 7,
+		MissionAdventure = mission
 	}
 }

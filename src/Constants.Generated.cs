@@ -466,27 +466,87 @@ public class Constants
 			}
 		}
 	}
-	public class ItemType
+	/// <summary>
+	/// ItemData.type values, under the table's upper-case names and the names the bag windows use;
+	/// the bag windows cast an item's int type to it.
+	/// </summary>
+	public enum ItemType
 	{
-		public const int COIN = 0;
-		public const int POINT = 1;
-		public const int DROP_ITEM = 2;
-		public const int GEM = 3;
-		public const int MATERIAL = 4;
-		public const int EXP = 5;
-		public const int SLICE_PARTNER = 6;
-		public const int TALENT_CRYSTAL = 7;
-		public const int EQUIPMENT = 8;
-		public const int SLICE_EQUIPMENT = 9;
-		public const int TREASURE = 10;
-		public const int SLICE_TREASURE = 11;
-		public const int HOLY_TREASURE = 12;
-		public const int SLICE_PET = 13;
-		public const int TICKET = 14;
-		public const int EFFECT = 15;
-		public const int GOODS = 16;
-		public const int ACTIVITY_ITEM = 19;
-		public const int ACTIVITY_TICKET = 20;
+		COIN = 0,
+		POINT = 1,
+		DROP_ITEM = 2,
+		GEM = 3,
+		MATERIAL = 4,
+		EXP = 5,
+		SLICE_PARTNER = 6,
+		TALENT_CRYSTAL = 7,
+		EQUIPMENT = 8,
+		SLICE_EQUIPMENT = 9,
+		TREASURE = 10,
+		SLICE_TREASURE = 11,
+		HOLY_TREASURE = 12,
+		SLICE_PET = 13,
+		TICKET = 14,
+		EFFECT = 15,
+		GOODS = 16,
+		ACTIVITY_ITEM = 19,
+		ACTIVITY_TICKET = 20,
+		Gem = 3,
+		Material = 4,
+		Exp = 5,
+		Partner = 6,
+		Fragment = 6,
+		TalentCrystal = 7,
+		TalentJade = 7,
+		Ticket = 14,
+		ActivityTicket = 14,
+		UseEffect = 15,
+		Special = 15,
+		Goods = 16,
+		Gift = 16,
+		ActivityInviteTicket = 19,
+		ActivityOptionalTicket = 20,
+	}
+
+	/// <summary>
+	/// ItemData.effect: what using an item does. ApRecover and AddAp are one effect, as are
+	/// Megaphone and AddLP (chat tickets) and LeagueUse and AddLeaguePoint.
+	/// </summary>
+	public enum ItemEffect
+	{
+		None = 0,
+		AddAp = 1,
+		ApRecover = 1,
+		AddCoin = 2,
+		AddHonor = 3,
+		AddRenown = 4,
+		AddLP = 5,
+		Megaphone = 5,
+		AddLeaguePoint = 6,
+		LeagueUse = 6,
+		Chest = 7,
+		Reward = 8,
+		DemandBox = 9,
+		Mission = 10,
+		AchievementMission = 11,
+	}
+
+	/// <summary>
+	/// Positions of a mine's guarders (Guarder.locate), from left to right.
+	/// </summary>
+	public enum MINE_GUARDER_LOCATE
+	{
+		Left = 1,
+		Right = 2,
+	}
+
+	/// <summary>
+	/// Indexes of the guarder selectors of the mine guard pane.
+	/// </summary>
+	public enum MINE_MODIFY_GUARDER_LOCATE
+	{
+		Left = 0,
+		Right = 1,
 	}
 
 	public class BattleResultType
@@ -599,6 +659,15 @@ public class Constants
 
 	public class KachaPlayerPrefs
 	{
+		/// <summary>
+		/// KachaDoubleActivity.isDeafult: a new activity, or the default one.
+		/// </summary>
+		public enum ActivityType
+		{
+			New = 0,
+			Default = 1,
+		}
+
 		public enum KachaClientType
 		{
 			ActivityTime = 0,

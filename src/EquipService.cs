@@ -42,7 +42,7 @@ public class EquipService : ServiceBase, IEquipService
 	public ItemData GetEquipDataBySliceID(long equipSliceID_)
 	{
 		ItemData[] datas = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>();
-		return (datas == null) ? null : datas.FirstOrDefault(x => x.type == Constants.ItemType.EQUIPMENT && x.sliceItem != null && x.sliceItem.id == equipSliceID_);
+		return (datas == null) ? null : datas.FirstOrDefault(x => x.type == (int)Constants.ItemType.EQUIPMENT && x.sliceItem != null && x.sliceItem.id == equipSliceID_);
 	}
 
 	/// <summary>
@@ -78,7 +78,7 @@ public class EquipService : ServiceBase, IEquipService
 		{
 			return new ItemData[0];
 		}
-		return datas.Where(x => x.type == Constants.ItemType.EQUIPMENT && x.suit != null && x.suit.Any(s => s != null && s.group == groupID_))
+		return datas.Where(x => x.type == (int)Constants.ItemType.EQUIPMENT && x.suit != null && x.suit.Any(s => s != null && s.group == groupID_))
 			.OrderBy(x => x.equipPart).ToArray();
 	}
 
@@ -105,7 +105,7 @@ public class EquipService : ServiceBase, IEquipService
 	public ItemData GetGemItemDataByAbilityDataId(long gemAbilityID_)
 	{
 		ItemData[] datas = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>();
-		return (datas == null) ? null : datas.FirstOrDefault(x => x.type == Constants.ItemType.GEM && x.value == gemAbilityID_);
+		return (datas == null) ? null : datas.FirstOrDefault(x => x.type == (int)Constants.ItemType.GEM && x.value == gemAbilityID_);
 	}
 
 	public JobData GetJobDataByID(int jobID_)

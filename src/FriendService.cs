@@ -630,7 +630,7 @@ public class FriendService : ServiceBase, IFriendService
         }
     }
     // 取得 FB 邀請好友數量
-    public void GetCommunityInviteFriendData(Action<CommunityGetFriendDataPacketRes> callback)
+    public void GetCommunityInviteFriendData(Action<CommunityGetFriendDataPacketRes> callback = null)
     {
         // The data is fetched once. After the first server answer, later calls reply at once from
         // the cached info and do not refresh it, because the cache is never cleared here.

@@ -119,7 +119,7 @@ public class GetEquipMaterialHintWindow : FrontView
     /// This reuses the live instance if there is one. Otherwise it creates the view and opens it
     /// once the view is ready. inst is set in Awake and cleared in OnDestroy.
     /// </summary>
-    public static void OpenByResources(ItemData itemData_, HINT_TITLE_TYPE hintTitleType_, Transform parent_ = null, Vector3? localPosition_ = null, Action closeAction = null)
+    public static void OpenByResources(ItemData itemData_, HINT_TITLE_TYPE hintTitleType_ = HINT_TITLE_TYPE.GetHint, Transform parent_ = null, Vector3? localPosition_ = null, Action closeAction = null)
     {
 
         if (inst == null)

@@ -182,9 +182,9 @@ public class HomepageService : ServiceBase, IHomepageService
 		return long.MaxValue;
 	}
 
-	public void SetupHints(SystemIdEnum systemIdEnum, bool bShow)
+	public void SetupHints(SystemIdEnum systemIdEnum, bool value)
 	{
-		SetupHints(systemIdEnum, bShow, true);
+		SetupHints(systemIdEnum, value, true);
 	}
 
 	public void SetupHints(SystemIdEnum systemIdEnum, bool bShow, bool bUpdate)

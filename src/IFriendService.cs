@@ -79,7 +79,7 @@ public interface IFriendService
 	int FacebookGetNextRewardCount(int rewardType);
 	
 	void RegisterFacebook(Action<CommunityBindingAccountPacketRes> callback);
-	void GetCommunityInviteFriendData(Action<CommunityGetFriendDataPacketRes> callback);
+	void GetCommunityInviteFriendData(Action<CommunityGetFriendDataPacketRes> callback = null);
 	void GetRegisterFacebookReward(Action<CommunityGetRewardPacketRes> callback);
 	FaceBookRewardData GetRegisterFacebookRewardInfo();
 	void GetCommunityFBReward(long rewardId, Action<CommunityGetRewardPacketRes> callback);

@@ -97,7 +97,7 @@ public interface IHomepageService
 	/// <summary>
 	/// The two-argument form is the same as the three-argument one without the bUpdate choice.
 	/// </summary>
-	void SetupHints(SystemIdEnum systemIdEnum, bool bShow);
+	void SetupHints(SystemIdEnum systemIdEnum, bool value);
 	void SetupHints(SystemIdEnum systemIdEnum, bool bShow, bool bUpdate);
 
 	/// <summary>

@@ -25,7 +25,7 @@ public interface IMissionService
     /// Coroutine; endFunc is the continuation to run once progress has been updated, so callers
     /// should not assume progress is current before it fires.
     /// </summary>
-    IEnumerator UpdateProgress(MissionListData missionListData, bool isLose, System.Action endFunc, bool isRaid = false);
+    IEnumerator UpdateProgress(MissionListData missionListData, bool isLose, System.Action endFunc = null, bool isRaid = false);
     void MergeBattleResultPacketResReward(BattleResultPacketRes battleResultPacketRes);
     void MergeBattleResultPacketResExp(BattleResultPacketRes battleResultPacketRes);
     void SaveBattlePacketToBattleService(BattlePacket bp);

@@ -243,7 +243,7 @@ public class InlaidGemWindow : FrontView
         equipFunctionInfoBase.CheckShowAbilityUpgradeAnimation();
     }
 
-    public void CloseSelectGemWindow(int updateHoleIndex_)
+    public void CloseSelectGemWindow(int updateHoleIndex_ = -1)
     {
         selectGemWindow.CloseSelectInlaidGem();
 

@@ -66,4 +66,26 @@ public class ItemData
     /// Drop table for breaking this item down.
     /// </summary>
     public DropData decompoundId;
+
+    /// <summary>
+    /// Item types by the names the item detail windows use (see Constants.ItemType).
+    /// </summary>
+    public enum ItemType
+    {
+        PARTNER = 6,
+        TALENT_CRYSTAL = 7,
+        EQUIP = 8,
+        EQUIP_BLUEPRINT = 9,
+        TALENT_CRYSTAL_CHIP = 27,
+    }
+
+    /// <summary>
+    /// Item types the in-process server tells apart when it makes rewards: fragments, and items
+    /// of no known type.
+    /// </summary>
+    public static class ItemDataType
+    {
+        public const int UNKNOW = -1;
+        public const int FRAGMENT = 6;
+    }
 }

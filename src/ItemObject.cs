@@ -67,7 +67,7 @@ public class ItemObject : ItemObjectBase
         }
     }
 
-    public override void SetItem(ItemData _itemData, int _itemAmount)
+    public override void SetItem(ItemData _itemData, int _itemAmount = 0)
     {
         //執行 父類 的  SetItem 方法
         base.SetItem(_itemData, _itemAmount);

@@ -79,7 +79,7 @@ public class ItemObjectBase : MonoBehaviour {
     /// </summary>
     /// <param name="_itemData"></param>
     /// <param name="_itemAmount"></param>
-    public virtual void SetItem(ItemData _itemData, int _itemAmount) {
+    public virtual void SetItem(ItemData _itemData, int _itemAmount = 0) {
         if (_itemData == null) {
             Init();
             return;

@@ -300,7 +300,7 @@ public partial class KachaAnim : MonoBehaviour
 
                     if (hasGetStarWizard)
                     {
-                        TeldatiaModuleManager.dataModule.playerService.ShowAppraisalWindow(msgShow: false, callback: () =>
+                        TeldatiaModuleManager.dataModule.playerService.ShowAppraisalWindow(isOneTime: false, callback: () =>
                         {
                             KachaSystem.Inst.ChangePage(KachaSystem.KachaSystemPage.Menu);
                         });
@@ -346,7 +346,7 @@ public partial class KachaAnim : MonoBehaviour
 
             if (hasGetStarWizard)
             {
-                TeldatiaModuleManager.dataModule.playerService.ShowAppraisalWindow(msgShow: false);
+                TeldatiaModuleManager.dataModule.playerService.ShowAppraisalWindow(isOneTime: false);
             }
         });
     }

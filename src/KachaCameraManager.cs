@@ -20,7 +20,7 @@ public class KachaCameraManager : MonoBehaviour {
     private KachaModelShower friendKachaCamera;
 
 
-    public void ShowPartnerModel(int kachaType, PartnerData partnerData, Transform partnerRef, Transform paracleteRef) {
+    public void ShowPartnerModel(int kachaType, PartnerData partnerData, Transform partnerRef, Transform paracleteRef = null) {
         // Both cameras are looked up lazily on the first Show call, so ModelCamera and UICamera
         // stay null until a model has been shown.
         if (ModelCamera == null) {

@@ -2841,7 +2841,12 @@ public class LeagueService : ServiceBase, ILeagueService
         join_finish,
         pair_time,
         fight_time,
-        over_counting_time
+        over_counting_time,
+        /// <summary>
+        /// No guild battle stands in the way: the action may go on.
+        /// </summary>
+        NOT_IN_BATTLE = none,
+        OK = none,
     }
     #region err code region
     /// <summary>

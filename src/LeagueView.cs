@@ -380,7 +380,7 @@ public class LeagueView : View
         // This check must come before the start-time check. Once the feast has ended, Now is also
         // later than FeastStartTime, so swapping them would show a countdown running into negative
         // time instead of the ended label.
-        if (DateTime.Compare(this.TeldatiaModuleManager.timeModule.Now, this.TeldatiaModuleManager.dataModule.leagueService.FeastEndedTime) > 0)
+        if (DateTime.Compare(TeldatiaModuleManager.timeModule.Now, TeldatiaModuleManager.dataModule.leagueService.FeastEndedTime) > 0)
         {
             if (this.LeagueFeastTimeText_1.isActiveAndEnabled == true)
             {
@@ -404,7 +404,7 @@ public class LeagueView : View
             return;
         }
 
-        if (DateTime.Compare(this.TeldatiaModuleManager.timeModule.Now, this.TeldatiaModuleManager.dataModule.leagueService.FeastStartTime) > 0)
+        if (DateTime.Compare(TeldatiaModuleManager.timeModule.Now, TeldatiaModuleManager.dataModule.leagueService.FeastStartTime) > 0)
         {
             if (this.LeagueFeastTimeText_2.isActiveAndEnabled == true)
             {
@@ -426,7 +426,7 @@ public class LeagueView : View
                 this.LeagueFeastTimeText_1.gameObject.SetActive(true);
             }
 
-            TimeSpan leftTime = this.dataModule.leagueService.FeastEndedTime.Subtract(this.TeldatiaModuleManager.timeModule.Now);
+            TimeSpan leftTime = this.dataModule.leagueService.FeastEndedTime.Subtract(TeldatiaModuleManager.timeModule.Now);
 
             // Update calls this every frame, but the countdown label is only rebuilt when the
             // seconds part changes, which is about once per second. For example, with 01:02:05

@@ -481,7 +481,7 @@ public class LoginView : View
                               false,
                               string.Empty,
                               " ",
-                              fp: FrontView.Priority.Depth500);
+                              depth: FrontView.Priority.Depth500);
     }
 
     /// <summary>

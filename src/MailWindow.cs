@@ -304,10 +304,10 @@ public class MailWindow : FrontView
                 TeldatiaModuleManager.dataModule.GetGameText("MAIL_IS_FULL"),
                 TeldatiaModuleManager.dataModule.GetGameText("MAIL_FULL_AND_SORT"),
                 TeldatiaModuleManager.dataModule.GetGameText("MAIL_FULL_AND_AUTO_DELETE"),
-                continueCallBack: CloseExcessMailWindow,
-                closeCallBack: ExitWindowLeave,
-                continueButtonLabel: TeldatiaModuleManager.dataModule.GetGameText("SORT_MAIL"),
-                closeButtonLabel: TeldatiaModuleManager.dataModule.GetGameText("EXIT_MAIL")
+                confirmAction: CloseExcessMailWindow,
+                cancelAction: ExitWindowLeave,
+                confirmButtonName: TeldatiaModuleManager.dataModule.GetGameText("SORT_MAIL"),
+                cancelButtonName: TeldatiaModuleManager.dataModule.GetGameText("EXIT_MAIL")
             );
         }
         else

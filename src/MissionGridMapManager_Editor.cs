@@ -12,6 +12,7 @@ public class MissionGridMapManager_Editor : MonoBehaviour
     {
         MapMode,
         AngelMode,
+        NormalMap = MapMode,
     }
 
     //---// Getter / Setter //---//

@@ -312,7 +312,7 @@ public class MissionService : ServiceBase, IMissionService
 		BackToMissionView(isLose, missionData);
 	}
 
-	public IEnumerator UpdateProgress(MissionListData missionListData, bool isLose, Action endFunc, bool isRaid = false)
+	public IEnumerator UpdateProgress(MissionListData missionListData, bool isLose, Action endFunc = null, bool isRaid = false)
 	{
 		// On a loss, no progress is fetched and endFunc runs at once.
 		if(!isLose)

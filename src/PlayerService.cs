@@ -1022,7 +1022,7 @@ public class PlayerService : ServiceBase, IPlayerService
 			callback?.Invoke();
 			return;
 		}
-		NewMessageWindow.TwoButton(base.dataModule.GetGameText("APPRAISAL_TITLE"), base.dataModule.GetGameText("APPRAISAL_MESSAGE"), show_capital: false, delegate
+		NewMessageWindow.TwoButton(base.dataModule.GetGameText("APPRAISAL_TITLE"), base.dataModule.GetGameText("APPRAISAL_MESSAGE"), showClose: false, delegate
 		{
 			Application.OpenURL(base.dataModule.GetGameText("APPRAISAL_URL_ANDROID"));
 			IsAppraisalAlready = true;

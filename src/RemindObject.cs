@@ -32,7 +32,7 @@ public class RemindObject : MonoBehaviour {
     /// </summary>
     /// <param name="text">字</param>
     /// <param name="isDynamic">是否動態</param>
-    public void ShowRemind(string text, bool isDynamic) {
+    public void ShowRemind(string text, bool isDynamic = false) {
         // Toggled off and on so the tweens restart from their start state.
         gameObject.SetActive(false);
         countText.text = text;

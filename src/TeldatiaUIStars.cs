@@ -22,6 +22,17 @@ public class TeldatiaUIStars : MonoBehaviour
     [SerializeField]
     private string normalSpriteName = "ImgClearingStarNormal";
 
+    private int shownStars;
+
+    /// <summary>
+    /// The number of stars shown (setActive mode: that many stars, the others hidden).
+    /// </summary>
+    public int value
+    {
+        get { return shownStars; }
+        set { SetStarIconShow(StarShowTypeEnum.setActive, (stars == null) ? value : stars.Length, value); }
+    }
+
     /// <summary>
     /// Shows starRank stars out of maxStar in the given way.
     /// </summary>
@@ -33,6 +44,7 @@ public class TeldatiaUIStars : MonoBehaviour
         }
 
         gameObject.SetActive(true);
+        shownStars = starRank;
 
         for (int i = 0; i < stars.Length; i++)
         {
@@ -61,6 +73,7 @@ public class TeldatiaUIStars : MonoBehaviour
     /// </summary>
     public void CloseStarIcon()
     {
+        shownStars = 0;
         if (stars == null)
         {
             return;

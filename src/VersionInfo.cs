@@ -37,7 +37,8 @@ public class VersionInfo
         SoftupdateOnly = -1,
         Stop = 0,
         Normal = 1,
-        New = 2
+        New = 2,
+        Go = 3
     }
 
     #region 成員

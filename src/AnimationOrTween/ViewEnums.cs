@@ -3,6 +3,7 @@ public enum activityBannerStatus
     inactive = 0,
     active = 1,
     activeAndOpen = 2,
+    none = inactive,
 }
 
 namespace AnimationOrTween

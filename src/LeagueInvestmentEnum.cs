@@ -1,0 +1,7 @@
+/// <summary>
+/// LeagueInvestmentData.investmentType: what a league investment row is for.
+/// </summary>
+public enum LeagueInvestmentEnum
+{
+    WORSHIP = 1,
+}
