@@ -345,11 +345,11 @@ public class StorePaneBase : MonoBehaviour
                 {
                     var _dm = TeldatiaModuleManager.dataModule;
                     var subtitle = string.Format( TeldatiaModuleManager.dataModule.GetGameText("STORE_FULL_MAX_BUY"), buyItem.name);
-                    NewMessageWindow.Subtitle(_dm.GetGameText("STORE_FULL_TITLE"), subtitle, _dm.GetGameText("STORE_FULL_MAX_ITEM"), anyClickEnable: true, confirm: onBuyConfirm, titlleClickCallback: () =>
+                    NewMessageWindow.Subtitle(_dm.GetGameText("STORE_FULL_TITLE"), subtitle, _dm.GetGameText("STORE_FULL_MAX_ITEM"), showClose: false, confirmAction: onBuyConfirm, cancelAction: () =>
                     {
                         BagWindow.OpenByResources();
 
-                    }, confirmText: _dm.GetGameText("STORE_FULL_KEEP_BUY"), titleClickText: _dm.GetGameText("STORE_FULL_CLEAR_BAG"), closeButtonActive: false);
+                    }, confirmButtonName: _dm.GetGameText("STORE_FULL_KEEP_BUY"), cancelButtonName: _dm.GetGameText("STORE_FULL_CLEAR_BAG"));
                 }
                 else
                 {

@@ -14,7 +14,9 @@ public class StoreSystem : View
     {
         StoreMenu,
         StorePane,
-        TravelStorePane
+        TravelStorePane,
+        GeneralShop = StorePane,
+        StoreShop = TravelStorePane
     }
 
     StorePage storePage = StorePage.StoreMenu;
