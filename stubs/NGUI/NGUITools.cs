@@ -31,7 +31,6 @@ public static class NGUITools
 	}
 
 	public static AudioSource PlaySound(AudioClip clip) { return PlaySound(clip, 1f, 1f); }
-	public static AudioSource PlaySound(AudioClip clip, float volume) { return PlaySound(clip, volume, 1f); }
 
 	/// <summary>Plays the clip once on the audio listener's object, scaled by the UI sound volume.</summary>
 	public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
@@ -63,6 +62,7 @@ public static class NGUITools
 		return go;
 	}
 
+	/// <summary>A new object under the parent holding a new T.</summary>
 	public static T AddChild<T>(GameObject parent) where T : Component
 	{
 		GameObject go = AddChild(parent);
@@ -109,8 +109,8 @@ public static class NGUITools
 		}
 		Camera main = Camera.main;
 		if (main != null && (main.cullingMask & mask) != 0) return main;
-		foreach (Camera cam in Object.FindObjectsOfType<Camera>())
-			if (cam != null && cam.enabled && (cam.cullingMask & mask) != 0) return cam;
+		foreach (Camera cam in Camera.allCameras)
+			if (cam != null && (cam.cullingMask & mask) != 0) return cam;
 		return null;
 	}
 
