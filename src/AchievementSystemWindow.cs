@@ -86,7 +86,7 @@ public class AchievementSystemWindow : FrontView
 
     private void ShowView()
     {
-        ViewManager.SetupOpenWindow(SystemIdEnum.ACHIEVEMENT);
+        ViewManager.SetupOpenWindow(SystemIdEnum.ACHIEVEMENT, null);
 
         if (!gameObject.activeInHierarchy)
         {

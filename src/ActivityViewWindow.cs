@@ -94,7 +94,7 @@ public class ActivityViewWindow : FrontView
 
     private void ShowView()
     {
-        ViewManager.SetupOpenWindow(SystemIdEnum.ACTIVITY);
+        ViewManager.SetupOpenWindow(SystemIdEnum.ACTIVITY, null);
 
         if (!gameObject.activeInHierarchy)
         {

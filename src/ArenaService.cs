@@ -408,7 +408,7 @@ public class ArenaService : ServiceBase, IArenaService
 		{
 			ArenaGetMatchListPacketRes arenaGetMatchListPacketRes = new ArenaGetMatchListPacketRes
 			{
-				errorCode = 0L
+				errorCode = 0
 			};
 			arenaGetMatchListPacketRes.matchTeamList.AddRange(EnemyList);
 			RunCallback(arenaGetMatchListPacketRes, "ArenaGetMatchListPacketRes");
@@ -562,7 +562,7 @@ public class ArenaService : ServiceBase, IArenaService
 				lv = 1,
 				exp = 0,
 				starRank = 1,
-				treasureSid = -1L
+				treasureSid = -1
 			},
 			new Partner
 			{
@@ -570,7 +570,7 @@ public class ArenaService : ServiceBase, IArenaService
 				lv = 1,
 				exp = 0,
 				starRank = 1,
-				treasureSid = -1L
+				treasureSid = -1
 			},
 			new Partner
 			{

@@ -68,7 +68,7 @@ public class ArenaView : View
 			// 顯示戰鬥結果
 			case ArenaService.ChangeViewType.FightResult:
 				TeldatiaModuleManager.audioMoule.PlayBGM("bgm_scene_05", false);
-				OpenChild("ArenaBattleNew");
+				OpenChild("ArenaBattleNew", null);
 				// The battle child replaces this entry in the view history, so going back does not
 				// return to this transient state.
 				ViewManager.RemoveCurrentRecord();

@@ -12,6 +12,24 @@ public class BackendButtons : MonoBehaviour
     }
 
     /// <summary>
+    /// The places in VersionInfo.btn the code reads by name. Bulletin (6), AccountBinding (8) and Invite (10)
+    /// are the indices AccountInfoView and LogoView_Windows read; the web pages (placard) follow the
+    /// bulletin's switch, the one web page the backend turns on and off.
+    /// </summary>
+    public enum ButtonEnum
+    {
+        Bulletin = 6,
+        EnableWeb = 6,
+        AccountBinding = 8,
+        Invite = 10,
+    }
+
+    public static bool GetOption(ButtonEnum button)
+    {
+        return GetOption((int)button);
+    }
+
+    /// <summary>
     /// 是否開啟功能卡
     /// </summary>
     /// <param name="index"></param>

@@ -283,7 +283,7 @@ public class BagService : ServiceBase, IBagService
 		}
 	}
 
-	public void DecreaseItemAmount(int iPackIdx_, int iDecAmount_)
+	public void DecreaseItemAmount(int iPackIdx_, int iDecAmount_ = 1)
 	{
 		Pack pack = Find(iPackIdx_);
 		if (pack != null)

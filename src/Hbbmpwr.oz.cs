@@ -202,7 +202,7 @@ public class TrialTowerService : ServiceBase, ITrialTowerService
     /// <summary>
     /// 拿到闯关到几层的层数信息
     /// </summary>
-    public void GetTrialTowerInfo(Action callback)
+    public void GetTrialTowerInfo(Action callback = null)
     {
         // The tower is fetched only while levelInfo is null. Otherwise the callback runs at once
         // with the cached data. A reset-time event, a reorganize, or a reward claim below the top
@@ -438,6 +438,31 @@ public class TrialTowerService : ServiceBase, ITrialTowerService
         }
 
         return false;
+    }
+
+    /// <summary>
+    /// 当前楼层奖励的状态: the floor being fought is not passed yet, a passed floor's reward waits to be
+    /// claimed, or it has been claimed (the tower is clear, or the player went on to searching).
+    /// </summary>
+    public RewardState RewardItemState
+    {
+        get
+        {
+            switch (towerState)
+            {
+                case TrialTowerState.Pass:
+                case TrialTowerState.AllPass:
+                    return RewardState.WaitReward;
+                case TrialTowerState.AllClear:
+                case TrialTowerState.Search:
+                case TrialTowerState.Searching:
+                case TrialTowerState.SearchFinished:
+                case TrialTowerState.SearchRewardFinished:
+                    return RewardState.Rewarded;
+                default:
+                    return RewardState.NoPass;
+            }
+        }
     }
 
     /// <summary>

@@ -699,7 +699,8 @@ public class HomeSceneRoot : MonoBehaviour
 		// Subtracts 1 because ChangeRankingIndex increments before it reads. With 3 entries and a
 		// random 0, the index starts at -1 and the first shown entry is 0.
 		RankingIndex = UnityEngine.Random.Range(0, tempRankingListPacketRes.rankingData.Count) - 1;
-		ChangeRanking.Start();
+		// The first entry shows at once, then a new one every period, for as long as the scene lives.
+		ChangeRanking.Start(0f, 0);
 	}
 
 	void ChangeRankingIndex()

@@ -82,7 +82,7 @@ public class HomepageEquipSystemVer5 : View
 		iconNames.AddRange
 		(
 			TeldatiaModuleManager.dataModule.bagService.items
-			.Where(x => x.detail.type == (int)Pack.ItemType.EquipPiece)
+			.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_EQUIPMENT)
 			.Select(x => x.detail.spriteName)
 			.ToList()
 		);
@@ -182,7 +182,7 @@ public class HomepageEquipSystemVer5 : View
 			decompositeButton.isEnabled = false;
 		}
 		
-		List<Packet.Pack> sliceItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Pack.ItemType.EquipPiece).ToList();
+		List<Packet.Pack> sliceItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_EQUIPMENT).ToList();
 		equipSlicesButton.isEnabled = sliceItems.Count > 0;
 		
 		// Fragment dot needs the level-0 evolve money cost, a fragment stack of at least the
@@ -370,7 +370,7 @@ public class HomepageEquipSystemVer5 : View
 
 	public void OnEquipSlicesButtonClickedToDo()
 	{
-		List<Packet.Pack> sliceParts = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Pack.ItemType.EquipPiece).ToList();
+		List<Packet.Pack> sliceParts = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_EQUIPMENT).ToList();
 		if (sliceParts.Count <= 0)
 		{
 			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, string.Empty, TeldatiaModuleManager.dataModule.GetGameText("NOTHING_OF_EQUIP_SLICE"));

@@ -68,7 +68,7 @@ public interface IBagService
     /// <summary>
     /// Lowers the amount in the stack at this index.
     /// </summary>
-    void DecreaseItemAmount(int iPackIdx_, int iDecAmount_);
+    void DecreaseItemAmount(int iPackIdx_, int iDecAmount_ = 1);
 
     // 根据packID移除道具
     void RemoveItemByPackID(int iPackID_);

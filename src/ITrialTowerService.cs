@@ -51,7 +51,7 @@ public interface ITrialTowerService {
     /// </summary>
     void SetupAttackTeam(long[] attackTeam);
     long[] GetAttackTeamIds();
-    void GetTrialTowerInfo(System.Action callback);
+    void GetTrialTowerInfo(System.Action callback = null);
     TrialTowerService.FloorEnemyInfo FloorInfo { get; }
     TrialTowerRewardData GetRewardDataNow();
     TrialTowerRewardData GetOldRewardData();

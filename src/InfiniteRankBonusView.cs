@@ -138,7 +138,7 @@ public class InfiniteRankBonusView : View
 	private void CreateLive2D()
 	{
 		PartnerData partner = TeldatiaModuleManager.dataModule.teamService.GetLeader().detail;
-		GUIModule.CreateLive2DModel(partner, Live2dPosition, CGPosition);
+		GUIModule.CreateLive2DModel(partner, Live2dPosition, CGPosition, null);
 	}
 
 	/// <summary>

@@ -122,7 +122,7 @@ public class InfiniteView:View
 		TopTitle.SetActive(true);
 
 		// An empty id resets the child id and parameter tracked by the view manager on each start.
-		ViewManager.ChangeCurrentChildIdAndParameter("");
+		ViewManager.ChangeCurrentChildIdAndParameter("", null);
 		yield break;
 	}
 
@@ -301,7 +301,7 @@ public class InfiniteView:View
 			{
 				if(errorCode == (int)ErrorCode.SUCCESS)
 				{
-					OpenChild("MyRecordSystem");//開啟個人戰績
+					OpenChild("MyRecordSystem", null);//開啟個人戰績
 				}
 				else
 				{
@@ -323,7 +323,7 @@ public class InfiniteView:View
 		if(CanClickCheck())
 		{
 			ReleaseTutorialEvent();
-			OpenChild("ClearSystemNew");
+			OpenChild("ClearSystemNew", null);
 		}
 	}
 
@@ -336,7 +336,7 @@ public class InfiniteView:View
 		// 0.5 second window.
 		if(CanClickCheck() && infiniteService.IsOpening())
 		{
-			OpenChild("BattleInfo");
+			OpenChild("BattleInfo", null);
 		}
 	}
 

@@ -102,7 +102,7 @@ public class ItemObjectBase : MonoBehaviour {
         item.enabled = true;
         GUIModule.SetTexture(item, _itemData.spriteName);
         if (sliceImg != null) {
-            sliceImg.SetSliceIcon(_itemData);
+            TeldatiaNGUITools.SetSliceIcon(sliceImg, _itemData);
         }
         // A count of 1 or less shows no number; the text is still filled so later animation code
         // can reveal it.

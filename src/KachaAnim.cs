@@ -769,6 +769,62 @@ public partial class KachaAnim : MonoBehaviour
     }
 
     /// <summary>
+    /// Loads what this draw's reveals show, before the intro plays: the model of every drawn partner, the
+    /// holy treasure models, for a slice of a partner had before the partner's model and the soul stone
+    /// it turns into, the item frame for other items, then the eggs and the rarity effects. It also
+    /// records which results are partner slices (partnerSliceItems, slicePartner), which LoadEggs and
+    /// the reveals read.
+    /// </summary>
+    IEnumerator LoadResources()
+    {
+        Init();
+
+        foreach (var result in kachaPacketRes.kachaResultList)
+        {
+            if (result.partner != null)
+            {
+                yield return StartCoroutine(LoadPartner(result.partner.detail));
+                continue;
+            }
+
+            if (result.itemAmount == null)
+            {
+                continue;
+            }
+
+            long itemId = result.itemAmount.itemId;
+            if (result.itemAmount.item != null && result.itemAmount.item.type == (int)Constants.ItemType.HOLY_TREASURE)
+            {
+                // ShowHolyTreasure looks the model up by the item's value, the treasure's data id.
+                yield return StartCoroutine(LoadHolyTreasure(new Packet.HolyTreasure { holyTreasureId = result.itemAmount.item.value }));
+                continue;
+            }
+
+            PartnerData partnerData = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataBySliceID(itemId);
+            if (partnerData != null)
+            {
+                if (!partnerSliceItems.Contains(itemId))
+                {
+                    partnerSliceItems.Add(itemId);
+                }
+
+                if (IsSlicePartnerBefore(result))
+                {
+                    slicePartner[itemId] = partnerData;
+                    yield return StartCoroutine(LoadPartner(partnerData));
+                    yield return StartCoroutine(LoadSoulStone());
+                    continue;
+                }
+            }
+
+            yield return StartCoroutine(LoadItemFrame());
+        }
+
+        yield return StartCoroutine(LoadEggs());
+        yield return StartCoroutine(LoadEffects());
+    }
+
+    /// <summary>
     /// Each model is loaded once per partner id and kept for later draws.
     /// </summary>
     IEnumerator LoadPartner(PartnerData partnerData)

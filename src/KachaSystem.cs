@@ -839,7 +839,7 @@ public class KachaSystem : View
 		switch (kachaSystemPage)
 		{
 		case KachaSystemPage.Menu:
-			TeldatiaModuleManager.audioMoule.PlayBGM("bgm_kacha_01", isLoop: false);
+			TeldatiaModuleManager.audioMoule.PlayBGM("bgm_kacha_01", playOneShot: true);
 			if ((bool)GetChurch())
 			{
 				GetChurch().PlayChurchAnim_Idle();
@@ -1058,7 +1058,7 @@ public class KachaSystem : View
 	/// </summary>
 	private void SaveNewFreeTime(Packet.KachaDetail kachaDetail_)
 	{
-		string data = TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, encrypt: true);
+		string data = TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, true);
 		KachaGetDataPacketRes kachaGetDataPacketRes = JsonConvert.DeserializeObject<KachaGetDataPacketRes>(data);
 		Packet.KachaDetail kachaDetail = kachaGetDataPacketRes.kachaDetail.FirstOrDefault((Packet.KachaDetail x) => x.id == kachaDetail_.id);
 		if (kachaDetail != null)
@@ -1093,7 +1093,7 @@ public class KachaSystem : View
 
 	private void UpdateAllKachaFreeTime(KachaVerCheckPacketRes resPacket)
 	{
-		string data = TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, encrypt: true);
+		string data = TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, true);
 		KachaGetDataPacketRes kachaGetDataPacketRes = JsonConvert.DeserializeObject<KachaGetDataPacketRes>(data);
 		// The update is skipped when nothing is cached yet.
 		if (kachaGetDataPacketRes == null || kachaGetDataPacketRes.kachaDetail == null)

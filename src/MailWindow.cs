@@ -58,7 +58,7 @@ public class MailWindow : FrontView
     {
         if (isOpening) return;
 
-        ViewManager.SetupOpenWindow(SystemIdEnum.MAIL);
+        ViewManager.SetupOpenWindow(SystemIdEnum.MAIL, null);
 
         if (Inst == null)
         {

@@ -1031,7 +1031,7 @@ public class PlayerService : ServiceBase, IPlayerService
 		{
 			// Cancelling sets the one-time flag and also records today's date, so the prompt is
 			// held back both ways.
-			TeldatiaModuleManager.playerPrefsModule.SetBool("KEY_APPRAISAL_ONE_TIME_ONLY", b: true);
+			TeldatiaModuleManager.playerPrefsModule.SetBool("KEY_APPRAISAL_ONE_TIME_ONLY", true);
 			TeldatiaModuleManager.playerPrefsModule.SetString("Key_appraisal_today_cancel", CreateAppraisalCancelRecord());
 			callback?.Invoke();
 		}, base.dataModule.GetGameText("APPRAISAL_GO"), base.dataModule.GetGameText("APPRAISAL_WAIT"));

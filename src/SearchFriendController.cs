@@ -139,7 +139,7 @@ public class SearchFriendController : MonoBehaviour
             eCurrentSearchType = eType_;
         }
 
-        View.SendPacketToServer(
+        View.SendPacketToServer<SearchFriendPacketRes>(
             new SearchFriendPacket()
             {
                 keyword = strKeyWord_,
@@ -277,7 +277,7 @@ public class SearchFriendController : MonoBehaviour
         thisTimeInviteFriend.status = friend_.status;
         thisTimeInviteFriend.bindingType = friend_.bindingType;
 
-        View.SendPacketToServer(sendInvitation, ReceiveInviteFriendPacketRes, true);
+        View.SendPacketToServer<InviteFriendPacketRes>(sendInvitation, ReceiveInviteFriendPacketRes, true);
     }
 
     /// <summary>

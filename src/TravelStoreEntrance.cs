@@ -9,14 +9,32 @@ public class TravelStoreEntrance : MonoBehaviour
     [Tooltip("商人模型或圖")]
     [SerializeField] private GameObject merchant;
 
+    /// <summary>
+    /// The merchant's place in the 3D home scene; HomeSceneRoot hands it over once the scene is loaded,
+    /// and it is shown and hidden along with the entrance.
+    /// </summary>
+    [HideInInspector] public GameObject ModelPosition;
+
     private bool wasOpen;
 
     void Update()
+    {
+        CheckOpen();
+    }
+
+    /// <summary>
+    /// Shows the merchant (button and scene model) while his store is open and hides him otherwise.
+    /// </summary>
+    public void CheckOpen()
     {
         bool isOpen = TeldatiaModuleManager.dataModule != null && TeldatiaModuleManager.dataModule.storeService.IsTravelStoreOpen();
         if (merchant != null && merchant.activeSelf != isOpen)
         {
             merchant.SetActive(isOpen);
+        }
+        if (ModelPosition != null && ModelPosition.activeSelf != isOpen)
+        {
+            ModelPosition.SetActive(isOpen);
         }
         if (isOpen && !wasOpen)
         {

@@ -673,7 +673,7 @@ public class TrialTowerView : View
                 LoadingAnimation.Close();
                 if (errorCode == 0)
                 {
-                    ExploreDoubleWindow.OpenByResources(trialService.SearchRewardTitles, trialService.SearchRewardPackages, TeldatiaModuleManager.dataModule.playerService.vipData.trialTowerRewardPlusTime, onFinished: OnGetSearchRewardFinished);
+                    ExploreDoubleWindow.OpenByResources(trialService.SearchRewardTitles, trialService.SearchRewardPackages, TeldatiaModuleManager.dataModule.playerService.vipData.trialTowerRewardPlusTime, _confirmEndFunc: OnGetSearchRewardFinished);
                 }
                 else
                     NewMessageWindow.ErrorCode(dataModule.GetGameText("ERROR_MESSAGE_TITLE"), errorCode);
@@ -727,7 +727,7 @@ public class TrialTowerView : View
         }
         // Waits 1 s for the cup animation to play before the package window opens.
         yield return new WaitForSeconds(1);
-        PackageWindow.OpenDoubleByResources(trialService.RewardPackage, TeldatiaModuleManager.dataModule.playerService.vipData.trialTowerRewardPlusTime, onFinished: OnGetRewardFinished);
+        PackageWindow.OpenDoubleByResources(trialService.RewardPackage, TeldatiaModuleManager.dataModule.playerService.vipData.trialTowerRewardPlusTime, _confirmEndFunc: OnGetRewardFinished);
         yield return new WaitForSeconds(0.5f);
         if (isTop)
         {
