@@ -1,0 +1,294 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Packet;
+
+/// <summary>
+/// Friends, the Facebook (community) binding and its rewards (FaceBookRewardData), and invite
+/// codes. This server has one player: no one else can be a friend, an invited player or the owner
+/// of another invite code, so those counts stay as the server keeps them.
+/// </summary>
+public partial class VirtualServer : INetwork
+{
+    /// <summary>
+    /// Community answers: the account is not bound, the reward id is not in the table, the reward
+    /// is not reached yet, it was taken already. The client logs Facebook out on the first two.
+    /// </summary>
+    private const int COMMUNITY_ERROR_NOT_BOUND = -460102;
+    private const int COMMUNITY_ERROR_NO_SUCH_REWARD = -460103;
+    private const int COMMUNITY_ERROR_NOT_REACHED = -460105;
+    private const int COMMUNITY_ERROR_RECEIVED = -460106;
+
+    /// <summary>
+    /// Invite answers beyond NetworkErrorCode's: a code was entered already, the player's level is
+    /// past the one allowed, a goal index not on the ladder, a goal not reached, a goal taken.
+    /// </summary>
+    private const int INVITE_ERROR_ALREADY_ENTERED = -3;
+    private const int INVITE_ERROR_LEVEL = -4;
+    private const int INVITE_ERROR_NO_SUCH_GOAL = -5;
+    private const int INVITE_ERROR_NOT_REACHED = -6;
+    private const int INVITE_ERROR_RECEIVED = -7;
+
+    /// <summary>
+    /// FaceBookRewardData.type of the reward for binding the account; the other types count
+    /// invited friends.
+    /// </summary>
+    private const int COMMUNITY_TYPE_BINDING = 1;
+
+    private List<Friend> friends = new List<Friend>();
+    private List<int> friendGiftList = new List<int>();
+
+    private string communityAccountId;
+    private List<long> communityRewardsTaken = new List<long>();
+
+    /// <summary>
+    /// The invite ladder the server offers, the reward for entering someone's code, and the other
+    /// players' codes it knows; none on a new server.
+    /// </summary>
+    public List<InviteAchievedReward> inviteGoals = new List<InviteAchievedReward>();
+    public List<ItemAmount> inviteCodeRewards = new List<ItemAmount>();
+    public List<string> referrerCodes = new List<string>();
+    private string enteredInviteCode;
+    private int invitedCount;
+    private int inviteAchievedCount;
+
+    private IEnumerator OnFriendGetListPacket(FriendGetListPacket packet)
+    {
+        FriendGetListPacketRes resPacket = new FriendGetListPacketRes();
+        foreach (Friend friend in friends)
+        {
+            resPacket.friends.Add(CopyOf(friend));
+        }
+        resPacket.giftList.AddRange(friendGiftList);
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Binds the external account the client signed in with.
+    /// </summary>
+    private IEnumerator OnCommunityBingAccountPacket(CommunityBindingAccountPacket packet)
+    {
+        CommunityBindingAccountPacketRes resPacket = new CommunityBindingAccountPacketRes();
+        if (string.IsNullOrEmpty(packet.accountId))
+        {
+            resPacket.errorCode = COMMUNITY_ERROR_NOT_BOUND;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            communityAccountId = packet.accountId;
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// One record per reward type: how far the player got, and for each table row whether it is
+    /// not reached (0), due (1) or taken (2).
+    /// </summary>
+    private IEnumerator OnCommunityGetFriendDataPacket(CommunityGetFriendDataPacket packet)
+    {
+        CommunityGetFriendDataPacketRes resPacket = new CommunityGetFriendDataPacketRes();
+        FaceBookRewardData[] datas = TeldatiaModuleManager.dataModule.LoadSourceData<FaceBookRewardData>() ?? new FaceBookRewardData[0];
+        foreach (var group in datas.GroupBy(x => x.type).OrderBy(x => x.Key))
+        {
+            CommunityFriendData friendData = new CommunityFriendData
+            {
+                friendType = group.Key,
+                count = GetCommunityCount(group.Key, packet.accountIds)
+            };
+            foreach (FaceBookRewardData data in group)
+            {
+                friendData.rewardId.Add(data.id);
+                friendData.rewardState.Add(GetCommunityRewardState(data, friendData.count));
+            }
+            resPacket.communityFriendData.Add(friendData);
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Binding counts 1 once bound; the invite types count the listed friends who play on this
+    /// server, and only a bound account plays here.
+    /// </summary>
+    private int GetCommunityCount(int type, IEnumerable<string> accountIds)
+    {
+        if (type == COMMUNITY_TYPE_BINDING)
+        {
+            return communityAccountId == null ? 0 : 1;
+        }
+        return accountIds == null ? 0 : accountIds.Count(x => x != null && x == communityAccountId);
+    }
+
+    private int GetCommunityRewardState(FaceBookRewardData data, int count)
+    {
+        if (communityRewardsTaken.Contains(data.id))
+        {
+            return 2;
+        }
+        if (communityAccountId == null)
+        {
+            return 0;
+        }
+        if (data.type == COMMUNITY_TYPE_BINDING)
+        {
+            return 1;
+        }
+        return count >= data.value_1 ? 1 : 0;
+    }
+
+    private IEnumerator OnCommunityGetRewardPacket(CommunityGetRewardPacket packet)
+    {
+        CommunityGetRewardPacketRes resPacket = new CommunityGetRewardPacketRes
+        {
+            items = new Acquisition()
+        };
+        FaceBookRewardData[] datas = TeldatiaModuleManager.dataModule.LoadSourceData<FaceBookRewardData>() ?? new FaceBookRewardData[0];
+        FaceBookRewardData data = datas.FirstOrDefault(x => x.id == packet.rewardId);
+        if (communityAccountId == null)
+        {
+            resPacket.errorCode = COMMUNITY_ERROR_NOT_BOUND;
+        }
+        else if (data == null)
+        {
+            resPacket.errorCode = COMMUNITY_ERROR_NO_SUCH_REWARD;
+        }
+        else if (communityRewardsTaken.Contains(data.id))
+        {
+            resPacket.errorCode = COMMUNITY_ERROR_RECEIVED;
+        }
+        else if (GetCommunityRewardState(data, GetCommunityCount(data.type, null)) != 1)
+        {
+            resPacket.errorCode = COMMUNITY_ERROR_NOT_REACHED;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            communityRewardsTaken.Add(data.id);
+            if (data.reward != null)
+            {
+                resPacket.items = NewAcquisition(data.reward.id, data.rewardAmount);
+            }
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// The code this player entered, how many entered this player's code and reached the goal,
+    /// the ladder with what is taken, and the reward for entering a code.
+    /// </summary>
+    private IEnumerator OnGetInviteInfoPacket(GetInviteInfoPacket packet)
+    {
+        GetInviteInfoPacketRes resPacket = new GetInviteInfoPacketRes
+        {
+            errorCode = NetworkErrorCode.OK,
+            invitedCode = enteredInviteCode,
+            invitedCount = invitedCount,
+            achievedCount = inviteAchievedCount
+        };
+        foreach (InviteAchievedReward goal in inviteGoals)
+        {
+            InviteAchievedReward copy = CopyOf(goal);
+            // The state is the client's own field, not part of the packet's bytes.
+            copy.rewardState = goal.rewardState;
+            resPacket.achievedRewards.Add(copy);
+        }
+        foreach (ItemAmount reward in inviteCodeRewards)
+        {
+            resPacket.inviteCodeRewards.Add(CopyOf(reward));
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Enters another player's invite code, once, below the level the parameter table allows; the
+    /// reward for it arrives by mail.
+    /// </summary>
+    private IEnumerator OnGetInviteRewardPacket(GetInviteRewardPacket packet)
+    {
+        GetInviteRewardPacketRes resPacket = new GetInviteRewardPacketRes();
+        string code = packet.inviteCode == null ? string.Empty : packet.inviteCode.Trim();
+        var playerService = TeldatiaModuleManager.dataModule.playerService;
+        if (!string.IsNullOrEmpty(enteredInviteCode))
+        {
+            resPacket.errorCode = INVITE_ERROR_ALREADY_ENTERED;
+        }
+        else if (string.Equals(code, playerService.inviteCode, StringComparison.OrdinalIgnoreCase))
+        {
+            resPacket.errorCode = NetworkErrorCode.INVITED_MYSELF_MY_OWN;
+        }
+        else if (!referrerCodes.Any(x => string.Equals(x, code, StringComparison.OrdinalIgnoreCase)))
+        {
+            resPacket.errorCode = NetworkErrorCode.REFERRER_CODE_NOT_EXIST;
+        }
+        else if (playerService.Level > ParameterData.Find(ParameterEnum.INVITE_CODE_REWARD_REQUIREMENT_LEVEL))
+        {
+            resPacket.errorCode = INVITE_ERROR_LEVEL;
+        }
+        else
+        {
+            resPacket.errorCode = NetworkErrorCode.OK;
+            enteredInviteCode = code;
+            SendMail(MailSenderType.System, string.Empty, code, string.Empty, inviteCodeRewards.Select(x => new MailAttachment { itemId = x.itemId, amount = x.amount }));
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Takes the reward of a reached goal of the ladder. The invite page only shows it, so the
+    /// server puts it in the bag.
+    /// </summary>
+    private IEnumerator OnGetInvitedAchievedRewardPacket(GetInviteAchievedRewardPacket packet)
+    {
+        GetInviteAchievedRewardPacketRes resPacket = new GetInviteAchievedRewardPacketRes();
+        InviteAchievedReward goal = inviteGoals.FirstOrDefault(x => x.index == packet.index);
+        if (goal == null)
+        {
+            resPacket.errorCode = INVITE_ERROR_NO_SUCH_GOAL;
+        }
+        else if (goal.rewardState != 0)
+        {
+            resPacket.errorCode = INVITE_ERROR_RECEIVED;
+        }
+        else if (inviteAchievedCount < goal.requiredAchievedCount)
+        {
+            resPacket.errorCode = INVITE_ERROR_NOT_REACHED;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            goal.rewardState = 1;
+            resPacket.rewardItemList = NewAcquisition(goal.rewards.Select(x => new KeyValuePair<long, int>(x.itemId, x.amount)), new Dictionary<long, int>());
+            GrantToBag(resPacket.rewardItemList);
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    private IEnumerator OnGetInviteAchievedCountPacket(GetInviteAchievedCountPacket packet)
+    {
+        GetInviteAchievedCountPacketRes resPacket = new GetInviteAchievedCountPacketRes
+        {
+            errorCode = 0,
+            invitedCount = invitedCount,
+            achievedCount = inviteAchievedCount
+        };
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+}
