@@ -24,6 +24,30 @@ public partial class VirtualServer : INetwork
     private int dailyBackSignCount;
 
     /// <summary>
+    /// The month's record is kept between runs under this PlayerPrefs key prefix.
+    /// </summary>
+    private const string DAILY_REWARD_KEY = "virtual_server_daily_reward_";
+
+    private void LoadDailyReward()
+    {
+        dailyRewardMonthIndex = PlayerPrefs.GetInt(DAILY_REWARD_KEY + "month", -1);
+        dailySignState = PlayerPrefs.GetInt(DAILY_REWARD_KEY + "sign", 0);
+        dailyRewardState = PlayerPrefs.GetInt(DAILY_REWARD_KEY + "reward", 0);
+        dailySerialLoginState = PlayerPrefs.GetInt(DAILY_REWARD_KEY + "serial", 0);
+        dailyBackSignCount = PlayerPrefs.GetInt(DAILY_REWARD_KEY + "backsign", 0);
+    }
+
+    private void SaveDailyReward()
+    {
+        PlayerPrefs.SetInt(DAILY_REWARD_KEY + "month", dailyRewardMonthIndex);
+        PlayerPrefs.SetInt(DAILY_REWARD_KEY + "sign", dailySignState);
+        PlayerPrefs.SetInt(DAILY_REWARD_KEY + "reward", dailyRewardState);
+        PlayerPrefs.SetInt(DAILY_REWARD_KEY + "serial", dailySerialLoginState);
+        PlayerPrefs.SetInt(DAILY_REWARD_KEY + "backsign", dailyBackSignCount);
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
     /// This month's rows of the daily reward table, in table order; empty when the table has none.
     /// </summary>
     private DailyRewardData[] GetDailyRewardMonth()
@@ -63,6 +87,7 @@ public partial class VirtualServer : INetwork
         {
             dailySignState |= 1 << today;
         }
+        SaveDailyReward();
         return month;
     }
 
@@ -170,6 +195,7 @@ public partial class VirtualServer : INetwork
             }
             dailySignState |= bit;
             dailyRewardState |= bit;
+            SaveDailyReward();
             DailyRewardData row = month[index];
             resPacket.rewardItem = row.item == null ? new Acquisition() : NewAcquisition(row.item.id, row.amount);
         }
@@ -223,6 +249,7 @@ public partial class VirtualServer : INetwork
             SerialLogingRewardData row = serial[packet.rewardIndex];
             resPacket.errorCode = 0;
             dailySerialLoginState |= bit;
+            SaveDailyReward();
             resPacket.rewardItem = row.item == null ? new Acquisition() : NewAcquisition(row.item.id, row.amount);
         }
 

@@ -13,23 +13,22 @@ using Packet;
 public partial class VirtualServer : INetwork
 {
     /// <summary>
-    /// Community answers: the account is not bound, the reward id is not in the table, the reward
-    /// is not reached yet, it was taken already. The client logs Facebook out on the first two.
+    /// Community answers: the account is not bound (on which the client logs Facebook out), the
+    /// reward id is not in the table, the reward is not reached yet, it was taken already.
     /// </summary>
     private const int COMMUNITY_ERROR_NOT_BOUND = -460102;
-    private const int COMMUNITY_ERROR_NO_SUCH_REWARD = -460103;
-    private const int COMMUNITY_ERROR_NOT_REACHED = -460105;
-    private const int COMMUNITY_ERROR_RECEIVED = -460106;
+    private const int COMMUNITY_ERROR_NO_SUCH_REWARD = -460105;
+    private const int COMMUNITY_ERROR_NOT_REACHED = -460106;
+    private const int COMMUNITY_ERROR_RECEIVED = -460107;
 
     /// <summary>
-    /// Invite answers beyond NetworkErrorCode's: a code was entered already, the player's level is
-    /// past the one allowed, a goal index not on the ladder, a goal not reached, a goal taken.
+    /// Invite answers beyond NetworkErrorCode's: a code was entered already, a goal index not on
+    /// the ladder, a goal not reached, a goal taken.
     /// </summary>
     private const int INVITE_ERROR_ALREADY_ENTERED = -3;
-    private const int INVITE_ERROR_LEVEL = -4;
-    private const int INVITE_ERROR_NO_SUCH_GOAL = -5;
-    private const int INVITE_ERROR_NOT_REACHED = -6;
-    private const int INVITE_ERROR_RECEIVED = -7;
+    private const int INVITE_ERROR_NO_SUCH_GOAL = -4;
+    private const int INVITE_ERROR_NOT_REACHED = -5;
+    private const int INVITE_ERROR_RECEIVED = -6;
 
     /// <summary>
     /// FaceBookRewardData.type of the reward for binding the account; the other types count
@@ -212,8 +211,7 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// Enters another player's invite code, once, below the level the parameter table allows; the
-    /// reward for it arrives by mail.
+    /// Enters another player's invite code, once; the reward for it arrives by mail.
     /// </summary>
     private IEnumerator OnGetInviteRewardPacket(GetInviteRewardPacket packet)
     {
@@ -231,10 +229,6 @@ public partial class VirtualServer : INetwork
         else if (!referrerCodes.Any(x => string.Equals(x, code, StringComparison.OrdinalIgnoreCase)))
         {
             resPacket.errorCode = NetworkErrorCode.REFERRER_CODE_NOT_EXIST;
-        }
-        else if (playerService.Level > ParameterData.Find(ParameterEnum.INVITE_CODE_REWARD_REQUIREMENT_LEVEL))
-        {
-            resPacket.errorCode = INVITE_ERROR_LEVEL;
         }
         else
         {

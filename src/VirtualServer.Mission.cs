@@ -32,6 +32,7 @@ public partial class VirtualServer : INetwork
     private const int BATTLE_RESULT_WIN = 1;
 
     private const string MISSION_PROGRESS_KEY = "virtual_server_mission_progress";
+    private const string MISSION_DAY_KEY = "virtual_server_mission_day";
 
     /// <summary>
     /// A battle the server started and waits for the result of, with the drops its monsters
@@ -56,6 +57,28 @@ public partial class VirtualServer : INetwork
     private void SaveMissionProgress()
     {
         SaveRecord(MISSION_PROGRESS_KEY, missionProgress);
+        PlayerPrefs.SetString(MISSION_DAY_KEY, TeldatiaModuleManager.timeModule.Now.Date.Ticks.ToString());
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// Plays and resets are counted per day: on the first request of a new day every list's
+    /// counts start again.
+    /// </summary>
+    private void StartMissionDay()
+    {
+        long today = TeldatiaModuleManager.timeModule.Now.Date.Ticks;
+        long day;
+        if (long.TryParse(PlayerPrefs.GetString(MISSION_DAY_KEY, string.Empty), out day) && day == today)
+        {
+            return;
+        }
+        foreach (MissionList missionList in missionProgress.kingdoms.SelectMany(x => x.countryArray).SelectMany(x => x.nodeArray).SelectMany(x => x.missionListArray))
+        {
+            missionList.completeTimes = 0;
+            missionList.resetCount = 0;
+        }
+        SaveMissionProgress();
     }
 
     #region Progress records
@@ -127,6 +150,7 @@ public partial class VirtualServer : INetwork
 
     private IEnumerator OnMissionProgressInitPacket(MissionProgressInitPacket packet)
     {
+        StartMissionDay();
         MissionProgressInitPacketRes resPacket = CopyOf(missionProgress);
 
         yield return new WaitForSeconds(0.1f);
@@ -135,6 +159,7 @@ public partial class VirtualServer : INetwork
 
     private IEnumerator OnFindKingdomPacket(FindKingdomPacket packet)
     {
+        StartMissionDay();
         FindKingdomPacketRes resPacket = new FindKingdomPacketRes();
         KingdomData data = FindData<KingdomData>(x => x.id == packet.kingdomId);
         if (data == null)
@@ -156,6 +181,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnFindCountryPacket(FindCountryPacket packet)
     {
+        StartMissionDay();
         FindCountryPacketRes resPacket = new FindCountryPacketRes();
         CountryData data = FindData<CountryData>(x => x.id == packet.countryId);
         if (data == null)
@@ -173,6 +199,7 @@ public partial class VirtualServer : INetwork
 
     private IEnumerator OnFindNodePacket(FindNodePacket packet)
     {
+        StartMissionDay();
         FindNodePacketRes resPacket = new FindNodePacketRes();
         NodeData data = FindData<NodeData>(x => x.id == packet.nodeId);
         if (data == null)
@@ -190,6 +217,7 @@ public partial class VirtualServer : INetwork
 
     private IEnumerator OnFindMissionListPacket(FindMissionListPacket packet)
     {
+        StartMissionDay();
         FindMissionListPacketRes resPacket = new FindMissionListPacketRes();
         MissionListData data = FindData<MissionListData>(x => x.id == packet.missionListId);
         if (data == null)
@@ -213,6 +241,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnBattlePacket(BattlePacket packet)
     {
+        StartMissionDay();
         BattlePacketRes resPacket = new BattlePacketRes();
         MissionData mission = FindData<MissionData>(x => x.id == packet.missionId);
         MissionList record = (mission == null || mission.belong == null) ? null : GetMissionListRecord(mission.belong, false);
@@ -354,6 +383,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnBattleResultPacket(BattleResultPacket packet)
     {
+        StartMissionDay();
         BattleResultPacketRes resPacket = new BattleResultPacketRes();
         RunningBattle running = runningBattle;
         if (running == null || running.battleId != packet.battleId)
@@ -437,6 +467,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnResetProgressPacket(ResetProgressPacket packet)
     {
+        StartMissionDay();
         ResetProgressPacketRes resPacket = new ResetProgressPacketRes();
         MissionListData data = FindData<MissionListData>(x => x.id == packet.missionListId);
         MissionList record = data == null ? null : GetMissionListRecord(data, false);
@@ -486,6 +517,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnUseCdClearPacket(UseCdClearPacket packet)
     {
+        StartMissionDay();
         UseCdClearPacketRes resPacket = new UseCdClearPacketRes();
         MissionListData data = FindData<MissionListData>(x => x.id == packet.missionListId);
         MissionList record = data == null ? null : GetMissionListRecord(data, false);

@@ -46,6 +46,7 @@ public partial class VirtualServer : INetwork
     {
         tutorialProgress = PlayerPrefs.GetInt("tutorial_progress", 0);
         LoadMissionProgress();
+        LoadDailyReward();
     }
 
     /// <summary>
