@@ -143,7 +143,7 @@ public partial class VirtualServer : INetwork
         if (!packIds.TryGetValue(itemId, out id))
         {
             Pack stack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId);
-            if (stack != null)
+            if (stack != null && stack.id != -1)
             {
                 id = stack.id;
             }
