@@ -461,14 +461,8 @@ public partial class VirtualServer : INetwork
                 rank = equipData.rare;
                 result.itemAmount = new ItemAmount { itemId = equipData.id, amount = 1 };
                 result.acquisition = new Acquisition();
-                result.acquisition.equipments.Add(new Equipment
-                {
-                    sid = GetFreeEquipmentSid(results),
-                    equipId = equipData.id,
-                    forgeLv = 0,
-                    starRank = 1,
-                    isIdentify = 0
-                });
+                result.acquisition.equipments.Add(NewEquipment(equipData.id,
+                    results.Where(x => x.acquisition != null).SelectMany(x => x.acquisition.equipments)));
             }
             mustTurn = rank >= topRank ? 0 : mustTurn + 1;
             results.Add(result);
@@ -510,22 +504,5 @@ public partial class VirtualServer : INetwork
             }
         }
         return partner;
-    }
-
-    /// <summary>
-    /// An equipment sid neither the player's equipment nor this request's results use.
-    /// </summary>
-    private static int GetFreeEquipmentSid(List<KachaResult> results)
-    {
-        var equipments = TeldatiaModuleManager.dataModule.equipService.Equipments;
-        int sid = equipments.Count == 0 ? 0 : equipments.Max(x => x.sid);
-        foreach (KachaResult result in results.Where(x => x.acquisition != null))
-        {
-            foreach (Equipment equipment in result.acquisition.equipments)
-            {
-                sid = Math.Max(sid, equipment.sid);
-            }
-        }
-        return sid + 1;
     }
 }

@@ -219,7 +219,7 @@ public partial class VirtualServer : INetwork
                     same.SetSoldOut();
                 }
             }
-            resPacket.item = NewAcquisition(goods.itemId, goods.amount);
+            resPacket.item = NewGoodsAcquisition(goods.itemId, goods.amount);
         }
         resPacket.errorCode = errorCode;
 
@@ -228,7 +228,48 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The stores of the store table that have goods groups.
+    /// An acquisition of bought or exchanged goods: equipment comes as new pieces (as the client
+    /// adds equipment), any other item as a pack.
+    /// </summary>
+    private Acquisition NewGoodsAcquisition(long itemId, int amount)
+    {
+        ItemData detail = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(itemId);
+        if (detail == null || detail.type != (int)ItemType.PartnerEquip)
+        {
+            return NewAcquisition(itemId, amount);
+        }
+        Acquisition acquisition = new Acquisition();
+        for (int i = 0; i < amount; i++)
+        {
+            acquisition.equipments.Add(NewEquipment(itemId, acquisition.equipments));
+        }
+        return acquisition;
+    }
+
+    /// <summary>
+    /// A new, unidentified piece of equipment with a sid neither the player's equipment nor the
+    /// pieces already made for the same reply use.
+    /// </summary>
+    private static Equipment NewEquipment(long equipId, IEnumerable<Equipment> madeForReply)
+    {
+        var equipments = TeldatiaModuleManager.dataModule.equipService.Equipments;
+        int sid = equipments.Count == 0 ? 0 : equipments.Max(x => x.sid);
+        foreach (Equipment equipment in madeForReply)
+        {
+            sid = Math.Max(sid, equipment.sid);
+        }
+        return new Equipment
+        {
+            sid = sid + 1,
+            equipId = equipId,
+            forgeLv = 0,
+            starRank = 1,
+            isIdentify = 0
+        };
+    }
+
+    /// <summary>
+    /// The stores of the store table.
     /// </summary>
     private static IEnumerable<StoreData> GetStoreDatas()
     {
