@@ -196,7 +196,8 @@ public partial class VirtualServer : INetwork
         if (errorCode == 0)
         {
             var packIds = new Dictionary<long, int>();
-            List<KachaResult> results = DrawKacha(machine, draws, mustRank, packIds);
+            bool isTen = packet.type == KACHA_DRAW_TEN || packet.type == KACHA_DRAW_PARTNER_TEN_TICKET || packet.type == KACHA_DRAW_EQUIP_TEN_TICKET;
+            List<KachaResult> results = DrawKacha(machine, draws, mustRank, isTen, packIds);
             if (results == null)
             {
                 errorCode = KACHA_ERROR_EMPTY_POOL;
@@ -396,12 +397,13 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Draws from the machine's partner pool, else its equipment pool. Rarer ranks come out less
-    /// often (a tenth as often for each rank up); a machine's top rank comes out for certain once
-    /// maxMustTrunCount draws have gone by without it, and at least mustRank when a star ticket
-    /// was used. A partner the player has (or drew earlier in the same request) comes as its
+    /// often (a tenth as often for each rank up), and at least mustRank when a star ticket was
+    /// used. Each ten-draw counts toward the machine's maxMustTrunCount (the bar the client
+    /// fills); the ten-draw made once it is full gives the top rank as its last result and
+    /// empties it. A partner the player has (or drew earlier in the same request) comes as its
     /// crystals. Null when the machine's pools are empty.
     /// </summary>
-    private List<KachaResult> DrawKacha(KachaDetail machine, int draws, int mustRank, Dictionary<long, int> packIds)
+    private List<KachaResult> DrawKacha(KachaDetail machine, int draws, int mustRank, bool isTen, Dictionary<long, int> packIds)
     {
         List<PartnerData> partners = machine.AllPartnerDatas();
         List<ItemData> equips = machine.AllEquipmentItemDatas().Where(x => x.id > 0).ToList();
@@ -419,11 +421,10 @@ public partial class VirtualServer : INetwork
         for (int i = 0; i < draws; i++)
         {
             int minRank = mustRank;
-            if (machine.maxMustTrunCount > 0 && mustTurn + 1 >= machine.maxMustTrunCount)
+            if (isTen && machine.maxMustTrunCount > 0 && mustTurn >= machine.maxMustTrunCount && i == draws - 1)
             {
                 minRank = topRank;
             }
-            int rank;
             KachaResult result = new KachaResult();
             if (drawPartners)
             {
@@ -433,7 +434,6 @@ public partial class VirtualServer : INetwork
                     pool = partners;
                 }
                 PartnerData partnerData = DrawByWeight(pool, x => KachaRankWeight(x.initialRank));
-                rank = partnerData.initialRank;
                 bool owned = ownedPartners.Contains(partnerData.id) || partnerService.GetMyPartnerByID(partnerData.id) != null;
                 result.everGet = owned ? 1 : 0;
                 if (owned && partnerData.partnerCrystal != null)
@@ -458,16 +458,17 @@ public partial class VirtualServer : INetwork
                     pool = equips;
                 }
                 ItemData equipData = DrawByWeight(pool, x => KachaRankWeight(x.rare));
-                rank = equipData.rare;
                 result.itemAmount = new ItemAmount { itemId = equipData.id, amount = 1 };
                 result.acquisition = new Acquisition();
                 result.acquisition.equipments.Add(NewEquipment(equipData.id,
                     results.Where(x => x.acquisition != null).SelectMany(x => x.acquisition.equipments)));
             }
-            mustTurn = rank >= topRank ? 0 : mustTurn + 1;
             results.Add(result);
         }
-        kachaMustTurnCounts[machine.id] = machine.maxMustTrunCount > 0 ? mustTurn : 0;
+        if (isTen && machine.maxMustTrunCount > 0)
+        {
+            kachaMustTurnCounts[machine.id] = mustTurn >= machine.maxMustTrunCount ? 0 : mustTurn + 1;
+        }
         return results;
     }
 
