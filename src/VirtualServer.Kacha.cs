@@ -53,8 +53,8 @@ public partial class VirtualServer : INetwork
     public List<KachaSaleActivity> kachaSaleActivities = new List<KachaSaleActivity>();
 
     /// <summary>
-    /// Per machine: the next free draw (server time) and the draws made since its top rank last
-    /// came out.
+    /// Per machine: the next free draw (server time) and the ten-draws counted toward its
+    /// guaranteed top rank.
     /// </summary>
     private Dictionary<long, long> kachaNextFreeTimes = new Dictionary<long, long>();
     private Dictionary<long, int> kachaMustTurnCounts = new Dictionary<long, int>();
