@@ -47,6 +47,7 @@ public partial class VirtualServer : INetwork
         tutorialProgress = PlayerPrefs.GetInt("tutorial_progress", 0);
         LoadMissionProgress();
         LoadDailyReward();
+        LoadCashRecords();
     }
 
     /// <summary>
