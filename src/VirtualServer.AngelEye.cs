@@ -28,6 +28,7 @@ public partial class VirtualServer : INetwork
     private const int ANGEL_EYE_ERROR_NOT_FINISHED = -191507;
     private const int ANGEL_EYE_ERROR_PARTNER_LIMIT = -191508;
     private const int ANGEL_EYE_ERROR_NO_BATTLE = -191509;
+    private const int ANGEL_EYE_ERROR_ALREADY_FINISHED = -191510;
 
     /// <summary>
     /// AngelEyeSpeedUpPacket.type: paid with clear tickets, or with diamonds.
@@ -373,7 +374,7 @@ public partial class VirtualServer : INetwork
         }
         else if (grid.time <= now)
         {
-            resPacket.errorCode = ANGEL_EYE_ERROR_NOT_FINISHED;
+            resPacket.errorCode = ANGEL_EYE_ERROR_ALREADY_FINISHED;
         }
         else if (packet.type == ANGEL_EYE_SPEED_UP_TICKET)
         {

@@ -214,11 +214,16 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The open stage of ArenaData; the stage between seasons when none is open.
+    /// The open stage of ArenaData; the stage between seasons while it is open or when no other is.
     /// </summary>
     private static int GetArenaStageId()
     {
         ArenaData[] stages = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>() ?? new ArenaData[0];
+        ArenaData noFight = stages.FirstOrDefault(x => x.id == ARENA_NO_FIGHT_STAGE_ID);
+        if (noFight != null && noFight.time != null && noFight.time.IsOpening())
+        {
+            return ARENA_NO_FIGHT_STAGE_ID;
+        }
         ArenaData open = stages.FirstOrDefault(x => x.id != ARENA_NO_FIGHT_STAGE_ID && x.time != null && x.time.IsOpening());
         return open != null ? open.id : ARENA_NO_FIGHT_STAGE_ID;
     }
