@@ -38,6 +38,11 @@ public partial class VirtualServer : INetwork
     private const int ARENA_RIVAL_POOL_SIZE = 30;
 
     /// <summary>
+    /// The player's arena record is kept between runs under this PlayerPrefs key prefix.
+    /// </summary>
+    private const string ARENA_KEY = "virtual_server_arena_";
+
+    /// <summary>
     /// Another player as the server knows him: his public info, his team and his arena record.
     /// </summary>
     private class ServerRival
@@ -179,30 +184,64 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// Starts the arena on first use: the player at the bottom of the lowest class, and the
-    /// ranking's other players spread over the classes.
+    /// Starts the arena on first use: the player's record as kept between runs, else the bottom of
+    /// the lowest class; and the ranking's other players spread over the classes.
     /// </summary>
     private void StartArena()
     {
-        if (arenaRankPoint >= 0)
+        if (arenaRivals != null)
         {
             return;
         }
         ArenaClassScoreData[] classes = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaClassScoreData>() ?? new ArenaClassScoreData[0];
-        int lowest = classes.Length > 0 ? classes.Min(x => x.scoreMin) : 0;
-        arenaRankPoint = Mathf.Clamp(Math.Max(lowest, ArenaMinRankPoint), ArenaMinRankPoint, ArenaMaxRankPoint);
+        int lowest = Mathf.Clamp(Math.Max(classes.Length > 0 ? classes.Min(x => x.scoreMin) : 0, ArenaMinRankPoint), ArenaMinRankPoint, ArenaMaxRankPoint);
+        LoadArenaRecord();
+        if (arenaRankPoint < 0)
+        {
+            arenaRankPoint = lowest;
+            arenaDefendTeam = TeldatiaModuleManager.dataModule.partnerService.partners
+                .OrderByDescending(x => x.lv).Take(3).Select(x => x.id).ToList();
+        }
 
-        int highest = classes.Length > 0 ? classes.Where(x => x.scoreMax < 100000000).Select(x => x.scoreMax).DefaultIfEmpty(arenaRankPoint + 1000).Max() : arenaRankPoint + 1000;
+        int highest = classes.Length > 0 ? classes.Where(x => x.scoreMax < 100000000).Select(x => x.scoreMax).DefaultIfEmpty(lowest + 1000).Max() : lowest + 1000;
         int level = GetPlayerTeamLevel();
         arenaRivals = new List<ServerRival>();
         for (int i = 0; i < ARENA_RIVAL_POOL_SIZE; i++)
         {
-            int point = UnityEngine.Random.Range(arenaRankPoint, Math.Max(arenaRankPoint + 1, highest) + 1);
-            arenaRivals.Add(NewServerRival(level + (point - arenaRankPoint) * 10 / Math.Max(1, highest - arenaRankPoint), point));
+            int point = UnityEngine.Random.Range(lowest, Math.Max(lowest + 1, highest) + 1);
+            arenaRivals.Add(NewServerRival(level + (point - arenaRankPoint) * 10 / Math.Max(1, highest - lowest), point));
         }
-        arenaDefendTeam = TeldatiaModuleManager.dataModule.partnerService.partners
-            .OrderByDescending(x => x.lv).Take(3).Select(x => x.id).ToList();
         MakeArenaMatchList();
+    }
+
+    /// <summary>
+    /// Reads back the player's arena record kept between runs; rank points stay -1 when none was
+    /// kept.
+    /// </summary>
+    private void LoadArenaRecord()
+    {
+        arenaRankPoint = PlayerPrefs.GetInt(ARENA_KEY + "rank_point", -1);
+        arenaWinCount = PlayerPrefs.GetInt(ARENA_KEY + "win", 0);
+        arenaLoseCount = PlayerPrefs.GetInt(ARENA_KEY + "lose", 0);
+        arenaContinueWin = PlayerPrefs.GetInt(ARENA_KEY + "continue_win", 0);
+        long.TryParse(PlayerPrefs.GetString(ARENA_KEY + "next_refresh", "0"), out arenaNextRefreshTime);
+        long.TryParse(PlayerPrefs.GetString(ARENA_KEY + "next_add_bp", "0"), out arenaNextAddBpTime);
+        var partnerService = TeldatiaModuleManager.dataModule.partnerService;
+        arenaDefendTeam = SplitRecord(PlayerPrefs.GetString(ARENA_KEY + "defend_team", string.Empty))
+            .Select(x => { long id; return long.TryParse(x, out id) ? id : -1; })
+            .Where(x => partnerService.HasPartner(x)).ToList();
+    }
+
+    private void SaveArenaRecord()
+    {
+        PlayerPrefs.SetInt(ARENA_KEY + "rank_point", arenaRankPoint);
+        PlayerPrefs.SetInt(ARENA_KEY + "win", arenaWinCount);
+        PlayerPrefs.SetInt(ARENA_KEY + "lose", arenaLoseCount);
+        PlayerPrefs.SetInt(ARENA_KEY + "continue_win", arenaContinueWin);
+        PlayerPrefs.SetString(ARENA_KEY + "next_refresh", arenaNextRefreshTime.ToString());
+        PlayerPrefs.SetString(ARENA_KEY + "next_add_bp", arenaNextAddBpTime.ToString());
+        PlayerPrefs.SetString(ARENA_KEY + "defend_team", string.Join("\n", arenaDefendTeam.Select(x => x.ToString()).ToArray()));
+        PlayerPrefs.Save();
     }
 
     /// <summary>
@@ -384,6 +423,7 @@ public partial class VirtualServer : INetwork
             }
             MakeArenaMatchList();
             resPacket.matchTeamList.AddRange(GetArenaMatchList());
+            SaveArenaRecord();
         }
         resPacket.nextRefreshTime = arenaNextRefreshTime;
 
@@ -483,6 +523,7 @@ public partial class VirtualServer : INetwork
             resPacket.nextAddBPTime = GetArenaNextAddBpTime();
             resPacket.rivalPartnerInfo = CopyOf(rival.team);
             arenaDefendTeam = packet.partnerIds.Where(x => dataModule.partnerService.HasPartner(x)).ToList();
+            SaveArenaRecord();
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
@@ -536,6 +577,7 @@ public partial class VirtualServer : INetwork
             }
             // The player is paired anew after every fight.
             MakeArenaMatchList();
+            SaveArenaRecord();
         }
         resPacket.continueWinTime = arenaContinueWin;
         resPacket.winCount = arenaWinCount;
@@ -589,6 +631,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = 0;
             arenaDefendTeam = team;
+            SaveArenaRecord();
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
