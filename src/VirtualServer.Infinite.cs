@@ -39,6 +39,12 @@ public partial class VirtualServer : INetwork
     private const int INFINITE_RIVAL_COUNT = 30;
 
     /// <summary>
+    /// The season, the week's record, the ticket clock, the day's purchases and the bingo boards
+    /// are kept between runs under this PlayerPrefs key prefix.
+    /// </summary>
+    private const string INFINITE_KEY = "virtual_server_infinite_";
+
+    /// <summary>
     /// A run being fought: where it started, the furthest round and the points reported.
     /// </summary>
     private class InfiniteRun
@@ -49,9 +55,10 @@ public partial class VirtualServer : INetwork
         public long remainTime;
     }
 
+    private bool infiniteLoaded;
     private int infiniteSeasonId = -1;
     private InfinitePlayerInfo infiniteRecord = new InfinitePlayerInfo();
-    private List<ServerRival> infiniteRivals = new List<ServerRival>();
+    private List<ServerRival> infiniteRivals;
     private long infiniteLastAddTicketTime;
     private InfiniteRun infiniteRun;
     private long lastInfiniteBattleId;
@@ -98,32 +105,69 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Moves on to the current season: the ranking rewards of the one that ended are mailed, and
-    /// the record and ranking start over.
+    /// the record and ranking start over. The record is read back from the last run first.
     /// </summary>
     private void StartInfiniteSeason()
     {
+        if (!infiniteLoaded)
+        {
+            infiniteLoaded = true;
+            LoadInfiniteRecord();
+        }
         InfiniteInfoData season = GetInfiniteSeason();
         int seasonId = season == null ? -1 : season.id;
-        if (seasonId == infiniteSeasonId)
+        if (seasonId != infiniteSeasonId)
         {
-            return;
+            if (infiniteSeasonId != -1 && infiniteRecord.rankPoint > 0)
+            {
+                MailInfiniteRankReward(infiniteSeasonId, GetInfiniteRank());
+            }
+            infiniteSeasonId = seasonId;
+            infiniteRecord = new InfinitePlayerInfo();
+            infiniteRun = null;
+            infiniteRivals = null;
+            SaveInfiniteRecord();
         }
-        if (infiniteSeasonId != -1 && infiniteRecord.rankPoint > 0)
+        if (infiniteRivals == null)
         {
-            MailInfiniteRankReward(infiniteSeasonId, GetInfiniteRank());
+            List<InfiniteStageData> stages = GetInfiniteStages(season);
+            int maxPoint = stages.Sum(x => x.baseRankPoint + x.bossRankPoint + x.monsterRankPoint * (x.monsterInfo == null ? 0 : x.monsterInfo.Length));
+            int level = GetPlayerTeamLevel();
+            infiniteRivals = new List<ServerRival>();
+            for (int i = 0; i < INFINITE_RIVAL_COUNT; i++)
+            {
+                infiniteRivals.Add(NewServerRival(level, UnityEngine.Random.Range(0, Math.Max(1, maxPoint) + 1)));
+            }
         }
-        infiniteSeasonId = seasonId;
-        infiniteRecord = new InfinitePlayerInfo();
-        infiniteRun = null;
+    }
 
-        List<InfiniteStageData> stages = GetInfiniteStages(season);
-        int maxPoint = stages.Sum(x => x.baseRankPoint + x.bossRankPoint + x.monsterRankPoint * (x.monsterInfo == null ? 0 : x.monsterInfo.Length));
-        int level = GetPlayerTeamLevel();
-        infiniteRivals = new List<ServerRival>();
-        for (int i = 0; i < INFINITE_RIVAL_COUNT; i++)
+    private void LoadInfiniteRecord()
+    {
+        infiniteSeasonId = PlayerPrefs.GetInt(INFINITE_KEY + "season", -1);
+        infiniteRecord = LoadRecord<InfinitePlayerInfo>(INFINITE_KEY + "record") ?? new InfinitePlayerInfo();
+        long.TryParse(PlayerPrefs.GetString(INFINITE_KEY + "last_add_ticket", "0"), out infiniteLastAddTicketTime);
+        infiniteBuyCount = PlayerPrefs.GetInt(INFINITE_KEY + "buy_count", 0);
+        long buyDay;
+        infiniteBuyDay = long.TryParse(PlayerPrefs.GetString(INFINITE_KEY + "buy_day", string.Empty), out buyDay) ? new DateTime(buyDay) : DateTime.MinValue;
+        InfinitePurifyInitPacketRes bingos = LoadRecord<InfinitePurifyInitPacketRes>(INFINITE_KEY + "bingos");
+        infiniteBingos = bingos == null ? null : bingos.bingos.ToList();
+    }
+
+    private void SaveInfiniteRecord()
+    {
+        PlayerPrefs.SetInt(INFINITE_KEY + "season", infiniteSeasonId);
+        SaveRecord(INFINITE_KEY + "record", infiniteRecord);
+        PlayerPrefs.SetString(INFINITE_KEY + "last_add_ticket", infiniteLastAddTicketTime.ToString());
+        PlayerPrefs.SetInt(INFINITE_KEY + "buy_count", infiniteBuyCount);
+        PlayerPrefs.SetString(INFINITE_KEY + "buy_day", infiniteBuyDay.Ticks.ToString());
+        if (infiniteBingos != null)
         {
-            infiniteRivals.Add(NewServerRival(level, UnityEngine.Random.Range(0, Math.Max(1, maxPoint) + 1)));
+            // The boards are kept as the reply that carries them.
+            InfinitePurifyInitPacketRes bingos = new InfinitePurifyInitPacketRes();
+            bingos.bingos.AddRange(infiniteBingos);
+            SaveRecord(INFINITE_KEY + "bingos", bingos);
         }
+        PlayerPrefs.Save();
     }
 
     private void MailInfiniteRankReward(int seasonId, int rank)
@@ -216,6 +260,7 @@ public partial class VirtualServer : INetwork
         {
             GrantToBag(NewAcquisition(ItemId.INFINITE_TICKET, add));
         }
+        SaveInfiniteRecord();
     }
     #endregion
 
@@ -253,6 +298,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnInfiniteBuyTicketPacket(InfiniteBuyTiekctPacket packet)
     {
+        StartInfiniteSeason();
         ResetInfiniteBuyCount();
         InfiniteBuyTiekctPacketRes resPacket = new InfiniteBuyTiekctPacketRes();
         var dataModule = TeldatiaModuleManager.dataModule;
@@ -275,6 +321,7 @@ public partial class VirtualServer : INetwork
             infiniteBuyCount++;
             resPacket.errorCode = 0;
             resPacket.ticket = NewTotalPack(ItemId.INFINITE_TICKET, buyData.ticket + buyData.plusTicket);
+            SaveInfiniteRecord();
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
@@ -447,6 +494,7 @@ public partial class VirtualServer : INetwork
                     infiniteRecord.costTime = Math.Max(0, roundTime - packet.remineTime);
                 }
                 infiniteRecord.maxRound = Math.Max(infiniteRecord.maxRound, round);
+                SaveInfiniteRecord();
             }
         }
         yield return new WaitForSeconds(0.1f);
@@ -489,6 +537,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private List<Packet.InfiniteBingo> GetInfiniteBingos()
     {
+        StartInfiniteSeason();
         if (infiniteBingos == null)
         {
             InfinitePurifyData[] datas = TeldatiaModuleManager.dataModule.LoadSourceData<InfinitePurifyData>() ?? new InfinitePurifyData[0];
@@ -597,6 +646,7 @@ public partial class VirtualServer : INetwork
             var merged = rewards.GroupBy(x => x.Key).Select(x => new KeyValuePair<long, int>(x.Key, x.Sum(y => y.Value)));
             resPacket.reward = NewAcquisition(merged, new Dictionary<long, int>());
             GrantToBag(resPacket.reward);
+            SaveInfiniteRecord();
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
