@@ -58,6 +58,85 @@ public partial class VirtualServer : INetwork
     private int trialSearchFloors;
     private int trialBattleId;
     private List<int> trialRewardsTaken = new List<int>();
+    private bool trialTowerLoaded;
+
+    /// <summary>
+    /// The tower is kept between runs under this PlayerPrefs key prefix.
+    /// </summary>
+    private const string TRIAL_TOWER_KEY = "virtual_server_trial_tower_";
+
+    /// <summary>
+    /// Reads the tower back from the last run on the first request; on later ones keeps what the
+    /// battles ended since (OnTrialTowerEndBattlePacket) changed.
+    /// </summary>
+    private void SyncTrialTower()
+    {
+        if (trialTowerLoaded)
+        {
+            SaveTrialTower();
+            return;
+        }
+        trialTowerLoaded = true;
+        int floorId = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "floor", -1);
+        if (floorId <= 0)
+        {
+            return;
+        }
+        trialTowerInfo.floorId = floorId;
+        trialTowerInfo.floorInfoList.Clear();
+        for (int i = 1; i <= TRIAL_TOP_FLOOR; i++)
+        {
+            TrialTowerFloorInfo floor = LoadRecord<TrialTowerFloorInfo>(TRIAL_TOWER_KEY + "floor_" + i);
+            if (floor != null)
+            {
+                trialTowerInfo.floorInfoList.Add(floor);
+            }
+        }
+        trialTowerInfo.PartnerHpList.Clear();
+        TrialTowerGetInfoPacketRes hps = LoadRecord<TrialTowerGetInfoPacketRes>(TRIAL_TOWER_KEY + "partner_hp");
+        if (hps != null)
+        {
+            trialTowerInfo.PartnerHpList.AddRange(hps.partnerHpList);
+        }
+        trialTowerState = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "state", TRIAL_STATE_BATTLE);
+        trialResetCount = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "reset_count", 0);
+        trialSearchCount = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "search_count", 0);
+        long day;
+        trialCountDay = long.TryParse(PlayerPrefs.GetString(TRIAL_TOWER_KEY + "count_day", string.Empty), out day) ? new DateTime(day) : DateTime.MinValue;
+        long.TryParse(PlayerPrefs.GetString(TRIAL_TOWER_KEY + "search_end", "0"), out trialSearchEndTime);
+        trialSearchFloors = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "search_floors", 0);
+        trialRewardsTaken = SplitRecord(PlayerPrefs.GetString(TRIAL_TOWER_KEY + "rewards_taken", string.Empty))
+            .Select(x => { int id; return int.TryParse(x, out id) ? id : 0; }).Where(x => x > 0).ToList();
+    }
+
+    private void SaveTrialTower()
+    {
+        PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "floor", trialTowerInfo.floorId);
+        for (int i = 1; i <= TRIAL_TOP_FLOOR; i++)
+        {
+            TrialTowerFloorInfo floor = trialTowerInfo.GetFloorInfo(i);
+            if (floor != null)
+            {
+                SaveRecord(TRIAL_TOWER_KEY + "floor_" + i, floor);
+            }
+            else
+            {
+                PlayerPrefs.DeleteKey(TRIAL_TOWER_KEY + "floor_" + i);
+            }
+        }
+        // The partners' HP is kept as the reply that carries it.
+        TrialTowerGetInfoPacketRes hps = new TrialTowerGetInfoPacketRes();
+        hps.partnerHpList.AddRange(trialTowerInfo.PartnerHpList);
+        SaveRecord(TRIAL_TOWER_KEY + "partner_hp", hps);
+        PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "state", trialTowerState);
+        PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "reset_count", trialResetCount);
+        PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "search_count", trialSearchCount);
+        PlayerPrefs.SetString(TRIAL_TOWER_KEY + "count_day", trialCountDay.Ticks.ToString());
+        PlayerPrefs.SetString(TRIAL_TOWER_KEY + "search_end", trialSearchEndTime.ToString());
+        PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "search_floors", trialSearchFloors);
+        PlayerPrefs.SetString(TRIAL_TOWER_KEY + "rewards_taken", string.Join("\n", trialRewardsTaken.Select(x => x.ToString()).ToArray()));
+        PlayerPrefs.Save();
+    }
 
     private void StartTrialTowerDay()
     {
@@ -178,6 +257,7 @@ public partial class VirtualServer : INetwork
 
     private IEnumerator OnTrialTowerGetInfoPacket(TrialTowerGetInfoPacket packet)
     {
+        SyncTrialTower();
         StartTrialTowerDay();
         TrialTowerFloorInfo floor = GetTrialFloor(trialTowerInfo.floorId);
         TrialTowerGetInfoPacketRes resPacket = new TrialTowerGetInfoPacketRes
@@ -190,6 +270,7 @@ public partial class VirtualServer : INetwork
             usedTime = 0
         };
         resPacket.partnerHpList.AddRange(trialTowerInfo.PartnerHpList.Select(x => CopyOf(x)));
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -199,6 +280,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerGetEnemypacket(TrialTowerGetEnemyPacket packet)
     {
+        SyncTrialTower();
         TrialTowerGetEnemyPacketRes resPacket = new TrialTowerGetEnemyPacketRes();
         if (packet.floorId <= 0 || packet.floorId > TRIAL_TOP_FLOOR || packet.floorId > trialTowerInfo.floorId)
         {
@@ -209,6 +291,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             resPacket.floorInfo = CopyOfTrialFloor(GetTrialFloor(packet.floorId));
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -219,6 +302,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerStartBattlePacket(TrialTowerStartBattlePacket packet)
     {
+        SyncTrialTower();
         TrialTowerStartBattlePacketRes resPacket = new TrialTowerStartBattlePacketRes();
         var partnerService = TeldatiaModuleManager.dataModule.partnerService;
         List<long> team = packet.partnerIds.Where(x => x > 0 && partnerService.HasPartner(x)).ToList();
@@ -260,6 +344,7 @@ public partial class VirtualServer : INetwork
                 resPacket.enemyHPList.Add(new PartnerHP { partnerId = guard == null ? -1 : guard.id, HP = floor.hpList[i], SP = 0 });
             }
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -270,6 +355,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerGetFloorRewardPacket(TrialTowerGetFloorRewardPacket packet)
     {
+        SyncTrialTower();
         TrialTowerGetFloorRewardPacketRes resPacket = new TrialTowerGetFloorRewardPacketRes();
         TrialTowerFloorInfo floor = trialTowerInfo.GetFloorInfo(packet.floorIndex);
         if (floor == null || packet.floorIndex != trialTowerInfo.floorId)
@@ -294,6 +380,7 @@ public partial class VirtualServer : INetwork
                 rewardPackage = NewTrialFloorReward(floor.floorId, new Dictionary<long, int>())
             };
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -303,6 +390,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerGetRewardEndPacket(TrialTowerRewardEndPacket packet)
     {
+        SyncTrialTower();
         TrialTowerRewardEndPacketRes resPacket = new TrialTowerRewardEndPacketRes();
         if (!trialRewardsTaken.Contains(trialTowerInfo.floorId))
         {
@@ -317,6 +405,7 @@ public partial class VirtualServer : INetwork
             }
             resPacket.nextFloorInfo = CopyOfTrialFloor(GetTrialFloor(trialTowerInfo.floorId));
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -327,6 +416,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerStartSearchPacket(TrialTowerStartSearchPacket packet)
     {
+        SyncTrialTower();
         StartTrialTowerDay();
         TrialTowerStartSearchPacketRes resPacket = new TrialTowerStartSearchPacketRes();
         int floors = GetTrialPassedFloors();
@@ -349,6 +439,7 @@ public partial class VirtualServer : INetwork
             trialSearchEndTime = ServerNow + floors * TRIAL_SEARCH_FLOOR_TIME;
             resPacket.rewardTime = trialSearchEndTime;
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -359,6 +450,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerGetSearchRewardPacket(TrialTowerSearchRewardPacket packet)
     {
+        SyncTrialTower();
         TrialTowerSearchRewardPacketRes resPacket = new TrialTowerSearchRewardPacketRes();
         if (trialTowerState != TRIAL_STATE_SEARCH || trialSearchEndTime <= 0)
         {
@@ -383,6 +475,7 @@ public partial class VirtualServer : INetwork
             trialSearchEndTime = 0;
             trialSearchFloors = 0;
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -393,6 +486,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnTrialTowerResetPacket(TrialTowerResetPacket packet)
     {
+        SyncTrialTower();
         StartTrialTowerDay();
         TrialTowerResetPacketRes resPacket = new TrialTowerResetPacketRes();
         if (trialResetCount >= 1)
@@ -416,6 +510,7 @@ public partial class VirtualServer : INetwork
             trialTowerInfo.floorId = 1;
             resPacket.nextFloorInfo = CopyOfTrialFloor(GetTrialFloor(trialTowerInfo.floorId));
         }
+        SaveTrialTower();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
