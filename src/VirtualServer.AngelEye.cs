@@ -41,6 +41,12 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private const long ANGEL_EYE_NO_ID = -1;
 
+    /// <summary>
+    /// The map is kept between runs under this PlayerPrefs key prefix.
+    /// </summary>
+    private const string ANGEL_EYE_KEY = "virtual_server_angel_eye_";
+
+    private bool angelEyeLoaded;
     private long angelEyeCountryId = -1;
     private Dictionary<int, AngelEyeGrid> angelEyeGrids = new Dictionary<int, AngelEyeGrid>();
     private Dictionary<int, long> angelEyeBossHp = new Dictionary<int, long>();
@@ -49,6 +55,53 @@ public partial class VirtualServer : INetwork
     private int angelEyeBattleIndex = -1;
 
     #region Map
+    /// <summary>
+    /// Reads the map back from the last run on the first request.
+    /// </summary>
+    private void LoadAngelEye()
+    {
+        if (angelEyeLoaded)
+        {
+            return;
+        }
+        angelEyeLoaded = true;
+        long countryId;
+        angelEyeCountryId = long.TryParse(PlayerPrefs.GetString(ANGEL_EYE_KEY + "country", "-1"), out countryId) ? countryId : -1;
+        angelEyeExploreCount = PlayerPrefs.GetInt(ANGEL_EYE_KEY + "explore_count", 0);
+        angelEyeGrids.Clear();
+        AngelEyeGetGridPacketRes grids = LoadRecord<AngelEyeGetGridPacketRes>(ANGEL_EYE_KEY + "grids");
+        if (grids != null)
+        {
+            foreach (AngelEyeGrid grid in grids.gridDatas)
+            {
+                angelEyeGrids[grid.index] = grid;
+            }
+        }
+        angelEyeBossHp.Clear();
+        foreach (string entry in SplitRecord(PlayerPrefs.GetString(ANGEL_EYE_KEY + "boss_hp", string.Empty)))
+        {
+            string[] parts = entry.Split(':');
+            int index;
+            long hp;
+            if (parts.Length == 2 && int.TryParse(parts[0], out index) && long.TryParse(parts[1], out hp))
+            {
+                angelEyeBossHp[index] = hp;
+            }
+        }
+    }
+
+    private void SaveAngelEye()
+    {
+        PlayerPrefs.SetString(ANGEL_EYE_KEY + "country", angelEyeCountryId.ToString());
+        PlayerPrefs.SetInt(ANGEL_EYE_KEY + "explore_count", angelEyeExploreCount);
+        // The grids are kept as the reply that carries them.
+        AngelEyeGetGridPacketRes grids = new AngelEyeGetGridPacketRes();
+        grids.gridDatas.AddRange(angelEyeGrids.Values.OrderBy(x => x.index));
+        SaveRecord(ANGEL_EYE_KEY + "grids", grids);
+        PlayerPrefs.SetString(ANGEL_EYE_KEY + "boss_hp", string.Join("\n", angelEyeBossHp.Select(x => x.Key + ":" + x.Value).ToArray()));
+        PlayerPrefs.Save();
+    }
+
     private static CountryData GetAngelEyeCountry(long countryId)
     {
         return FindData<CountryData>(x => x.id == countryId);
@@ -234,19 +287,17 @@ public partial class VirtualServer : INetwork
     #endregion
 
     /// <summary>
-    /// Chooses the country whose map is explored; a new map starts with every tile under fog.
+    /// Chooses the country whose map is explored; a new map starts with every tile under fog, and
+    /// the old one is left as it was (the same country chosen again keeps its map).
     /// </summary>
     private IEnumerator OnAngelEyeSelectCountryPacket(AngelEyeSelectCountryPacket packet)
     {
+        LoadAngelEye();
         AngelEyeSelectCountryPacketRes resPacket = new AngelEyeSelectCountryPacketRes();
         CountryData country = GetAngelEyeCountry(packet.countryId);
         if (country == null || country.angelEyeLockStatus != 1)
         {
             resPacket.errorCode = ANGEL_EYE_ERROR_COUNTRY_NOT_OPEN;
-        }
-        else if (packet.countryId != angelEyeCountryId && angelEyeGrids.Values.Any(x => x.type == (int)AngelEyeService.AngelEyeGridType.Cleansing))
-        {
-            resPacket.errorCode = ANGEL_EYE_ERROR_PARTNER_BUSY;
         }
         else
         {
@@ -259,12 +310,14 @@ public partial class VirtualServer : INetwork
                 angelEyeExploreCount = 0;
             }
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
 
     private IEnumerator OnAngelEyeGetGridPacket(AngelEyeGetGridPacket packet)
     {
+        LoadAngelEye();
         AngelEyeGetGridPacketRes resPacket = new AngelEyeGetGridPacketRes { errorCode = 0 };
         resPacket.gridDatas.AddRange(angelEyeGrids.Values.OrderBy(x => x.index).Select(x => CopyOf(x)));
         yield return new WaitForSeconds(0.1f);
@@ -277,6 +330,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeStartPacket(AngelEyeStartPacket packet)
     {
+        LoadAngelEye();
         AngelEyeStartPacketRes resPacket = new AngelEyeStartPacketRes();
         var dataModule = TeldatiaModuleManager.dataModule;
         Partner partner = dataModule.partnerService.GetMyPartnerByID(packet.partnerId);
@@ -321,6 +375,7 @@ public partial class VirtualServer : INetwork
                 type = (int)AngelEyeService.AngelEyeGridType.Cleansing
             };
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -330,6 +385,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeFinishPacket(AngelEyeFinishPacket packet)
     {
+        LoadAngelEye();
         AngelEyeFinishPacketRes resPacket = new AngelEyeFinishPacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
         if (grid == null || grid.type != (int)AngelEyeService.AngelEyeGridType.Cleansing)
@@ -347,6 +403,7 @@ public partial class VirtualServer : INetwork
             angelEyeGrids[packet.index] = revealed;
             resPacket.gridData = CopyOf(revealed);
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -359,6 +416,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeSpeedUpPacket(AngelEyeSpeedUpPacket packet)
     {
+        LoadAngelEye();
         AngelEyeSpeedUpPacketRes resPacket = new AngelEyeSpeedUpPacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
         long now = ServerNow;
@@ -409,6 +467,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = ANGEL_EYE_ERROR_COST_NOT_ENOUGH;
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -420,6 +479,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeGetRewardPacket(AngelEyeGetRewardPacket packet)
     {
+        LoadAngelEye();
         AngelEyeGetRewardPacketRes resPacket = new AngelEyeGetRewardPacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
         AngelEyeService.AngelEyeGridType type = grid == null ? AngelEyeService.AngelEyeGridType.None : (AngelEyeService.AngelEyeGridType)grid.type;
@@ -447,6 +507,7 @@ public partial class VirtualServer : INetwork
             ClearAngelEyeGrid(grid);
             resPacket.gridDatas = CopyOf(grid);
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -456,6 +517,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeGetBossHPPacket(AngelEyeGetBossHPPacket packet)
     {
+        LoadAngelEye();
         AngelEyeGetBossHPPacketRes resPacket = new AngelEyeGetBossHPPacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
         if (grid == null || grid.type != (int)AngelEyeService.AngelEyeGridType.Monster)
@@ -473,6 +535,7 @@ public partial class VirtualServer : INetwork
             }
             resPacket.bossHp = hp;
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -483,6 +546,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeBossBattlePacket(AngelEyeBossBattlePacket packet)
     {
+        LoadAngelEye();
         AngelEyeBossBattlePacketRes resPacket = new AngelEyeBossBattlePacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
         var partnerService = TeldatiaModuleManager.dataModule.partnerService;
@@ -527,6 +591,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeBossBattleResultPacket(AngelEyeBossBattleResultPacket packet)
     {
+        LoadAngelEye();
         AngelEyeBossBattleResultPacketRes resPacket = new AngelEyeBossBattleResultPacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
         if (packet.battleId != angelEyeBattleId || packet.index != angelEyeBattleIndex || grid == null
@@ -566,6 +631,7 @@ public partial class VirtualServer : INetwork
                 ClearAngelEyeGrid(grid);
             }
         }
+        SaveAngelEye();
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
