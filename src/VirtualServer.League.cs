@@ -182,7 +182,10 @@ public partial class VirtualServer : INetwork
     }
 
     #region League records
-    private static int MyPlayerId
+    /// <summary>
+    /// The player of this server, as the account's player service knows it.
+    /// </summary>
+    private static int LeaguePlayerId
     {
         get { return TeldatiaModuleManager.dataModule.playerService.playerId; }
     }
@@ -206,7 +209,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private LeagueRecord GetMyLeague()
     {
-        return LeagueState.leagues.FirstOrDefault(x => x.members.Any(m => m.playerId == MyPlayerId));
+        return LeagueState.leagues.FirstOrDefault(x => x.members.Any(m => m.playerId == LeaguePlayerId));
     }
 
     /// <summary>
@@ -215,7 +218,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private LeagueMemberInfo GetMyMemberInfo(LeagueRecord league)
     {
-        LeagueMemberInfo member = league.members.FirstOrDefault(x => x.playerId == MyPlayerId);
+        LeagueMemberInfo member = league.members.FirstOrDefault(x => x.playerId == LeaguePlayerId);
         if (member != null)
         {
             var playerService = TeldatiaModuleManager.dataModule.playerService;
@@ -338,7 +341,7 @@ public partial class VirtualServer : INetwork
     {
         foreach (LeagueRecord league in LeagueState.leagues)
         {
-            league.applicants.RemoveAll(x => x.playerId == MyPlayerId);
+            league.applicants.RemoveAll(x => x.playerId == LeaguePlayerId);
         }
         LeagueState.appliedLeagueIds.Clear();
     }
@@ -495,7 +498,7 @@ public partial class VirtualServer : INetwork
             LeagueRecord league = state.leagues.FirstOrDefault(x => x.id == packet.leagueId);
             if (league != null)
             {
-                league.applicants.RemoveAll(x => x.playerId == MyPlayerId);
+                league.applicants.RemoveAll(x => x.playerId == LeaguePlayerId);
             }
             SaveLeagueState();
         }

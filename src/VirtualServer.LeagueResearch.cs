@@ -406,7 +406,7 @@ public partial class VirtualServer : INetwork
         {
             feastPacket.feastEndTime = -1;
         }
-        else if (league.feastEaters.Contains(MyPlayerId))
+        else if (league.feastEaters.Contains(LeaguePlayerId))
         {
             feastPacket.feastEndTime = 0;
         }
@@ -494,7 +494,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = (int)LeagueErrorCode.UserNotLeagueToEatFeast;
         }
-        else if (league.feastEaters.Contains(MyPlayerId))
+        else if (league.feastEaters.Contains(LeaguePlayerId))
         {
             resPacket.errorCode = (int)LeagueErrorCode.FeastAlreadyUsed;
         }
@@ -505,7 +505,7 @@ public partial class VirtualServer : INetwork
         else
         {
             resPacket.errorCode = 0;
-            league.feastEaters.Add(MyPlayerId);
+            league.feastEaters.Add(LeaguePlayerId);
             var points = new[]
             {
                 new KeyValuePair<long, int>(Constants.ItemId.ACTION_POINT, feast.apRecover),
