@@ -109,7 +109,8 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// The league state, read back on first use, with the day started. On a new server it holds
     /// the league the account's login announced (LeagueInitPacket, as the client's league service
-    /// took it in), with the player as its president and only member.
+    /// took it in), with the player as its president and only member. From the first use on, the
+    /// server watches the player's feast.
     /// </summary>
     private LeagueServerRecord LeagueState
     {
@@ -130,6 +131,7 @@ public partial class VirtualServer : INetwork
                     }
                     SaveLeagueState();
                 }
+                TeldatiaThread.Start(WatchLeagueFeast());
             }
             StartLeagueDay();
             return leagueState;

@@ -418,6 +418,33 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
+    /// How often the server looks whether the player's feast changed by itself.
+    /// </summary>
+    private const float LEAGUE_FEAST_WATCH_SECONDS = 10f;
+
+    /// <summary>
+    /// Pushes the feast broadcast whenever the feast of the player's league changes by itself (a
+    /// new day, or its hour opening it), as LeagueService waits for it when the feast opens on
+    /// schedule.
+    /// </summary>
+    private IEnumerator WatchLeagueFeast()
+    {
+        string lastState = null;
+        while (true)
+        {
+            yield return new WaitForSeconds(LEAGUE_FEAST_WATCH_SECONDS);
+            LeagueRecord league = GetMyLeague();
+            LeagueOpenFeastPacketBc feastPacket = league == null ? null : NewLeagueFeastPacketBc(league);
+            string state = feastPacket == null ? null : league.id + ":" + feastPacket.feastStartTime + ":" + feastPacket.feastEndTime;
+            if (state != null && lastState != null && state != lastState)
+            {
+                AddPacket(feastPacket);
+            }
+            lastState = state;
+        }
+    }
+
+    /// <summary>
     /// Pushes the feast state of the player's league, opening a feast due at its hour first.
     /// </summary>
     private IEnumerator OnLeagueOpenFeastPacketBc()
