@@ -812,6 +812,8 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = 0;
             league.members.Remove(me);
+            // The tasks were drawn for this league.
+            LeagueState.taskIds.Clear();
             SaveLeagueState();
         }
 
@@ -840,6 +842,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             state.leagues.Remove(league);
             state.appliedLeagueIds.Remove(league.id);
+            state.taskIds.Clear();
             SaveLeagueState();
         }
 
