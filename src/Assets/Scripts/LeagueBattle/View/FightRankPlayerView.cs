@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using Packet;
 using Assets.Scripts.LeagueBattle.Event;
+using static Assets.Scripts.LeagueBattle.BaseApp;
 using Assets.Scripts.LeagueBattle.Model;
 
 namespace Assets.Scripts.LeagueBattle.View

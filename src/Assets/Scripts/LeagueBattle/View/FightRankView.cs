@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.LeagueBattle.Event;
+using static Assets.Scripts.LeagueBattle.BaseApp;
 using Assets.Scripts.LeagueBattle.Model;
 using Object = UnityEngine.Object;
 using UnityEngine;

@@ -2,6 +2,7 @@ using Assets.Scripts.LeagueBattle.Model;
 using Packet;
 using System;
 using Assets.Scripts.LeagueBattle.Event;
+using static Assets.Scripts.LeagueBattle.BaseApp;
 using Assets.Scripts.LeagueBattle.Controller.FSM;
 using UnityEngine;
 

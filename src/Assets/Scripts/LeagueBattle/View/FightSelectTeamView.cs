@@ -2,6 +2,7 @@ using Packet;
 using Script.LeagueBattle.Model;
 using System;
 using Assets.Scripts.LeagueBattle.Event;
+using static Assets.Scripts.LeagueBattle.BaseApp;
 using Assets.Scripts.LeagueBattle.Model;
 
 namespace Assets.Scripts.LeagueBattle.View

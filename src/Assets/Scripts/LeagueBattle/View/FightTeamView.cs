@@ -3,6 +3,7 @@ using Script.LeagueBattle.Model;
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.LeagueBattle.Event;
+using static Assets.Scripts.LeagueBattle.BaseApp;
 using Assets.Scripts.LeagueBattle.Model;
 using Object = UnityEngine.Object;
 using UnityEngine;

@@ -8,6 +8,7 @@ using System.Linq;
 using Assets.Scripts.CoBattle.View;
 using Assets.Scripts.CoBattle.Controller.Net;
 using Assets.Scripts.CoBattle.Model;
+using OutSideData = Assets.Scripts.Battle.Model.OutSideData;
 
 namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
 {
