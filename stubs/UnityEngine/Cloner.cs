@@ -145,13 +145,15 @@ namespace UnityEngine
 			List<FieldInfo> list = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 			{
+				// The engine's own components keep their settings in private fields (Unity serializes them natively).
+				bool engineType = t.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(NonSerializedAttribute), false))
 					{
 						continue;
 					}
-					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
+					if (!engineType && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
 					{
 						continue;
 					}

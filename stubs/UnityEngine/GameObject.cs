@@ -570,7 +570,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if ((rooted || rest != null) && (object)go.m_Transform.m_Parent != null)
+				if (rooted && (object)go.m_Transform.m_Parent != null)
 				{
 					continue;
 				}
