@@ -32,7 +32,6 @@ namespace UnityEngine
 			public float due;
 		}
 
-		private static int s_Order;
 		private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
@@ -51,11 +50,6 @@ namespace UnityEngine
 
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; internal set; }
-
-		internal static int NextOrder()
-		{
-			return s_Order++;
-		}
 
 		internal static int Phase
 		{

@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal bool m_Awoken;
 		internal bool m_Live;
 		internal bool m_Started;
-		internal readonly int m_Order = EngineLoop.NextOrder();
 
 		public bool useGUILayout { get; set; }
 
