@@ -1022,7 +1022,7 @@ public class PlayerService : ServiceBase, IPlayerService
 			callback?.Invoke();
 			return;
 		}
-		NewMessageWindow.TwoButton(base.dataModule.GetGameText("APPRAISAL_TITLE"), base.dataModule.GetGameText("APPRAISAL_MESSAGE"), show_capital: false, delegate
+		NewMessageWindow.TwoButton(base.dataModule.GetGameText("APPRAISAL_TITLE"), base.dataModule.GetGameText("APPRAISAL_MESSAGE"), showClose: false, delegate
 		{
 			Application.OpenURL(base.dataModule.GetGameText("APPRAISAL_URL_ANDROID"));
 			IsAppraisalAlready = true;
@@ -1031,7 +1031,7 @@ public class PlayerService : ServiceBase, IPlayerService
 		{
 			// Cancelling sets the one-time flag and also records today's date, so the prompt is
 			// held back both ways.
-			TeldatiaModuleManager.playerPrefsModule.SetBool("KEY_APPRAISAL_ONE_TIME_ONLY", b: true);
+			TeldatiaModuleManager.playerPrefsModule.SetBool("KEY_APPRAISAL_ONE_TIME_ONLY", true);
 			TeldatiaModuleManager.playerPrefsModule.SetString("Key_appraisal_today_cancel", CreateAppraisalCancelRecord());
 			callback?.Invoke();
 		}, base.dataModule.GetGameText("APPRAISAL_GO"), base.dataModule.GetGameText("APPRAISAL_WAIT"));
