@@ -5,7 +5,7 @@ namespace Packet
     {
         private long _cobattleMissionId;
         private int _joinRoomId;
-        private int _UsePartnerId;
+        private long _UsePartnerId;
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"cobattleMissionId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
@@ -23,7 +23,7 @@ namespace Packet
         }
 
         [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"UsePartnerId", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        public int UsePartnerId
+        public long UsePartnerId
         {
             get { return _UsePartnerId; }
             set { _UsePartnerId = value; }
