@@ -567,5 +567,7 @@ public enum PacketType
     GetInviteAchievedCountPacketRes = 560,
     InfiniteBattlePacketRes = 561,
     InfiniteGetChartsPacketRes = 562,
-    InfiniteGetPlayerChartsPacketRes = 563
+    InfiniteGetPlayerChartsPacketRes = 563,
+    ReceiveFriendGiftPacket = 564,
+    ReceiveFriendGiftPacketRes = 565
 }
