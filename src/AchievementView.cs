@@ -193,7 +193,7 @@ public class AchievementView : MonoBehaviour
 		LoadingAnimation.Open(LoadingAnimationType.NoMask);
 		achievementType = AchievementList.AchievementTypeEnum.EVERY_DAY;
 		achievementManager.SendAskAchievementListPacket(AchievementType);
-        ViewManager.ChangeCurrentParameterInIndex(1, achievementType);
+        ViewManager.ChangeCurrentParameterInIndex<object>(1, achievementType);
     }
 	public void SendAskLifelongPacket()
 	{
@@ -203,7 +203,7 @@ public class AchievementView : MonoBehaviour
 		LoadingAnimation.Open(LoadingAnimationType.NoMask);
 		achievementType = AchievementList.AchievementTypeEnum.LIFELONG;
 		achievementManager.SendAskAchievementListPacket(AchievementType);
-        ViewManager.ChangeCurrentParameterInIndex(1, achievementType);
+        ViewManager.ChangeCurrentParameterInIndex<object>(1, achievementType);
     }
 
 	public void SendAskHeadsPacket()
@@ -214,7 +214,7 @@ public class AchievementView : MonoBehaviour
 		LoadingAnimation.Open(LoadingAnimationType.NoMask);
 		achievementType = AchievementList.AchievementTypeEnum.HEADS;
 		achievementManager.SendAskAchievementListPacket(AchievementType);
-        ViewManager.ChangeCurrentParameterInIndex(1, achievementType);
+        ViewManager.ChangeCurrentParameterInIndex<object>(1, achievementType);
     }
 	/// <summary>
 	/// forcibly makes the VIP list reload even when the VIP tab is already current.
@@ -229,7 +229,7 @@ public class AchievementView : MonoBehaviour
         LoadingAnimation.Open(LoadingAnimationType.NoMask);
         achievementType = AchievementList.AchievementTypeEnum.VIP;
 		achievementManager.SendAskVIPListPacket(UpdateShowVIPList);
-        ViewManager.ChangeCurrentParameterInIndex(1, achievementType);
+        ViewManager.ChangeCurrentParameterInIndex<object>(1, achievementType);
     }
 
 	private void UpdateShowVIPList(List<AchievementData> VIPDataList, List<AchievementData> monthCardList)

@@ -441,6 +441,15 @@ public class TrialTowerService : ServiceBase, ITrialTowerService
     }
 
     /// <summary>
+    /// The current floor's reward: waiting while it can be claimed, claimed once the tower is all
+    /// clear, otherwise not passed yet.
+    /// </summary>
+    public RewardState RewardItemState
+    {
+        get { return IsCanGetReward() ? RewardState.WaitReward : (towerState == TrialTowerState.AllClear ? RewardState.Rewarded : RewardState.NoPass); }
+    }
+
+    /// <summary>
     /// 判定是否可以拿到奖励
     /// </summary>
     /// <returns></returns>
