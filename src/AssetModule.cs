@@ -47,6 +47,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
 
     private Dictionary<string, UnityEngine.Object> loaded = new Dictionary<string, UnityEngine.Object>();
 
+    /// <summary>Ids already reported as not found, so each is logged once.</summary>
+    private HashSet<string> missing = new HashSet<string>();
+
     private ResourcesLoader resourcesLoader = new ResourcesLoader();
 
     private AssetBundleLoader bundleLoader;
@@ -130,7 +133,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
             {
                 loaded[assetID] = asset;
             }
-            else
+            else if (missing.Add(assetID))
             {
                 TeldatiaDebug.LogWarning(string.Format("AssetModule: asset '{0}' not found", assetID));
             }
