@@ -604,7 +604,7 @@ public class AchievementVipWindow : FrontView
 
     private void ShowView()
     {
-        ViewManager.SetupOpenWindow(SystemIdEnum.ACHIEVEMENT);
+        ViewManager.SetupOpenWindow(SystemIdEnum.ACHIEVEMENT, null);
 
         if (!gameObject.activeInHierarchy)
         {

@@ -79,7 +79,7 @@ public class ItemObjectBase : MonoBehaviour {
     /// </summary>
     /// <param name="_itemData"></param>
     /// <param name="_itemAmount"></param>
-    public virtual void SetItem(ItemData _itemData, int _itemAmount) {
+    public virtual void SetItem(ItemData _itemData, int _itemAmount = 0) {
         if (_itemData == null) {
             Init();
             return;
@@ -102,7 +102,7 @@ public class ItemObjectBase : MonoBehaviour {
         item.enabled = true;
         GUIModule.SetTexture(item, _itemData.spriteName);
         if (sliceImg != null) {
-            sliceImg.SetSliceIcon(_itemData);
+            TeldatiaNGUITools.SetSliceIcon(sliceImg, _itemData);
         }
         // A count of 1 or less shows no number; the text is still filled so later animation code
         // can reveal it.

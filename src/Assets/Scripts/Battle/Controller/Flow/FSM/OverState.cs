@@ -47,6 +47,10 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
             {
                 stageManager.StartCoroutine(LeaguePVEBattleReportRoutine(isGameOver));
             }
+            else if (BattleModel.instance.battleType == CommonBattleType.InfiniteBattle)
+            {
+                stageManager.StartCoroutine(((InfiniteBattleView)BattleView.instance).StageOverRoutine(isGameOver));
+            }
             else
             {
                 stageManager.StartCoroutine(ReportRoutine(isGameOver));
@@ -88,7 +92,7 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
             }
             else
             {
-                battleService.mBattleResultType = (int)BattleResult.BATTLE_WIN;
+                battleService.mBattleResultType = (int)BattleResult.Win;
                 // The result packet is sent before the victory animation so the reply can arrive
                 // while it plays.
                 stageManager.SendResultPacket();
