@@ -315,7 +315,7 @@ public class CobattleSystem : View
 		// A room id with mission id -1 searches for one specific room; quick join sends -1 for
 		// both, and joining by mission sends -1 for the room.
 		packet.cobattleMissionId = -1;
-		packet.UsePartnerId = dataModule.partnerService.GetHighestBattlePowerPartner().id;
+		packet.UsePartnerId = (int)dataModule.partnerService.GetHighestBattlePowerPartner().id;
 		SendPacketToServer(packet, searchRoom);
 	}
 	
@@ -361,7 +361,7 @@ public class CobattleSystem : View
 		CobattleJoinRoomPacket packet = new CobattleJoinRoomPacket();
 		packet.cobattleMissionId = -1;
 		packet.joinRoomId = -1;
-		packet.UsePartnerId = dataModule.partnerService.GetHighestBattlePowerPartner().id;
+		packet.UsePartnerId = (int)dataModule.partnerService.GetHighestBattlePowerPartner().id;
 		SendPacketToServer(packet, joinRoom);
 	}
 
@@ -410,7 +410,7 @@ public class CobattleSystem : View
 		CobattleJoinRoomPacket packet = new CobattleJoinRoomPacket();
 		packet.joinRoomId = -1;
 		packet.cobattleMissionId = cobattleMissionData.id;
-		packet.UsePartnerId = dataModule.partnerService.GetHighestBattlePowerPartner().id;
+		packet.UsePartnerId = (int)dataModule.partnerService.GetHighestBattlePowerPartner().id;
 		SendPacketToServer(packet, joinRoom);
 	}
 
