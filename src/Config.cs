@@ -27,6 +27,11 @@ public static class Config
     /// </summary>
     public static string areaCode;
     public static I18n i18n = I18n.zhtw;
+
+    /// <summary>
+    /// The game server: false for the real one over the network (MOMNetwork), true for the in-process VirtualServer.
+    /// </summary>
+    public static bool useVirtualServer;
     
     public static string VersionInfoURL
     {

@@ -83,7 +83,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
     {
         timeoutCheckerList = new List<TimeoutChecker>();
 
-        network = new MOMNetwork();
+        network = Config.useVirtualServer ? (INetwork)new VirtualServer() : new MOMNetwork();
 
         network.dispatcher.globalHook -= ReceivePacket;
         network.dispatcher.globalHook += ReceivePacket;
