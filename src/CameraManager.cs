@@ -2,6 +2,7 @@ using System.Collections;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
 using UnityEngine;
+using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Follows an actor by moving the rig until the center child lines up with it. It also owns the sub
