@@ -1,7 +1,7 @@
 using System.Collections;
 
 /// <summary>
-/// Plays the opening movie full screen; the player can skip it with a touch.
+/// The opening movie, which the device's player shows full screen (a touch skips it).
 /// </summary>
 public static class TeldatiaFullScreenMovie
 {
