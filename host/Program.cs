@@ -17,8 +17,26 @@ public static class Program
 			else
 				frames = int.Parse(arg);
 		}
-		new GameObject("GameManager").AddComponent<GameManager>();
+		CreateScene();
 		EngineLoop.RunFrames(frames);
+		View view = ViewManager.Inst == null ? null : ViewManager.Inst.CurrentView;
+		Console.WriteLine("Current view: " + (view == null ? "none" : view.GetType().Name));
 		return 0;
+	}
+
+	/// <summary>
+	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child) and the
+	/// GameManager object, which starts the game.
+	/// </summary>
+	public static GameManager CreateScene()
+	{
+		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.parent = uiRoot.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		uiRoot.AddComponent<ViewManager>();
+		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 }

@@ -129,6 +129,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
             AssetReq<T> req = Parse<T>(assetID);
             yield return TeldatiaThread.inst.StartCoroutine(Process(req));
             asset = req.Asset;
+            if (asset == null && typeof(T).IsAssignableFrom(typeof(GameObject)))
+            {
+                asset = CreatePlaceholder(assetID) as T;
+            }
             if (asset != null)
             {
                 loaded[assetID] = asset;
@@ -223,6 +227,82 @@ public class AssetModule : TeldatiaModule, IAssetModule
             return data.bundleName;
         }
         return null;
+    }
+
+    /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
+    private GameObject placeholderRoot;
+
+    /// <summary>
+    /// The prefabs are engine assets that can't be had: for an id that names a MonoBehaviour type, a blank
+    /// stand-in prefab carrying that component, with blank children for its serialized object fields.
+    /// Other ids give null.
+    /// </summary>
+    private GameObject CreatePlaceholder(string assetId)
+    {
+        Type type = typeof(AssetModule).Assembly.GetType(assetId, false);
+        if (type == null || type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type))
+        {
+            return null;
+        }
+
+        if (placeholderRoot == null)
+        {
+            placeholderRoot = new GameObject("Placeholders");
+            placeholderRoot.SetActive(false);
+            DontDestroyOnLoad(placeholderRoot);
+        }
+        GameObject go = new GameObject(assetId);
+        go.transform.parent = placeholderRoot.transform;
+        FillFields(go.AddComponent(type), 0);
+        Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder", assetId));
+        return go;
+    }
+
+    /// <summary>Gives each serialized GameObject/component field a blank child, and each array or list an empty one.</summary>
+    private static void FillFields(Component component, int depth)
+    {
+        for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+        {
+            if (t.Assembly != typeof(AssetModule).Assembly)
+            {
+                continue;
+            }
+            foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
+                {
+                    continue;
+                }
+                Type fieldType = field.FieldType;
+                if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
+                {
+                    field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                }
+                else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    field.SetValue(component, Activator.CreateInstance(fieldType));
+                }
+                else if (depth < 2 && (fieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)))
+                {
+                    GameObject child = new GameObject(field.Name);
+                    child.transform.parent = component.transform;
+                    if (fieldType == typeof(GameObject))
+                    {
+                        field.SetValue(component, child);
+                    }
+                    else if (fieldType == typeof(Transform))
+                    {
+                        field.SetValue(component, child.transform);
+                    }
+                    else
+                    {
+                        Component childComponent = child.AddComponent(fieldType);
+                        field.SetValue(component, childComponent);
+                        FillFields(childComponent, depth + 1);
+                    }
+                }
+            }
+        }
     }
 
     /// <summary>Resources first, then the bundle when the table names one.</summary>
