@@ -25,7 +25,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child) and the
+	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child), the Main Camera and the
 	/// GameManager object, which starts the game.
 	/// </summary>
 	public static GameManager CreateScene()
@@ -37,6 +37,9 @@ public static class Program
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
 		uiRoot.AddComponent<ViewManager>();
+		GameObject mainCamera = new GameObject("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent<Camera>();
 		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 }

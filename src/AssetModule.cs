@@ -253,6 +253,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
+        if (typeof(FrontView).IsAssignableFrom(type))
+        {
+            // A pop-up window's root is an NGUI panel, which FrontView.Open takes from its own object.
+            go.AddComponent<UIPanel>();
+        }
         FillFields(go.AddComponent(type), 0);
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder", assetId));
         return go;

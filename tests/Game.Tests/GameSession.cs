@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One game for the job tests, started as the host starts it and logged in against the in-process VirtualServer
+/// as LoginView.PlayGameRoutine logs in: GameManager adds and initialises every module and opens the login view,
+/// whose data module creates the services, and LoginService connects and waits for the login's init packets.
+/// </summary>
+public class GameSession
+{
+	public bool LoggedIn { get; private set; }
+
+	public GameSession()
+	{
+		Config.useVirtualServer = true;
+		Program.CreateScene();
+		// The login view's Initialize has the data module create the services.
+		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000);
+		TeldatiaModuleManager.dataModule.loginService.Connect(() => LoggedIn = true);
+		EngineLoop.RunUntil(() => LoggedIn, 3000);
+	}
+
+	/// <summary>Runs frames until the condition holds; false when it never did.</summary>
+	public bool RunUntil(System.Func<bool> condition, int maxFrames = 600)
+	{
+		return EngineLoop.RunUntil(condition, maxFrames);
+	}
+}
+
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameSession>
+{
+}
