@@ -1,0 +1,23 @@
+using Xunit;
+
+// Job 2: log in to the game server and receive the account snapshot.
+[Collection("Game")]
+public class LoginTests
+{
+	private readonly GameSession game;
+
+	public LoginTests(GameSession game)
+	{
+		this.game = game;
+	}
+
+	[Fact]
+	public void LoginFillsThePlayersAccountFromTheInitPackets()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		Assert.Equal(15973, dataModule.playerService.playerId);
+		Assert.Equal(1, dataModule.playerService.Level);
+		Assert.NotEmpty(dataModule.partnerService.partners);
+	}
+}
