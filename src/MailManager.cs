@@ -244,7 +244,7 @@ public class MailManager : MonoBehaviour
         // removed. Equal-looking copies stay.
         mailList = mailList.Except(delMailList).ToList();
         mailList.Sort(mailSort);
-        TeldatiaModuleManager.dataModule.mailService.MergedNewMail(mailList);
+        TeldatiaModuleManager.dataModule.mailService.SetLocalMailList(mailList);
 
         switch (autoDelType)
         {
@@ -351,7 +351,7 @@ public class MailManager : MonoBehaviour
         {
             mailList.Remove(SelectMail);
             mailList.Sort(mailSort);
-            TeldatiaModuleManager.dataModule.mailService.MergedNewMail(mailList);
+            TeldatiaModuleManager.dataModule.mailService.SetLocalMailList(mailList);
             StartCoroutine(MailWindow.Inst.ShowList());
         }
         else

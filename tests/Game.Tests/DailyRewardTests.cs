@@ -1,0 +1,108 @@
+using System;
+using Packet;
+using UnityEngine;
+using Xunit;
+
+// Job 33, daily sign-in: the daily reward window's manager lists the month, takes today's reward once, back-signs
+// a missed day for a ticket, and takes the serial-login reward once enough days are taken, through
+// DailyRewardService and VirtualServer.DailyReward.
+[Collection("Game")]
+public class DailyRewardTests
+{
+	// The server keeps the month's sign-ins in PlayerPrefs, which the engine stand-in keeps on disk beside the tests:
+	// each run starts as a fresh install, before the shared game starts.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void StartAsAFreshInstall()
+	{
+		System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
+	}
+
+	private const long GiftItemId = 910002;
+	private const long TicketItemId = 910003;
+	private readonly GameSession game;
+	private readonly DailyRewardManager manager;
+
+	public DailyRewardTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+		// The daily reward window adds its manager this way and asks for the month's state.
+		manager = DailyRewardManager.Instance ?? new GameObject("DailyReward").AddComponent<DailyRewardManager>();
+		bool listed = false;
+		manager.SendDailyRewardStatePacket(() => listed = true);
+		Assert.True(game.RunUntil(() => listed));
+	}
+
+	private static int Amount(long itemId)
+	{
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId).amount;
+	}
+
+	private int IndexOfDay(int day)
+	{
+		for (int i = 0; i < manager.GetDailyRewardCount(); i++)
+		{
+			if (manager.GetDailyRewardData(i).day == day)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	private T Send<T>(Action<Action<object>> send) where T : class
+	{
+		T res = null;
+		send(r => res = (T)r);
+		Assert.True(game.RunUntil(() => res != null));
+		return res;
+	}
+
+	private DailyRewardPacketRes Take(int index, int type)
+	{
+		return Send<DailyRewardPacketRes>(cb => manager.GetDailyReward(index, type, cb));
+	}
+
+	[Fact]
+	public void TodaysRewardAndThenTheSerialRewardAreTakenOnce()
+	{
+		int today = IndexOfDay(manager.GetRewardToday());
+		Assert.Equal(DailyRewardService.enumDailyRewardState.ReceiveYet, manager.GetDailyRewardData(today).state);
+		int before = Amount(GiftItemId);
+
+		Assert.Equal(0, Take(today, DailyRewardManager.RewardTypeNormal).errorCode);
+		Assert.Equal(before + 1, Amount(GiftItemId));
+		Assert.Equal(DailyRewardService.enumDailyRewardState.Received, manager.GetDailyRewardData(today).state);
+		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, Take(today, DailyRewardManager.RewardTypeNormal).errorCode);
+		Assert.Equal(before + 1, Amount(GiftItemId));
+
+		// One taken day is what the serial reward asks.
+		Func<SerialLoginRewardPacketRes> takeSerial = () => Send<SerialLoginRewardPacketRes>(cb => manager.GetSerialLoginReward(0, cb));
+		Assert.Equal(0, takeSerial().errorCode);
+		Assert.Equal(before + 6, Amount(GiftItemId));
+		Assert.True(manager.GetSerialRewardData(0).isReceived);
+		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, takeSerial().errorCode);
+		Assert.Equal(before + 6, Amount(GiftItemId));
+	}
+
+	[Fact]
+	public void AMissedDayIsNotGivenAndBackSigningItCostsATicket()
+	{
+		int missed = IndexOfDay(manager.GetRewardToday() - 1);
+		Assert.True(missed >= 0, "the test needs a day before today in the month");
+		Assert.Equal(DailyRewardService.enumDailyRewardState.SignInYet, manager.GetDailyRewardData(missed).state);
+		int gifts = Amount(GiftItemId);
+
+		Assert.Equal((int)DailyRewardErrorTypeEnum.LoginNotEnough, Take(missed, DailyRewardManager.RewardTypeNormal).errorCode);
+		Assert.Equal(-5, Take(missed, DailyRewardManager.RewardTypeBackSign).errorCode);
+		Assert.Equal(gifts, Amount(GiftItemId));
+		Assert.Equal(DailyRewardService.enumDailyRewardState.SignInYet, manager.GetDailyRewardData(missed).state);
+
+		TeldatiaModuleManager.dataModule.bagService.AddItem(TicketItemId, 1);
+		int tickets = Amount(TicketItemId);
+		Assert.Equal(0, Take(missed, DailyRewardManager.RewardTypeBackSign).errorCode);
+		Assert.Equal(gifts + 1, Amount(GiftItemId));
+		Assert.Equal(tickets - 1, Amount(TicketItemId));
+		Assert.Equal(DailyRewardService.enumDailyRewardState.Received, manager.GetDailyRewardData(missed).state);
+	}
+}

@@ -1,0 +1,118 @@
+using System.Collections.Generic;
+using System.Linq;
+using Packet;
+using Xunit;
+
+// Job 18, mail: the mail window lists the server's mail, reading marks it, receiving its attachment puts the
+// items in the bag once, and deleting takes it away, through MailWindow/MailManager and VirtualServer.Mail.
+[Collection("Game")]
+public class MailTests
+{
+	private const long GiftItemId = 910001;
+	private readonly GameSession game;
+
+	public MailTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	private static VirtualServer Server
+	{
+		get { return (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network; }
+	}
+
+	private static int BagAmount()
+	{
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount;
+	}
+
+	// Lists the mailbox as the mail window does on opening: its MailManager asks only for the new mail when the
+	// cache holds as many as the server counted, else for the old mail first. (The blank window prefab can't show
+	// the list, so the manager is the test's.)
+	private static MailManager Open()
+	{
+		MailManager manager = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
+		manager.RenewMailList();
+		MailService service = (MailService)TeldatiaModuleManager.dataModule.mailService;
+		if (service.RemoteMailCount == service.GetLacalMailCount())
+		{
+			manager.SendAskNewMailListPacket();
+		}
+		else
+		{
+			manager.SendAskOldMailListPacket();
+		}
+		return manager;
+	}
+
+	// Sends a mail from the server and opens the mailbox, which lists it.
+	private Mail SendAndOpen(MailSenderType from, int amount)
+	{
+		List<MailAttachment> attachments = new List<MailAttachment>();
+		if (amount > 0)
+		{
+			attachments.Add(new MailAttachment { itemId = GiftItemId, amount = amount });
+		}
+		string title = "mail " + System.Guid.NewGuid();
+		Server.SendMail(from, "GM", title, "text", attachments);
+		Open();
+		Assert.True(game.RunUntil(() => MailManager.Instance.MailList != null && MailManager.Instance.MailList.Any(x => x.title == title)));
+		return MailManager.Instance.MailList.First(x => x.title == title);
+	}
+
+	private ReceiveMailAttachmentPacketRes Receive(Mail mail)
+	{
+		ReceiveMailAttachmentPacketRes res = null;
+		MailManager.Instance.SendReceiveAttachmentPacket(mail, r => res = r);
+		Assert.True(game.RunUntil(() => res != null));
+		return res;
+	}
+
+	[Fact]
+	public void ListReadReceiveAndDeleteAMail()
+	{
+		Mail mail = SendAndOpen(MailSenderType.System, 3);
+		Assert.Equal((int)MailState.haveNotReceived, mail.state);
+
+		MailManager.Instance.SendReadMailPacket(mail.id);
+		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.haveReceived));
+
+		int before = BagAmount();
+		Assert.Equal(0, Receive(mail).errorCode);
+		Assert.Equal(before + 3, BagAmount());
+		Assert.Equal((int)MailState.alreadyReceived, MailManager.Instance.MailList.First(x => x.id == mail.id).state);
+
+		MailManager.Instance.SendDelMailPacket(MailManager.Instance.MailList.Where(x => x.id == mail.id).ToList(), 0);
+		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.All(x => x.id != mail.id)));
+		// Opened again, the mailbox doesn't bring it back.
+		SendAndOpen(MailSenderType.System, 0);
+		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mail.id);
+	}
+
+	[Fact]
+	public void AnAttachmentIsPaidOnceAndAMailWithoutOneGivesNothing()
+	{
+		Mail mail = SendAndOpen(MailSenderType.System, 2);
+		Assert.Equal(0, Receive(mail).errorCode);
+		int before = BagAmount();
+		Assert.Equal(-120501, Receive(mail).errorCode);
+		Assert.Equal(before, BagAmount());
+
+		Mail empty = SendAndOpen(MailSenderType.System, 0);
+		Assert.Equal(-120501, Receive(empty).errorCode);
+		Assert.Equal(before, BagAmount());
+	}
+
+	[Fact]
+	public void APlayersMailGoesAwayOnceItsAttachmentIsTaken()
+	{
+		Mail mail = SendAndOpen(MailSenderType.Player, 1);
+		int before = BagAmount();
+		Assert.Equal(0, Receive(mail).errorCode);
+		Assert.Equal(before + 1, BagAmount());
+		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mail.id);
+		SendAndOpen(MailSenderType.System, 0);
+		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mail.id);
+	}
+}
