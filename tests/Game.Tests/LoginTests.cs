@@ -19,5 +19,8 @@ public class LoginTests
 		Assert.Equal(15973, dataModule.playerService.playerId);
 		Assert.Equal(1, dataModule.playerService.Level);
 		Assert.NotEmpty(dataModule.partnerService.partners);
+		// The bag's items are kept only when their item data is known: the currencies are shown.
+		Assert.True(dataModule.playerService.Money > 0);
+		Assert.True(dataModule.playerService.ECoin > 0);
 	}
 }
