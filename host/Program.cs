@@ -25,8 +25,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child) and the
-	/// GameManager object, which starts the game.
+	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its camera child, the main
+	/// camera, with UICamera) and the GameManager object, which starts the game.
 	/// </summary>
 	public static GameManager CreateScene()
 	{
@@ -34,6 +34,7 @@ public static class Program
 		uiRoot.AddComponent<UIRoot>();
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = uiRoot.transform;
+		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
 		uiRoot.AddComponent<ViewManager>();

@@ -253,6 +253,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
+        if (typeof(View).IsAssignableFrom(type) || typeof(FrontView).IsAssignableFrom(type))
+        {
+            // A view or window prefab is an NGUI panel.
+            go.AddComponent<UIPanel>();
+        }
         FillFields(go.AddComponent(type), 0);
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder", assetId));
         return go;
