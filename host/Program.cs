@@ -25,8 +25,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its camera child, the main
-	/// camera, with UICamera) and the GameManager object, which starts the game.
+	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child), the Main Camera and the
+	/// GameManager object, which starts the game.
 	/// </summary>
 	public static GameManager CreateScene()
 	{
@@ -34,10 +34,12 @@ public static class Program
 		uiRoot.AddComponent<UIRoot>();
 		GameObject camera = new GameObject("Camera");
 		camera.transform.parent = uiRoot.transform;
-		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
 		uiRoot.AddComponent<ViewManager>();
+		GameObject mainCamera = new GameObject("Main Camera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent<Camera>();
 		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -254,9 +253,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
-        if (typeof(View).IsAssignableFrom(type) || typeof(FrontView).IsAssignableFrom(type))
+        if (typeof(FrontView).IsAssignableFrom(type))
         {
-            // A view or window prefab is an NGUI panel.
+            // A pop-up window's root is an NGUI panel, which FrontView.Open takes from its own object.
             go.AddComponent<UIPanel>();
         }
         FillFields(go.AddComponent(type), 0);
@@ -273,7 +272,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
             {
                 continue;
             }
-            foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
                 {

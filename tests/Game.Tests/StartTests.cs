@@ -3,8 +3,9 @@ using UnityEngine;
 using Xunit;
 
 // The start: GameManager, started in the game scene as the host starts it, initialises every module, then opens the
-// login view, whose Initialize creates the services.
-[Collection("Game")]
+// login view, whose Initialize creates the services. It starts its own game in an empty world (its own collection: the
+// "Game" collection's session is already past the login view), and leaves the world empty again.
+[Collection("Start")]
 public class StartTests
 {
 	[Fact]
