@@ -180,7 +180,8 @@ public partial class VirtualServer : INetwork
             maxFriendLimit = 20,
             leaderPartnerId = 2102000005,
             inviteCode = "A123456789",
-            nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3))
+            nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3)),
+            lastAddApTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now)
         };
         AngelEyeInitPacket angelEyeInitPacket = new AngelEyeInitPacket
         {
