@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using Packet;
+using Xunit;
+
+// Job 37, invite code: the invite page (HomepageService) shows the invite info, takes one other player's code,
+// whose reward comes by mail, and pays a reached invite goal once, through VirtualServer.Friend. The single-player
+// server knows no other player, so the test gives it one code and one goal, as SendMail gives it mail.
+[Collection("Game")]
+public class FriendTests
+{
+	private const long GiftItemId = 910001;
+	private readonly GameSession game;
+	private readonly IHomepageService homepage = TeldatiaModuleManager.dataModule.homepageService;
+
+	public FriendTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	private static VirtualServer Server
+	{
+		get { return (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network; }
+	}
+
+	private T Send<T>(Action<Action<T>> send) where T : class
+	{
+		T res = null;
+		send(r => res = r);
+		Assert.True(game.RunUntil(() => res != null));
+		return res;
+	}
+
+	[Fact]
+	public void AnotherPlayersCodeIsTakenOnceAndItsRewardComesByMail()
+	{
+		Server.referrerCodes.Add("FRIEND01");
+		Server.inviteCodeRewards.Add(new ItemAmount { itemId = GiftItemId, amount = 2 });
+		Send<GetInviteInfoPacketRes>(cb => homepage.GetInviteInfo(cb));
+		Assert.False(homepage.IsAlreadyInputSomeoneInvitedCode());
+
+		Assert.Equal(NetworkErrorCode.REFERRER_CODE_NOT_EXIST, Send<GetInviteRewardPacketRes>(cb => homepage.SendInviteCodeToServer("NOBODY", cb)).errorCode);
+		string own = TeldatiaModuleManager.dataModule.playerService.inviteCode;
+		Assert.Equal(NetworkErrorCode.INVITED_MYSELF_MY_OWN, Send<GetInviteRewardPacketRes>(cb => homepage.SendInviteCodeToServer(own, cb)).errorCode);
+		Assert.False(homepage.IsAlreadyInputSomeoneInvitedCode());
+
+		Assert.Equal(NetworkErrorCode.OK, Send<GetInviteRewardPacketRes>(cb => homepage.SendInviteCodeToServer("FRIEND01", cb)).errorCode);
+		Assert.Equal("FRIEND01", homepage.InvitedSomeoneCode);
+		// The mailbox, asked for new mail, lists the reward.
+		MailManager mail = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
+		mail.SendAskNewMailListPacket();
+		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "FRIEND01" && x.attachments.Any(a => a.itemId == GiftItemId && a.amount == 2))));
+
+		Assert.Equal(-3, Send<GetInviteRewardPacketRes>(cb => homepage.SendInviteCodeToServer("FRIEND01", cb)).errorCode);
+	}
+
+	[Fact]
+	public void AnInviteGoalPaysOnceAndOnlyWhenReached()
+	{
+		int first = Server.inviteGoals.Count + 1;
+		InviteAchievedReward reached = new InviteAchievedReward { index = first, requiredAchievedCount = 0 };
+		reached.rewards.Add(new ItemAmount { itemId = GiftItemId, amount = 3 });
+		InviteAchievedReward notReached = new InviteAchievedReward { index = first + 1, requiredAchievedCount = 1 };
+		notReached.rewards.Add(new ItemAmount { itemId = GiftItemId, amount = 3 });
+		Server.inviteGoals.Add(reached);
+		Server.inviteGoals.Add(notReached);
+		Send<GetInviteInfoPacketRes>(cb => homepage.GetInviteInfo(cb));
+		InviteAchievedReward shown = homepage.InviteCountAchievedRewardList.First(x => x.index == first);
+		InviteAchievedReward shownNotReached = homepage.InviteCountAchievedRewardList.First(x => x.index == first + 1);
+		int gifts = TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount;
+
+		Assert.Equal(-5, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shownNotReached, cb)).errorCode);
+		Assert.Equal(0, shownNotReached.rewardState);
+		Assert.Equal(0, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shown, cb)).errorCode);
+		Assert.Equal(1, shown.rewardState);
+		Assert.Equal(gifts + 3, TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount);
+		Assert.Equal(-6, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shown, cb)).errorCode);
+		Assert.Equal(gifts + 3, TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount);
+	}
+}
