@@ -78,4 +78,12 @@ public class FriendTests
 		Assert.Equal(-6, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shown, cb)).errorCode);
 		Assert.Equal(gifts + 3, TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount);
 	}
+
+	// Job 19: binding the Facebook account for its rewards needs the account signed in; the sign-in stand-in
+	// reports none, so the server refuses the binding.
+	[Fact]
+	public void AnAccountNotSignedInIsNotBound()
+	{
+		Assert.Equal(-460102, Send<CommunityBindingAccountPacketRes>(cb => TeldatiaModuleManager.dataModule.friendService.RegisterFacebook(cb)).errorCode);
+	}
 }
