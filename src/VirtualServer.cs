@@ -43,6 +43,12 @@ public partial class VirtualServer : INetwork
             case PacketType.LoginPacket:
                 TeldatiaThread.Start(OnLoginPacket(packet as Packet.LoginPacket));
                 break;
+            case PacketType.FlipGamePacket:
+                TeldatiaThread.Start(OnFlipGamePacket(packet as Packet.FlipGamePacket));
+                break;
+            case PacketType.GetBattleHelperListPacket:
+                TeldatiaThread.Start(OnGetBattleHelperListPacket(packet as Packet.GetBattleHelperListPacket));
+                break;
             // Accepted types with no handler: no reply is queued for any of these.
             case PacketType.AddExpByItemPacket:
                 break;
@@ -313,6 +319,9 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetAchievementStatePacket:
                 TeldatiaThread.Start(OnGetAchievementStatePacket(packet as Packet.GetAchievementStatePacket));
+                break;
+            case PacketType.GetAchievementListPacket:
+                TeldatiaThread.Start(OnGetAchievementListPacket(packet as Packet.GetAchievementListPacket));
                 break;
             case PacketType.CashVerCheckPacket:
                 TeldatiaThread.Start(OnCashVerCheckPacket(packet as Packet.CashVerCheckPacket));

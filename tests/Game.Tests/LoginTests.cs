@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 // Job 2: log in to the game server and receive the account snapshot.
@@ -22,5 +23,15 @@ public class LoginTests
 		// The bag's items are kept only when their item data is known: the currencies are shown.
 		Assert.True(dataModule.playerService.Money > 0);
 		Assert.True(dataModule.playerService.ECoin > 0);
+	}
+
+	[Fact]
+	public void EveryRequestOfTheLoginIsAnsweredSoTheSessionOutlivesItsTimeout()
+	{
+		// The login's own requests (the battle helpers, the mini-game coins) each
+		// wait for a reply; one left unanswered disconnects the game when its timeout ends.
+		float end = Time.realtimeSinceStartup + ParameterData.Find(ParameterEnum.KEEP_ALIVE_TIMEOUT) + 1;
+		game.RunUntil(() => Time.realtimeSinceStartup > end, 3000);
+		Assert.True(TeldatiaModuleManager.networkModule.IsConnected);
 	}
 }

@@ -1,0 +1,27 @@
+using System.Collections;
+using Packet;
+
+/// <summary>
+/// What the client asks as its login's init packets arrive: the battle helpers (other players'
+/// partners that can join a mission; this server has one player, so there are none) and, after
+/// the init packets, the mini-game coins earned while the soft update downloaded
+/// (LoginService.SendFlipGamePacket).
+/// </summary>
+public partial class VirtualServer : INetwork
+{
+    IEnumerator OnFlipGamePacket(FlipGamePacket packet)
+    {
+        var resPacket = new FlipGamePacketRes()
+        {
+            errorCode = 0
+        };
+        yield return null;
+        AddPacket(resPacket);
+    }
+
+    IEnumerator OnGetBattleHelperListPacket(GetBattleHelperListPacket packet)
+    {
+        yield return null;
+        AddPacket(new GetBattleHelperListPacketRes());
+    }
+}
