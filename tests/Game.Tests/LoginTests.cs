@@ -1,0 +1,37 @@
+using UnityEngine;
+using Xunit;
+
+// Job 2: log in to the game server and receive the account snapshot.
+[Collection("Game")]
+public class LoginTests
+{
+	private readonly GameSession game;
+
+	public LoginTests(GameSession game)
+	{
+		this.game = game;
+	}
+
+	[Fact]
+	public void LoginFillsThePlayersAccountFromTheInitPackets()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		Assert.Equal(15973, dataModule.playerService.playerId);
+		Assert.Equal(1, dataModule.playerService.Level);
+		Assert.NotEmpty(dataModule.partnerService.partners);
+		// The bag's items are kept only when their item data is known: the currencies are shown.
+		Assert.True(dataModule.playerService.Money > 0);
+		Assert.True(dataModule.playerService.ECoin > 0);
+	}
+
+	[Fact]
+	public void EveryRequestOfTheLoginIsAnsweredSoTheSessionOutlivesItsTimeout()
+	{
+		// The login's own requests (the battle helpers, the mini-game coins) each
+		// wait for a reply; one left unanswered disconnects the game when its timeout ends.
+		float end = Time.realtimeSinceStartup + ParameterData.Find(ParameterEnum.KEEP_ALIVE_TIMEOUT) + 1;
+		game.RunUntil(() => Time.realtimeSinceStartup > end, 3000);
+		Assert.True(TeldatiaModuleManager.networkModule.IsConnected);
+	}
+}
