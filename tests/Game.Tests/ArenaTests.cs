@@ -1,0 +1,72 @@
+using System.Linq;
+using Packet;
+using Xunit;
+
+// Job 23, Arena: the arena info ArenaView loads first (ArenaService.GetArenaInfo), the rivals it lists
+// (GetEnemyList) and the fight BattleAdjustSystem starts against one of them (StartFight), which costs one
+// arena point, through NetworkModule to VirtualServer and back.
+[Collection("Game")]
+public class ArenaTests
+{
+	private readonly GameSession game;
+
+	public ArenaTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	private static ArenaService Arena
+	{
+		get { return (ArenaService)TeldatiaModuleManager.dataModule.arenaService; }
+	}
+
+	private static int ArenaPoints
+	{
+		get { return TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.PVP_COIN).amount; }
+	}
+
+	private ChartsPlayerInfo FirstRival()
+	{
+		object info = null;
+		Arena.GetArenaInfo(x => info = x);
+		Assert.True(game.RunUntil(() => info != null));
+		object list = null;
+		Arena.GetEnemyList(x => list = x);
+		Assert.True(game.RunUntil(() => list != null));
+		var res = (ArenaGetMatchListPacketRes)list;
+		Assert.Equal(0, res.errorCode);
+		Assert.NotEmpty(res.matchTeamList);
+		return res.matchTeamList[0];
+	}
+
+	// Sends the fight; returns the battle id (positive) or the error code.
+	private int StartFight(ChartsPlayerInfo rival)
+	{
+		Arena.SelectRivalPlayerId = rival.id;
+		Arena.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		int before = ArenaPoints;
+		var previous = Arena.FightResponce;
+		Arena.StartFight(new System.Collections.Generic.List<long>());
+		Assert.True(game.RunUntil(() => ArenaPoints != before || Arena.FightResponce != previous));
+		return Arena.FightResponce != previous ? Arena.FightResponce.errorCode : 1;
+	}
+
+	[Fact]
+	public void AFightCostsOneArenaPointAndWithNoneLeftIsRefused()
+	{
+		ChartsPlayerInfo rival = FirstRival();
+		int points = ArenaPoints;
+		Assert.True(points >= 1);
+		while (ArenaPoints > 0)
+		{
+			int before = ArenaPoints;
+			Assert.True(StartFight(rival) > 0);
+			Assert.Equal(before - 1, ArenaPoints);
+			rival = FirstRival();
+		}
+
+		Assert.Equal(-160002, StartFight(rival));
+		Assert.Equal(0, ArenaPoints);
+	}
+}
