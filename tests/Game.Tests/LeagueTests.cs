@@ -13,7 +13,17 @@ public class LeagueTests
 	{
 		this.game = game;
 		Assert.True(game.LoggedIn);
+		// VirtualServer keeps the leagues and the player's league day in PlayerPrefs between runs and reads
+		// them on the first league request; without them it starts from the league the login announced, so
+		// that every run finds the day's worship open.
+		if (!startedNewLeagueDay)
+		{
+			UnityEngine.PlayerPrefs.DeleteKey("virtual_server_league");
+			startedNewLeagueDay = true;
+		}
 	}
+
+	private static bool startedNewLeagueDay;
 
 	private static LeagueService League
 	{
@@ -71,19 +81,14 @@ public class LeagueTests
 		var bag = TeldatiaModuleManager.dataModule.bagService;
 		int coinBefore = bag.FindByItemId(row.useMoney.id).amount;
 		int foundationBefore = League.Foundation;
-		// The server keeps the day's worship between runs: the first worship of the day is taken
-		// only when this run is the first of the day.
-		if (League.CanWorship())
-		{
-			int? code = null;
-			League.WorshipGoddess(row.investmentNumber, c => code = c);
-			Assert.True(game.RunUntil(() => code != null));
+		Assert.True(League.CanWorship());
+		int? code = null;
+		League.WorshipGoddess(row.investmentNumber, c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
 
-			Assert.Equal(0, code);
-			Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
-			Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
-			coinBefore -= row.cost;
-		}
+		Assert.Equal(0, code);
+		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
+		Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
 
 		int? again = null;
 		League.WorshipGoddess(row.investmentNumber, c => again = c);
@@ -91,7 +96,7 @@ public class LeagueTests
 		GetInfo();
 
 		Assert.Equal((int)LeagueService.ErrorCodeNumber.WorshipAlready, again);
-		Assert.Equal(coinBefore, bag.FindByItemId(row.useMoney.id).amount);
+		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
 		Assert.False(League.CanWorship());
 	}
 }
