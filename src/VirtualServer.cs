@@ -45,8 +45,10 @@ public partial class VirtualServer : INetwork
                 break;
             // Accepted types with no handler: no reply is queued for any of these.
             case PacketType.AddExpByItemPacket:
+                TeldatiaThread.Start(OnAddExpByItemPacket(packet as Packet.AddExpByItemPacket));
                 break;
             case PacketType.StarRankUpPacket:
+                TeldatiaThread.Start(OnStarRankUpPacket(packet as Packet.StarRankUpPacket));
                 break;
             case PacketType.MixPacket:
                 break;

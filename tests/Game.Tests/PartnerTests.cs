@@ -1,0 +1,55 @@
+using Packet;
+using Xunit;
+
+// Partners: the level-up window (UpPartnerLvUIControl) sends the books it feeds as AddExpByItemPacket through
+// View.SendPacketToServer and applies the level itself once VirtualServer answers OK.
+[Collection("Game")]
+public class PartnerTests
+{
+	private const long ExpBookItemId = 1701000001;
+
+	private readonly GameSession game;
+
+	public PartnerTests(GameSession game)
+	{
+		this.game = game;
+	}
+
+	private AddExpByItemPacketRes FeedBooks(long partnerId, int amount)
+	{
+		Pack book = TeldatiaModuleManager.dataModule.bagService.FindByItemId(ExpBookItemId);
+		AddExpByItemPacket packet = new AddExpByItemPacket { partnerId = partnerId };
+		packet.items.Add(new Pack { id = book.id, itemId = book.itemId, amount = amount });
+		AddExpByItemPacketRes res = null;
+		View.SendPacketToServer<AddExpByItemPacketRes>(packet, r => res = r, false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to AddExpByItemPacket");
+		return res;
+	}
+
+	[Fact]
+	public void FeedingHeldBooksToAPartnerIsAccepted()
+	{
+		Assert.True(game.LoggedIn);
+		Partner partner = TeldatiaModuleManager.dataModule.partnerService.partners[0];
+
+		AddExpByItemPacketRes res = FeedBooks(partner.id, 1);
+
+		Assert.Equal((int)ErrorCodeEnum.Code.OK, res.errorCode);
+		Assert.Equal(100, res.multiple);
+	}
+
+	[Fact]
+	public void MoreBooksThanHeldOrAPartnerNotOwnedIsRefused()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		Partner partner = dataModule.partnerService.partners[0];
+		int held = dataModule.bagService.FindByItemId(ExpBookItemId).amount;
+		long money = dataModule.playerService.Money;
+
+		Assert.Equal((int)ErrorCodeEnum.Code.DAMO_AMOUNT_NOT_ENOUGH, FeedBooks(partner.id, held + 1).errorCode);
+		Assert.Equal((int)ErrorCodeEnum.Code.NO_SUCH_DAMO, FeedBooks(-1, 1).errorCode);
+		Assert.Equal(held, dataModule.bagService.FindByItemId(ExpBookItemId).amount);
+		Assert.Equal(money, dataModule.playerService.Money);
+	}
+}
