@@ -328,9 +328,6 @@ public partial class VirtualServer : INetwork
         AddPacket(new AngelEyeInitPacket() { countryId = -1 });
         AddPacket(new KachaInitPacket { firstTopupStatus = 0 });
         AddPacket(new MailInitPacket { alreadySendMailAmount = 0 });
-        // An empty equipment init goes out before equipInitPacket; the six starting pieces are in
-        // the second one.
-        AddPacket(new EquipmentInitPacket());
         AddPacket(tutorialInitPacket);
         AddPacket(equipInitPacket);
         AddPacket(marqueeInitPacket);

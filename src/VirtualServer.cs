@@ -52,6 +52,9 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.MixPacket:
                 break;
+            case PacketType.ChangeEquipmentPacket:
+                TeldatiaThread.Start(OnChangeEquipmentPacket(packet as Packet.ChangeEquipmentPacket));
+                break;
             case PacketType.MailListPacket:
                 TeldatiaThread.Start(OnMailListPacket(packet as Packet.MailListPacket));
                 break;
