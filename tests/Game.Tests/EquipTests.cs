@@ -3,6 +3,7 @@ using Xunit;
 
 // Equipment: the equipment windows send ChangeEquipmentPacket through View.SendPacketToServer and, on OK, move the
 // piece into the partner's slots and drop the piece the answer names as used up (SelectEquipForPartnerWindow).
+// The login's six pieces are one of each part, so none replaces another.
 [Collection("Game")]
 public class EquipTests
 {
@@ -29,20 +30,16 @@ public class EquipTests
 	}
 
 	[Fact]
-	public void APieceOfTheSamePartReplacesTheWornOneWhichIsUsedUp()
+	public void AnUnwornPieceGoesOnAPartnerAndUsesNothingUp()
 	{
 		Assert.True(game.LoggedIn);
 		Partner partner = TeldatiaModuleManager.dataModule.partnerService.partners[2];
 
-		ChangeEquipmentPacketRes first = Change(partner, 1);
-		Assert.Equal(0, first.errorCode);
-		Assert.Equal(0, first.deleteEquipmentSid);
-		Wear(partner, first);
+		ChangeEquipmentPacketRes res = Change(partner, 1);
 
-		ChangeEquipmentPacketRes second = Change(partner, 2);
-		Assert.Equal(0, second.errorCode);
-		Assert.Equal(2, second.equipment.sid);
-		Assert.Equal(1, second.deleteEquipmentSid);
+		Assert.Equal(0, res.errorCode);
+		Assert.Equal(1, res.equipment.sid);
+		Assert.Equal(0, res.deleteEquipmentSid);
 	}
 
 	[Fact]

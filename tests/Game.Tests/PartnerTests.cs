@@ -6,7 +6,7 @@ using Xunit;
 [Collection("Game")]
 public class PartnerTests
 {
-	private const long ExpBookItemId = 1701000001;
+	private const long ExpBookItemId = 1701000010;
 
 	private readonly GameSession game;
 
