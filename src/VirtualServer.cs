@@ -52,6 +52,9 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.MixPacket:
                 break;
+            case PacketType.ChangeTreasurePacket:
+                TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
+                break;
             case PacketType.ChangeEquipmentPacket:
                 TeldatiaThread.Start(OnChangeEquipmentPacket(packet as Packet.ChangeEquipmentPacket));
                 break;
