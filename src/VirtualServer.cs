@@ -55,6 +55,9 @@ public partial class VirtualServer : INetwork
             case PacketType.ChangeTreasurePacket:
                 TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
                 break;
+            case PacketType.PackageOpenTimePacket:
+                TeldatiaThread.Start(OnPackageOpenTimePacket(packet as Packet.PackageOpenTimePacket));
+                break;
             case PacketType.ChangeEquipmentPacket:
                 TeldatiaThread.Start(OnChangeEquipmentPacket(packet as Packet.ChangeEquipmentPacket));
                 break;
