@@ -51,10 +51,21 @@ public partial class VirtualServer : INetwork
                 break;
             // Accepted types with no handler: no reply is queued for any of these.
             case PacketType.AddExpByItemPacket:
+                TeldatiaThread.Start(OnAddExpByItemPacket(packet as Packet.AddExpByItemPacket));
                 break;
             case PacketType.StarRankUpPacket:
+                TeldatiaThread.Start(OnStarRankUpPacket(packet as Packet.StarRankUpPacket));
                 break;
             case PacketType.MixPacket:
+                break;
+            case PacketType.ChangeTreasurePacket:
+                TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
+                break;
+            case PacketType.PackageOpenTimePacket:
+                TeldatiaThread.Start(OnPackageOpenTimePacket(packet as Packet.PackageOpenTimePacket));
+                break;
+            case PacketType.ChangeEquipmentPacket:
+                TeldatiaThread.Start(OnChangeEquipmentPacket(packet as Packet.ChangeEquipmentPacket));
                 break;
             case PacketType.MailListPacket:
                 TeldatiaThread.Start(OnMailListPacket(packet as Packet.MailListPacket));
