@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using Packet;
+using Xunit;
+
+// Job 3: the home page, whose requests the home page manager and view send through HomepageService.
+[Collection("Game")]
+public class HomeTests
+{
+	private readonly GameSession game;
+
+	public HomeTests(GameSession game)
+	{
+		this.game = game;
+	}
+
+	[Fact]
+	public void TheHomePagesRequestsAreAnswered()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		var homepageService = dataModule.homepageService;
+		List<int> closedSystems = null;
+		bool bulletin = false;
+		bool ranking = false;
+		homepageService.GetSystemCloseState(ids => closedSystems = ids);
+		homepageService.GetBulletinUrl(url => bulletin = true);
+		homepageService.SendGetRankingListPacket(() => ranking = true);
+		Assert.True(game.RunUntil(() => closedSystems != null && bulletin && ranking));
+
+		// A new server switches no system off, so every button is open.
+		Assert.True(homepageService.IsGetSystemOpenStateSuccess);
+		Assert.True(homepageService.IsSystemOpen(SystemIdEnum.PVP));
+		// Alone on the server, the player tops each ranking with the team leader.
+		Assert.NotEmpty(homepageService.GetRankingListPacketRes.rankingData);
+		Assert.All(homepageService.GetRankingListPacketRes.rankingData,
+			x => Assert.Equal(dataModule.playerService.playerIconID, x.leaderId[0]));
+	}
+
+	[Fact]
+	public void TheBonusMonstersRewardIsGivenOnceADay()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		var homepageService = dataModule.homepageService;
+		int bagAmount = dataModule.bagService.items.Sum(x => x.amount);
+		GetMonsterTreasurePacketRes taken = null;
+		homepageService.GetRewardItem(res => taken = res);
+		Assert.True(game.RunUntil(() => taken != null));
+		Assert.Equal(0, taken.errorCode);
+		Assert.True(dataModule.bagService.items.Sum(x => x.amount) > bagAmount);
+
+		GetTreasureMonsterConditionPacketRes condition = null;
+		homepageService.SendGetTreasureMonsterConditionPacket(res => condition = res);
+		Assert.True(game.RunUntil(() => condition != null));
+		Assert.False(homepageService.ShouldShowReward());
+
+		bagAmount = dataModule.bagService.items.Sum(x => x.amount);
+		GetMonsterTreasurePacketRes again = null;
+		homepageService.GetRewardItem(res => again = res);
+		Assert.True(game.RunUntil(() => again != null));
+		Assert.NotEqual(0, again.errorCode);
+		Assert.Null(again.rewardItem);
+		Assert.Equal(bagAmount, dataModule.bagService.items.Sum(x => x.amount));
+	}
+}
