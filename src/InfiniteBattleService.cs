@@ -101,6 +101,7 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 				SetPlayerInfo(resPacket.playerInfo);
 				lastInfiniteStageData = GetStageByRound(WeekRound);
 				InfiniteSerialId = resPacket.serverSerialId;
+				TeldatiaModuleManager.dataModule.buyItemService.BuyInfiniteTicketCount = resPacket.buyTimes;
 				SendPurifyInitPacket();
 			}
 			if (callback != null)
