@@ -40,6 +40,8 @@ public static class Program
 		GameObject mainCamera = new GameObject("Main Camera");
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
+		// Kept across the empty scene ViewManager loads between views, as the UI Root is; FrontView.Open reads Camera.main.
+		UnityEngine.Object.DontDestroyOnLoad(mainCamera);
 		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 }
