@@ -58,6 +58,12 @@ public partial class VirtualServer : INetwork
             case PacketType.PackageOpenTimePacket:
                 TeldatiaThread.Start(OnPackageOpenTimePacket(packet as Packet.PackageOpenTimePacket));
                 break;
+            case PacketType.GetActivityListPacket:
+                TeldatiaThread.Start(OnGetActivityListPacket(packet as Packet.GetActivityListPacket));
+                break;
+            case PacketType.GetActivityRewardPacket:
+                TeldatiaThread.Start(OnGetActivityRewardPacket(packet as Packet.GetActivityRewardPacket));
+                break;
             case PacketType.ChangeEquipmentPacket:
                 TeldatiaThread.Start(OnChangeEquipmentPacket(packet as Packet.ChangeEquipmentPacket));
                 break;
