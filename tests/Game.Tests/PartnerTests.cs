@@ -52,4 +52,28 @@ public class PartnerTests
 		Assert.Equal(held, dataModule.bagService.FindByItemId(ExpBookItemId).amount);
 		Assert.Equal(money, dataModule.playerService.Money);
 	}
+
+	private StarRankUpPacketRes StarRankUp(long partnerId)
+	{
+		StarRankUpPacketRes res = null;
+		View.SendPacketToServer<StarRankUpPacketRes>(new StarRankUpPacket { partnerId = partnerId }, r => res = r, false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to StarRankUpPacket");
+		return res;
+	}
+
+	// PartnerInformationUIControl raises the star rank when the bag holds the slices the next rank needs.
+	[Fact]
+	public void AStarRankUpNeedsTheSlicesOfTheNextRank()
+	{
+		Assert.True(game.LoggedIn);
+		var partnerService = TeldatiaModuleManager.dataModule.partnerService;
+		Partner enough = partnerService.GetMyPartnerByID(2101000001);
+		Partner tooFew = partnerService.GetMyPartnerByID(2101000002);
+		Partner noSlice = partnerService.GetMyPartnerByID(2101000003);
+		Assert.Equal(1, enough.starRank);
+
+		Assert.Equal(0, StarRankUp(enough.id).errorCode);
+		Assert.Equal(-100301, StarRankUp(tooFew.id).errorCode);
+		Assert.Equal(-100302, StarRankUp(noSlice.id).errorCode);
+	}
 }
