@@ -15,6 +15,7 @@ public class GameSession
 	public GameSession()
 	{
 		Config.useVirtualServer = true;
+		EngineLoop.Reset();
 		Program.CreateScene();
 		// The login view's Initialize has the data module create the services.
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000);
@@ -31,5 +32,11 @@ public class GameSession
 
 [CollectionDefinition("Game")]
 public class GameCollection : ICollectionFixture<GameSession>
+{
+}
+
+/// <summary>A game of its own for the jobs whose battle leaves the game scene behind.</summary>
+[CollectionDefinition("Battle")]
+public class BattleCollection : ICollectionFixture<GameSession>
 {
 }

@@ -5,7 +5,7 @@ using Xunit;
 // Job 24, Trial tower: TrialTowerView's floor (TrialTowerService.GetTrialTowerInfo), the battle on it
 // (SendBattleStartPacket, then SendBattleEndPacket with the HP changes the battle view sets), the floor reward
 // and the climb to the next floor, through NetworkModule to VirtualServer and back.
-[Collection("Game")]
+[Collection("Battle")]
 public class TrialTowerTests
 {
 	private readonly GameSession game;
