@@ -69,6 +69,9 @@ public class HomepageService : ServiceBase, IHomepageService
 		isMonsterTreasureAvailable = false;
 		inviteInfo = null;
 		GetRankingListPacketRes = null;
+		// The login's routing (LoginView's second story) and the advanced battle wait for the
+		// switches before any home page asks for them.
+		SendCheckSystemSwitchPacket();
 	}
 
 	#region Bonus monster
