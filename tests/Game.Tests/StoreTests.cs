@@ -47,8 +47,8 @@ public class StoreTests
 		Run(storeService.BuyGoods(store, goods));
 
 		Assert.False(storeService.GetResponse());
-		// The error window shows the server's code for money not enough.
-		Assert.Equal("-340704", UnityEngine.Object.FindObjectOfType<MessageWindow>().longErroeCodeText.text);
+		// The error window (opened once its prefab is loaded) shows the server's code for money not enough.
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-340704"));
 		Assert.Equal(coin, Amount(goods.useMoney));
 		Assert.Equal(held, Amount(goods.itemId));
 	}
@@ -62,6 +62,12 @@ public class StoreTests
 		Run(storeService.UpdateGoodsData(store));
 		Assert.NotNull(storeService.GetGoodsPacket(store));
 		return store;
+	}
+
+	private static string ShownErrorCode()
+	{
+		MessageWindow window = UnityEngine.Object.FindObjectOfType<MessageWindow>();
+		return window == null || window.longErroeCodeText == null ? null : window.longErroeCodeText.text;
 	}
 
 	private static int Amount(long itemId)
