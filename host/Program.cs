@@ -42,6 +42,10 @@ public static class Program
 		mainCamera.AddComponent<Camera>();
 		// Kept across the empty scene ViewManager loads between views, as the UI Root is; FrontView.Open reads Camera.main.
 		UnityEngine.Object.DontDestroyOnLoad(mainCamera);
+		// What the logo scene, which the host does not run, leaves kept for the game: the tracking SDK's object.
+		GameObject tracking = new GameObject("TrackingSdkManager");
+		tracking.AddComponent<TrackingSdkManager>();
+		UnityEngine.Object.DontDestroyOnLoad(tracking);
 		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 }
