@@ -180,7 +180,8 @@ public partial class VirtualServer : INetwork
             maxFriendLimit = 20,
             leaderPartnerId = 2102000005,
             inviteCode = "A123456789",
-            nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3))
+            nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3)),
+            lastAddApTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now)
         };
         AngelEyeInitPacket angelEyeInitPacket = new AngelEyeInitPacket
         {
@@ -328,9 +329,6 @@ public partial class VirtualServer : INetwork
         AddPacket(new AngelEyeInitPacket() { countryId = -1 });
         AddPacket(new KachaInitPacket { firstTopupStatus = 0 });
         AddPacket(new MailInitPacket { alreadySendMailAmount = 0 });
-        // An empty equipment init goes out before equipInitPacket; the six starting pieces are in
-        // the second one.
-        AddPacket(new EquipmentInitPacket());
         AddPacket(tutorialInitPacket);
         AddPacket(equipInitPacket);
         AddPacket(marqueeInitPacket);

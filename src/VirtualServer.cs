@@ -43,12 +43,35 @@ public partial class VirtualServer : INetwork
             case PacketType.LoginPacket:
                 TeldatiaThread.Start(OnLoginPacket(packet as Packet.LoginPacket));
                 break;
+            case PacketType.FlipGamePacket:
+                TeldatiaThread.Start(OnFlipGamePacket(packet as Packet.FlipGamePacket));
+                break;
+            case PacketType.GetBattleHelperListPacket:
+                TeldatiaThread.Start(OnGetBattleHelperListPacket(packet as Packet.GetBattleHelperListPacket));
+                break;
             // Accepted types with no handler: no reply is queued for any of these.
             case PacketType.AddExpByItemPacket:
+                TeldatiaThread.Start(OnAddExpByItemPacket(packet as Packet.AddExpByItemPacket));
                 break;
             case PacketType.StarRankUpPacket:
+                TeldatiaThread.Start(OnStarRankUpPacket(packet as Packet.StarRankUpPacket));
                 break;
             case PacketType.MixPacket:
+                break;
+            case PacketType.ChangeTreasurePacket:
+                TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
+                break;
+            case PacketType.PackageOpenTimePacket:
+                TeldatiaThread.Start(OnPackageOpenTimePacket(packet as Packet.PackageOpenTimePacket));
+                break;
+            case PacketType.GetActivityListPacket:
+                TeldatiaThread.Start(OnGetActivityListPacket(packet as Packet.GetActivityListPacket));
+                break;
+            case PacketType.GetActivityRewardPacket:
+                TeldatiaThread.Start(OnGetActivityRewardPacket(packet as Packet.GetActivityRewardPacket));
+                break;
+            case PacketType.ChangeEquipmentPacket:
+                TeldatiaThread.Start(OnChangeEquipmentPacket(packet as Packet.ChangeEquipmentPacket));
                 break;
             case PacketType.MailListPacket:
                 TeldatiaThread.Start(OnMailListPacket(packet as Packet.MailListPacket));
@@ -313,6 +336,9 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetAchievementStatePacket:
                 TeldatiaThread.Start(OnGetAchievementStatePacket(packet as Packet.GetAchievementStatePacket));
+                break;
+            case PacketType.GetAchievementListPacket:
+                TeldatiaThread.Start(OnGetAchievementListPacket(packet as Packet.GetAchievementListPacket));
                 break;
             case PacketType.CashVerCheckPacket:
                 TeldatiaThread.Start(OnCashVerCheckPacket(packet as Packet.CashVerCheckPacket));
