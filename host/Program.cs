@@ -25,8 +25,8 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child), the Main Camera and the
-	/// GameManager object, which starts the game.
+	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child), the Main Camera, the module
+	/// manager's touch input module and the GameManager object, which starts the game.
 	/// </summary>
 	public static GameManager CreateScene()
 	{
@@ -46,6 +46,22 @@ public static class Program
 		GameObject tracking = new GameObject("TrackingSdkManager");
 		tracking.AddComponent<TrackingSdkManager>();
 		UnityEngine.Object.DontDestroyOnLoad(tracking);
+		// The module manager's root, with the touch input module and its FingerGestures components, which
+		// TeldatiaModuleManager.AddModule adopts by name and FingerGesturesModule.Start looks up on its own object.
+		GameObject fingerGestures = new GameObject("FingerGesturesModule");
+		fingerGestures.transform.parent = new GameObject("TeldatiaModuleManager").transform;
+		fingerGestures.AddComponent<FingerGesturesModule>();
+		fingerGestures.AddComponent<FingerGestures>();
+		fingerGestures.AddComponent<ScreenRaycaster>().Cameras[0] = mainCamera.GetComponent<Camera>();
+		fingerGestures.AddComponent<TapRecognizer>().RequiredTaps = 1;
+		fingerGestures.AddComponent<TapRecognizer>().RequiredTaps = 2;
+		fingerGestures.AddComponent<FingerMotionDetector>();
+		fingerGestures.AddComponent<FingerDownDetector>();
+		fingerGestures.AddComponent<FingerUpDetector>();
+		fingerGestures.AddComponent<PinchRecognizer>();
+		fingerGestures.AddComponent<SwipeRecognizer>();
+		fingerGestures.AddComponent<LongPressRecognizer>();
+		fingerGestures.AddComponent<PointCloudRegognizer>();
 		return new GameObject("GameManager").AddComponent<GameManager>();
 	}
 }
