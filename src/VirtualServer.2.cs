@@ -310,8 +310,8 @@ public partial class VirtualServer : INetwork
 
         RookieMissionInitPacket rookieMission = new RookieMissionInitPacket()
         {
-            progress = 999999,
-            finishTime = -1
+            progress = rookieMissionProgress,
+            finishTime = rookieMissionFinishTime
         };
 
         // Order matters to the client: the login result comes first and InitEndPacket last, with

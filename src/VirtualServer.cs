@@ -61,6 +61,9 @@ public partial class VirtualServer : INetwork
             case PacketType.ChangeTreasurePacket:
                 TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
                 break;
+            case PacketType.RookieMissionOpenTimePacket:
+                TeldatiaThread.Start(OnRookieMissionOpenTimePacket(packet as Packet.RookieMissionOpenTimePacket));
+                break;
             case PacketType.PackageOpenTimePacket:
                 TeldatiaThread.Start(OnPackageOpenTimePacket(packet as Packet.PackageOpenTimePacket));
                 break;
