@@ -340,6 +340,9 @@ public partial class VirtualServer : INetwork
             case PacketType.GetAchievementStatePacket:
                 TeldatiaThread.Start(OnGetAchievementStatePacket(packet as Packet.GetAchievementStatePacket));
                 break;
+            case PacketType.GetAchievementRewardPacket:
+                TeldatiaThread.Start(OnGetAchievementRewardPacket(packet as Packet.GetAchievementRewardPacket));
+                break;
             case PacketType.GetAchievementListPacket:
                 TeldatiaThread.Start(OnGetAchievementListPacket(packet as Packet.GetAchievementListPacket));
                 break;
