@@ -78,6 +78,7 @@ public partial class VirtualServer : INetwork
 
         bagInitPacket.items.Add(new Pack { id = 109, itemId = 1701001055, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 110, itemId = 1701001056, amount = 80 });
+        bagInitPacket.items.Add(new Pack { id = 111, itemId = ItemId.PURIFY, amount = 10 });
 
         PartnerInitPacket partnerInitPacket = new PartnerInitPacket();
 
