@@ -9,6 +9,10 @@ using Packet;
 /// </summary>
 public partial class VirtualServer : INetwork
 {
+    /// <summary>
+    /// The mini-game's coins are the account's shop coins (ECoin); the client forgets them once
+    /// sent, so the server keeps them.
+    /// </summary>
     IEnumerator OnFlipGamePacket(FlipGamePacket packet)
     {
         var resPacket = new FlipGamePacketRes()
@@ -16,6 +20,7 @@ public partial class VirtualServer : INetwork
             errorCode = 0
         };
         yield return null;
+        GrantToBag(NewAcquisition(Constants.ItemId.SHOP_COIN, packet.count));
         AddPacket(resPacket);
     }
 

@@ -34,4 +34,20 @@ public class LoginTests
 		game.RunUntil(() => Time.realtimeSinceStartup > end, 3000);
 		Assert.True(TeldatiaModuleManager.networkModule.IsConnected);
 	}
+
+	[Fact]
+	public void TheMiniGamesCoinsReachTheAccountOnce()
+	{
+		// The login sends the coins earned in the soft update's mini-game and forgets them.
+		var dataModule = TeldatiaModuleManager.dataModule;
+		int before = dataModule.playerService.ECoin;
+		LoginData.SetMiniGameCurrentEcoin(30);
+		dataModule.loginService.SendFlipGamePacket();
+		Assert.True(game.RunUntil(() => dataModule.playerService.ECoin == before + 30));
+		Assert.Equal(0, LoginData.GetMiniGameCurrentEcoin());
+
+		dataModule.loginService.SendFlipGamePacket();
+		game.RunUntil(() => false, 30);
+		Assert.Equal(before + 30, dataModule.playerService.ECoin);
+	}
 }
