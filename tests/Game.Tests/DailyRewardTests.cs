@@ -9,14 +9,6 @@ using Xunit;
 [Collection("Game")]
 public class DailyRewardTests
 {
-	// The server keeps the month's sign-ins in PlayerPrefs, which the engine stand-in keeps on disk beside the tests:
-	// each run starts as a fresh install, before the shared game starts.
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void StartAsAFreshInstall()
-	{
-		System.IO.File.Delete(System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"));
-	}
-
 	private const long GiftItemId = 910002;
 	private const long TicketItemId = 910003;
 	private readonly GameSession game;

@@ -16,6 +16,8 @@ public class GameSession
 	{
 		Config.useVirtualServer = true;
 		EngineLoop.Reset();
+		// A fresh install: what the game and its server keep in PlayerPrefs (on disk beside the tests) is gone.
+		PlayerPrefs.DeleteAll();
 		Program.CreateScene();
 		// The login view's Initialize has the data module create the services.
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000);
