@@ -28,8 +28,8 @@ public class LoginTests
 	[Fact]
 	public void EveryRequestOfTheLoginIsAnsweredSoTheSessionOutlivesItsTimeout()
 	{
-		// The login's own requests (the battle helpers, the mini-game coins) each
-		// wait for a reply; one left unanswered disconnects the game when its timeout ends.
+		// The login's own requests (the battle helpers, the mini-game coins) each wait for a reply;
+		// one left unanswered disconnects the game when its timeout ends.
 		float end = Time.realtimeSinceStartup + ParameterData.Find(ParameterEnum.KEEP_ALIVE_TIMEOUT) + 1;
 		game.RunUntil(() => Time.realtimeSinceStartup > end, 3000);
 		Assert.True(TeldatiaModuleManager.networkModule.IsConnected);
