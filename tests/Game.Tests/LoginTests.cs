@@ -28,10 +28,26 @@ public class LoginTests
 	[Fact]
 	public void EveryRequestOfTheLoginIsAnsweredSoTheSessionOutlivesItsTimeout()
 	{
-		// The login's own requests (the battle helpers, the mini-game coins) each
-		// wait for a reply; one left unanswered disconnects the game when its timeout ends.
+		// The login's own requests (the battle helpers, the mini-game coins) each wait for a reply;
+		// one left unanswered disconnects the game when its timeout ends.
 		float end = Time.realtimeSinceStartup + ParameterData.Find(ParameterEnum.KEEP_ALIVE_TIMEOUT) + 1;
 		game.RunUntil(() => Time.realtimeSinceStartup > end, 3000);
 		Assert.True(TeldatiaModuleManager.networkModule.IsConnected);
+	}
+
+	[Fact]
+	public void TheMiniGamesCoinsReachTheAccountOnce()
+	{
+		// The login sends the coins earned in the soft update's mini-game and forgets them.
+		var dataModule = TeldatiaModuleManager.dataModule;
+		int before = dataModule.playerService.ECoin;
+		LoginData.SetMiniGameCurrentEcoin(30);
+		dataModule.loginService.SendFlipGamePacket();
+		Assert.True(game.RunUntil(() => dataModule.playerService.ECoin == before + 30));
+		Assert.Equal(0, LoginData.GetMiniGameCurrentEcoin());
+
+		dataModule.loginService.SendFlipGamePacket();
+		game.RunUntil(() => false, 30);
+		Assert.Equal(before + 30, dataModule.playerService.ECoin);
 	}
 }
