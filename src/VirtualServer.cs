@@ -458,6 +458,27 @@ public partial class VirtualServer : INetwork
             case PacketType.LeagueBattleGetBattleOpenStateByLeaguePacket:
                 TeldatiaThread.Start(OnLeagueBattleGetBattleOpenStatePacket(packet as Packet.LeagueBattleGetBattleOpenStateByLeaguePacket));
                 break;
+            case PacketType.SearchFriendPacket:
+                TeldatiaThread.Start(OnSearchFriendPacket(packet as Packet.SearchFriendPacket));
+                break;
+            case PacketType.InviteFriendPacket:
+                TeldatiaThread.Start(OnInviteFriendPacket(packet as Packet.InviteFriendPacket));
+                break;
+            case PacketType.ConfirmInvitePacket:
+                TeldatiaThread.Start(OnConfirmInvitePacket(packet as Packet.ConfirmInvitePacket));
+                break;
+            case PacketType.DeleteFriendPacket:
+                TeldatiaThread.Start(OnDeleteFriendPacket(packet as Packet.DeleteFriendPacket));
+                break;
+            case PacketType.SendGiftToFriendPacket:
+                TeldatiaThread.Start(OnSendGiftToFriendPacket(packet as Packet.SendGiftToFriendPacket));
+                break;
+            case PacketType.FriendSendAllGiftPacket:
+                TeldatiaThread.Start(OnFriendSendAllGiftPacket(packet as Packet.FriendSendAllGiftPacket));
+                break;
+            case PacketType.ReceiveFriendGiftPacket:
+                TeldatiaThread.Start(OnReceiveFriendGiftPacket(packet as Packet.ReceiveFriendGiftPacket));
+                break;
             case PacketType.FriendGetListPacket:
                 TeldatiaThread.Start(OnFriendGetListPacket(packet as Packet.FriendGetListPacket));
                 break;

@@ -86,4 +86,82 @@ public class FriendTests
 	{
 		Assert.Equal(-460102, Send<CommunityBindingAccountPacketRes>(cb => TeldatiaModuleManager.dataModule.friendService.RegisterFacebook(cb)).errorCode);
 	}
+
+	// Job 19: find a player and invite him, accept another's invitation, send and take gifts, delete the friend.
+	// Other players are the server's public lists, as the invite codes above.
+	private int[] FriendIds()
+	{
+		return Send<FriendGetListPacketRes>(cb => View.SendPacketToServer(new FriendGetListPacket(), cb)).friends.Select(x => x.id).ToArray();
+	}
+
+	private int Confirm(int id, int type)
+	{
+		return Send<ConfirmInvitePacketRes>(cb => View.SendPacketToServer(new ConfirmInvitePacket { id = id, type = type }, cb)).errorCode;
+	}
+
+	private int Delete(int id)
+	{
+		return Send<DeleteFriendPacketRes>(cb => View.SendPacketToServer(new DeleteFriendPacket { id = id }, cb)).errorCode;
+	}
+
+	private int SendGift(int id)
+	{
+		return Send<SendGiftToFriendPacketRes>(cb => View.SendPacketToServer(new SendGiftToFriendPacket { id = id }, cb)).errorCode;
+	}
+
+	[Fact]
+	public void APlayerIsFoundInvitedBefriendedGiftedAndDeleted()
+	{
+		Server.friendPlayers.Add(new Friend { id = 7001, name = "Searchable" });
+		Server.friendInvitations.Add(new Friend { id = 7002, name = "Inviter" });
+		SearchFriendPacketRes found = Send<SearchFriendPacketRes>(cb => View.SendPacketToServer(new SearchFriendPacket { keyword = "Searcha", type = 0 }, cb));
+		Assert.Equal(new[] { 7001 }, found.friendList.Select(x => x.id));
+		Assert.Equal(0, Send<InviteFriendPacketRes>(cb => View.SendPacketToServer(new InviteFriendPacket { id = 7001 }, cb)).errorCode);
+		Assert.Equal(-5, Send<InviteFriendPacketRes>(cb => View.SendPacketToServer(new InviteFriendPacket { id = 7001 }, cb)).errorCode);
+
+		Assert.Equal(0, Confirm(7002, 1));
+		Assert.Contains(7002, FriendIds());
+		Assert.Equal(-2, Confirm(7002, 1));
+		Assert.Equal(0, SendGift(7002));
+		Assert.Equal(-3, SendGift(7002));
+		Server.ReceiveGiftFromFriend(7002);
+		Assert.Contains(7002, Send<FriendGetListPacketRes>(cb => View.SendPacketToServer(new FriendGetListPacket(), cb)).giftList);
+		Assert.Equal(0, Send<ReceiveFriendGiftPacketRes>(cb => View.SendPacketToServer(new ReceiveFriendGiftPacket { id = 7002 }, cb)).errorCode);
+		Assert.Equal(-1, Send<ReceiveFriendGiftPacketRes>(cb => View.SendPacketToServer(new ReceiveFriendGiftPacket { id = 7002 }, cb)).errorCode);
+
+		Assert.Equal(0, Delete(7002));
+		Assert.DoesNotContain(7002, FriendIds());
+		Assert.Equal(-2, Delete(7002));
+		Assert.Equal(-2, SendGift(7002));
+	}
+
+	// A full list refuses accepting and inviting but not rejecting; sending to all skips who got a gift today.
+	[Fact]
+	public void AFullListTakesNoFriendAndSendingToAllSkipsTodaysGifts()
+	{
+		int limit = TeldatiaModuleManager.dataModule.playerService.FriendsLimit;
+		int id = 7100;
+		while (FriendIds().Length < limit)
+		{
+			Server.friendInvitations.Add(new Friend { id = ++id, name = "F" + id });
+			Assert.Equal(0, Confirm(id, 1));
+		}
+		Assert.Equal(0, SendGift(id));
+		FriendSendAllGiftPacketRes all = Send<FriendSendAllGiftPacketRes>(cb => View.SendPacketToServer(new FriendSendAllGiftPacket(), cb));
+		Assert.DoesNotContain((long)id, all.sendIds);
+		Assert.Equal(limit - 1, all.sendIds.Count);
+
+		Server.friendInvitations.Add(new Friend { id = 7099, name = "Late" });
+		Server.friendPlayers.Add(new Friend { id = 7098, name = "Other" });
+		Assert.Equal(-4, Confirm(7099, 1));
+		Assert.Equal(-3, Send<InviteFriendPacketRes>(cb => View.SendPacketToServer(new InviteFriendPacket { id = 7098 }, cb)).errorCode);
+		Assert.Equal(limit, FriendIds().Length);
+		Assert.Equal(0, Confirm(7099, 0));
+		Assert.Equal(-2, Confirm(7099, 1));
+
+		foreach (int friend in FriendIds().Where(x => x > 7100))
+		{
+			Assert.Equal(0, Delete(friend));
+		}
+	}
 }

@@ -1,0 +1,222 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Packet;
+
+/// <summary>
+/// The friend list: search, invite, confirm, delete and gifts. This server has one player, so the
+/// other players are the server's own public lists (players to find, and players who invited this
+/// one); an invite sent stays pending, as no other player answers it.
+/// </summary>
+public partial class VirtualServer : INetwork
+{
+    public List<Friend> friendPlayers = new List<Friend>();
+    public List<Friend> friendInvitations = new List<Friend>();
+    private List<int> friendInvitesSent = new List<int>();
+    private List<int> friendGiftsSentToday = new List<int>();
+    private DateTime friendGiftDay;
+
+    private bool IsFriend(int id)
+    {
+        return friends.Any(x => x.id == id);
+    }
+
+    private bool IsFriendListFull()
+    {
+        return friends.Count >= TeldatiaModuleManager.dataModule.playerService.FriendsLimit;
+    }
+
+    /// <summary>
+    /// Keyword search lists the players whose name holds the keyword; the recommend search lists
+    /// the others; the social search has no bound community friends here. Friends are left out.
+    /// </summary>
+    private IEnumerator OnSearchFriendPacket(SearchFriendPacket packet)
+    {
+        SearchFriendPacketRes resPacket = new SearchFriendPacketRes();
+        string keyword = packet.keyword ?? string.Empty;
+        foreach (Friend player in friendPlayers.Where(x => !IsFriend(x.id)))
+        {
+            if (packet.type == (int)FriendService.eSearchFriendType.eSocial)
+            {
+                break;
+            }
+            if (packet.type == (int)FriendService.eSearchFriendType.eKeyWord && (player.name == null || !player.name.Contains(keyword)))
+            {
+                continue;
+            }
+            resPacket.friendList.Add(CopyOf(player));
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// -1 no such player, -2 already a friend, -3 this player's list is full, -5 invited already.
+    /// </summary>
+    private IEnumerator OnInviteFriendPacket(InviteFriendPacket packet)
+    {
+        InviteFriendPacketRes resPacket = new InviteFriendPacketRes();
+        if (!friendPlayers.Any(x => x.id == packet.id))
+        {
+            resPacket.errorCode = -1;
+        }
+        else if (IsFriend(packet.id))
+        {
+            resPacket.errorCode = -2;
+        }
+        else if (IsFriendListFull())
+        {
+            resPacket.errorCode = -3;
+        }
+        else if (friendInvitesSent.Contains(packet.id))
+        {
+            resPacket.errorCode = -5;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            friendInvitesSent.Add(packet.id);
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Accepts (type 1) or rejects (type 0) an invitation: -2 no such invitation, -3 already a
+    /// friend, -4 this player's list is full.
+    /// </summary>
+    private IEnumerator OnConfirmInvitePacket(ConfirmInvitePacket packet)
+    {
+        ConfirmInvitePacketRes resPacket = new ConfirmInvitePacketRes();
+        Friend invitation = friendInvitations.FirstOrDefault(x => x.id == packet.id);
+        if (invitation == null)
+        {
+            resPacket.errorCode = -2;
+        }
+        else if (IsFriend(packet.id))
+        {
+            resPacket.errorCode = -3;
+        }
+        else if (packet.type == 1 && IsFriendListFull())
+        {
+            resPacket.errorCode = -4;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            friendInvitations.Remove(invitation);
+            if (packet.type == 1)
+            {
+                Friend friend = CopyOf(invitation);
+                friend.status = 2;
+                friends.Add(friend);
+            }
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// -2 not a friend.
+    /// </summary>
+    private IEnumerator OnDeleteFriendPacket(DeleteFriendPacket packet)
+    {
+        DeleteFriendPacketRes resPacket = new DeleteFriendPacketRes();
+        if (!IsFriend(packet.id))
+        {
+            resPacket.errorCode = -2;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            friends.RemoveAll(x => x.id == packet.id);
+            friendGiftList.Remove(packet.id);
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// One gift a friend a day; the list of the day starts over on a new day.
+    /// </summary>
+    private bool SendFriendGift(int id)
+    {
+        DateTime today = TeldatiaModuleManager.timeModule.Now.Date;
+        if (friendGiftDay != today)
+        {
+            friendGiftDay = today;
+            friendGiftsSentToday.Clear();
+            friends.ForEach(x => x.isSend = 0);
+        }
+        if (friendGiftsSentToday.Contains(id))
+        {
+            return false;
+        }
+        friendGiftsSentToday.Add(id);
+        friends.First(x => x.id == id).isSend = 1;
+        return true;
+    }
+
+    /// <summary>
+    /// -2 not a friend, -3 sent to this friend today already.
+    /// </summary>
+    private IEnumerator OnSendGiftToFriendPacket(SendGiftToFriendPacket packet)
+    {
+        SendGiftToFriendPacketRes resPacket = new SendGiftToFriendPacketRes();
+        if (!IsFriend(packet.id))
+        {
+            resPacket.errorCode = -2;
+        }
+        else
+        {
+            resPacket.errorCode = SendFriendGift(packet.id) ? 0 : -3;
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    private IEnumerator OnFriendSendAllGiftPacket(FriendSendAllGiftPacket packet)
+    {
+        FriendSendAllGiftPacketRes resPacket = new FriendSendAllGiftPacketRes { errorCode = 0 };
+        foreach (Friend friend in friends.ToList())
+        {
+            if (SendFriendGift(friend.id))
+            {
+                resPacket.sendIds.Add(friend.id);
+            }
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Takes a friend's gift once; -1 when there is none.
+    /// </summary>
+    private IEnumerator OnReceiveFriendGiftPacket(ReceiveFriendGiftPacket packet)
+    {
+        ReceiveFriendGiftPacketRes resPacket = new ReceiveFriendGiftPacketRes();
+        resPacket.errorCode = friendGiftList.Remove(packet.id) ? 0 : -1;
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// A friend's gift arrives, as another player's sending would bring it.
+    /// </summary>
+    public void ReceiveGiftFromFriend(int id)
+    {
+        if (IsFriend(id) && !friendGiftList.Contains(id))
+        {
+            friendGiftList.Add(id);
+        }
+    }
+}
