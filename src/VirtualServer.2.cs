@@ -179,7 +179,7 @@ public partial class VirtualServer : INetwork
             deleteFriendCount = 0,
             sendGiftCount = 0,
             maxFriendLimit = 20,
-            leaderPartnerId = 2102000005,
+            leaderPartnerId = leaderPartnerId,
             inviteCode = "A123456789",
             nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3)),
             lastAddApTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now)

@@ -254,6 +254,9 @@ public partial class VirtualServer : INetwork
             case PacketType.ArenaRefreshMatchListPacket:
                 TeldatiaThread.Start(OnArenaRefreshMatchListPacket(packet as Packet.ArenaRefreshMatchListPacket));
                 break;
+            case PacketType.ChangeLeaderPartnerPacket:
+                TeldatiaThread.Start(OnChangeLeaderPartnerPacket(packet as Packet.ChangeLeaderPartnerPacket));
+                break;
             case PacketType.BuyMoneyPacket:
                 TeldatiaThread.Start(OnBuyMoneyPacket(packet as Packet.BuyMoneyPacket));
                 break;
