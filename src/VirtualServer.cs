@@ -257,6 +257,12 @@ public partial class VirtualServer : INetwork
             case PacketType.ChangeLeaderPartnerPacket:
                 TeldatiaThread.Start(OnChangeLeaderPartnerPacket(packet as Packet.ChangeLeaderPartnerPacket));
                 break;
+            case PacketType.GetAchievementCardRewardPacket:
+                TeldatiaThread.Start(OnGetAchievementCardRewardPacket(packet as Packet.GetAchievementCardRewardPacket));
+                break;
+            case PacketType.GetAchievementVipRewardPacket:
+                TeldatiaThread.Start(OnGetAchievementVipRewardPacket(packet as Packet.GetAchievementVipRewardPacket));
+                break;
             case PacketType.BuyMoneyPacket:
                 TeldatiaThread.Start(OnBuyMoneyPacket(packet as Packet.BuyMoneyPacket));
                 break;

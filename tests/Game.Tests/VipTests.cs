@@ -1,0 +1,43 @@
+using Packet;
+using Xunit;
+
+// VIP and month card daily rewards: AchievementManager.SendAskVIPRewardPacket sends GetAchievementVipRewardPacket (type 0)
+// or GetAchievementCardRewardPacket (type 1) and takes the answer as GetAchievementRewardPacketRes.
+[Collection("Game")]
+public class VipTests
+{
+	private readonly GameSession game;
+
+	public VipTests(GameSession game)
+	{
+		this.game = game;
+	}
+
+	private GetAchievementRewardPacketRes Claim(object packet)
+	{
+		GetAchievementRewardPacketRes res = null;
+		View.SendPacketToServer<GetAchievementRewardPacketRes>(packet, r => res = r, PacketType.GetAchievementRewardPacketRes, false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
+		return res;
+	}
+
+	[Fact]
+	public void TheVipDailyRewardIsPaidOnceADay()
+	{
+		Assert.True(game.LoggedIn);
+
+		Assert.Equal(0, Claim(new GetAchievementVipRewardPacket()).errorCode);
+		Assert.Equal(-310204, Claim(new GetAchievementVipRewardPacket()).errorCode);
+	}
+
+	// No card was paid for (the billing stand-in answers unpaid), so the month card reward is refused.
+	[Fact]
+	public void AMonthCardRewardWithoutAPaidCardIsRefused()
+	{
+		Assert.True(game.LoggedIn);
+		GetAchievementRewardPacketRes res = Claim(new GetAchievementCardRewardPacket { id = 4000001 });
+
+		Assert.Equal(-310201, res.errorCode);
+		Assert.Empty(res.item.packs);
+	}
+}
