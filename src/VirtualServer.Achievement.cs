@@ -22,6 +22,8 @@ public partial class VirtualServer : INetwork
     private const int ACHIEVEMENT_ERROR_ALREADY_TAKEN = -2;
 
     private const int ACHIEVEMENT_LIST_LIFELONG = 1;
+    private const int ACHIEVEMENT_LIST_VIP = 3;
+    private const int ACHIEVEMENT_LIST_MONTH_CARD = 4;
 
     private Dictionary<long, int> achievementProgress = new Dictionary<long, int>();
 
@@ -54,6 +56,10 @@ public partial class VirtualServer : INetwork
         if (packet.type == ACHIEVEMENT_LIST_LIFELONG)
         {
             resPacket.achievementData.AddRange(TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().Select(GetAchievement));
+        }
+        else if (packet.type == ACHIEVEMENT_LIST_VIP || packet.type == ACHIEVEMENT_LIST_MONTH_CARD)
+        {
+            resPacket.achievementData.AddRange(packet.type == ACHIEVEMENT_LIST_VIP ? GetVipRewardList() : GetCardRewardList());
         }
         yield return new UnityEngine.WaitForSeconds(0.1f);
         AddPacket(resPacket);

@@ -21,13 +21,23 @@ public class VipTests
 		return res;
 	}
 
+	private AchievementData Listed(int listType, long id)
+	{
+		GetAchievementListPacketRes res = null;
+		View.SendPacketToServer<GetAchievementListPacketRes>(new GetAchievementListPacket { type = listType }, r => res = r, false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to GetAchievementListPacket");
+		return res.achievementData.Find(x => x.id == id);
+	}
+
 	[Fact]
 	public void TheVipDailyRewardIsPaidOnceADay()
 	{
 		Assert.True(game.LoggedIn);
+		Assert.Equal(1, Listed(3, 3000001).type);
 
 		Assert.Equal(0, Claim(new GetAchievementVipRewardPacket()).errorCode);
 		Assert.Equal(-310204, Claim(new GetAchievementVipRewardPacket()).errorCode);
+		Assert.Equal((int)AchievementType.HasGet, Listed(3, 3000001).type);
 	}
 
 	// No card was paid for (the billing stand-in answers unpaid), so the month card reward is refused.
@@ -39,5 +49,6 @@ public class VipTests
 
 		Assert.Equal(-310201, res.errorCode);
 		Assert.Empty(res.item.packs);
+		Assert.Equal(0, Listed(4, 4000001).type);
 	}
 }
