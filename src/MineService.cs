@@ -807,7 +807,7 @@ public class MineService : ServiceBase, IMineService
                 angelEyeRobMineBattleResultPacketRes = _angelEyeRobMineBattleResultPacketRes;
                 isSendToServer = false;
             };
-        View.SendPacketToServer(angelEyeRobMineBattleResultPacket, robMineBattleResultResponce, true);
+        View.SendPacketToServer(angelEyeRobMineBattleResultPacket, robMineBattleResultResponce, PacketType.AngelEyeRobMineBattlePacketResultRes, true);
 
         while (isSendToServer)
         {

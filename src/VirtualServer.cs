@@ -154,6 +154,18 @@ public partial class VirtualServer : INetwork
             case PacketType.AngelEyeBossBattleResultPacket:
                 TeldatiaThread.Start(OnAngelEyeBossBattleResultPacket(packet as Packet.AngelEyeBossBattleResultPacket));
                 break;
+            case PacketType.AngelEyeGetAllMinePacket:
+                TeldatiaThread.Start(OnAngelEyeGetAllMinePacket(packet as Packet.AngelEyeGetAllMinePacket));
+                break;
+            case PacketType.AngelEyeGetMinePacket:
+                TeldatiaThread.Start(OnAngelEyeGetMinePacket(packet as Packet.AngelEyeGetMinePacket));
+                break;
+            case PacketType.AngelEyeMiningPacket:
+                TeldatiaThread.Start(OnAngelEyeMiningPacket(packet as Packet.AngelEyeMiningPacket));
+                break;
+            case PacketType.AngelEyeGetMineRewardPacket:
+                TeldatiaThread.Start(OnAngelEyeGetMineRewardPacket(packet as Packet.AngelEyeGetMineRewardPacket));
+                break;
             case PacketType.UseItemPacket:
                 TeldatiaThread.Start(OnUseItemPacket(packet as Packet.UseItemPacket));
                 break;
