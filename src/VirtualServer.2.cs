@@ -79,6 +79,7 @@ public partial class VirtualServer : INetwork
         bagInitPacket.items.Add(new Pack { id = 109, itemId = 1701001055, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 110, itemId = 1701001056, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 111, itemId = ItemId.PURIFY, amount = 10 });
+        bagInitPacket.items.Add(new Pack { id = 112, itemId = 1704000001, amount = 3 });
 
         PartnerInitPacket partnerInitPacket = new PartnerInitPacket();
 

@@ -166,6 +166,9 @@ public partial class VirtualServer : INetwork
             case PacketType.AngelEyeGetMineRewardPacket:
                 TeldatiaThread.Start(OnAngelEyeGetMineRewardPacket(packet as Packet.AngelEyeGetMineRewardPacket));
                 break;
+            case PacketType.SynthesisGemPacket:
+                TeldatiaThread.Start(OnSynthesisGemPacket(packet as Packet.SynthesisGemPacket));
+                break;
             case PacketType.UseItemPacket:
                 TeldatiaThread.Start(OnUseItemPacket(packet as Packet.UseItemPacket));
                 break;
