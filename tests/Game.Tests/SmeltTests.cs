@@ -4,7 +4,7 @@ using Xunit;
 
 // Job 11, Smelt: synthesising a gem in the forge workshop (SmeltGemManager.GemSynthesis, as SmeltGemWindows calls it)
 // against VirtualServer.Smelt: the gem recipe (CompositeData) takes the gem and its materials and gives the next gem;
-// a gem with no recipe of its own sends nothing and changes nothing.
+// a bag short of the gem itself is refused and changes nothing.
 [Collection("Game")]
 public class SmeltTests
 {
@@ -46,14 +46,21 @@ public class SmeltTests
 	}
 
 	[Fact]
-	public void AGemWithNoRecipeIsNotSynthesised()
+	public void ABagShortOfTheGemItselfIsRefusedAndKeepsEverything()
 	{
+		// Two gems are the recipe's materials, which the client checks; the server wants the evolved gem besides them.
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		int held = Amount(GEM);
+		if (held > 2) bag.RemoveItemByItemId(GEM, held - 2);
+		else bag.AddItem(GEM, 2 - held);
 		int next = Amount(NEXT_GEM);
+
 		bool done = false;
-		Pack pack = new Pack { id = -1, itemId = NEXT_GEM, amount = 1 };
-		Manager().GemSynthesis(pack, () => done = true);
-		game.RunUntil(() => done, 30);
-		Assert.False(done);
+		Manager().GemSynthesis(bag.FindByItemId(GEM), () => done = true);
+		Assert.True(game.RunUntil(() => done));
+		Assert.Equal(2, Amount(GEM));
 		Assert.Equal(next, Amount(NEXT_GEM));
+
+		if (held > 2) bag.AddItem(GEM, held - 2);
 	}
 }
