@@ -126,4 +126,15 @@ public partial class VirtualServer : INetwork
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
+
+    /// <summary>
+    /// The diary of the player's mines: robberies by other players, of which this single-player
+    /// server has none.
+    /// </summary>
+    private IEnumerator OnAngelEyeGetDiaryPacket(AngelEyeGetDiaryPacket packet)
+    {
+        AngelEyeGetDiaryPacketRes resPacket = new AngelEyeGetDiaryPacketRes();
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
 }

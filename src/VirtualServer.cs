@@ -169,6 +169,9 @@ public partial class VirtualServer : INetwork
             case PacketType.SynthesisGemPacket:
                 TeldatiaThread.Start(OnSynthesisGemPacket(packet as Packet.SynthesisGemPacket));
                 break;
+            case PacketType.AngelEyeGetDiaryPacket:
+                TeldatiaThread.Start(OnAngelEyeGetDiaryPacket(packet as Packet.AngelEyeGetDiaryPacket));
+                break;
             case PacketType.UseItemPacket:
                 TeldatiaThread.Start(OnUseItemPacket(packet as Packet.UseItemPacket));
                 break;

@@ -72,6 +72,10 @@ public class MineTests
 		Run(Service.GetMineReward(mine.mineId, null));
 		Assert.False(Service.GetResponse());
 		Assert.Equal(before + digging.output, Money());
+
+		// The diary button's window gets its list.
+		Run(Service.GetDiaryData());
+		Assert.NotNull(Service.GetDiaryList());
 	}
 
 	[Fact]
