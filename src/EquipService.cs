@@ -391,12 +391,20 @@ public class EquipService : ServiceBase, IEquipService
 
 		// Full: the player may break equipment down first, or fight on and have new equipment
 		// sent to the mailbox.
+		OpenEquipFullWindow(toBattleFunc);
+	}
+
+	/// <summary>
+	/// The bag is full: the player may go and break equipment down, or choose later, which runs later.
+	/// </summary>
+	private void OpenEquipFullWindow(Action later)
+	{
 		MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm_Cancel,
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_TITLE"),
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_MESSAGE"),
 			() => TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem(),
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_BUTTON_NAME_CONFIRM_DECOMPOSITE"),
-			toBattleFunc, false,
+			later, false,
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_BUTTON_NAME_DECOMPOSITE_LATER"),
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_SUB_MESSAGE"));
 	}
@@ -412,14 +420,7 @@ public class EquipService : ServiceBase, IEquipService
 			return;
 		}
 
-		MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm_Cancel,
-			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_TITLE"),
-			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_MESSAGE"),
-			() => TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem(),
-			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_BUTTON_NAME_CONFIRM_DECOMPOSITE"),
-			closeAction, false,
-			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_BUTTON_NAME_DECOMPOSITE_LATER"),
-			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_SUB_MESSAGE"));
+		OpenEquipFullWindow(closeAction);
 	}
 
 	public void MailEquipFullChecker(int equCount, Action callBack)
