@@ -232,33 +232,56 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private GameObject placeholderRoot;
 
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, each with the script its root carries.</summary>
+    public const string PrefabScriptsFileName = "PrefabScripts";
+
+    private Dictionary<string, string> prefabScripts;
+
     /// <summary>
-    /// The prefabs are engine assets that can't be had: for an id that names a MonoBehaviour type, a blank
-    /// stand-in prefab carrying that component, with blank children for its serialized object fields.
-    /// Other ids give null.
+    /// The prefabs are engine assets that can't be had: a blank stand-in prefab, carrying the component that the id
+    /// names (or that PrefabScripts gives for it), with blank children for its serialized object fields; a lookup on
+    /// it that finds nothing gets a blank one (Placeholder). An id naming no component gives a bare blank object.
     /// </summary>
     private GameObject CreatePlaceholder(string assetId)
     {
-        Type type = typeof(AssetModule).Assembly.GetType(assetId, false);
-        if (type == null || type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type))
+        if (prefabScripts == null)
         {
-            return null;
+            prefabScripts = new Dictionary<string, string>();
+            TextAsset text = Resources.Load<TextAsset>(PrefabScriptsFileName);
+            foreach (string line in text == null ? new string[0] : text.text.Split('\n'))
+            {
+                string[] fields = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (fields.Length == 2)
+                {
+                    prefabScripts[fields[0]] = fields[1];
+                }
+            }
+        }
+        string script;
+        Type type = typeof(AssetModule).Assembly.GetType(prefabScripts.TryGetValue(assetId, out script) ? script : assetId, false);
+        if (type != null && (type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type)))
+        {
+            type = null;
         }
 
         if (placeholderRoot == null)
         {
-            placeholderRoot = new GameObject("Placeholders");
+            placeholderRoot = Placeholder.Create("Placeholders");
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
+            Placeholder.fill = x => FillFields(x, 0);
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
-        if (typeof(FrontView).IsAssignableFrom(type))
+        if (type != null && typeof(FrontView).IsAssignableFrom(type))
         {
             // A pop-up window's root is an NGUI panel, which FrontView.Open takes from its own object.
             go.AddComponent<UIPanel>();
         }
-        FillFields(go.AddComponent(type), 0);
+        if (type != null)
+        {
+            FillFields(go.AddComponent(type), 0);
+        }
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder", assetId));
         return go;
     }

@@ -96,6 +96,7 @@ namespace UnityEngine
 			go.tag = source.tag;
 			go.layer = source.layer;
 			go.hideFlags = source.hideFlags;
+			go.m_Placeholder = source.IsPlaceholder;
 			map[source] = go;
 			Transform st = source.transform;
 			Transform ct = go.transform;

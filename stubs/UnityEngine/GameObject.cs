@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_Components = new List<Component>();
 		internal bool m_ActiveSelf = true;
 		internal bool m_DontDestroyOnLoad;
+		internal bool m_Placeholder;
 		internal Scene m_Scene;
 		private Transform m_Transform;
 		private string m_Tag = "Untagged";
@@ -222,7 +223,7 @@ namespace UnityEngine
 				{
 					foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					{
-						if (req != null && !req.IsAbstract && GetComponent(req) == null)
+						if (req != null && !req.IsAbstract && FindComponent(req) == null)
 						{
 							AddComponentInternal(req, true);
 						}
@@ -244,12 +245,53 @@ namespace UnityEngine
 			return c;
 		}
 
+		// An object of a placeholder: it or one of its parents was made by Placeholder.Create or cloned from one.
+		internal bool IsPlaceholder
+		{
+			get
+			{
+				for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
+				{
+					if (t.m_GameObject.m_Placeholder)
+					{
+						return true;
+					}
+				}
+				return false;
+			}
+		}
+
+		// What a lookup on a placeholder finds when nothing is there: a blank component, filled before it wakes.
+		internal Component AddBlank(Type type)
+		{
+			if (!IsPlaceholder || !Placeholder.CanAdd(type))
+			{
+				return null;
+			}
+			Component c = AddComponentInternal(type, false);
+			if (Placeholder.fill != null)
+			{
+				Placeholder.fill(c);
+			}
+			MonoBehaviour mb = c as MonoBehaviour;
+			if ((object)mb != null && activeInHierarchy)
+			{
+				mb.OnBecameActive();
+			}
+			return c;
+		}
+
 		internal void RemoveComponent(Component c)
 		{
 			m_Components.Remove(c);
 		}
 
 		public Component GetComponent(Type type)
+		{
+			return FindComponent(type) ?? AddBlank(type);
+		}
+
+		internal Component FindComponent(Type type)
 		{
 			ThrowIfDestroyed();
 			foreach (Component c in m_Components)
@@ -323,11 +365,16 @@ namespace UnityEngine
 
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
+			return FindInChildren(type, includeInactive) ?? (IsPlaceholder ? FindInChildren(type, true) ?? AddBlank(type) : null);
+		}
+
+		private Component FindInChildren(Type type, bool includeInactive)
+		{
 			if (!includeInactive && !activeInHierarchy)
 			{
 				return null;
 			}
-			Component c = GetComponent(type);
+			Component c = FindComponent(type);
 			if (c != null)
 			{
 				return c;
@@ -336,7 +383,7 @@ namespace UnityEngine
 			{
 				if (includeInactive || child.m_GameObject.m_ActiveSelf)
 				{
-					c = child.m_GameObject.GetComponentInChildren(type, includeInactive);
+					c = child.m_GameObject.FindInChildren(type, includeInactive);
 					if (c != null)
 					{
 						return c;
@@ -423,14 +470,14 @@ namespace UnityEngine
 			{
 				if (includeInactive || t.m_GameObject.activeInHierarchy)
 				{
-					Component c = t.m_GameObject.GetComponent(type);
+					Component c = t.m_GameObject.FindComponent(type);
 					if (c != null)
 					{
 						return c;
 					}
 				}
 			}
-			return null;
+			return AddBlank(type);
 		}
 
 		public T GetComponentInParent<T>()

@@ -163,7 +163,8 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Find by name or by a path of names separated by '/', among the children (inactive ones too).
+		// Find by name or by a path of names separated by '/', among the children (inactive ones too); on a placeholder
+		// a missing child is added blank.
 		public Transform Find(string n)
 		{
 			if (n == null)
@@ -195,7 +196,13 @@ namespace UnityEngine
 				}
 				if ((object)next == null)
 				{
-					return null;
+					if (!m_GameObject.IsPlaceholder)
+					{
+						return null;
+					}
+					// A placeholder answers with a blank child of that name.
+					next = new GameObject(part).transform;
+					next.SetParent(current, false);
 				}
 				current = next;
 			}
