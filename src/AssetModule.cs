@@ -232,36 +232,40 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, each with the script its root carries.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, each with the scripts its root carries.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
-    private Dictionary<string, string> prefabScripts;
+    private Dictionary<string, string[]> prefabScripts;
 
     /// <summary>
     /// The prefabs are engine assets that can't be had: a blank stand-in prefab, carrying the component that the id
-    /// names (or that PrefabScripts gives for it), with blank children for its serialized object fields; a lookup on
-    /// it that finds nothing gets a blank one (Placeholder). An id naming no component gives a bare blank object.
+    /// names (or the scripts that PrefabScripts gives for it), with blank children for their serialized object fields;
+    /// a lookup on it that finds nothing gets a blank one (Placeholder). An id naming no component gives a bare blank object.
     /// </summary>
     private GameObject CreatePlaceholder(string assetId)
     {
         if (prefabScripts == null)
         {
-            prefabScripts = new Dictionary<string, string>();
+            prefabScripts = new Dictionary<string, string[]>();
             TextAsset text = Resources.Load<TextAsset>(PrefabScriptsFileName);
             foreach (string line in text == null ? new string[0] : text.text.Split('\n'))
             {
                 string[] fields = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (fields.Length == 2)
+                if (fields.Length > 1)
                 {
-                    prefabScripts[fields[0]] = fields[1];
+                    prefabScripts[fields[0]] = fields.Skip(1).ToArray();
                 }
             }
         }
-        string script;
-        Type type = typeof(AssetModule).Assembly.GetType(prefabScripts.TryGetValue(assetId, out script) ? script : assetId, false);
-        if (type != null && (type.IsAbstract || !typeof(MonoBehaviour).IsAssignableFrom(type)))
+        string[] scripts;
+        List<Type> types = new List<Type>();
+        foreach (string script in prefabScripts.TryGetValue(assetId, out scripts) ? scripts : new[] { assetId })
         {
-            type = null;
+            Type type = typeof(AssetModule).Assembly.GetType(script, false);
+            if (type != null && !type.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(type))
+            {
+                types.Add(type);
+            }
         }
 
         if (placeholderRoot == null)
@@ -273,20 +277,33 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
-        if (type != null && typeof(FrontView).IsAssignableFrom(type))
+        if (types.Any(x => typeof(FrontView).IsAssignableFrom(x)))
         {
             // A pop-up window's root is an NGUI panel, which FrontView.Open takes from its own object.
             go.AddComponent<UIPanel>();
         }
-        if (type != null)
+        foreach (Type type in types)
         {
-            FillFields(go.AddComponent(type), 0);
+            go.AddComponent(type);
         }
-        Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder", assetId));
+        foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+        {
+            FillFields(script, 0);
+        }
+        Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder ({1} objects)", assetId, go.GetComponentsInChildren<Transform>(true).Length));
         return go;
     }
 
-    /// <summary>Gives each serialized GameObject/component field a blank child, and each array or list an empty one.</summary>
+    /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
+    private const int BlankSlots = 8;
+
+    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks go half as deep).</summary>
+    private const int BlankDepth = 4;
+
+    /// <summary>
+    /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
+    /// each other array or list an empty one.
+    /// </summary>
     private static void FillFields(Component component, int depth)
     {
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
@@ -304,33 +321,55 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 Type fieldType = field.FieldType;
                 if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    field.SetValue(component, Array.CreateInstance(fieldType.GetElementType(), 0));
+                    bool blanks = depth < BlankDepth / 2 && IsBlankable(fieldType.GetElementType());
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks ? BlankSlots : 0);
+                    for (int i = 0; i < array.Length; i++)
+                    {
+                        array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
+                    }
+                    field.SetValue(component, array);
                 }
                 else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
                     field.SetValue(component, Activator.CreateInstance(fieldType));
                 }
-                else if (depth < 2 && (fieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)))
+                else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType != typeof(Transform) && component.GetComponentsInParent(fieldType, true).Length > 0)
                 {
-                    GameObject child = new GameObject(field.Name);
-                    child.transform.parent = component.transform;
-                    if (fieldType == typeof(GameObject))
-                    {
-                        field.SetValue(component, child);
-                    }
-                    else if (fieldType == typeof(Transform))
-                    {
-                        field.SetValue(component, child.transform);
-                    }
-                    else
-                    {
-                        Component childComponent = child.AddComponent(fieldType);
-                        field.SetValue(component, childComponent);
-                        FillFields(childComponent, depth + 1);
-                    }
+                    // A field for a script of the same object or of one above it points at that script.
+                    field.SetValue(component, component.GetComponentsInParent(fieldType, true)[0]);
+                }
+                else if (depth < BlankDepth && IsBlankable(fieldType))
+                {
+                    field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth));
                 }
             }
         }
+    }
+
+    private static bool IsBlankable(Type type)
+    {
+        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
+    }
+
+    /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
+    private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth)
+    {
+        GameObject child = new GameObject(name);
+        child.SetActive(false);
+        child.transform.parent = parent;
+        UnityEngine.Object blank = child;
+        if (type == typeof(Transform))
+        {
+            blank = child.transform;
+        }
+        else if (type != typeof(GameObject))
+        {
+            Component childComponent = child.AddComponent(type);
+            FillFields(childComponent, depth + 1);
+            blank = childComponent;
+        }
+        child.SetActive(true);
+        return blank;
     }
 
     /// <summary>Resources first, then the bundle when the table names one.</summary>
