@@ -22,11 +22,6 @@ public class EquipService : ServiceBase, IEquipService
 		Equipments = new List<Equipment>();
 	}
 
-	public override void OnLoginSelectServer()
-	{
-		Equipments = new List<Equipment>();
-	}
-
 	#region Look-ups
 	public Equipment GetMyEquipment(int equipSid_)
 	{

@@ -60,17 +60,9 @@ public class HomepageService : ServiceBase, IHomepageService
 
 	public override void OnLoginSelectServer()
 	{
-		localHints.Clear();
-		serverHints.Clear();
-		closeSystemIds = new List<int>();
-		IsGetSystemOpenStateSuccess = false;
-		IsDailyRewardChecked = false;
-		IsFirstTimeHomepage = true;
-		isMonsterTreasureAvailable = false;
-		inviteInfo = null;
-		GetRankingListPacketRes = null;
-		// The login's routing (LoginView's second story) and the advanced battle wait for the
-		// switches before any home page asks for them.
+		// Each login has new services (LoginView.Initialize), so what its init packets filled stays. The
+		// login's routing (LoginView's second story) and the advanced battle wait for the switches before
+		// any home page asks for them.
 		SendCheckSystemSwitchPacket();
 	}
 

@@ -37,21 +37,6 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 		newPurifyIndex = new List<int>();
 	}
 
-	public override void OnLoginSelectServer()
-	{
-		InfiniteSerialId = -1;
-		WeekRank = 0;
-		WeekPoint = 0;
-		WeekRound = 0;
-		SpenTime = 0;
-		HistoryRecordInfo = null;
-		SelfRankList = new List<ChartsPlayerInfo>();
-		bingos = new List<InfiniteBingo>();
-		attackTeamIds = null;
-		infiniteStageData = null;
-		lastInfiniteStageData = null;
-	}
-
 	#region Record and season
 	/// <summary>
 	/// Serial id of the season on the server; -1 until the first InfiniteInitPacketRes.

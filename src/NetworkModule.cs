@@ -227,7 +227,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
 
     void SendPacket(object packet, PacketType pType, bool isTimeout)
     {
-        if (isTimeout)
+        if (isTimeout && pType != PacketType.None)
             AddTimeoutChecker(pType);
 
         SendPacketToServer(packet);

@@ -68,13 +68,6 @@ public class PartnerService : ServiceBase, IPartnerService
 		switchPartnerReferenceList = new List<long>();
 	}
 
-	public override void OnLoginSelectServer()
-	{
-		partners = new Partner[0];
-		needSyncPartnerIDs.Clear();
-		IsSyncStarCollectionAbility = false;
-	}
-
 	#region Partner look-ups
 	public Partner GetMyPartnerByID(long iPartnerId_)
 	{

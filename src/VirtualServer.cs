@@ -524,6 +524,9 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // start: the partners' sync has no reply; the server reads the partners from the account itself
+            case PacketType.PartnerSyncPacket:
+                break;
         }
     }
     

@@ -21,8 +21,16 @@ public class GameSession
 		Program.CreateScene();
 		// The login view's Initialize has the data module create the services.
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000);
-		TeldatiaModuleManager.dataModule.loginService.Connect(() => LoggedIn = true);
+		// Then LoginView's own follow-up of a login, OnConnectFinish.
+		LoginView loginView = (LoginView)ViewManager.Inst.CurrentView;
+		System.Reflection.MethodInfo onConnectFinish = typeof(LoginView).GetMethod("OnConnectFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		TeldatiaModuleManager.dataModule.loginService.Connect(() =>
+		{
+			LoggedIn = true;
+			loginView.StartCoroutine((System.Collections.IEnumerator)onConnectFinish.Invoke(loginView, null));
+		});
 		EngineLoop.RunUntil(() => LoggedIn, 3000);
+		EngineLoop.RunFrames(30);
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>

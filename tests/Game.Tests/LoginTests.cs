@@ -19,7 +19,10 @@ public class LoginTests
 		var dataModule = TeldatiaModuleManager.dataModule;
 		Assert.Equal(15973, dataModule.playerService.playerId);
 		Assert.Equal(1, dataModule.playerService.Level);
+		// LoginView's follow-up (OnConnectFinish) keeps what the init packets filled.
 		Assert.NotEmpty(dataModule.partnerService.partners);
+		Assert.NotEmpty(dataModule.equipService.Equipments);
+		Assert.NotEqual(0, dataModule.playerService.playerIconID);
 		// The bag's items are kept only when their item data is known: the currencies are shown.
 		Assert.True(dataModule.playerService.Money > 0);
 		Assert.True(dataModule.playerService.ECoin > 0);
@@ -29,7 +32,10 @@ public class LoginTests
 	public void EveryRequestOfTheLoginIsAnsweredSoTheSessionOutlivesItsTimeout()
 	{
 		// The login's own requests (the battle helpers, the mini-game coins) each wait for a reply;
-		// one left unanswered disconnects the game when its timeout ends.
+		// one left unanswered disconnects the game when its timeout ends. The partners' sync a draw sends waits for none.
+		var partnerService = TeldatiaModuleManager.dataModule.partnerService;
+		partnerService.AddNeedSyncPartnerID(partnerService.partners[0].id);
+		partnerService.SendPartnerSyncPacket();
 		float end = Time.realtimeSinceStartup + ParameterData.Find(ParameterEnum.KEEP_ALIVE_TIMEOUT) + 1;
 		game.RunUntil(() => Time.realtimeSinceStartup > end, 3000);
 		Assert.True(TeldatiaModuleManager.networkModule.IsConnected);
