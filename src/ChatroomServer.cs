@@ -1,7 +1,8 @@
-using BestHTTP;
 using Packet;
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class ChatroomServer
@@ -14,7 +15,7 @@ public class ChatroomServer
     }
 
     /// <summary>
-    /// Only the six chat request types get a reply. Any other packet falls into the default case
+    /// Only the six chat request types and the chat ticket purchase get a reply. Any other packet falls into the default case
     /// and is dropped silently, so a caller hooked for its reply waits forever.
     /// </summary>
     public void SendPacket(object packet)
@@ -39,6 +40,9 @@ public class ChatroomServer
             case PacketType.ChatGetBlacklistPacket:
                 Call<ChatGetBlacklistPacket>(OnChatGetBlacklistPacket, packet);
                 break;
+            case PacketType.BuyLpPacket:
+                Call<BuyLpPacket>(OnBuyLpPacket, packet);
+                break;
             default:
                 break;
         }
@@ -61,277 +65,103 @@ public class ChatroomServer
     }
 
     /// <summary>
-    /// Returns the same four sample messages for GLOBAL, LEAGUE and PRIVATE. Only chatChannelType
-    /// and targetId differ between channels.
+    /// Chat answers: a world message with no chat ticket, adding oneself to the blacklist, adding a
+    /// player no one knows, removing a player not on the blacklist.
+    /// </summary>
+    private const int CHAT_ERROR_NO_TICKET = -350302;
+    private const int CHAT_ERROR_BLACKLIST_SELF = -350901;
+    private const int CHAT_ERROR_BLACKLIST_NO_PLAYER = -350903;
+    private const int CHAT_ERROR_NOT_IN_BLACKLIST = -351101;
+    private const int BUY_ERROR_NO_DATA = -300201;
+    private const int BUY_ERROR_COIN_NOT_ENOUGH = -300202;
+
+    /// <summary>
+    /// Every message sent, oldest first, and the players this one blacklisted.
+    /// </summary>
+    private List<ChatMessage> messages = new List<ChatMessage>();
+    private List<ChatMember> blacklist = new List<ChatMember>();
+
+    /// <summary>
+    /// The channel's messages: the world's, the player's league's, or the private ones.
     /// </summary>
     private IEnumerator OnChatGetMessagePacket(ChatGetMessagePacket req)
     {
         ChatGetMessagePacketRes res = new ChatGetMessagePacketRes();
-
-        // An unknown channel type still sends a reply. That reply has an empty message list and
-        // errorCode left at its default.
-        switch (req.chatChannelType)
-        {
-            case ChatChannelType.GLOBAL:
-                {
-                    res.errorCode = 0;
-                    // speakTime values are millisecond timestamps. They are deliberately not in
-                    // order, so the list tests any client-side sorting.
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.GLOBAL,
-                        targetId = 0,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1000,
-                            leaderPartnerId = 2101000001,
-                            lv = 5,
-                            nickname = "nickname1",
-                            inviteCode = "asdf1234",
-                        },
-                        message = "放棄治療，為什麼你要放棄治療",
-                        speakTime = 1448304795220,
-                    });
-                    // This entry is 1,000,000 ms (about 16.7 minutes) after the first. The next
-                    // two step back by 100,000 ms each.
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.GLOBAL,
-                        targetId = 0,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "你的狀況比較特殊，因為你還沒真誠的面對自已真實的情感1",
-                        speakTime = 1448305795220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.GLOBAL,
-                        targetId = 0,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "主角是妮雅，好友角色是伊爾",
-                        speakTime = 1448305695220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.GLOBAL,
-                        targetId = 0,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "莫斯特森林BOSS出場會偶發紅字！",
-                        speakTime = 1448305595220,
-                    });
-                    break;
-                }
-            case ChatChannelType.LEAGUE:
-                {
-                    res.errorCode = 0;
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.LEAGUE,
-                        targetId = 10,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1000,
-                            leaderPartnerId = 2101000001,
-                            lv = 5,
-                            nickname = "nickname1",
-                            inviteCode = "asdf1234",
-                        },
-                        message = "放棄治療，為什麼你要放棄治療",
-                        speakTime = 1448304795220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.LEAGUE,
-                        targetId = 10,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "你的狀況比較特殊，因為你還沒真誠的面對自已真實的情感1",
-                        speakTime = 1448305795220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.LEAGUE,
-                        targetId = 10,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "主角是妮雅，好友角色是伊爾",
-                        speakTime = 1448305695220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.LEAGUE,
-                        targetId = 10,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "莫斯特森林BOSS出場會偶發紅字！",
-                        speakTime = 1448305595220,
-                    });
-                    break;
-                }
-            case ChatChannelType.PRIVATE:
-                {
-                    res.errorCode = 0;
-                    // In PRIVATE, targetId matches the speaker's playerId, unlike GLOBAL and
-                    // LEAGUE, which use a shared target.
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.PRIVATE,
-                        targetId = 1000,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1000,
-                            leaderPartnerId = 2101000001,
-                            lv = 5,
-                            nickname = "nickname1",
-                            inviteCode = "asdf1234",
-                        },
-                        message = "放棄治療，為什麼你要放棄治療",
-                        speakTime = 1448304795220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.PRIVATE,
-                        targetId = 1001,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "你的狀況比較特殊，因為你還沒真誠的面對自已真實的情感1",
-                        speakTime = 1448305795220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.PRIVATE,
-                        targetId = 1001,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "主角是妮雅，好友角色是伊爾",
-                        speakTime = 1448305695220,
-                    });
-                    res.messages.Add(new Packet.ChatMessage()
-                    {
-                        chatChannelType = ChatChannelType.PRIVATE,
-                        targetId = 1001,
-                        speaker = new ChatMember()
-                        {
-                            playerId = 1001,
-                            leaderPartnerId = 2101000004,
-                            lv = 1,
-                            nickname = "nickname2",
-                            inviteCode = "zxcv5678",
-                        },
-                        message = "莫斯特森林BOSS出場會偶發紅字！",
-                        speakTime = 1448305595220,
-                    });
-                    break;
-                }
-            default:
-                {
-                    break;
-                }
-        }
-
-        // Runs for every channel type, including the default case, so a reply is always produced.
-        AddPacket(res);
-        yield break;
-    }
-
-    private IEnumerator OnChatSendMessagePacket(ChatSendMessagePacket req)
-    {
-        ChatSendMessagePacketRes res = new ChatSendMessagePacketRes();
-
         res.errorCode = 0;
+        int leagueId = TeldatiaModuleManager.dataModule.leagueService.LeagueId;
+        foreach (ChatMessage message in messages.Where(x => x.chatChannelType == req.chatChannelType))
+        {
+            if (req.chatChannelType != ChatChannelType.LEAGUE || message.targetId == leagueId)
+            {
+                res.messages.Add(VirtualServer.CopyOf(message));
+            }
+        }
 
         AddPacket(res);
         yield break;
     }
 
     /// <summary>
-    /// Ignores the search terms in req and always returns the same two players. errorCode is not
-    /// set, so it keeps the response type's default.
+    /// Keeps the message in its channel; a world message needs a chat ticket, which the client
+    /// takes on success.
+    /// </summary>
+    private IEnumerator OnChatSendMessagePacket(ChatSendMessagePacket req)
+    {
+        ChatSendMessagePacketRes res = new ChatSendMessagePacketRes();
+        Pack ticket = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.LP_ITEM_ID);
+        if (req.chatChannelType == ChatChannelType.GLOBAL && (ticket == null || ticket.amount <= 0))
+        {
+            res.errorCode = CHAT_ERROR_NO_TICKET;
+        }
+        else
+        {
+            res.errorCode = 0;
+            var timeModule = TeldatiaModuleManager.timeModule;
+            messages.Add(new ChatMessage
+            {
+                chatChannelType = req.chatChannelType,
+                targetId = req.targetId,
+                speaker = Self(),
+                message = req.message,
+                speakTime = timeModule.ConvertToServerTime(timeModule.Now)
+            });
+        }
+
+        AddPacket(res);
+        yield break;
+    }
+
+    /// <summary>
+    /// The players the server knows whose nickname holds the keyword.
     /// </summary>
     private IEnumerator OnChatSearchPlayerPacket(ChatSearchPlayerPacket req)
     {
         ChatSearchPlayerPacketRes res = new ChatSearchPlayerPacketRes();
-
-        res.players.Add(new ChatMember()
-        {
-            playerId = 1003,
-            leaderPartnerId = 2101000003,
-            lv = 5,
-            nickname = "nickname3",
-            inviteCode = "asdf1234",
-        });
-        res.players.Add(new ChatMember()
-        {
-            playerId = 1004,
-            leaderPartnerId = 2101000005,
-            lv = 1,
-            nickname = "nickname5",
-            inviteCode = "zxcv5678",
-        });
+        string keyword = req.keyword ?? string.Empty;
+        res.players.AddRange(network.GetKnownPlayers().Where(x => x.nickname != null && x.nickname.Contains(keyword)));
 
         AddPacket(res);
         yield break;
     }
 
-    /// <summary>
-    /// Always reports success, but no blacklist state is stored. A later ChatGetBlacklistPacket
-    /// will not include the added player.
-    /// </summary>
     private IEnumerator OnChatAddBlacklistPacket(ChatAddBlacklistPacket req)
     {
         ChatAddBlacklistPacketRes res = new ChatAddBlacklistPacketRes();
-
-        res.errorCode = 0;
+        ChatMember player = network.GetKnownPlayers().FirstOrDefault(x => x.playerId == req.playerId);
+        if (req.playerId == TeldatiaModuleManager.dataModule.playerService.playerId)
+        {
+            res.errorCode = CHAT_ERROR_BLACKLIST_SELF;
+        }
+        else if (player == null)
+        {
+            res.errorCode = CHAT_ERROR_BLACKLIST_NO_PLAYER;
+        }
+        else
+        {
+            res.errorCode = 0;
+            blacklist.RemoveAll(x => x.playerId == req.playerId);
+            blacklist.Add(player);
+        }
 
         AddPacket(res);
         yield break;
@@ -340,41 +170,66 @@ public class ChatroomServer
     private IEnumerator OnChatRemoveBlacklistPacket(ChatRemoveBlacklistPacket req)
     {
         ChatRemoveBlacklistPacketRes res = new ChatRemoveBlacklistPacketRes();
+        res.errorCode = blacklist.RemoveAll(x => x.playerId == req.playerId) > 0 ? 0 : CHAT_ERROR_NOT_IN_BLACKLIST;
 
-        // Always answers with this fixed negative error code, so the client's removal-failure path
-        // gets exercised. The request contents are never read.
-        res.errorCode = -351101;
+        AddPacket(res);
+        yield break;
+    }
+
+    private IEnumerator OnChatGetBlacklistPacket(ChatGetBlacklistPacket req)
+    {
+        ChatGetBlacklistPacketRes res = new ChatGetBlacklistPacketRes();
+        res.blackPlayers.AddRange(blacklist.Select(x => VirtualServer.CopyOf(x)));
 
         AddPacket(res);
         yield break;
     }
 
     /// <summary>
-    /// Returns a fixed two-player list no matter what was added or removed earlier. errorCode is
-    /// left at its default.
+    /// Buys chat tickets by a BuyLpData row with shop coins; the reply carries the totals after
+    /// the purchase (unchanged when refused: no such row, too few coins).
     /// </summary>
-    private IEnumerator OnChatGetBlacklistPacket(ChatGetBlacklistPacket req)
+    private IEnumerator OnBuyLpPacket(BuyLpPacket req)
     {
-        ChatGetBlacklistPacketRes res = new ChatGetBlacklistPacketRes();
-
-        res.blackPlayers.Add(new ChatMember()
+        BuyLpPacketRes res = new BuyLpPacketRes();
+        BuyLpData data = TeldatiaModuleManager.dataModule.LoadSourceData<BuyLpData>().FirstOrDefault(x => x.id == req.Id);
+        IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+        if (data == null)
         {
-            playerId = 1005,
-            leaderPartnerId = 2101000006,
-            lv = 5,
-            nickname = "nickname5",
-            inviteCode = "asdf1234",
-        });
-        res.blackPlayers.Add(new ChatMember()
+            res.errorCode = BUY_ERROR_NO_DATA;
+        }
+        else if (bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount < data.costShopCoin)
         {
-            playerId = 1006,
-            leaderPartnerId = 2101000007,
-            lv = 1,
-            nickname = "nickname6",
-            inviteCode = "zxcv5678",
-        });
+            res.errorCode = BUY_ERROR_COIN_NOT_ENOUGH;
+        }
+        else
+        {
+            res.errorCode = 0;
+            bag.RemoveItemByItemId(Constants.ItemId.SHOP_COIN, data.costShopCoin);
+            bag.AddItem(Constants.ItemId.LP_ITEM_ID, data.getLp);
+        }
+        res.shopCoinLast = bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
+        Pack ticket = bag.FindByItemId(Constants.ItemId.LP_ITEM_ID);
+        res.loudSpeakerAmount = new ItemAmount { itemId = Constants.ItemId.LP_ITEM_ID, amount = ticket == null ? 0 : ticket.amount };
 
         AddPacket(res);
         yield break;
+    }
+
+    /// <summary>
+    /// This player as the chat shows a speaker.
+    /// </summary>
+    private static ChatMember Self()
+    {
+        IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+        return new ChatMember
+        {
+            playerId = player.playerId,
+            leaderPartnerId = player.playerIconID,
+            lv = player.Level,
+            nickname = player.Nickname,
+            inviteCode = player.inviteCode,
+            isOnline = 1
+        };
     }
 }

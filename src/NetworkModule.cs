@@ -522,7 +522,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
     /// </summary>
     void BattleServerInitialize()
     {
-        network_battle = new MOMNetwork();
+        network_battle = Config.useVirtualServer ? (INetwork)new VirtualServer() : new MOMNetwork();
 
         network_battle.dispatcher.globalHook -= ReceivePacket;
         network_battle.dispatcher.globalHook += ReceivePacket;

@@ -47,6 +47,7 @@ public partial class VirtualServer : INetwork
         bagInitPacket.items.Add(new Pack { id = 7, itemId = ItemId.PVP_COIN, amount = 1});
         // Random.Range(1, 2) with ints always returns 1.
         bagInitPacket.items.Add(new Pack { id = 8, itemId = ParameterData.Find(ParameterEnum.POINT_ID_IP), amount = UnityEngine.Random.Range(1,2)});
+        bagInitPacket.items.Add(new Pack { id = 900, itemId = ParameterData.Find(ParameterEnum.POINT_ID_LP), amount = 1 });
         
         bagInitPacket.items.Add(new Pack { id = 22, itemId = 1700002001, amount = 99 });
         bagInitPacket.items.Add(new Pack { id = 23, itemId = 1700002008, amount = 99 });
@@ -341,6 +342,7 @@ public partial class VirtualServer : INetwork
         // A fixed server time is sent instead of the current time.
         AddPacket(new SyncServerTimesPacket { times = 1473060238813L });
         AddPacket(new InitEndPacket());
+        SendFriendLoginBroadcasts();
 
         yield return null;
     }
@@ -695,11 +697,14 @@ public partial class VirtualServer : INetwork
         AddPacket(resPacket);
     }
 
+    /// <summary>
+    /// The battle server is this machine: NetworkModule switches to a VirtualServer of its own for it.
+    /// </summary>
     IEnumerator OnGetBattlerServerInfoPacket(GetBattleServerInfoPacket packet)
     {
         var resPacket = new GetBattleServerInfoPacketRes()
         {
-            serverIp = "192.168.110.99",
+            serverIp = "127.0.0.1",
             serverPort = 8888
         };
         yield return new UnityEngine.WaitForSeconds(0.1f);

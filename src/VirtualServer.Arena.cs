@@ -636,4 +636,14 @@ public partial class VirtualServer : INetwork
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
+
+    /// <summary>
+    /// ArenaService claims the ranking reward of the season that ended once the season changed;
+    /// the reply carries nothing for it to show.
+    /// </summary>
+    private IEnumerator OnArenaGetRankingRewardPacket(ArenaGetRankingRewardPacket packet)
+    {
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(new ArenaGetRankingRewardPacketRes());
+    }
 }

@@ -22,6 +22,12 @@ public partial class VirtualServer : INetwork
     private const int CHARTS_ERROR_EXCHANGE_MAX = -281104;
 
     /// <summary>
+    /// The rank reward answers: nothing to claim (not ended, or not ranked), taken already.
+    /// </summary>
+    private const int CHARTS_ERROR_RANK_REWARD_NONE = -281301;
+    private const int CHARTS_ERROR_RANK_REWARD_TAKEN = -281303;
+
+    /// <summary>
     /// Days an ended activity stays listed, so that the client can still claim its rank reward.
     /// </summary>
     private const int CHARTS_LISTED_DAYS_AFTER_END = 7;
@@ -41,12 +47,42 @@ public partial class VirtualServer : INetwork
         public int myContribution;
         public int myRemainContribution;
         public int globalContribution;
+        public bool rankRewardTaken;
     }
 
     /// <summary>
     /// The activities the server runs. The client's tables hold none, and a new server has none.
     /// </summary>
     public List<ChartsActivity> chartsActivities = new List<ChartsActivity>();
+
+    /// <summary>
+    /// The rank reward of an ended activity, once: the rewards of the player's rank come by mail.
+    /// </summary>
+    private IEnumerator OnChartsGetRankRewardPacket(ChartsGetRankRewardPacket packet)
+    {
+        ChartsGetRankRewardPacketRes resPacket = new ChartsGetRankRewardPacketRes();
+        ChartsActivity activity = FindChartsActivity(packet.activityId);
+        int rank = activity == null ? 0 : GetChartsRank(activity);
+        ChartsRankReward reward = activity == null ? null : activity.rankRewards.FirstOrDefault(x => x.startRank <= rank && rank <= x.endRank);
+        if (activity == null || IsChartsRunning(activity) || rank == 0 || reward == null)
+        {
+            resPacket.errorCode = CHARTS_ERROR_RANK_REWARD_NONE;
+        }
+        else if (activity.rankRewardTaken)
+        {
+            resPacket.errorCode = CHARTS_ERROR_RANK_REWARD_TAKEN;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            activity.rankRewardTaken = true;
+            SendMail(MailSenderType.System, string.Empty, activity.detail.title, string.Empty,
+                reward.rewards.Select(x => new MailAttachment { itemId = x.itemId, amount = x.amount }));
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
 
     /// <summary>
     /// The activities shown: started, and not ended more than a few days ago.

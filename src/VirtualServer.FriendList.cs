@@ -210,13 +210,123 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// A friend's gift arrives, as another player's sending would bring it.
+    /// A friend's gift arrives, as another player's sending would bring it, and the client is told.
     /// </summary>
     public void ReceiveGiftFromFriend(int id)
     {
         if (IsFriend(id) && !friendGiftList.Contains(id))
         {
             friendGiftList.Add(id);
+            AddPacket(new FriendGiftBroadcastPacket { friendSid = id });
         }
+    }
+
+    /// <summary>
+    /// Another player invites this one, and the client is told.
+    /// </summary>
+    public void ReceiveFriendInvitation(Friend player)
+    {
+        friendInvitations.RemoveAll(x => x.id == player.id);
+        friendInvitations.Add(player);
+        AddPacket(new AddFriendPacket { friend = CopyOf(player) });
+    }
+
+    /// <summary>
+    /// The player this one invited accepts (a new friend) or rejects the invitation, and the client
+    /// is told; false when no such invitation is pending.
+    /// </summary>
+    public bool AnswerFriendInvite(int id, bool accept)
+    {
+        Friend player = friendPlayers.FirstOrDefault(x => x.id == id);
+        if (player == null || !friendInvitesSent.Remove(id))
+        {
+            return false;
+        }
+        if (!accept)
+        {
+            AddPacket(new DeleteInvitePacket { friendSid = id });
+            return true;
+        }
+        Friend friend = CopyOf(player);
+        friend.status = 2;
+        friends.Add(friend);
+        AddPacket(new FriendAgreeBroadcastPacket { friendSid = id });
+        return true;
+    }
+
+    /// <summary>
+    /// A friend deletes this player from his list, and the client is told.
+    /// </summary>
+    public void DeletedByFriend(int id)
+    {
+        friends.RemoveAll(x => x.id == id);
+        friendGiftList.Remove(id);
+        AddPacket(new DeleteFriendBroadcastPacket { friendSid = id });
+    }
+
+    /// <summary>
+    /// The login's friend data: the login packets carry none, so the server hands the client what
+    /// it keeps through the broadcasts the client listens to: each friend (an invitation agreed at
+    /// once), each invitation waiting and each gift waiting.
+    /// </summary>
+    private void SendFriendLoginBroadcasts()
+    {
+        foreach (Friend friend in friends)
+        {
+            AddPacket(new AddFriendPacket { friend = CopyOf(friend) });
+            AddPacket(new FriendAgreeBroadcastPacket { friendSid = friend.id });
+        }
+        foreach (Friend invitation in friendInvitations)
+        {
+            AddPacket(new AddFriendPacket { friend = CopyOf(invitation) });
+        }
+        foreach (int id in friendGiftList)
+        {
+            AddPacket(new FriendGiftBroadcastPacket { friendSid = id });
+        }
+    }
+
+    /// <summary>
+    /// The other players the server knows (friends, invitations, the public list), as the chat
+    /// shows them.
+    /// </summary>
+    internal IEnumerable<ChatMember> GetKnownPlayers()
+    {
+        return friends.Concat(friendInvitations).Concat(friendPlayers).GroupBy(x => x.id).Select(x => new ChatMember
+        {
+            playerId = x.Key,
+            nickname = x.First().name,
+            lv = x.First().playerLv,
+            leaderPartnerId = x.First().partnerId,
+            inviteCode = x.First().inviteCode
+        });
+    }
+
+    /// <summary>
+    /// A player's card: the player himself, a friend, an invitation or a player the server lists;
+    /// status 2 a friend, 1 invited this player, 0 invited by him, -1 none. The server keeps no
+    /// other player's team.
+    /// </summary>
+    private IEnumerator OnGetPlayerTeamInfoPacket(GetPlayerTeamInfoPacket packet)
+    {
+        GetPlayerTeamInfoPacketRes resPacket = new GetPlayerTeamInfoPacketRes();
+        IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+        Friend info;
+        if (packet.playerId == player.playerId)
+        {
+            info = new Friend { id = player.playerId, name = player.Nickname, playerLv = player.Level, inviteCode = player.inviteCode, partnerId = -1, status = -1 };
+        }
+        else
+        {
+            info = CopyOf(friends.FirstOrDefault(x => x.id == packet.playerId)
+                ?? friendInvitations.FirstOrDefault(x => x.id == packet.playerId)
+                ?? friendPlayers.FirstOrDefault(x => x.id == packet.playerId))
+                ?? new Friend { id = packet.playerId, name = string.Empty, partnerId = -1 };
+            info.status = IsFriend(info.id) ? 2 : friendInvitations.Any(x => x.id == info.id) ? 1 : friendInvitesSent.Contains(info.id) ? 0 : -1;
+        }
+        resPacket.playerInfo = info;
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
     }
 }

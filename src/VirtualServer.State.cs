@@ -114,7 +114,7 @@ public partial class VirtualServer : INetwork
     /// A copy of a stored record to put in a reply, made through the packet serializer as the
     /// wire would make it, so that the client never holds the server's own objects.
     /// </summary>
-    private static T CopyOf<T>(T record) where T : class
+    internal static T CopyOf<T>(T record) where T : class
     {
         if (record == null)
         {

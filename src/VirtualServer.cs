@@ -524,6 +524,20 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // social: a player's card, buying chat tickets, the league's feast time and event log, the
+            // arena's ranking reward, the charts' rank reward, and the league battle server's requests.
+            case PacketType.GetPlayerTeamInfoPacket:
+                TeldatiaThread.Start(OnGetPlayerTeamInfoPacket(packet as Packet.GetPlayerTeamInfoPacket));
+                break;
+            case PacketType.BuyLpPacket:
+                chatroomServer.SendPacket(packet);
+                break;
+            case PacketType.ArenaGetRankingRewardPacket:
+                TeldatiaThread.Start(OnArenaGetRankingRewardPacket(packet as Packet.ArenaGetRankingRewardPacket));
+                break;
+            case PacketType.ChartsGetRankRewardPacket:
+                TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
+                break;
         }
     }
     
