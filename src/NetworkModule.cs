@@ -227,7 +227,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
 
     void SendPacket(object packet, PacketType pType, bool isTimeout)
     {
-        if (isTimeout)
+        if (isTimeout && pType != PacketType.None)
             AddTimeoutChecker(pType);
 
         SendPacketToServer(packet);
@@ -522,7 +522,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
     /// </summary>
     void BattleServerInitialize()
     {
-        network_battle = new MOMNetwork();
+        network_battle = Config.useVirtualServer ? (INetwork)new VirtualServer() : new MOMNetwork();
 
         network_battle.dispatcher.globalHook -= ReceivePacket;
         network_battle.dispatcher.globalHook += ReceivePacket;
