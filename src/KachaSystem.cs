@@ -1059,7 +1059,7 @@ public class KachaSystem : View
 	private void SaveNewFreeTime(Packet.KachaDetail kachaDetail_)
 	{
 		string data = TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, true);
-		KachaGetDataPacketRes kachaGetDataPacketRes = JsonConvert.DeserializeObject<KachaGetDataPacketRes>(data);
+		KachaGetDataPacketRes kachaGetDataPacketRes = data == null ? null : JsonConvert.DeserializeObject<KachaGetDataPacketRes>(data);
 		Packet.KachaDetail kachaDetail = kachaGetDataPacketRes.kachaDetail.FirstOrDefault((Packet.KachaDetail x) => x.id == kachaDetail_.id);
 		if (kachaDetail != null)
 		{
@@ -1094,7 +1094,7 @@ public class KachaSystem : View
 	private void UpdateAllKachaFreeTime(KachaVerCheckPacketRes resPacket)
 	{
 		string data = TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, true);
-		KachaGetDataPacketRes kachaGetDataPacketRes = JsonConvert.DeserializeObject<KachaGetDataPacketRes>(data);
+		KachaGetDataPacketRes kachaGetDataPacketRes = data == null ? null : JsonConvert.DeserializeObject<KachaGetDataPacketRes>(data);
 		// The update is skipped when nothing is cached yet.
 		if (kachaGetDataPacketRes == null || kachaGetDataPacketRes.kachaDetail == null)
 		{

@@ -308,6 +308,7 @@ public partial class VirtualServer : INetwork
         // Only the second package is sent; the other two are built but never added.
         _valuePackage.Add(ValuePackage02);
         valuePackageInitPacket.packages.AddRange(_valuePackage);
+        valuePackageInitPacket.packages.AddRange(GetOfferedValuePackages());
         valuePackageInitPacket.materialBuyTimes = 10;
 
         RookieMissionInitPacket rookieMission = new RookieMissionInitPacket()

@@ -59,6 +59,11 @@ public partial class VirtualServer : INetwork
     private Dictionary<long, long> kachaNextFreeTimes = new Dictionary<long, long>();
     private Dictionary<long, int> kachaMustTurnCounts = new Dictionary<long, int>();
 
+    /// <summary>
+    /// The player's past draws, each result with its time (KachaCourseWindow lists them).
+    /// </summary>
+    private List<KachaCourse> kachaCourses = new List<KachaCourse>();
+
     private IEnumerator OnKachaVerCheckPacket(KachaVerCheckPacket packet)
     {
         KachaVerCheckPacketRes resPacket = new KachaVerCheckPacketRes();
@@ -214,8 +219,10 @@ public partial class VirtualServer : INetwork
                 {
                     resPacket.usedItem = new Acquisition();
                     resPacket.usedItem.packs.Add(NewPack(costItemId, -cost, packIds));
+                    AddConsumption(costItemId, cost);
                 }
                 AddKachaChartsContribution(machine.kachaType, packet.type, draws);
+                AddKachaCourses(machine, results);
             }
         }
 
@@ -233,6 +240,49 @@ public partial class VirtualServer : INetwork
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
+    }
+
+    private IEnumerator OnKachaGetCoursePacket(KachaGetCoursePacket packet)
+    {
+        KachaGetCoursePacketRes resPacket = new KachaGetCoursePacketRes();
+        resPacket.kachaCourse.AddRange(kachaCourses.Select(x => CopyOf(x)));
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Records a draw's results: a new partner as a partner reward, anything else (equipment, a
+    /// partner's crystals) as the item and amount it came as.
+    /// </summary>
+    private void AddKachaCourses(KachaDetail machine, List<KachaResult> results)
+    {
+        KachaCourse.KachaTypeEnum kachaType = KachaPlayerPrefs.IsFriendKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.friend
+            : KachaPlayerPrefs.IsEquipKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.equip
+            : KachaPlayerPrefs.IsSpecialKacha(machine.kachaType) || KachaPlayerPrefs.IsActivityKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.active
+            : KachaCourse.KachaTypeEnum.partner;
+        long now = ServerNow;
+        foreach (KachaResult result in results)
+        {
+            KachaCourse course = new KachaCourse { kachaType = kachaType, getTime = now };
+            if (result.partner != null)
+            {
+                course.rewardType = KachaCourse.KachaRewardTypeEnum.partnerRewardType;
+                course.rewardId = result.partner.id;
+                course.rewardAmount = 1;
+            }
+            else if (result.itemAmount != null)
+            {
+                course.rewardType = KachaCourse.KachaRewardTypeEnum.itemRewardType;
+                course.rewardId = result.itemAmount.itemId;
+                course.rewardAmount = result.itemAmount.amount;
+            }
+            else
+            {
+                continue;
+            }
+            kachaCourses.Add(course);
+        }
     }
 
     /// <summary>

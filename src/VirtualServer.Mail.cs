@@ -136,8 +136,7 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// Pays out a mail's attachments. As the client does, a player's mail goes away once taken and
-    /// a system mail stays, marked done.
+    /// Pays out a mail's attachments, as the client does (MarkMailTaken).
     /// </summary>
     private IEnumerator OnReceiveAttachmentPacket(ReceiveMailAttachmentPacket packet)
     {
@@ -155,17 +154,43 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = 0;
             resPacket.items = NewAcquisition(entry.mail.attachments.Select(x => new KeyValuePair<long, int>(x.itemId, x.amount)), new Dictionary<long, int>());
-            if (entry.mail.from == (int)MailSenderType.Player)
-            {
-                mailBox.Remove(entry);
-            }
-            else
-            {
-                entry.mail.state = (int)MailState.alreadyReceived;
-            }
+            MarkMailTaken(entry);
         }
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Pays out the attachments of every mail handed out and not taken yet, once, and marks each
+    /// mail taken as the client does.
+    /// </summary>
+    private IEnumerator OnGetAllMailAttachmentPacket(GetAllMailAttachmentPacket packet)
+    {
+        List<MailBoxEntry> entries = mailBox.Where(x => x.delivered).ToList();
+        IEnumerable<MailAttachment> attachments = entries.Where(x => x.mail.state != (int)MailState.alreadyReceived).SelectMany(x => x.mail.attachments).ToList();
+        GetAllMailAttachmentPacketRes resPacket = new GetAllMailAttachmentPacketRes
+        {
+            items = NewAcquisition(attachments.Select(x => new KeyValuePair<long, int>(x.itemId, x.amount)), new Dictionary<long, int>())
+        };
+        entries.ForEach(MarkMailTaken);
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// A player's mail goes away once taken; a system mail stays, marked done.
+    /// </summary>
+    private void MarkMailTaken(MailBoxEntry entry)
+    {
+        if (entry.mail.from == (int)MailSenderType.Player)
+        {
+            mailBox.Remove(entry);
+        }
+        else
+        {
+            entry.mail.state = (int)MailState.alreadyReceived;
+        }
     }
 }

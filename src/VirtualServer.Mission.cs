@@ -454,6 +454,7 @@ public partial class VirtualServer : INetwork
                     resPacket.bouns = NewAcquisition(new[] { new KeyValuePair<long, int>(missionListData.bonus.id, missionListData.bonusAmount) }, packIds);
                 }
                 SaveMissionProgress();
+                SetTravelMerchant(resPacket);
             }
         }
 

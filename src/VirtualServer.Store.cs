@@ -25,6 +25,7 @@ public partial class VirtualServer : INetwork
     private const int STORE_ERROR_REFRESH_MAX = -340706;
     private const int STORE_ERROR_REFRESH_COST_NOT_ENOUGH = -340707;
     private const int STORE_ERROR_NOT_LEAGUE_MEMBER = -340708;
+    private const int STORE_ERROR_CLOSED = -340709;
 
     /// <summary>
     /// The answers BuyItemService's own checks give for the same faults (AP has its own range).
@@ -59,6 +60,11 @@ public partial class VirtualServer : INetwork
     private Dictionary<long, StoreStock> storeStocks = new Dictionary<long, StoreStock>();
 
     /// <summary>
+    /// When the travel merchant leaves (server time); 0 while he is away.
+    /// </summary>
+    private long travelStoreCloseTime;
+
+    /// <summary>
     /// Goods bought, by goodId: in all (account limits) and today (daily limits).
     /// </summary>
     private Dictionary<long, int> goodsBoughtEver = new Dictionary<long, int>();
@@ -71,6 +77,7 @@ public partial class VirtualServer : INetwork
     private int buyApCount;
     private int buyMoneyCount;
     private int buyBpCount;
+    private int buyCpCount;
     private DateTime buyCountDay = DateTime.MinValue;
 
     #region Stores
@@ -144,6 +151,10 @@ public partial class VirtualServer : INetwork
                 {
                     stock.goods = DrawStoreGoods(storeData);
                     stock.refreshCount++;
+                    if (packet.type == REFRESH_GOODS_BY_COIN)
+                    {
+                        AddConsumption(ItemId.SHOP_COIN, refreshCost);
+                    }
                 }
             }
 
@@ -180,6 +191,10 @@ public partial class VirtualServer : INetwork
         else if (storeData.type == (int)Store.StoreType.Guild && !TeldatiaModuleManager.dataModule.leagueService.IsAlreadyJoin())
         {
             errorCode = STORE_ERROR_NOT_LEAGUE_MEMBER;
+        }
+        else if (storeData.type == (int)Store.StoreType.Travel && travelStoreCloseTime <= ServerNow)
+        {
+            errorCode = STORE_ERROR_CLOSED;
         }
         else
         {
@@ -220,6 +235,7 @@ public partial class VirtualServer : INetwork
                 }
             }
             resPacket.item = NewGoodsAcquisition(goods.itemId, goods.amount);
+            AddConsumption(goods.useMoney, GetGoodsPrice(goods));
         }
         resPacket.errorCode = errorCode;
 
@@ -358,7 +374,8 @@ public partial class VirtualServer : INetwork
         stock.goods = DrawStoreGoods(storeData);
         stock.refreshCount = 0;
         stock.refreshDay = today;
-        stock.nextRefreshTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(today.AddDays(1));
+        stock.nextRefreshTime = storeData.type == (int)Store.StoreType.Travel ? travelStoreCloseTime
+            : TeldatiaModuleManager.timeModule.ConvertToServerTime(today.AddDays(1));
         return stock;
     }
 
@@ -375,6 +392,10 @@ public partial class VirtualServer : INetwork
         StoreGoodsGroupData[] groups = dataModule.LoadSourceData<StoreGoodsGroupData>() ?? new StoreGoodsGroupData[0];
         List<StoreGoods> result = new List<StoreGoods>();
         ResetGoodsBoughtToday();
+        if (storeData.type == (int)Store.StoreType.Travel)
+        {
+            return DrawTravelGoods(storeData);
+        }
 
         foreach (StoreGoodsGroupData group in groups)
         {
@@ -433,6 +454,106 @@ public partial class VirtualServer : INetwork
             }
         }
         return result;
+    }
+
+    /// <summary>
+    /// The travel merchant's goods: of each group of BusinessmanData's open rows, one drawn by its
+    /// chance, sold for the currency of its coin type (1 money, 2 diamonds, 3 arena points).
+    /// </summary>
+    private static List<StoreGoods> DrawTravelGoods(StoreData storeData)
+    {
+        BusinessmanData[] rows = TeldatiaModuleManager.dataModule.LoadSourceData<BusinessmanData>() ?? new BusinessmanData[0];
+        long[] coins = { storeData.mainMoney, ItemId.MONEY, ItemId.SHOP_COIN, ItemId.PVP_COIN };
+        List<StoreGoods> result = new List<StoreGoods>();
+        foreach (var group in rows.Where(x => x.isOpen == 1 && x.itemId != null).GroupBy(x => x.group))
+        {
+            BusinessmanData row = DrawByWeight(group.ToList(), x => x.chance);
+            result.Add(new StoreGoods
+            {
+                id = result.Count + 1,
+                goodId = row.id,
+                limitStatus = StoreGoods.LIMIT_STATUS_NONE,
+                itemId = row.itemId.id,
+                amount = row.amount,
+                useMoney = row.coinType > 0 && row.coinType < coins.Length ? coins[row.coinType] : storeData.mainMoney,
+                sellPrice = row.sellPrice,
+                specialOffer = -1,
+                conditionType = -1
+            });
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Brings the travel merchant (the store of type Travel) for STAY_TIME_FOR_BUSINESSMAN minutes
+    /// with goods drawn anew, unless he is here; gives the store's id and when he leaves, or false
+    /// when there is no travel store.
+    /// </summary>
+    private bool OpenTravelStore(out long storeId, out long closeTime)
+    {
+        StoreData storeData = GetStoreDatas().FirstOrDefault(x => x.type == (int)Store.StoreType.Travel);
+        storeId = storeData == null ? 0 : storeData.id;
+        if (storeData != null && travelStoreCloseTime <= ServerNow)
+        {
+            var timeModule = TeldatiaModuleManager.timeModule;
+            travelStoreCloseTime = timeModule.ConvertToServerTime(timeModule.Now.AddMinutes(ParameterData.Find(ParameterEnum.STAY_TIME_FOR_BUSINESSMAN)));
+            storeStocks.Remove(storeData.id);
+        }
+        closeTime = travelStoreCloseTime;
+        return storeData != null;
+    }
+
+    /// <summary>
+    /// After a won battle the travel merchant may come (at BusinessTimeData's chance in a hundred,
+    /// from REQUIREMENT_LEVEL_FOR_BUSINESSMAN on); the battle result tells the client when he
+    /// leaves (businessCheck) and his store.
+    /// </summary>
+    private void SetTravelMerchant(BattleResultPacketRes resPacket)
+    {
+        BusinessTimeData time = TeldatiaModuleManager.dataModule.LoadSourceData<BusinessTimeData>().FirstOrDefault();
+        long storeId;
+        long closeTime;
+        if (time != null && travelStoreCloseTime <= ServerNow && UnityEngine.Random.Range(0, 100) < time.chance
+            && TeldatiaModuleManager.dataModule.playerService.Level >= ParameterData.Find(ParameterEnum.REQUIREMENT_LEVEL_FOR_BUSINESSMAN)
+            && OpenTravelStore(out storeId, out closeTime))
+        {
+            resPacket.businessStoreId = storeId;
+            resPacket.businessCheck = closeTime;
+        }
+    }
+
+    /// <summary>
+    /// The tutorial brings the travel merchant at once.
+    /// </summary>
+    private IEnumerator OnGetTutorialBusinessPacket(GetTutorialBusinessPacket packet)
+    {
+        GetTutorialBusinessPacketRes resPacket = new GetTutorialBusinessPacketRes();
+        long storeId;
+        long closeTime;
+        if (OpenTravelStore(out storeId, out closeTime))
+        {
+            resPacket.businessStoreId = storeId;
+            resPacket.endTime = closeTime;
+        }
+        else
+        {
+            resPacket.errorCode = STORE_ERROR_NOT_FOUND;
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// The tutorial's end sends the travel merchant away.
+    /// </summary>
+    private IEnumerator OnEndTutorialBusinessPacket(EndTutorialBusinessPacket packet)
+    {
+        travelStoreCloseTime = 0;
+        EndTutorialBusinessPacketRes resPacket = new EndTutorialBusinessPacketRes();
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
     }
 
     /// <summary>
@@ -552,6 +673,7 @@ public partial class VirtualServer : INetwork
             buyApCount = 0;
             buyMoneyCount = 0;
             buyBpCount = 0;
+            buyCpCount = 0;
             buyCountDay = today;
         }
     }
@@ -584,6 +706,7 @@ public partial class VirtualServer : INetwork
             buyApCount++;
             resPacket.errorCode = 0;
             resPacket.apAmount = NewTotalPack(ItemId.ACTION_POINT, buyData.getAp);
+            AddConsumption(ItemId.SHOP_COIN, buyData.costShopCoin);
         }
         resPacket.buyApTime = buyApCount;
 
@@ -618,6 +741,7 @@ public partial class VirtualServer : INetwork
             Pack money = NewTotalPack(ItemId.MONEY, buyData.money + buyData.plusMoney);
             resPacket.moneyAmount = new ItemAmount { itemId = money.itemId, amount = money.amount };
             shopCoin -= buyData.shopCoin;
+            AddConsumption(ItemId.SHOP_COIN, buyData.shopCoin);
         }
         resPacket.shopCoinLast = shopCoin;
         resPacket.buyMoneyTime = buyMoneyCount;
@@ -650,8 +774,44 @@ public partial class VirtualServer : INetwork
             buyBpCount++;
             resPacket.errorCode = 0;
             resPacket.BpAmount = NewTotalPack(ItemId.PVP_COIN, buyData.bp + buyData.plusBp);
+            AddConsumption(ItemId.SHOP_COIN, buyData.shopCoin);
         }
         resPacket.buyBpTime = buyBpCount;
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Sells a row of BuyCpData (cobattle tickets); the client takes the diamonds and adds the
+    /// tickets to the item the reply names.
+    /// </summary>
+    private IEnumerator OnBuyCpPacket(BuyCpPacket packet)
+    {
+        BuyCpPacketRes resPacket = new BuyCpPacketRes();
+        ResetBuyCounts();
+        var dataModule = TeldatiaModuleManager.dataModule;
+        BuyCpData buyData = dataModule.LoadSourceData<BuyCpData>().FirstOrDefault(x => x.id == packet.Id);
+
+        if (buyCpCount >= dataModule.playerService.vipData.cooperationBuyTicketCount)
+        {
+            resPacket.errorCode = BUY_ERROR_COUNT_MAX;
+        }
+        else if (buyData == null)
+        {
+            resPacket.errorCode = BUY_ERROR_NO_DATA;
+        }
+        else if (GetItemAmount(ItemId.SHOP_COIN) < buyData.shopCoin)
+        {
+            resPacket.errorCode = BUY_ERROR_COIN_NOT_ENOUGH;
+        }
+        else
+        {
+            buyCpCount++;
+            resPacket.errorCode = 0;
+            resPacket.CpAmount = NewTotalPack(ItemId.CobattleTicketItem, buyData.cp + buyData.plusBp);
+            AddConsumption(ItemId.SHOP_COIN, buyData.shopCoin);
+        }
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);

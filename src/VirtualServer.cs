@@ -524,6 +524,31 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // shop: kacha history, store, packages, buying points, mail
+            case PacketType.KachaGetCoursePacket:
+                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
+                break;
+            case PacketType.GetTutorialBusinessPacket:
+                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
+                break;
+            case PacketType.EndTutorialBusinessPacket:
+                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
+                break;
+            case PacketType.BuyCpPacket:
+                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
+                break;
+            case PacketType.PackageBuyTypePacket:
+                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
+                break;
+            case PacketType.PackageBuyLvUpPacket:
+                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
+                break;
+            case PacketType.GetValuePackageByTypePacket:
+                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
+                break;
+            case PacketType.GetAllMailAttachmentPacket:
+                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+                break;
         }
     }
     
