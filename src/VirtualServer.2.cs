@@ -181,7 +181,7 @@ public partial class VirtualServer : INetwork
             sendGiftCount = 0,
             maxFriendLimit = 20,
             leaderPartnerId = leaderPartnerId,
-            inviteCode = "A123456789",
+            inviteCode = NewInviteCode(packet.openId),
             nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3)),
             lastAddApTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now)
         };
@@ -266,11 +266,10 @@ public partial class VirtualServer : INetwork
         var marq = new Marquee();
         marq.sid = 1;
         marq.type = Marquee.MarqueeType.DEFAULT;
-        marq.message = "時間設定1";
-        marq.isTimeLimit = true;
-        // The marquee shows one to two minutes after login, repeating twice at a 10 interval.
-        marq.startTime = timeModule.ConvertToServerTime(timeModule.Now.AddMinutes(1));
-        marq.endTime = timeModule.ConvertToServerTime(timeModule.Now.AddMinutes(2));
+        // The operators' default message (a MarqueeContextData key), shown in turn at any time,
+        // repeating twice at a 10 interval.
+        marq.message = defaultMarquee;
+        marq.isTimeLimit = false;
         marq.isSpecificTime = false;
         marq.inervalTime = 10;
         marq.repeat = 2;

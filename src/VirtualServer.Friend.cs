@@ -43,15 +43,66 @@ public partial class VirtualServer : INetwork
     private List<long> communityRewardsTaken = new List<long>();
 
     /// <summary>
-    /// The invite ladder the server offers, the reward for entering someone's code, and the other
-    /// players' codes it knows; none on a new server.
+    /// The invite ladder the server offers, the reward for entering someone's code, and the
+    /// referrers' codes it takes besides those of its own accounts, as the operators' file sets
+    /// them.
     /// </summary>
     public List<InviteAchievedReward> inviteGoals = new List<InviteAchievedReward>();
     public List<ItemAmount> inviteCodeRewards = new List<ItemAmount>();
     public List<string> referrerCodes = new List<string>();
-    private string enteredInviteCode;
-    private int invitedCount;
-    private int inviteAchievedCount;
+
+    /// <summary>
+    /// What the server keeps of invites for all its accounts: the codes it gave, how many accounts
+    /// entered each code, and the code each account entered.
+    /// </summary>
+    private const string INVITE_CODES_KEY = "virtual_server_invite_codes";
+    private const string INVITED_COUNT_KEY = "virtual_server_invited_";
+    private const string INVITE_ENTERED_KEY = "virtual_server_invite_entered_";
+
+    /// <summary>
+    /// The invite code of the account logged in.
+    /// </summary>
+    private string accountInviteCode;
+
+    private string enteredInviteCode
+    {
+        get { return PlayerPrefs.GetString(INVITE_ENTERED_KEY + accountInviteCode, string.Empty); }
+    }
+
+    /// <summary>
+    /// The accounts that entered this account's code; each counts for the ladder once it entered.
+    /// </summary>
+    private int invitedCount
+    {
+        get { return PlayerPrefs.GetInt(INVITED_COUNT_KEY + accountInviteCode, 0); }
+    }
+
+    private int inviteAchievedCount
+    {
+        get { return invitedCount; }
+    }
+
+    /// <summary>
+    /// The invite code of the account the client logs in with, made from its id, which the server
+    /// then takes from other accounts.
+    /// </summary>
+    private string NewInviteCode(string openId)
+    {
+        uint hash = 17;
+        foreach (char c in openId ?? string.Empty)
+        {
+            hash = hash * 31 + c;
+        }
+        accountInviteCode = "A" + (hash % 1000000000).ToString("D9");
+        List<string> codes = PlayerPrefs.GetString(INVITE_CODES_KEY, string.Empty).Split(',').ToList();
+        if (!codes.Contains(accountInviteCode))
+        {
+            codes.Add(accountInviteCode);
+            PlayerPrefs.SetString(INVITE_CODES_KEY, string.Join(",", codes));
+            PlayerPrefs.Save();
+        }
+        return accountInviteCode;
+    }
 
     private IEnumerator OnFriendGetListPacket(FriendGetListPacket packet)
     {
@@ -217,23 +268,26 @@ public partial class VirtualServer : INetwork
     {
         GetInviteRewardPacketRes resPacket = new GetInviteRewardPacketRes();
         string code = packet.inviteCode == null ? string.Empty : packet.inviteCode.Trim();
-        var playerService = TeldatiaModuleManager.dataModule.playerService;
+        string known = referrerCodes.Concat(PlayerPrefs.GetString(INVITE_CODES_KEY, string.Empty).Split(','))
+            .FirstOrDefault(x => x.Length > 0 && string.Equals(x, code, StringComparison.OrdinalIgnoreCase));
         if (!string.IsNullOrEmpty(enteredInviteCode))
         {
             resPacket.errorCode = INVITE_ERROR_ALREADY_ENTERED;
         }
-        else if (string.Equals(code, playerService.inviteCode, StringComparison.OrdinalIgnoreCase))
+        else if (string.Equals(code, accountInviteCode, StringComparison.OrdinalIgnoreCase))
         {
             resPacket.errorCode = NetworkErrorCode.INVITED_MYSELF_MY_OWN;
         }
-        else if (!referrerCodes.Any(x => string.Equals(x, code, StringComparison.OrdinalIgnoreCase)))
+        else if (known == null)
         {
             resPacket.errorCode = NetworkErrorCode.REFERRER_CODE_NOT_EXIST;
         }
         else
         {
             resPacket.errorCode = NetworkErrorCode.OK;
-            enteredInviteCode = code;
+            PlayerPrefs.SetString(INVITE_ENTERED_KEY + accountInviteCode, known);
+            PlayerPrefs.SetInt(INVITED_COUNT_KEY + known, PlayerPrefs.GetInt(INVITED_COUNT_KEY + known, 0) + 1);
+            PlayerPrefs.Save();
             SendMail(MailSenderType.System, string.Empty, code, string.Empty, inviteCodeRewards.Select(x => new MailAttachment { itemId = x.itemId, amount = x.amount }));
         }
 

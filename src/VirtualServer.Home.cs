@@ -54,16 +54,31 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// The server's own settings of the home page: the systems switched off, the banners, the
-    /// bulletin's address and the exchange codes. The client's tables hold none of them, and a
-    /// new server has none.
+    /// bulletin's address, the default marquee's message (a MarqueeContextData key) and the
+    /// exchange codes. The client's tables hold none of them; the operators' file sets them.
     /// </summary>
     public List<int> closedSystemIds = new List<int>();
     public List<Banner> banners = new List<Banner>();
     public string bulletinUrl;
+    public string defaultMarquee;
     public List<ExchangeCode> exchangeCodes = new List<ExchangeCode>();
 
     private List<string> usedExchangeCodes = new List<string>();
     private DateTime lastMonsterTreasureDay = DateTime.MinValue;
+
+    /// <summary>
+    /// Reads what the server's operators set up, from the file VirtualServer/Operations under the
+    /// program's Resources: the settings above, the invite rewards and ladder, and the running
+    /// activities.
+    /// </summary>
+    private void LoadOperations()
+    {
+        TextAsset operations = Resources.Load<TextAsset>("VirtualServer/Operations");
+        if (operations != null)
+        {
+            Newtonsoft.Json.JsonConvert.PopulateObject(operations.text, this);
+        }
+    }
 
     private IEnumerator OnCheckSystemSwitchPacket(CheckSystemSwitchPacket packet)
     {

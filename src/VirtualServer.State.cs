@@ -45,6 +45,7 @@ public partial class VirtualServer : INetwork
     public void Start()
     {
         tutorialProgress = PlayerPrefs.GetInt("tutorial_progress", 0);
+        LoadOperations();
         LoadMissionProgress();
         LoadDailyReward();
         LoadCashRecords();

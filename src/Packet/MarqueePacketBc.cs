@@ -3,7 +3,7 @@ namespace Packet
     [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"MarqueePacketBc")]
     public class MarqueePacketBc : global::ProtoBuf.IExtensible
     {
-        private global::Packet.Marquee _marquee = null;
+        private global::Packet.Marquee _marquee = new global::Packet.Marquee();
         private global::ProtoBuf.IExtension extensionObject;
 
         [global::System.ComponentModel.DefaultValue(null)]

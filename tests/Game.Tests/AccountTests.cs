@@ -1,7 +1,11 @@
+using System.Linq;
+using Packet;
+using UnityEngine;
 using Xunit;
 
-// Account info: AccountInfoView and ChangeNameTutorialWindow rename the player through
-// AccountInfoManager.SendChangeNicknamePacket; VirtualServer checks the name by the client's rules.
+// Account info: AccountInfoView shows the account, draws a random name from RandomNameData and renames the player
+// through AccountInfoManager.SendChangeNicknamePacket (VirtualServer checks the name by the client's rules); exchange
+// and invite codes are answered by VirtualServer from the operators' file VirtualServer/Operations.
 [Collection("Game")]
 public class AccountTests
 {
@@ -10,6 +14,29 @@ public class AccountTests
 	public AccountTests(GameSession game)
 	{
 		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	private static VirtualServer Server
+	{
+		get { return (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network; }
+	}
+
+	private AccountInfoView OpenView()
+	{
+		// The logo scene loads the language buttons the view lists; without its page the first language is on.
+		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
+		ViewManager.LoadView("AccountInfoView");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+		return (AccountInfoView)ViewManager.Inst.CurrentView;
+	}
+
+	private T Send<T>(System.Action<System.Action<T>> send) where T : class
+	{
+		T res = null;
+		send(r => res = r);
+		Assert.True(game.RunUntil(() => res != null), "no answer to " + typeof(T).Name);
+		return res;
 	}
 
 	private bool? Rename(string nickname)
@@ -21,11 +48,19 @@ public class AccountTests
 	}
 
 	[Fact]
-	public void ANewNicknameIsTheAccountsName()
+	public void TheAccountViewShowsTheAccountAndARandomNameRenamesIt()
 	{
-		Assert.True(game.LoggedIn);
-		string name = "Hero" + System.DateTime.Now.Ticks % 1000;
+		AccountInfoView view = OpenView();
+		view.UpdateData();
+		Assert.Equal(TeldatiaModuleManager.dataModule.playerService.Nickname, view.Label_NickName.text);
+		Assert.False(string.IsNullOrEmpty(view.Label_Honor.text));
+		Assert.False(string.IsNullOrEmpty(view.Label_Trial.text));
 
+		view.OnRandomNicknameClick();
+		string name = view.ChangeNicknameInput.value;
+		RandomNameData[] names = TeldatiaModuleManager.dataModule.LoadSourceData<RandomNameData>();
+		Assert.Contains(names, x => name.StartsWith(x.surname));
+		Assert.Contains(names, x => name.EndsWith(x.name));
 		Assert.True(Rename(name));
 		Assert.Equal(name, TeldatiaModuleManager.dataModule.playerService.Nickname);
 	}
@@ -33,11 +68,51 @@ public class AccountTests
 	[Fact]
 	public void ANicknameBreakingTheRulesLeavesTheNameAsItWas()
 	{
-		Assert.True(game.LoggedIn);
 		string before = TeldatiaModuleManager.dataModule.playerService.Nickname;
 
 		Assert.False(Rename("two words"));
 		Assert.False(Rename(new string('a', 40)));
 		Assert.Equal(before, TeldatiaModuleManager.dataModule.playerService.Nickname);
+	}
+
+	[Fact]
+	public void AnExchangeCodeGivesItsItemsByMailOnce()
+	{
+		AccountInfoView view = OpenView();
+		view.ExchangeCodeInput.value = "WELCOME2016";
+		view.OnExchangeCodeInputChange();
+		view.OnExchangeCodeClick();
+
+		MailManager mail = MailManager.Instance ?? new GameObject("MailWindow").AddComponent<MailManager>();
+		mail.SendAskNewMailListPacket();
+		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "WELCOME2016")));
+		Mail exchanged = mail.MailList.First(x => x.title == "WELCOME2016");
+		Assert.Equal(100, exchanged.attachments.Single(x => x.itemId == Constants.ItemId.SHOP_COIN).amount);
+
+		Assert.Equal(-221305, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("WELCOME2016", code => cb(code))));
+		Assert.Equal(-221302, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("NO-SUCH-CODE", code => cb(code))));
+	}
+
+	[Fact]
+	public void AnotherAccountEnteringThePlayersInviteCodeReachesAGoalThatPaysOnce()
+	{
+		var homepageService = TeldatiaModuleManager.dataModule.homepageService;
+		string myCode = TeldatiaModuleManager.dataModule.playerService.inviteCode;
+
+		// Another account logs in to this server and enters the player's code.
+		VirtualServer other = new VirtualServer();
+		other.SendPacket(new LoginPacket { openId = "another account" });
+		other.SendPacket(new GetInviteRewardPacket { inviteCode = myCode });
+
+		Send<GetInviteInfoPacketRes>(cb => homepageService.GetInviteInfo(cb));
+		Assert.Equal(1, homepageService.InvitedCount);
+		Assert.True(homepageService.IsInviteCodeRewardCanReceive());
+		InviteAchievedReward goal = homepageService.InviteCountAchievedRewardList.First(x => x.index == 1);
+		int diamonds = TeldatiaModuleManager.dataModule.playerService.ECoin;
+
+		Assert.Equal(0, Send<GetInviteAchievedRewardPacketRes>(cb => homepageService.GetInvitedCountReward(goal, cb)).errorCode);
+		Assert.Equal(diamonds + goal.rewards[0].amount, TeldatiaModuleManager.dataModule.playerService.ECoin);
+		Assert.NotEqual(0, Send<GetInviteAchievedRewardPacketRes>(cb => homepageService.GetInvitedCountReward(goal, cb)).errorCode);
+		Assert.Equal(diamonds + goal.rewards[0].amount, TeldatiaModuleManager.dataModule.playerService.ECoin);
 	}
 }

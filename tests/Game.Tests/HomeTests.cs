@@ -61,4 +61,25 @@ public class HomeTests
 		Assert.Null(again.rewardItem);
 		Assert.Equal(bagAmount, dataModule.bagService.items.Sum(x => x.amount));
 	}
+
+	// The bulletin button of the account view asks the server for the bulletin's page and opens it in the web
+	// window; the default marquee of the login and a marquee the server sends show their messages.
+	[Fact]
+	public void TheBulletinOpensItsPageAndTheMarqueesShowTheirMessages()
+	{
+		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
+		ViewManager.LoadView("AccountInfoView");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+		((AccountInfoView)ViewManager.Inst.CurrentView).OnBulletinClick();
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<placard>() != null && UnityEngine.Object.FindObjectOfType<placard>().gameObject.activeInHierarchy));
+
+		var marqueeModule = (MarqueeModule)TeldatiaModuleManager.marqueeModule;
+		string welcome = TeldatiaModuleManager.dataModule.LoadSourceData<MarqueeContextData>().First(x => x.key == 1).value;
+		Assert.Equal(welcome, marqueeModule.GetRandomMarquee().contentCompile());
+
+		int queued = marqueeModule.MessageCount();
+		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
+		server.SendMarqueePacket("-1,value_Maintenance");
+		Assert.True(game.RunUntil(() => marqueeModule.MessageCount() > queued));
+	}
 }
