@@ -195,7 +195,8 @@ public partial class VirtualServer : INetwork
         tutorialProgress = PlayerPrefs.GetInt("tutorial_progress", 0);
         TutorialInitPacket tutorialInitPacket = new TutorialInitPacket
         {
-            progressId = tutorialProgress
+            progressId = tutorialProgress,
+            advancedId = PlayerPrefs.GetInt(TUTORIAL_ADVANCED_KEY, 0)
         };
 
         EquipmentInitPacket equipInitPacket = new EquipmentInitPacket();

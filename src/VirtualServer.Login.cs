@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 using Packet;
 
 /// <summary>
@@ -28,5 +29,27 @@ public partial class VirtualServer : INetwork
     {
         yield return null;
         AddPacket(new GetBattleHelperListPacketRes());
+    }
+
+    /// <summary>
+    /// CompleteBattleTutorialPacket.tutorialType of the advanced battle tutorial; the login's
+    /// TutorialInitPacket.advancedId is 0 until it is done (TutorialService offers it while 0),
+    /// then 1.
+    /// </summary>
+    private const int TUTORIAL_TYPE_ADVANCED = 1;
+    private const string TUTORIAL_ADVANCED_KEY = "tutorial_advanced";
+
+    /// <summary>
+    /// A battle tutorial played to its end; the server keeps the advanced one for the next login.
+    /// </summary>
+    IEnumerator OnCompleteBattleTutorialPacket(CompleteBattleTutorialPacket packet)
+    {
+        if (packet.tutorialType == TUTORIAL_TYPE_ADVANCED)
+        {
+            PlayerPrefs.SetInt(TUTORIAL_ADVANCED_KEY, 1);
+            PlayerPrefs.Save();
+        }
+        yield return null;
+        AddPacket(new CompleteBattleTutorialPacketRes { errorCode = 0 });
     }
 }

@@ -524,6 +524,10 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+                break;
         }
     }
     

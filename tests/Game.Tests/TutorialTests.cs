@@ -1,27 +1,74 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Tutorial progress: TutorialService.progress reports each new step to the server (SetTutorialProgressPacket),
-// which keeps it for the next login's TutorialInitPacket.
+// Tutorial: TutorialService.progress reports each new step to the server (SetTutorialProgressPacket), which keeps it
+// for the next login's TutorialInitPacket; the login's routing (LoginView.StartGamePlayRoutine) checks the progress
+// against the tutorial's mission lists, so a player who played them and the advanced battle tutorial goes home.
 [Collection("Game")]
 public class TutorialTests
 {
 	private readonly GameSession game;
+	private readonly ITutorialService tutorialService = TeldatiaModuleManager.dataModule.tutorialService;
 
 	public TutorialTests(GameSession game)
 	{
 		this.game = game;
+		Assert.True(game.LoggedIn);
 	}
 
 	[Fact]
 	public void ANewTutorialStepIsKeptByTheServerForTheNextLogin()
 	{
-		Assert.True(game.LoggedIn);
-		ITutorialService tutorialService = TeldatiaModuleManager.dataModule.tutorialService;
 		int step = tutorialService.progress + 1;
 
 		tutorialService.progress = step;
 
 		Assert.True(game.RunUntil(() => PlayerPrefs.GetInt("tutorial_progress", 0) == step), "the server did not keep the step");
+	}
+
+	// Wins a mission's battle as the team-adjust view and StageManager do.
+	private void Win(MissionData mission)
+	{
+		var missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
+		var battles = TeldatiaModuleManager.dataModule.battleService;
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		missions.ChangeViewToBattle(mission, new List<long>(), 0);
+		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
+		battles.mBattleResultType = 1;
+		new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
+		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
+		missions.MergeBattleResultPacketResReward(battles.mBattleResultPacketRes);
+	}
+
+	[Fact]
+	public void APlayerPastTheTutorialsMissionsAndAdvancedBattleGoesHome()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		// Not played yet, the tutorial's lists send a player past them back to the second story.
+		tutorialService.progress = 200;
+		tutorialService.CheckProgress();
+		Assert.True(tutorialService.isSecondStoryTutorial);
+
+		IPlayerService player = dataModule.playerService;
+		player.AP = 100;
+		foreach (long listId in new[] { 3000010001L, 3005010001L, 3000010002L })
+		{
+			foreach (MissionData mission in dataModule.LoadSourceData<MissionData>().Where(x => x.belong != null && x.belong.id == listId).OrderBy(x => x.progress))
+			{
+				Win(mission);
+			}
+		}
+		tutorialService.CheckAndSendBattleTutorial(1);
+		Assert.True(game.RunUntil(() => PlayerPrefs.GetInt("tutorial_advanced", 0) == 1));
+		dataModule.missionService.MissionProgressInit();
+		Assert.True(game.RunUntil(() => dataModule.missionService.IsMissionProgressInit));
+
+		tutorialService.progress = 200;
+		tutorialService.CheckProgress();
+		Assert.False(tutorialService.isAdvancedTutorial);
+		Assert.True(tutorialService.isHomepageLaunch);
 	}
 }
