@@ -565,6 +565,9 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetAllMailAttachmentPacket:
                 TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
                 break;
         }
     }
