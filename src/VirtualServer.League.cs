@@ -43,6 +43,12 @@ public partial class VirtualServer : INetwork
     private const int LEAGUE_VICE_PRESIDENT_MAX = 3;
 
     /// <summary>
+    /// Events in one page of the event log, and the events a league keeps.
+    /// </summary>
+    private const int LEAGUE_EVENT_PAGE_SIZE = 20;
+    private const int LEAGUE_EVENT_MAX = 100;
+
+    /// <summary>
     /// LeagueJoinAnswerPacket.answer values LeagueService sends.
     /// </summary>
     private const int LEAGUE_JOIN_ANSWER_REJECT = 0;
@@ -83,6 +89,10 @@ public partial class VirtualServer : INetwork
         /// </summary>
         [ProtoMember(16)] public bool feastFailed;
         [ProtoMember(17)] public List<int> feastEaters = new List<int>();
+        /// <summary>
+        /// What happened in the league, newest first.
+        /// </summary>
+        [ProtoMember(18)] public List<LeagueEventLog> events = new List<LeagueEventLog>();
     }
 
     /// <summary>
@@ -398,7 +408,9 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             WithdrawMyApplications();
             state.lastLeagueId = Math.Max(state.lastLeagueId, state.leagues.Select(x => x.id).DefaultIfEmpty(0).Max()) + 1;
-            state.leagues.Add(NewLeagueRecord(state.lastLeagueId, name, GetLowestLeagueLevel()));
+            LeagueRecord league = NewLeagueRecord(state.lastLeagueId, name, GetLowestLeagueLevel());
+            state.leagues.Add(league);
+            AddLeagueEvent(league, "{0} 建立了公會", TeldatiaModuleManager.dataModule.playerService.Nickname);
             SaveLeagueState();
         }
 
@@ -593,6 +605,7 @@ public partial class VirtualServer : INetwork
                 lastLoginTime = ServerNow,
                 leagueMemberClass = MemberClass.NORMAL
             });
+            AddLeagueEvent(league, "{0} 加入了公會", applicant.nickname);
             SaveLeagueState();
         }
 
@@ -812,6 +825,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = 0;
             league.members.Remove(me);
+            AddLeagueEvent(league, "{0} 離開了公會", me.nickname);
             // The tasks were drawn for this league.
             LeagueState.taskIds.Clear();
             SaveLeagueState();
@@ -946,6 +960,7 @@ public partial class VirtualServer : INetwork
             league.exp -= levelData.requireExp;
             league.lv += 1;
             OnLeagueLevelReached(league);
+            AddLeagueEvent(league, "公會升到 {0} 級", league.lv);
             SaveLeagueState();
         }
 
@@ -980,6 +995,69 @@ public partial class VirtualServer : INetwork
                 isLeader = GetMyMemberInfo(league).leagueMemberClass == MemberClass.PRESIDENT,
                 leaguePartnerId = president == null ? 0 : president.partnerId
             };
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+    #endregion
+
+    #region Event log and feast time
+    private static void AddLeagueEvent(LeagueRecord league, string format, params object[] args)
+    {
+        league.events.Insert(0, new LeagueEventLog { content = string.Format(format, args), time = ServerNow });
+        if (league.events.Count > LEAGUE_EVENT_MAX)
+        {
+            league.events.RemoveAt(league.events.Count - 1);
+        }
+    }
+
+    /// <summary>
+    /// One page of the league's events, newest first, from the nowCount-th.
+    /// </summary>
+    private IEnumerator OnLeagueGetEventLogPacket(LeagueGetEventLogPacket packet)
+    {
+        LeagueGetEventLogPacketRes resPacket = new LeagueGetEventLogPacketRes();
+        LeagueRecord league = GetMyLeague();
+        if (league == null)
+        {
+            resPacket.errorCode = (int)LeagueErrorCode.GetInfoNotJoin;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            resPacket.logs.AddRange(league.events.Skip(Math.Max(0, packet.nowCount)).Take(LEAGUE_EVENT_PAGE_SIZE).Select(x => CopyOf(x)));
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// An officer sets the hour (0 to 23; 0: none) at which the feast opens by itself each day.
+    /// </summary>
+    private IEnumerator OnLeagueSetFeastOpenTimePacket(LeagueSetFeastOpenTimePacket packet)
+    {
+        LeagueSetFeastOpenTimePacketRes resPacket = new LeagueSetFeastOpenTimePacketRes();
+        LeagueRecord league = GetMyLeague();
+        if (league == null)
+        {
+            resPacket.errorCode = (int)LeagueErrorCode.UserNotLeagueToOpenFeast;
+        }
+        else if (!IsLeagueOfficer(GetMyMemberInfo(league)))
+        {
+            resPacket.errorCode = (int)LeagueErrorCode.UserNotLeaderCantOpenFeast;
+        }
+        else if (packet.openHour < 0 || packet.openHour > 23)
+        {
+            resPacket.errorCode = (int)LeagueErrorCode.NotFeastOpenTime;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            league.feastOpenHour = packet.openHour;
+            AddLeagueEvent(league, "{0} 將宴會時間設為 {1} 點", GetMyMemberInfo(league).nickname, packet.openHour);
+            SaveLeagueState();
         }
 
         yield return new WaitForSeconds(0.1f);

@@ -84,6 +84,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             league.foundation -= (int)cost;
             league.researchs.Add(new LeagueResearch { researchType = packet.researchType, lv = 1, exp = 0 });
+            AddLeagueEvent(league, "{0} 開啟了研究 {1}", GetMyMemberInfo(league).nickname, datas.First(x => x.researchType == packet.researchType).projectName);
             SaveLeagueState();
         }
 
@@ -496,6 +497,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             league.feastFailed = false;
             OpenLeagueFeast(league, feast, now);
+            AddLeagueEvent(league, "{0} 開啟了{1}", GetMyMemberInfo(league).nickname, feast.feastName);
             SaveLeagueState();
         }
 

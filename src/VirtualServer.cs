@@ -538,6 +538,12 @@ public partial class VirtualServer : INetwork
             case PacketType.ChartsGetRankRewardPacket:
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
                 break;
+            case PacketType.LeagueSetFeastOpenTimePacket:
+                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+                break;
+            case PacketType.LeagueGetEventLogPacket:
+                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+                break;
         }
     }
     

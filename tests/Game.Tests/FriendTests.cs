@@ -164,4 +164,55 @@ public class FriendTests
 			Assert.Equal(0, Delete(friend));
 		}
 	}
+
+	// Job 19 through the friend screen's controllers (blank placeholders of the view's parts, as AssetModule gives
+	// them): another player's invitation and gift and the answer to this player's invite come as the broadcasts
+	// FriendService listens to; accepting, inviting, sending and taking a gift act on the friends the server keeps;
+	// a player's card is answered.
+	private T Open<T>() where T : UnityEngine.MonoBehaviour
+	{
+		UnityEngine.GameObject prefab = null;
+		TeldatiaThread.Start(TeldatiaModuleManager.assetModule.LoadAsset(typeof(T).Name, x => prefab = x));
+		Assert.True(game.RunUntil(() => prefab != null));
+		return UnityEngine.Object.Instantiate(prefab).GetComponent<T>();
+	}
+
+	[Fact]
+	public void TheFriendScreenListsTheFriendsTheServerKeeps()
+	{
+		IFriendService friendService = TeldatiaModuleManager.dataModule.friendService;
+		Server.ReceiveFriendInvitation(new Friend { id = 7201, name = "Asker", partnerId = -1 });
+		Assert.True(game.RunUntil(() => friendService.InviteMeFriends.Any(x => x.id == 7201)));
+		Open<FriendInvitationController>().SendConfirmInvitePacket(7201, true);
+		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7201) != null));
+		Assert.DoesNotContain(friendService.InviteMeFriends, x => x.id == 7201);
+
+		Server.friendPlayers.Add(new Friend { id = 7202, name = "Asked" });
+		Open<SearchFriendController>().SendInviteFriendPacket(new Friend { id = 7202, name = "Asked" });
+		Assert.True(game.RunUntil(() => friendService.CheckIsThisFriendInviting(7202)));
+		Assert.True(Server.AnswerFriendInvite(7202, true));
+		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7202) != null));
+		Assert.Contains(7202, FriendIds());
+
+		int sent = TeldatiaModuleManager.dataModule.playerService.SendGiftCount;
+		Open<FriendListController>().SendGiftToFriendPacket(7201);
+		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7201).isSend == 1));
+		Assert.Equal(sent + 1, TeldatiaModuleManager.dataModule.playerService.SendGiftCount);
+
+		int points = TeldatiaModuleManager.dataModule.playerService.FriendPoint;
+		Server.ReceiveGiftFromFriend(7201);
+		Assert.True(game.RunUntil(() => friendService.GiftFriendIDXs.Contains(7201)));
+		Open<ReceiveFriendGiftController>().SendReceiveFriendGiftPacket(7201);
+		Assert.True(game.RunUntil(() => !friendService.GiftFriendIDXs.Contains(7201)));
+		Assert.Equal(points + 10, TeldatiaModuleManager.dataModule.playerService.FriendPoint);
+
+		GetPlayerTeamInfoPacketRes card = Send<GetPlayerTeamInfoPacketRes>(cb => View.SendPacketToServer(new GetPlayerTeamInfoPacket { playerId = 7202 }, cb));
+		Assert.Equal("Asked", card.playerInfo.name);
+		Assert.Equal(2, card.playerInfo.status);
+
+		Server.DeletedByFriend(7202);
+		Server.DeletedByFriend(7201);
+		Assert.True(game.RunUntil(() => friendService.Friends.Count == 0));
+		Assert.Equal(-2, Delete(7201));
+	}
 }

@@ -99,4 +99,57 @@ public class LeagueTests
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
 		Assert.False(League.CanWorship());
 	}
+
+	// The feast hour an officer sets (LeagueFoodTimeWindow), a task done (LeagueMissionView) and the event log
+	// (LeagueEventView) that records them; an hour outside the day is refused.
+	[Fact]
+	public void TheFeastHourAndATaskAreKeptAndLogged()
+	{
+		GetInfo();
+		int? code = null;
+		League.SendFeastOpenToServer(24, c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		Assert.Equal((int)LeagueService.ErrorCodeNumber.NotFeastOpenTime, code);
+		code = null;
+		League.SendFeastOpenToServer(20, c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		Assert.Equal(0, code);
+		Assert.Equal(20, League.FeastStartTimeSetting);
+
+		System.Collections.Generic.List<long> tasks = null;
+		League.SendLeagueGetTaskListPacket(Packet.LeagueGetTaskListPacket.GetTaskType.NORMAL, (c, ids) => tasks = ids);
+		Assert.True(game.RunUntil(() => tasks != null));
+		Assert.Equal(3, tasks.Count);
+		int remain = League.getRemainTaskTimes;
+		code = null;
+		League.SendLeagueExecuteTaskPacket(tasks[0], (c, coin) => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		Assert.Equal(remain - 1, League.getRemainTaskTimes);
+
+		code = null;
+		League.GetEventList(0, c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		Assert.Contains(League.GetEventLogToShow, x => x.content.EndsWith("20 點"));
+	}
+
+	// A name or a description over its length limit (LEAGUE_NAME_/LEAGUE_DESCRIPTION_MAX_CHARACTER) is refused,
+	// one within it is taken.
+	[Fact]
+	public void ANameOrDescriptionOverItsLimitIsRefused()
+	{
+		GetInfo();
+		int? code = null;
+		League.CreateLeague(new string('n', (int)ParameterData.Find(ParameterEnum.LEAGUE_NAME_MAX_CHARACTER) + 1), c => code = c);
+		Assert.Equal((int)LeagueService.ErrorCodeNumber.CreateTooLong, code);
+
+		int max = (int)ParameterData.Find(ParameterEnum.LEAGUE_DESCRIPTION_MAX_CHARACTER);
+		code = null;
+		League.SendEditDescriptionPacket(new string('d', max + 1), c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		Assert.Equal((int)LeagueService.ErrorCodeNumber.LeagueDescriptionTooLong, code);
+		code = null;
+		League.SendEditDescriptionPacket(new string('d', max), c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		Assert.Equal(0, code);
+	}
 }
