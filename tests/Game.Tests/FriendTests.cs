@@ -165,16 +165,18 @@ public class FriendTests
 		}
 	}
 
-	// Job 19 through the friend screen's controllers (blank placeholders of the view's parts, as AssetModule gives
-	// them): another player's invitation and gift and the answer to this player's invite come as the broadcasts
-	// FriendService listens to; accepting, inviting, sending and taking a gift act on the friends the server keeps;
+	// Job 19 through the friend screen (FriendSystemUI, opened as the home page opens it): another player's
+	// invitation and gift and the answer to this player's invite come as the broadcasts FriendService listens to;
+	// accepting, inviting, sending and taking a gift act on the friends the server keeps, which the list shows;
 	// a player's card is answered.
 	private T Open<T>() where T : UnityEngine.MonoBehaviour
 	{
-		UnityEngine.GameObject prefab = null;
-		TeldatiaThread.Start(TeldatiaModuleManager.assetModule.LoadAsset(typeof(T).Name, x => prefab = x));
-		Assert.True(game.RunUntil(() => prefab != null));
-		return UnityEngine.Object.Instantiate(prefab).GetComponent<T>();
+		if (!(ViewManager.Inst.CurrentView is FriendSystemUIControl))
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToFriendSystem();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is FriendSystemUIControl, 1200));
+		}
+		return ViewManager.Inst.CurrentView.GetComponentInChildren<T>(true);
 	}
 
 	[Fact]
@@ -193,9 +195,12 @@ public class FriendTests
 		Assert.True(Server.AnswerFriendInvite(7202, true));
 		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7202) != null));
 		Assert.Contains(7202, FriendIds());
+		FriendListController list = Open<FriendListController>();
+		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFriendListClick();
+		Assert.Equal(new[] { 7201, 7202 }, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX).OrderBy(x => x));
 
 		int sent = TeldatiaModuleManager.dataModule.playerService.SendGiftCount;
-		Open<FriendListController>().SendGiftToFriendPacket(7201);
+		list.SendGiftToFriendPacket(7201);
 		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7201).isSend == 1));
 		Assert.Equal(sent + 1, TeldatiaModuleManager.dataModule.playerService.SendGiftCount);
 
