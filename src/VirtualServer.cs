@@ -568,6 +568,11 @@ public partial class VirtualServer : INetwork
             // account: tutorial, story, daily and activity missions, achievements
             case PacketType.CompleteBattleTutorialPacket:
                 TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+            case PacketType.LeagueSetFeastOpenTimePacket:
+                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+                break;
+            case PacketType.LeagueGetEventLogPacket:
+                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
                 break;
         }
     }
