@@ -1114,6 +1114,11 @@ public class TrialTowerService : ServiceBase, ITrialTowerService
             {
                 getRewardCallback(resPacket.errorCode);
             }
+            // An error reply leaves the floor as it was.
+            if (resPacket.errorCode != 0)
+            {
+                return;
+            }
             //如果是最高层的
             if (IsTopFloorNow())
             {

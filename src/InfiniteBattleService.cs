@@ -485,14 +485,14 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 	}
 
 	/// <summary>
-	/// A stage is cleared: the next stage starts.
+	/// A stage is cleared: the next stage starts. The server sends no reply, so nothing waits for one.
 	/// </summary>
 	public void SendBattleMidwayStartPacket()
 	{
 		InfiniteHalfBattlePacket packet = new InfiniteHalfBattlePacket();
 		packet.battleId = BattleId;
 		packet.round = currentRound;
-		TeldatiaModuleManager.networkModule.SendPacket(packet);
+		TeldatiaModuleManager.networkModule.SendPacket(packet, false);
 		infiniteStageData = nextInfiniteStageData;
 	}
 

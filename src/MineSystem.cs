@@ -17,8 +17,7 @@ public class MineSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Only read here; nothing in this class assigns it, so every static call is a no-op until it
-    /// is set.
+    /// The mine screen that woke last; every static call is a no-op until one has.
     /// </summary>
     private static MineSystem inst;
 
@@ -41,6 +40,11 @@ public class MineSystem : MonoBehaviour
     private GameObject mineDiaryButton;
 
     private MineSystem.MinePage minePage;
+
+    private void Awake()
+    {
+        MineSystem.inst = this;
+    }
 
     public static MineSystem.MinePage GetMinePage()
     {

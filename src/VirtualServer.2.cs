@@ -13,11 +13,11 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Per-run tower state: the current floor, per-floor enemy HP and each partner's carried-over
-    /// HP. floorId starts at 8, so a floor entry with that id must exist before a battle ends.
+    /// HP. A new tower starts at floor 1.
     /// </summary>
     public class TrialTowerInfo
     {
-        public int floorId = 8;
+        public int floorId = 1;
         public List<TrialTowerFloorInfo> floorInfoList = new List<TrialTowerFloorInfo>();
         public List<PartnerHP> PartnerHpList = new List<PartnerHP>();
 
@@ -79,6 +79,7 @@ public partial class VirtualServer : INetwork
         bagInitPacket.items.Add(new Pack { id = 109, itemId = 1701001055, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 110, itemId = 1701001056, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 111, itemId = ItemId.PURIFY, amount = 10 });
+        bagInitPacket.items.Add(new Pack { id = 195, itemId = ItemId.INFINITE_TICKET, amount = 5 });
         bagInitPacket.items.Add(new Pack { id = 112, itemId = 1704000001, amount = 3 });
 
         PartnerInitPacket partnerInitPacket = new PartnerInitPacket();

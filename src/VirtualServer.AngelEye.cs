@@ -330,6 +330,13 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeStartPacket(AngelEyeStartPacket packet)
     {
+        AngelEyeStartPacketRes resPacket = StartAngelEyeGrid(packet);
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    private AngelEyeStartPacketRes StartAngelEyeGrid(AngelEyeStartPacket packet)
+    {
         LoadAngelEye();
         AngelEyeStartPacketRes resPacket = new AngelEyeStartPacketRes();
         var dataModule = TeldatiaModuleManager.dataModule;
@@ -376,14 +383,20 @@ public partial class VirtualServer : INetwork
             };
         }
         SaveAngelEye();
-        yield return new WaitForSeconds(0.1f);
-        AddPacket(resPacket);
+        return resPacket;
     }
 
     /// <summary>
     /// A cleansing whose time is up reveals what the tile hides.
     /// </summary>
     private IEnumerator OnAngelEyeFinishPacket(AngelEyeFinishPacket packet)
+    {
+        AngelEyeFinishPacketRes resPacket = FinishAngelEyeGrid(packet);
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    private AngelEyeFinishPacketRes FinishAngelEyeGrid(AngelEyeFinishPacket packet)
     {
         LoadAngelEye();
         AngelEyeFinishPacketRes resPacket = new AngelEyeFinishPacketRes();
@@ -404,8 +417,7 @@ public partial class VirtualServer : INetwork
             resPacket.gridData = CopyOf(revealed);
         }
         SaveAngelEye();
-        yield return new WaitForSeconds(0.1f);
-        AddPacket(resPacket);
+        return resPacket;
     }
 
     /// <summary>
@@ -479,6 +491,13 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private IEnumerator OnAngelEyeGetRewardPacket(AngelEyeGetRewardPacket packet)
     {
+        AngelEyeGetRewardPacketRes resPacket = GetAngelEyeGridReward(packet);
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    private AngelEyeGetRewardPacketRes GetAngelEyeGridReward(AngelEyeGetRewardPacket packet)
+    {
         LoadAngelEye();
         AngelEyeGetRewardPacketRes resPacket = new AngelEyeGetRewardPacketRes();
         AngelEyeGrid grid = GetAngelEyeGridAt(packet.index);
@@ -508,6 +527,51 @@ public partial class VirtualServer : INetwork
             resPacket.gridDatas = CopyOf(grid);
         }
         SaveAngelEye();
+        return resPacket;
+    }
+
+    /// <summary>
+    /// One touch sends the idle partners to free tiles, one a tile, in the order asked; the first
+    /// start refused ends the batch with its error.
+    /// </summary>
+    private IEnumerator OnAngelEyeOneTouchStartPacket(AngelEyeOneTouchStartPacket packet)
+    {
+        AngelEyeOneTouchStartPacketRes resPacket = new AngelEyeOneTouchStartPacketRes();
+        foreach (AngelEyeStartPacket start in packet.packets)
+        {
+            AngelEyeStartPacketRes res = StartAngelEyeGrid(start);
+            if (res.errorCode < 0)
+            {
+                resPacket.errorCode = res.errorCode;
+                break;
+            }
+            resPacket.packets.Add(res);
+        }
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// One touch ends the cleansings whose time is up and takes at once what needs no more: gifts,
+    /// empty tiles and gold chests (mines dig on, monsters wait for their fight).
+    /// </summary>
+    private IEnumerator OnAngelEyeOneTouchFinishAndGetRewardPacket(AngelEyeOneTouchFinishAndGetRewardPacket packet)
+    {
+        AngelEyeOneTouchFinishAndGetRewardPacketRes resPacket = new AngelEyeOneTouchFinishAndGetRewardPacketRes();
+        foreach (AngelEyeFinishPacket finish in packet.packets)
+        {
+            AngelEyeFinishPacketRes res = FinishAngelEyeGrid(finish);
+            if (res.errorCode < 0)
+            {
+                continue;
+            }
+            resPacket.finishPackets.Add(res);
+            AngelEyeGetRewardPacketRes reward = GetAngelEyeGridReward(new AngelEyeGetRewardPacket { index = finish.index });
+            if (reward.errorCode >= 0)
+            {
+                resPacket.rewardPackets.Add(reward);
+            }
+        }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }

@@ -524,6 +524,37 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
+            case PacketType.AngelEyeOneTouchStartPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
+                break;
+            case PacketType.AngelEyeOneTouchFinishAndGetRewardPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchFinishAndGetRewardPacket(packet as Packet.AngelEyeOneTouchFinishAndGetRewardPacket));
+                break;
+            case PacketType.AngelEyeGetGuarderInfoPacket:
+                TeldatiaThread.Start(OnAngelEyeGetGuarderInfoPacket(packet as Packet.AngelEyeGetGuarderInfoPacket));
+                break;
+            case PacketType.AngelEyeSetGuarderPacket:
+                TeldatiaThread.Start(OnAngelEyeSetGuarderPacket(packet as Packet.AngelEyeSetGuarderPacket));
+                break;
+            case PacketType.AngelEyeRobGetMinePacket:
+                TeldatiaThread.Start(OnAngelEyeRobGetMinePacket(packet as Packet.AngelEyeRobGetMinePacket));
+                break;
+            case PacketType.AngelEyeGetRobMineGuarderHpPacket:
+                TeldatiaThread.Start(OnAngelEyeGetRobMineGuarderHpPacket(packet as Packet.AngelEyeGetRobMineGuarderHpPacket));
+                break;
+            case PacketType.AngelEyeExploreMinePacket:
+                TeldatiaThread.Start(OnAngelEyeExploreMinePacket(packet as Packet.AngelEyeExploreMinePacket));
+                break;
+            case PacketType.AngelEyeRobMineFreeBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineFreeBattlePacket(packet as Packet.AngelEyeRobMineFreeBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattlePacket(packet as Packet.AngelEyeRobMineBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattleResultPacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattleResultPacket(packet as Packet.AngelEyeRobMineBattleResultPacket));
+                break;
         }
     }
     

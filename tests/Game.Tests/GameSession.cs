@@ -30,6 +30,15 @@ public class GameSession
 	{
 		return EngineLoop.RunUntil(condition, maxFrames);
 	}
+
+	/// <summary>Sends a request whose reply hands a code to the callback, and runs frames until it came.</summary>
+	public int Call(System.Action<System.Action<int>> send)
+	{
+		int? code = null;
+		send(c => code = c);
+		Xunit.Assert.True(RunUntil(() => code != null));
+		return code.Value;
+	}
 }
 
 [CollectionDefinition("Game")]

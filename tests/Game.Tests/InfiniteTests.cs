@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 25, Infinite battle tickets: InfiniteView's season info (InfiniteBattleService.GetInitInfo) and the
-// ticket purchase BuyCoin offers (BuyItemService.CheckBuyInfiniteTicketRule, BuyInfiniteTicketByIndex), as
-// many times a day as the VIP level allows, through NetworkModule to VirtualServer and back.
+// Job 25, Infinite battle: InfiniteView's season info (InfiniteBattleService.GetInitInfo), a run (its start, the
+// stages' points, the next stage that waits for no reply, its end with the cards), a raid on the week's record, a
+// purify on the bingo board, and the ticket purchase BuyCoin offers (BuyItemService.CheckBuyInfiniteTicketRule,
+// BuyInfiniteTicketByIndex), as many times a day as the VIP level allows, through NetworkModule to VirtualServer.
 [Collection("Game")]
 public class InfiniteTests
 {
@@ -58,5 +61,42 @@ public class InfiniteTests
 		Assert.Equal(CountMax, Buy());
 		Assert.Equal(ticketsBefore, Amount(ticket));
 		Assert.Equal(diamondsBefore, Amount(diamond));
+	}
+
+	[Fact]
+	public void ASeasonRunIsRecordedRaidedAndTheBoardPurified()
+	{
+		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
+		var network = (NetworkModule)TeldatiaModuleManager.networkModule;
+		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+		Assert.True(infinite.IsOpening());
+
+		infinite.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		Assert.Equal(0, game.Call(cb => infinite.SendBattleStartPacket(null, cb)));
+		infinite.SetCurrentRound(1);
+		Assert.Equal(0, game.Call(cb => infinite.SendBattleMidwayEndPacket(150, ok => cb(ok ? 0 : -1))));
+		// The next stage waits for no reply, so no timeout is left to disconnect.
+		int checkers = network.timeoutCheckerList.Count;
+		infinite.SendBattleMidwayStartPacket();
+		Assert.Equal(checkers, network.timeoutCheckerList.Count);
+		infinite.SetCurrentRound(2);
+		Assert.Equal(0, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
+		Assert.Equal(2, infinite.WeekRound);
+
+		// A raid replays the week's record for a ticket; a result for a battle that isn't running is refused.
+		int tickets = Amount(Constants.ItemId.INFINITE_TICKET);
+		Assert.Equal(0, game.Call(cb => infinite.StartInfiniteRaids(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+		Assert.Equal(tickets - 1, Amount(Constants.ItemId.INFINITE_TICKET));
+		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+
+		// A purify clears a cell of the board for a purify item and gives the board's drops; a board that isn't there is refused.
+		int purify = Amount(Constants.ItemId.PURIFY);
+		List<int> cells = null;
+		Assert.Equal(0, game.Call(cb => infinite.GetBingoReward(0, 1, (code, x) => { cells = x; cb(code); })));
+		Assert.Single(cells);
+		Assert.Equal(purify - 1, Amount(Constants.ItemId.PURIFY));
+		Assert.NotEmpty(infinite.newPurifyReward.packs);
+		Assert.Equal(-180007, game.Call(cb => infinite.GetBingoReward(5, 1, (code, x) => cb(code))));
 	}
 }

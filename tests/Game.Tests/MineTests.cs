@@ -1,11 +1,13 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Packet;
 using Xunit;
 
 // Job 27, Mine: the guard pane's mines (MineService.GetAllMineData), starting a dig (StartMining, as MineGuardObject
-// does) and taking its reward (GetMineReward) against VirtualServer.Mine: the dig's output lands in the bag once, a
-// digging mine can't be started again, and an unknown mine gives nothing.
+// does) and taking its reward once its time is up (GetMineReward); a friend set to guard a mine (MineGuarderInfoWindow's
+// list, SelectGuarder); exploring a rival's mine, beating its guarder in a robbing battle and robbing it freely
+// (MineExplorePane's StartExplore, StartRobBattle, RobBattleFinish, FreeRobBattle) against VirtualServer.Mine.
 [Collection("Game")]
 public class MineTests
 {
@@ -22,10 +24,9 @@ public class MineTests
 		get { return (MineService)TeldatiaModuleManager.dataModule.mineService; }
 	}
 
-	private static int Money()
+	private static int Amount(long itemId)
 	{
-		Pack pack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY);
-		return pack == null ? 0 : pack.amount;
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId).amount;
 	}
 
 	private void Run(IEnumerator routine)
@@ -41,37 +42,52 @@ public class MineTests
 		done();
 	}
 
+	/// <summary>
+	/// Runs the routine with the game's clock the given minutes ahead, then sets the clock back.
+	/// </summary>
+	private void RunLater(int minutes, IEnumerator routine)
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		long now = time.ConvertToServerTime(time.Now);
+		time.SetServerTime(now + minutes * 60000L);
+		try
+		{
+			Run(routine);
+		}
+		finally
+		{
+			time.SetServerTime(time.ConvertToServerTime(time.Now) - minutes * 60000L);
+		}
+	}
+
 	[Fact]
-	public void DiggingAMinePaysItsOutputOnce()
+	public void DiggingAMinePaysItsOutputOnceItsTimeIsUp()
 	{
 		Run(Service.GetAllMineData());
 		Mine mine = Service.GetMineListData().First(x => x.type == 0);
-		if (mine.finishTime > 0)
-		{
-			// Left digging by an earlier run: the dig has no length, so its reward is ready.
-			Run(Service.GetMineReward(mine.mineId, null));
-			Run(Service.GetAllMineData());
-		}
-
 		Run(Service.StartMining(mine.mineId));
 		Assert.True(Service.GetResponse());
 		Mine digging = Service.GetMine(mine.mineId);
-		Assert.True(digging.finishTime > 0);
 		Assert.True(digging.output > 0);
 
-		// A digging mine can't be started again.
+		// A digging mine can't be started again, nor its reward taken before its time.
 		Run(Service.StartMining(mine.mineId));
 		Assert.False(Service.GetResponse());
-
-		int before = Money();
-		Run(Service.GetMineReward(mine.mineId, null));
-		Assert.True(Service.GetResponse());
-		Assert.Equal(before + digging.output, Money());
-
-		// Taken once: the mine is idle again and a second claim pays nothing.
+		int before = Amount(Constants.ItemId.MONEY);
 		Run(Service.GetMineReward(mine.mineId, null));
 		Assert.False(Service.GetResponse());
-		Assert.Equal(before + digging.output, Money());
+
+		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) + 1;
+		RunLater(minutes, Service.GetMineReward(mine.mineId, null));
+		Assert.True(Service.GetResponse());
+		Assert.Equal(before + digging.output, Amount(Constants.ItemId.MONEY));
+
+		// Taken once: a second claim pays nothing, nor does an unknown mine.
+		RunLater(minutes, Service.GetMineReward(mine.mineId, null));
+		Assert.False(Service.GetResponse());
+		Run(Service.StartMining(999));
+		Assert.False(Service.GetResponse());
+		Assert.Equal(before + digging.output, Amount(Constants.ItemId.MONEY));
 
 		// The diary button's window gets its list.
 		Run(Service.GetDiaryData());
@@ -79,14 +95,51 @@ public class MineTests
 	}
 
 	[Fact]
-	public void AnUnknownMineGivesNothing()
+	public void AFriendGuardsAMineAndARivalsMineIsRobbedOnceItsGuarderIsBeaten()
 	{
+		// A player who invited this one becomes a friend, who may then guard a mine.
+		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
+		server.friendInvitations.Add(new Friend { id = 7301, name = "Guard", partnerId = TeldatiaModuleManager.dataModule.partnerService.partners.First().id });
+		ConfirmInvitePacketRes confirmed = null;
+		View.SendPacketToServer(new ConfirmInvitePacket { id = 7301, type = 1 }, (ConfirmInvitePacketRes res) => confirmed = res);
+		Assert.True(game.RunUntil(() => confirmed != null));
+
 		Run(Service.GetAllMineData());
-		int before = Money();
-		Run(Service.StartMining(999));
+		int mineId = Service.GetMineListData().First().mineId;
+		List<GuarderInfo> guarders = null;
+		Run(Service.GetGuarderInfoList(0, x => guarders = x));
+		Assert.Contains(guarders, x => x.id == 7301);
+		Run(Service.SelectGuarder(mineId, 0, 7301));
+		Assert.True(Service.GetResponse());
+		Assert.Equal("Guard", Service.GetMine(mineId).guarders.Single(x => x.locate == 0).name);
+		// Only a friend guards.
+		Run(Service.SelectGuarder(mineId, 1, 9999));
 		Assert.False(Service.GetResponse());
-		Run(Service.GetMineReward(999, null));
+
+		// The explore finds a rival's mine, guarded: no free robbery, and no battle result before a battle.
+		Run(Service.GetRobMineData());
+		Run(Service.StartExplore());
+		Assert.True(Service.GetResponse());
+		Mine rival = Service.GetRobMine();
+		Assert.False(Service.IsRobFree());
+		Run(Service.RobBattleFinish(new List<PartnerHP>(), new List<PartnerHP>()));
 		Assert.False(Service.GetResponse());
-		Assert.Equal(before, Money());
+
+		List<PartnerHP> guard = Service.GetRobGuarderHpList(0);
+		Run(Service.StartRobBattle(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToList(), new List<long>()));
+		Assert.True(Service.GetResponse());
+		Run(Service.RobBattleFinish(new List<PartnerHP>(), guard.Select(x => new PartnerHP { partnerId = x.partnerId, HP = -x.HP }).ToList()));
+		Assert.True(Service.GetResponse());
+
+		// The guarder beaten, the mine is robbed freely, once.
+		Run(Service.GetRobMineData());
+		Assert.True(Service.IsRobFree());
+		long loot = rival.type == 0 ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
+		int before = Amount(loot);
+		Run(Service.FreeRobBattle());
+		Assert.True(Service.GetResponse());
+		Assert.True(Amount(loot) > before);
+		Run(Service.GetRobMineData());
+		Assert.Null(Service.GetRobMine());
 	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 
 // Job 24, Trial tower: TrialTowerView's floor (TrialTowerService.GetTrialTowerInfo), the battle on it
 // (SendBattleStartPacket, then SendBattleEndPacket with the HP changes the battle view sets), the floor reward
-// and the climb to the next floor, through NetworkModule to VirtualServer and back.
+// (the tower mission's drops and silver) and the climb to the next floor, through NetworkModule to VirtualServer and back.
 [Collection("Battle")]
 public class TrialTowerTests
 {
@@ -21,14 +21,6 @@ public class TrialTowerTests
 		get { return (TrialTowerService)TeldatiaModuleManager.dataModule.trialService; }
 	}
 
-	private int Call(System.Action<System.Action<int>> send)
-	{
-		int? code = null;
-		send(c => code = c);
-		Assert.True(game.RunUntil(() => code != null));
-		return code.Value;
-	}
-
 	[Fact]
 	public void AFloorWonGivesItsRewardOnceAndOpensTheNextFloor()
 	{
@@ -39,15 +31,18 @@ public class TrialTowerTests
 		Tower.GetTrialTowerInfo(() => loaded = true);
 		Assert.True(game.RunUntil(() => loaded));
 		int floor = Tower.FloorNow;
-		Assert.True(floor < 10);
+		Assert.Equal(1, floor);
 
 		if (Tower.IsCanFightClick())
 		{
 			TrialTowerService.FloorEnemyInfo enemy = null;
 			Tower.GetLevelEnemyInfo(floor, x => enemy = x);
 			Assert.True(game.RunUntil(() => enemy != null));
+			// A reward asked for before the floor is passed is refused, and the floor stays as the battle adjust reads it.
+			Assert.Equal(-170002, game.Call(cb => Tower.GetBattleReward(cb)));
+			Assert.NotNull(Tower.EnemyEquips);
 			Tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-			Assert.Equal(0, Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
+			Assert.Equal(0, game.Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
 
 			// The battle view reports the fight as HP changes: every guard of the floor loses all of its HP.
 			Tower.SetupBattleEndAttackHp(new PartnerHP[0]);
@@ -56,9 +51,12 @@ public class TrialTowerTests
 			Assert.True(game.RunUntil(() => Tower.IsCanGetReward()));
 		}
 
-		Assert.Equal(0, Call(cb => Tower.GetBattleReward(cb)));
-		Assert.Equal(-170003, Call(cb => Tower.GetBattleReward(cb)));
-		Assert.Equal(0, Call(cb => Tower.SendGetRewardEndPacket(cb)));
+		Assert.Equal(0, game.Call(cb => Tower.GetBattleReward(cb)));
+		// The tower mission's drops once for each step of the floor's reward type, and its silver for each floor.
+		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100 * floor);
+		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == 1700000003 && x.amount == 10);
+		Assert.Equal(-170003, game.Call(cb => Tower.GetBattleReward(cb)));
+		Assert.Equal(0, game.Call(cb => Tower.SendGetRewardEndPacket(cb)));
 
 		Assert.Equal(floor + 1, Tower.FloorNow);
 		Assert.True(Tower.IsCanFightClick());
