@@ -1,9 +1,15 @@
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Packet;
+using Newtonsoft.Json.Linq;
 
+/// <summary>
+/// The album's books from the player's account: the chapters', letters' and characters' mission
+/// lists he has completed, and the details of a character whose partner he has.
+/// </summary>
 public class AlbumServer
 {
     private VirtualServer network;
@@ -51,58 +57,63 @@ public class AlbumServer
     }
 
 
+    /// <summary>
+    /// The ids of the mission lists whose every mission the player has done, as his mission
+    /// progress records it (a list on no node has no progress).
+    /// </summary>
+    private static IEnumerable<long> CompletedMissionLists(IEnumerable<MissionListData> lists)
+    {
+        return lists.Where(x => x != null && x.belong != null && x.missionGroup != null && x.missionGroup.Length > 0 && x.IsMissionComplete())
+            .Select(x => x.id).Distinct();
+    }
+
+    private static T[] Table<T>() where T : class, new()
+    {
+        return TeldatiaModuleManager.dataModule.LoadSourceData<T>() ?? new T[0];
+    }
+
     IEnumerator OnAlbumGetMasterMissionPacket(AlbumGetMasterMissionPacket req)
     {
-
-
         AlbumGetMasterMissionPacketRes res = new AlbumGetMasterMissionPacketRes();
-
-        // Fixed mission ids returned regardless of the request contents.
-        long[] nums = { 3000010001, 3000010002, 3000010003 };
-
-        res.missionListIds.AddRange(nums);
+        res.missionListIds.AddRange(CompletedMissionLists(Table<ChapterData>().Where(x => x.missionListGroup != null).SelectMany(x => x.missionListGroup)));
         AddPacket(res);
-
         yield break;
     }
+
     IEnumerator OnAlbumGetFettersMissionPacket(AlbumGetFettersMissionPacket req)
     {
-
         AlbumGetFettersMissionPacketRes res = new AlbumGetFettersMissionPacketRes();
-
-        long[] nums = { 3001010001, 3001010002 };
-
-        res.missionListIds.AddRange(nums);
+        res.missionListIds.AddRange(CompletedMissionLists(Table<FettersData>().Select(x => x.missionList)));
         AddPacket(res);
-
         yield break;
     }
+
     IEnumerator OnAlbumGetCharacterMissionPacket(AlbumGetCharacterMissionPacket req)
     {
-
         AlbumGetCharacterMissionPacketRes res = new AlbumGetCharacterMissionPacketRes();
-
-        long[] nums = { 3002010001, 3002010002 };
-
-        res.missionListIds.AddRange(nums);
+        res.missionListIds.AddRange(CompletedMissionLists(Table<CharacterData>().Select(x => x.missionList)));
         AddPacket(res);
-
         yield break;
     }
 
+    /// <summary>
+    /// One flag for each entry of the partner's details: all open once the player has the
+    /// partner, all closed before.
+    /// </summary>
     IEnumerator OnAlbumGetCharacterDetailPacket(AlbumGetCharacterDetailPacket req)
     {
         AlbumGetCharacterDetailPacketRes res = new AlbumGetCharacterDetailPacketRes();
-        // Zero is sent as the error code of this reply.
-        res.errorCode = 0;
-        // Twenty unlock flags, one per character slot, where 1 is set and 0 is unset; eight are
-        // set here.
-        int[] lists = new int[20]{
-                                          1, 1, 1,0, 0,
-                                          1, 1, 1,0, 0,
-                                          0, 1, 0,0, 0,
-                                          1, 0, 0,0, 1 };
-        res.partnerDetail.AddRange(lists);
+        CharacterData character = Table<CharacterData>().FirstOrDefault(x => x.partner != null && x.partner.id == req.partnerId);
+        if (character == null)
+        {
+            res.errorCode = -1;
+        }
+        else
+        {
+            int entries = string.IsNullOrEmpty(character.partner.infoDetail) ? 0 : JObject.Parse(character.partner.infoDetail).Count;
+            int flag = TeldatiaModuleManager.dataModule.partnerService.HasPartner(req.partnerId) ? 1 : 0;
+            res.partnerDetail.AddRange(Enumerable.Repeat(flag, entries));
+        }
         AddPacket(res);
         yield break;
     }
