@@ -350,17 +350,20 @@ public partial class VirtualServer : INetwork
         UseItemPacketRes resPacket = new UseItemPacketRes();
 
         var bagPackItem = TeldatiaModuleManager.dataModule.bagService.Find(packet.item.id);
+        int useAmount = Math.Max(1, packet.item.amount);
+        ItemData detail = bagPackItem == null ? null : bagPackItem.detail;
 
-        // A missing or empty stack is rejected with error -2 and nothing is added.
-        if (bagPackItem == null || bagPackItem.amount <= 0)
+        // A missing, empty or too small stack is rejected with error -2 and nothing is added; so
+        // is a chest without its key.
+        if (bagPackItem == null || bagPackItem.amount < useAmount
+            || (detail.effect == USE_ITEM_EFFECT_CHEST && detail.value2 != 0 && GetItemAmount(detail.value2) < useAmount))
         {
             resPacket.errorCode = -2;
         }
         else
         {
             resPacket.errorCode = 0;
-            // Only items of type 15 produce a reward, which is action points equal to the item's
-            // value; other types succeed with no items returned.
+            // Items of type 15 produce action points equal to the item's value.
             if (packet.item.detail.type == 15)
             {
                 var item = new Pack { itemId = ItemId.ACTION_POINT, amount = bagPackItem.detail.value };
@@ -383,10 +386,78 @@ public partial class VirtualServer : INetwork
                 resPacket.items = new Acquisition();
                 resPacket.items.packs.Add(item);
             }
+            else if (detail.effect >= USE_ITEM_EFFECT_FIRST && detail.effect <= USE_ITEM_EFFECT_LAST)
+            {
+                resPacket.items = UseItemContents(detail, useAmount);
+            }
         }
 
         yield return new UnityEngine.WaitForSeconds(1.0f);
         AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// The effects BagService.UseItemSuccess takes from the answer (10 to 23), among them the chest
+    /// (18), whose value2 names the key one chest takes, and the demand box (23).
+    /// </summary>
+    private const int USE_ITEM_EFFECT_FIRST = 10;
+    private const int USE_ITEM_EFFECT_CHEST = 18;
+    private const int USE_ITEM_EFFECT_DEMAND_BOX = 23;
+    private const int USE_ITEM_EFFECT_LAST = 23;
+
+    /// <summary>
+    /// What using an item of effects 10 to 23 gives: the ConsumableData rows of the group that is
+    /// the item's id, each times the amount used; equipment, treasures and holy treasures go as
+    /// such (a chest's contents), the rest as packs. BagService.UseItemSuccess leaves the used
+    /// items in the bag for every effect but the demand box's, so the answer takes them (and a
+    /// chest's keys) as negative packs.
+    /// </summary>
+    private Acquisition UseItemContents(ItemData detail, int useAmount)
+    {
+        var dataModule = TeldatiaModuleManager.dataModule;
+        Acquisition acquisition = new Acquisition();
+        Dictionary<long, int> packIds = new Dictionary<long, int>();
+        ConsumableData[] contents = (dataModule.LoadSourceData<ConsumableData>() ?? new ConsumableData[0])
+            .Where(x => x.group == detail.id && x.item != null).ToArray();
+        int holySid = dataModule.holyTreasureService.HolyTreasures.Count == 0 ? 0 : dataModule.holyTreasureService.HolyTreasures.Max(x => x.id);
+        int treasureSid = dataModule.treasureService.Treasures.Count == 0 ? 0 : dataModule.treasureService.Treasures.Max(x => x.id);
+        foreach (ConsumableData content in contents)
+        {
+            int amount = content.amount * useAmount;
+            switch (content.item.type)
+            {
+                case (int)Constants.ItemType.EQUIPMENT:
+                    for (int i = 0; i < amount; i++)
+                    {
+                        acquisition.equipments.Add(NewEquipment(content.item.id, acquisition.equipments));
+                    }
+                    break;
+                case (int)Constants.ItemType.TREASURE:
+                    for (int i = 0; i < amount; i++)
+                    {
+                        acquisition.treasures.Add(new Treasure { id = ++treasureSid, treasureId = content.item.id, starRank = Math.Max(1, content.item.rank) });
+                    }
+                    break;
+                case (int)Constants.ItemType.HOLY_TREASURE:
+                    for (int i = 0; i < amount; i++)
+                    {
+                        acquisition.holyTreasures.Add(new HolyTreasure { id = ++holySid, holyTreasureId = content.item.id });
+                    }
+                    break;
+                default:
+                    acquisition.packs.Add(NewPack(content.item.id, amount, packIds));
+                    break;
+            }
+        }
+        if (detail.effect != USE_ITEM_EFFECT_DEMAND_BOX)
+        {
+            acquisition.packs.Add(NewPack(detail.id, -useAmount, packIds));
+        }
+        if (detail.effect == USE_ITEM_EFFECT_CHEST && detail.value2 != 0)
+        {
+            acquisition.packs.Add(NewPack(detail.value2, -useAmount, packIds));
+        }
+        return acquisition;
     }
 
     /// <summary>

@@ -57,6 +57,7 @@ public partial class VirtualServer : INetwork
                 TeldatiaThread.Start(OnStarRankUpPacket(packet as Packet.StarRankUpPacket));
                 break;
             case PacketType.MixPacket:
+                TeldatiaThread.Start(OnMixPacket(packet as Packet.MixPacket));
                 break;
             case PacketType.ChangeTreasurePacket:
                 TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
@@ -523,6 +524,64 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
+                break;
+            // equip: summon, bonding, talents, forge, identify, evolve, gems, composite, decompose, treasures
+            case PacketType.SummonPartnerPacket:
+                TeldatiaThread.Start(OnSummonPartnerPacket(packet as Packet.SummonPartnerPacket));
+                break;
+            case PacketType.UpPartnerBondingPacket:
+                TeldatiaThread.Start(OnUpPartnerBondingPacket(packet as Packet.UpPartnerBondingPacket));
+                break;
+            case PacketType.UpgradeTalentNodePacket:
+                TeldatiaThread.Start(OnUpgradeTalentNodePacket(packet as Packet.UpgradeTalentNodePacket));
+                break;
+            case PacketType.UpgradeTalentNodeStarRankPacket:
+                TeldatiaThread.Start(OnUpgradeTalentNodeStarRankPacket(packet as Packet.UpgradeTalentNodeStarRankPacket));
+                break;
+            case PacketType.OneTouchOpenTalentNodePacket:
+                TeldatiaThread.Start(OnOneTouchOpenTalentNodePacket(packet as Packet.OneTouchOpenTalentNodePacket));
+                break;
+            case PacketType.OneTouchUpgradeTalentNodePacket:
+                TeldatiaThread.Start(OnOneTouchUpgradeTalentNodePacket(packet as Packet.OneTouchUpgradeTalentNodePacket));
+                break;
+            case PacketType.OneTouchUpgradeTalentNodeStarRankPacket:
+                TeldatiaThread.Start(OnOneTouchUpgradeTalentNodeStarRankPacket(packet as Packet.OneTouchUpgradeTalentNodeStarRankPacket));
+                break;
+            case PacketType.ForgeEquipmentPacket:
+                TeldatiaThread.Start(OnForgeEquipmentPacket(packet as Packet.ForgeEquipmentPacket));
+                break;
+            case PacketType.IdentifyEquipmentPacket:
+                TeldatiaThread.Start(OnIdentifyEquipmentPacket(packet as Packet.IdentifyEquipmentPacket));
+                break;
+            case PacketType.EquipmentEvolvePacket:
+                TeldatiaThread.Start(OnEquipmentEvolvePacket(packet as Packet.EquipmentEvolvePacket));
+                break;
+            case PacketType.PunchEquipmentPacket:
+                TeldatiaThread.Start(OnPunchEquipmentPacket(packet as Packet.PunchEquipmentPacket));
+                break;
+            case PacketType.InlaidGemPacket:
+                TeldatiaThread.Start(OnInlaidGemPacket(packet as Packet.InlaidGemPacket));
+                break;
+            case PacketType.RemoveGemPacket:
+                TeldatiaThread.Start(OnRemoveGemPacket(packet as Packet.RemoveGemPacket));
+                break;
+            case PacketType.MixEquipmentPacket:
+                TeldatiaThread.Start(OnMixEquipmentPacket(packet as Packet.MixEquipmentPacket));
+                break;
+            case PacketType.DecomposeEquipmentPacket:
+                TeldatiaThread.Start(OnDecomposeEquipmentPacket(packet as Packet.DecomposeEquipmentPacket));
+                break;
+            case PacketType.RefineTreasurePacket:
+                TeldatiaThread.Start(OnRefineTreasurePacket(packet as Packet.RefineTreasurePacket));
+                break;
+            case PacketType.ToggleRefineAttributeLockStatePacket:
+                TeldatiaThread.Start(OnToggleRefineAttributeLockStatePacket(packet as Packet.ToggleRefineAttributeLockStatePacket));
+                break;
+            case PacketType.MixTreasurePacket:
+                TeldatiaThread.Start(OnMixTreasurePacket(packet as Packet.MixTreasurePacket));
+                break;
+            case PacketType.ChangeHolyTreasurePacket:
+                TeldatiaThread.Start(OnChangeHolyTreasurePacket(packet as Packet.ChangeHolyTreasurePacket));
                 break;
         }
     }
