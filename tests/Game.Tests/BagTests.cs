@@ -29,7 +29,7 @@ public class BagTests
 	[Fact]
 	public void UsingAnApPotionTakesItAndGivesItsAp()
 	{
-		bag.AddItem(PotionItemId, 2);
+		GameSession.Give(PotionItemId, 2);
 		Pack potion = bag.FindByItemId(PotionItemId);
 		int potions = potion.amount;
 		int ap = TeldatiaModuleManager.dataModule.playerService.AP;
@@ -42,7 +42,7 @@ public class BagTests
 	[Fact]
 	public void AnItemNoLongerInTheBagIsRefusedAndChangesNothing()
 	{
-		bag.AddItem(PotionItemId, 1);
+		GameSession.Give(PotionItemId, 1);
 		Pack stale = bag.FindByItemId(PotionItemId).CopyNewPack();
 		bag.RemoveItemByItemId(PotionItemId, bag.FindByItemId(PotionItemId).amount);
 		int ap = TeldatiaModuleManager.dataModule.playerService.AP;
@@ -50,5 +50,39 @@ public class BagTests
 		Assert.Equal(-2, Use(stale).errorCode);
 		Assert.Equal(0, bag.FindByItemId(PotionItemId).amount);
 		Assert.Equal(ap, TeldatiaModuleManager.dataModule.playerService.AP);
+	}
+
+	private const long ChestItemId = 1701001010;
+	private const long DiamondBagItemId = 1701001012;
+
+	// Job 12: a chest (effect 18) gives its contents (money, a holy treasure, treasure slices) and is used up, a bag of
+	// diamonds (effect 10) gives its diamonds; using more chests than held is refused and gives nothing.
+	[Fact]
+	public void AChestGivesItsContentsAndABagItsDiamondsAndTwoChestsOfOneAreRefused()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		GameSession.Give(ChestItemId, 1);
+		GameSession.Give(DiamondBagItemId, 1);
+		long money = dataModule.playerService.Money;
+		int diamonds = bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
+		int holyTreasures = dataModule.holyTreasureService.HolyTreasures.Count;
+		int slices = bag.FindByItemId(1711001001).amount;
+
+		BagManager manager = BagManager.Instance ?? new GameObject("BagWindow").AddComponent<BagManager>();
+		UseItemPacketRes refused = null;
+		manager.UseItem(bag.FindByItemId(ChestItemId), r => refused = r, 2);
+		Assert.True(game.RunUntil(() => refused != null));
+		Assert.Equal(-2, refused.errorCode);
+		Assert.Equal(1, bag.FindByItemId(ChestItemId).amount);
+
+		Assert.Equal(0, Use(bag.FindByItemId(ChestItemId)).errorCode);
+		Assert.Equal(0, bag.FindByItemId(ChestItemId).amount);
+		Assert.Equal(money + 1000, dataModule.playerService.Money);
+		Assert.Equal(holyTreasures + 1, dataModule.holyTreasureService.HolyTreasures.Count);
+		Assert.Equal(slices + 10, bag.FindByItemId(1711001001).amount);
+
+		Assert.Equal(0, Use(bag.FindByItemId(DiamondBagItemId)).errorCode);
+		Assert.Equal(0, bag.FindByItemId(DiamondBagItemId).amount);
+		Assert.Equal(diamonds + 100, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
 	}
 }

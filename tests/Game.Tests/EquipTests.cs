@@ -55,4 +55,34 @@ public class EquipTests
 		Assert.Equal(-200504, Change(partners[3], 3).errorCode);
 		Assert.Equal(-200502, Change(partners[4], 999).errorCode);
 	}
+
+	private T Send<T>(object packet) where T : class
+	{
+		T res = null;
+		View.SendPacketToServer<T>(packet, r => res = r, false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
+		return res;
+	}
+
+	// Job 8: EquipForgeWindow forges the next level (1: it took, at the row's full rate), EquipEvolveWindow raises the star
+	// with the evolve crystals and money held; PartnerEquipIdentifyWindow without an identification ticket is refused,
+	// and none of them takes anything itself: each window takes its costs once the answer is OK.
+	[Fact]
+	public void ForgingAndEvolvingAreAnsweredAndIdentifyingWithoutATicketIsRefused()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		long money = dataModule.playerService.Money;
+		int crystals = dataModule.bagService.FindByItemId(1702001001).amount;
+
+		Assert.Equal(1, Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
+		Assert.Equal(0, Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
+		IdentifyEquipmentPacketRes identify = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket { equipmentSid = 2 });
+
+		Assert.Equal(-201303, identify.errorCode);
+		Assert.Null(identify.equipment);
+		Assert.Equal(0, dataModule.equipService.GetMyEquipment(2).isIdentify);
+		Assert.Equal(money, dataModule.playerService.Money);
+		Assert.Equal(crystals, dataModule.bagService.FindByItemId(1702001001).amount);
+	}
 }

@@ -33,6 +33,17 @@ public class GameSession
 		EngineLoop.RunFrames(30);
 	}
 
+	/// <summary>
+	/// Puts items in the bag as the server grants them: on the stack of the item, or on a stack of its own (the bag's
+	/// AddItem(itemId, amount) gives a new item the pack id -1, which a second new item would then share).
+	/// </summary>
+	public static void Give(long itemId, int amount)
+	{
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		Packet.Pack held = bag.FindByItemId(itemId);
+		bag.AddItem(new Packet.Pack { id = held.id != -1 ? held.id : bag.GetCurrentMaxIdx() + 1, itemId = itemId, amount = amount }, false);
+	}
+
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>
 	public bool RunUntil(System.Func<bool> condition, int maxFrames = 600)
 	{

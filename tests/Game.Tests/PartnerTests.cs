@@ -76,4 +76,52 @@ public class PartnerTests
 		Assert.Equal(-100301, StarRankUp(tooFew.id).errorCode);
 		Assert.Equal(-100302, StarRankUp(noSlice.id).errorCode);
 	}
+
+	private const long SummonedPartnerId = 2101001001;
+	private const long SummonSliceItemId = 1708001001;
+
+	private static int Amount(long itemId)
+	{
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId).amount;
+	}
+
+	private PartnerSystem OpenPartnerSystem()
+	{
+		if (!(ViewManager.Inst.CurrentView is PartnerSystem))
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystem();
+		}
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is PartnerSystem, 1200));
+		return (PartnerSystem)ViewManager.Inst.CurrentView;
+	}
+
+	// Job 6: the partner list summons a partner the player lacks from its slices (PartnerListUIControl.OpenPartnerSelected);
+	// a too short stack is refused and keeps its slices; a bonding whose partners the player has is raised.
+	[Fact]
+	public void SummoningFromSlicesAndRaisingABondingAreAnsweredAndAShortStackIsRefused()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		IPartnerService partnerService = dataModule.partnerService;
+		PartnerSystem system = OpenPartnerSystem();
+		PartnerListUIControl list = system.GetComponentInChildren<PartnerListUIControl>(true);
+
+		GameSession.Give(SummonSliceItemId, 5);
+		SummonPartnerPacketRes refused = null;
+		View.SendPacketToServer<SummonPartnerPacketRes>(new SummonPartnerPacket { partnerId = SummonedPartnerId }, r => refused = r, false);
+		Assert.True(game.RunUntil(() => refused != null));
+		Assert.Equal(-100502, refused.errorCode);
+		Assert.Equal(5, Amount(SummonSliceItemId));
+
+		GameSession.Give(SummonSliceItemId, 5);
+		list.OpenPartnerSelected(SummonedPartnerId);
+		Assert.True(game.RunUntil(() => partnerService.GetMyPartnerByID(SummonedPartnerId) != null));
+		Assert.Equal(0, Amount(SummonSliceItemId));
+
+		// SinglePartnerBondingInfoUI sends the bonding it shows and takes its money once the answer is OK.
+		UpPartnerBondingPacketRes bonding = null;
+		View.SendPacketToServer<UpPartnerBondingPacketRes>(new UpPartnerBondingPacket { partnerId = 2101000001, bondingId = 1001 }, r => bonding = r, false);
+		Assert.True(game.RunUntil(() => bonding != null));
+		Assert.Equal(0, bonding.errorCode);
+	}
 }

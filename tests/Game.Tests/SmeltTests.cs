@@ -1,3 +1,4 @@
+using System.Linq;
 using Packet;
 using UnityEngine;
 using Xunit;
@@ -62,5 +63,44 @@ public class SmeltTests
 		Assert.Equal(next, Amount(NEXT_GEM));
 
 		if (held > 2) bag.AddItem(GEM, held - 2);
+	}
+
+	private const long EXP_BOOK = 1701000010;
+	private const long BIG_EXP_BOOK = 1701000011;
+
+	// Job 11: CompositeItemWindow makes an EXP item from its recipe (three books and 100 money) and adds what the answer
+	// gives; decomposing an unworn piece gives its slices, and a piece the player does not have is refused.
+	[Fact]
+	public void MixingAnExpItemAndDecomposingEquipmentAreAnsweredAndAnUnknownPieceIsRefused()
+	{
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		int books = Amount(EXP_BOOK);
+		int big = Amount(BIG_EXP_BOOK);
+		long money = TeldatiaModuleManager.dataModule.playerService.Money;
+		CompositeItemWindow window = Placeholder.Create("CompositeItemWindow").GetComponent<CompositeItemWindow>();
+		bool done = false;
+
+		window.OpenByScene(bag.GetItemDataById(BIG_EXP_BOOK), ids => done = true);
+		window.OnCompositeClick();
+
+		Assert.True(game.RunUntil(() => done));
+		Assert.Equal(books - 3, Amount(EXP_BOOK));
+		Assert.Equal(big + 1, Amount(BIG_EXP_BOOK));
+		Assert.Equal(money - 100, TeldatiaModuleManager.dataModule.playerService.Money);
+
+		DecomposeEquipmentPacketRes decomposed = Decompose(6);
+		Assert.Equal(0, decomposed.errorCode);
+		Assert.Equal(5, decomposed.items.packs.Single(x => x.itemId == 1709001001).amount);
+		Assert.Equal(-201501, Decompose(999).errorCode);
+	}
+
+	private DecomposeEquipmentPacketRes Decompose(int equipmentSid)
+	{
+		DecomposeEquipmentPacket packet = new DecomposeEquipmentPacket();
+		packet.equipmentSid.Add(equipmentSid);
+		DecomposeEquipmentPacketRes res = null;
+		View.SendPacketToServer<DecomposeEquipmentPacketRes>(packet, r => res = r, false);
+		Assert.True(game.RunUntil(() => res != null));
+		return res;
 	}
 }

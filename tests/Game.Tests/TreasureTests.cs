@@ -31,6 +31,46 @@ public class TreasureTests
 		dataModule.treasureService.AddNewTreasure(new Treasure { id = 900001, treasureId = 1, starRank = 1 });
 
 		Assert.Equal(ErrorCode.Success, Change(partner, 900001).errorCode);
-		Assert.Equal(ErrorCode.Partner_NoHaveTreasureSId, Change(partner, 900002).errorCode);
+		Assert.Equal(ErrorCode.Partner_NoHaveTreasureSId, Change(partner, 999999).errorCode);
+	}
+
+	private const long TreasureId = 1710001001;
+	private const long TreasureSliceId = 1710001001 + 1000000;
+
+	private T Send<T>(object packet) where T : class
+	{
+		T res = null;
+		View.SendPacketToServer<T>(packet, r => res = r, false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
+		return res;
+	}
+
+	// Job 10: TreasureCompositeUI combines a treasure from its ten slices (the window takes them and adds the treasure the
+	// answer carries), TreasureRefineWindow refines its attributes for two slices, and a refine without the slices is
+	// refused; HolyTreasureSystem gives a partner a holy treasure the player owns.
+	[Fact]
+	public void CombiningAndRefiningATreasureAreAnsweredAndARefineWithoutSlicesIsRefused()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		IBagService bag = dataModule.bagService;
+		GameSession.Give(TreasureSliceId, 10);
+
+		MixTreasurePacketRes mixed = Send<MixTreasurePacketRes>(new MixTreasurePacket { treasureId = TreasureId });
+		Assert.Equal(0, mixed.errorCode);
+		Assert.Equal(TreasureId, mixed.treasure.treasureId);
+		Assert.Equal(2, mixed.treasure.treasureAbilities.Count);
+		bag.RemoveItemByItemId(TreasureSliceId, 10);
+		dataModule.treasureService.AddNewTreasure(mixed.treasure);
+
+		Assert.Equal(-270503, Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = mixed.treasure.id }).errorCode);
+		GameSession.Give(TreasureSliceId, 2);
+		RefineTreasurePacketRes refined = Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = mixed.treasure.id });
+		Assert.Equal(0, refined.errorCode);
+		Assert.All(refined.abilities, x => Assert.Contains(x.abilityType, new[] { 1, 9 }));
+		Assert.Equal(2, bag.FindByItemId(TreasureSliceId).amount);
+
+		dataModule.holyTreasureService.AddNewHolyTreasure(new HolyTreasure { id = 900001, holyTreasureId = 1712001001 });
+		Assert.Equal(0, Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = 2101000001, holyTreasureSid = 900001 }).errorCode);
 	}
 }
