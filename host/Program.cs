@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
-// Does Unity's part of starting the game and no more: the game scene holds one object with the GameManager script;
-// the engine stand-in then runs frames, and what the game logs is printed.
+// Does Unity's part of starting the game and no more: it starts the game's web hosts' stand-in (stubs/WebServices),
+// registers the scenes' builder (Scenes), loads the build's first scene, the splash, runs the engine stand-in's frames
+// and prints what the game logs, then the scene and the view it ends on.
 //   dotnet run --project host [--virtual-server] [frames]
 // --virtual-server plays against the in-process VirtualServer (Config.useVirtualServer) instead of the network.
 public static class Program
@@ -17,35 +19,40 @@ public static class Program
 			else
 				frames = int.Parse(arg);
 		}
-		CreateScene();
+		Start();
 		EngineLoop.RunFrames(frames);
 		View view = ViewManager.Inst == null ? null : ViewManager.Inst.CurrentView;
+		Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
 		Console.WriteLine("Current view: " + (view == null ? "none" : view.GetType().Name));
 		return 0;
 	}
 
+	/// <summary>Starts the web hosts' stand-in and the first scene, the splash (it loads at the next frame).</summary>
+	public static void Start()
+	{
+		WebServices.Start();
+		Scenes.Register();
+		SceneManager.LoadScene(0);
+	}
+
 	/// <summary>
-	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child), the Main Camera, the module
+	/// The game scene's objects: the NGUI "UI Root" (UIRoot and ViewManager, with its UICamera child), the Main Camera, CameraBack, the module
 	/// manager's touch input module and the GameManager object, which starts the game.
 	/// </summary>
 	public static GameManager CreateScene()
 	{
-		GameObject uiRoot = new GameObject("UI Root");
-		uiRoot.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.parent = uiRoot.transform;
-		camera.AddComponent<Camera>();
-		camera.AddComponent<UICamera>();
+		GameObject uiRoot = Scenes.UiRoot();
 		uiRoot.AddComponent<ViewManager>();
 		GameObject mainCamera = new GameObject("Main Camera");
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>();
 		// Kept across the empty scene ViewManager loads between views, as the UI Root is; FrontView.Open reads Camera.main.
 		UnityEngine.Object.DontDestroyOnLoad(mainCamera);
-		// What the logo scene, which the host does not run, leaves kept for the game: the tracking SDK's object.
-		GameObject tracking = new GameObject("TrackingSdkManager");
-		tracking.AddComponent<TrackingSdkManager>();
-		UnityEngine.Object.DontDestroyOnLoad(tracking);
+		// The camera behind the views, which LoginView's Live2D character and the views' 3D models are shown with.
+		GameObject cameraBack = new GameObject("CameraBack");
+		cameraBack.AddComponent<Camera>();
+		cameraBack.AddComponent<CameraBack>();
+		UnityEngine.Object.DontDestroyOnLoad(cameraBack);
 		// The module manager's root, with the touch input module and its FingerGestures components, which
 		// TeldatiaModuleManager.AddModule adopts by name and FingerGesturesModule.Start looks up on its own object.
 		GameObject fingerGestures = new GameObject("FingerGesturesModule");

@@ -286,8 +286,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
         return go;
     }
 
-    /// <summary>Gives each serialized GameObject/component field a blank child, and each array or list an empty one.</summary>
-    private static void FillFields(Component component, int depth)
+    /// <summary>Gives each serialized GameObject/component field a blank child, each text asset a blank one, and each array or list an empty one.</summary>
+    public static void FillFields(Component component, int depth)
     {
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
@@ -309,6 +309,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
                     field.SetValue(component, Activator.CreateInstance(fieldType));
+                }
+                else if (fieldType == typeof(TextAsset))
+                {
+                    // A file the prefab holds (a Live2D model, motion or physics) is blank too.
+                    field.SetValue(component, new TextAsset());
                 }
                 else if (depth < 2 && (fieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)))
                 {

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: Resources. Text assets are read from files under the Resources folder of the
 // running program (or the folder named by the environment variable UNITY_RESOURCES_PATH): Load("a/b") finds
-// a/b.txt, a/b.bytes, a/b.json, a/b.xml, a/b.csv or a/b. Any other asset can't be found here and is null, as in Unity.
+// a/b.txt, a/b.bytes, a/b.json, a/b.xml, a/b.csv or a/b. Any other asset (a prefab) is what the host's Resources.prefabs
+// gives, else null.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,11 +48,14 @@ namespace UnityEngine
 			return Load(path, typeof(Object));
 		}
 
+		/// <summary>The assets that are not files (prefabs), by path and type, when the host gives them; else null.</summary>
+		public static Func<string, Type, Object> prefabs;
+
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (!systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 			{
-				return null;
+				return prefabs == null ? null : prefabs(path, systemTypeInstance);
 			}
 			string file = FindFile(path);
 			if (file == null)

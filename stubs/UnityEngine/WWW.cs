@@ -1,5 +1,7 @@
 // Stands in for the Unity engine: WWW and WWWForm. Requests really go out through HttpClient (GET, or POST with a
 // form or bytes); file:// URLs are read from disk. The coroutine that yields a WWW resumes when it is done.
+// A request for one of the code's example hosts (*.example) goes to the server that the environment variable
+// EXAMPLE_HOSTS_URL names, when it is set (ExampleHosts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -68,7 +70,7 @@ namespace UnityEngine
 					m_Bytes = File.ReadAllBytes(path);
 					return;
 				}
-				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, ExampleHosts.Map(url));
 				string contentType = null;
 				if (headers != null)
 				{
@@ -282,6 +284,24 @@ namespace UnityEngine
 				}
 				return Encoding.ASCII.GetBytes(sb.ToString());
 			}
+		}
+	}
+
+	/// <summary>
+	/// The setting that points the code's example hosts (https://name.example/path) at one local server: with the
+	/// environment variable EXAMPLE_HOSTS_URL set to its address, such a URL becomes that address/name.example/path.
+	/// </summary>
+	public static class ExampleHosts
+	{
+		public static string Map(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("EXAMPLE_HOSTS_URL");
+			Uri uri;
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.Host.EndsWith(".example"))
+			{
+				return url;
+			}
+			return server.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery;
 		}
 	}
 }

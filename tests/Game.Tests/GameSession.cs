@@ -4,9 +4,10 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One game for the job tests, started as the host starts it and logged in against the in-process VirtualServer
-/// as LoginView.PlayGameRoutine logs in: GameManager adds and initialises every module and opens the login view,
-/// whose data module creates the services, and LoginService connects and waits for the login's init packets.
+/// One game for the job tests, started as the host starts it, from the splash, on a fresh install, and played as a new
+/// player plays it: the logo scene's language button, the terms' agreement, touch to start (a new guest at the sign-in
+/// stand-in, then the soft update), then LoginView's Play, which logs in against the in-process VirtualServer and
+/// opens the first story.
 /// </summary>
 public class GameSession
 {
@@ -16,21 +17,42 @@ public class GameSession
 	{
 		Config.useVirtualServer = true;
 		EngineLoop.Reset();
-		// A fresh install: what the game and its server keep in PlayerPrefs (on disk beside the tests) is gone.
+		// A fresh install: what the game and its server keep in PlayerPrefs (on disk beside the tests) and the soft
+		// update's files are gone.
 		PlayerPrefs.DeleteAll();
-		Program.CreateScene();
-		// The login view's Initialize has the data module create the services.
-		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000);
-		// Then LoginView's own follow-up of a login, OnConnectFinish.
-		LoginView loginView = (LoginView)ViewManager.Inst.CurrentView;
-		System.Reflection.MethodInfo onConnectFinish = typeof(LoginView).GetMethod("OnConnectFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		TeldatiaModuleManager.dataModule.loginService.Connect(() =>
+		System.IO.Directory.Delete(SoftUpdateManager.softUpdatesPath, true);
+		LoginData.sid = null;
+		LoginData.token = null;
+		Program.Start();
+		OpenLogo();
+		LogoView.Inst.OnClick_TouchToStart();
+		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
+		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
+	}
+
+	/// <summary>
+	/// The logo scene's taps before touch to start: the language (the first start asks for it), the terms' agreement;
+	/// a first start signs in a new guest meanwhile.
+	/// </summary>
+	public static void OpenLogo()
+	{
+		EngineLoop.RunUntil(() => LogoView.Inst != null && (LogoLocalization.IsShowing || LogoView.Inst.menderProvision.gameObject.activeSelf), 3000);
+		if (LogoLocalization.IsShowing)
 		{
-			LoggedIn = true;
-			loginView.StartCoroutine((System.Collections.IEnumerator)onConnectFinish.Invoke(loginView, null));
-		});
-		EngineLoop.RunUntil(() => LoggedIn, 3000);
-		EngineLoop.RunFrames(30);
+			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
+			EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000);
+		}
+		MenderProvisionPane terms = LogoView.Inst.menderProvision;
+		// The terms show their page, unless this install agreed to them already.
+		EngineLoop.RunUntil(() => !terms.gameObject.activeSelf || System.Array.Exists(terms.GetComponentsInChildren<UILabel>(), x => !string.IsNullOrEmpty(x.text)), 3000);
+		if (terms.gameObject.activeSelf)
+		{
+			terms.GetComponentInChildren<UIToggle>().value = true;
+			terms.OnClick_AgreeToggle();
+			terms.OnClick_NextButton();
+		}
+		EngineLoop.RunUntil(() => !WebLoginService.Inst.accounts.IsFirstLogin && LogoView.Inst.touchStartButton.activeSelf, 3000);
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>

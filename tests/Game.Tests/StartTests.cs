@@ -1,46 +1,90 @@
-using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The start: GameManager, started in the game scene as the host starts it, initialises every module, then opens the
-// login view, whose Initialize creates the services. It starts its own game in an empty world (its own collection: the
-// "Game" collection's session is already past the login view), and leaves the world empty again.
-[Collection("Start")]
+// Jobs 1 and 2, the start: from the splash, the logo scene signs in a new guest at the sign-in stand-in, touch to start
+// runs the soft update, and LoginView's Play logs in against VirtualServer and opens a first-time player's first story
+// (GameSession plays it so). A named account's wrong password is refused with the logo's alert; that test starts its
+// own game from the splash (its own collection: the "Game" collection's session is past the logo scene).
+[Collection("Game")]
 public class StartTests
 {
-	[Fact]
-	public void GameManagerReachesTheLoginViewWithTheServicesAndNoError()
+	private readonly GameSession game;
+
+	public StartTests(GameSession game)
 	{
-		List<string> errors = new List<string>();
-		Application.LogCallback onLog = (condition, stackTrace, type) =>
-		{
-			if (type == LogType.Exception || type == LogType.Error || type == LogType.Assert)
-			{
-				errors.Add(condition);
-			}
-		};
+		this.game = game;
+	}
+
+	[Fact]
+	public void TheStartSignsInAGuestUpdatesAndLogsInToTheFirstStory()
+	{
+		Assert.True(game.LoggedIn, "the first story did not open");
+		LoginAccountManager accounts = WebLoginService.Inst.accounts;
+		Assert.Equal(LoginType.Try, accounts.LoginType);
+		Assert.Equal(accounts.TryAccount.Sid, LoginData.sid);
+		Assert.Equal(LoginData.sid, TeldatiaModuleManager.dataModule.playerService.sid);
+		// The soft update unpacked the story package beside the settings package, and indexed both.
+		string index = File.ReadAllText(Path.Combine(SoftUpdateManager.softUpdatesPath, "index.txt"));
+		Assert.Contains("zhtw_settings", index);
+		Assert.Contains("zhtw_story.zip", index);
+		Assert.True(File.Exists(Path.Combine(SoftUpdateManager.softUpdatesPath, "zhtw_StoryDataMeta.txt")));
+		// The server list's one server, and what the logo scene kept for the game.
+		Assert.Equal(1, TeldatiaModuleManager.dataModule.playerService.serverId);
+		Assert.NotNull(TrackingSdkManager.Inst);
+		Assert.NotNull(TeldatiaGCMManager.Inst);
+	}
+}
+
+[Collection("Start")]
+public class SignInTests
+{
+	[Fact]
+	public void ANamedAccountSignsInWithItsPasswordAndAWrongOneGetsTheAlert()
+	{
 		bool useVirtualServer = Config.useVirtualServer;
 		EngineLoop.Reset();
-		Application.logMessageReceived += onLog;
+		PlayerPrefs.DeleteAll();
 		try
 		{
-			Config.useVirtualServer = true;
-			Program.CreateScene();
-			bool reached = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is LoginView && TeldatiaModuleManager.dataModule.playerService != null, 300);
-			EngineLoop.RunFrames(10);
+			Program.Start();
+			GameSession.OpenLogo();
+			string guestSid = LoginData.sid;
+			Assert.False(string.IsNullOrEmpty(guestSid));
 
-			Assert.True(reached, "the login view was not reached");
-			Assert.IsType<LoginView>(ViewManager.Inst.CurrentView);
-			DataModule dataModule = TeldatiaModuleManager.dataModule;
-			Assert.True(dataModule.IsDone);
-			Assert.NotNull(dataModule.playerService);
-			Assert.NotNull(dataModule.loginService);
-			Assert.NotNull(dataModule.missionService);
-			Assert.Empty(errors);
+			// Register a named account on the web login view's register page: it signs in at once.
+			string account = "p" + System.DateTime.Now.Ticks + "@mail.example";
+			WebLoginView webLogin = LogoView.Inst.webLogin;
+			webLogin.Open(WebLoginView.WebLoginPage.Register);
+			RegisterPane register = webLogin.GetComponentInChildren<RegisterPane>();
+			UIInput[] inputs = register.GetComponentsInChildren<UIInput>();
+			inputs[0].value = account;
+			inputs[1].value = inputs[2].value = "secret1";
+			register.OnClick_RegisterButton();
+			Assert.True(EngineLoop.RunUntil(() => LoginData.sid != guestSid, 600));
+			string sid = LoginData.sid;
+			Assert.Equal(LoginType.Register, WebLoginService.Inst.accounts.LoginType);
+
+			// The sign-in page with a wrong password: the logo's alert, and no sign-in.
+			LoginData.sid = null;
+			webLogin.Open(WebLoginView.WebLoginPage.Login);
+			LoginPane login = webLogin.GetComponentInChildren<LoginPane>();
+			inputs = login.GetComponentsInChildren<UIInput>();
+			inputs[0].value = account;
+			inputs[1].value = "wrong12";
+			login.OnClickRegisterLoginButton();
+			Assert.True(EngineLoop.RunUntil(() => LogoMessageWindow_Basic.IsShowing(), 600));
+			Assert.Contains(Object.FindObjectOfType<LogoMessageWindow_Basic>().GetComponentsInChildren<UILabel>(), x => x.text == TeldatiaLocalization.Get("ERROR_PASSWORD"));
+			Assert.Null(LoginData.sid);
+
+			inputs[1].value = "secret1";
+			login.OnClickRegisterLoginButton();
+			Assert.True(EngineLoop.RunUntil(() => LoginData.sid != null, 600));
+			Assert.Equal(sid, LoginData.sid);
 		}
 		finally
 		{
-			Application.logMessageReceived -= onLog;
 			EngineLoop.Reset();
 			Config.useVirtualServer = useVirtualServer;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for BestHTTP: HTTPRequest sends through HttpClient on a worker thread and calls its callback on the main
 // thread (from HTTPManager's frame update, or from MoveNext when the request is yielded in a coroutine). With
-// UseStreaming the body comes in fragments of StreamFragmentSize bytes, the callback called for each.
+// UseStreaming the body comes in fragments of StreamFragmentSize bytes, the callback called for each. A request for
+// one of the code's example hosts goes to the server EXAMPLE_HOSTS_URL names (UnityEngine.ExampleHosts).
 using System;
 using System.Collections;
 using System.IO;
@@ -69,7 +70,7 @@ namespace BestHTTP
 			HTTPResponse response = null;
 			try
 			{
-				using (HttpRequestMessage message = new HttpRequestMessage(ToHttpMethod(MethodType), Uri))
+				using (HttpRequestMessage message = new HttpRequestMessage(ToHttpMethod(MethodType), UnityEngine.ExampleHosts.Map(Uri.AbsoluteUri)))
 				{
 					if (rangeFrom >= 0)
 						message.Headers.Range = new RangeHeaderValue(rangeFrom, null);

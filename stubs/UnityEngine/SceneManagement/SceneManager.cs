@@ -1,5 +1,6 @@
 // Stands in for the Unity engine: scenes. Scene files are not written here: loading a scene destroys the objects of
-// the current scene except those kept with DontDestroyOnLoad, makes the named scene the active one and fires sceneLoaded.
+// the current scene except those kept with DontDestroyOnLoad, makes the named scene the active one, runs the builder
+// the host registered (which makes the named scene's objects) and fires sceneLoaded.
 using System;
 using System.Collections.Generic;
 
@@ -91,6 +92,9 @@ namespace UnityEngine.SceneManagement
 		private static int s_NextHandle = 2;
 		private static Scene s_Active = new Scene { m_Handle = 1, m_Name = "Main", m_BuildIndex = 0 };
 		private static readonly List<string> s_BuildScenes = new List<string>();
+
+		/// <summary>What makes the objects of the scene of the given name (registered by the host); with none, scenes are empty.</summary>
+		public static Action<string> builder;
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
@@ -216,6 +220,10 @@ namespace UnityEngine.SceneManagement
 				{
 					activeSceneChanged(old, scene);
 				}
+			}
+			if (builder != null)
+			{
+				builder(sceneName);
 			}
 			if (op != null)
 			{

@@ -1,0 +1,170 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Unity's part of the scenes the code loads by name: the engine's scene files can't be had, so when the engine
+/// stand-in loads a scene, Build makes the objects that carry the scripts the code finds in it, with the serialized
+/// values the code implies and blank ones otherwise (AssetModule.FillFields, Placeholder). The first scene of the build is the
+/// splash. Resources' prefabs of the logo scene's message windows are blank placeholders too.
+/// </summary>
+public static class Scenes
+{
+	public const string Splash = "SplashScene";
+
+	/// <summary>Registers the builder and the build's scenes (the splash first), and the logo windows' prefabs.</summary>
+	public static void Register()
+	{
+		SceneManager.SetBuildScenes(Splash, "LogoScene", Constants.SceneName.EmptySceneName, "SoftupdateScene", Constants.SceneName.GameMainScene);
+		SceneManager.builder = Build;
+		if (Placeholder.fill == null)
+		{
+			Placeholder.fill = x => AssetModule.FillFields(x, 0);
+		}
+		Resources.prefabs = (path, type) => path.StartsWith("LogoMessageWindow_") ? Prefab(typeof(GameManager).Assembly.GetType(path)) : null;
+	}
+
+	public static void Build(string sceneName)
+	{
+		switch (sceneName)
+		{
+			case Splash:
+				BuildSplash();
+				break;
+			case "LogoScene":
+				BuildLogo();
+				break;
+			case "SoftupdateScene":
+				// The update's view, with the patch downloader it finds on its own object.
+				GameObject softUpdate = Blank<SoftUpdateView>("SoftUpdateView").gameObject;
+				softUpdate.AddComponent<PatchDownloader>();
+				UiRoot();
+				break;
+			case Constants.SceneName.GameMainScene:
+				Program.CreateScene();
+				break;
+		}
+	}
+
+	/// <summary>One splash shown for a second, then the logo scene.</summary>
+	private static void BuildSplash()
+	{
+		GameObject splash = new GameObject("Splash");
+		splash.SetActive(false);
+		SplashSceneManager manager = new GameObject("SplashSceneManager").AddComponent<SplashSceneManager>();
+		manager.splashList = new[] { splash };
+		manager.splashTimeList = new[] { 1f };
+		manager.splashDisabledList = new[] { false };
+		manager.nextSceneName = "LogoScene";
+	}
+
+	/// <summary>
+	/// The logo scene: the UI Root, LogoView with its panes (the terms, the platform list, the web login view and its
+	/// pages, the announcement, the node setting) and the tracking SDK's prefab it clones, the push manager, the loading window
+	/// and the language panel with one button a language.
+	/// </summary>
+	private static void BuildLogo()
+	{
+		UiRoot();
+		Blank<TeldatiaGCMManager>("TeldatiaGCMManager");
+		LogoLoadingWindow loading = Blank<LogoLoadingWindow>("LogoLoadingWindow");
+		loading.pane.SetActive(false);
+
+		LogoLocalization localization = new GameObject("LogoLocalization").AddComponent<LogoLocalization>();
+		localization.grid = new GameObject("grid").AddComponent<UIGrid>();
+		localization.grid.transform.parent = localization.transform;
+		localization.btns = new GameObject[Enum.GetNames(typeof(Config.I18n)).Length];
+		for (int i = 0; i < localization.btns.Length; i++)
+		{
+			localization.btns[i] = new GameObject(Config.I18n_Text[i]);
+			localization.btns[i].transform.parent = localization.grid.transform;
+		}
+		AssetModule.FillFields(localization, 0);
+		((UIPanel)Field(localization, "panel")).gameObject.SetActive(false);
+
+		GameObject logo = new GameObject("LogoView");
+		logo.SetActive(false);
+		LogoView view = logo.AddComponent<LogoView>();
+		GameObject prefabs = Placeholder.Create("Prefabs");
+		prefabs.SetActive(false);
+		Set(view, "trackingSdkManagerOriginal", Blank<TrackingSdkManager>("TrackingSdkManager", prefabs).gameObject);
+		LogoNodeSetting nodeSetting = Blank<LogoNodeSetting>("LogoNodeSetting", logo);
+		nodeSetting.gameObject.SetActive(false);
+		Set(view, "logoNodeSetting", nodeSetting.gameObject);
+		// The web login view's pages: sign in, register, change and forget the password, bind a guest.
+		view.webLogin = Blank<WebLoginView>("WebLoginView", logo, x =>
+		{
+			Set(x, "login", Blank<LoginPane>("LoginPane", x.gameObject).gameObject);
+			Set(x, "register", Blank<RegisterPane>("RegisterPane", x.gameObject).gameObject);
+			Set(x, "changePassword", Blank<ChangePasswordPane>("ChangePasswordPane", x.gameObject).gameObject);
+			Set(x, "forgetPassword", Blank<ForgetPane>("ForgetPane", x.gameObject).gameObject);
+			Set(x, "binding", Blank<BindingPane>("BindingPane", x.gameObject).gameObject);
+		});
+		AssetModule.FillFields(view, 0);
+		view.menderProvision.gameObject.SetActive(false);
+		((GameObject)Field(view.menderProvision, "innerPane")).SetActive(false);
+		view.announcementWindow.gameObject.SetActive(false);
+		view.webLogin.gameObject.SetActive(false);
+		logo.SetActive(true);
+	}
+
+	/// <summary>The NGUI "UI Root" with its camera, under which the scene's windows open.</summary>
+	public static GameObject UiRoot()
+	{
+		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.parent = uiRoot.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		return uiRoot;
+	}
+
+	/// <summary>A prefab: a blank object carrying the component, held out of the scene so that it stays unawakened.</summary>
+	private static GameObject Prefab(Type type)
+	{
+		if (type == null)
+		{
+			return null;
+		}
+		GameObject holder = Placeholder.Create("Prefabs");
+		holder.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(holder);
+		GameObject go = new GameObject(type.Name);
+		go.transform.parent = holder.transform;
+		AssetModule.FillFields(go.AddComponent(type), 0);
+		return go;
+	}
+
+	/// <summary>
+	/// A new object carrying T, its serialized fields set (by set) or blank before it wakes, its other lookups answered
+	/// with blanks.
+	/// </summary>
+	private static T Blank<T>(string name, GameObject parent = null, Action<T> set = null) where T : MonoBehaviour
+	{
+		GameObject go = Placeholder.Create(name);
+		go.SetActive(false);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		T component = go.AddComponent<T>();
+		if (set != null)
+		{
+			set(component);
+		}
+		AssetModule.FillFields(component, 0);
+		go.SetActive(true);
+		return component;
+	}
+
+	private static void Set(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
+	}
+
+	private static object Field(Component component, string field)
+	{
+		return component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(component);
+	}
+}
