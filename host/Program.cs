@@ -43,23 +43,28 @@ public static class Program
 	{
 		GameObject uiRoot = Scenes.UiRoot();
 		uiRoot.AddComponent<ViewManager>();
-		GameObject mainCamera = new GameObject("Main Camera");
-		mainCamera.tag = "MainCamera";
-		mainCamera.AddComponent<Camera>();
-		// Kept across the empty scene ViewManager loads between views, as the UI Root is; FrontView.Open reads Camera.main.
-		UnityEngine.Object.DontDestroyOnLoad(mainCamera);
-		// The camera behind the views, which LoginView's Live2D character and the views' 3D models are shown with.
-		GameObject cameraBack = new GameObject("CameraBack");
-		cameraBack.AddComponent<Camera>();
-		cameraBack.AddComponent<CameraBack>();
-		UnityEngine.Object.DontDestroyOnLoad(cameraBack);
+		// Kept across the empty scene ViewManager loads between views, as the UI Root is (once: a logout comes back
+		// here): the Main Camera, which FrontView.Open reads; the camera behind the views, which LoginView's Live2D
+		// character and the views' 3D models are shown with; the root AlbumView puts the album's 3D map under.
+		if (Camera.main == null)
+		{
+			GameObject mainCamera = new GameObject("Main Camera");
+			mainCamera.tag = "MainCamera";
+			mainCamera.AddComponent<Camera>();
+			UnityEngine.Object.DontDestroyOnLoad(mainCamera);
+			GameObject cameraBack = new GameObject("CameraBack");
+			cameraBack.AddComponent<Camera>();
+			cameraBack.AddComponent<CameraBack>();
+			UnityEngine.Object.DontDestroyOnLoad(cameraBack);
+			UnityEngine.Object.DontDestroyOnLoad(new GameObject("3DRoot"));
+		}
 		// The module manager's root, with the touch input module and its FingerGestures components, which
 		// TeldatiaModuleManager.AddModule adopts by name and FingerGesturesModule.Start looks up on its own object.
 		GameObject fingerGestures = new GameObject("FingerGesturesModule");
 		fingerGestures.transform.parent = new GameObject("TeldatiaModuleManager").transform;
 		fingerGestures.AddComponent<FingerGesturesModule>();
 		fingerGestures.AddComponent<FingerGestures>();
-		fingerGestures.AddComponent<ScreenRaycaster>().Cameras[0] = mainCamera.GetComponent<Camera>();
+		fingerGestures.AddComponent<ScreenRaycaster>().Cameras[0] = Camera.main;
 		fingerGestures.AddComponent<TapRecognizer>().RequiredTaps = 1;
 		fingerGestures.AddComponent<TapRecognizer>().RequiredTaps = 2;
 		fingerGestures.AddComponent<FingerMotionDetector>();

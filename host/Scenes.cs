@@ -5,8 +5,9 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Unity's part of the scenes the code loads by name: the engine's scene files can't be had, so when the engine
 /// stand-in loads a scene, Build makes the objects that carry the scripts the code finds in it, with the serialized
-/// values the code implies and blank ones otherwise (AssetModule.FillFields, Placeholder). The first scene of the build is the
-/// splash. Resources' prefabs of the logo scene's message windows are blank placeholders too.
+/// values the code implies and blank ones otherwise (AssetModule.FillFields, Placeholder): the start's scenes, the 3D scenes
+/// the views load (the home page's, ArenaMap, Albummap, the trial tower's floors, infinite_battle_map) and, for any other
+/// name, a battle map. The first scene of the build is the splash. Resources' prefabs of the logo scene's message windows are blank placeholders too.
 /// </summary>
 public static class Scenes
 {
@@ -43,7 +44,77 @@ public static class Scenes
 			case Constants.SceneName.GameMainScene:
 				Program.CreateScene();
 				break;
+			case Constants.SceneName.EmptySceneName:
+				break;
+			case "ArenaMap":
+				// Three fighters, each with a label above and below.
+				Blank<ArenaTopSceneRoot>(sceneName, null, x =>
+				{
+					x.PartnerPosition = Children(x, "PartnerPosition", 3);
+					x.PartnerUpPosition = Children(x, "PartnerUpPosition", 3);
+					x.PartnerDownPosition = Children(x, "PartnerDownPosition", 3);
+				});
+				break;
+			case "Albummap":
+				// A book for each of the album's three books (AlbumInfo's bookIndex), each with its place.
+				Blank<AlbumMap>(sceneName, null, x =>
+				{
+					x.bookArray = Children(x, "book", 3);
+					x.bookPos = Children(x, "bookPos", 3);
+				});
+				break;
+			case "TrialTowerMap_Top":
+			case "TrialTowerMap_Middle":
+				Blank<TrialTowerSceneRoot>(sceneName, null, x => x.IsUpFloor = sceneName == "TrialTowerMap_Top");
+				break;
+			case "infinite_battle_map":
+				Blank<InfiniteScene_Root>(sceneName);
+				break;
+			default:
+				if (sceneName == ParameterStringData.Find(Constants.HomepageSceneName))
+				{
+					// The first three of the ranking on the platform, and the characters around the square.
+					Blank<HomeSceneRoot>(sceneName, null, x =>
+					{
+						x.CharPosition = Children(x, "CharPosition", 3);
+						x.PlatFormRankingPosition = Children(x, "PlatFormRankingPosition", 3);
+						x.TestCharactor = Children(x, "TestCharactor", 4);
+						x.BonusMonsterPath1 = Children(x, "BonusMonsterPath1", 2);
+					});
+				}
+				else
+				{
+					BuildBattleMap(sceneName);
+				}
+				break;
 		}
+	}
+
+	/// <summary>
+	/// A battle map (a round's mapAssetId): SceneRoot with a born point and the victory point, and the heroes' two
+	/// start points (the player's and the friend's).
+	/// </summary>
+	private static void BuildBattleMap(string sceneName)
+	{
+		SceneRoot root = Blank<SceneRoot>(sceneName, null, x => x.bornPoints = Array.ConvertAll(Children(x, "bornPoint", 1), y => y.transform));
+		for (int i = 0; i < 2; i++)
+		{
+			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);
+			point.type = CrossAreaPoint.Type.Begin;
+			point.index = i;
+		}
+	}
+
+	/// <summary>count blank children of the component's object, named name0, name1...</summary>
+	private static GameObject[] Children(Component component, string name, int count)
+	{
+		GameObject[] children = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			children[i] = new GameObject(name + i);
+			children[i].transform.parent = component.transform;
+		}
+		return children;
 	}
 
 	/// <summary>One splash shown for a second, then the logo scene.</summary>
