@@ -304,7 +304,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
     /// each other array or list an empty one.
     /// </summary>
-    private static void FillFields(Component component, int depth)
+    public static void FillFields(Component component, int depth)
     {
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
@@ -332,6 +332,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
                     field.SetValue(component, Activator.CreateInstance(fieldType));
+                }
+                else if (fieldType == typeof(TextAsset))
+                {
+                    // A file the prefab holds (a Live2D model, motion or physics) is blank too.
+                    field.SetValue(component, new TextAsset());
                 }
                 else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType != typeof(Transform) && component.GetComponentsInParent(fieldType, true).Length > 0)
                 {
