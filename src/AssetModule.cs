@@ -295,7 +295,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     }
 
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
-    private const int BlankSlots = 8;
+    private const int BlankSlots = 5;
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks go half as deep).</summary>
     private const int BlankDepth = 4;

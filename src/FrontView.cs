@@ -103,6 +103,27 @@ public class FrontView : MonoBehaviour
 
     protected void Open(Transform parent = null, Vector3? localPosition = null)
     {
+        OpenListed(() => OpenAndFixPos(parent, localPosition));
+    }
+
+    /// <summary>
+    /// A window whose opening threw leaves the list again, so that it can't break the depth of the later ones.
+    /// </summary>
+    private void OpenListed(Action open)
+    {
+        try
+        {
+            open();
+        }
+        catch
+        {
+            RemoveFromList();
+            throw;
+        }
+    }
+
+    private void OpenAndFixPos(Transform parent, Vector3? localPosition)
+    {
         if (frontViewList == null)
             frontViewList = new List<FrontView>();
         frontViewList.Add(this);
@@ -153,6 +174,10 @@ public class FrontView : MonoBehaviour
     /// 不seize 不要主動修位置
     /// </summary>
     protected void OpenWithoutFixPos(Transform parent = null, Vector3? localPosition = null) {
+        OpenListed(() => OpenInList(parent, localPosition));
+    }
+
+    private void OpenInList(Transform parent, Vector3? localPosition) {
         if (frontViewList == null)
             frontViewList = new List<FrontView>();
         frontViewList.Add(this);

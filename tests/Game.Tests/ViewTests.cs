@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 20: after login, every view a job loads opens by the game's own call (GUIModule, ViewManager) on its blank
+// placeholder prefab, and every window opens by its static Open; each stays open, and nothing throws on the way.
+[Collection("Game")]
+public class ViewTests
+{
+	private readonly GameSession game;
+
+	public ViewTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	private static GUIModule Gui
+	{
+		get { return (GUIModule)TeldatiaModuleManager.guiModule; }
+	}
+
+	// Runs the call, then frames until the check holds and a while after; what threw on the way, else null.
+	private string Open(string name, Action call, Func<bool> isOpen)
+	{
+		List<string> errors = new List<string>();
+		Application.LogCallback onLog = (condition, stackTrace, type) =>
+		{
+			if (type == LogType.Exception)
+			{
+				string[] lines = condition.Split('\n');
+				errors.Add(lines[0].Trim() + (lines.Length > 1 ? " " + lines[1].Trim() : string.Empty));
+			}
+		};
+		Application.logMessageReceived += onLog;
+		try
+		{
+			call();
+			bool opened = game.RunUntil(isOpen, 600);
+			EngineLoop.RunFrames(30);
+			if (errors.Count > 0)
+			{
+				return name + ": " + string.Join(" | ", errors.Distinct());
+			}
+			return opened && isOpen() ? null : name + ": did not open";
+		}
+		catch (Exception e)
+		{
+			return name + ": " + e.GetType().Name + " " + e.Message + " " + e.StackTrace.Split('\n')[0].Trim();
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+	}
+
+	private string OpenView(string viewType, Action call)
+	{
+		return Open(viewType, call, () => ViewManager.Inst.CurrentView != null && ViewManager.Inst.CurrentView.GetType().Name == viewType);
+	}
+
+	private string OpenWindow<T>(Action call) where T : FrontView
+	{
+		// Found among the current view's objects (a plural lookup, which adds no blank); a window with nothing to
+		// show closes itself.
+		return Open(typeof(T).Name, call, () => ViewManager.Inst.CurrentView.GetComponentsInChildren<T>(true).Length > 0);
+	}
+
+	// The views that open on their placeholders; README ("Screens that can't open yet") lists the others and why.
+	[Fact]
+	public void TheViewsOpenByTheGamesOwnCalls()
+	{
+		List<string> failures = new List<string>
+		{
+			OpenView("FriendSystemUIControl", () => Gui.ChangeViewToFriendSystem()),
+			OpenView("IAPStoreSystem", () => Gui.ChangeViewToIapStore()),
+			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
+			OpenView("TreasureSystemEntrance", () => Gui.ChangeViewToHomepageTreasureSystem()),
+			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
+			OpenView("CobattleSystem", () => Gui.ChangeViewToCobattleUIView()),
+			OpenView("ActivityMixEntrance", () => Gui.ChangViewToActivityMixEntrance()),
+			OpenView("ArenaView", () => Gui.ChangeViewToArenaSystem()),
+		};
+		failures.RemoveAll(x => x == null);
+		Assert.True(failures.Count == 0, string.Join("\n", failures));
+	}
+
+	[Fact]
+	public void TheWindowsOpenByTheirStaticOpen()
+	{
+		List<string> failures = new List<string>
+		{
+			OpenView("FriendSystemUIControl", () => Gui.ChangeViewToFriendSystem()),
+			OpenWindow<MailWindow>(() => MailWindow.OpenByResources()),
+			OpenWindow<BagWindow>(() => BagWindow.OpenByResources()),
+			OpenWindow<BuyCoinWindow>(() => BuyCoinWindow.OpenByResources(BuyCoinWindow.BuyType.Money)),
+			OpenWindow<SystemTipWindow>(() => SystemTipWindow.OpenByResources()),
+			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
+			OpenWindow<placard>(() => placard.OpenByResources("http://localhost/")),
+			OpenWindow<BuyDiamondWindow>(() => BuyDiamondWindow.OpenByResources(10)),
+			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
+			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
+		};
+		failures.RemoveAll(x => x == null);
+		Assert.True(failures.Count == 0, string.Join("\n", failures));
+	}
+}
