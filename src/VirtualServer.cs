@@ -57,6 +57,7 @@ public partial class VirtualServer : INetwork
                 TeldatiaThread.Start(OnStarRankUpPacket(packet as Packet.StarRankUpPacket));
                 break;
             case PacketType.MixPacket:
+                TeldatiaThread.Start(OnMixPacket(packet as Packet.MixPacket));
                 break;
             case PacketType.ChangeTreasurePacket:
                 TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
@@ -524,6 +525,64 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // equip: summon, bonding, talents, forge, identify, evolve, gems, composite, decompose, treasures
+            case PacketType.SummonPartnerPacket:
+                TeldatiaThread.Start(OnSummonPartnerPacket(packet as Packet.SummonPartnerPacket));
+                break;
+            case PacketType.UpPartnerBondingPacket:
+                TeldatiaThread.Start(OnUpPartnerBondingPacket(packet as Packet.UpPartnerBondingPacket));
+                break;
+            case PacketType.UpgradeTalentNodePacket:
+                TeldatiaThread.Start(OnUpgradeTalentNodePacket(packet as Packet.UpgradeTalentNodePacket));
+                break;
+            case PacketType.UpgradeTalentNodeStarRankPacket:
+                TeldatiaThread.Start(OnUpgradeTalentNodeStarRankPacket(packet as Packet.UpgradeTalentNodeStarRankPacket));
+                break;
+            case PacketType.OneTouchOpenTalentNodePacket:
+                TeldatiaThread.Start(OnOneTouchOpenTalentNodePacket(packet as Packet.OneTouchOpenTalentNodePacket));
+                break;
+            case PacketType.OneTouchUpgradeTalentNodePacket:
+                TeldatiaThread.Start(OnOneTouchUpgradeTalentNodePacket(packet as Packet.OneTouchUpgradeTalentNodePacket));
+                break;
+            case PacketType.OneTouchUpgradeTalentNodeStarRankPacket:
+                TeldatiaThread.Start(OnOneTouchUpgradeTalentNodeStarRankPacket(packet as Packet.OneTouchUpgradeTalentNodeStarRankPacket));
+                break;
+            case PacketType.ForgeEquipmentPacket:
+                TeldatiaThread.Start(OnForgeEquipmentPacket(packet as Packet.ForgeEquipmentPacket));
+                break;
+            case PacketType.IdentifyEquipmentPacket:
+                TeldatiaThread.Start(OnIdentifyEquipmentPacket(packet as Packet.IdentifyEquipmentPacket));
+                break;
+            case PacketType.EquipmentEvolvePacket:
+                TeldatiaThread.Start(OnEquipmentEvolvePacket(packet as Packet.EquipmentEvolvePacket));
+                break;
+            case PacketType.PunchEquipmentPacket:
+                TeldatiaThread.Start(OnPunchEquipmentPacket(packet as Packet.PunchEquipmentPacket));
+                break;
+            case PacketType.InlaidGemPacket:
+                TeldatiaThread.Start(OnInlaidGemPacket(packet as Packet.InlaidGemPacket));
+                break;
+            case PacketType.RemoveGemPacket:
+                TeldatiaThread.Start(OnRemoveGemPacket(packet as Packet.RemoveGemPacket));
+                break;
+            case PacketType.MixEquipmentPacket:
+                TeldatiaThread.Start(OnMixEquipmentPacket(packet as Packet.MixEquipmentPacket));
+                break;
+            case PacketType.DecomposeEquipmentPacket:
+                TeldatiaThread.Start(OnDecomposeEquipmentPacket(packet as Packet.DecomposeEquipmentPacket));
+                break;
+            case PacketType.RefineTreasurePacket:
+                TeldatiaThread.Start(OnRefineTreasurePacket(packet as Packet.RefineTreasurePacket));
+                break;
+            case PacketType.ToggleRefineAttributeLockStatePacket:
+                TeldatiaThread.Start(OnToggleRefineAttributeLockStatePacket(packet as Packet.ToggleRefineAttributeLockStatePacket));
+                break;
+            case PacketType.MixTreasurePacket:
+                TeldatiaThread.Start(OnMixTreasurePacket(packet as Packet.MixTreasurePacket));
+                break;
+            case PacketType.ChangeHolyTreasurePacket:
+                TeldatiaThread.Start(OnChangeHolyTreasurePacket(packet as Packet.ChangeHolyTreasurePacket));
+                break;
             // start: the partners' sync has no reply; the server reads the partners from the account itself
             case PacketType.PartnerSyncPacket:
                 break;
@@ -540,6 +599,69 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.ChartsGetRankRewardPacket:
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
+                break;
+            // shop: kacha history, store, packages, buying points, mail
+            case PacketType.KachaGetCoursePacket:
+                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
+                break;
+            case PacketType.GetTutorialBusinessPacket:
+                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
+                break;
+            case PacketType.EndTutorialBusinessPacket:
+                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
+                break;
+            case PacketType.BuyCpPacket:
+                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
+                break;
+            case PacketType.PackageBuyTypePacket:
+                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
+                break;
+            case PacketType.PackageBuyLvUpPacket:
+                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
+                break;
+            case PacketType.GetValuePackageByTypePacket:
+                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
+                break;
+            case PacketType.GetAllMailAttachmentPacket:
+                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+            case PacketType.LeagueSetFeastOpenTimePacket:
+                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+                break;
+            case PacketType.LeagueGetEventLogPacket:
+                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+            // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
+            case PacketType.AngelEyeOneTouchStartPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
+                break;
+            case PacketType.AngelEyeOneTouchFinishAndGetRewardPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchFinishAndGetRewardPacket(packet as Packet.AngelEyeOneTouchFinishAndGetRewardPacket));
+                break;
+            case PacketType.AngelEyeGetGuarderInfoPacket:
+                TeldatiaThread.Start(OnAngelEyeGetGuarderInfoPacket(packet as Packet.AngelEyeGetGuarderInfoPacket));
+                break;
+            case PacketType.AngelEyeSetGuarderPacket:
+                TeldatiaThread.Start(OnAngelEyeSetGuarderPacket(packet as Packet.AngelEyeSetGuarderPacket));
+                break;
+            case PacketType.AngelEyeRobGetMinePacket:
+                TeldatiaThread.Start(OnAngelEyeRobGetMinePacket(packet as Packet.AngelEyeRobGetMinePacket));
+                break;
+            case PacketType.AngelEyeGetRobMineGuarderHpPacket:
+                TeldatiaThread.Start(OnAngelEyeGetRobMineGuarderHpPacket(packet as Packet.AngelEyeGetRobMineGuarderHpPacket));
+                break;
+            case PacketType.AngelEyeExploreMinePacket:
+                TeldatiaThread.Start(OnAngelEyeExploreMinePacket(packet as Packet.AngelEyeExploreMinePacket));
+                break;
+            case PacketType.AngelEyeRobMineFreeBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineFreeBattlePacket(packet as Packet.AngelEyeRobMineFreeBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattlePacket(packet as Packet.AngelEyeRobMineBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattleResultPacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattleResultPacket(packet as Packet.AngelEyeRobMineBattleResultPacket));
                 break;
         }
     }
