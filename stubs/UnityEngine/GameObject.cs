@@ -381,7 +381,7 @@ namespace UnityEngine
 			}
 			foreach (Transform child in m_Transform.m_Children)
 			{
-				if (includeInactive || child.m_GameObject.m_ActiveSelf)
+				if ((includeInactive || child.m_GameObject.m_ActiveSelf) && !child.m_Destroyed)
 				{
 					c = child.m_GameObject.FindInChildren(type, includeInactive);
 					if (c != null)
