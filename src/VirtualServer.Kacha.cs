@@ -222,7 +222,6 @@ public partial class VirtualServer : INetwork
                     AddConsumption(costItemId, cost);
                 }
                 AddKachaChartsContribution(machine.kachaType, packet.type, draws);
-                AddKachaCourses(machine, results);
             }
         }
 
@@ -252,37 +251,22 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// Records a draw's results: a new partner as a partner reward, anything else (equipment, a
-    /// partner's crystals) as the item and amount it came as.
+    /// Records a result of a draw: a partner (or the item it came as) as a partner reward,
+    /// equipment as an item reward.
     /// </summary>
-    private void AddKachaCourses(KachaDetail machine, List<KachaResult> results)
+    private void AddKachaCourse(KachaDetail machine, KachaCourse.KachaRewardTypeEnum rewardType, long rewardId, int amount)
     {
-        KachaCourse.KachaTypeEnum kachaType = KachaPlayerPrefs.IsFriendKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.friend
-            : KachaPlayerPrefs.IsEquipKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.equip
-            : KachaPlayerPrefs.IsSpecialKacha(machine.kachaType) || KachaPlayerPrefs.IsActivityKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.active
-            : KachaCourse.KachaTypeEnum.partner;
-        long now = ServerNow;
-        foreach (KachaResult result in results)
+        kachaCourses.Add(new KachaCourse
         {
-            KachaCourse course = new KachaCourse { kachaType = kachaType, getTime = now };
-            if (result.partner != null)
-            {
-                course.rewardType = KachaCourse.KachaRewardTypeEnum.partnerRewardType;
-                course.rewardId = result.partner.id;
-                course.rewardAmount = 1;
-            }
-            else if (result.itemAmount != null)
-            {
-                course.rewardType = KachaCourse.KachaRewardTypeEnum.itemRewardType;
-                course.rewardId = result.itemAmount.itemId;
-                course.rewardAmount = result.itemAmount.amount;
-            }
-            else
-            {
-                continue;
-            }
-            kachaCourses.Add(course);
-        }
+            kachaType = KachaPlayerPrefs.IsFriendKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.friend
+                : KachaPlayerPrefs.IsEquipKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.equip
+                : KachaPlayerPrefs.IsSpecialKacha(machine.kachaType) || KachaPlayerPrefs.IsActivityKacha(machine.kachaType) ? KachaCourse.KachaTypeEnum.active
+                : KachaCourse.KachaTypeEnum.partner,
+            rewardType = rewardType,
+            rewardId = rewardId,
+            rewardAmount = amount,
+            getTime = ServerNow
+        });
     }
 
     /// <summary>
@@ -499,6 +483,8 @@ public partial class VirtualServer : INetwork
                     result.partner = NewKachaPartner(partnerData);
                     ownedPartners.Add(partnerData.id);
                 }
+                AddKachaCourse(machine, KachaCourse.KachaRewardTypeEnum.partnerRewardType,
+                    result.itemAmount != null ? result.itemAmount.itemId : partnerData.id, result.itemAmount != null ? result.itemAmount.amount : 1);
             }
             else
             {
@@ -512,6 +498,7 @@ public partial class VirtualServer : INetwork
                 result.acquisition = new Acquisition();
                 result.acquisition.equipments.Add(NewEquipment(equipData.id,
                     results.Where(x => x.acquisition != null).SelectMany(x => x.acquisition.equipments)));
+                AddKachaCourse(machine, KachaCourse.KachaRewardTypeEnum.itemRewardType, equipData.id, 1);
             }
             results.Add(result);
         }

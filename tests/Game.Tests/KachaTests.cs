@@ -48,6 +48,21 @@ public class KachaTests
 		Assert.Equal(points, Amount(ItemId.FRIEND_POINT));
 	}
 
+	[Fact]
+	public void TheDrawHistoryListsTheDraws()
+	{
+		KachaSystem kacha = OpenKacha();
+		KachaDetail machine = TeldatiaModuleManager.dataModule.kachaService.GetKachaList().First(x => x.costItemId == ItemId.SHOP_COIN && x.allPartners != string.Empty);
+		bool done = false;
+		kacha.StartKacha(machine, 0, machine.costItemId, machine.singleCost, () => done = true, null);
+		Assert.True(game.RunUntil(() => done));
+
+		kacha.OnClick_KachaCourseButton();
+
+		KachaCourseWindow window = UnityEngine.Object.FindObjectOfType<KachaCourseWindow>();
+		Assert.True(game.RunUntil(() => window.GetComponentsInChildren<SingleKachaCourseUI>().Length > 0));
+	}
+
 	private KachaSystem OpenKacha()
 	{
 		if (!(ViewManager.Inst.CurrentView is KachaSystem))

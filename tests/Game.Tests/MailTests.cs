@@ -115,4 +115,28 @@ public class MailTests
 		SendAndOpen(MailSenderType.System, 0);
 		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mail.id);
 	}
+
+	// The mail window's receive-all button, once its list holds a taken mail, a player's mail and a system mail.
+	[Fact]
+	public void ReceivingAllPaysEveryUntakenAttachmentOnce()
+	{
+		MailWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => MailWindow.Inst != null && MailManager.Instance == MailWindow.Inst.GetComponent<MailManager>()));
+		Assert.Equal(0, Receive(SendAndOpen(MailSenderType.System, 4)).errorCode);
+		Mail player = SendAndOpen(MailSenderType.Player, 2);
+		SendAndOpen(MailSenderType.System, 3);
+		int before = BagAmount();
+		int untaken = MailManager.Instance.MailList.Where(x => x.state != (int)MailState.alreadyReceived)
+			.SelectMany(x => x.attachments).Where(x => x.itemId == GiftItemId).Sum(x => x.amount);
+		Assert.True(untaken >= 5);
+
+		MailWindow.Inst.OnGetAllSystemttTachment();
+
+		Assert.True(game.RunUntil(() => BagAmount() == before + untaken));
+		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == player.id);
+		Assert.All(MailManager.Instance.MailList, x => Assert.Equal((int)MailState.alreadyReceived, x.state));
+		MailManager.Instance.SendAskGetAllMailAttachment();
+		game.RunUntil(() => false, 30);
+		Assert.Equal(before + untaken, BagAmount());
+	}
 }

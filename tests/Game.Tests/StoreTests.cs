@@ -53,11 +53,66 @@ public class StoreTests
 		Assert.Equal(held, Amount(goods.itemId));
 	}
 
-	/// <summary>As StoreSystem opens a store page: the store list, then the store's goods.</summary>
+	[Fact]
+	public void RefreshingAStoreDrawsItsGoodsAnewForItsCost()
+	{
+		Store store = OpenStore(Store.StoreType.Vip);
+		int cost = storeService.GetRefreshCostShopCoin(storeService.GetGoodsPacket(store));
+		int refreshCount = storeService.GetGoodsPacket(store).refreshCount;
+		int diamonds = Amount(ItemId.SHOP_COIN);
+
+		Run(storeService.RefreshGoodsData(store));
+
+		Assert.True(storeService.GetResponse());
+		Assert.Equal(diamonds - cost, Amount(ItemId.SHOP_COIN));
+		Assert.Equal(refreshCount + 1, storeService.GetGoodsPacket(store).refreshCount);
+	}
+
+	[Fact]
+	public void AStoreThatDoesNotRefreshRefusesAndTakesNothing()
+	{
+		Store store = OpenActiveStore();
+		int diamonds = Amount(ItemId.SHOP_COIN);
+
+		Run(storeService.RefreshGoodsData(store));
+
+		Assert.False(storeService.GetResponse());
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-340705"));
+		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
+	}
+
+	// The tutorial brings the travel merchant, whose store opens with his end time; he sells until he leaves.
+	[Fact]
+	public void TheTravelMerchantSellsUntilHeLeaves()
+	{
+		TeldatiaModuleManager.dataModule.tutorialService.ChangeViewBySystemId(SystemIdEnum.BUSINESSMAN);
+		Assert.True(game.RunUntil(() => storeService.IsTravelStoreOpen()));
+		Assert.True(storeService.GetTravelStoreLocalEndTime() > TeldatiaModuleManager.timeModule.Now.Ticks);
+		Store store = OpenStore(Store.StoreType.Travel);
+		StoreGoods goods = storeService.GetGoodsPacket(store).storeGoodsList.First(x => x.sellPrice <= Amount(x.useMoney));
+		int held = Amount(goods.itemId);
+
+		Run(storeService.BuyGoods(store, goods));
+		Assert.True(storeService.GetResponse());
+		Assert.Equal(held + goods.amount, Amount(goods.itemId));
+
+		TeldatiaModuleManager.networkModule.SendPacketWithoutTimeout(new EndTutorialBusinessPacket());
+		game.RunUntil(() => false, 30);
+		Run(storeService.BuyGoods(store, goods));
+		Assert.False(storeService.GetResponse());
+		Assert.Equal(held + goods.amount, Amount(goods.itemId));
+	}
+
 	private Store OpenActiveStore()
 	{
+		return OpenStore(Store.StoreType.Active);
+	}
+
+	/// <summary>As StoreSystem opens a store page: the store list, then the store's goods.</summary>
+	private Store OpenStore(Store.StoreType type)
+	{
 		Run(storeService.UpdateStoreData());
-		Store store = storeService.GetStore(Store.StoreType.Active);
+		Store store = storeService.GetStore(type);
 		Assert.NotNull(store);
 		Run(storeService.UpdateGoodsData(store));
 		Assert.NotNull(storeService.GetGoodsPacket(store));
