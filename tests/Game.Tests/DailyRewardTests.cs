@@ -68,7 +68,8 @@ public class DailyRewardTests
 		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, Take(today, DailyRewardManager.RewardTypeNormal).errorCode);
 		Assert.Equal(before + 1, Amount(GiftItemId));
 
-		// One taken day is what the serial reward asks.
+		// One taken day is what the serial reward asks, and the count the window shows.
+		Assert.True(manager.GetSerialLogingCount() >= manager.GetSerialRewardData(0).count);
 		Func<SerialLoginRewardPacketRes> takeSerial = () => Send<SerialLoginRewardPacketRes>(cb => manager.GetSerialLoginReward(0, cb));
 		Assert.Equal(0, takeSerial().errorCode);
 		Assert.Equal(before + 6, Amount(GiftItemId));

@@ -41,6 +41,9 @@ public class RookieTests
 		// Asked again, the window runs on from where it was.
 		Assert.Equal(0, Open(progress));
 		Assert.Equal(close, Service.BeginnerMissionCloseTime);
+
+		// The mission's track counts its lists.
+		Assert.Equal(1, Service.BeginMissionCount()[1]);
 	}
 
 	[Fact]
