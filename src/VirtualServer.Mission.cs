@@ -27,6 +27,14 @@ public partial class VirtualServer : INetwork
     private const int MISSION_ERROR_NOT_COOLING = -130007;
 
     /// <summary>
+    /// A sweep of a mission without its three stars, a star reward the country's stars do not
+    /// reach, a star reward taken already, a daily or activity mission not open now.
+    /// </summary>
+    private const int MISSION_ERROR_NO_STARS = -130008;
+    private const int MISSION_ERROR_TAKEN = -130009;
+    private const int MISSION_ERROR_NOT_OPEN = -130010;
+
+    /// <summary>
     /// BattleResultPacket.result of a won battle (a story read to its end counts as won).
     /// </summary>
     private const int BATTLE_RESULT_WIN = 1;
@@ -46,6 +54,7 @@ public partial class VirtualServer : INetwork
     }
 
     private MissionProgressInitPacketRes missionProgress = new MissionProgressInitPacketRes();
+    private HashSet<string> starGatherTaken = new HashSet<string>();
     private RunningBattle runningBattle;
     private int lastBattleId;
 
@@ -540,6 +549,180 @@ public partial class VirtualServer : INetwork
             record.nextBattleTime = now;
             SaveMissionProgress();
             resPacket.nextBattleTime = record.nextBattleTime;
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Daily and activity missions' battles and sweeps: only while the daily mission is open or
+    /// the activity shown (as MissionService lists them), and of that daily list or activity node.
+    /// </summary>
+    private IEnumerator OnDailyBattlePacket(DailyBattlePacket packet)
+    {
+        return IsDailyMission(packet.dailyDataId, packet.battlePacket.missionId) ? OnBattlePacket(packet.battlePacket) : Reply(new BattlePacketRes { battleId = MISSION_ERROR_NOT_OPEN });
+    }
+
+    private IEnumerator OnActivityBattlePacket(ActivityBattlePacket packet)
+    {
+        return IsActivityMission(packet.activityDataId, packet.battlePacket.missionId) ? OnBattlePacket(packet.battlePacket) : Reply(new BattlePacketRes { battleId = MISSION_ERROR_NOT_OPEN });
+    }
+
+    private IEnumerator OnDailyRaidPacket(DailyRaidPacket packet)
+    {
+        return IsDailyMission(packet.dailyDataId, packet.raidPacket.missionId) ? OnRaidPacket(packet.raidPacket) : Reply(new RaidPacketRes { errorCode = MISSION_ERROR_NOT_OPEN });
+    }
+
+    private IEnumerator OnActivityRaidPacket(ActivityRaidPacket packet)
+    {
+        return IsActivityMission(packet.activityDataId, packet.raidPacket.missionId) ? OnRaidPacket(packet.raidPacket) : Reply(new RaidPacketRes { errorCode = MISSION_ERROR_NOT_OPEN });
+    }
+
+    private static bool IsDailyMission(long dailyDataId, long missionId)
+    {
+        DailyData daily = TeldatiaModuleManager.dataModule.missionService.GetDailyDataList().FirstOrDefault(x => x.id == dailyDataId);
+        MissionData mission = FindData<MissionData>(x => x.id == missionId);
+        return daily != null && mission != null && mission.belong != null && mission.belong == daily.missionListData;
+    }
+
+    private static bool IsActivityMission(long activityDataId, long missionId)
+    {
+        ActivityData activity = TeldatiaModuleManager.dataModule.missionService.GetActivityDataList().FirstOrDefault(x => x.id == activityDataId);
+        MissionData mission = FindData<MissionData>(x => x.id == missionId);
+        return activity != null && mission != null && mission.belong != null && mission.belong.belong == activity.nodeData;
+    }
+
+    private IEnumerator Reply(object resPacket)
+    {
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Sweeps a mission won with three stars count times: a raid ticket and the battle's cost
+    /// each time (the client takes the tickets and the cost other than AP itself), a play each
+    /// time, and each time's drops and silver in a package of its own.
+    /// </summary>
+    private IEnumerator OnRaidPacket(RaidPacket packet)
+    {
+        StartMissionDay();
+        RaidPacketRes resPacket = new RaidPacketRes();
+        MissionData mission = FindData<MissionData>(x => x.id == packet.missionId);
+        MissionList record = (mission == null || mission.belong == null) ? null : GetMissionListRecord(mission.belong, false);
+        BattleData battle = mission == null ? null : mission.battle;
+        int count = packet.count;
+        if (battle == null || mission.belong == null || count <= 0)
+        {
+            resPacket.errorCode = MISSION_ERROR_NOT_FOUND;
+        }
+        else if (record == null || record.mission == null || CountBits(record.mission.rank & 7) < 3)
+        {
+            resPacket.errorCode = MISSION_ERROR_NO_STARS;
+        }
+        else if (GetItemAmount(ItemId.RAID_TICKET) < count || (battle.costItem != null && GetItemAmount(battle.costItem.id) < battle.costItemAmount * count))
+        {
+            resPacket.errorCode = MISSION_ERROR_COST_NOT_ENOUGH;
+        }
+        else if (mission.belong.IsType_ExploreHard() && record.completeTimes + count > GetMissionPlayLimit(mission.belong))
+        {
+            resPacket.errorCode = MISSION_ERROR_NO_PLAYS_LEFT;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            var packIds = new Dictionary<long, int>();
+            for (int i = 0; i < count; i++)
+            {
+                List<KeyValuePair<long, int>> items = RollDrops(battle.drop);
+                items.Add(new KeyValuePair<long, int>(ItemId.MONEY, battle.dropSliverCoin));
+                resPacket.rewards.Add(new Package { packageId = i + 1, acquisition = NewAcquisition(items, packIds) });
+            }
+            if (battle.costItem != null && battle.costItem.id == ItemId.ACTION_POINT)
+            {
+                resPacket.exp = (int)(battle.costItemAmount * count * ParameterData.Find(ParameterEnum.AP_EXCHANGE_PLAYER_EXP));
+                PayFromBag(ItemId.ACTION_POINT, battle.costItemAmount * count);
+            }
+            record.completeTimes += count;
+            SaveMissionProgress();
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// A battle left before its end (the player lost or quit): it ends with no result.
+    /// </summary>
+    private void OnBattleExitPacket(BattleExitPacket packet)
+    {
+        runningBattle = null;
+    }
+
+    /// <summary>
+    /// The stars the player won in a country: those of each of its lists played.
+    /// </summary>
+    private int CountCountryStars(CountryData data)
+    {
+        Country country = GetCountryRecord(data, false);
+        if (country == null)
+        {
+            return 0;
+        }
+        return country.nodeArray.SelectMany(x => x.missionListArray).Sum(x => x.mission == null ? 0 : CountBits(x.mission.rank & 7));
+    }
+
+    /// <summary>
+    /// The country's star rewards (StarGatherData of its starGatherGroup), state 1 once taken.
+    /// </summary>
+    private IEnumerator OnGetStarGatherListPacket(GetStarGatherListPacket packet)
+    {
+        GetStarGatherListPacketRes resPacket = new GetStarGatherListPacketRes();
+        CountryData data = FindData<CountryData>(x => x.id == packet.countryId);
+        if (data == null || data.starGatherGroup == null)
+        {
+            resPacket.errorCode = MISSION_ERROR_NOT_FOUND;
+        }
+        else
+        {
+            foreach (StarGatherData row in data.starGatherGroup)
+            {
+                resPacket.startGatherList.Add(new StarGather { startCount = row.starCount, state = starGatherTaken.Contains(data.id + ":" + row.starCount) ? 1 : 0 });
+            }
+        }
+
+        yield return new WaitForSeconds(0.1f);
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Gives a star reward once the country's stars reach it, once; the client puts it in the bag.
+    /// </summary>
+    private IEnumerator OnGetStarGatherRewardPacket(GetStarGatherRewardPacket packet)
+    {
+        GetStarGatherRewardPacketRes resPacket = new GetStarGatherRewardPacketRes();
+        CountryData data = FindData<CountryData>(x => x.id == packet.countryId);
+        StarGatherData row = (data == null || data.starGatherGroup == null) ? null : data.starGatherGroup.FirstOrDefault(x => x.starCount == packet.startCount);
+        string key = packet.countryId + ":" + packet.startCount;
+        if (row == null)
+        {
+            resPacket.errorCode = MISSION_ERROR_NOT_FOUND;
+        }
+        else if (starGatherTaken.Contains(key))
+        {
+            resPacket.errorCode = MISSION_ERROR_TAKEN;
+        }
+        else if (CountCountryStars(data) < row.starCount)
+        {
+            resPacket.errorCode = MISSION_ERROR_NO_STARS;
+        }
+        else
+        {
+            resPacket.errorCode = 0;
+            starGatherTaken.Add(key);
+            var items = new[] { row.item1, row.item2, row.item3, row.item4, row.item5 }
+                .Zip(new[] { row.amount1, row.amount2, row.amount3, row.amount4, row.amount5 }, (item, amount) => new KeyValuePair<long, int>(item == null ? 0 : item.id, amount));
+            resPacket.reward = NewAcquisition(items, new Dictionary<long, int>());
         }
 
         yield return new WaitForSeconds(0.1f);

@@ -545,6 +545,30 @@ public partial class VirtualServer : INetwork
             case PacketType.CompleteBattleTutorialPacket:
                 TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
                 break;
+            case PacketType.RaidPacket:
+                TeldatiaThread.Start(OnRaidPacket(packet as Packet.RaidPacket));
+                break;
+            case PacketType.DailyBattlePacket:
+                TeldatiaThread.Start(OnDailyBattlePacket(packet as Packet.DailyBattlePacket));
+                break;
+            case PacketType.ActivityBattlePacket:
+                TeldatiaThread.Start(OnActivityBattlePacket(packet as Packet.ActivityBattlePacket));
+                break;
+            case PacketType.DailyRaidPacket:
+                TeldatiaThread.Start(OnDailyRaidPacket(packet as Packet.DailyRaidPacket));
+                break;
+            case PacketType.ActivityRaidPacket:
+                TeldatiaThread.Start(OnActivityRaidPacket(packet as Packet.ActivityRaidPacket));
+                break;
+            case PacketType.BattleExitPacket:
+                OnBattleExitPacket(packet as Packet.BattleExitPacket);
+                break;
+            case PacketType.GetStarGatherListPacket:
+                TeldatiaThread.Start(OnGetStarGatherListPacket(packet as Packet.GetStarGatherListPacket));
+                break;
+            case PacketType.GetStarGatherRewardPacket:
+                TeldatiaThread.Start(OnGetStarGatherRewardPacket(packet as Packet.GetStarGatherRewardPacket));
+                break;
         }
     }
     

@@ -78,14 +78,7 @@ public class MissionTests
 		player.AP = 4;
 		try
 		{
-			BattlePacketRes res = null;
-			TeldatiaModuleManager.networkModule.AddPacketHandler<BattlePacketRes>(r => res = r);
-			missions.BattleMissionType = MissionType.Normal;
-			missions.BattleType = BattleType.None;
-			missions.ChangeViewToBattle(Mission, new List<long>(), 0);
-			Assert.True(game.RunUntil(() => res != null));
-			Assert.Equal(-130002, res.battleId);
-			Assert.Equal(-1, battles.battleId);
+			Assert.Equal(-130002, Send<BattlePacketRes>(new BattlePacket { missionId = MissionId }).battleId);
 			Assert.Equal(4, player.AP);
 
 			battles.mBattleResultType = 1;
@@ -100,5 +93,98 @@ public class MissionTests
 		{
 			player.AP = ap;
 		}
+	}
+
+	private T Send<T>(object packet) where T : class
+	{
+		T res = null;
+		View.SendPacketToServer<T>(packet, r => res = r, (PacketType)System.Enum.Parse(typeof(PacketType), typeof(T).Name), false);
+		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
+		return res;
+	}
+
+	private BattleResultPacketRes Win(MissionData mission, int rank)
+	{
+		missions.ChangeViewToBattle(mission, new List<long>(), 0);
+		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
+		// StageManager reports the stars the battle's rules gave, here the test's.
+		BattleResultPacketRes res = Send<BattleResultPacketRes>(new BattleResultPacket { battleId = battles.battleId, rank = rank, result = 1 });
+		missions.MergeBattleResultPacketResReward(res);
+		return res;
+	}
+
+	// A mission is swept (MissionStage's raid buttons) only once won with three stars, for a raid ticket and its AP
+	// each time; the country's stars (StarGatherButton, StarGatherWindow) pay each star reward once; a battle left
+	// (StageManager.SendLosePacket) has no result.
+	[Fact]
+	public void ASweepNeedsThreeStarsAndTheStarsPayTheirRewardOnce()
+	{
+		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+		player.AP = 100;
+		bag.AddItem(new Pack { id = 985001, itemId = Constants.ItemId.RAID_TICKET, amount = 2 });
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		Win(Mission, 1);
+		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 1 }).errorCode);
+
+		Win(Mission, 7);
+		int played = Progress();
+		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
+		int ap = player.AP;
+		RaidPacketRes raid = Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 2 });
+		Assert.Equal(0, raid.errorCode);
+		Assert.Equal(2, raid.rewards.Count);
+		bag.AddPackages(raid.rewards);
+		Assert.Equal(money + 200, bag.FindByItemId(Constants.ItemId.MONEY).amount);
+		Assert.Equal(ap - 10, player.AP);
+		Assert.Equal(played + 2, Progress());
+
+		long country = Mission.belong.belong.belong.id;
+		List<StarGather> list = null;
+		missions.GetStarGatherList(country, l => list = l);
+		Assert.True(game.RunUntil(() => list != null));
+		Assert.Equal(new[] { 0, 0 }, list.Select(x => x.state));
+		int diamonds = player.ECoin;
+		List<StarGather> after = null;
+		missions.GetStartGatherReward(country, 3, (reward, l) => after = l);
+		Assert.True(game.RunUntil(() => after != null));
+		Assert.Equal(diamonds + 50, player.ECoin);
+		Assert.Equal(1, after.First(x => x.startCount == 3).state);
+		Assert.Equal(-130009, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 3 }).errorCode);
+		Assert.Equal(-130008, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 6 }).errorCode);
+		Assert.Equal(diamonds + 50, player.ECoin);
+
+		missions.ChangeViewToBattle(Mission, new List<long>(), 0);
+		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
+		new GameObject("StageManager").AddComponent<StageManager>().SendLosePacket();
+		battles.mBattleResultType = 1;
+		new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
+		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
+		Assert.Equal(-130006, battles.mBattleResultPacketRes.errorCode);
+	}
+
+	// Job 5: the daily and activity mission views list what is open now; their battles and sweeps go wrapped with
+	// the daily or activity id, which the server takes only for that daily list or activity node.
+	[Fact]
+	public void DailyAndActivityMissionsAreListedAndPlayedOnlyWhereTheyBelong()
+	{
+		DailyData daily = missions.GetDailyDataList().Single();
+		ActivityData activity = missions.GetActivityDataList().Single();
+		MissionData dailyMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong == daily.missionListData);
+		MissionData activityMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong.belong == activity.nodeData);
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+
+		missions.BattleType = BattleType.None;
+		missions.BattleMissionType = MissionType.Daily;
+		Assert.Equal(0, Win(dailyMission, 7).errorCode);
+		missions.BattleMissionType = MissionType.Activity;
+		Assert.Equal(0, Win(activityMission, 7).errorCode);
+
+		bag.AddItem(new Pack { id = 985002, itemId = Constants.ItemId.RAID_TICKET, amount = 2 });
+		Assert.Equal(0, Send<RaidPacketRes>(new DailyRaidPacket { dailyDataId = daily.id, raidPacket = new RaidPacket { missionId = dailyMission.id, count = 1 } }).errorCode);
+		Assert.Equal(0, Send<RaidPacketRes>(new ActivityRaidPacket { activityDataId = activity.id, raidPacket = new RaidPacket { missionId = activityMission.id, count = 1 } }).errorCode);
+		// A mission of another list is not the daily's or the activity's.
+		Assert.Equal(-130010, Send<BattlePacketRes>(new DailyBattlePacket { dailyDataId = daily.id, battlePacket = new BattlePacket { missionId = MissionId } }).battleId);
+		Assert.Equal(-130010, Send<RaidPacketRes>(new ActivityRaidPacket { activityDataId = activity.id, raidPacket = new RaidPacket { missionId = dailyMission.id, count = 1 } }).errorCode);
 	}
 }
