@@ -969,10 +969,8 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The league's territory war standing. This server holds no territory war (the war runs on
-    /// the battle server, whose requests it does not answer), so no league has joined one and no
-    /// war is scheduled: the times are left at zero and the state is Over, which the client shows
-    /// as not joined, without a countdown.
+    /// The league's territory war standing: today's war as the battle server holds it
+    /// (VirtualServer.LeagueBattle).
     /// </summary>
     private IEnumerator OnLeagueBattleGetBattleOpenStatePacket(LeagueBattleGetBattleOpenStateByLeaguePacket packet)
     {
@@ -986,8 +984,13 @@ public partial class VirtualServer : INetwork
         {
             LeagueMemberInfo president = GetPresident(league);
             resPacket.errorCode = 0;
-            resPacket.state = LeagueBattleGetBattleOpenStateByLeaguePacketRes.LeagueTimeState.Over;
-            resPacket.isJoin = false;
+            var timeModule = TeldatiaModuleManager.timeModule;
+            resPacket.state = (LeagueBattleGetBattleOpenStateByLeaguePacketRes.LeagueTimeState)(int)GetLeagueWarState();
+            resPacket.isJoin = GetLeagueWar().joined;
+            resPacket.joinTime = timeModule.ConvertToServerTime(LeagueWarTime(0));
+            resPacket.pairTime = timeModule.ConvertToServerTime(LeagueWarTime(LEAGUE_WAR_PAIR_HOUR));
+            resPacket.openTime = timeModule.ConvertToServerTime(LeagueWarTime(LEAGUE_WAR_OPEN_HOUR));
+            resPacket.endTime = timeModule.ConvertToServerTime(LeagueWarTime(LEAGUE_WAR_END_HOUR));
             resPacket.leagueMoney = league.foundation;
             resPacket.leagueData = new LeagueBattleLeagueData
             {

@@ -547,6 +547,39 @@ public partial class VirtualServer : INetwork
             case PacketType.LeagueGetEventLogPacket:
                 TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
                 break;
+            case PacketType.LoginBattleServerPacket:
+                TeldatiaThread.Start(OnLoginBattleServerPacket(packet as Packet.LoginBattleServerPacket));
+                break;
+            case PacketType.LeagueBattleGetBattleOpenStatePacket:
+                TeldatiaThread.Start(OnLeagueWarOpenStatePacket(packet as Packet.LeagueBattleGetBattleOpenStatePacket));
+                break;
+            case PacketType.LeagueBattleJoinBattlePacket:
+                TeldatiaThread.Start(OnLeagueBattleJoinBattlePacket(packet as Packet.LeagueBattleJoinBattlePacket));
+                break;
+            case PacketType.LeagueBattleGridInitPacket:
+                TeldatiaThread.Start(OnLeagueBattleGridInitPacket(packet as Packet.LeagueBattleGridInitPacket));
+                break;
+            case PacketType.LeagueBattleGetRankingPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetRankingPacket(packet as Packet.LeagueBattleGetRankingPacket));
+                break;
+            case PacketType.LeagueBattleGetWpPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetWpPacket(packet as Packet.LeagueBattleGetWpPacket));
+                break;
+            case PacketType.BuyWpPacket:
+                TeldatiaThread.Start(OnBuyWpPacket(packet as Packet.BuyWpPacket));
+                break;
+            case PacketType.LeagueBattleSetGridAtkPacket:
+                TeldatiaThread.Start(OnLeagueBattleSetGridAtkPacket(packet as Packet.LeagueBattleSetGridAtkPacket));
+                break;
+            case PacketType.LeagueBattleGetGridStatePacket:
+                TeldatiaThread.Start(OnLeagueBattleGetGridStatePacket(packet as Packet.LeagueBattleGetGridStatePacket));
+                break;
+            case PacketType.LeagueBattleSetFlagPacket:
+                TeldatiaThread.Start(OnLeagueBattleSetFlagPacket(packet as Packet.LeagueBattleSetFlagPacket));
+                break;
+            case PacketType.LeagueBattleGetInitialPartnerPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetInitialPartnerPacket(packet as Packet.LeagueBattleGetInitialPartnerPacket));
+                break;
         }
     }
     
