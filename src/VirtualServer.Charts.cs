@@ -51,9 +51,15 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The activities the server runs. The client's tables hold none, and a new server has none.
+    /// The activities the server runs, as its operators set them up (Resources/VirtualServer/Charts).
     /// </summary>
-    public List<ChartsActivity> chartsActivities = new List<ChartsActivity>();
+    public List<ChartsActivity> chartsActivities = LoadChartsActivities();
+
+    private static List<ChartsActivity> LoadChartsActivities()
+    {
+        TextAsset file = Resources.Load<TextAsset>("VirtualServer/Charts");
+        return file == null ? new List<ChartsActivity>() : Newtonsoft.Json.JsonConvert.DeserializeObject<List<ChartsActivity>>(file.text);
+    }
 
     /// <summary>
     /// The rank reward of an ended activity, once: the rewards of the player's rank come by mail.

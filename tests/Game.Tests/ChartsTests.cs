@@ -55,6 +55,36 @@ public class ChartsTests
 		Assert.Equal(remain, chartsService.GetRemainContribution(ActivityId));
 	}
 
+	// The operators' activity (Resources/VirtualServer/Charts) runs on a new server; an ended activity's rank reward
+	// comes by mail once (ChartsService claims it when the activity's time is up), and is refused when asked again.
+	[Fact]
+	public void TheShippedActivityRunsAndAnEndedOnePaysItsRankRewardOnce()
+	{
+		Assert.Contains(chartsService.GetChartsActivityDetail(), x => x.activityId == 9421);
+
+		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
+		var timeModule = TeldatiaModuleManager.timeModule;
+		var ended = new VirtualServer.ChartsActivity { myContribution = 50 };
+		ended.detail.activityId = 3202;
+		ended.detail.title = "Ended";
+		ended.detail.startTime = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-2));
+		ended.detail.endTime = timeModule.ConvertToServerTime(timeModule.Now.AddHours(-1));
+		ended.rankRewards.Add(new ChartsRankReward { startRank = 1, endRank = 1, rewards = { new ItemAmount { itemId = 1700000002, amount = 30 } } });
+		server.chartsActivities.Add(ended);
+
+		bool done = false;
+		ViewManager.Inst.StartCoroutine(Then(chartsService.ChartsTimeupGetRankReward(ViewManager.Inst, ended.detail), () => done = true));
+		Assert.True(game.RunUntil(() => done));
+		MailManager mail = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
+		mail.SendAskNewMailListPacket();
+		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "Ended" && x.attachments.Any(a => a.itemId == 1700000002 && a.amount == 30))));
+
+		ChartsGetRankRewardPacketRes again = null;
+		View.SendPacketToServer<ChartsGetRankRewardPacketRes>(new ChartsGetRankRewardPacket { activityId = 3202 }, x => again = x);
+		Assert.True(game.RunUntil(() => again != null));
+		Assert.Equal(-281303, again.errorCode);
+	}
+
 	/// <summary>Runs the activity on the server once, then fetches it as ChartsSystem does.</summary>
 	private void RunActivity()
 	{
