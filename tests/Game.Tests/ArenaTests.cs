@@ -69,4 +69,42 @@ public class ArenaTests
 		Assert.Equal(-160002, StartFight(rival));
 		Assert.Equal(0, ArenaPoints);
 	}
+
+	// ArenaTop's paid refresh costs ARENA_REFRESH_COST of ARENA_REFRESH_COST_TYPE, refused (by the view's check and
+	// by the server) with too few; the class the rank points place the player in is known (ArenaClassScoreData);
+	// the ranking reward claim the home page sends after a season is answered.
+	[Fact]
+	public void APaidRefreshCostsItsPriceAndTheClassIsKnown()
+	{
+		FirstRival();
+		Assert.NotNull(Arena.GetNowClassData().className);
+		ItemAmount price = Arena.GetRefreshNeedItem();
+		Assert.Equal(20, price.amount);
+		var bag = TeldatiaModuleManager.dataModule.bagService;
+		int held = bag.FindByItemId(price.itemId).amount;
+		object refreshed = null;
+		Assert.True(Arena.GetNewEnemyList(x => refreshed = x));
+		Assert.True(game.RunUntil(() => refreshed != null));
+		Assert.Equal(held - 20, bag.FindByItemId(price.itemId).amount);
+
+		int spare = bag.FindByItemId(price.itemId).amount - 10;
+		bag.RemoveItemByItemId(price.itemId, spare);
+		try
+		{
+			Assert.False(Arena.GetNewEnemyList(x => { }));
+			ArenaRefreshMatchListPacketRes refused = null;
+			View.SendPacketToServer<ArenaRefreshMatchListPacketRes>(new ArenaRefreshMatchListPacket { free = 1 }, x => refused = x);
+			Assert.True(game.RunUntil(() => refused != null));
+			Assert.Equal(-160005, refused.errorCode);
+			Assert.Equal(10, bag.FindByItemId(price.itemId).amount);
+		}
+		finally
+		{
+			bag.AddItem(price.itemId, spare);
+		}
+
+		ArenaGetRankingRewardPacketRes reward = null;
+		View.SendPacketToServer<ArenaGetRankingRewardPacketRes>(new ArenaGetRankingRewardPacket { activityId = 150001 }, x => reward = x, false);
+		Assert.True(game.RunUntil(() => reward != null));
+	}
 }
