@@ -5,8 +5,11 @@ using Xunit;
 
 // Job 26, Angel Eye: choosing a country (AngelEyeSelectCountryWindow through AngelEyeService.SelectCountry) and
 // sending a partner to cleanse a tile (AngelEyeService.StartCleansing, as the grid item does) against
-// VirtualServer.AngelEye: the tile is cleansed on a timer and the purify items are paid; a busy tile is refused.
-[Collection("Game")]
+// VirtualServer.AngelEye: the tile is cleansed on a timer and the purify items are paid; a busy tile is refused. A
+// cleansing whose time is up reveals its tile; a monster tile's boss is fought (GetBossHP, StartBossBattle,
+// BossBattleFinish as the boss battle reports it) and clears its tile.
+// The boss battle view leaves the game scene, so these run in the battle tests' game.
+[Collection("Battle")]
 public class AngelEyeTests
 {
 	private readonly GameSession game;
@@ -64,5 +67,49 @@ public class AngelEyeTests
 		Run(Service.StartCleansing(0, TeldatiaModuleManager.dataModule.partnerService.partners.Last().id));
 		Assert.False(Service.GetResponse());
 		Assert.Equal(before - Constants.AngelEyeConst.START_CLEANSING_COST_AMOUNT, Purify());
+	}
+
+	[Fact]
+	public void ACleansedTileRevealsAMonsterWhoseBossIsBeaten()
+	{
+		CountryData[] open = Service.GetOpenCountryrList().ToArray();
+		Run(Service.SelectCountry(open[0].id));
+		Run(Service.SelectCountry(open[1].id));
+		// What a tile hides is drawn at random; a fixed seed makes the draws the same every run.
+		UnityEngine.Random.InitState(26);
+		Partner partner = TeldatiaModuleManager.dataModule.partnerService.partners.First();
+		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) + 1;
+		int monster = -1;
+		for (int index = 0; index < 4 && monster < 0; index++)
+		{
+			Run(Service.StartCleansing(index, partner.id));
+			Assert.True(Service.GetResponse());
+			game.Later(minutes, () => Run(Service.CleansingFinish(index, () => { })));
+			Assert.True(Service.GetResponse());
+			Assert.NotEqual((int)AngelEyeService.AngelEyeGridType.Cleansing, Service.GetAngelEyeGrid(index).type);
+			if (Service.GetAngelEyeGrid(index).type == (int)AngelEyeService.AngelEyeGridType.Monster)
+			{
+				monster = index;
+			}
+		}
+		Assert.True(monster >= 0);
+
+		long hp = -1;
+		Run(Service.GetBossHP(monster, x => hp = x));
+		Assert.Equal(5000, hp);
+		// The team the battle adjust view sets goes to the fight.
+		Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
+		TeldatiaModuleManager.dataModule.teamService.team = team;
+		Run(Service.StartBossBattle(0, team.Select(x => x.id).ToList()));
+		Assert.True(Service.GetResponse());
+		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
+		AngelEyeBossBattleResultPacketRes result = null;
+		Run(Service.BossBattleFinish(0, x => result = x));
+		Assert.Equal(money + 100, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount);
+		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Service.GetAngelEyeGrid(monster).type);
+
+		// The beaten boss's tile has no boss left to fight.
+		Run(Service.GetBossHP(monster, x => hp = x));
+		Assert.False(Service.GetResponse());
 	}
 }

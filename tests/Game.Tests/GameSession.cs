@@ -47,6 +47,21 @@ public class GameSession
 		Xunit.Assert.True(RunUntil(() => code != null));
 		return code.Value;
 	}
+
+	/// <summary>Does the action with the game's clock the given minutes ahead, then sets the clock back.</summary>
+	public void Later(int minutes, System.Action action)
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		time.SetServerTime(time.ConvertToServerTime(time.Now) + minutes * 60000L);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			time.SetServerTime(time.ConvertToServerTime(time.Now) - minutes * 60000L);
+		}
+	}
 }
 
 [CollectionDefinition("Game")]

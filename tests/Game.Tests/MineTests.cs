@@ -42,24 +42,6 @@ public class MineTests
 		done();
 	}
 
-	/// <summary>
-	/// Runs the routine with the game's clock the given minutes ahead, then sets the clock back.
-	/// </summary>
-	private void RunLater(int minutes, IEnumerator routine)
-	{
-		var time = TeldatiaModuleManager.timeModule;
-		long now = time.ConvertToServerTime(time.Now);
-		time.SetServerTime(now + minutes * 60000L);
-		try
-		{
-			Run(routine);
-		}
-		finally
-		{
-			time.SetServerTime(time.ConvertToServerTime(time.Now) - minutes * 60000L);
-		}
-	}
-
 	[Fact]
 	public void DiggingAMinePaysItsOutputOnceItsTimeIsUp()
 	{
@@ -78,12 +60,12 @@ public class MineTests
 		Assert.False(Service.GetResponse());
 
 		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) + 1;
-		RunLater(minutes, Service.GetMineReward(mine.mineId, null));
+		game.Later(minutes, () => Run(Service.GetMineReward(mine.mineId, null)));
 		Assert.True(Service.GetResponse());
 		Assert.Equal(before + digging.output, Amount(Constants.ItemId.MONEY));
 
 		// Taken once: a second claim pays nothing, nor does an unknown mine.
-		RunLater(minutes, Service.GetMineReward(mine.mineId, null));
+		game.Later(minutes, () => Run(Service.GetMineReward(mine.mineId, null)));
 		Assert.False(Service.GetResponse());
 		Run(Service.StartMining(999));
 		Assert.False(Service.GetResponse());
