@@ -310,6 +310,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     field.SetValue(component, Activator.CreateInstance(fieldType));
                 }
+                else if (fieldType.Assembly == typeof(AssetModule).Assembly && FindInParents(component, fieldType) != null)
+                {
+                    // A part's reference back to the view that holds it is that view, not a blank copy.
+                    field.SetValue(component, FindInParents(component, fieldType));
+                }
                 else if (depth < 2 && (fieldType == typeof(GameObject) || (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)))
                 {
                     GameObject child = new GameObject(field.Name);
@@ -331,6 +336,20 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
             }
         }
+    }
+
+    /// <summary>The component of this type on a parent of the component's object (a lookup that adds no blank).</summary>
+    private static Component FindInParents(Component component, Type type)
+    {
+        for (Transform t = component.transform.parent; t != null; t = t.parent)
+        {
+            Component found = t.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
     }
 
     /// <summary>Resources first, then the bundle when the table names one.</summary>

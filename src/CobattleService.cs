@@ -80,27 +80,24 @@ public class CobattleService : ServiceBase, ICobattleService
     //=================== 換行線 ====================
     public void SendCobattleStartPacket(int roomId)
     {
-        
-        // The report view receives roomId, mission data and members in this order inside a
-        // List<object>, so any reader indexes by position and the order must not change.
+        // Once the server starts the room's battle, the battle view opens with the room's members
+        // and mission for the host (index 0, who starts it); the battle's end opens the report.
         Action<CobattleStartPacketRes> action = (packetRes) =>
         {
 			if(packetRes.errorCode == 0)
 			{
-	            var data = new List<object>();
-	            data.Add(roomId);
-	            data.Add(this.battleCobattleMissionData);
-                data.Add(this.battleMembers);
-	            var commonBattleInfo = new CommonBattleInfo(CommonBattleType.Cobattle, data);
-	            ViewManager.LoadView("CobattleBattleReportView", commonBattleInfo);
+                var info = new Assets.Scripts.CoBattle.Model.CoBattleInfo();
+                info.members = new List<CobattleMember>(this.battleMembers);
+                info.missionData = this.battleCobattleMissionData.mission;
+                info.partyToken = roomId;
+                info.myIndex = 0;
+                info.networkModule = TeldatiaModuleManager.networkModule;
+	            ViewManager.LoadView("CoBattleView", param: info);
 			}
         };
 
         var packet = new CobattleStartPacket();
         packet.roomId = roomId;
-
-        // The handler is invoked directly with errorCode 0, so the report view always opens and
-        // the built packet is never sent.
-        action(new CobattleStartPacketRes() { errorCode = 0});
+        View.SendPacketToServer(packet, action, true);
     }
 }

@@ -542,6 +542,33 @@ public partial class VirtualServer : INetwork
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
                 break;
             // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
+            case PacketType.CobattleInitPacket:
+                TeldatiaThread.Start(OnCobattleInitPacket(packet as Packet.CobattleInitPacket));
+                break;
+            case PacketType.CobattleCreatePacket:
+                TeldatiaThread.Start(OnCobattleCreatePacket(packet as Packet.CobattleCreatePacket));
+                break;
+            case PacketType.CobattleJoinRoomPacket:
+                TeldatiaThread.Start(OnCobattleJoinRoomPacket(packet as Packet.CobattleJoinRoomPacket));
+                break;
+            case PacketType.CobattleChangeReadyStatePacket:
+                TeldatiaThread.Start(OnCobattleChangeReadyStatePacket(packet as Packet.CobattleChangeReadyStatePacket));
+                break;
+            case PacketType.CobattleChangePartnerPacket:
+                TeldatiaThread.Start(OnCobattleChangePartnerPacket(packet as Packet.CobattleChangePartnerPacket));
+                break;
+            case PacketType.CobattleChangeRoomTypePacket:
+                TeldatiaThread.Start(OnCobattleChangeRoomTypePacket(packet as Packet.CobattleChangeRoomTypePacket));
+                break;
+            case PacketType.CobattleStartPacket:
+                TeldatiaThread.Start(OnCobattleStartPacket(packet as Packet.CobattleStartPacket));
+                break;
+            case PacketType.CobattleExitPacket:
+                TeldatiaThread.Start(OnCobattleExitPacket(packet as Packet.CobattleExitPacket));
+                break;
+            case PacketType.CobattleActionSyncPacket:
+                TeldatiaThread.Start(OnCobattleActionSyncPacket(packet as Packet.CobattleActionSyncPacket));
+                break;
             case PacketType.AngelEyeOneTouchStartPacket:
                 TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
                 break;
