@@ -390,7 +390,11 @@ public partial class VirtualServer : INetwork
             }
             else if (detail.effect >= USE_ITEM_EFFECT_FIRST && detail.effect <= USE_ITEM_EFFECT_LAST)
             {
-                resPacket.items = UseItemContents(detail, useAmount);
+                resPacket.items = UseItemContents(detail, useAmount, packet.index);
+                if (resPacket.items == null)
+                {
+                    resPacket.errorCode = -2;
+                }
             }
         }
 
@@ -409,21 +413,31 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// What using an item of effects 10 to 23 gives: the ConsumableData rows of the group that is
-    /// the item's id, each times the amount used; equipment, treasures and holy treasures go as
-    /// such (a chest's contents), the rest as packs. BagService.UseItemSuccess leaves the used
-    /// items in the bag for every effect but the demand box's, so the answer takes them (and a
-    /// chest's keys) as negative packs.
+    /// the item's id, or for a demand box the DemandBoxData row of its group (the item's value)
+    /// that the player picked (index), each times the amount used; equipment, treasures and holy
+    /// treasures go as such (a chest's contents), the rest as packs. BagService.UseItemSuccess
+    /// leaves the used items in the bag for every effect but the demand box's, so the answer takes
+    /// them (and a chest's keys) as negative packs. Null for a pick the box does not hold.
     /// </summary>
-    private Acquisition UseItemContents(ItemData detail, int useAmount)
+    private Acquisition UseItemContents(ItemData detail, int useAmount, int index)
     {
         var dataModule = TeldatiaModuleManager.dataModule;
         Acquisition acquisition = new Acquisition();
         Dictionary<long, int> packIds = new Dictionary<long, int>();
-        ConsumableData[] contents = (dataModule.LoadSourceData<ConsumableData>() ?? new ConsumableData[0])
-            .Where(x => x.group == detail.id && x.item != null).ToArray();
+        var contents = (dataModule.LoadSourceData<ConsumableData>() ?? new ConsumableData[0])
+            .Where(x => x.group == detail.id && x.item != null).Select(x => new { x.item, x.amount }).ToArray();
+        if (detail.effect == USE_ITEM_EFFECT_DEMAND_BOX)
+        {
+            contents = (dataModule.LoadSourceData<DemandBoxData>() ?? new DemandBoxData[0])
+                .Where(x => x.exchangeGroup == detail.value && x.index == index && x.itemId != null).Select(x => new { item = x.itemId, x.amount }).ToArray();
+            if (contents.Length == 0)
+            {
+                return null;
+            }
+        }
         int holySid = dataModule.holyTreasureService.HolyTreasures.Count == 0 ? 0 : dataModule.holyTreasureService.HolyTreasures.Max(x => x.id);
         int treasureSid = dataModule.treasureService.Treasures.Count == 0 ? 0 : dataModule.treasureService.Treasures.Max(x => x.id);
-        foreach (ConsumableData content in contents)
+        foreach (var content in contents)
         {
             int amount = content.amount * useAmount;
             switch (content.item.type)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Packet;
 using UnityEngine;
 using Xunit;
@@ -53,16 +54,16 @@ public class BagTests
 	}
 
 	private const long ChestItemId = 1701001010;
-	private const long DiamondBagItemId = 1701001012;
+	private const long DemandBoxItemId = 1701001013;
 
-	// Job 12: a chest (effect 18) gives its contents (money, a holy treasure, treasure slices) and is used up, a bag of
-	// diamonds (effect 10) gives its diamonds; using more chests than held is refused and gives nothing.
+	// Job 12: a chest (effect 18) gives its contents (money, a holy treasure, treasure slices) and is used up, a demand
+	// box (effect 23) gives the reward picked from it (DemandBoxData); using more chests than held is refused.
 	[Fact]
-	public void AChestGivesItsContentsAndABagItsDiamondsAndTwoChestsOfOneAreRefused()
+	public void AChestGivesItsContentsAndADemandBoxThePickAndTwoChestsOfOneAreRefused()
 	{
 		var dataModule = TeldatiaModuleManager.dataModule;
 		GameSession.Give(ChestItemId, 1);
-		GameSession.Give(DiamondBagItemId, 1);
+		GameSession.Give(DemandBoxItemId, 1);
 		long money = dataModule.playerService.Money;
 		int diamonds = bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
 		int holyTreasures = dataModule.holyTreasureService.HolyTreasures.Count;
@@ -81,8 +82,12 @@ public class BagTests
 		Assert.Equal(holyTreasures + 1, dataModule.holyTreasureService.HolyTreasures.Count);
 		Assert.Equal(slices + 10, bag.FindByItemId(1711001001).amount);
 
-		Assert.Equal(0, Use(bag.FindByItemId(DiamondBagItemId)).errorCode);
-		Assert.Equal(0, bag.FindByItemId(DiamondBagItemId).amount);
-		Assert.Equal(diamonds + 100, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
+		DemandBoxData pick = dataModule.LoadSourceData<DemandBoxData>().First(x => x.itemId.id == Constants.ItemId.SHOP_COIN);
+		UseItemPacketRes picked = null;
+		manager.UseItem(bag.FindByItemId(DemandBoxItemId), r => picked = r, 1, pick);
+		Assert.True(game.RunUntil(() => picked != null));
+		Assert.Equal(0, picked.errorCode);
+		Assert.Equal(0, bag.FindByItemId(DemandBoxItemId).amount);
+		Assert.Equal(diamonds + pick.amount, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
 	}
 }
