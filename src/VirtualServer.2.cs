@@ -13,11 +13,11 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Per-run tower state: the current floor, per-floor enemy HP and each partner's carried-over
-    /// HP. floorId starts at 8, so a floor entry with that id must exist before a battle ends.
+    /// HP. A new tower starts at floor 1.
     /// </summary>
     public class TrialTowerInfo
     {
-        public int floorId = 8;
+        public int floorId = 1;
         public List<TrialTowerFloorInfo> floorInfoList = new List<TrialTowerFloorInfo>();
         public List<PartnerHP> PartnerHpList = new List<PartnerHP>();
 
@@ -80,6 +80,7 @@ public partial class VirtualServer : INetwork
         bagInitPacket.items.Add(new Pack { id = 109, itemId = 1701001055, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 110, itemId = 1701001056, amount = 80 });
         bagInitPacket.items.Add(new Pack { id = 111, itemId = ItemId.PURIFY, amount = 10 });
+        bagInitPacket.items.Add(new Pack { id = 195, itemId = ItemId.INFINITE_TICKET, amount = 5 });
         bagInitPacket.items.Add(new Pack { id = 112, itemId = 1704000001, amount = 3 });
 
         PartnerInitPacket partnerInitPacket = new PartnerInitPacket();
@@ -182,7 +183,7 @@ public partial class VirtualServer : INetwork
             sendGiftCount = 0,
             maxFriendLimit = 20,
             leaderPartnerId = leaderPartnerId,
-            inviteCode = "A123456789",
+            inviteCode = NewInviteCode(packet.openId),
             nextAddBpTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddMinutes(3)),
             lastAddApTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now)
         };
@@ -196,7 +197,8 @@ public partial class VirtualServer : INetwork
         tutorialProgress = PlayerPrefs.GetInt("tutorial_progress", 0);
         TutorialInitPacket tutorialInitPacket = new TutorialInitPacket
         {
-            progressId = tutorialProgress
+            progressId = tutorialProgress,
+            advancedId = PlayerPrefs.GetInt(TUTORIAL_ADVANCED_KEY, 0)
         };
 
         EquipmentInitPacket equipInitPacket = new EquipmentInitPacket();
@@ -267,11 +269,10 @@ public partial class VirtualServer : INetwork
         var marq = new Marquee();
         marq.sid = 1;
         marq.type = Marquee.MarqueeType.DEFAULT;
-        marq.message = "時間設定1";
-        marq.isTimeLimit = true;
-        // The marquee shows one to two minutes after login, repeating twice at a 10 interval.
-        marq.startTime = timeModule.ConvertToServerTime(timeModule.Now.AddMinutes(1));
-        marq.endTime = timeModule.ConvertToServerTime(timeModule.Now.AddMinutes(2));
+        // The operators' default message (a MarqueeContextData key), shown in turn at any time,
+        // repeating twice at a 10 interval.
+        marq.message = defaultMarquee;
+        marq.isTimeLimit = false;
         marq.isSpecificTime = false;
         marq.inervalTime = 10;
         marq.repeat = 2;
@@ -309,6 +310,7 @@ public partial class VirtualServer : INetwork
         // Only the second package is sent; the other two are built but never added.
         _valuePackage.Add(ValuePackage02);
         valuePackageInitPacket.packages.AddRange(_valuePackage);
+        valuePackageInitPacket.packages.AddRange(GetOfferedValuePackages());
         valuePackageInitPacket.materialBuyTimes = 10;
 
         RookieMissionInitPacket rookieMission = new RookieMissionInitPacket()

@@ -600,6 +600,69 @@ public partial class VirtualServer : INetwork
             case PacketType.ChartsGetRankRewardPacket:
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
                 break;
+            // shop: kacha history, store, packages, buying points, mail
+            case PacketType.KachaGetCoursePacket:
+                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
+                break;
+            case PacketType.GetTutorialBusinessPacket:
+                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
+                break;
+            case PacketType.EndTutorialBusinessPacket:
+                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
+                break;
+            case PacketType.BuyCpPacket:
+                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
+                break;
+            case PacketType.PackageBuyTypePacket:
+                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
+                break;
+            case PacketType.PackageBuyLvUpPacket:
+                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
+                break;
+            case PacketType.GetValuePackageByTypePacket:
+                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
+                break;
+            case PacketType.GetAllMailAttachmentPacket:
+                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+            case PacketType.LeagueSetFeastOpenTimePacket:
+                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+                break;
+            case PacketType.LeagueGetEventLogPacket:
+                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+            // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
+            case PacketType.AngelEyeOneTouchStartPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
+                break;
+            case PacketType.AngelEyeOneTouchFinishAndGetRewardPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchFinishAndGetRewardPacket(packet as Packet.AngelEyeOneTouchFinishAndGetRewardPacket));
+                break;
+            case PacketType.AngelEyeGetGuarderInfoPacket:
+                TeldatiaThread.Start(OnAngelEyeGetGuarderInfoPacket(packet as Packet.AngelEyeGetGuarderInfoPacket));
+                break;
+            case PacketType.AngelEyeSetGuarderPacket:
+                TeldatiaThread.Start(OnAngelEyeSetGuarderPacket(packet as Packet.AngelEyeSetGuarderPacket));
+                break;
+            case PacketType.AngelEyeRobGetMinePacket:
+                TeldatiaThread.Start(OnAngelEyeRobGetMinePacket(packet as Packet.AngelEyeRobGetMinePacket));
+                break;
+            case PacketType.AngelEyeGetRobMineGuarderHpPacket:
+                TeldatiaThread.Start(OnAngelEyeGetRobMineGuarderHpPacket(packet as Packet.AngelEyeGetRobMineGuarderHpPacket));
+                break;
+            case PacketType.AngelEyeExploreMinePacket:
+                TeldatiaThread.Start(OnAngelEyeExploreMinePacket(packet as Packet.AngelEyeExploreMinePacket));
+                break;
+            case PacketType.AngelEyeRobMineFreeBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineFreeBattlePacket(packet as Packet.AngelEyeRobMineFreeBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattlePacket(packet as Packet.AngelEyeRobMineBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattleResultPacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattleResultPacket(packet as Packet.AngelEyeRobMineBattleResultPacket));
+                break;
         }
     }
     

@@ -1,8 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
-// Job 29, Album: the letters (fetters) AlbumView lists are readable once their mission list is completed, as
-// AlbumService.SyncFettersData learns from the album server.
+// Job 29, Album: the three books AlbumView lists (chapters, letters, characters) and a character's details, as
+// AlbumService learns them from the album server: what the player has completed of their mission lists, and the
+// partners he has.
 [Collection("Game")]
 public class AlbumTests
 {
@@ -14,22 +17,59 @@ public class AlbumTests
 		Assert.True(game.LoggedIn);
 	}
 
-	[Fact]
-	public void ALetterIsReadableOnlyWhenItsMissionListIsCompleted()
+	private void Run(System.Collections.IEnumerator sync)
 	{
-		var album = (AlbumService)TeldatiaModuleManager.dataModule.albumService;
 		bool done = false;
-		TeldatiaThread.Start(Sync(album.SyncFettersData(), () => done = true));
+		TeldatiaThread.Start(Then(sync, () => done = true));
 		Assert.True(game.RunUntil(() => done));
-
-		// The album server reports the mission lists 3001010001 and 3001010002 completed.
-		Assert.True(album.fettersData.Single(x => x.missionList.id == 3001010001).hasReadable);
-		Assert.False(album.fettersData.Single(x => x.missionList.id == 3001010099).hasReadable);
 	}
 
-	private static System.Collections.IEnumerator Sync(System.Collections.IEnumerator sync, System.Action done)
+	private static System.Collections.IEnumerator Then(System.Collections.IEnumerator sync, System.Action done)
 	{
 		yield return sync;
 		done();
+	}
+
+	[Fact]
+	public void TheBooksShowTheMissionListsCompletedAndThePartnersHad()
+	{
+		var album = (AlbumService)TeldatiaModuleManager.dataModule.albumService;
+		var missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
+		var battles = TeldatiaModuleManager.dataModule.battleService;
+		ChapterData chapter = album.chapterData.Single();
+		MissionListData story = chapter.missionListGroup.Single();
+		missions.MissionProgressInit();
+		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+		if (!story.IsMissionComplete())
+		{
+			// The chapter's story mission won, as the story map plays it with the team the team view sets.
+			TeldatiaModuleManager.dataModule.teamService.team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
+			missions.BattleMissionType = MissionType.Normal;
+			missions.BattleType = BattleType.None;
+			battles.mBattlePacketRes = null;
+			battles.mBattleResultPacketRes = null;
+			missions.ChangeViewToBattle(story.missionGroup[0], new List<long>(), 0);
+			Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null));
+			battles.mBattleResultType = 1;
+			new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
+			Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
+			missions.MissionProgressInit();
+			Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+		}
+		Run(album.SyncChapterData());
+		Assert.True(chapter.hasReadable);
+
+		// No letter's mission is done yet: each is closed, showing the partners it needs.
+		Run(album.SyncFettersData());
+		Assert.All(album.fettersData, x => Assert.False(x.hasReadable));
+		Assert.Equal(2101000001, album.fettersData.Single(x => x.missionList.id == 3001010001).missionList.precondition.Single().partner.id);
+
+		// A character whose partner the player has: its story waits for its mission, its details are open.
+		Run(album.SyncCharacterData());
+		CharacterData character = album.characterData.Single();
+		Assert.True(character.hasPartner);
+		Assert.False(character.hasReadable);
+		Run(album.SyncCharacterDetailData(character.partner.id));
+		Assert.All(character.hasDetailData, x => Assert.Equal(1, x));
 	}
 }
