@@ -171,7 +171,7 @@ public class MissionTests
 		DailyData daily = missions.GetDailyDataList().Single();
 		ActivityData activity = missions.GetActivityDataList().Single();
 		MissionData dailyMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong == daily.missionListData);
-		MissionData activityMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong.belong == activity.nodeData);
+		MissionData activityMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong != null && x.belong.belong == activity.nodeData);
 		TeldatiaModuleManager.dataModule.playerService.AP = 100;
 
 		missions.BattleType = BattleType.None;
