@@ -51,15 +51,9 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The activities the server runs, as its operators set them up (Resources/VirtualServer/Charts).
+    /// The activities the server runs, as its operators set them up (Resources/VirtualServer/Operations).
     /// </summary>
-    public List<ChartsActivity> chartsActivities = LoadChartsActivities();
-
-    private static List<ChartsActivity> LoadChartsActivities()
-    {
-        TextAsset file = Resources.Load<TextAsset>("VirtualServer/Charts");
-        return file == null ? new List<ChartsActivity>() : Newtonsoft.Json.JsonConvert.DeserializeObject<List<ChartsActivity>>(file.text);
-    }
+    public List<ChartsActivity> chartsActivities = new List<ChartsActivity>();
 
     /// <summary>
     /// The rank reward of an ended activity, once: the rewards of the player's rank come by mail.

@@ -55,7 +55,7 @@ public class ChartsTests
 		Assert.Equal(remain, chartsService.GetRemainContribution(ActivityId));
 	}
 
-	// The operators' activity (Resources/VirtualServer/Charts) runs on a new server; an ended activity's rank reward
+	// The operators' activity (Resources/VirtualServer/Operations) runs on a new server; an ended activity's rank reward
 	// comes by mail once (ChartsService claims it when the activity's time is up), and is refused when asked again.
 	[Fact]
 	public void TheShippedActivityRunsAndAnEndedOnePaysItsRankRewardOnce()
