@@ -600,35 +600,6 @@ public partial class VirtualServer : INetwork
             case PacketType.ChartsGetRankRewardPacket:
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
                 break;
-            // shop: kacha history, store, packages, buying points, mail
-            case PacketType.KachaGetCoursePacket:
-                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
-                break;
-            case PacketType.GetTutorialBusinessPacket:
-                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
-                break;
-            case PacketType.EndTutorialBusinessPacket:
-                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
-                break;
-            case PacketType.BuyCpPacket:
-                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
-                break;
-            case PacketType.PackageBuyTypePacket:
-                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
-                break;
-            case PacketType.PackageBuyLvUpPacket:
-                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
-                break;
-            case PacketType.GetValuePackageByTypePacket:
-                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
-                break;
-            case PacketType.GetAllMailAttachmentPacket:
-                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
-                break;
-            // account: tutorial, story, daily and activity missions, achievements
-            case PacketType.CompleteBattleTutorialPacket:
-                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
-                break;
             case PacketType.LeagueSetFeastOpenTimePacket:
                 TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
                 break;
@@ -667,6 +638,35 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.LeagueBattleGetInitialPartnerPacket:
                 TeldatiaThread.Start(OnLeagueBattleGetInitialPartnerPacket(packet as Packet.LeagueBattleGetInitialPartnerPacket));
+                break;
+            // shop: kacha history, store, packages, buying points, mail
+            case PacketType.KachaGetCoursePacket:
+                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
+                break;
+            case PacketType.GetTutorialBusinessPacket:
+                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
+                break;
+            case PacketType.EndTutorialBusinessPacket:
+                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
+                break;
+            case PacketType.BuyCpPacket:
+                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
+                break;
+            case PacketType.PackageBuyTypePacket:
+                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
+                break;
+            case PacketType.PackageBuyLvUpPacket:
+                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
+                break;
+            case PacketType.GetValuePackageByTypePacket:
+                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
+                break;
+            case PacketType.GetAllMailAttachmentPacket:
+                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+                break;
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
                 break;
             // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
             case PacketType.AngelEyeOneTouchStartPacket:
