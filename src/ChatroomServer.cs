@@ -76,10 +76,11 @@ public class ChatroomServer
     private const int BUY_ERROR_COIN_NOT_ENOUGH = -300202;
 
     /// <summary>
-    /// Every message sent, oldest first, and the players this one blacklisted.
+    /// Every message sent, oldest first, and the players this one blacklisted; one chat for the
+    /// game server and the league battle server NetworkModule switches to.
     /// </summary>
-    private List<ChatMessage> messages = new List<ChatMessage>();
-    private List<ChatMember> blacklist = new List<ChatMember>();
+    private static List<ChatMessage> messages = new List<ChatMessage>();
+    private static List<ChatMember> blacklist = new List<ChatMember>();
 
     /// <summary>
     /// The channel's messages: the world's, the player's league's, or the private ones.
