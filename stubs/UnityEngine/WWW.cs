@@ -21,6 +21,7 @@ namespace UnityEngine
 		private string m_Error;
 		private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		private AssetBundle m_AssetBundle;
+		private readonly Task m_Fetch;
 
 		public WWW(string url) : this(url, null, null)
 		{
@@ -37,7 +38,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
-			Task.Run(() => Fetch(url, postData, headers));
+			m_Fetch = Task.Run(() => Fetch(url, postData, headers));
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -127,9 +128,15 @@ namespace UnityEngine
 			}
 		}
 
+		// The engine's frames run faster than real time, so the coroutine that yields it waits for the answer (up to a
+		// second a frame) rather than letting the frames run out before a local server could answer.
 		public override bool keepWaiting
 		{
-			get { return !m_IsDone; }
+			get
+			{
+				m_Fetch.Wait(1000);
+				return !m_IsDone;
+			}
 		}
 
 		public bool isDone

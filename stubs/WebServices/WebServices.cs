@@ -13,7 +13,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 public static class WebServices
@@ -41,7 +40,7 @@ public static class WebServices
 			listener = new HttpListener();
 			listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
 			listener.Start();
-			Task.Run(Listen);
+			new System.Threading.Thread(Listen) { IsBackground = true, Name = "WebServices" }.Start();
 			Environment.SetEnvironmentVariable(UrlVariable, string.Format("http://127.0.0.1:{0}", port));
 		}
 		return Environment.GetEnvironmentVariable(UrlVariable);
@@ -51,8 +50,7 @@ public static class WebServices
 	{
 		while (listener.IsListening)
 		{
-			HttpListenerContext context = listener.GetContext();
-			Task.Run(() => Answer(context));
+			Answer(listener.GetContext());
 		}
 	}
 

@@ -5,8 +5,8 @@ using Xunit;
 
 /// <summary>
 /// One game for the job tests, started as the host starts it, from the splash, on a fresh install, and played as a new
-/// player plays it: the logo scene's language button, the terms' agreement, touch to start (a new guest at the sign-in
-/// stand-in, then the soft update), then LoginView's Play, which logs in against the in-process VirtualServer and
+/// player plays it: the logo scene's language button, the terms' agreement, the guest's button (a new guest at the
+/// sign-in stand-in), touch to start (the soft update), then LoginView's Play, which logs in against the in-process VirtualServer and
 /// opens the first story.
 /// </summary>
 public class GameSession
@@ -32,8 +32,8 @@ public class GameSession
 	}
 
 	/// <summary>
-	/// The logo scene's taps before touch to start: the language (the first start asks for it), the terms' agreement;
-	/// a first start signs in a new guest meanwhile.
+	/// The logo scene's taps before touch to start: the language (the first start asks for it), the terms' agreement,
+	/// and on a first start the guest's button of the sign-in platforms, which signs in a new guest.
 	/// </summary>
 	public static void OpenLogo()
 	{
@@ -52,13 +52,38 @@ public class GameSession
 			terms.OnClick_AgreeToggle();
 			terms.OnClick_NextButton();
 		}
+		// A first start lists the sign-in platforms: the guest's.
+		if (LogoView.Inst.loginPlatform.gameObject.activeSelf && LogoView.Inst.tryLoginButton.activeSelf)
+		{
+			LogoView.Inst.webLogin.OnClick_Top_TryPlayButton();
+		}
 		EngineLoop.RunUntil(() => !WebLoginService.Inst.accounts.IsFirstLogin && LogoView.Inst.touchStartButton.activeSelf, 3000);
+	}
+
+	/// <summary>
+	/// Puts items in the bag as the server grants them: on the stack of the item, or on a stack of its own (the bag's
+	/// AddItem(itemId, amount) gives a new item the pack id -1, which a second new item would then share).
+	/// </summary>
+	public static void Give(long itemId, int amount)
+	{
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		Packet.Pack held = bag.FindByItemId(itemId);
+		bag.AddItem(new Packet.Pack { id = held.id != -1 ? held.id : bag.GetCurrentMaxIdx() + 1, itemId = itemId, amount = amount }, false);
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>
 	public bool RunUntil(System.Func<bool> condition, int maxFrames = 600)
 	{
 		return EngineLoop.RunUntil(condition, maxFrames);
+	}
+
+	/// <summary>Sends a request whose reply hands a code to the callback, and runs frames until it came.</summary>
+	public int Call(System.Action<System.Action<int>> send)
+	{
+		int? code = null;
+		send(c => code = c);
+		Xunit.Assert.True(RunUntil(() => code != null));
+		return code.Value;
 	}
 }
 

@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 and 2, the start: from the splash, the logo scene signs in a new guest at the sign-in stand-in, touch to start
-// runs the soft update, and LoginView's Play logs in against VirtualServer and opens a first-time player's first story
+// Jobs 1 and 2, the start: from the splash, the logo scene's guest button signs in a new guest at the sign-in stand-in,
+// touch to start runs the soft update, and LoginView's Play logs in against VirtualServer and opens a first-time player's first story
 // (GameSession plays it so). A named account's wrong password is refused with the logo's alert; that test starts its
 // own game from the splash (its own collection: the "Game" collection's session is past the logo scene).
 [Collection("Game")]
