@@ -36,9 +36,19 @@ public static class Scenes
 				BuildLogo();
 				break;
 			case "SoftupdateScene":
-				// The update's view, with the patch downloader it finds on its own object.
+				// The update's view, with the patch downloader it finds on its own object, and the card game played
+				// meanwhile (its 16 cards, eight pairs; the complete button shows when the update is done).
 				GameObject softUpdate = Blank<SoftUpdateView>("SoftUpdateView").gameObject;
 				softUpdate.AddComponent<PatchDownloader>();
+				SoftUpdateGame game = Blank<SoftUpdateGame>("SoftUpdateGame", null, x =>
+				{
+					x.gameCards = new SoftUpdateGameCard[16];
+					for (int i = 0; i < x.gameCards.Length; i++)
+					{
+						x.gameCards[i] = Blank<SoftUpdateGameCard>("SoftUpdateGameCard" + i, x.gameObject);
+					}
+				});
+				game.completeButton.SetActive(false);
 				UiRoot();
 				break;
 			case Constants.SceneName.GameMainScene:

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// One game for the job tests, started as the host starts it, from the splash, on a fresh install, and played as a new
 /// player plays it: the logo scene's language button, the terms' agreement, the guest's button (a new guest at the
-/// sign-in stand-in), touch to start (the soft update), then LoginView's Play, which logs in against the in-process VirtualServer and
+/// sign-in stand-in), touch to start (the soft update; its card game's complete button), then LoginView's Play, which logs in against the in-process VirtualServer and
 /// opens the first story.
 /// </summary>
 public class GameSession
@@ -26,6 +26,9 @@ public class GameSession
 		Program.Start();
 		OpenLogo();
 		LogoView.Inst.OnClick_TouchToStart();
+		// The soft update scene's card game shows its complete button once the update is done.
+		EngineLoop.RunUntil(() => SoftUpdateGame.inst != null && SoftUpdateGame.inst.completeButton.activeSelf, 3000);
+		SoftUpdateGame.inst.OnClickCompleteButton();
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
