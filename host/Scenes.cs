@@ -5,9 +5,10 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Unity's part of the scenes the code loads by name: the engine's scene files can't be had, so when the engine
 /// stand-in loads a scene, Build makes the objects that carry the scripts the code finds in it, with the serialized
-/// values the code implies and blank ones otherwise (AssetModule.FillFields, Placeholder): the start's scenes, the 3D scenes
-/// the views load (the home page's, ArenaMap, Albummap, the trial tower's floors, infinite_battle_map) and, for any other
-/// name, a battle map. The first scene of the build is the splash. Resources' prefabs of the logo scene's message windows are blank placeholders too.
+/// values the code implies and blank ones otherwise (AssetModule.FillFields, Placeholder): the start's scenes, the 3D
+/// scenes the views load (the home page's, ArenaMap, Albummap, the trial tower's floors, infinite_battle_map) and, for
+/// any other name, a battle map. The first scene of the build is the splash. Resources' prefabs of the logo scene's
+/// message windows are blank placeholders too.
 /// </summary>
 public static class Scenes
 {
@@ -140,9 +141,9 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The logo scene: the UI Root, LogoView with its panes (the terms, the platform list, the web login view and its
-	/// pages, the announcement, the node setting) and the tracking SDK's prefab it clones, the push manager, the loading window
-	/// and the language panel with one button a language.
+	/// The logo scene: the UI Root, the push manager, the loading window, the language panel, and LogoView with its
+	/// panes (the terms, the platform list, the web login view and its pages, the announcement, the node setting) and
+	/// the tracking SDK's prefab it clones.
 	/// </summary>
 	private static void BuildLogo()
 	{
@@ -151,42 +152,33 @@ public static class Scenes
 		LogoLoadingWindow loading = Blank<LogoLoadingWindow>("LogoLoadingWindow");
 		loading.pane.SetActive(false);
 
-		LogoLocalization localization = new GameObject("LogoLocalization").AddComponent<LogoLocalization>();
-		localization.grid = new GameObject("grid").AddComponent<UIGrid>();
-		localization.grid.transform.parent = localization.transform;
-		localization.btns = new GameObject[Enum.GetNames(typeof(Config.I18n)).Length];
-		for (int i = 0; i < localization.btns.Length; i++)
-		{
-			localization.btns[i] = new GameObject(Config.I18n_Text[i]);
-			localization.btns[i].transform.parent = localization.grid.transform;
-		}
-		AssetModule.FillFields(localization, 0);
+		// The language panel, hidden until the first start asks: one button a language.
+		LogoLocalization localization = Blank<LogoLocalization>("LogoLocalization", null, x => x.btns = Children(x, "btn", Config.I18n_Text.Length));
 		((UIPanel)Field(localization, "panel")).gameObject.SetActive(false);
 
-		GameObject logo = new GameObject("LogoView");
-		logo.SetActive(false);
-		LogoView view = logo.AddComponent<LogoView>();
 		GameObject prefabs = Placeholder.Create("Prefabs");
 		prefabs.SetActive(false);
-		Set(view, "trackingSdkManagerOriginal", Blank<TrackingSdkManager>("TrackingSdkManager", prefabs).gameObject);
-		LogoNodeSetting nodeSetting = Blank<LogoNodeSetting>("LogoNodeSetting", logo);
-		nodeSetting.gameObject.SetActive(false);
-		Set(view, "logoNodeSetting", nodeSetting.gameObject);
-		// The web login view's pages: sign in, register, change and forget the password, bind a guest.
-		view.webLogin = Blank<WebLoginView>("WebLoginView", logo, x =>
+		Blank<LogoView>("LogoView", null, x =>
 		{
-			Set(x, "login", Blank<LoginPane>("LoginPane", x.gameObject).gameObject);
-			Set(x, "register", Blank<RegisterPane>("RegisterPane", x.gameObject).gameObject);
-			Set(x, "changePassword", Blank<ChangePasswordPane>("ChangePasswordPane", x.gameObject).gameObject);
-			Set(x, "forgetPassword", Blank<ForgetPane>("ForgetPane", x.gameObject).gameObject);
-			Set(x, "binding", Blank<BindingPane>("BindingPane", x.gameObject).gameObject);
+			Set(x, "trackingSdkManagerOriginal", Blank<TrackingSdkManager>("TrackingSdkManager", prefabs).gameObject);
+			Set(x, "logoNodeSetting", Blank<LogoNodeSetting>("LogoNodeSetting", x.gameObject).gameObject);
+			// The web login view's pages: sign in, register, change and forget the password, bind a guest.
+			x.webLogin = Blank<WebLoginView>("WebLoginView", x.gameObject, y =>
+			{
+				Set(y, "login", Blank<LoginPane>("LoginPane", y.gameObject).gameObject);
+				Set(y, "register", Blank<RegisterPane>("RegisterPane", y.gameObject).gameObject);
+				Set(y, "changePassword", Blank<ChangePasswordPane>("ChangePasswordPane", y.gameObject).gameObject);
+				Set(y, "forgetPassword", Blank<ForgetPane>("ForgetPane", y.gameObject).gameObject);
+				Set(y, "binding", Blank<BindingPane>("BindingPane", y.gameObject).gameObject);
+			});
+			AssetModule.FillFields(x, 0);
+			// What opens when the code shows it.
+			((GameObject)Field(x, "logoNodeSetting")).SetActive(false);
+			x.webLogin.gameObject.SetActive(false);
+			x.menderProvision.gameObject.SetActive(false);
+			((GameObject)Field(x.menderProvision, "innerPane")).SetActive(false);
+			x.announcementWindow.gameObject.SetActive(false);
 		});
-		AssetModule.FillFields(view, 0);
-		view.menderProvision.gameObject.SetActive(false);
-		((GameObject)Field(view.menderProvision, "innerPane")).SetActive(false);
-		view.announcementWindow.gameObject.SetActive(false);
-		view.webLogin.gameObject.SetActive(false);
-		logo.SetActive(true);
 	}
 
 	/// <summary>The NGUI "UI Root" with its camera, under which the scene's windows open.</summary>
