@@ -302,7 +302,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
 
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
-    /// each other array or list an empty one.
+    /// each other array or list an empty one, each text asset a blank one.
     /// </summary>
     public static void FillFields(Component component, int depth)
     {
