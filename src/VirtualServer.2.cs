@@ -31,6 +31,8 @@ public partial class VirtualServer : INetwork
     }
 
 
+    private const long LOGIN_SERVER_TIME = 1473060238813L;
+
     private IEnumerator OnLoginPacket(LoginPacket packet)
     {
         LoginPacketRes loginResPacket = new LoginPacketRes()
@@ -309,7 +311,7 @@ public partial class VirtualServer : INetwork
         // Only the second package is sent; the other two are built but never added.
         _valuePackage.Add(ValuePackage02);
         valuePackageInitPacket.packages.AddRange(_valuePackage);
-        valuePackageInitPacket.packages.AddRange(GetOfferedValuePackages());
+        valuePackageInitPacket.packages.AddRange(GetOfferedValuePackages(playerInitPacket.playerLv, LOGIN_SERVER_TIME));
         valuePackageInitPacket.materialBuyTimes = 10;
 
         RookieMissionInitPacket rookieMission = new RookieMissionInitPacket()
@@ -341,7 +343,7 @@ public partial class VirtualServer : INetwork
         AddPacket(valuePackageInitPacket);
         AddPacket(rookieMission);
         // A fixed server time is sent instead of the current time.
-        AddPacket(new SyncServerTimesPacket { times = 1473060238813L });
+        AddPacket(new SyncServerTimesPacket { times = LOGIN_SERVER_TIME });
         AddPacket(new InitEndPacket());
         SendFriendLoginBroadcasts();
 

@@ -111,38 +111,39 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The packages the login offers beside the money-god one: the level-up packs of the player's
-    /// level and below not bought, the weekly pack while it has days left, the consumption return
+    /// The packages the login offers beside the money-god one (now is the server time the login
+    /// gives the client): the level-up packs of the player's level and below not bought, the weekly pack while it has days left, the consumption return
     /// until it has ended, and the growing-up fund once opened.
     /// </summary>
-    private IEnumerable<ValuePackage> GetOfferedValuePackages()
+    private IEnumerable<ValuePackage> GetOfferedValuePackages(int playerLevel, long now)
     {
         var dataModule = TeldatiaModuleManager.dataModule;
         foreach (int level in dataModule.LoadSourceData<SelectiveKitLevelData>().Select(x => x.level).Distinct().OrderBy(x => x))
         {
-            if (level <= dataModule.playerService.Level && !levelUpPackagesBought.Contains(level))
+            if (level <= playerLevel && !levelUpPackagesBought.Contains(level))
             {
                 yield return new ValuePackage { type = ValuePackage.ValuePackageType.LevelUp, id = level, finishTime = 0 };
             }
         }
         if (dataModule.LoadSourceData<SelectiveKitWeeklyData>().Any(x => x.id == weeklyPackageNextId))
         {
-            yield return new ValuePackage { type = ValuePackage.ValuePackageType.Weekly, id = weeklyPackageNextId, finishTime = GetPackageStart(ref weeklyPackageStart) };
+            yield return new ValuePackage { type = ValuePackage.ValuePackageType.Weekly, id = weeklyPackageNextId, finishTime = GetPackageStart(ref weeklyPackageStart, now) };
         }
-        foreach (ValuePackage package in GetConsumptionReturnPackages().Concat(growUpOpened ? GetGrowUpPackages() : Enumerable.Empty<ValuePackage>()))
+        foreach (ValuePackage package in GetConsumptionReturnPackages(now).Concat(growUpOpened ? GetGrowUpPackages() : Enumerable.Empty<ValuePackage>()))
         {
             yield return package;
         }
     }
 
     /// <summary>
-    /// The start (server time) kept in start, set to today's beginning when unset.
+    /// The start (server time) kept in start, set to the beginning of now's day when unset.
     /// </summary>
-    private static long GetPackageStart(ref long start)
+    private static long GetPackageStart(ref long start, long now)
     {
+        var timeModule = TeldatiaModuleManager.timeModule;
         if (start < 0)
         {
-            start = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.Date);
+            start = timeModule.ConvertToServerTime(timeModule.ConvertToLocalTime(now).Date);
         }
         return start;
     }
@@ -158,7 +159,7 @@ public partial class VirtualServer : INetwork
         ValuePackage.ValuePackageType type = packet.packages == null ? ValuePackage.ValuePackageType.Material : packet.packages.type;
         if (type == ValuePackage.ValuePackageType.FeedBack)
         {
-            resPacket.packages.AddRange(GetConsumptionReturnPackages());
+            resPacket.packages.AddRange(GetConsumptionReturnPackages(ServerNow));
         }
         else if (type == ValuePackage.ValuePackageType.GrowingUp)
         {
@@ -173,13 +174,13 @@ public partial class VirtualServer : INetwork
         AddPacket(resPacket);
     }
 
-    private IEnumerable<ValuePackage> GetConsumptionReturnPackages()
+    private IEnumerable<ValuePackage> GetConsumptionReturnPackages(long now)
     {
         if (consumptionReturnEnded)
         {
             yield break;
         }
-        yield return new ValuePackage { type = ValuePackage.ValuePackageType.FeedBack, id = 0, finishTime = GetPackageStart(ref consumptionReturnStart) };
+        yield return new ValuePackage { type = ValuePackage.ValuePackageType.FeedBack, id = 0, finishTime = GetPackageStart(ref consumptionReturnStart, now) };
         for (int day = 0; day < CONSUMPTION_RETURN_DAYS; day++)
         {
             int spent;
@@ -214,7 +215,7 @@ public partial class VirtualServer : INetwork
             return;
         }
         var timeModule = TeldatiaModuleManager.timeModule;
-        double days = (timeModule.Now - timeModule.ConvertToLocalTime(GetPackageStart(ref consumptionReturnStart))).TotalDays;
+        double days = (timeModule.Now - timeModule.ConvertToLocalTime(GetPackageStart(ref consumptionReturnStart, ServerNow))).TotalDays;
         if (days >= 0 && days < CONSUMPTION_RETURN_DAYS)
         {
             int spent;
@@ -290,7 +291,7 @@ public partial class VirtualServer : INetwork
             return PACKAGE_ERROR_NOT_OFFERED;
         }
         var timeModule = TeldatiaModuleManager.timeModule;
-        if (timeModule.Now < timeModule.ConvertToLocalTime(GetPackageStart(ref weeklyPackageStart)).AddDays(row.day))
+        if (timeModule.Now < timeModule.ConvertToLocalTime(GetPackageStart(ref weeklyPackageStart, ServerNow)).AddDays(row.day))
         {
             return PACKAGE_ERROR_NOT_DUE;
         }
@@ -307,7 +308,7 @@ public partial class VirtualServer : INetwork
         {
             return PACKAGE_ERROR_NOT_OFFERED;
         }
-        if (timeModule.Now < timeModule.ConvertToLocalTime(GetPackageStart(ref consumptionReturnStart)).AddDays(CONSUMPTION_RETURN_DAYS))
+        if (timeModule.Now < timeModule.ConvertToLocalTime(GetPackageStart(ref consumptionReturnStart, ServerNow)).AddDays(CONSUMPTION_RETURN_DAYS))
         {
             return PACKAGE_ERROR_NOT_DUE;
         }

@@ -70,6 +70,29 @@ public class BuyTests
 		Assert.Equal(ap + row.getAp, Amount(ItemId.ACTION_POINT));
 	}
 
+	[Fact]
+	public void BuyingCobattleTicketsTakesDiamondsUpToTheDailyCount()
+	{
+		BuyCpData row = buyItemService.GetBuyCpDataById(1);
+		int diamonds = Amount(ItemId.SHOP_COIN);
+		int tickets = Amount(ItemId.CobattleTicketItem);
+		BuyCpPacketRes res = null;
+
+		buyItemService.BuyCpByIndex(1, x => res = x);
+
+		Assert.True(game.RunUntil(() => res != null));
+		Assert.Equal(0, res.errorCode);
+		Assert.Equal(diamonds - row.shopCoin, Amount(ItemId.SHOP_COIN));
+		Assert.Equal(tickets + row.cp + row.plusBp, Amount(ItemId.CobattleTicketItem));
+
+		// The VIP level's one buy a day is used.
+		res = null;
+		buyItemService.BuyCpByIndex(1, x => res = x);
+		Assert.True(game.RunUntil(() => res != null));
+		Assert.Equal(-300203, res.errorCode);
+		Assert.Equal(tickets + row.cp + row.plusBp, Amount(ItemId.CobattleTicketItem));
+	}
+
 	private static int Amount(long itemId)
 	{
 		Pack pack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId);

@@ -20,10 +20,13 @@ public class CashTests
 		iap = (IapSdkModule)TeldatiaModuleManager.iapSdkModule;
 	}
 
+	// A month card is on sale like the diamonds, and stays unpaid like them.
 	[Fact]
 	public void AnUnpaidPurchaseGrantsNothingAndTheBuyerGetsTheFailure()
 	{
-		IapSdkModule.sellItemDetail goods = OpenStore();
+		OpenStore();
+		Assert.Contains(iap.SellItemList, x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_season);
+		IapSdkModule.sellItemDetail goods = iap.SellItemList.First(x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_month);
 		int diamonds = Amount(ItemId.SHOP_COIN);
 		int vipExp = TeldatiaModuleManager.dataModule.playerService.vipExp;
 		long? result = null;
@@ -34,6 +37,7 @@ public class CashTests
 		Assert.Equal(-1L, result);
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(vipExp, TeldatiaModuleManager.dataModule.playerService.vipExp);
+		Assert.Equal(System.DateTime.MinValue, iap.GetLeftTime((int)goods.itemType));
 	}
 
 	[Fact]

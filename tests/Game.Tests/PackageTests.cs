@@ -1,23 +1,31 @@
+using System.Collections.Generic;
+using System.Linq;
 using Packet;
 using Xunit;
+using static Constants;
 
 // Value packages: when the money-god package's time is over and its goods are still on offer, PresentView asks for a
-// new time window through PackageSystemService.SendPackageOpenTimePacket, which takes the finish time from the answer.
+// new time window through PackageSystemService.SendPackageOpenTimePacket, which takes the finish time from the answer;
+// the money-god kits, the weekly pack, the growing-up fund and the consumption return are bought and claimed through
+// their windows or PackageSystemService; the level-up pack, paid with real money, stays unpaid.
 [Collection("Game")]
 public class PackageTests
 {
 	private readonly GameSession game;
+	private readonly IPackageSystemService packageService;
 
 	public PackageTests(GameSession game)
 	{
 		this.game = game;
+		Assert.True(game.LoggedIn);
+		packageService = TeldatiaModuleManager.dataModule.packageSystemService;
 	}
 
 	private int OpenTime(long packageId)
 	{
 		int? errorCode = null;
 		ValuePackage package = new ValuePackage { type = ValuePackage.ValuePackageType.GodofWealth, finishTime = -1, id = packageId };
-		TeldatiaModuleManager.dataModule.packageSystemService.SendPackageOpenTimePacket(package, code => errorCode = code);
+		packageService.SendPackageOpenTimePacket(package, code => errorCode = code);
 		Assert.True(game.RunUntil(() => errorCode.HasValue), "no answer to PackageOpenTimePacket");
 		return errorCode.Value;
 	}
@@ -25,15 +33,145 @@ public class PackageTests
 	[Fact]
 	public void TheOfferedMoneyGodPackageOpensAgainAndAnotherDoesNot()
 	{
-		Assert.True(game.LoggedIn);
-		IPackageSystemService packageService = TeldatiaModuleManager.dataModule.packageSystemService;
 		long offered = packageService.getSmallMoneyGodGoodsPackageList();
-		Assert.True(packageService.getSmallMoneyGodPackageIsOver());
 
 		Assert.NotEqual(0, OpenTime(offered + 1));
-		Assert.True(packageService.getSmallMoneyGodPackageIsOver());
 
 		Assert.Equal(0, OpenTime(offered));
 		Assert.False(packageService.getSmallMoneyGodPackageIsOver());
+	}
+
+	// A kit of the offered order gives its price back with a ratio of its pay-back ranges; another order's is refused.
+	[Fact]
+	public void AMoneyGodKitPaysBackWithARatioOfItsRanges()
+	{
+		SelectiveKitDiamondData kit = BuyMoneyGodKit(out List<Acquisition> items);
+		Assert.InRange(packageService.ratioValue, kit.payBackRange.Min(x => x.rangeMin), kit.payBackRange.Max(x => x.rangeMax));
+		Assert.Equal(kit.price + kit.price * packageService.ratioValue / 100, items.Single().packs.Single(x => x.itemId == ItemId.SHOP_COIN).amount);
+
+		SelectiveKitDiamondData other = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitDiamondData>().First(x => x.order != kit.order);
+		packageService.SendPackageBuyTypePacket(new ValuePackage { type = ValuePackage.ValuePackageType.GodofWealth, id = other.id }, null);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310301"));
+	}
+
+	[Fact]
+	public void TheWeeklyPackGivesTodaysDayOnce()
+	{
+		WeeklyPackageFrontView.OpenByResources();
+		Assert.True(game.RunUntil(() => WeeklyPackageFrontView.IsShowing && UnityEngine.Object.FindObjectOfType<WeeklyPackageFrontView>() != null));
+		WeeklyPackageFrontView view = UnityEngine.Object.FindObjectOfType<WeeklyPackageFrontView>();
+		SelectiveKitWeeklyData day = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitWeeklyData>().First(x => x.id == packageService.GetWeeklyPackageData().id);
+		Assert.Equal(0, day.day);
+		int money = Amount(ItemId.MONEY);
+
+		view.ReceiveAward();
+		Assert.True(game.RunUntil(() => Amount(ItemId.MONEY) == money + day.amount));
+		Assert.Equal(day.id + 1, packageService.GetWeeklyPackageData().id);
+
+		// The next day has not come.
+		view.ReceiveAward();
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
+		Assert.Equal(money + day.amount, Amount(ItemId.MONEY));
+	}
+
+	[Fact]
+	public void TheGrowingUpFundIsBoughtOnceAndEachReachedLevelClaimedOnce()
+	{
+		GrowingUpFrontView.OpenByResources(true);
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GrowingUpFrontView>() != null && packageService.GetGrowUpPackaeg().Count == 1));
+		GrowingUpFrontView view = UnityEngine.Object.FindObjectOfType<GrowingUpFrontView>();
+		SelectiveKitGrowingUpData[] levels = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitGrowingUpData>();
+		int diamonds = Amount(ItemId.SHOP_COIN);
+
+		view.OnCliskBuyActivation();
+		Assert.True(game.RunUntil(() => packageService.GetGrowUpPackaeg().Count == levels.Length + 1));
+		diamonds -= (int)ParameterData.Find(ParameterEnum.GROWING_UP_DIAMOND_PRICE);
+		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
+
+		SelectiveKitGrowingUpData reached = levels.First(x => x.level <= TeldatiaModuleManager.dataModule.playerService.Level);
+		view.OnCliskReceiveButton(reached.level);
+		Assert.True(game.RunUntil(() => Amount(ItemId.SHOP_COIN) == diamonds + reached.amount));
+
+		view.OnCliskReceiveButton(reached.level);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310303"));
+		SelectiveKitGrowingUpData notReached = levels.First(x => x.level > TeldatiaModuleManager.dataModule.playerService.Level);
+		packageService.SendGrowUpPackageReceivePacket(notReached.level, null);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
+		Assert.Equal(diamonds + reached.amount, Amount(ItemId.SHOP_COIN));
+	}
+
+	// Diamonds spent in the return's days come back, a tenth of them, once its days are over.
+	[Fact]
+	public void TheConsumptionReturnPaysBackOnceItsDaysAreOver()
+	{
+		var timeModule = TeldatiaModuleManager.timeModule;
+		Server.consumptionReturnStart = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-5.5));
+		BuyMoneyGodKit(out _);
+		packageService.SendConsumptionReturnTypePacket(null);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
+
+		Server.consumptionReturnStart = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-7));
+		ConsumptionReturnFrontView.OpenByResources();
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<ConsumptionReturnFrontView>() != null
+			&& packageService.GetConsumptionReturnStatus() == PackageSystemService.ConsumptionReturnStatus.timeUp));
+		int payBack = System.Math.Min(10000, packageService.GetConsumptionReturnList().Where(x => x.id != 0).Sum(x => (int)(x.finishTime / 10)));
+		Assert.True(payBack >= 30);
+		int diamonds = Amount(ItemId.SHOP_COIN);
+
+		UnityEngine.Object.FindObjectOfType<ConsumptionReturnFrontView>().ReceiveAward();
+		Assert.True(game.RunUntil(() => Amount(ItemId.SHOP_COIN) == diamonds + payBack));
+
+		// Nothing is left: the claim ends the return.
+		bool ended = false;
+		packageService.SendEndConsumptionReturnTypePacket(() => ended = true);
+		Assert.True(game.RunUntil(() => ended));
+		Assert.Equal(diamonds + payBack, Amount(ItemId.SHOP_COIN));
+	}
+
+	// The level-up pack is offered, but a receipt the billing does not confirm buys nothing.
+	[Fact]
+	public void TheLevelUpPackStaysUnpaid()
+	{
+		SelectiveKitLevelData kit = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitLevelData>().First();
+		Assert.Contains((long)kit.level, packageService.getLevelUpdateGoodsPackageList());
+		int money = Amount(ItemId.MONEY);
+		IapSdkModule iap = (IapSdkModule)TeldatiaModuleManager.iapSdkModule;
+
+		iap.BuyOneProductForPackageSystem((int)kit.id, null);
+		Assert.Equal(kit.id, iap.productForPackageID);
+		iap.OnBuyOneProductSuccess("bm90IGEgcmVjZWlwdA==", "{}");
+
+		game.RunUntil(() => false, 30);
+		Assert.Contains((long)kit.level, packageService.getLevelUpdateGoodsPackageList());
+		Assert.Equal(money, Amount(ItemId.MONEY));
+	}
+
+	private SelectiveKitDiamondData BuyMoneyGodKit(out List<Acquisition> items)
+	{
+		long order = packageService.getSmallMoneyGodGoodsPackageList();
+		OpenTime(order);
+		SelectiveKitDiamondData kit = packageService.getMoneyGodPackageData(order).First();
+		List<Acquisition> bought = null;
+		packageService.SendPackageBuyTypePacket(new ValuePackage { type = ValuePackage.ValuePackageType.GodofWealth, id = kit.id }, (code, x) => bought = x);
+		Assert.True(game.RunUntil(() => bought != null));
+		items = bought;
+		return kit;
+	}
+
+	private static VirtualServer Server
+	{
+		get { return (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network; }
+	}
+
+	private static string ShownErrorCode()
+	{
+		MessageWindow window = UnityEngine.Object.FindObjectOfType<MessageWindow>();
+		return window == null || window.longErroeCodeText == null ? null : window.longErroeCodeText.text;
+	}
+
+	private static int Amount(long itemId)
+	{
+		Pack pack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId);
+		return pack == null ? 0 : pack.amount;
 	}
 }

@@ -51,4 +51,31 @@ public class VipTests
 		Assert.Empty(res.item.packs);
 		Assert.Equal(0, Listed(4, 4000001).type);
 	}
+
+	// The VIP window sells the pack of the player's level for its price, once.
+	[Fact]
+	public void AVipPackIsBoughtOnceForItsPrice()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToVIP();
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<IAPStoreVIPWindow>() != null));
+		IVipService vipService = TeldatiaModuleManager.dataModule.vipService;
+		VipRewardData pack = vipService.GetVipRewardData()[vipService.rewardVipLevel];
+		int diamonds = Amount(Constants.ItemId.SHOP_COIN);
+		int money = Amount(pack.item_1.id);
+
+		UnityEngine.Object.FindObjectOfType<IAPStoreVIPWindow>().OnBuyClick();
+
+		Assert.True(game.RunUntil(() => Amount(pack.item_1.id) == money + pack.itemAmount_1));
+		Assert.Equal(diamonds - pack.sellPrice, Amount(Constants.ItemId.SHOP_COIN));
+		int? errorCode = null;
+		vipService.GetBuyVipReward((code, reward) => errorCode = code);
+		Assert.True(game.RunUntil(() => errorCode != null));
+		Assert.Equal(-310103, errorCode);
+		Assert.Equal(diamonds - pack.sellPrice, Amount(Constants.ItemId.SHOP_COIN));
+	}
+
+	private static int Amount(long itemId)
+	{
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId).amount;
+	}
 }
