@@ -57,6 +57,7 @@ public partial class VirtualServer : INetwork
                 TeldatiaThread.Start(OnStarRankUpPacket(packet as Packet.StarRankUpPacket));
                 break;
             case PacketType.MixPacket:
+                TeldatiaThread.Start(OnMixPacket(packet as Packet.MixPacket));
                 break;
             case PacketType.ChangeTreasurePacket:
                 TeldatiaThread.Start(OnChangeTreasurePacket(packet as Packet.ChangeTreasurePacket));
@@ -524,6 +525,64 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleServerInfoPacket:
                 TeldatiaThread.Start(OnGetBattlerServerInfoPacket(packet as Packet.GetBattleServerInfoPacket));
                 break;
+            // equip: summon, bonding, talents, forge, identify, evolve, gems, composite, decompose, treasures
+            case PacketType.SummonPartnerPacket:
+                TeldatiaThread.Start(OnSummonPartnerPacket(packet as Packet.SummonPartnerPacket));
+                break;
+            case PacketType.UpPartnerBondingPacket:
+                TeldatiaThread.Start(OnUpPartnerBondingPacket(packet as Packet.UpPartnerBondingPacket));
+                break;
+            case PacketType.UpgradeTalentNodePacket:
+                TeldatiaThread.Start(OnUpgradeTalentNodePacket(packet as Packet.UpgradeTalentNodePacket));
+                break;
+            case PacketType.UpgradeTalentNodeStarRankPacket:
+                TeldatiaThread.Start(OnUpgradeTalentNodeStarRankPacket(packet as Packet.UpgradeTalentNodeStarRankPacket));
+                break;
+            case PacketType.OneTouchOpenTalentNodePacket:
+                TeldatiaThread.Start(OnOneTouchOpenTalentNodePacket(packet as Packet.OneTouchOpenTalentNodePacket));
+                break;
+            case PacketType.OneTouchUpgradeTalentNodePacket:
+                TeldatiaThread.Start(OnOneTouchUpgradeTalentNodePacket(packet as Packet.OneTouchUpgradeTalentNodePacket));
+                break;
+            case PacketType.OneTouchUpgradeTalentNodeStarRankPacket:
+                TeldatiaThread.Start(OnOneTouchUpgradeTalentNodeStarRankPacket(packet as Packet.OneTouchUpgradeTalentNodeStarRankPacket));
+                break;
+            case PacketType.ForgeEquipmentPacket:
+                TeldatiaThread.Start(OnForgeEquipmentPacket(packet as Packet.ForgeEquipmentPacket));
+                break;
+            case PacketType.IdentifyEquipmentPacket:
+                TeldatiaThread.Start(OnIdentifyEquipmentPacket(packet as Packet.IdentifyEquipmentPacket));
+                break;
+            case PacketType.EquipmentEvolvePacket:
+                TeldatiaThread.Start(OnEquipmentEvolvePacket(packet as Packet.EquipmentEvolvePacket));
+                break;
+            case PacketType.PunchEquipmentPacket:
+                TeldatiaThread.Start(OnPunchEquipmentPacket(packet as Packet.PunchEquipmentPacket));
+                break;
+            case PacketType.InlaidGemPacket:
+                TeldatiaThread.Start(OnInlaidGemPacket(packet as Packet.InlaidGemPacket));
+                break;
+            case PacketType.RemoveGemPacket:
+                TeldatiaThread.Start(OnRemoveGemPacket(packet as Packet.RemoveGemPacket));
+                break;
+            case PacketType.MixEquipmentPacket:
+                TeldatiaThread.Start(OnMixEquipmentPacket(packet as Packet.MixEquipmentPacket));
+                break;
+            case PacketType.DecomposeEquipmentPacket:
+                TeldatiaThread.Start(OnDecomposeEquipmentPacket(packet as Packet.DecomposeEquipmentPacket));
+                break;
+            case PacketType.RefineTreasurePacket:
+                TeldatiaThread.Start(OnRefineTreasurePacket(packet as Packet.RefineTreasurePacket));
+                break;
+            case PacketType.ToggleRefineAttributeLockStatePacket:
+                TeldatiaThread.Start(OnToggleRefineAttributeLockStatePacket(packet as Packet.ToggleRefineAttributeLockStatePacket));
+                break;
+            case PacketType.MixTreasurePacket:
+                TeldatiaThread.Start(OnMixTreasurePacket(packet as Packet.MixTreasurePacket));
+                break;
+            case PacketType.ChangeHolyTreasurePacket:
+                TeldatiaThread.Start(OnChangeHolyTreasurePacket(packet as Packet.ChangeHolyTreasurePacket));
+                break;
             // start: the partners' sync has no reply; the server reads the partners from the account itself
             case PacketType.PartnerSyncPacket:
                 break;
@@ -565,6 +624,131 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetAllMailAttachmentPacket:
                 TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+                break;
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+                break;
+            case PacketType.LeagueSetFeastOpenTimePacket:
+                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+                break;
+            case PacketType.LeagueGetEventLogPacket:
+                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+                break;
+            case PacketType.LoginBattleServerPacket:
+                TeldatiaThread.Start(OnLoginBattleServerPacket(packet as Packet.LoginBattleServerPacket));
+                break;
+            case PacketType.LeagueBattleGetBattleOpenStatePacket:
+                TeldatiaThread.Start(OnLeagueWarOpenStatePacket(packet as Packet.LeagueBattleGetBattleOpenStatePacket));
+                break;
+            case PacketType.LeagueBattleJoinBattlePacket:
+                TeldatiaThread.Start(OnLeagueBattleJoinBattlePacket(packet as Packet.LeagueBattleJoinBattlePacket));
+                break;
+            case PacketType.LeagueBattleGridInitPacket:
+                TeldatiaThread.Start(OnLeagueBattleGridInitPacket(packet as Packet.LeagueBattleGridInitPacket));
+                break;
+            case PacketType.LeagueBattleGetRankingPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetRankingPacket(packet as Packet.LeagueBattleGetRankingPacket));
+                break;
+            case PacketType.LeagueBattleGetWpPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetWpPacket(packet as Packet.LeagueBattleGetWpPacket));
+                break;
+            case PacketType.BuyWpPacket:
+                TeldatiaThread.Start(OnBuyWpPacket(packet as Packet.BuyWpPacket));
+                break;
+            case PacketType.LeagueBattleSetGridAtkPacket:
+                TeldatiaThread.Start(OnLeagueBattleSetGridAtkPacket(packet as Packet.LeagueBattleSetGridAtkPacket));
+                break;
+            case PacketType.LeagueBattleGetGridStatePacket:
+                TeldatiaThread.Start(OnLeagueBattleGetGridStatePacket(packet as Packet.LeagueBattleGetGridStatePacket));
+                break;
+            case PacketType.LeagueBattleSetFlagPacket:
+                TeldatiaThread.Start(OnLeagueBattleSetFlagPacket(packet as Packet.LeagueBattleSetFlagPacket));
+                break;
+            case PacketType.LeagueBattleGetInitialPartnerPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetInitialPartnerPacket(packet as Packet.LeagueBattleGetInitialPartnerPacket));
+                break;
+            // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
+            case PacketType.CobattleInitPacket:
+                TeldatiaThread.Start(OnCobattleInitPacket(packet as Packet.CobattleInitPacket));
+                break;
+            case PacketType.CobattleCreatePacket:
+                TeldatiaThread.Start(OnCobattleCreatePacket(packet as Packet.CobattleCreatePacket));
+                break;
+            case PacketType.CobattleJoinRoomPacket:
+                TeldatiaThread.Start(OnCobattleJoinRoomPacket(packet as Packet.CobattleJoinRoomPacket));
+                break;
+            case PacketType.CobattleChangeReadyStatePacket:
+                TeldatiaThread.Start(OnCobattleChangeReadyStatePacket(packet as Packet.CobattleChangeReadyStatePacket));
+                break;
+            case PacketType.CobattleChangePartnerPacket:
+                TeldatiaThread.Start(OnCobattleChangePartnerPacket(packet as Packet.CobattleChangePartnerPacket));
+                break;
+            case PacketType.CobattleChangeRoomTypePacket:
+                TeldatiaThread.Start(OnCobattleChangeRoomTypePacket(packet as Packet.CobattleChangeRoomTypePacket));
+                break;
+            case PacketType.CobattleStartPacket:
+                TeldatiaThread.Start(OnCobattleStartPacket(packet as Packet.CobattleStartPacket));
+                break;
+            case PacketType.CobattleExitPacket:
+                TeldatiaThread.Start(OnCobattleExitPacket(packet as Packet.CobattleExitPacket));
+                break;
+            case PacketType.CobattleActionSyncPacket:
+                TeldatiaThread.Start(OnCobattleActionSyncPacket(packet as Packet.CobattleActionSyncPacket));
+                break;
+            case PacketType.AngelEyeOneTouchStartPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
+                break;
+            case PacketType.AngelEyeOneTouchFinishAndGetRewardPacket:
+                TeldatiaThread.Start(OnAngelEyeOneTouchFinishAndGetRewardPacket(packet as Packet.AngelEyeOneTouchFinishAndGetRewardPacket));
+                break;
+            case PacketType.AngelEyeGetGuarderInfoPacket:
+                TeldatiaThread.Start(OnAngelEyeGetGuarderInfoPacket(packet as Packet.AngelEyeGetGuarderInfoPacket));
+                break;
+            case PacketType.AngelEyeSetGuarderPacket:
+                TeldatiaThread.Start(OnAngelEyeSetGuarderPacket(packet as Packet.AngelEyeSetGuarderPacket));
+                break;
+            case PacketType.AngelEyeRobGetMinePacket:
+                TeldatiaThread.Start(OnAngelEyeRobGetMinePacket(packet as Packet.AngelEyeRobGetMinePacket));
+                break;
+            case PacketType.AngelEyeGetRobMineGuarderHpPacket:
+                TeldatiaThread.Start(OnAngelEyeGetRobMineGuarderHpPacket(packet as Packet.AngelEyeGetRobMineGuarderHpPacket));
+                break;
+            case PacketType.AngelEyeExploreMinePacket:
+                TeldatiaThread.Start(OnAngelEyeExploreMinePacket(packet as Packet.AngelEyeExploreMinePacket));
+                break;
+            case PacketType.AngelEyeRobMineFreeBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineFreeBattlePacket(packet as Packet.AngelEyeRobMineFreeBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattlePacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattlePacket(packet as Packet.AngelEyeRobMineBattlePacket));
+                break;
+            case PacketType.AngelEyeRobMineBattleResultPacket:
+                TeldatiaThread.Start(OnAngelEyeRobMineBattleResultPacket(packet as Packet.AngelEyeRobMineBattleResultPacket));
+                    break;
+            case PacketType.RaidPacket:
+                TeldatiaThread.Start(OnRaidPacket(packet as Packet.RaidPacket));
+                break;
+            case PacketType.DailyBattlePacket:
+                TeldatiaThread.Start(OnDailyBattlePacket(packet as Packet.DailyBattlePacket));
+                break;
+            case PacketType.ActivityBattlePacket:
+                TeldatiaThread.Start(OnActivityBattlePacket(packet as Packet.ActivityBattlePacket));
+                break;
+            case PacketType.DailyRaidPacket:
+                TeldatiaThread.Start(OnDailyRaidPacket(packet as Packet.DailyRaidPacket));
+                break;
+            case PacketType.ActivityRaidPacket:
+                TeldatiaThread.Start(OnActivityRaidPacket(packet as Packet.ActivityRaidPacket));
+                break;
+            case PacketType.BattleExitPacket:
+                OnBattleExitPacket(packet as Packet.BattleExitPacket);
+                break;
+            case PacketType.GetStarGatherListPacket:
+                TeldatiaThread.Start(OnGetStarGatherListPacket(packet as Packet.GetStarGatherListPacket));
+                break;
+            case PacketType.GetStarGatherRewardPacket:
+                TeldatiaThread.Start(OnGetStarGatherRewardPacket(packet as Packet.GetStarGatherRewardPacket));
                 break;
         }
     }
