@@ -752,9 +752,9 @@ public partial class VirtualServer : INetwork
     {
         var resPacket = new GetAchievementStatePacketRes()
         {
-            everydayState = 0,
-            commanderState = 0,
-            lifelongState = 0
+            everydayState = GetAchievementList(ACHIEVEMENT_LIST_EVERYDAY).Count(x => x.type == 1),
+            commanderState = GetAchievementList(ACHIEVEMENT_LIST_COMMANDER).Count(x => x.type == 1),
+            lifelongState = GetAchievementList(ACHIEVEMENT_LIST_LIFELONG).Count(x => x.type == 1)
         };
         yield return new UnityEngine.WaitForSeconds(0.1f);
         AddPacket(resPacket);

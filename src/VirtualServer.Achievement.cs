@@ -1,13 +1,16 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
 
 /// <summary>
-/// The achievement lists and their rewards. The server keeps each lifelong achievement's progress
-/// (AddAchievementProgress) and the ones already claimed; a list shows an achievement reached
+/// The achievement lists and their rewards: the daily tasks (AchievementEveryDayData, counted
+/// per day), the lifelong achievements and the commander tasks (AchievementLifelongData without
+/// and with a commanderType). The server counts what each achievement's type counts as it handles
+/// the request (CountAchievement), and keeps the ones claimed; a list shows an achievement reached
 /// (type 1) once its progress meets the row's targetCount, and taken (AchievementType.HasGet) once
-/// claimed. GetAchievementStatePacket still answers every state 0.
+/// claimed.
 /// </summary>
 public partial class VirtualServer : INetwork
 {
@@ -21,13 +24,31 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private const int ACHIEVEMENT_ERROR_ALREADY_TAKEN = -2;
 
+    private const int ACHIEVEMENT_LIST_EVERYDAY = 0;
     private const int ACHIEVEMENT_LIST_LIFELONG = 1;
+    private const int ACHIEVEMENT_LIST_COMMANDER = 2;
     private const int ACHIEVEMENT_LIST_VIP = 3;
     private const int ACHIEVEMENT_LIST_MONTH_CARD = 4;
+
+    /// <summary>
+    /// What an achievement counts (AchievementLifelongType.type, AchievementEveryDayData.type) and
+    /// an activity entry counts (ActivityAchievementDetail.type): missions won (a sweep counts
+    /// each run), kacha draws, partners fed experience.
+    /// </summary>
+    public const int ACHIEVEMENT_COUNT_MISSION_WIN = 1;
+    public const int ACHIEVEMENT_COUNT_KACHA_DRAW = 2;
+    public const int ACHIEVEMENT_COUNT_PARTNER_EXP = 3;
 
     private Dictionary<long, int> achievementProgress = new Dictionary<long, int>();
 
     private HashSet<long> achievementTaken = new HashSet<long>();
+
+    /// <summary>
+    /// The daily tasks' progress and the ones taken, for the day they count.
+    /// </summary>
+    private DateTime achievementDay;
+    private Dictionary<long, int> dailyTaskProgress = new Dictionary<long, int>();
+    private HashSet<long> dailyTaskTaken = new HashSet<long>();
 
     /// <summary>
     /// Counts amount towards an achievement's target.
@@ -39,6 +60,41 @@ public partial class VirtualServer : INetwork
         achievementProgress[id] = progress + amount;
     }
 
+    /// <summary>
+    /// The player did amount of what countType counts: every achievement, daily task and open
+    /// activity entry of that type moves on.
+    /// </summary>
+    private void CountAchievement(int countType, int amount)
+    {
+        StartAchievementDay();
+        var dataModule = TeldatiaModuleManager.dataModule;
+        foreach (AchievementLifelongData row in dataModule.LoadSourceData<AchievementLifelongData>().Where(x => x.type != null && x.type.type == countType))
+        {
+            AddAchievementProgress(row.id, amount);
+        }
+        foreach (AchievementEveryDayData row in dataModule.LoadSourceData<AchievementEveryDayData>().Where(x => x.type == countType))
+        {
+            int progress;
+            dailyTaskProgress.TryGetValue(row.id, out progress);
+            dailyTaskProgress[row.id] = progress + amount;
+        }
+        CountActivities(countType, amount);
+    }
+
+    /// <summary>
+    /// The daily tasks start again each day.
+    /// </summary>
+    private void StartAchievementDay()
+    {
+        DateTime today = TeldatiaModuleManager.timeModule.Now.Date;
+        if (achievementDay != today)
+        {
+            achievementDay = today;
+            dailyTaskProgress.Clear();
+            dailyTaskTaken.Clear();
+        }
+    }
+
     private AchievementData GetAchievement(AchievementLifelongData row)
     {
         int progress;
@@ -47,15 +103,38 @@ public partial class VirtualServer : INetwork
         return new AchievementData { id = row.id, progress = progress, type = type };
     }
 
+    private AchievementData GetDailyTask(AchievementEveryDayData row)
+    {
+        int progress;
+        dailyTaskProgress.TryGetValue(row.id, out progress);
+        int type = dailyTaskTaken.Contains(row.id) ? (int)AchievementType.HasGet : progress >= row.targetCount ? 1 : 0;
+        return new AchievementData { id = row.id, progress = progress, type = type };
+    }
+
+    /// <summary>
+    /// The list of a kind: daily tasks, lifelong achievements or commander tasks.
+    /// </summary>
+    private IEnumerable<AchievementData> GetAchievementList(int listType)
+    {
+        StartAchievementDay();
+        var dataModule = TeldatiaModuleManager.dataModule;
+        if (listType == ACHIEVEMENT_LIST_EVERYDAY)
+        {
+            return dataModule.LoadSourceData<AchievementEveryDayData>().Select(GetDailyTask);
+        }
+        bool commander = listType == ACHIEVEMENT_LIST_COMMANDER;
+        return dataModule.LoadSourceData<AchievementLifelongData>().Where(x => (x.commanderType != 0) == commander).Select(GetAchievement);
+    }
+
     IEnumerator OnGetAchievementListPacket(GetAchievementListPacket packet)
     {
         var resPacket = new GetAchievementListPacketRes()
         {
             todayEnterTimes = 1
         };
-        if (packet.type == ACHIEVEMENT_LIST_LIFELONG)
+        if (packet.type == ACHIEVEMENT_LIST_EVERYDAY || packet.type == ACHIEVEMENT_LIST_LIFELONG || packet.type == ACHIEVEMENT_LIST_COMMANDER)
         {
-            resPacket.achievementData.AddRange(TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().Select(GetAchievement));
+            resPacket.achievementData.AddRange(GetAchievementList(packet.type));
         }
         else if (packet.type == ACHIEVEMENT_LIST_VIP || packet.type == ACHIEVEMENT_LIST_MONTH_CARD)
         {
@@ -66,15 +145,19 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// Pays a reached lifelong achievement's bonus, exp and VIP exp once. The client's
-    /// AchievementManager puts the items into the bag and adds the exp itself.
+    /// Pays a reached lifelong achievement's or commander task's bonus, exp and VIP exp once, and
+    /// a daily task's once a day. The client's AchievementManager puts the items into the bag and
+    /// adds the exp itself.
     /// </summary>
     IEnumerator OnGetAchievementRewardPacket(GetAchievementRewardPacket packet)
     {
+        StartAchievementDay();
+        var dataModule = TeldatiaModuleManager.dataModule;
         // vipExp is the account's total, which the client takes as it is.
-        var resPacket = new GetAchievementRewardPacketRes() { item = new Acquisition(), vipExp = TeldatiaModuleManager.dataModule.playerService.vipExp };
-        AchievementLifelongData row = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().FirstOrDefault(x => x.id == packet.id);
-        AchievementData achievement = row == null ? null : GetAchievement(row);
+        var resPacket = new GetAchievementRewardPacketRes() { item = new Acquisition(), vipExp = dataModule.playerService.vipExp };
+        AchievementLifelongData row = dataModule.LoadSourceData<AchievementLifelongData>().FirstOrDefault(x => x.id == packet.id);
+        AchievementEveryDayData task = row != null ? null : dataModule.LoadSourceData<AchievementEveryDayData>().FirstOrDefault(x => x.id == packet.id);
+        AchievementData achievement = row != null ? GetAchievement(row) : task != null ? GetDailyTask(task) : null;
         if (achievement == null || achievement.type == 0)
         {
             resPacket.errorCode = ACHIEVEMENT_ERROR_NOT_REACHED;
@@ -85,13 +168,14 @@ public partial class VirtualServer : INetwork
         }
         else
         {
-            achievementTaken.Add(row.id);
-            if (row.bonus != null)
+            (row != null ? achievementTaken : dailyTaskTaken).Add(achievement.id);
+            ItemData bonus = row != null ? row.bonus : task.bonus;
+            if (bonus != null)
             {
-                resPacket.item = NewAcquisition(row.bonus.id, row.bonusAmount);
+                resPacket.item = NewAcquisition(bonus.id, row != null ? row.bonusAmount : task.bonusAmount);
             }
-            resPacket.exp = row.exp;
-            resPacket.vipExp += row.vipExp;
+            resPacket.exp = row != null ? row.exp : task.exp;
+            resPacket.vipExp += row != null ? row.vipExp : task.vipExp;
         }
         yield return new UnityEngine.WaitForSeconds(0.1f);
         AddPacket(resPacket);

@@ -7,7 +7,9 @@ using Packet;
 
 /// <summary>
 /// The activity list and its rewards (GetActivityListPacket, GetActivityRewardPacket). The
-/// activities are the server's own content: the client's tables hold only how each kind looks.
+/// activities are the server's own content, set in the operators' file: the client's tables hold
+/// only how each kind looks. An entry's progress moves as the player does what its type counts
+/// (CountAchievement).
 /// </summary>
 public partial class VirtualServer : INetwork
 {
@@ -26,8 +28,8 @@ public partial class VirtualServer : INetwork
     private const int ACTIVITY_DETAIL_RECEIVED = 2;
 
     /// <summary>
-    /// The activities the server runs, each shown until its endTime (server time); a new server
-    /// runs none. activitySerialId changes whenever the list does, so that a client with the
+    /// The activities the server runs, each shown until its endTime (server time), as the
+    /// operators' file sets them. activitySerialId changes whenever the list does, so that a client with the
     /// same serial keeps the list it has.
     /// </summary>
     public List<ActivityAchievementData> activities = new List<ActivityAchievementData>();
@@ -59,6 +61,24 @@ public partial class VirtualServer : INetwork
             player.detail.Add(detail);
         }
         return detail;
+    }
+
+    /// <summary>
+    /// Moves every open activity entry of the type on, until its reward is taken.
+    /// </summary>
+    private void CountActivities(int countType, int amount)
+    {
+        foreach (ActivityAchievementData activity in OpenActivities())
+        {
+            foreach (ActivityAchievementDetail detail in activity.detail.Where(x => x.type == countType))
+            {
+                PlayerActivityAchievementDetail progress = GetPlayerActivityDetail(activity.id, detail.id);
+                if (progress.type != ACTIVITY_DETAIL_RECEIVED)
+                {
+                    progress.progress += amount;
+                }
+            }
+        }
     }
 
     private int GetActivityDetailState(ActivityAchievementDetail detail, PlayerActivityAchievementDetail progress)

@@ -222,6 +222,7 @@ public partial class VirtualServer : INetwork
                     AddConsumption(costItemId, cost);
                 }
                 AddKachaChartsContribution(machine.kachaType, packet.type, draws);
+                CountAchievement(ACHIEVEMENT_COUNT_KACHA_DRAW, draws);
                 AddKachaCourses(machine, results);
             }
         }

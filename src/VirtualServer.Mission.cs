@@ -416,6 +416,7 @@ public partial class VirtualServer : INetwork
 
             if (packet.result == BATTLE_RESULT_WIN)
             {
+                CountAchievement(ACHIEVEMENT_COUNT_MISSION_WIN, 1);
                 MissionList record = GetMissionListRecord(missionListData, true);
                 int length = missionListData.missionGroup == null ? 0 : missionListData.missionGroup.Length;
                 bool wasComplete = record.progress >= length;
@@ -646,6 +647,7 @@ public partial class VirtualServer : INetwork
             }
             record.completeTimes += count;
             SaveMissionProgress();
+            CountAchievement(ACHIEVEMENT_COUNT_MISSION_WIN, count);
         }
 
         yield return new WaitForSeconds(0.1f);

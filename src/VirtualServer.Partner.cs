@@ -61,6 +61,10 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = (int)ErrorCodeEnum.Code.MONEY_NOT_ENOUGH;
         }
+        if (resPacket.errorCode == 0)
+        {
+            CountAchievement(ACHIEVEMENT_COUNT_PARTNER_EXP, 1);
+        }
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);

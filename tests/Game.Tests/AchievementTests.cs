@@ -2,13 +2,15 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 30, achievements: the lifelong list (AchievementManager asks GetAchievementListPacket type 1) shows an
-// achievement reached once VirtualServer.Achievement's progress meets its target, and its reward
-// (GetAchievementRewardPacket, as AchievementManager claims it) pays once; an unreached one is refused.
+// Job 30, achievements: the lists AchievementManager asks (GetAchievementListPacket: 0 daily tasks, 1 lifelong, 2
+// commander tasks) move when the player does what each achievement's type counts, here a mission won; the state the
+// home page dot reads (AchievementService.AchievementStateInit) counts what is claimable; a reached one pays once
+// (GetAchievementRewardPacket, as AchievementManager claims it) and an unreached one is refused.
 [Collection("Game")]
 public class AchievementTests
 {
-	private const long Reached = 5100001;
+	private const long Commander = 5100085;
+	private const long DailyTask = 5000085;
 	private const long Unreached = 5100002;
 	private readonly GameSession game;
 
@@ -18,45 +20,42 @@ public class AchievementTests
 		Assert.True(game.LoggedIn);
 	}
 
-	private static VirtualServer Server
+	private AchievementData Listed(int list, long id)
 	{
-		get { return (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network; }
-	}
-
-	private AchievementData Listed(long id)
-	{
-		GetAchievementListPacketRes res = null;
-		View.SendPacketToServer<GetAchievementListPacketRes>(new GetAchievementListPacket { type = 1 }, r => res = r, false);
-		Assert.True(game.RunUntil(() => res != null));
-		return res.achievementData.First(x => x.id == id);
+		return MissionTests.Send<GetAchievementListPacketRes>(game, new GetAchievementListPacket { type = list }).achievementData.First(x => x.id == id);
 	}
 
 	private GetAchievementRewardPacketRes Claim(long id)
 	{
-		GetAchievementRewardPacketRes res = null;
-		View.SendPacketToServer<GetAchievementRewardPacketRes>(new GetAchievementRewardPacket { id = id }, r => res = r, false);
-		Assert.True(game.RunUntil(() => res != null));
-		return res;
+		return MissionTests.Send<GetAchievementRewardPacketRes>(game, new GetAchievementRewardPacket { id = id });
 	}
 
 	[Fact]
-	public void AReachedAchievementPaysOnceAndAnUnreachedOneIsRefused()
+	public void AWonMissionMovesTheAchievementsAndAReachedOnePaysOnce()
 	{
-		Assert.NotEqual(0, Claim(Reached).errorCode);
-		Server.AddAchievementProgress(Reached, 3);
-		Assert.Equal(1, Listed(Reached).type);
+		int commander = Listed(2, Commander).progress;
+		int daily = Listed(0, DailyTask).progress;
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		var missions = TeldatiaModuleManager.dataModule.missionService;
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		MissionTests.Win(game, TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9401), 1);
+		Assert.Equal(commander + 1, Listed(2, Commander).progress);
+		Assert.Equal(daily + 1, Listed(0, DailyTask).progress);
+		Assert.Equal(1, Listed(2, Commander).type);
 
-		GetAchievementRewardPacketRes res = Claim(Reached);
+		IAchievementService achievements = TeldatiaModuleManager.dataModule.achievementService;
+		achievements.AchievementStateInit();
+		Assert.True(game.RunUntil(() => achievements.IsAchievementStateInit));
+		Assert.True(achievements.AchievementState.commanderState >= 1);
+
+		GetAchievementRewardPacketRes res = Claim(Commander);
 		Assert.Equal(0, res.errorCode);
-		Assert.Equal(10, res.exp);
-		Pack pack = Assert.Single(res.item.packs);
-		Assert.Equal(910001, pack.itemId);
-		Assert.Equal(5, pack.amount);
-		Assert.Equal((int)AchievementType.HasGet, Listed(Reached).type);
-		Assert.NotEqual(0, Claim(Reached).errorCode);
+		Assert.Equal(5, res.exp);
+		Assert.Equal(1000, Assert.Single(res.item.packs).amount);
+		Assert.Equal((int)AchievementType.HasGet, Listed(2, Commander).type);
+		Assert.NotEqual(0, Claim(Commander).errorCode);
 
-		Server.AddAchievementProgress(Unreached, 3);
-		Assert.Equal(0, Listed(Unreached).type);
 		GetAchievementRewardPacketRes refused = Claim(Unreached);
 		Assert.NotEqual(0, refused.errorCode);
 		Assert.Empty(refused.item.packs);

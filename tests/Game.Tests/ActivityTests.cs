@@ -1,8 +1,10 @@
+using System.Linq;
 using Packet;
 using Xunit;
 
-// Activities: the server runs them; ActivityService.InitActivityHint lights the activity dot from the list's finished
-// entries, and ActivityManager claims an entry with GetActivityRewardPacket, putting the items in the bag.
+// Job 31, activities: the server runs the activities of its operators' file; an entry moves when the player does what
+// it counts (here missions won), ActivityService.InitActivityHint lights the activity dot once one is finished, and
+// ActivityManager claims it with GetActivityRewardPacket once; an unfinished entry gives nothing.
 [Collection("Game")]
 public class ActivityTests
 {
@@ -11,42 +13,45 @@ public class ActivityTests
 	public ActivityTests(GameSession game)
 	{
 		this.game = game;
+		Assert.True(game.LoggedIn);
 	}
 
 	private GetActivityRewardPacketRes Claim(int id, int detailId)
 	{
-		GetActivityRewardPacketRes res = null;
-		View.SendPacketToServer<GetActivityRewardPacketRes>(new GetActivityRewardPacket { id = id, detailId = detailId }, r => res = r, false);
-		Assert.True(game.RunUntil(() => res != null), "no answer to GetActivityRewardPacket");
-		return res;
+		return MissionTests.Send<GetActivityRewardPacketRes>(game, new GetActivityRewardPacket { id = id, detailId = detailId });
+	}
+
+	private int Progress(int detailId)
+	{
+		GetActivityListPacketRes list = MissionTests.Send<GetActivityListPacketRes>(game, new GetActivityListPacket());
+		Assert.Equal("冒險週", list.activityData.Single(x => x.id == 1).title);
+		return list.playerActivityData.Single(x => x.id == 1).detail.Single(x => x.id == detailId).progress;
 	}
 
 	[Fact]
-	public void AFinishedEntryLightsTheDotAndGivesItsItemsOnceAndAnUnfinishedOneNone()
+	public void WonMissionsFinishAnEntryThatLightsTheDotAndPaysOnce()
 	{
-		Assert.True(game.LoggedIn);
-		VirtualServer server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
-		ActivityAchievementData activity = new ActivityAchievementData { id = 71, index = 1, endTime = long.MaxValue };
-		ActivityAchievementDetail finished = new ActivityAchievementDetail { id = 1, maxProgress = 3 };
-		finished.items.Add(new ItemAmount { itemId = Constants.ItemId.MONEY, amount = 500 });
-		activity.detail.Add(finished);
-		activity.detail.Add(new ActivityAchievementDetail { id = 2, maxProgress = 5 });
-		server.activities.Add(activity);
-		server.activitySerialId++;
-		PlayerActivityAchievementData progress = new PlayerActivityAchievementData { id = 71 };
-		progress.detail.Add(new PlayerActivityAchievementDetail { id = 1, progress = 3 });
-		progress.detail.Add(new PlayerActivityAchievementDetail { id = 2, progress = 1 });
-		server.playerActivities.Add(progress);
+		int won = Progress(1);
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		var missions = TeldatiaModuleManager.dataModule.missionService;
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9401);
+		for (int i = won; i < 3; i++)
+		{
+			MissionTests.Win(game, mission, 1);
+		}
+		Assert.Equal(System.Math.Max(won, 3), Progress(1));
 
 		IActivityService activityService = TeldatiaModuleManager.dataModule.activityService;
 		activityService.InitActivityHint();
 		Assert.True(game.RunUntil(() => activityService.IsActivityStateInit), "no answer to GetActivityListPacket");
 		Assert.True(activityService.ActivityHint);
 
-		GetActivityRewardPacketRes reward = Claim(71, 1);
+		GetActivityRewardPacketRes reward = Claim(1, 1);
 		Assert.Equal(0, reward.errorCode);
-		Assert.Equal(500, reward.items.packs[0].amount);
-		Assert.NotEqual(0, Claim(71, 1).errorCode);
-		Assert.NotEqual(0, Claim(71, 2).errorCode);
+		Assert.Equal(30, reward.items.packs[0].amount);
+		Assert.NotEqual(0, Claim(1, 1).errorCode);
+		Assert.NotEqual(0, Claim(1, 2).errorCode);
 	}
 }

@@ -97,6 +97,11 @@ public class MissionTests
 
 	private T Send<T>(object packet) where T : class
 	{
+		return Send<T>(game, packet);
+	}
+
+	public static T Send<T>(GameSession game, object packet) where T : class
+	{
 		T res = null;
 		View.SendPacketToServer<T>(packet, r => res = r, (PacketType)System.Enum.Parse(typeof(PacketType), typeof(T).Name), false);
 		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
@@ -105,10 +110,18 @@ public class MissionTests
 
 	private BattleResultPacketRes Win(MissionData mission, int rank)
 	{
+		return Win(game, mission, rank);
+	}
+
+	/// <summary>Wins a mission's battle as the team-adjust view and StageManager do, with the stars given.</summary>
+	public static BattleResultPacketRes Win(GameSession game, MissionData mission, int rank)
+	{
+		var missions = TeldatiaModuleManager.dataModule.missionService;
+		var battles = TeldatiaModuleManager.dataModule.battleService;
 		missions.ChangeViewToBattle(mission, new List<long>(), 0);
 		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
 		// StageManager reports the stars the battle's rules gave, here the test's.
-		BattleResultPacketRes res = Send<BattleResultPacketRes>(new BattleResultPacket { battleId = battles.battleId, rank = rank, result = 1 });
+		BattleResultPacketRes res = Send<BattleResultPacketRes>(game, new BattleResultPacket { battleId = battles.battleId, rank = rank, result = 1 });
 		missions.MergeBattleResultPacketResReward(res);
 		return res;
 	}
@@ -151,7 +164,7 @@ public class MissionTests
 		Assert.Equal(diamonds + 50, player.ECoin);
 		Assert.Equal(1, after.First(x => x.startCount == 3).state);
 		Assert.Equal(-130009, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 3 }).errorCode);
-		Assert.Equal(-130008, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 6 }).errorCode);
+		Assert.Equal(-130008, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 99 }).errorCode);
 		Assert.Equal(diamonds + 50, player.ECoin);
 
 		missions.ChangeViewToBattle(Mission, new List<long>(), 0);

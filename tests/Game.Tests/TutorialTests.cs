@@ -28,21 +28,6 @@ public class TutorialTests
 		Assert.True(game.RunUntil(() => PlayerPrefs.GetInt("tutorial_progress", 0) == step), "the server did not keep the step");
 	}
 
-	// Wins a mission's battle as the team-adjust view and StageManager do.
-	private void Win(MissionData mission)
-	{
-		var missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
-		var battles = TeldatiaModuleManager.dataModule.battleService;
-		missions.BattleMissionType = MissionType.Normal;
-		missions.BattleType = BattleType.None;
-		missions.ChangeViewToBattle(mission, new List<long>(), 0);
-		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
-		battles.mBattleResultType = 1;
-		new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
-		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
-		missions.MergeBattleResultPacketResReward(battles.mBattleResultPacketRes);
-	}
-
 	[Fact]
 	public void APlayerPastTheTutorialsMissionsAndAdvancedBattleGoesHome()
 	{
@@ -54,11 +39,14 @@ public class TutorialTests
 
 		IPlayerService player = dataModule.playerService;
 		player.AP = 100;
+		var missions = dataModule.missionService;
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
 		foreach (long listId in new[] { 3000010001L, 3005010001L, 3000010002L })
 		{
 			foreach (MissionData mission in dataModule.LoadSourceData<MissionData>().Where(x => x.belong != null && x.belong.id == listId).OrderBy(x => x.progress))
 			{
-				Win(mission);
+				MissionTests.Win(game, mission, 1);
 			}
 		}
 		tutorialService.CheckAndSendBattleTutorial(1);
