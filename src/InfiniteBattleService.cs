@@ -140,15 +140,12 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 	}
 
 	/// <summary>
-	/// The season's ranking rewards are sent by the server at the season's end; the week's record
-	/// starts over for the next season.
+	/// Claims the ended season's ranking reward: the server checks the season, mails the reward of
+	/// the rank the week's record reached and starts the record over, which its reply brings.
 	/// </summary>
 	public void GetRankingReward()
 	{
-		WeekRank = 0;
-		WeekPoint = 0;
-		WeekRound = 0;
-		SpenTime = 0;
+		GetInitInfo(InfoState.ServerCheck);
 	}
 
 	public void OneHourUpdate()
