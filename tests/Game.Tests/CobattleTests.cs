@@ -3,7 +3,7 @@ using Packet;
 using Xunit;
 
 // Job 28, Cobattle: CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView) joins a room of another player
-// by its mission and changes its partner there, leaves it, creates a room of its own that the server's players join
+// by its mission and changes its partner there (but can't make it private), leaves it, creates a room of its own that the server's players join
 // and get ready in, makes it private and starts its battle for a cobattle ticket, through VirtualServer.Cobattle.
 // Starting the battle loads the battle view, so the test has the battle tests' game.
 [Collection("Battle")]
@@ -42,6 +42,10 @@ public class CobattleTests
 		long partnerId = TeldatiaModuleManager.dataModule.partnerService.partners.Last().id;
 		system.SendChangePartnerPacket(partnerId);
 		Assert.True(game.RunUntil(() => system.MEMBERS.Single(x => x.index == 1).partnerInfo.partnerDatas[0].id == partnerId));
+		// Only the host makes a room private.
+		system.SendChangeRoomTypePacket();
+		game.RunUntil(() => false, 30);
+		Assert.Equal(CobattleSystem.RoomType.PublicRoom, system.ROOM_TYPE);
 		bool left = false;
 		system.SendExitTeam(() => left = true);
 		Assert.True(game.RunUntil(() => left));
