@@ -167,14 +167,17 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Identifies an unidentified equipment with a general or an advanced identification ticket
-    /// (PartnerEquipIdentifyWindow); the answer carries the identified equipment.
+    /// (PartnerEquipIdentifyWindow); the answer carries the identified equipment. Each of its
+    /// holes that is not punched yet may come with a gem: a GemAbilityData row drawn by its percent
+    /// for the ticket (normalIdentifyPr, identifyPr); a hole that draws none stays to be punched.
+    /// The answer keeps the holes it had.
     /// </summary>
     private IEnumerator OnIdentifyEquipmentPacket(IdentifyEquipmentPacket packet)
     {
         IdentifyEquipmentPacketRes resPacket = new IdentifyEquipmentPacketRes();
         Equipment equipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(packet.equipmentSid);
-        ParameterEnum ticket = packet.identificationType == IdentifyEquipmentPacket.IdentificationType.ADVANCED
-            ? ParameterEnum.TICKET_ID_ADVANCED_IDENTIFICATION : ParameterEnum.TICKET_ID_GENERAL_IDENTIFICATION;
+        bool advanced = packet.identificationType == IdentifyEquipmentPacket.IdentificationType.ADVANCED;
+        ParameterEnum ticket = advanced ? ParameterEnum.TICKET_ID_ADVANCED_IDENTIFICATION : ParameterEnum.TICKET_ID_GENERAL_IDENTIFICATION;
         if (equipment == null)
         {
             resPacket.errorCode = IDENTIFY_ERROR_NO_EQUIPMENT;
@@ -191,6 +194,16 @@ public partial class VirtualServer : INetwork
         {
             resPacket.equipment = CopyOf(equipment);
             resPacket.equipment.isIdentify = 1;
+            GemAbilityData[] gems = TeldatiaModuleManager.dataModule.LoadSourceData<GemAbilityData>() ?? new GemAbilityData[0];
+            for (int i = 0; equipment.detail != null && i < equipment.detail.embeddedAmount; i++)
+            {
+                int roll = UnityEngine.Random.Range(0, 100);
+                GemAbilityData gem = gems.FirstOrDefault(x => (roll -= advanced ? x.identifyPr : x.normalIdentifyPr) < 0);
+                if (gem != null && !equipment.holes.Any(x => x.holeIndex == i))
+                {
+                    resPacket.equipment.holes.Add(new EquipmentHole { holeIndex = i, gemAbilityId = gem.id });
+                }
+            }
         }
 
         yield return new WaitForSeconds(0.1f);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Packet;
 using Xunit;
 
@@ -65,10 +66,10 @@ public class EquipTests
 	}
 
 	// Job 8: EquipForgeWindow forges the next level (1: it took, at the row's full rate), EquipEvolveWindow raises the star
-	// with the evolve crystals and money held; PartnerEquipIdentifyWindow without an identification ticket is refused,
-	// and none of them takes anything itself: each window takes its costs once the answer is OK.
+	// with the evolve crystals and money held, PartnerEquipIdentifyWindow identifies with an advanced ticket; without a
+	// general ticket it is refused. The server takes nothing: each window takes its costs once the answer is OK.
 	[Fact]
-	public void ForgingAndEvolvingAreAnsweredAndIdentifyingWithoutATicketIsRefused()
+	public void ForgingEvolvingAndIdentifyingAreAnsweredAndIdentifyingWithoutATicketIsRefused()
 	{
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
@@ -77,6 +78,14 @@ public class EquipTests
 
 		Assert.Equal(1, Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
 		Assert.Equal(0, Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
+		// An advanced ticket finds a gem in each of the piece's two holes (GemAbilityData identifyPr).
+		GameSession.Give(1703000013, 1);
+		IdentifyEquipmentPacketRes identified = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket
+			{ equipmentSid = 4, identificationType = IdentifyEquipmentPacket.IdentificationType.ADVANCED });
+		Assert.Equal(0, identified.errorCode);
+		Assert.Equal(1, identified.equipment.isIdentify);
+		Assert.Equal(new[] { 0, 1 }, identified.equipment.holes.Select(x => x.holeIndex));
+
 		IdentifyEquipmentPacketRes identify = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket { equipmentSid = 2 });
 
 		Assert.Equal(-201303, identify.errorCode);
