@@ -1,3 +1,6 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
 using Packet;
 using Xunit;
 
@@ -79,6 +82,7 @@ public class PartnerTests
 
 	private const long SummonedPartnerId = 2101001001;
 	private const long SummonSliceItemId = 1708001001;
+	private const long CommonCrystalItemId = 1707000010;
 
 	private static int Amount(long itemId)
 	{
@@ -96,9 +100,10 @@ public class PartnerTests
 	}
 
 	// Job 6: the partner list summons a partner the player lacks from its slices (PartnerListUIControl.OpenPartnerSelected);
-	// a too short stack is refused and keeps its slices; a bonding whose partners the player has is raised.
+	// a too short stack is refused and keeps its slices; the talent tree opens a talent for crystals; a bonding whose
+	// partners the player has is raised.
 	[Fact]
-	public void SummoningFromSlicesAndRaisingABondingAreAnsweredAndAShortStackIsRefused()
+	public void SummoningOpeningATalentAndRaisingABondingAreAnsweredAndAShortStackIsRefused()
 	{
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
@@ -117,6 +122,18 @@ public class PartnerTests
 		list.OpenPartnerSelected(SummonedPartnerId);
 		Assert.True(game.RunUntil(() => partnerService.GetMyPartnerByID(SummonedPartnerId) != null));
 		Assert.Equal(0, Amount(SummonSliceItemId));
+
+		// The summoned partner's talent tree opens its closed talent with one touch for five common crystals.
+		Partner summoned = partnerService.GetMyPartnerByID(SummonedPartnerId);
+		Assert.Equal(0, summoned.talentTrees.Single(x => x.sequence == 2).lv);
+		GameSession.Give(CommonCrystalItemId, 5);
+		TalentTreeSystem talents = Placeholder.Create("TalentTreeSystem").GetComponent<TalentTreeSystem>();
+		talents.OpenTalentTreeSystem(summoned, null);
+		bool opened = false;
+		talents.SendOneTouchOpenTalentNodePacket(new List<int> { 2 }, () => opened = true);
+		Assert.True(game.RunUntil(() => opened));
+		Assert.Equal(1, summoned.talentTrees.Single(x => x.sequence == 2).lv);
+		Assert.Equal(0, Amount(CommonCrystalItemId));
 
 		// SinglePartnerBondingInfoUI sends the bonding it shows and takes its money once the answer is OK.
 		UpPartnerBondingPacketRes bonding = null;
