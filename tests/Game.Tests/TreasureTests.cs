@@ -1,3 +1,5 @@
+using UnityEngine;
+using System.Linq;
 using Packet;
 using Xunit;
 
@@ -56,16 +58,20 @@ public class TreasureTests
 		IBagService bag = dataModule.bagService;
 		GameSession.Give(TreasureSliceId, 10);
 
-		MixTreasurePacketRes mixed = Send<MixTreasurePacketRes>(new MixTreasurePacket { treasureId = TreasureId });
-		Assert.Equal(0, mixed.errorCode);
-		Assert.Equal(TreasureId, mixed.treasure.treasureId);
-		Assert.Equal(2, mixed.treasure.treasureAbilities.Count);
-		bag.RemoveItemByItemId(TreasureSliceId, 10);
-		dataModule.treasureService.AddNewTreasure(mixed.treasure);
+		int treasures = dataModule.treasureService.Treasures.Count;
+		TreasureCompositeUI composite = Placeholder.Create("TreasureCompositeUI").GetComponent<TreasureCompositeUI>();
+		composite.OpenTreasureCompositeUI(bag.FindByItemId(TreasureSliceId));
+		EngineLoop.RunFrame();
+		EventDelegate.Execute(composite.GetComponentsInChildren<UIButton>(true).Single(x => x.name == "compositeButton").onClick);
+		Assert.True(game.RunUntil(() => dataModule.treasureService.Treasures.Count == treasures + 1));
+		Treasure treasure = dataModule.treasureService.Treasures.Last();
+		Assert.Equal(TreasureId, treasure.treasureId);
+		Assert.Equal(2, treasure.treasureAbilities.Count);
+		Assert.Equal(0, bag.FindByItemId(TreasureSliceId).amount);
 
-		Assert.Equal(-270503, Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = mixed.treasure.id }).errorCode);
+		Assert.Equal(-270503, Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id }).errorCode);
 		GameSession.Give(TreasureSliceId, 2);
-		RefineTreasurePacketRes refined = Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = mixed.treasure.id });
+		RefineTreasurePacketRes refined = Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id });
 		Assert.Equal(0, refined.errorCode);
 		Assert.All(refined.abilities, x => Assert.Contains(x.abilityType, new[] { 1, 9 }));
 		Assert.Equal(2, bag.FindByItemId(TreasureSliceId).amount);
