@@ -67,9 +67,11 @@ public class SmeltTests
 
 	private const long EXP_BOOK = 1701000010;
 	private const long BIG_EXP_BOOK = 1701000011;
+	private const long EQUIPMENT_SLICE = 1709001001;
 
 	// Job 11: CompositeItemWindow makes an EXP item from its recipe (three books and 100 money) and adds what the answer
-	// gives; decomposing an unworn piece gives its slices, and a piece the player does not have is refused.
+	// gives; EquipDecompositeController breaks an unworn piece into its slices; a piece the player does not have is
+	// refused.
 	[Fact]
 	public void MixingAnExpItemAndDecomposingEquipmentAreAnsweredAndAnUnknownPieceIsRefused()
 	{
@@ -88,19 +90,21 @@ public class SmeltTests
 		Assert.Equal(big + 1, Amount(BIG_EXP_BOOK));
 		Assert.Equal(money - 100, TeldatiaModuleManager.dataModule.playerService.Money);
 
-		DecomposeEquipmentPacketRes decomposed = Decompose(6);
-		Assert.Equal(0, decomposed.errorCode);
-		Assert.Equal(5, decomposed.items.packs.Single(x => x.itemId == 1709001001).amount);
-		Assert.Equal(-201501, Decompose(999).errorCode);
-	}
+		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+		int slices = Amount(EQUIPMENT_SLICE);
+		EquipDecompositeController decompose = Placeholder.Create("EquipDecompositeController").GetComponent<EquipDecompositeController>();
+		EngineLoop.RunFrame();
+		decompose.SelectEquipToDecomposite(equipService.GetMyEquipment(6));
+		EventDelegate.Execute(decompose.GetComponentsInChildren<UIButton>(true).Single(x => x.name == "sendDecompositePacketButton").onClick);
+		Assert.True(game.RunUntil(() => equipService.GetMyEquipment(6) == null));
+		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 
-	private DecomposeEquipmentPacketRes Decompose(int equipmentSid)
-	{
-		DecomposeEquipmentPacket packet = new DecomposeEquipmentPacket();
-		packet.equipmentSid.Add(equipmentSid);
-		DecomposeEquipmentPacketRes res = null;
-		View.SendPacketToServer<DecomposeEquipmentPacketRes>(packet, r => res = r, false);
-		Assert.True(game.RunUntil(() => res != null));
-		return res;
+		DecomposeEquipmentPacket unknown = new DecomposeEquipmentPacket();
+		unknown.equipmentSid.Add(999);
+		DecomposeEquipmentPacketRes refused = null;
+		View.SendPacketToServer<DecomposeEquipmentPacketRes>(unknown, r => refused = r, false);
+		Assert.True(game.RunUntil(() => refused != null));
+		Assert.Equal(-201501, refused.errorCode);
+		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 	}
 }
