@@ -8,6 +8,8 @@ using Xunit;
 [Collection("Game")]
 public class EquipTests
 {
+	private const long AdvancedTicketItemId = 1703000013;
+
 	private readonly GameSession game;
 
 	public EquipTests(GameSession game)
@@ -65,9 +67,9 @@ public class EquipTests
 		return res;
 	}
 
-	// Job 8: EquipForgeWindow forges the next level (1: it took, at the row's full rate), EquipEvolveWindow raises the star
-	// with the evolve crystals and money held, PartnerEquipIdentifyWindow identifies with an advanced ticket; without a
-	// general ticket it is refused. The server takes nothing: each window takes its costs once the answer is OK.
+	// Job 8: the forge (1: it took, at the row's full rate) and the evolve with the evolve crystals and money held are
+	// answered, and the windows take their costs once the answer is OK; PartnerEquipIdentifyWindow's advanced button
+	// identifies a piece for its ticket; without a general ticket the identify is refused and nothing is taken.
 	[Fact]
 	public void ForgingEvolvingAndIdentifyingAreAnsweredAndIdentifyingWithoutATicketIsRefused()
 	{
@@ -79,12 +81,14 @@ public class EquipTests
 		Assert.Equal(1, Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
 		Assert.Equal(0, Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
 		// An advanced ticket finds a gem in each of the piece's two holes (GemAbilityData identifyPr).
-		GameSession.Give(1703000013, 1);
-		IdentifyEquipmentPacketRes identified = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket
-			{ equipmentSid = 4, identificationType = IdentifyEquipmentPacket.IdentificationType.ADVANCED });
-		Assert.Equal(0, identified.errorCode);
-		Assert.Equal(1, identified.equipment.isIdentify);
-		Assert.Equal(new[] { 0, 1 }, identified.equipment.holes.Select(x => x.holeIndex));
+		Equipment piece = dataModule.equipService.GetMyEquipment(4);
+		GameSession.Give(AdvancedTicketItemId, 1);
+		PartnerEquipIdentifyWindow identifyWindow = GameSession.Placeholder<PartnerEquipIdentifyWindow>();
+		identifyWindow.OpenByScene(piece);
+		GameSession.Tap(identifyWindow, "advancedIdentifyButton");
+		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
+		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
+		Assert.Equal(0, dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount);
 
 		IdentifyEquipmentPacketRes identify = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket { equipmentSid = 2 });
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -42,6 +43,19 @@ public class GameSession
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		Packet.Pack held = bag.FindByItemId(itemId);
 		bag.AddItem(new Packet.Pack { id = held.id != -1 ? held.id : bag.GetCurrentMaxIdx() + 1, itemId = itemId, amount = amount }, false);
+	}
+
+	/// <summary>A window or controller of the game on a blank placeholder of its prefab, as AssetModule gives it.</summary>
+	public static T Placeholder<T>() where T : Component
+	{
+		return UnityEngine.Placeholder.Create(typeof(T).Name).GetComponent<T>();
+	}
+
+	/// <summary>The player's tap on a button of a window (its child named as the window's field), once the window has started.</summary>
+	public static void Tap(Component window, string button)
+	{
+		EngineLoop.RunFrame();
+		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).Single(x => x.name == button).onClick);
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>

@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
@@ -127,7 +126,7 @@ public class PartnerTests
 		Partner summoned = partnerService.GetMyPartnerByID(SummonedPartnerId);
 		Assert.Equal(0, summoned.talentTrees.Single(x => x.sequence == 2).lv);
 		GameSession.Give(CommonCrystalItemId, 5);
-		TalentTreeSystem talents = Placeholder.Create("TalentTreeSystem").GetComponent<TalentTreeSystem>();
+		TalentTreeSystem talents = GameSession.Placeholder<TalentTreeSystem>();
 		talents.OpenTalentTreeSystem(summoned, null);
 		bool opened = false;
 		talents.SendOneTouchOpenTalentNodePacket(new List<int> { 2 }, () => opened = true);

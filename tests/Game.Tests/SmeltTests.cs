@@ -79,7 +79,7 @@ public class SmeltTests
 		int books = Amount(EXP_BOOK);
 		int big = Amount(BIG_EXP_BOOK);
 		long money = TeldatiaModuleManager.dataModule.playerService.Money;
-		CompositeItemWindow window = Placeholder.Create("CompositeItemWindow").GetComponent<CompositeItemWindow>();
+		CompositeItemWindow window = GameSession.Placeholder<CompositeItemWindow>();
 		bool done = false;
 
 		window.OpenByScene(bag.GetItemDataById(BIG_EXP_BOOK), ids => done = true);
@@ -92,10 +92,9 @@ public class SmeltTests
 
 		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
 		int slices = Amount(EQUIPMENT_SLICE);
-		EquipDecompositeController decompose = Placeholder.Create("EquipDecompositeController").GetComponent<EquipDecompositeController>();
-		EngineLoop.RunFrame();
+		EquipDecompositeController decompose = GameSession.Placeholder<EquipDecompositeController>();
 		decompose.SelectEquipToDecomposite(equipService.GetMyEquipment(6));
-		EventDelegate.Execute(decompose.GetComponentsInChildren<UIButton>(true).Single(x => x.name == "sendDecompositePacketButton").onClick);
+		GameSession.Tap(decompose, "sendDecompositePacketButton");
 		Assert.True(game.RunUntil(() => equipService.GetMyEquipment(6) == null));
 		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 

@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Linq;
 using Packet;
 using Xunit;
@@ -59,10 +58,9 @@ public class TreasureTests
 		GameSession.Give(TreasureSliceId, 10);
 
 		int treasures = dataModule.treasureService.Treasures.Count;
-		TreasureCompositeUI composite = Placeholder.Create("TreasureCompositeUI").GetComponent<TreasureCompositeUI>();
+		TreasureCompositeUI composite = GameSession.Placeholder<TreasureCompositeUI>();
 		composite.OpenTreasureCompositeUI(bag.FindByItemId(TreasureSliceId));
-		EngineLoop.RunFrame();
-		EventDelegate.Execute(composite.GetComponentsInChildren<UIButton>(true).Single(x => x.name == "compositeButton").onClick);
+		GameSession.Tap(composite, "compositeButton");
 		Assert.True(game.RunUntil(() => dataModule.treasureService.Treasures.Count == treasures + 1));
 		Treasure treasure = dataModule.treasureService.Treasures.Last();
 		Assert.Equal(TreasureId, treasure.treasureId);
