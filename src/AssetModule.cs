@@ -295,7 +295,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     }
 
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
-    private const int BlankSlots = 8;
+    private const int BlankSlots = 5;
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks go half as deep).</summary>
     private const int BlankDepth = 4;
@@ -304,7 +304,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
     /// each other array or list an empty one.
     /// </summary>
-    private static void FillFields(Component component, int depth)
+    public static void FillFields(Component component, int depth)
     {
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
@@ -332,6 +332,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
                     field.SetValue(component, Activator.CreateInstance(fieldType));
+                }
+                else if (fieldType == typeof(TextAsset))
+                {
+                    // A file the prefab holds (a Live2D model, motion or physics) is blank too.
+                    field.SetValue(component, new TextAsset());
                 }
                 else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType != typeof(Transform) && component.GetComponentsInParent(fieldType, true).Length > 0)
                 {
