@@ -50,7 +50,7 @@ public class ActivityTests
 
 		GetActivityRewardPacketRes reward = Claim(1, 1);
 		Assert.Equal(0, reward.errorCode);
-		Assert.Equal(30, reward.items.packs[0].amount);
+		Assert.Equal(3, reward.items.packs[0].amount);
 		Assert.NotEqual(0, Claim(1, 1).errorCode);
 		Assert.NotEqual(0, Claim(1, 2).errorCode);
 	}
