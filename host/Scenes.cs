@@ -58,21 +58,10 @@ public static class Scenes
 			case Constants.SceneName.EmptySceneName:
 				break;
 			case "ArenaMap":
-				// Three fighters, each with a label above and below.
-				Blank<ArenaTopSceneRoot>(sceneName, null, x =>
-				{
-					x.PartnerPosition = Children(x, "PartnerPosition", 3);
-					x.PartnerUpPosition = Children(x, "PartnerUpPosition", 3);
-					x.PartnerDownPosition = Children(x, "PartnerDownPosition", 3);
-				});
+				Blank<ArenaTopSceneRoot>(sceneName);
 				break;
 			case "Albummap":
-				// A book for each of the album's three books (AlbumInfo's bookIndex), each with its place.
-				Blank<AlbumMap>(sceneName, null, x =>
-				{
-					x.bookArray = Children(x, "book", 3);
-					x.bookPos = Children(x, "bookPos", 3);
-				});
+				Blank<AlbumMap>(sceneName);
 				break;
 			case "TrialTowerMap_Top":
 			case "TrialTowerMap_Middle":
@@ -84,14 +73,7 @@ public static class Scenes
 			default:
 				if (sceneName == ParameterStringData.Find(Constants.HomepageSceneName))
 				{
-					// The first three of the ranking on the platform, and the characters around the square.
-					Blank<HomeSceneRoot>(sceneName, null, x =>
-					{
-						x.CharPosition = Children(x, "CharPosition", 3);
-						x.PlatFormRankingPosition = Children(x, "PlatFormRankingPosition", 3);
-						x.TestCharactor = Children(x, "TestCharactor", 4);
-						x.BonusMonsterPath1 = Children(x, "BonusMonsterPath1", 2);
-					});
+					Blank<HomeSceneRoot>(sceneName);
 				}
 				else
 				{
@@ -102,12 +84,12 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A battle map (a round's mapAssetId): SceneRoot with a born point and the victory point, and the heroes' two
+	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, and the heroes' two
 	/// start points (the player's and the friend's).
 	/// </summary>
 	private static void BuildBattleMap(string sceneName)
 	{
-		SceneRoot root = Blank<SceneRoot>(sceneName, null, x => x.bornPoints = Array.ConvertAll(Children(x, "bornPoint", 1), y => y.transform));
+		SceneRoot root = Blank<SceneRoot>(sceneName);
 		for (int i = 0; i < 2; i++)
 		{
 			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);
