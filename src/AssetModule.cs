@@ -297,8 +297,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
     private const int BlankSlots = 5;
 
-    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks go half as deep).</summary>
-    private const int BlankDepth = 4;
+    /// <summary>
+    /// How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep). A
+    /// field for a script above points at it, so the chains end well before.
+    /// </summary>
+    private const int BlankDepth = 40;
 
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
@@ -314,24 +317,33 @@ public class AssetModule : TeldatiaModule, IAssetModule
             }
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
+                Type fieldType = field.FieldType;
+                bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !isList))
                 {
                     continue;
                 }
-                Type fieldType = field.FieldType;
-                if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
+                if (isList)
                 {
-                    bool blanks = depth < BlankDepth / 2 && IsBlankable(fieldType.GetElementType());
+                    // A serialized list of objects holds the prefab's slots, as an array does.
+                    System.Collections.IList list = (System.Collections.IList)field.GetValue(component) ?? (System.Collections.IList)Activator.CreateInstance(fieldType);
+                    Type elementType = fieldType.GetGenericArguments()[0];
+                    int slots = list.Count == 0 && depth < 2 && IsBlankable(elementType) ? BlankSlots : 0;
+                    for (int i = 0; i < slots; i++)
+                    {
+                        list.Add(CreateBlank(field.Name + i, elementType, component.transform, depth));
+                    }
+                    field.SetValue(component, list);
+                }
+                else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
+                {
+                    bool blanks = depth < 2 && IsBlankable(fieldType.GetElementType());
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks ? BlankSlots : 0);
                     for (int i = 0; i < array.Length; i++)
                     {
                         array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
                     }
                     field.SetValue(component, array);
-                }
-                else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    field.SetValue(component, Activator.CreateInstance(fieldType));
                 }
                 else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType != typeof(Transform) && component.GetComponentsInParent(fieldType, true).Length > 0)
                 {

@@ -2,7 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The team editor reached from the home page (prefab TeamUpView): its EditTeamUI opens on the mission team.
+/// The team editor reached from the home page (prefab TeamUpView): its EditTeamUI opens on the player's own (arena
+/// defending) team, the one mode whose confirm saves on the server and goes back to the previous view.
 /// </summary>
 public class TeamUpView : View
 {
@@ -12,7 +13,7 @@ public class TeamUpView : View
 	protected override IEnumerator OnStart(object param)
 	{
 		LoadingAnimation.Close();
-		editTeamUI.SetupOpenType(BattleAdjustSystem.OpenBattleAdjustSystemType.mission);
+		editTeamUI.SetupOpenType(BattleAdjustSystem.OpenBattleAdjustSystemType.ArenaDefend);
 		editTeamUI.OpenEditTeamUI();
 		yield break;
 	}

@@ -76,6 +76,7 @@ public class ViewTests
 		{
 			OpenView("FriendSystemUIControl", () => Gui.ChangeViewToFriendSystem()),
 			OpenView("IAPStoreSystem", () => Gui.ChangeViewToIapStore()),
+			OpenView("SmeltSystemEntrance", () => Gui.ChangeViewToSmeltSystem()),
 			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
 			OpenView("TreasureSystemEntrance", () => Gui.ChangeViewToHomepageTreasureSystem()),
 			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
