@@ -98,11 +98,14 @@ public class ViewTests
 			OpenWindow<BagWindow>(() => BagWindow.OpenByResources()),
 			OpenWindow<BuyCoinWindow>(() => BuyCoinWindow.OpenByResources(BuyCoinWindow.BuyType.Money)),
 			OpenWindow<SystemTipWindow>(() => SystemTipWindow.OpenByResources()),
+			OpenWindow<ItemDetailWindow>(() => ItemDetailWindow.OpenByResources(TeldatiaModuleManager.dataModule.bagService.items[0].detail)),
 			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
 			OpenWindow<placard>(() => placard.OpenByResources("http://localhost/")),
 			OpenWindow<BuyDiamondWindow>(() => BuyDiamondWindow.OpenByResources(10)),
 			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
 			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
+			// Leaving the view takes its windows with it.
+			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
