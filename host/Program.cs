@@ -30,6 +30,7 @@ public static class Program
 	/// </summary>
 	public static GameManager CreateScene()
 	{
+		BattleScenes.Register();
 		GameObject uiRoot = new GameObject("UI Root");
 		uiRoot.AddComponent<UIRoot>();
 		GameObject camera = new GameObject("Camera");

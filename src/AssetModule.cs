@@ -321,9 +321,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 Type fieldType = field.FieldType;
                 if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    bool blanks = depth < BlankDepth / 2 && IsBlankable(fieldType.GetElementType());
-                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks ? BlankSlots : 0);
-                    for (int i = 0; i < array.Length; i++)
+                    bool blanks = depth < BlankDepth / 2 && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
+                    // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros.
+                    bool values = fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle");
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? BlankSlots : 0);
+                    for (int i = 0; blanks && i < array.Length; i++)
                     {
                         array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
                     }
@@ -333,12 +335,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     field.SetValue(component, Activator.CreateInstance(fieldType));
                 }
-                else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType != typeof(Transform) && component.GetComponentsInParent(fieldType, true).Length > 0)
+                else if (typeof(Component).IsAssignableFrom(fieldType) && fieldType != typeof(Transform) && component.GetComponentsInParent(fieldType, true).Any(x => x != component))
                 {
-                    // A field for a script of the same object or of one above it points at that script.
-                    field.SetValue(component, component.GetComponentsInParent(fieldType, true)[0]);
+                    // A field for a script of the same object or of one above it points at that script (never the
+                    // script itself: an effect's hit effect is another one).
+                    field.SetValue(component, component.GetComponentsInParent(fieldType, true).First(x => x != component));
                 }
-                else if (depth < BlankDepth && IsBlankable(fieldType))
+                else if (depth < BlankDepth && IsBlankable(fieldType) && !fieldType.IsInstanceOfType(component))
                 {
                     field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth));
                 }
@@ -346,9 +349,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
     }
 
+    /// <summary>Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools.</summary>
     private static bool IsBlankable(Type type)
     {
-        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract);
+        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace);
     }
 
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>

@@ -624,14 +624,17 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetAllMailAttachmentPacket:
                 TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+                break;
             // account: tutorial, story, daily and activity missions, achievements
             case PacketType.CompleteBattleTutorialPacket:
                 TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+                break;
             case PacketType.LeagueSetFeastOpenTimePacket:
                 TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
                 break;
             case PacketType.LeagueGetEventLogPacket:
                 TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+                break;
             // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
             case PacketType.AngelEyeOneTouchStartPacket:
                 TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
