@@ -25,8 +25,11 @@ public class CashTests
 	public void AnUnpaidPurchaseGrantsNothingAndTheBuyerGetsTheFailure()
 	{
 		OpenStore();
-		Assert.Contains(iap.SellItemList, x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_season);
-		IapSdkModule.sellItemDetail goods = iap.SellItemList.First(x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_month);
+		TeldatiaModuleManager.guiModule.ChangeViewToIapStore();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is IAPStoreSystem));
+		IAPStoreSystem page = (IAPStoreSystem)ViewManager.Inst.CurrentView;
+		Assert.Contains(page.Goods, x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_season);
+		IapSdkModule.sellItemDetail goods = page.Goods.First(x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_month);
 		int diamonds = Amount(ItemId.SHOP_COIN);
 		int vipExp = TeldatiaModuleManager.dataModule.playerService.vipExp;
 		long? result = null;
