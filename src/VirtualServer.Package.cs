@@ -58,7 +58,8 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// Opens a new window of SELECTIVE_KIT_LEVEL_TIME, _DIAMOND_TIME or _MATERIAL_TIME hours from
     /// now for a package the account has on offer (the ids PackageSystemService keeps from the
-    /// login's ValuePackageInitPacket).
+    /// login's ValuePackageInitPacket); opens the growing-up fund, answering its first entry, once
+    /// the player has reached GROWING_UP_DIAMOND_PLAYER_LEVEL.
     /// </summary>
     private IEnumerator OnPackageOpenTimePacket(PackageOpenTimePacket packet)
     {
