@@ -691,13 +691,6 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.GetStarGatherRewardPacket:
                 TeldatiaThread.Start(OnGetStarGatherRewardPacket(packet as Packet.GetStarGatherRewardPacket));
-                    break;
-                break;
-            case PacketType.LeagueSetFeastOpenTimePacket:
-                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
-                break;
-            case PacketType.LeagueGetEventLogPacket:
-                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
                 break;
             // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
             case PacketType.CobattleInitPacket:
