@@ -26,8 +26,9 @@ public class AccountTests
 	{
 		// The logo scene loads the language buttons the view lists; without its page the first language is on.
 		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
-		ViewManager.LoadView("AccountInfoView");
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
 		return (AccountInfoView)ViewManager.Inst.CurrentView;
 	}
 
@@ -61,8 +62,9 @@ public class AccountTests
 		RandomNameData[] names = TeldatiaModuleManager.dataModule.LoadSourceData<RandomNameData>();
 		Assert.Contains(names, x => name.StartsWith(x.surname));
 		Assert.Contains(names, x => name.EndsWith(x.name));
-		Assert.True(Rename(name));
-		Assert.Equal(name, TeldatiaModuleManager.dataModule.playerService.Nickname);
+		view.OnChangeNicknameClick();
+		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.playerService.Nickname == name));
+		Assert.Equal(name, view.Label_NickName.text);
 	}
 
 	[Fact]

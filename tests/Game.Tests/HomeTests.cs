@@ -68,8 +68,9 @@ public class HomeTests
 	public void TheBulletinOpensItsPageAndTheMarqueesShowTheirMessages()
 	{
 		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
-		ViewManager.LoadView("AccountInfoView");
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
 		((AccountInfoView)ViewManager.Inst.CurrentView).OnBulletinClick();
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<placard>() != null && UnityEngine.Object.FindObjectOfType<placard>().gameObject.activeInHierarchy));
 
