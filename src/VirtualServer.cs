@@ -600,6 +600,45 @@ public partial class VirtualServer : INetwork
             case PacketType.ChartsGetRankRewardPacket:
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
                 break;
+            case PacketType.LeagueSetFeastOpenTimePacket:
+                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+                break;
+            case PacketType.LeagueGetEventLogPacket:
+                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+                break;
+            case PacketType.LoginBattleServerPacket:
+                TeldatiaThread.Start(OnLoginBattleServerPacket(packet as Packet.LoginBattleServerPacket));
+                break;
+            case PacketType.LeagueBattleGetBattleOpenStatePacket:
+                TeldatiaThread.Start(OnLeagueWarOpenStatePacket(packet as Packet.LeagueBattleGetBattleOpenStatePacket));
+                break;
+            case PacketType.LeagueBattleJoinBattlePacket:
+                TeldatiaThread.Start(OnLeagueBattleJoinBattlePacket(packet as Packet.LeagueBattleJoinBattlePacket));
+                break;
+            case PacketType.LeagueBattleGridInitPacket:
+                TeldatiaThread.Start(OnLeagueBattleGridInitPacket(packet as Packet.LeagueBattleGridInitPacket));
+                break;
+            case PacketType.LeagueBattleGetRankingPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetRankingPacket(packet as Packet.LeagueBattleGetRankingPacket));
+                break;
+            case PacketType.LeagueBattleGetWpPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetWpPacket(packet as Packet.LeagueBattleGetWpPacket));
+                break;
+            case PacketType.BuyWpPacket:
+                TeldatiaThread.Start(OnBuyWpPacket(packet as Packet.BuyWpPacket));
+                break;
+            case PacketType.LeagueBattleSetGridAtkPacket:
+                TeldatiaThread.Start(OnLeagueBattleSetGridAtkPacket(packet as Packet.LeagueBattleSetGridAtkPacket));
+                break;
+            case PacketType.LeagueBattleGetGridStatePacket:
+                TeldatiaThread.Start(OnLeagueBattleGetGridStatePacket(packet as Packet.LeagueBattleGetGridStatePacket));
+                break;
+            case PacketType.LeagueBattleSetFlagPacket:
+                TeldatiaThread.Start(OnLeagueBattleSetFlagPacket(packet as Packet.LeagueBattleSetFlagPacket));
+                break;
+            case PacketType.LeagueBattleGetInitialPartnerPacket:
+                TeldatiaThread.Start(OnLeagueBattleGetInitialPartnerPacket(packet as Packet.LeagueBattleGetInitialPartnerPacket));
+                break;
             // shop: kacha history, store, packages, buying points, mail
             case PacketType.KachaGetCoursePacket:
                 TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
@@ -629,13 +668,58 @@ public partial class VirtualServer : INetwork
             case PacketType.CompleteBattleTutorialPacket:
                 TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
                 break;
-            case PacketType.LeagueSetFeastOpenTimePacket:
-                TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
+            case PacketType.RaidPacket:
+                TeldatiaThread.Start(OnRaidPacket(packet as Packet.RaidPacket));
                 break;
-            case PacketType.LeagueGetEventLogPacket:
-                TeldatiaThread.Start(OnLeagueGetEventLogPacket(packet as Packet.LeagueGetEventLogPacket));
+            case PacketType.DailyBattlePacket:
+                TeldatiaThread.Start(OnDailyBattlePacket(packet as Packet.DailyBattlePacket));
+                break;
+            case PacketType.ActivityBattlePacket:
+                TeldatiaThread.Start(OnActivityBattlePacket(packet as Packet.ActivityBattlePacket));
+                break;
+            case PacketType.DailyRaidPacket:
+                TeldatiaThread.Start(OnDailyRaidPacket(packet as Packet.DailyRaidPacket));
+                break;
+            case PacketType.ActivityRaidPacket:
+                TeldatiaThread.Start(OnActivityRaidPacket(packet as Packet.ActivityRaidPacket));
+                break;
+            case PacketType.BattleExitPacket:
+                OnBattleExitPacket(packet as Packet.BattleExitPacket);
+                break;
+            case PacketType.GetStarGatherListPacket:
+                TeldatiaThread.Start(OnGetStarGatherListPacket(packet as Packet.GetStarGatherListPacket));
+                break;
+            case PacketType.GetStarGatherRewardPacket:
+                TeldatiaThread.Start(OnGetStarGatherRewardPacket(packet as Packet.GetStarGatherRewardPacket));
                 break;
             // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
+            case PacketType.CobattleInitPacket:
+                TeldatiaThread.Start(OnCobattleInitPacket(packet as Packet.CobattleInitPacket));
+                break;
+            case PacketType.CobattleCreatePacket:
+                TeldatiaThread.Start(OnCobattleCreatePacket(packet as Packet.CobattleCreatePacket));
+                break;
+            case PacketType.CobattleJoinRoomPacket:
+                TeldatiaThread.Start(OnCobattleJoinRoomPacket(packet as Packet.CobattleJoinRoomPacket));
+                break;
+            case PacketType.CobattleChangeReadyStatePacket:
+                TeldatiaThread.Start(OnCobattleChangeReadyStatePacket(packet as Packet.CobattleChangeReadyStatePacket));
+                break;
+            case PacketType.CobattleChangePartnerPacket:
+                TeldatiaThread.Start(OnCobattleChangePartnerPacket(packet as Packet.CobattleChangePartnerPacket));
+                break;
+            case PacketType.CobattleChangeRoomTypePacket:
+                TeldatiaThread.Start(OnCobattleChangeRoomTypePacket(packet as Packet.CobattleChangeRoomTypePacket));
+                break;
+            case PacketType.CobattleStartPacket:
+                TeldatiaThread.Start(OnCobattleStartPacket(packet as Packet.CobattleStartPacket));
+                break;
+            case PacketType.CobattleExitPacket:
+                TeldatiaThread.Start(OnCobattleExitPacket(packet as Packet.CobattleExitPacket));
+                break;
+            case PacketType.CobattleActionSyncPacket:
+                TeldatiaThread.Start(OnCobattleActionSyncPacket(packet as Packet.CobattleActionSyncPacket));
+                break;
             case PacketType.AngelEyeOneTouchStartPacket:
                 TeldatiaThread.Start(OnAngelEyeOneTouchStartPacket(packet as Packet.AngelEyeOneTouchStartPacket));
                 break;

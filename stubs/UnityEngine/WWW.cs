@@ -1,5 +1,7 @@
 // Stands in for the Unity engine: WWW and WWWForm. Requests really go out through HttpClient (GET, or POST with a
 // form or bytes); file:// URLs are read from disk. The coroutine that yields a WWW resumes when it is done.
+// A request for one of the code's example hosts (*.example) goes to the server that the environment variable
+// EXAMPLE_HOSTS_URL names, when it is set (ExampleHosts).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,6 +21,7 @@ namespace UnityEngine
 		private string m_Error;
 		private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		private AssetBundle m_AssetBundle;
+		private readonly Task m_Fetch;
 
 		public WWW(string url) : this(url, null, null)
 		{
@@ -35,7 +38,7 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
-			Task.Run(() => Fetch(url, postData, headers));
+			m_Fetch = Task.Run(() => Fetch(url, postData, headers));
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -68,7 +71,7 @@ namespace UnityEngine
 					m_Bytes = File.ReadAllBytes(path);
 					return;
 				}
-				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+				HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, ExampleHosts.Map(url));
 				string contentType = null;
 				if (headers != null)
 				{
@@ -125,9 +128,15 @@ namespace UnityEngine
 			}
 		}
 
+		// The engine's frames run faster than real time, so the coroutine that yields it waits for the answer (up to a
+		// second a frame) rather than letting the frames run out before a local server could answer.
 		public override bool keepWaiting
 		{
-			get { return !m_IsDone; }
+			get
+			{
+				m_Fetch.Wait(1000);
+				return !m_IsDone;
+			}
 		}
 
 		public bool isDone
@@ -282,6 +291,24 @@ namespace UnityEngine
 				}
 				return Encoding.ASCII.GetBytes(sb.ToString());
 			}
+		}
+	}
+
+	/// <summary>
+	/// The setting that points the code's example hosts (https://name.example/path) at one local server: with the
+	/// environment variable EXAMPLE_HOSTS_URL set to its address, such a URL becomes that address/name.example/path.
+	/// </summary>
+	public static class ExampleHosts
+	{
+		public static string Map(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("EXAMPLE_HOSTS_URL");
+			Uri uri;
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out uri) || !uri.Host.EndsWith(".example"))
+			{
+				return url;
+			}
+			return server.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery;
 		}
 	}
 }

@@ -1,12 +1,14 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One game for the job tests, started as the host starts it and logged in against the in-process VirtualServer
-/// as LoginView.PlayGameRoutine logs in: GameManager adds and initialises every module and opens the login view,
-/// whose data module creates the services, and LoginService connects and waits for the login's init packets.
+/// One game for the job tests, started as the host starts it, from the splash, on a fresh install, and played as a new
+/// player plays it: the logo scene's language button, the terms' agreement, the guest's button (a new guest at the
+/// sign-in stand-in), touch to start (the soft update; its card game's complete button), then LoginView's Play, which logs in against the in-process VirtualServer and
+/// opens the first story.
 /// </summary>
 public class GameSession
 {
@@ -16,21 +18,53 @@ public class GameSession
 	{
 		Config.useVirtualServer = true;
 		EngineLoop.Reset();
-		// A fresh install: what the game and its server keep in PlayerPrefs (on disk beside the tests) is gone.
+		// A fresh install: what the game and its server keep in PlayerPrefs (on disk beside the tests) and the soft
+		// update's files are gone.
 		PlayerPrefs.DeleteAll();
-		Program.CreateScene();
-		// The login view's Initialize has the data module create the services.
-		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000);
-		// Then LoginView's own follow-up of a login, OnConnectFinish.
-		LoginView loginView = (LoginView)ViewManager.Inst.CurrentView;
-		System.Reflection.MethodInfo onConnectFinish = typeof(LoginView).GetMethod("OnConnectFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-		TeldatiaModuleManager.dataModule.loginService.Connect(() =>
+		System.IO.Directory.Delete(SoftUpdateManager.softUpdatesPath, true);
+		LoginData.sid = null;
+		LoginData.token = null;
+		// The start waits on the web hosts' replies: its frames last their real time, as a player's do.
+		EngineLoop.Paced = true;
+		Program.Start();
+		OpenLogo();
+		LogoView.Inst.OnClick_TouchToStart();
+		// The soft update scene's card game shows its complete button once the update is done.
+		EngineLoop.RunUntil(() => SoftUpdateGame.inst != null && SoftUpdateGame.inst.completeButton.activeSelf, 3000);
+		SoftUpdateGame.inst.OnClickCompleteButton();
+		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
+		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
+		EngineLoop.Paced = false;
+	}
+
+	/// <summary>
+	/// The logo scene's taps before touch to start: the language (the first start asks for it), the terms' agreement,
+	/// and on a first start the guest's button of the sign-in platforms, which signs in a new guest.
+	/// </summary>
+	public static void OpenLogo()
+	{
+		EngineLoop.RunUntil(() => LogoView.Inst != null && (LogoLocalization.IsShowing || LogoView.Inst.menderProvision.gameObject.activeSelf), 3000);
+		if (LogoLocalization.IsShowing)
 		{
-			LoggedIn = true;
-			loginView.StartCoroutine((System.Collections.IEnumerator)onConnectFinish.Invoke(loginView, null));
-		});
-		EngineLoop.RunUntil(() => LoggedIn, 3000);
-		EngineLoop.RunFrames(30);
+			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
+			EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000);
+		}
+		MenderProvisionPane terms = LogoView.Inst.menderProvision;
+		// The terms show their page, unless this install agreed to them already.
+		EngineLoop.RunUntil(() => !terms.gameObject.activeSelf || System.Array.Exists(terms.GetComponentsInChildren<UILabel>(), x => !string.IsNullOrEmpty(x.text)), 3000);
+		if (terms.gameObject.activeSelf)
+		{
+			terms.GetComponentInChildren<UIToggle>().value = true;
+			terms.OnClick_AgreeToggle();
+			terms.OnClick_NextButton();
+		}
+		// A first start lists the sign-in platforms: the guest's.
+		if (LogoView.Inst.loginPlatform.gameObject.activeSelf && LogoView.Inst.tryLoginButton.activeSelf)
+		{
+			LogoView.Inst.webLogin.OnClick_Top_TryPlayButton();
+		}
+		EngineLoop.RunUntil(() => !WebLoginService.Inst.accounts.IsFirstLogin && LogoView.Inst.touchStartButton.activeSelf, 3000);
 	}
 
 	/// <summary>
@@ -42,6 +76,19 @@ public class GameSession
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		Packet.Pack held = bag.FindByItemId(itemId);
 		bag.AddItem(new Packet.Pack { id = held.id != -1 ? held.id : bag.GetCurrentMaxIdx() + 1, itemId = itemId, amount = amount }, false);
+	}
+
+	/// <summary>A window or controller of the game on a blank placeholder of its prefab, as AssetModule gives it.</summary>
+	public static T Placeholder<T>() where T : Component
+	{
+		return UnityEngine.Placeholder.Create(typeof(T).Name).GetComponent<T>();
+	}
+
+	/// <summary>The player's tap on a button of a window (its child named as the window's field), once the window has started.</summary>
+	public static void Tap(Component window, string button)
+	{
+		EngineLoop.RunFrame();
+		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).Single(x => x.name == button).onClick);
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>
@@ -57,6 +104,21 @@ public class GameSession
 		send(c => code = c);
 		Xunit.Assert.True(RunUntil(() => code != null));
 		return code.Value;
+	}
+
+	/// <summary>Does the action with the game's clock the given minutes ahead, then sets the clock back.</summary>
+	public void Later(int minutes, System.Action action)
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		time.SetServerTime(time.ConvertToServerTime(time.Now) + minutes * 60000L);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			time.SetServerTime(time.ConvertToServerTime(time.Now) - minutes * 60000L);
+		}
 	}
 }
 
