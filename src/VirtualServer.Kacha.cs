@@ -223,7 +223,6 @@ public partial class VirtualServer : INetwork
                 }
                 AddKachaChartsContribution(machine.kachaType, packet.type, draws);
                 CountAchievement(ACHIEVEMENT_COUNT_KACHA_DRAW, draws);
-                AddKachaCourses(machine, results);
             }
         }
 
