@@ -190,7 +190,7 @@ public partial class VirtualServer : INetwork
     /// level, paid with the partner's crystals and then the common crystals; star ranks of open
     /// talents up to the partner's star rank, paid with money. Fills trees with the raised talents
     /// and useItem with what they take, as negative packs; answers 0 or the first fault's code
-    /// (lvErrors or starErrors: no talent, top, partner level, cost).
+    /// (the level or the star rank answer for: no talent, at the top, partner level, cost).
     /// </summary>
     private int UpgradeTalents(Partner partner, IEnumerable<KeyValuePair<int, int>> steps, bool starRank, List<TalentTree> trees, Acquisition useItem)
     {

@@ -61,7 +61,7 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// Refines every unlocked attribute of a treasure: each gets an attribute of RandomAbilityData
     /// within the treasure's temper level, drawn by the row's weight for the cost paid. The cost is
-    /// the treasure's refine cost, cut by TEMPER_LOCK_COST_RATE percent for each locked attribute,
+    /// the treasure's refine cost times TEMPER_LOCK_COST_RATE percent for each locked attribute,
     /// as TreasureRefineWindow counts it.
     /// </summary>
     private IEnumerator OnRefineTreasurePacket(RefineTreasurePacket packet)

@@ -32,8 +32,7 @@ public partial class VirtualServer : INetwork
             chatroomServer.SendPacket(packet);
         }
         // A type with no case here produces no reply from this class. So does a case that only
-        // breaks, such as the three directly below. Handling for such a type can come only from
-        // the forwarding above.
+        // breaks. Handling for such a type can come only from the forwarding above.
         switch (GamePacket.GetPacketType(packet))
         {
             // Each case casts with "as". If GetPacketType reports a type that differs from the
@@ -49,7 +48,6 @@ public partial class VirtualServer : INetwork
             case PacketType.GetBattleHelperListPacket:
                 TeldatiaThread.Start(OnGetBattleHelperListPacket(packet as Packet.GetBattleHelperListPacket));
                 break;
-            // Accepted types with no handler: no reply is queued for any of these.
             case PacketType.AddExpByItemPacket:
                 TeldatiaThread.Start(OnAddExpByItemPacket(packet as Packet.AddExpByItemPacket));
                 break;

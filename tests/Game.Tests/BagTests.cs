@@ -58,8 +58,9 @@ public class BagTests
 
 	// Job 12: a chest (effect 18) gives its contents (money, a holy treasure, treasure slices) and is used up, a demand
 	// box (effect 23) gives the reward picked from it (DemandBoxData); using more chests than held is refused.
+	// (Rewards drawn at random from the items may have put some in the bag already.)
 	[Fact]
-	public void AChestGivesItsContentsAndADemandBoxThePickAndTwoChestsOfOneAreRefused()
+	public void AChestGivesItsContentsAndADemandBoxThePickAndMoreChestsThanHeldAreRefused()
 	{
 		var dataModule = TeldatiaModuleManager.dataModule;
 		GameSession.Give(ChestItemId, 1);
@@ -68,16 +69,18 @@ public class BagTests
 		int diamonds = bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
 		int holyTreasures = dataModule.holyTreasureService.HolyTreasures.Count;
 		int slices = bag.FindByItemId(1711001001).amount;
+		int chests = bag.FindByItemId(ChestItemId).amount;
+		int boxes = bag.FindByItemId(DemandBoxItemId).amount;
 
 		BagManager manager = BagManager.Instance ?? new GameObject("BagWindow").AddComponent<BagManager>();
 		UseItemPacketRes refused = null;
-		manager.UseItem(bag.FindByItemId(ChestItemId), r => refused = r, 2);
+		manager.UseItem(bag.FindByItemId(ChestItemId), r => refused = r, chests + 1);
 		Assert.True(game.RunUntil(() => refused != null));
 		Assert.Equal(-2, refused.errorCode);
-		Assert.Equal(1, bag.FindByItemId(ChestItemId).amount);
+		Assert.Equal(chests, bag.FindByItemId(ChestItemId).amount);
 
 		Assert.Equal(0, Use(bag.FindByItemId(ChestItemId)).errorCode);
-		Assert.Equal(0, bag.FindByItemId(ChestItemId).amount);
+		Assert.Equal(chests - 1, bag.FindByItemId(ChestItemId).amount);
 		Assert.Equal(money + 1000, dataModule.playerService.Money);
 		Assert.Equal(holyTreasures + 1, dataModule.holyTreasureService.HolyTreasures.Count);
 		Assert.Equal(slices + 10, bag.FindByItemId(1711001001).amount);
@@ -87,7 +90,7 @@ public class BagTests
 		manager.UseItem(bag.FindByItemId(DemandBoxItemId), r => picked = r, 1, pick);
 		Assert.True(game.RunUntil(() => picked != null));
 		Assert.Equal(0, picked.errorCode);
-		Assert.Equal(0, bag.FindByItemId(DemandBoxItemId).amount);
+		Assert.Equal(boxes - 1, bag.FindByItemId(DemandBoxItemId).amount);
 		Assert.Equal(diamonds + pick.amount, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
 	}
 }

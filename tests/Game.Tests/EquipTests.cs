@@ -83,13 +83,17 @@ public class EquipTests
 		// An advanced ticket finds a gem in each of the piece's two holes (GemAbilityData identifyPr).
 		Equipment piece = dataModule.equipService.GetMyEquipment(4);
 		GameSession.Give(AdvancedTicketItemId, 1);
+		int tickets = dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount;
 		PartnerEquipIdentifyWindow identifyWindow = GameSession.Placeholder<PartnerEquipIdentifyWindow>();
 		identifyWindow.OpenByScene(piece);
 		GameSession.Tap(identifyWindow, "advancedIdentifyButton");
 		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
 		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
-		Assert.Equal(0, dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount);
+		Assert.Equal(tickets - 1, dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount);
 
+		// Rewards drawn at random from the items may have given general tickets.
+		int stray = dataModule.bagService.FindByItemId(1703000012).amount;
+		if (stray > 0) dataModule.bagService.RemoveItemByItemId(1703000012, stray);
 		IdentifyEquipmentPacketRes identify = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket { equipmentSid = 2 });
 
 		Assert.Equal(-201303, identify.errorCode);

@@ -110,29 +110,32 @@ public class PartnerTests
 		PartnerSystem system = OpenPartnerSystem();
 		PartnerListUIControl list = system.GetComponentInChildren<PartnerListUIControl>(true);
 
-		GameSession.Give(SummonSliceItemId, 5);
+		int slices = Amount(SummonSliceItemId);
+		int needed = partnerService.GetPartnerSummonSliceAmount(SummonedPartnerId);
+		GameSession.Give(SummonSliceItemId, needed - 1 - slices);
 		SummonPartnerPacketRes refused = null;
 		View.SendPacketToServer<SummonPartnerPacketRes>(new SummonPartnerPacket { partnerId = SummonedPartnerId }, r => refused = r, false);
 		Assert.True(game.RunUntil(() => refused != null));
 		Assert.Equal(-100502, refused.errorCode);
-		Assert.Equal(5, Amount(SummonSliceItemId));
+		Assert.Equal(needed - 1, Amount(SummonSliceItemId));
 
-		GameSession.Give(SummonSliceItemId, 5);
+		GameSession.Give(SummonSliceItemId, 1);
 		list.OpenPartnerSelected(SummonedPartnerId);
 		Assert.True(game.RunUntil(() => partnerService.GetMyPartnerByID(SummonedPartnerId) != null));
 		Assert.Equal(0, Amount(SummonSliceItemId));
 
-		// The summoned partner's talent tree opens its closed talent with one touch for five common crystals.
+		// The summoned partner's talent tree opens its closed talent with one touch for five crystals, its own first.
 		Partner summoned = partnerService.GetMyPartnerByID(SummonedPartnerId);
 		Assert.Equal(0, summoned.talentTrees.Single(x => x.sequence == 2).lv);
 		GameSession.Give(CommonCrystalItemId, 5);
+		int crystals = Amount(CommonCrystalItemId) + Amount(summoned.detail.partnerCrystal.id);
 		TalentTreeSystem talents = GameSession.Placeholder<TalentTreeSystem>();
 		talents.OpenTalentTreeSystem(summoned, null);
 		bool opened = false;
 		talents.SendOneTouchOpenTalentNodePacket(new List<int> { 2 }, () => opened = true);
 		Assert.True(game.RunUntil(() => opened));
 		Assert.Equal(1, summoned.talentTrees.Single(x => x.sequence == 2).lv);
-		Assert.Equal(0, Amount(CommonCrystalItemId));
+		Assert.Equal(crystals - 5, Amount(CommonCrystalItemId) + Amount(summoned.detail.partnerCrystal.id));
 
 		// SinglePartnerBondingInfoUI sends the bonding it shows and takes its money once the answer is OK.
 		UpPartnerBondingPacketRes bonding = null;

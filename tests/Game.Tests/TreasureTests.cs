@@ -55,6 +55,9 @@ public class TreasureTests
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
 		IBagService bag = dataModule.bagService;
+		// Rewards drawn at random from the items may have given slices already.
+		int stray = bag.FindByItemId(TreasureSliceId).amount;
+		if (stray > 0) bag.RemoveItemByItemId(TreasureSliceId, stray);
 		GameSession.Give(TreasureSliceId, 10);
 
 		int treasures = dataModule.treasureService.Treasures.Count;
