@@ -598,35 +598,6 @@ public partial class VirtualServer : INetwork
             case PacketType.ChartsGetRankRewardPacket:
                 TeldatiaThread.Start(OnChartsGetRankRewardPacket(packet as Packet.ChartsGetRankRewardPacket));
                 break;
-            // shop: kacha history, store, packages, buying points, mail
-            case PacketType.KachaGetCoursePacket:
-                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
-                break;
-            case PacketType.GetTutorialBusinessPacket:
-                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
-                break;
-            case PacketType.EndTutorialBusinessPacket:
-                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
-                break;
-            case PacketType.BuyCpPacket:
-                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
-                break;
-            case PacketType.PackageBuyTypePacket:
-                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
-                break;
-            case PacketType.PackageBuyLvUpPacket:
-                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
-                break;
-            case PacketType.GetValuePackageByTypePacket:
-                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
-                break;
-            case PacketType.GetAllMailAttachmentPacket:
-                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
-                break;
-            // account: tutorial, story, daily and activity missions, achievements
-            case PacketType.CompleteBattleTutorialPacket:
-                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
-                break;
             case PacketType.LeagueSetFeastOpenTimePacket:
                 TeldatiaThread.Start(OnLeagueSetFeastOpenTimePacket(packet as Packet.LeagueSetFeastOpenTimePacket));
                 break;
@@ -665,6 +636,59 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.LeagueBattleGetInitialPartnerPacket:
                 TeldatiaThread.Start(OnLeagueBattleGetInitialPartnerPacket(packet as Packet.LeagueBattleGetInitialPartnerPacket));
+                break;
+            // shop: kacha history, store, packages, buying points, mail
+            case PacketType.KachaGetCoursePacket:
+                TeldatiaThread.Start(OnKachaGetCoursePacket(packet as Packet.KachaGetCoursePacket));
+                break;
+            case PacketType.GetTutorialBusinessPacket:
+                TeldatiaThread.Start(OnGetTutorialBusinessPacket(packet as Packet.GetTutorialBusinessPacket));
+                break;
+            case PacketType.EndTutorialBusinessPacket:
+                TeldatiaThread.Start(OnEndTutorialBusinessPacket(packet as Packet.EndTutorialBusinessPacket));
+                break;
+            case PacketType.BuyCpPacket:
+                TeldatiaThread.Start(OnBuyCpPacket(packet as Packet.BuyCpPacket));
+                break;
+            case PacketType.PackageBuyTypePacket:
+                TeldatiaThread.Start(OnPackageBuyTypePacket(packet as Packet.PackageBuyTypePacket));
+                break;
+            case PacketType.PackageBuyLvUpPacket:
+                TeldatiaThread.Start(OnPackageBuyLvUpPacket(packet as Packet.PackageBuyLvUpPacket));
+                break;
+            case PacketType.GetValuePackageByTypePacket:
+                TeldatiaThread.Start(OnGetValuePackageByTypePacket(packet as Packet.GetValuePackageByTypePacket));
+                break;
+            case PacketType.GetAllMailAttachmentPacket:
+                TeldatiaThread.Start(OnGetAllMailAttachmentPacket(packet as Packet.GetAllMailAttachmentPacket));
+                break;
+            // account: tutorial, story, daily and activity missions, achievements
+            case PacketType.CompleteBattleTutorialPacket:
+                TeldatiaThread.Start(OnCompleteBattleTutorialPacket(packet as Packet.CompleteBattleTutorialPacket));
+                break;
+            case PacketType.RaidPacket:
+                TeldatiaThread.Start(OnRaidPacket(packet as Packet.RaidPacket));
+                break;
+            case PacketType.DailyBattlePacket:
+                TeldatiaThread.Start(OnDailyBattlePacket(packet as Packet.DailyBattlePacket));
+                break;
+            case PacketType.ActivityBattlePacket:
+                TeldatiaThread.Start(OnActivityBattlePacket(packet as Packet.ActivityBattlePacket));
+                break;
+            case PacketType.DailyRaidPacket:
+                TeldatiaThread.Start(OnDailyRaidPacket(packet as Packet.DailyRaidPacket));
+                break;
+            case PacketType.ActivityRaidPacket:
+                TeldatiaThread.Start(OnActivityRaidPacket(packet as Packet.ActivityRaidPacket));
+                break;
+            case PacketType.BattleExitPacket:
+                OnBattleExitPacket(packet as Packet.BattleExitPacket);
+                break;
+            case PacketType.GetStarGatherListPacket:
+                TeldatiaThread.Start(OnGetStarGatherListPacket(packet as Packet.GetStarGatherListPacket));
+                break;
+            case PacketType.GetStarGatherRewardPacket:
+                TeldatiaThread.Start(OnGetStarGatherRewardPacket(packet as Packet.GetStarGatherRewardPacket));
                 break;
             // modes: mine guarders and robbing, Angel Eye one-touch, cobattle rooms
             case PacketType.CobattleInitPacket:
@@ -723,30 +747,6 @@ public partial class VirtualServer : INetwork
                 break;
             case PacketType.AngelEyeRobMineBattleResultPacket:
                 TeldatiaThread.Start(OnAngelEyeRobMineBattleResultPacket(packet as Packet.AngelEyeRobMineBattleResultPacket));
-                    break;
-            case PacketType.RaidPacket:
-                TeldatiaThread.Start(OnRaidPacket(packet as Packet.RaidPacket));
-                break;
-            case PacketType.DailyBattlePacket:
-                TeldatiaThread.Start(OnDailyBattlePacket(packet as Packet.DailyBattlePacket));
-                break;
-            case PacketType.ActivityBattlePacket:
-                TeldatiaThread.Start(OnActivityBattlePacket(packet as Packet.ActivityBattlePacket));
-                break;
-            case PacketType.DailyRaidPacket:
-                TeldatiaThread.Start(OnDailyRaidPacket(packet as Packet.DailyRaidPacket));
-                break;
-            case PacketType.ActivityRaidPacket:
-                TeldatiaThread.Start(OnActivityRaidPacket(packet as Packet.ActivityRaidPacket));
-                break;
-            case PacketType.BattleExitPacket:
-                OnBattleExitPacket(packet as Packet.BattleExitPacket);
-                break;
-            case PacketType.GetStarGatherListPacket:
-                TeldatiaThread.Start(OnGetStarGatherListPacket(packet as Packet.GetStarGatherListPacket));
-                break;
-            case PacketType.GetStarGatherRewardPacket:
-                TeldatiaThread.Start(OnGetStarGatherRewardPacket(packet as Packet.GetStarGatherRewardPacket));
                 break;
         }
     }

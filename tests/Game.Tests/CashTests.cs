@@ -20,10 +20,16 @@ public class CashTests
 		iap = (IapSdkModule)TeldatiaModuleManager.iapSdkModule;
 	}
 
+	// A month card is on sale like the diamonds, and stays unpaid like them.
 	[Fact]
 	public void AnUnpaidPurchaseGrantsNothingAndTheBuyerGetsTheFailure()
 	{
-		IapSdkModule.sellItemDetail goods = OpenStore();
+		OpenStore();
+		TeldatiaModuleManager.guiModule.ChangeViewToIapStore();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is IAPStoreSystem));
+		IAPStoreSystem page = (IAPStoreSystem)ViewManager.Inst.CurrentView;
+		Assert.Contains(page.Goods, x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_season);
+		IapSdkModule.sellItemDetail goods = page.Goods.First(x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_month);
 		int diamonds = Amount(ItemId.SHOP_COIN);
 		int vipExp = TeldatiaModuleManager.dataModule.playerService.vipExp;
 		long? result = null;
@@ -34,6 +40,7 @@ public class CashTests
 		Assert.Equal(-1L, result);
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(vipExp, TeldatiaModuleManager.dataModule.playerService.vipExp);
+		Assert.Equal(System.DateTime.MinValue, iap.GetLeftTime((int)goods.itemType));
 	}
 
 	[Fact]

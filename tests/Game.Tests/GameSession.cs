@@ -6,8 +6,8 @@ using Xunit;
 
 /// <summary>
 /// One game for the job tests, started as the host starts it, from the splash, on a fresh install, and played as a new
-/// player plays it: the logo scene's language button, the terms' agreement, touch to start (a new guest at the sign-in
-/// stand-in, then the soft update), then LoginView's Play, which logs in against the in-process VirtualServer and
+/// player plays it: the logo scene's language button, the terms' agreement, the guest's button (a new guest at the
+/// sign-in stand-in), touch to start (the soft update; its card game's complete button), then LoginView's Play, which logs in against the in-process VirtualServer and
 /// opens the first story.
 /// </summary>
 public class GameSession
@@ -24,17 +24,23 @@ public class GameSession
 		System.IO.Directory.Delete(SoftUpdateManager.softUpdatesPath, true);
 		LoginData.sid = null;
 		LoginData.token = null;
+		// The start waits on the web hosts' replies: its frames last their real time, as a player's do.
+		EngineLoop.Paced = true;
 		Program.Start();
 		OpenLogo();
 		LogoView.Inst.OnClick_TouchToStart();
+		// The soft update scene's card game shows its complete button once the update is done.
+		EngineLoop.RunUntil(() => SoftUpdateGame.inst != null && SoftUpdateGame.inst.completeButton.activeSelf, 3000);
+		SoftUpdateGame.inst.OnClickCompleteButton();
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
+		EngineLoop.Paced = false;
 	}
 
 	/// <summary>
-	/// The logo scene's taps before touch to start: the language (the first start asks for it), the terms' agreement;
-	/// a first start signs in a new guest meanwhile.
+	/// The logo scene's taps before touch to start: the language (the first start asks for it), the terms' agreement,
+	/// and on a first start the guest's button of the sign-in platforms, which signs in a new guest.
 	/// </summary>
 	public static void OpenLogo()
 	{
@@ -52,6 +58,11 @@ public class GameSession
 			terms.GetComponentInChildren<UIToggle>().value = true;
 			terms.OnClick_AgreeToggle();
 			terms.OnClick_NextButton();
+		}
+		// A first start lists the sign-in platforms: the guest's.
+		if (LogoView.Inst.loginPlatform.gameObject.activeSelf && LogoView.Inst.tryLoginButton.activeSelf)
+		{
+			LogoView.Inst.webLogin.OnClick_Top_TryPlayButton();
 		}
 		EngineLoop.RunUntil(() => !WebLoginService.Inst.accounts.IsFirstLogin && LogoView.Inst.touchStartButton.activeSelf, 3000);
 	}
