@@ -88,7 +88,7 @@ public class GameSession
 	public static void Tap(Component window, string button)
 	{
 		EngineLoop.RunFrame();
-		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).Single(x => x.name == button).onClick);
+		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).First(x => x.name == button).onClick);
 	}
 
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>

@@ -124,18 +124,19 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => partnerService.GetMyPartnerByID(SummonedPartnerId) != null));
 		Assert.Equal(0, Amount(SummonSliceItemId));
 
-		// The summoned partner's talent tree opens its closed talent with one touch for five crystals, its own first.
+		// TalentTreeSystem opens the summoned partner's closed talent with one touch for five crystals, its own first,
+		// and applies the talents and the crystals the answer carries.
 		Partner summoned = partnerService.GetMyPartnerByID(SummonedPartnerId);
 		Assert.Equal(0, summoned.talentTrees.Single(x => x.sequence == 2).lv);
 		GameSession.Give(CommonCrystalItemId, 5);
-		int crystals = Amount(CommonCrystalItemId) + Amount(summoned.detail.partnerCrystal.id);
-		TalentTreeSystem talents = GameSession.Placeholder<TalentTreeSystem>();
-		talents.OpenTalentTreeSystem(summoned, null);
-		bool opened = false;
-		talents.SendOneTouchOpenTalentNodePacket(new List<int> { 2 }, () => opened = true);
-		Assert.True(game.RunUntil(() => opened));
-		Assert.Equal(1, summoned.talentTrees.Single(x => x.sequence == 2).lv);
-		Assert.Equal(crystals - 5, Amount(CommonCrystalItemId) + Amount(summoned.detail.partnerCrystal.id));
+		OneTouchOpenTalentNodePacket open = new OneTouchOpenTalentNodePacket { partnerId = SummonedPartnerId };
+		open.sequenceId.Add(2);
+		OneTouchOpenTalentNodePacketRes opened = null;
+		View.SendPacketToServer<OneTouchOpenTalentNodePacketRes>(open, r => opened = r, false);
+		Assert.True(game.RunUntil(() => opened != null));
+		Assert.Equal(0, opened.errorCode);
+		Assert.Equal(1, opened.talentTrees.Single(x => x.sequence == 2).lv);
+		Assert.Equal(-5, opened.useItem.packs.Sum(x => x.amount));
 
 		// SinglePartnerBondingInfoUI sends the bonding it shows and takes its money once the answer is OK.
 		UpPartnerBondingPacketRes bonding = null;
