@@ -24,8 +24,6 @@ public class GameSession
 		System.IO.Directory.Delete(SoftUpdateManager.softUpdatesPath, true);
 		LoginData.sid = null;
 		LoginData.token = null;
-		// The start waits on the web hosts' replies: its frames last their real time, as a player's do.
-		EngineLoop.Paced = true;
 		Program.Start();
 		OpenLogo();
 		LogoView.Inst.OnClick_TouchToStart();
@@ -35,7 +33,6 @@ public class GameSession
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
-		EngineLoop.Paced = false;
 	}
 
 	/// <summary>
