@@ -51,7 +51,7 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The activities the server runs. The client's tables hold none, and a new server has none.
+    /// The activities the server runs, as its operators set them up (Resources/VirtualServer/Operations).
     /// </summary>
     public List<ChartsActivity> chartsActivities = new List<ChartsActivity>();
 

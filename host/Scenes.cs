@@ -1,0 +1,225 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Unity's part of the scenes the code loads by name: the engine's scene files can't be had, so when the engine
+/// stand-in loads a scene, Build makes the objects that carry the scripts the code finds in it, with the serialized
+/// values the code implies and blank ones otherwise (AssetModule.FillFields, Placeholder): the start's scenes, the 3D
+/// scenes the views load (the home page's, ArenaMap, Albummap, the trial tower's floors, infinite_battle_map) and, for
+/// any other name, a battle map. The first scene of the build is the splash. Resources' prefabs of the logo scene's
+/// message windows are blank placeholders too.
+/// </summary>
+public static class Scenes
+{
+	public const string Splash = "SplashScene";
+
+	/// <summary>Registers the builder and the build's scenes (the splash first), and the logo windows' prefabs.</summary>
+	public static void Register()
+	{
+		SceneManager.SetBuildScenes(Splash, "LogoScene", Constants.SceneName.EmptySceneName, "SoftupdateScene", Constants.SceneName.GameMainScene);
+		SceneManager.builder = Build;
+		if (Placeholder.fill == null)
+		{
+			Placeholder.fill = x => AssetModule.FillFields(x, 0);
+		}
+		Resources.prefabs = (path, type) => path.StartsWith("LogoMessageWindow_") ? Prefab(typeof(GameManager).Assembly.GetType(path)) : null;
+	}
+
+	public static void Build(string sceneName)
+	{
+		switch (sceneName)
+		{
+			case Splash:
+				BuildSplash();
+				break;
+			case "LogoScene":
+				BuildLogo();
+				break;
+			case "SoftupdateScene":
+				// The update's view, with the patch downloader it finds on its own object, and the card game played
+				// meanwhile (its 16 cards, eight pairs; the complete button shows when the update is done).
+				GameObject softUpdate = Blank<SoftUpdateView>("SoftUpdateView").gameObject;
+				softUpdate.AddComponent<PatchDownloader>();
+				SoftUpdateGame game = Blank<SoftUpdateGame>("SoftUpdateGame", null, x =>
+				{
+					x.gameCards = new SoftUpdateGameCard[16];
+					for (int i = 0; i < x.gameCards.Length; i++)
+					{
+						x.gameCards[i] = Blank<SoftUpdateGameCard>("SoftUpdateGameCard" + i, x.gameObject);
+					}
+				});
+				game.completeButton.SetActive(false);
+				UiRoot();
+				break;
+			case Constants.SceneName.GameMainScene:
+				Program.CreateScene();
+				break;
+			case Constants.SceneName.EmptySceneName:
+				break;
+			case "ArenaMap":
+				Blank<ArenaTopSceneRoot>(sceneName);
+				break;
+			case "Albummap":
+				Blank<AlbumMap>(sceneName);
+				break;
+			case "TrialTowerMap_Top":
+			case "TrialTowerMap_Middle":
+				Blank<TrialTowerSceneRoot>(sceneName, null, x => x.IsUpFloor = sceneName == "TrialTowerMap_Top");
+				break;
+			case "infinite_battle_map":
+				Blank<InfiniteScene_Root>(sceneName);
+				break;
+			default:
+				if (sceneName == ParameterStringData.Find(Constants.HomepageSceneName))
+				{
+					Blank<HomeSceneRoot>(sceneName);
+				}
+				else
+				{
+					BuildBattleMap(sceneName);
+				}
+				break;
+		}
+	}
+
+	/// <summary>
+	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, and the heroes' two
+	/// start points (the player's and the friend's).
+	/// </summary>
+	private static void BuildBattleMap(string sceneName)
+	{
+		SceneRoot root = Blank<SceneRoot>(sceneName);
+		for (int i = 0; i < 2; i++)
+		{
+			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);
+			point.type = CrossAreaPoint.Type.Begin;
+			point.index = i;
+		}
+	}
+
+	/// <summary>count blank children of the component's object, named name0, name1...</summary>
+	private static GameObject[] Children(Component component, string name, int count)
+	{
+		GameObject[] children = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			children[i] = new GameObject(name + i);
+			children[i].transform.parent = component.transform;
+		}
+		return children;
+	}
+
+	/// <summary>One splash shown for a second, then the logo scene.</summary>
+	private static void BuildSplash()
+	{
+		GameObject splash = new GameObject("Splash");
+		splash.SetActive(false);
+		SplashSceneManager manager = new GameObject("SplashSceneManager").AddComponent<SplashSceneManager>();
+		manager.splashList = new[] { splash };
+		manager.splashTimeList = new[] { 1f };
+		manager.splashDisabledList = new[] { false };
+		manager.nextSceneName = "LogoScene";
+	}
+
+	/// <summary>
+	/// The logo scene: the UI Root, the push manager, the loading window, the language panel, and LogoView with its
+	/// panes (the terms, the platform list, the web login view and its pages, the announcement, the node setting) and
+	/// the tracking SDK's prefab it clones.
+	/// </summary>
+	private static void BuildLogo()
+	{
+		UiRoot();
+		Blank<TeldatiaGCMManager>("TeldatiaGCMManager");
+		LogoLoadingWindow loading = Blank<LogoLoadingWindow>("LogoLoadingWindow");
+		loading.pane.SetActive(false);
+
+		// The language panel, hidden until the first start asks: one button a language.
+		LogoLocalization localization = Blank<LogoLocalization>("LogoLocalization", null, x => x.btns = Children(x, "btn", Config.I18n_Text.Length));
+		((UIPanel)Field(localization, "panel")).gameObject.SetActive(false);
+
+		GameObject prefabs = Placeholder.Create("Prefabs");
+		prefabs.SetActive(false);
+		Blank<LogoView>("LogoView", null, x =>
+		{
+			Set(x, "trackingSdkManagerOriginal", Blank<TrackingSdkManager>("TrackingSdkManager", prefabs).gameObject);
+			Set(x, "logoNodeSetting", Blank<LogoNodeSetting>("LogoNodeSetting", x.gameObject).gameObject);
+			// The web login view's pages: sign in, register, change and forget the password, bind a guest.
+			x.webLogin = Blank<WebLoginView>("WebLoginView", x.gameObject, y =>
+			{
+				Set(y, "login", Blank<LoginPane>("LoginPane", y.gameObject).gameObject);
+				Set(y, "register", Blank<RegisterPane>("RegisterPane", y.gameObject).gameObject);
+				Set(y, "changePassword", Blank<ChangePasswordPane>("ChangePasswordPane", y.gameObject).gameObject);
+				Set(y, "forgetPassword", Blank<ForgetPane>("ForgetPane", y.gameObject).gameObject);
+				Set(y, "binding", Blank<BindingPane>("BindingPane", y.gameObject).gameObject);
+			});
+			AssetModule.FillFields(x, 0);
+			// What opens when the code shows it.
+			((GameObject)Field(x, "logoNodeSetting")).SetActive(false);
+			x.webLogin.gameObject.SetActive(false);
+			x.menderProvision.gameObject.SetActive(false);
+			((GameObject)Field(x.menderProvision, "innerPane")).SetActive(false);
+			x.announcementWindow.gameObject.SetActive(false);
+		});
+	}
+
+	/// <summary>The NGUI "UI Root" with its camera, under which the scene's windows open.</summary>
+	public static GameObject UiRoot()
+	{
+		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.AddComponent<UIRoot>();
+		GameObject camera = new GameObject("Camera");
+		camera.transform.parent = uiRoot.transform;
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		return uiRoot;
+	}
+
+	/// <summary>A prefab: a blank object carrying the component, held out of the scene so that it stays unawakened.</summary>
+	private static GameObject Prefab(Type type)
+	{
+		if (type == null)
+		{
+			return null;
+		}
+		GameObject holder = Placeholder.Create("Prefabs");
+		holder.SetActive(false);
+		UnityEngine.Object.DontDestroyOnLoad(holder);
+		GameObject go = new GameObject(type.Name);
+		go.transform.parent = holder.transform;
+		AssetModule.FillFields(go.AddComponent(type), 0);
+		return go;
+	}
+
+	/// <summary>
+	/// A new object carrying T, its serialized fields set (by set) or blank before it wakes, its other lookups answered
+	/// with blanks.
+	/// </summary>
+	private static T Blank<T>(string name, GameObject parent = null, Action<T> set = null) where T : MonoBehaviour
+	{
+		GameObject go = Placeholder.Create(name);
+		go.SetActive(false);
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+		}
+		T component = go.AddComponent<T>();
+		if (set != null)
+		{
+			set(component);
+		}
+		AssetModule.FillFields(component, 0);
+		go.SetActive(true);
+		return component;
+	}
+
+	private static void Set(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
+	}
+
+	private static object Field(Component component, string field)
+	{
+		return component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(component);
+	}
+}
