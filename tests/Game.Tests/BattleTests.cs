@@ -3,8 +3,10 @@ using System.Linq;
 using Xunit;
 
 // Job 21, battles: a story stage's battle, started as BattleAdjustSystem's battle button starts it, opens BattleView,
-// whose FSM runs the fight on the engine's frames until its end sends BattleResultPacket; VirtualServer settles it
-// and the battle report opens. The battle leaves the game scene for its map, so it has a game of its own.
+// which builds its stage, map, heroes and monster; its FSM shows the map and heroes and starts the round. The stage's
+// only round has no boss or elite, so the FSM's own rule (AnyState) ends it as won once that final round starts; the
+// end sends BattleResultPacket, VirtualServer settles it and the battle report opens. The battle leaves the game
+// scene for its map, so it has a game of its own.
 [Collection("Battle")]
 public class BattleTests
 {
