@@ -297,11 +297,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
     private const int BlankSlots = 5;
 
-    /// <summary>
-    /// How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep). A
-    /// field for a script above points at it, so the chains end well before.
-    /// </summary>
-    private const int BlankDepth = 40;
+    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep).</summary>
+    private const int BlankDepth = 4;
 
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
@@ -317,23 +314,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
             }
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
-                Type fieldType = field.FieldType;
-                bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !isList))
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
                 {
                     continue;
                 }
-                if (isList)
+                Type fieldType = field.FieldType;
+                if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    // A serialized list of objects holds the prefab's slots, as an array does.
-                    System.Collections.IList list = (System.Collections.IList)field.GetValue(component) ?? (System.Collections.IList)Activator.CreateInstance(fieldType);
-                    Type elementType = fieldType.GetGenericArguments()[0];
-                    int slots = list.Count == 0 && depth < 2 && IsBlankable(elementType) ? BlankSlots : 0;
-                    for (int i = 0; i < slots; i++)
-                    {
-                        list.Add(CreateBlank(field.Name + i, elementType, component.transform, depth));
-                    }
-                    field.SetValue(component, list);
+                    field.SetValue(component, Activator.CreateInstance(fieldType));
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
