@@ -41,7 +41,6 @@ public static class Program
 	/// </summary>
 	public static GameManager CreateScene()
 	{
-		BattleScenes.Register();
 		GameObject uiRoot = Scenes.UiRoot();
 		uiRoot.AddComponent<ViewManager>();
 		// Kept across the empty scene ViewManager loads between views, as the UI Root is (once: a logout comes back
