@@ -80,6 +80,12 @@ public class ViewTests
 			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
 			OpenView("CobattleSystem", () => Gui.ChangeViewToCobattleUIView()),
 			OpenView("ActivityMixEntrance", () => Gui.ChangViewToActivityMixEntrance()),
+			OpenView("HomepageView", () => Gui.ChangeViewToHomepage()),
+			OpenView("AccountInfoView", () => Gui.ChangeViewToAccountInfo()),
+			OpenView("PartnerSystem", () => Gui.ChangeViewToPartnerSystem()),
+			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
+			OpenView("ArenaView", () => Gui.ChangeViewToArenaSystem()),
+			OpenView("InviteNumberView", () => Gui.ChangeViewToInviteCode()),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
@@ -98,6 +104,8 @@ public class ViewTests
 			OpenWindow<ItemDetailWindow>(() => ItemDetailWindow.OpenByResources(TeldatiaModuleManager.dataModule.bagService.items[0].detail)),
 			OpenWindow<placard>(() => placard.OpenByResources("http://localhost/")),
 			OpenWindow<BuyDiamondWindow>(() => BuyDiamondWindow.OpenByResources(10)),
+			OpenWindow<DailyRewardWindow>(() => DailyRewardWindow.OpenByResources()),
+			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
 			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
 			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
 			// Leaving the view takes its windows with it.
