@@ -160,10 +160,33 @@ public partial class VirtualServer : INetwork
     private IEnumerator OnMissionProgressInitPacket(MissionProgressInitPacket packet)
     {
         StartMissionDay();
+        OpenFirstStory();
         MissionProgressInitPacketRes resPacket = CopyOf(missionProgress);
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// A player with no progress yet starts with the first country's story open: the first large
+    /// node (in the data's order) holding a story list, so MissionService finds its master mission.
+    /// </summary>
+    private void OpenFirstStory()
+    {
+        if (missionProgress.kingdoms.Count > 0)
+        {
+            return;
+        }
+        foreach (CountryData country in TeldatiaModuleManager.dataModule.LoadSourceData<CountryData>() ?? new CountryData[0])
+        {
+            NodeData node = country.nodeGroup == null ? null : country.nodeGroup.FirstOrDefault(x => x.IsNodeType_Large() && x.missionListGroup != null && x.GetMasterMissions().Count > 0);
+            if (node != null)
+            {
+                GetNodeRecord(node, true);
+                SaveMissionProgress();
+                return;
+            }
+        }
     }
 
     private IEnumerator OnFindKingdomPacket(FindKingdomPacket packet)

@@ -2,7 +2,8 @@ using Packet;
 using Xunit;
 
 // Job 34, rookie missions: opening the current newcomer mission (BeginnerMissionHomeView with no close time asks
-// BeginnerMissionService.SendRookieMissionOpenTimePacket) starts its time window on VirtualServer.Rookie once.
+// BeginnerMissionService.SendRookieMissionOpenTimePacket) starts its time window on VirtualServer.Rookie once; its
+// "go to mission" finds the first-time player's story country (the first story node opened at login) open.
 [Collection("Game")]
 public class RookieTests
 {
@@ -58,5 +59,17 @@ public class RookieTests
 		Assert.Equal(progress, res.newProgress);
 		Assert.Equal(close, Service.BeginnerMissionCloseTime);
 		Assert.Equal(progress, Service.BeginnerMissionprogress);
+	}
+
+	[Fact]
+	public void GoingToTheMissionFindsTheStoryCountryOpen()
+	{
+		// As BeginnerMissionHomeView.OnGoToMissionButtonClicked asks, on the progress the login reads.
+		var missions = TeldatiaModuleManager.dataModule.missionService;
+		missions.MissionProgressInit();
+		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+		long country = missions.MasterCountryID;
+		Assert.NotNull(missions.GetCountryData(country));
+		Assert.False(missions.IsCountryLock(country));
 	}
 }
