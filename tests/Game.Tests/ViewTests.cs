@@ -86,6 +86,10 @@ public class ViewTests
 			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
 			OpenView("ArenaView", () => Gui.ChangeViewToArenaSystem()),
 			OpenView("InviteNumberView", () => Gui.ChangeViewToInviteCode()),
+			OpenView("TrialTowerView", () => Gui.ChangeViewToTrialTower()),
+			OpenView("AlbumView", () => Gui.ChangeViewToAlbum()),
+			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
+			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
@@ -106,6 +110,7 @@ public class ViewTests
 			OpenWindow<BuyDiamondWindow>(() => BuyDiamondWindow.OpenByResources(10)),
 			OpenWindow<DailyRewardWindow>(() => DailyRewardWindow.OpenByResources()),
 			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
+			OpenWindow<AchievementSystemWindow>(() => AchievementSystemWindow.OpenByResources()),
 			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
 			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
 			// Leaving the view takes its windows with it.
