@@ -232,17 +232,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, each with the scripts its root carries.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class (and the fields holding a row prefab), each with the scripts its root carries.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
-    private Dictionary<string, string[]> prefabScripts;
+    private static Dictionary<string, string[]> prefabScripts;
 
-    /// <summary>
-    /// The prefabs are engine assets that can't be had: a blank stand-in prefab, carrying the component that the id
-    /// names (or the scripts that PrefabScripts gives for it), with blank children for their serialized object fields;
-    /// a lookup on it that finds nothing gets a blank one (Placeholder). An id naming no component gives a bare blank object.
-    /// </summary>
-    private GameObject CreatePlaceholder(string assetId)
+    /// <summary>The scripts PrefabScripts gives for a prefab id (or for the field that holds a row prefab), else null.</summary>
+    private static string[] PrefabScripts(string assetId)
     {
         if (prefabScripts == null)
         {
@@ -258,8 +254,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
             }
         }
         string[] scripts;
+        return prefabScripts.TryGetValue(assetId, out scripts) ? scripts : null;
+    }
+
+    private static List<Type> ScriptTypes(string[] scripts)
+    {
         List<Type> types = new List<Type>();
-        foreach (string script in prefabScripts.TryGetValue(assetId, out scripts) ? scripts : new[] { assetId })
+        foreach (string script in scripts)
         {
             Type type = typeof(AssetModule).Assembly.GetType(script, false);
             if (type != null && !type.IsAbstract && typeof(MonoBehaviour).IsAssignableFrom(type))
@@ -267,6 +268,17 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 types.Add(type);
             }
         }
+        return types;
+    }
+
+    /// <summary>
+    /// The prefabs are engine assets that can't be had: a blank stand-in prefab, carrying the component that the id
+    /// names (or the scripts that PrefabScripts gives for it), with blank children for their serialized object fields;
+    /// a lookup on it that finds nothing gets a blank one (Placeholder). An id naming no component gives a bare blank object.
+    /// </summary>
+    private GameObject CreatePlaceholder(string assetId)
+    {
+        List<Type> types = ScriptTypes(PrefabScripts(assetId) ?? new[] { assetId });
 
         if (placeholderRoot == null)
         {
@@ -370,6 +382,15 @@ public class AssetModule : TeldatiaModule, IAssetModule
         if (type == typeof(Transform))
         {
             blank = child.transform;
+        }
+        else if (type == typeof(GameObject) && PrefabScripts(name) != null)
+        {
+            // A row prefab that a list clones carries its row script, and stays hidden as the list's template.
+            foreach (Type script in ScriptTypes(PrefabScripts(name)))
+            {
+                FillFields(child.AddComponent(script), depth + 1);
+            }
+            return blank;
         }
         else if (type != typeof(GameObject))
         {

@@ -72,6 +72,7 @@ public class ViewTests
 	[Fact]
 	public void TheViewsOpenByTheGamesOwnCalls()
 	{
+		int kachaFrames = 0;
 		List<string> failures = new List<string>
 		{
 			OpenView("FriendSystemUIControl", () => Gui.ChangeViewToFriendSystem()),
@@ -90,6 +91,9 @@ public class ViewTests
 			OpenView("AlbumView", () => Gui.ChangeViewToAlbum()),
 			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
 			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
+			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
+			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
+			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
