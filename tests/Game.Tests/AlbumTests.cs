@@ -56,10 +56,15 @@ public class AlbumTests
 			missions.MissionProgressInit();
 			Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
 		}
-		Run(album.SyncChapterData());
-		Assert.True(chapter.hasReadable);
+		// The album opens by the home page's call, on its scene Albummap; the chapters' book syncs what was completed.
+		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
+		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumMap.Inst != null));
+		chapter.hasReadable = false;
+		AlbumView.Inst.albumEntrance.OnClick_MasterBook();
+		Assert.True(game.RunUntil(() => chapter.hasReadable));
 
-		// No letter's mission is done yet: each is closed, showing the partners it needs.
+		// The letters' and characters' books: a blank placeholder's book slots are plain pages, so their data syncs
+		// as those pages' Initialize does. No letter's mission is done yet: each is closed, showing the partners it needs.
 		Run(album.SyncFettersData());
 		Assert.All(album.fettersData, x => Assert.False(x.hasReadable));
 		Assert.Equal(2101000001, album.fettersData.Single(x => x.missionList.id == 3001010001).missionList.precondition.Single().partner.id);
