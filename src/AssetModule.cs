@@ -326,14 +326,22 @@ public class AssetModule : TeldatiaModule, IAssetModule
             }
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || field.GetValue(component) != null)
+                Type fieldType = field.FieldType;
+                bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
+                // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
+                bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
                 {
                     continue;
                 }
-                Type fieldType = field.FieldType;
-                if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>))
+                if (isList)
                 {
-                    field.SetValue(component, Activator.CreateInstance(fieldType));
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
+                    for (int i = 0; slots && i < BlankSlots; i++)
+                    {
+                        list.Add(CreateBlank(field.Name + i, fieldType.GetGenericArguments()[0], component.transform, depth));
+                    }
+                    field.SetValue(component, list);
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {

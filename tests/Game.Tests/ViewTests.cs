@@ -92,6 +92,7 @@ public class ViewTests
 			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
 			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
 			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
+			OpenView("TeamUpView", () => Gui.ChangeViewToTeamUpSystem()),
 			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
 			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
 		};
