@@ -72,6 +72,7 @@ public class ViewTests
 	[Fact]
 	public void TheViewsOpenByTheGamesOwnCalls()
 	{
+		int kachaFrames = 0;
 		List<string> failures = new List<string>
 		{
 			OpenView("FriendSystemUIControl", () => Gui.ChangeViewToFriendSystem()),
@@ -80,6 +81,20 @@ public class ViewTests
 			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
 			OpenView("CobattleSystem", () => Gui.ChangeViewToCobattleUIView()),
 			OpenView("ActivityMixEntrance", () => Gui.ChangViewToActivityMixEntrance()),
+			OpenView("HomepageView", () => Gui.ChangeViewToHomepage()),
+			OpenView("AccountInfoView", () => Gui.ChangeViewToAccountInfo()),
+			OpenView("PartnerSystem", () => Gui.ChangeViewToPartnerSystem()),
+			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
+			OpenView("ArenaView", () => Gui.ChangeViewToArenaSystem()),
+			OpenView("InviteNumberView", () => Gui.ChangeViewToInviteCode()),
+			OpenView("TrialTowerView", () => Gui.ChangeViewToTrialTower()),
+			OpenView("AlbumView", () => Gui.ChangeViewToAlbum()),
+			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
+			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
+			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
+			OpenView("TeamUpView", () => Gui.ChangeViewToTeamUpSystem()),
+			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
+			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
@@ -98,6 +113,9 @@ public class ViewTests
 			OpenWindow<ItemDetailWindow>(() => ItemDetailWindow.OpenByResources(TeldatiaModuleManager.dataModule.bagService.items[0].detail)),
 			OpenWindow<placard>(() => placard.OpenByResources("http://localhost/")),
 			OpenWindow<BuyDiamondWindow>(() => BuyDiamondWindow.OpenByResources(10)),
+			OpenWindow<DailyRewardWindow>(() => DailyRewardWindow.OpenByResources()),
+			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
+			OpenWindow<AchievementSystemWindow>(() => AchievementSystemWindow.OpenByResources()),
 			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
 			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
 			// Leaving the view takes its windows with it.
