@@ -58,5 +58,11 @@ public class TutorialTests
 		tutorialService.CheckProgress();
 		Assert.False(tutorialService.isAdvancedTutorial);
 		Assert.True(tutorialService.isHomepageLaunch);
+
+		// The returning player logs out and plays again: LoginView's own login routes to the home page.
+		TeldatiaModuleManager.guiModule.ChangeViewToLogin();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
+		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 3000));
 	}
 }
