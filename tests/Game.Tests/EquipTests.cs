@@ -59,14 +59,6 @@ public class EquipTests
 		Assert.Equal(-200502, Change(partners[4], 999).errorCode);
 	}
 
-	private T Send<T>(object packet) where T : class
-	{
-		T res = null;
-		View.SendPacketToServer<T>(packet, r => res = r, false);
-		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
-		return res;
-	}
-
 	// Job 8: the forge (1: it took, at the row's full rate) and the evolve with the evolve crystals and money held are
 	// answered, and the windows take their costs once the answer is OK; PartnerEquipIdentifyWindow's advanced button
 	// identifies a piece for its ticket; without a general ticket the identify is refused and nothing is taken.
@@ -78,8 +70,8 @@ public class EquipTests
 		long money = dataModule.playerService.Money;
 		int crystals = dataModule.bagService.FindByItemId(1702001001).amount;
 
-		Assert.Equal(1, Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
-		Assert.Equal(0, Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
+		Assert.Equal(1, game.Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
+		Assert.Equal(0, game.Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
 		// An advanced ticket finds a gem in each of the piece's two holes (GemAbilityData identifyPr).
 		Equipment piece = dataModule.equipService.GetMyEquipment(4);
 		GameSession.Give(AdvancedTicketItemId, 1);
@@ -94,7 +86,7 @@ public class EquipTests
 		// Rewards drawn at random from the items may have given general tickets.
 		int stray = dataModule.bagService.FindByItemId(1703000012).amount;
 		if (stray > 0) dataModule.bagService.RemoveItemByItemId(1703000012, stray);
-		IdentifyEquipmentPacketRes identify = Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket { equipmentSid = 2 });
+		IdentifyEquipmentPacketRes identify = game.Send<IdentifyEquipmentPacketRes>(new IdentifyEquipmentPacket { equipmentSid = 2 });
 
 		Assert.Equal(-201303, identify.errorCode);
 		Assert.Null(identify.equipment);

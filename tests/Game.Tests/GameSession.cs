@@ -88,6 +88,15 @@ public class GameSession
 		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).First(x => x.name == button).onClick);
 	}
 
+	/// <summary>Sends a request as a view does and runs frames until its reply came.</summary>
+	public T Send<T>(object packet) where T : class
+	{
+		T res = null;
+		View.SendPacketToServer<T>(packet, r => res = r, false);
+		Assert.True(RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
+		return res;
+	}
+
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>
 	public bool RunUntil(System.Func<bool> condition, int maxFrames = 600)
 	{

@@ -38,14 +38,6 @@ public class TreasureTests
 	private const long TreasureId = 1710001001;
 	private const long TreasureSliceId = 1710001001 + 1000000;
 
-	private T Send<T>(object packet) where T : class
-	{
-		T res = null;
-		View.SendPacketToServer<T>(packet, r => res = r, false);
-		Assert.True(game.RunUntil(() => res != null), "no answer to " + packet.GetType().Name);
-		return res;
-	}
-
 	// Job 10: TreasureCompositeUI combines a treasure from its ten slices (the window takes them and adds the treasure the
 	// answer carries), TreasureRefineWindow refines its attributes for two slices, and a refine without the slices is
 	// refused; HolyTreasureSystem gives a partner a holy treasure the player owns.
@@ -70,14 +62,14 @@ public class TreasureTests
 		Assert.Equal(2, treasure.treasureAbilities.Count);
 		Assert.Equal(0, bag.FindByItemId(TreasureSliceId).amount);
 
-		Assert.Equal(-270503, Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id }).errorCode);
+		Assert.Equal(-270503, game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id }).errorCode);
 		GameSession.Give(TreasureSliceId, 2);
-		RefineTreasurePacketRes refined = Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id });
+		RefineTreasurePacketRes refined = game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id });
 		Assert.Equal(0, refined.errorCode);
 		Assert.All(refined.abilities, x => Assert.Contains(x.abilityType, new[] { 1, 9 }));
 		Assert.Equal(2, bag.FindByItemId(TreasureSliceId).amount);
 
 		dataModule.holyTreasureService.AddNewHolyTreasure(new HolyTreasure { id = 900001, holyTreasureId = 1712001001 });
-		Assert.Equal(0, Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = 2101000001, holyTreasureSid = 900001 }).errorCode);
+		Assert.Equal(0, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = 2101000001, holyTreasureSid = 900001 }).errorCode);
 	}
 }
