@@ -32,7 +32,8 @@ public class GameSession
 		SoftUpdateGame.inst.OnClickCompleteButton();
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
-		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
+		// Till the story has opened (its load ends with OpenHome), as the loading overlay keeps the player's taps till then.
+		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem story && story.IsCurrentChildView(story), 3000);
 	}
 
 	/// <summary>
