@@ -286,6 +286,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
             Placeholder.fill = x => FillFields(x, 0);
+            // Past the lists' slots: its lists and arrays are kept.
+            Placeholder.fillOnWake = x => FillFields(x, 2);
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
@@ -309,7 +311,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
     private const int BlankSlots = 5;
 
-    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep).</summary>
+    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
 
     /// <summary>
@@ -366,9 +368,17 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     // script itself: an effect's hit effect is another one).
                     field.SetValue(component, component.GetComponentsInParent(fieldType, true).First(x => x != component));
                 }
-                else if (depth < BlankDepth && IsBlankable(fieldType) && !fieldType.IsInstanceOfType(component))
+                else if (IsBlankable(fieldType) && !fieldType.IsInstanceOfType(component))
                 {
-                    field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth));
+                    if (depth < BlankDepth)
+                    {
+                        field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth));
+                    }
+                    else
+                    {
+                        // Deeper than the blanks go: filled as the component wakes, where its own code first needs them.
+                        Placeholder.FillOnWake(component);
+                    }
                 }
             }
         }

@@ -111,6 +111,7 @@ namespace UnityEngine
 					continue;
 				}
 				Component cc = go.AddComponentInternal(c.GetType(), false);
+				cc.m_FillOnWake = c.m_FillOnWake;
 				Behaviour b = c as Behaviour;
 				if ((object)b != null)
 				{

@@ -7,6 +7,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_GameObject;
+		// A blank of a placeholder whose fields are filled as it wakes (Placeholder.fillOnWake).
+		internal bool m_FillOnWake;
 
 		public GameObject gameObject
 		{

@@ -30,6 +30,11 @@ namespace UnityEngine
 			if (!m_Awoken)
 			{
 				m_Awoken = true;
+				if (m_FillOnWake)
+				{
+					m_FillOnWake = false;
+					Placeholder.fillOnWake(this);
+				}
 				CallMessage("Awake");
 				if (m_Destroyed || !m_GameObject.activeInHierarchy)
 				{

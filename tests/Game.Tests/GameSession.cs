@@ -82,11 +82,11 @@ public class GameSession
 		return UnityEngine.Placeholder.Create(typeof(T).Name).GetComponent<T>();
 	}
 
-	/// <summary>The player's tap on a button of a window (its child named as the window's field), once the window has started.</summary>
+	/// <summary>The player's tap on a button of a window (its child named as the window's field, not a nested window's), once the window has started.</summary>
 	public static void Tap(Component window, string button)
 	{
 		EngineLoop.RunFrame();
-		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).First(x => x.name == button).onClick);
+		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).Where(x => x.name == button).OrderBy(x => x.GetComponentsInParent<Transform>(true).Length).First().onClick);
 	}
 
 	/// <summary>Sends a request as a view does and runs frames until its reply came.</summary>

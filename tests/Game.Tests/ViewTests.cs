@@ -93,6 +93,9 @@ public class ViewTests
 			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
 			OpenView("ChartsSystem", () => Gui.ChangeViewToChartsSystem()),
 			OpenView("TeamUpView", () => Gui.ChangeViewToTeamUpSystem()),
+			OpenView("SmeltSystemEntrance", () => Gui.ChangeViewToSmeltSystem()),
+			OpenView("EquipWarehouseSystem", () => Gui.ChangeViewToEquipWarehouseSystem()),
+			OpenView("HomepageEquipSystemVer5", () => Gui.ChangeViewToHomepageEquipSystem()),
 			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
 			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
 		};
