@@ -230,14 +230,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
     }
 
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
-    private GameObject placeholderRoot;
+    private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class (and the fields holding a row prefab), each with the scripts its root carries.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
 
-    /// <summary>The scripts PrefabScripts gives for a prefab id (or for the field that holds a row prefab), else null.</summary>
+    /// <summary>The scripts PrefabScripts gives for a prefab id (or for a Script.field), else null.</summary>
     private static string[] PrefabScripts(string assetId)
     {
         if (prefabScripts == null)
@@ -316,13 +316,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
 
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
-    /// each other array or list an empty one, each text asset a blank one.
+    /// each other array or list an empty one, each text asset a blank one: the fields of the game's scripts, and of
+    /// NGUI's components those that hold a widget (a toggle's active sprite, a bar's foreground, an input's label).
     /// </summary>
     public static void FillFields(Component component, int depth)
     {
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
-            if (t.Assembly != typeof(AssetModule).Assembly)
+            if (t.Assembly != typeof(AssetModule).Assembly && t.Assembly != typeof(UIWidget).Assembly)
             {
                 continue;
             }
@@ -332,7 +333,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
                 bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
                 {
                     continue;
                 }
@@ -372,7 +373,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     if (depth < BlankDepth)
                     {
-                        field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth));
+                        field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth, PrefabScripts(component.GetType().Name + "." + field.Name)));
                     }
                     else
                     {
@@ -391,7 +392,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     }
 
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
-    private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth)
+    private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth, string[] scripts = null)
     {
         GameObject child = new GameObject(name);
         child.SetActive(false);
@@ -401,14 +402,20 @@ public class AssetModule : TeldatiaModule, IAssetModule
         {
             blank = child.transform;
         }
-        else if (type == typeof(GameObject) && PrefabScripts(name) != null)
+        else if (scripts != null)
         {
-            // A row prefab that a list clones carries its row script, and stays hidden as the list's template.
-            foreach (Type script in ScriptTypes(PrefabScripts(name)))
+            // A prefab that the code clones (a list's row, a map's grid) carries the scripts it gets from it, and stays
+            // unawakened among the placeholders; a pane carries the script its view's field takes, hidden till shown.
+            if (type == typeof(GameObject))
+            {
+                child.transform.parent = placeholderRoot.transform;
+                child.SetActive(true);
+            }
+            foreach (Type script in ScriptTypes(scripts))
             {
                 FillFields(child.AddComponent(script), depth + 1);
             }
-            return blank;
+            return type == typeof(GameObject) ? blank : child.GetComponent(type);
         }
         else if (type != typeof(GameObject))
         {

@@ -96,6 +96,7 @@ public class ViewTests
 			OpenView("SmeltSystemEntrance", () => Gui.ChangeViewToSmeltSystem()),
 			OpenView("EquipWarehouseSystem", () => Gui.ChangeViewToEquipWarehouseSystem()),
 			OpenView("HomepageEquipSystemVer5", () => Gui.ChangeViewToHomepageEquipSystem()),
+			OpenView("StoreSystem", () => Gui.ChangeViewToStore()),
 			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
 			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
 		};
