@@ -97,11 +97,25 @@ public class ViewTests
 			OpenView("EquipWarehouseSystem", () => Gui.ChangeViewToEquipWarehouseSystem()),
 			OpenView("HomepageEquipSystemVer5", () => Gui.ChangeViewToHomepageEquipSystem()),
 			OpenView("StoreSystem", () => Gui.ChangeViewToStore()),
+			// The first story, as LoginView plays it; an album story, as the album's story list sets it; the battle's
+			// team, with the mission's type and data as the mission stage passes them.
+			OpenView("StorySystem", () => Gui.WatchStory(TeldatiaModuleManager.dataModule.tutorialService.FindFirstStoryId())),
+			OpenView("AlbumStorySystem", () =>
+			{
+				TeldatiaModuleManager.dataModule.albumService.stories = new[] { Mission(1300001650) };
+				ViewManager.LoadView("AlbumStorySystem");
+			}),
+			OpenView("BattleAdjustSystem", () => ViewManager.LoadViewNonAutoCloseLoadingAni("BattleAdjustSystem", null, new List<object> { BattleAdjustSystem.OpenBattleAdjustSystemType.mission, Mission(1300001050) })),
 			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
 			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
+	}
+
+	private static MissionData Mission(long id)
+	{
+		return TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id);
 	}
 
 	[Fact]
