@@ -285,7 +285,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
             placeholderRoot = Placeholder.Create("Placeholders");
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
-            Placeholder.fill = x => FillFields(x, 0);
+            Placeholder.fill = x => { FillFields(x, 0); FillActor(x); };
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
@@ -301,6 +301,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
         foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
         {
             FillFields(script, 0);
+            FillActor(script);
         }
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder ({1} objects)", assetId, go.GetComponentsInChildren<Transform>(true).Length));
         return go;
@@ -374,10 +375,44 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
     }
 
-    /// <summary>Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools.</summary>
+    /// <summary>
+    /// A blank actor has what its prefab's art gives a fight: a body (a solid collider), weapons whose colliders are
+    /// closed triggers in front of it, and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle
+    /// and close it (the blank clips' only events: with none, no blow would land).
+    /// </summary>
+    private static void FillActor(Component component)
+    {
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor))
+        {
+            return;
+        }
+        component.gameObject.AddComponent<CapsuleCollider>();
+        foreach (Weapon weapon in component.GetComponent<SetWeapons>().weapons)
+        {
+            BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();
+            reach.center = Vector3.forward * 0.5f;
+            reach.isTrigger = true;
+            reach.enabled = false;
+        }
+        AnimatorOverrideController controller = new AnimatorOverrideController();
+        foreach (string attack in new[] { "Att01", "Att02", "Att03" })
+        {
+            AnimationClip clip = new AnimationClip { length = 1f };
+            clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
+            clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
+            controller[attack] = clip;
+        }
+        component.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+    }
+
+    /// <summary>
+    /// Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools; nor
+    /// its actors: a field for one (a skill button's hero) holds the actor the battle makes, empty until then.
+    /// </summary>
     private static bool IsBlankable(Type type)
     {
-        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace);
+        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace
+            && !typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type));
     }
 
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>

@@ -1,14 +1,30 @@
-// Stands in for the Unity engine: Animator and its controller and state machine types. Nothing is animated: the
-// animator keeps its parameters and the state last played, and answers with them.
+// Stands in for the Unity engine: Animator and its controller and state machine types. Nothing is drawn: a played
+// state runs for its clip's length (a plain second when the controller has no clip of that name), its normalized
+// time advancing with the animator's speed each frame, and the clip's events are sent to the scripts of the
+// animator's object as that time passes them. Once a state has run its length, the animator goes back to its entry
+// state, the first state it played (a controller's default state); the entry state loops. A blank clip carries no
+// events. The animator keeps its parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
+		// A state's length when its controller has no clip for it.
+		private const float PlainLength = 1f;
+
+		private static readonly List<Animator> s_Animators = new List<Animator>();
+
 		private readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
 		private int m_StateHash;
-		private float m_StateStartTime;
+		private int m_EntryHash;
+		private float m_StateTime;
+		private AnimationClip m_Clip;
+
+		public Animator()
+		{
+			s_Animators.Add(this);
+		}
 
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public float speed { get; set; } = 1f;
@@ -47,12 +63,12 @@ namespace UnityEngine
 
 		public void Play(string stateName)
 		{
-			Play(StringToHash(stateName), -1, 0f);
+			Play(StringToHash(stateName), -1, float.NegativeInfinity);
 		}
 
 		public void Play(string stateName, int layer)
 		{
-			Play(StringToHash(stateName), layer, 0f);
+			Play(StringToHash(stateName), layer, float.NegativeInfinity);
 		}
 
 		public void Play(string stateName, int layer, float normalizedTime)
@@ -62,18 +78,28 @@ namespace UnityEngine
 
 		public void Play(int stateNameHash)
 		{
-			Play(stateNameHash, -1, 0f);
+			Play(stateNameHash, -1, float.NegativeInfinity);
 		}
 
 		public void Play(int stateNameHash, int layer)
 		{
-			Play(stateNameHash, layer, 0f);
+			Play(stateNameHash, layer, float.NegativeInfinity);
 		}
 
+		// With no time given, a state that is playing goes on; another starts from its beginning.
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
+			if (float.IsNegativeInfinity(normalizedTime) && stateNameHash == m_StateHash)
+			{
+				return;
+			}
+			if (m_EntryHash == 0)
+			{
+				m_EntryHash = stateNameHash;
+			}
 			m_StateHash = stateNameHash;
-			m_StateStartTime = Time.time;
+			m_Clip = FindClip(stateNameHash);
+			m_StateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength();
 		}
 
 		public void CrossFade(string stateName, float transitionDuration)
@@ -96,6 +122,63 @@ namespace UnityEngine
 			Play(stateName);
 		}
 
+		private AnimationClip FindClip(int stateNameHash)
+		{
+			if (runtimeAnimatorController == null)
+			{
+				return null;
+			}
+			foreach (AnimationClip clip in runtimeAnimatorController.animationClips)
+			{
+				if (clip != null && StringToHash(clip.name) == stateNameHash)
+				{
+					return clip;
+				}
+			}
+			return null;
+		}
+
+		private float StateLength()
+		{
+			return m_Clip != null && m_Clip.length > 0f ? m_Clip.length : PlainLength;
+		}
+
+		// Each frame, after the scripts' Update: the animators that are on advance their state.
+		internal static void UpdateAll()
+		{
+			s_Animators.RemoveAll(x => x.m_Destroyed);
+			foreach (Animator animator in s_Animators.ToArray())
+			{
+				if (animator.isActiveAndEnabled && animator.m_StateHash != 0)
+				{
+					animator.Advance(animator.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
+				}
+			}
+		}
+
+		private void Advance(float deltaTime)
+		{
+			int state = m_StateHash;
+			float from = m_StateTime;
+			m_StateTime += deltaTime * speed;
+			if (m_Clip != null && m_Clip.events.Length > 0)
+			{
+				foreach (AnimationEvent e in m_Clip.events)
+				{
+					if (e.time >= from && e.time < m_StateTime && m_StateHash == state && !m_Destroyed)
+					{
+						gameObject.SendMessage(e.functionName, string.IsNullOrEmpty(e.stringParameter) ? null : e.stringParameter, SendMessageOptions.DontRequireReceiver);
+					}
+				}
+			}
+			if (m_StateHash == state && state != m_EntryHash && m_StateTime >= StateLength())
+			{
+				float over = m_StateTime - StateLength();
+				Play(m_EntryHash, -1, 0f);
+				m_StateTime = over;
+			}
+		}
+
 		public void Stop()
 		{
 		}
@@ -106,6 +189,10 @@ namespace UnityEngine
 
 		public void Update(float deltaTime)
 		{
+			if (m_StateHash != 0)
+			{
+				Advance(deltaTime);
+			}
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -113,8 +200,8 @@ namespace UnityEngine
 			AnimatorStateInfo info = new AnimatorStateInfo();
 			info.m_FullPathHash = m_StateHash;
 			info.m_ShortNameHash = m_StateHash;
-			info.m_NormalizedTime = Time.time - m_StateStartTime;
-			info.m_Length = 1f;
+			info.m_NormalizedTime = m_StateTime / StateLength();
+			info.m_Length = StateLength();
 			info.m_Speed = speed;
 			return info;
 		}
@@ -294,22 +381,58 @@ namespace UnityEngine
 
 	public class RuntimeAnimatorController : Object
 	{
+		internal readonly List<AnimationClip> m_Clips = new List<AnimationClip>();
+
 		public AnimationClip[] animationClips
 		{
-			get { return new AnimationClip[0]; }
+			get { return m_Clips.ToArray(); }
 		}
 	}
 
+	// Its clips stand in for those of the controller it overrides, by name; a name it lacks gets the clip set for it.
 	public class AnimatorOverrideController : RuntimeAnimatorController
 	{
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+		public AnimationClip this[string name]
+		{
+			get { return m_Clips.Find(x => x.name == name); }
+			set
+			{
+				m_Clips.RemoveAll(x => x.name == name);
+				value.name = name;
+				m_Clips.Add(value);
+			}
+		}
 	}
 
 	public class AnimationClip : Object
 	{
+		private readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+
 		public float length { get; set; }
 		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
+
+		public AnimationEvent[] events
+		{
+			get { return m_Events.ToArray(); }
+			set { m_Events.Clear(); m_Events.AddRange(value); }
+		}
+
+		public void AddEvent(AnimationEvent evt)
+		{
+			m_Events.Add(evt);
+		}
+	}
+
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public string stringParameter { get; set; }
+		public float floatParameter { get; set; }
+		public int intParameter { get; set; }
 	}
 
 	public class Avatar : Object

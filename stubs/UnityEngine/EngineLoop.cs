@@ -1,6 +1,6 @@
 // Stands in for the Unity engine: the player loop. The host program and the tests call RunFrame/RunFrames/RunUntil;
-// each frame advances Time, starts new scripts, runs FixedUpdate, Update, Invoke, coroutines, LateUpdate,
-// end-of-frame coroutines and the destroys that are due.
+// each frame advances Time, starts new scripts, runs FixedUpdate and a physics step, Update, Invoke, coroutines, the
+// navigation agents and animators, LateUpdate, end-of-frame coroutines and the destroys that are due.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -100,6 +100,7 @@ namespace UnityEngine
 					mb.CallMessage("FixedUpdate");
 				}
 			}
+			Physics.Step();
 			RunCoroutines(PhaseFixed);
 
 			s_Phase = PhaseUpdate;
@@ -112,6 +113,8 @@ namespace UnityEngine
 			}
 			RunInvokes();
 			RunCoroutines(PhaseUpdate);
+			NavMeshAgent.UpdateAll();
+			Animator.UpdateAll();
 
 			s_Phase = PhaseLate;
 			foreach (MonoBehaviour mb in new List<MonoBehaviour>(s_Behaviours))

@@ -1,11 +1,39 @@
 // Stands in for the Unity engine: NavMeshAgent (namespace UnityEngine, as in the Unity version the game was written
-// for). There is no navigation mesh and no simulation: the path to the destination is the straight line.
+// for). There is no navigation mesh: the path to the destination is the straight line, and each frame an agent that
+// is on and not stopped moves its object along it at its speed (when it updates the position), until it is within
+// the stopping distance.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class NavMeshAgent : Behaviour
 	{
+		private static readonly List<NavMeshAgent> s_Agents = new List<NavMeshAgent>();
+
 		private Vector3 m_Destination;
 		private bool m_HasPath;
+
+		public NavMeshAgent()
+		{
+			s_Agents.Add(this);
+		}
+
+		// Each frame, after the scripts' Update.
+		internal static void UpdateAll()
+		{
+			s_Agents.RemoveAll(x => x.m_Destroyed);
+			foreach (NavMeshAgent agent in s_Agents.ToArray())
+			{
+				if (agent.isActiveAndEnabled && agent.m_HasPath && !agent.isStopped && agent.updatePosition)
+				{
+					Vector3 position = agent.transform.position;
+					float left = Vector3.Distance(position, agent.m_Destination) - agent.stoppingDistance;
+					float step = Mathf.Min(agent.speed * Time.deltaTime, Mathf.Max(left, 0f));
+					agent.velocity = step > 0f ? (agent.m_Destination - position).normalized * agent.speed : Vector3.zero;
+					agent.transform.position = position + (agent.m_Destination - position).normalized * step;
+				}
+			}
+		}
 
 		public float speed { get; set; } = 3.5f;
 		public float angularSpeed { get; set; } = 120f;

@@ -1,9 +1,21 @@
-// Stands in for the Unity engine: colliders, rigidbodies and Physics. Physics is not simulated here: the components
-// keep their settings, and ray or line casts hit nothing.
+// Stands in for the Unity engine: colliders, rigidbodies and Physics. Bodies are not simulated (no forces, gravity or
+// contacts), and ray or line casts hit nothing. Triggers are: each physics step, a trigger collider that overlaps a
+// solid one (their bounds, axis-aligned boxes), both enabled on active objects, one of them with a rigidbody and not
+// the same one, tells the scripts of both objects OnTriggerEnter when the overlap starts and OnTriggerExit when it
+// ends. Two triggers don't tell each other: no trigger of the game waits for another.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Collider : Component
 	{
+		internal static readonly List<Collider> s_Colliders = new List<Collider>();
+
+		public Collider()
+		{
+			s_Colliders.Add(this);
+		}
+
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
@@ -16,7 +28,44 @@ namespace UnityEngine
 
 		public Bounds bounds
 		{
-			get { return new Bounds(transform.position, Vector3.zero); }
+			get { return new Bounds(transform.TransformPoint(Center), Vector3.Scale(Size, Abs(transform.lossyScale))); }
+		}
+
+		internal virtual Vector3 Center
+		{
+			get { return Vector3.zero; }
+		}
+
+		internal virtual Vector3 Size
+		{
+			get { return Vector3.zero; }
+		}
+
+		private static Vector3 Abs(Vector3 v)
+		{
+			return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z));
+		}
+
+		// The rigidbody the collider moves with, found without a placeholder's blank one.
+		internal Rigidbody Body
+		{
+			get
+			{
+				for (Transform t = transform; (object)t != null; t = t.parent)
+				{
+					Rigidbody body = (Rigidbody)t.gameObject.FindComponent(typeof(Rigidbody));
+					if (body != null)
+					{
+						return body;
+					}
+				}
+				return null;
+			}
+		}
+
+		internal bool IsLive
+		{
+			get { return !m_Destroyed && enabled && m_GameObject.activeInHierarchy; }
 		}
 
 		public Vector3 ClosestPointOnBounds(Vector3 position)
@@ -35,12 +84,32 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
+
+		internal override Vector3 Center
+		{
+			get { return center; }
+		}
+
+		internal override Vector3 Size
+		{
+			get { return size; }
+		}
 	}
 
 	public class SphereCollider : Collider
 	{
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
+
+		internal override Vector3 Center
+		{
+			get { return center; }
+		}
+
+		internal override Vector3 Size
+		{
+			get { return Vector3.one * radius * 2f; }
+		}
 	}
 
 	public class CapsuleCollider : Collider
@@ -49,6 +118,21 @@ namespace UnityEngine
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
 		public int direction { get; set; } = 1;
+
+		internal override Vector3 Center
+		{
+			get { return center; }
+		}
+
+		internal override Vector3 Size
+		{
+			get
+			{
+				Vector3 size = Vector3.one * radius * 2f;
+				size[direction] = Mathf.Max(height, radius * 2f);
+				return size;
+			}
+		}
 	}
 
 	public class MeshCollider : Collider
@@ -316,6 +400,58 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 		public const int IgnoreRaycastLayer = 4;
+
+		// The trigger overlaps of the last step: (trigger, solid).
+		private static HashSet<(Collider, Collider)> s_Overlaps = new HashSet<(Collider, Collider)>();
+
+		// Each frame, after the scripts' FixedUpdate: the triggers' enters and exits.
+		internal static void Step()
+		{
+			Collider.s_Colliders.RemoveAll(x => x.m_Destroyed);
+			List<Collider> live = Collider.s_Colliders.FindAll(x => x.IsLive);
+			HashSet<(Collider, Collider)> overlaps = new HashSet<(Collider, Collider)>();
+			foreach (Collider trigger in live)
+			{
+				if (!trigger.isTrigger)
+				{
+					continue;
+				}
+				Rigidbody triggerBody = trigger.Body;
+				Bounds area = trigger.bounds;
+				foreach (Collider solid in live)
+				{
+					Rigidbody solidBody = solid.isTrigger ? null : solid.Body;
+					if (!solid.isTrigger && (triggerBody != null || solidBody != null) && triggerBody != solidBody && area.Intersects(solid.bounds))
+					{
+						overlaps.Add((trigger, solid));
+					}
+				}
+			}
+			foreach ((Collider, Collider) pair in s_Overlaps)
+			{
+				if (!overlaps.Contains(pair) && pair.Item1 && pair.Item2)
+				{
+					Tell(pair, "OnTriggerExit");
+				}
+			}
+			foreach ((Collider, Collider) pair in overlaps)
+			{
+				if (!s_Overlaps.Contains(pair) && pair.Item1.IsLive && pair.Item2.IsLive)
+				{
+					Tell(pair, "OnTriggerEnter");
+				}
+			}
+			s_Overlaps = overlaps;
+		}
+
+		private static void Tell((Collider, Collider) pair, string message)
+		{
+			pair.Item1.gameObject.SendMessage(message, pair.Item2, SendMessageOptions.DontRequireReceiver);
+			if (pair.Item2)
+			{
+				pair.Item2.gameObject.SendMessage(message, pair.Item1, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
