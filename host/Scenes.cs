@@ -84,12 +84,14 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, and the heroes' two
-	/// start points (the player's and the friend's).
+	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, the heroes' two
+	/// start points (the player's and the friend's), and the arrow that points the hero in use to the next area
+	/// (BattleMoveArrow3D, hidden until shown).
 	/// </summary>
 	private static void BuildBattleMap(string sceneName)
 	{
 		SceneRoot root = Blank<SceneRoot>(sceneName);
+		Blank<BattleMoveArrow3D>("BattleMoveArrow3D", root.gameObject);
 		for (int i = 0; i < 2; i++)
 		{
 			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);

@@ -376,9 +376,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
     }
 
     /// <summary>
-    /// A blank actor has what its prefab's art gives a fight: a body (a solid collider), weapons whose colliders are
-    /// closed triggers in front of it, and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle
-    /// and close it (the blank clips' only events: with none, no blow would land).
+    /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
+    /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
+    /// and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle and close it (the blank clips'
+    /// only events: with none, no blow would land).
     /// </summary>
     private static void FillActor(Component component)
     {
@@ -387,6 +388,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
             return;
         }
         component.gameObject.AddComponent<CapsuleCollider>();
+        foreach (BuffRoot.Parts part in Enum.GetValues(typeof(BuffRoot.Parts)))
+        {
+            GameObject root = new GameObject(part.ToString());
+            root.transform.parent = component.transform;
+            root.AddComponent<BuffRoot>().parts = part;
+        }
         foreach (Weapon weapon in component.GetComponent<SetWeapons>().weapons)
         {
             BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();
