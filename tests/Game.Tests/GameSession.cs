@@ -32,7 +32,8 @@ public class GameSession
 		SoftUpdateGame.inst.OnClickCompleteButton();
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
-		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem, 3000);
+		// Till the story has opened (its load ends with OpenHome), as the loading overlay keeps the player's taps till then.
+		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem story && story.IsCurrentChildView(story), 3000);
 	}
 
 	/// <summary>
@@ -81,11 +82,11 @@ public class GameSession
 		return UnityEngine.Placeholder.Create(typeof(T).Name).GetComponent<T>();
 	}
 
-	/// <summary>The player's tap on a button of a window (its child named as the window's field), once the window has started.</summary>
+	/// <summary>The player's tap on a button of a window (its child named as the window's field, not a nested window's), once the window has started.</summary>
 	public static void Tap(Component window, string button)
 	{
 		EngineLoop.RunFrame();
-		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).First(x => x.name == button).onClick);
+		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).Where(x => x.name == button).OrderBy(x => x.GetComponentsInParent<Transform>(true).Length).First().onClick);
 	}
 
 	/// <summary>Sends a request as a view does and runs frames until its reply came.</summary>
