@@ -84,17 +84,23 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, and the heroes' two
-	/// start points (the player's and the friend's).
+	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, the heroes' two
+	/// start points (the player's and the friend's), and the six places of the team fights (arena, tower: area 1's end
+	/// points, the attackers' three, then the defenders').
 	/// </summary>
 	private static void BuildBattleMap(string sceneName)
 	{
 		SceneRoot root = Blank<SceneRoot>(sceneName);
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 8; i++)
 		{
 			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);
-			point.type = CrossAreaPoint.Type.Begin;
-			point.index = i;
+			point.type = i < 2 ? CrossAreaPoint.Type.Begin : CrossAreaPoint.Type.End;
+			point.area = i < 2 ? 0 : 1;
+			point.index = i < 2 ? i : i - 2;
+			if (i >= 2)
+			{
+				point.transform.position = new Vector3(i < 5 ? -3 : 3, 0, i % 3 * 2);
+			}
 		}
 	}
 
