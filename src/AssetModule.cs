@@ -309,8 +309,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
     private const int BlankSlots = 5;
 
-    /// <summary>The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill (HeroModel.skillDatas).</summary>
-    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 } };
+    /// <summary>
+    /// The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
+    /// (HeroModel.skillDatas), and the fever gauge's bars, one a bar mode (BattleFeverTime); arrays of plain objects or
+    /// widgets among them get their slots at any depth.
+    /// </summary>
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 } };
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep).</summary>
     private const int BlankDepth = 4;
@@ -348,7 +352,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    bool blanks = depth < 2 && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
+                    bool blanks = (depth < 2 || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros.
                     bool values = fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle");
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);

@@ -17,17 +17,39 @@ public class BattleKindsTests
 	}
 
 	// A league PVE battle, as the league map's locked monster grid starts it (LeagueBattleModel.FightMonster with the
-	// boss's mission): its only round has no boss or elite, so it ends as won once the round starts, and the monster
-	// is reported beaten to the league battle map it goes back to.
+	// grid's PVE mission): its only round has no boss or elite, so it ends as won once the round starts, and the
+	// monster is reported beaten to the league battle map it goes back to.
 	[Fact]
 	public void ALeaguePveBattleRunsToItsEnd()
 	{
-		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<LeagueBossData>().First().missionID;
-		Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
+		TerritoryWarData grid = TeldatiaModuleManager.dataModule.LoadSourceData<TerritoryWarData>().First(x => x.id == 1);
+		MissionData mission = TeldatiaModuleManager.dataModule.missionService.GetMissionData(grid.pveMissionId);
 		LeagueBattleModel.monsterWin = false;
-		LeagueBattleModel.FightMonster(team, new CommonBattleInfo(CommonBattleType.LeaguePVEBattle, mission));
+		LeagueBattleModel.FightMonster(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray(), new CommonBattleInfo(CommonBattleType.LeaguePVEBattle, mission));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeaguePVEBattleViewTop, 1200));
 		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 3000));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
+	}
+
+	// The trial tower's battle, as its battle adjust starts it (SendBattleStartPacket opens TrialTowerBattleViewTopNew):
+	// the player's team and the floor's guards (TrialTowerActorManager) face each other, and the fight ends by its
+	// time limit, whose HP changes the battle's end sends (SendBattleEndPacket) before the tower view shows the floor.
+	[Fact]
+	public void ATrialTowerBattleRunsToItsEnd()
+	{
+		var tower = (TrialTowerService)TeldatiaModuleManager.dataModule.trialService;
+		bool loaded = false;
+		tower.GetTrialTowerInfo(() => loaded = true);
+		Assert.True(game.RunUntil(() => loaded));
+		TrialTowerService.FloorEnemyInfo enemy = null;
+		tower.GetLevelEnemyInfo(tower.FloorNow, x => enemy = x);
+		Assert.True(game.RunUntil(() => enemy != null));
+		tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		Assert.Equal(0, game.Call(cb => tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
+
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerBattleViewTop, 1200));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerView, 7200));
+		Assert.Equal(enemy.defenders.Count(), tower.EndDefendTeamHpList.Length);
 	}
 }

@@ -18,6 +18,9 @@ public class GameSession
 	{
 		Config.useVirtualServer = true;
 		EngineLoop.Reset();
+		// The league battle keeps the network module it first found for the rest of the process (one game a process);
+		// a second game of the tests is a new process to it.
+		typeof(Assets.Scripts.LeagueBattle.BaseApp).GetField("network", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		// A fresh install: what the game and its server keep in PlayerPrefs (on disk beside the tests) and the soft
 		// update's files are gone.
 		PlayerPrefs.DeleteAll();
