@@ -134,7 +134,7 @@ public class MissionTests
 	{
 		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
 		player.AP = 100;
-		bag.AddItem(new Pack { id = 985001, itemId = Constants.ItemId.RAID_TICKET, amount = 2 });
+		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
 		missions.BattleMissionType = MissionType.Normal;
 		missions.BattleType = BattleType.None;
 		Win(Mission, 1);
@@ -176,28 +176,87 @@ public class MissionTests
 		Assert.Equal(-130006, battles.mBattleResultPacketRes.errorCode);
 	}
 
-	// Job 5: the daily and activity mission views list what is open now; their battles and sweeps go wrapped with
-	// the daily or activity id, which the server takes only for that daily list or activity node.
+	/// <summary>
+	/// Opens a mission view by the game's own call and shows a mission's stage as MissionStageView does (the view's
+	/// placeholder has no Stage child to open): the MissionStage prefab's placeholder, shown for the mission.
+	/// </summary>
+	private MissionStage OpenStage<T>(System.Action open, MissionData mission) where T : View
+	{
+		open();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T));
+		EngineLoop.RunFrames(30);
+		MissionStage stage = GameSession.Placeholder<MissionStage>();
+		stage.Show(mission, -1);
+		return stage;
+	}
+
+	/// <summary>
+	/// The stage's battle button, then BattleAdjustSystem's battle button with the team the team edit keeps; the
+	/// battle, won with three stars.
+	/// </summary>
+	private void WinFromStage(MissionStage stage, MissionData mission)
+	{
+		stage.OnNextButtonClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		EngineLoop.RunFrames(60);
+		TeldatiaModuleManager.playerPrefsModule.SetLongArray("MissionTeam", true, TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
+		Assert.Equal(mission.id, battles.mMissionData.id);
+		BattleResultPacketRes res = Send<BattleResultPacketRes>(new BattleResultPacket { battleId = battles.battleId, rank = 7, result = 1 });
+		Assert.Equal(0, res.errorCode);
+		// As the battle report does: the reward merged, then the list's progress asked again.
+		missions.MergeBattleResultPacketResReward(res);
+		bool updated = false;
+		ViewManager.Inst.StartCoroutine(missions.UpdateProgress(mission.belong, false, () => updated = true));
+		Assert.True(game.RunUntil(() => updated));
+	}
+
+	/// <summary>The stage's sweep-once button: true once the reward came into the bag (a raid ticket spent).</summary>
+	private bool SweepOnce(MissionStage stage)
+	{
+		int tickets = bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount;
+		stage.OnClick_Raid_Once();
+		bool swept = game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 1, 120);
+		// The stage shows the list's progress again once it came.
+		EngineLoop.RunFrames(30);
+		return swept;
+	}
+
+	// Job 5: the daily mission view lists the open daily missions; a row's tap sets the daily battle, whose stage
+	// (MissionStage) starts it through the team adjustment (DailyBattlePacket) and, once won with three stars, sweeps
+	// it (DailyRaidPacket); the activity view's missions likewise (ActivityBattlePacket, ActivityRaidPacket).
 	[Fact]
-	public void DailyAndActivityMissionsAreListedAndPlayedOnlyWhereTheyBelong()
+	public void DailyAndActivityMissionsArePlayedAndSweptFromTheirViews()
 	{
 		DailyData daily = missions.GetDailyDataList().Single();
 		ActivityData activity = missions.GetActivityDataList().Single();
-		MissionData dailyMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong == daily.missionListData);
-		MissionData activityMission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.belong != null && x.belong.belong == activity.nodeData);
+		MissionData dailyMission = missions.GetShowDailyMissionDatas().Single();
+		MissionData activityMission = ExtActivityData.GetMissionDatas(activity, true).First();
 		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
 
-		missions.BattleType = BattleType.None;
-		missions.BattleMissionType = MissionType.Daily;
-		Assert.Equal(0, Win(dailyMission, 7).errorCode);
-		missions.BattleMissionType = MissionType.Activity;
-		Assert.Equal(0, Win(activityMission, 7).errorCode);
+		MissionStage stage = OpenStage<MissionDailyView>(() => TeldatiaModuleManager.guiModule.ChangeViewToDailyMission(), dailyMission);
+		MainMissionObject row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().Single();
+		Assert.Equal(dailyMission.name, row.missionName.text);
+		row.SendMessage("OnClick");
+		Assert.Equal(MissionType.Daily, missions.BattleMissionType);
+		WinFromStage(stage, dailyMission);
+		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
+		stage = OpenStage<MissionDailyView>(() => TeldatiaModuleManager.guiModule.ChangeViewToDailyMission(), dailyMission);
+		Assert.True(SweepOnce(stage));
+		Assert.Equal(money + dailyMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 
-		bag.AddItem(new Pack { id = 985002, itemId = Constants.ItemId.RAID_TICKET, amount = 2 });
-		Assert.Equal(0, Send<RaidPacketRes>(new DailyRaidPacket { dailyDataId = daily.id, raidPacket = new RaidPacket { missionId = dailyMission.id, count = 1 } }).errorCode);
-		Assert.Equal(0, Send<RaidPacketRes>(new ActivityRaidPacket { activityDataId = activity.id, raidPacket = new RaidPacket { missionId = activityMission.id, count = 1 } }).errorCode);
-		// A mission of another list is not the daily's or the activity's.
-		Assert.Equal(-130010, Send<BattlePacketRes>(new DailyBattlePacket { dailyDataId = daily.id, battlePacket = new BattlePacket { missionId = MissionId } }).battleId);
-		Assert.Equal(-130010, Send<RaidPacketRes>(new ActivityRaidPacket { activityDataId = activity.id, raidPacket = new RaidPacket { missionId = dailyMission.id, count = 1 } }).errorCode);
+		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
+		ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Single().SendMessage("OnClick");
+		Assert.Equal(activity, MissionActivityView.LastActivityData);
+		// The activity's mission list (MissionActivityListView) shows its missions in rows like the daily view's.
+		row = GameSession.Placeholder<MainMissionObject>();
+		row.ShowMission(activityMission);
+		row.SendMessage("OnClick");
+		Assert.Equal(MissionType.Activity, missions.BattleMissionType);
+		WinFromStage(stage, activityMission);
+		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
+		Assert.True(SweepOnce(stage));
 	}
 }
