@@ -266,6 +266,7 @@ public partial class LoginService : ServiceBase, ILoginService
         dataModule.buyItemService.BuyApCount = playerInitPacket.buyApTime;
         dataModule.buyItemService.BuyMoneyCount = playerInitPacket.buyMoneyTime;
         dataModule.playerService.DeleteFriendCount = playerInitPacket.deleteFriendCount;
+        dataModule.friendService.deleteLimit = playerInitPacket.maxFriendLimit;
         TeldatiaModuleManager.apRecoverModule.SetLastAddApTime(playerInitPacket.lastAddApTime);
         
         GetBattleHelperListPacket battleHelperListPacket = new GetBattleHelperListPacket();

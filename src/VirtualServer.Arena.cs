@@ -638,11 +638,26 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// ArenaService claims the ranking reward of the season that ended once the season changed;
-    /// the reply carries nothing for it to show.
+    /// ArenaService claims the ranking reward of the stage (ArenaData) it saw before the stage changed: the season's
+    /// stage gives way each day to the no-fight stage, whose hours end the day's season. The rewards of the player's
+    /// ranking (the stage's ArenaRankRewardData, their items ArenaRankingRewardData) come by mail, once a day for a
+    /// stage that is no longer the open one. The reply carries nothing for it to show.
     /// </summary>
     private IEnumerator OnArenaGetRankingRewardPacket(ArenaGetRankingRewardPacket packet)
     {
+        StartArena();
+        ArenaData stage = (TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>() ?? new ArenaData[0]).FirstOrDefault(x => x.id == packet.activityId);
+        int rank = GetArenaRanking();
+        ArenaRankRewardData reward = stage == null || stage.rankRewardGroup == null || GetArenaStageId() == stage.id ? null
+            : stage.rankRewardGroup.FirstOrDefault(x => x.rankStart <= rank && rank <= x.rankEnd);
+        string paidKey = ARENA_KEY + "ranking_reward_" + packet.activityId + "_" + TeldatiaModuleManager.timeModule.Now.ToString("yyyyMMdd");
+        if (reward != null && reward.itemGroup != null && PlayerPrefs.GetInt(paidKey, 0) == 0)
+        {
+            PlayerPrefs.SetInt(paidKey, 1);
+            PlayerPrefs.Save();
+            SendMail(MailSenderType.System, string.Empty, "競技場排名獎勵", rank.ToString(),
+                reward.itemGroup.Where(x => x.item != null).Select(x => new MailAttachment { itemId = x.item.id, amount = x.amount }));
+        }
         yield return new WaitForSeconds(0.1f);
         AddPacket(new ArenaGetRankingRewardPacketRes());
     }

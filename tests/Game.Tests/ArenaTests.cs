@@ -71,8 +71,7 @@ public class ArenaTests
 	}
 
 	// ArenaTop's paid refresh costs ARENA_REFRESH_COST of ARENA_REFRESH_COST_TYPE, refused (by the view's check and
-	// by the server) with too few; the class the rank points place the player in is known (ArenaClassScoreData);
-	// the ranking reward claim the home page sends after a season is answered.
+	// by the server) with too few; the class the rank points place the player in is known (ArenaClassScoreData).
 	[Fact]
 	public void APaidRefreshCostsItsPriceAndTheClassIsKnown()
 	{
@@ -102,9 +101,46 @@ public class ArenaTests
 		{
 			bag.AddItem(price.itemId, spare);
 		}
+	}
 
-		ArenaGetRankingRewardPacketRes reward = null;
-		View.SendPacketToServer<ArenaGetRankingRewardPacketRes>(new ArenaGetRankingRewardPacket { activityId = 150001 }, x => reward = x, false);
-		Assert.True(game.RunUntil(() => reward != null));
+	// ArenaView (opened as the home page opens it) shows the open stage (ArenaData): the season's, then at the day's
+	// end the no-fight stage; once it changed, the home button claims the ended season's ranking reward, whose items
+	// (ArenaRankRewardData of the player's ranking) come by mail, once.
+	[Fact]
+	public void AnEndedSeasonsRankingRewardComesByMailOnce()
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		long before = time.ConvertToServerTime(time.Now);
+		System.DateTime today = time.Now;
+		MailManager mail = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
+		try
+		{
+			time.SetServerTime(time.ConvertToServerTime(today.Date.AddHours(23.9)));
+			OpenArenaAndGoHome(150001);
+			time.SetServerTime(time.ConvertToServerTime(today.Date.AddHours(23.95)));
+			OpenArenaAndGoHome(150000);
+			ArenaRankRewardData row = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>().First(x => x.id == 150001).rankRewardGroup
+				.First(x => x.rankStart <= Arena.NowRanking && Arena.NowRanking <= x.rankEnd);
+			mail.SendAskNewMailListPacket();
+			Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "競技場排名獎勵")));
+			Assert.Equal(row.itemGroup.Select(x => x.item.id + "x" + x.amount), mail.MailList.Single(x => x.title == "競技場排名獎勵").attachments.Select(x => x.itemId + "x" + x.amount));
+
+			game.Send<ArenaGetRankingRewardPacketRes>(new ArenaGetRankingRewardPacket { activityId = 150001 });
+			Assert.DoesNotContain(game.Send<MailListPacketRes>(new MailListPacket { systemState = 1 }).mails, x => x.title == "競技場排名獎勵");
+		}
+		finally
+		{
+			time.SetServerTime(before);
+		}
+	}
+
+	private void OpenArenaAndGoHome(int stage)
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView && Arena.FindNowStage()?.id == stage, 1200));
+		UnityEngine.EngineLoop.RunFrames(30);
+		// The arena's home button, which drops the arena's data.
+		ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true).OnHome();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 	}
 }
