@@ -536,8 +536,8 @@ public class Constants
 	/// </summary>
 	public enum MINE_GUARDER_LOCATE
 	{
-		Left = 1,
-		Right = 2,
+		Left = 0,
+		Right = 1,
 	}
 
 	/// <summary>

@@ -30,10 +30,10 @@ public partial class VirtualServer : INetwork
     private const int MINE_ROB_PERCENT = 20;
 
     /// <summary>
-    /// Mine.type: a silver mine, a diamond mine.
+    /// Mine.type: a silver mine, a diamond mine (as the Angel Eye tiles' types, which the mine rows read).
     /// </summary>
-    private const int MINE_TYPE_MONEY = 0;
-    private const int MINE_TYPE_SHOP_COIN = 1;
+    private const int MINE_TYPE_MONEY = (int)AngelEyeService.AngelEyeGridType.Mine_Money;
+    private const int MINE_TYPE_SHOP_COIN = (int)AngelEyeService.AngelEyeGridType.Mine_ShopCoin;
 
     /// <summary>
     /// The mines are kept between runs under this PlayerPrefs key.
@@ -192,6 +192,7 @@ public partial class VirtualServer : INetwork
         else
         {
             Guarder guarder = new Guarder { locate = packet.locate, name = friend.name, lv = friend.playerLv };
+            guarder.leader = new LeaderPartnerDisplay { leaderId = friend.partnerId, leaderStar = friend.partnerStarRank, treasureId = -1, holyTreasureId = -1 };
             guarder.partners.Add(new Partner { id = friend.partnerId, lv = friend.partnerLv, starRank = friend.partnerStarRank, treasureSid = -1, holyTreasureSid = -1 });
             mine.guarders.RemoveAll(x => x.locate == packet.locate);
             mine.guarders.Add(guarder);
@@ -237,6 +238,7 @@ public partial class VirtualServer : INetwork
             finishTime = ServerNow + (long)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L
         };
         Guarder guarder = new Guarder { locate = 0, name = guard.info.nickname, lv = guard.info.playerLv, power = guard.info.power };
+        guarder.leader = new LeaderPartnerDisplay { leaderId = guard.info.leaderId, leaderStar = guard.team.partnerDatas[0].starRank, treasureId = -1, holyTreasureId = -1 };
         guarder.partners.AddRange(guard.team.partnerDatas);
         robMine.guarders.Add(guarder);
         robGuarderHp.Clear();

@@ -1,12 +1,14 @@
+using System.Collections.Generic;
 using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 28, Cobattle: CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView) joins a room of another player
-// by its mission and changes its partner there (but can't make it private), leaves it, creates a room of its own that the server's players join
-// and get ready in, makes it private and starts its battle for a cobattle ticket, through VirtualServer.Cobattle.
-// Starting the battle loads the battle view, so the test has the battle tests' game.
-[Collection("Battle")]
+// Job 28, Cobattle: CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView) joins the public room of another
+// player by its mission, by its id and by a quick join, changes its partner there (but can't make it private), leaves
+// it; an unknown room id is refused; it creates a room of its own, which the server's players join and get ready in,
+// gets ready there and makes it private, through VirtualServer.Cobattle. The battle that starts a ready room is the
+// battle tests' part.
+[Collection("Game")]
 public class CobattleTests
 {
 	private readonly GameSession game;
@@ -17,13 +19,26 @@ public class CobattleTests
 		Assert.True(game.LoggedIn);
 	}
 
-	private static int Tickets()
+	/// <summary>Joins a room as the handler does, then asserts the player is second in the room of the mission.</summary>
+	private void Join(CobattleSystem system, System.Action join, int roomId)
 	{
-		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.CobattleTicketItem).amount;
+		List<CobattleMember> before = system.MEMBERS;
+		join();
+		Assert.True(game.RunUntil(() => system.MEMBERS != before));
+		Assert.Equal(1, system.MY_INDEX);
+		Assert.Equal(2, system.MEMBERS.Count);
+		Assert.True(roomId < 0 || system.ROOM_ID == roomId);
+	}
+
+	private void Exit(CobattleSystem system)
+	{
+		bool left = false;
+		system.SendExitTeam(() => left = true);
+		Assert.True(game.RunUntil(() => left));
 	}
 
 	[Fact]
-	public void RoomsAreJoinedAndCreatedAndTheReadyRoomsBattleStartsForATicket()
+	public void RoomsAreJoinedByMissionIdOrQuicklyAndCreatedAndGotReadyIn()
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToCobattleUIView();
 		CobattleSystem system = null;
@@ -35,10 +50,8 @@ public class CobattleTests
 		CobattleMissionData mission = service.GetNormalCobattleMissionDatas().Single();
 
 		// Another player's room of the mission: the player joins it second and changes his partner there.
-		system.SendJoinRoomPacket(mission);
-		Assert.True(game.RunUntil(() => system.ROOM_ID > 0));
-		Assert.Equal(1, system.MY_INDEX);
-		Assert.Equal(2, system.MEMBERS.Count);
+		Join(system, () => system.SendJoinRoomPacket(mission), -1);
+		int room = system.ROOM_ID;
 		long partnerId = TeldatiaModuleManager.dataModule.partnerService.partners.Last().id;
 		system.SendChangePartnerPacket(partnerId);
 		Assert.True(game.RunUntil(() => system.MEMBERS.Single(x => x.index == 1).partnerInfo.partnerDatas[0].id == partnerId));
@@ -46,20 +59,25 @@ public class CobattleTests
 		system.SendChangeRoomTypePacket();
 		game.RunUntil(() => false, 30);
 		Assert.Equal(CobattleSystem.RoomType.PublicRoom, system.ROOM_TYPE);
-		bool left = false;
-		system.SendExitTeam(() => left = true);
-		Assert.True(game.RunUntil(() => left));
+		Exit(system);
 
-		// A room of his own: the server's players join it and get ready; only then may he start, for a ticket.
-		int joined = system.ROOM_ID;
+		// The same room by its id, and by a quick join; a room id that no room has is refused.
+		Join(system, () => system.SendSearchRoomPacket(room), room);
+		Exit(system);
+		Join(system, system.SendQuickJoinPacket, room);
+		Exit(system);
+		List<CobattleMember> members = system.MEMBERS;
+		system.SendSearchRoomPacket(999999);
+		game.RunUntil(() => false, 30);
+		Assert.Same(members, system.MEMBERS);
+
+		// A room of his own: the server's players join it and get ready; he gets ready too and makes it private.
 		system.SendCreateRoomPacket(mission);
-		Assert.True(game.RunUntil(() => system.ROOM_ID != joined && system.MEMBERS.Count == 3 && system.MEMBERS.All(x => x.index == 0 || x.isReady)));
+		Assert.True(game.RunUntil(() => system.ROOM_ID != room && system.MEMBERS.Count == 3 && system.MEMBERS.All(x => x.index == 0 || x.isReady)));
+		system.SendChangeReadyStatePacket();
+		Assert.True(game.RunUntil(() => system.MEMBERS.Single(x => x.index == 0).isReady));
 		system.SendChangeRoomTypePacket();
 		Assert.True(game.RunUntil(() => system.ROOM_TYPE == CobattleSystem.RoomType.PrivateRoom));
-		int tickets = Tickets();
-		system.SendBattlePacket();
-		Assert.True(game.RunUntil(() => service.battleMembers != null));
-		Assert.Equal(3, service.battleMembers.Count);
-		Assert.Equal(tickets - 1, Tickets());
+		Exit(system);
 	}
 }

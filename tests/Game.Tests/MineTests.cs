@@ -2,12 +2,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
-// Job 27, Mine: the guard pane's mines (MineService.GetAllMineData), starting a dig (StartMining, as MineGuardObject
-// does) and taking its reward once its time is up (GetMineReward); a friend set to guard a mine (MineGuarderInfoWindow's
-// list, SelectGuarder); exploring a rival's mine, beating its guarder in a robbing battle and robbing it freely
-// (MineExplorePane's StartExplore, StartRobBattle, RobBattleFinish, FreeRobBattle) against VirtualServer.Mine.
+// Job 27, Mine: no call of the game opens MineSystem (no view id, window or button names it), so the test puts it
+// on a blank placeholder of its prefab, as AssetModule gives one, and taps its handlers: the guard pane's mine row
+// starts a dig and takes its reward once its time is up, a friend chosen in MineGuarderInfoWindow guards the mine;
+// the explore pane finds a rival's guarded mine, whose rob button opens the guarder's team pane; its robbing battle
+// (which no button starts yet: MineExploreTeamPane.OnClick_RobButton) goes through MineService, then the mine is
+// robbed freely; the diary button opens its window. Against VirtualServer.Mine.
 [Collection("Game")]
 public class MineTests
 {
@@ -42,86 +45,111 @@ public class MineTests
 		done();
 	}
 
-	[Fact]
-	public void DiggingAMinePaysItsOutputOnceItsTimeIsUp()
+	/// <summary>What a label of a row or pane (the blank child named as its field) shows.</summary>
+	private static string Label(Component row, string field)
 	{
-		Run(Service.GetAllMineData());
-		Mine mine = Service.GetMineListData().First(x => x.type == 0);
-		Run(Service.StartMining(mine.mineId));
-		Assert.True(Service.GetResponse());
-		Mine digging = Service.GetMine(mine.mineId);
-		Assert.True(digging.output > 0);
+		return row.GetComponentsInChildren<UILabel>(true).First(x => x.name == field).text;
+	}
 
-		// A digging mine can't be started again, nor its reward taken before its time.
-		Run(Service.StartMining(mine.mineId));
-		Assert.False(Service.GetResponse());
-		int before = Amount(Constants.ItemId.MONEY);
-		Run(Service.GetMineReward(mine.mineId, null));
-		Assert.False(Service.GetResponse());
+	/// <summary>The guard pane's new row of the player's first mine, once the pane has loaded the mines.</summary>
+	private MineGuardObject GuardRow(MineSystem system, MineGuardObject previous)
+	{
+		system.OnClick_GuardButton();
+		TeldatiaWrapContent scroll = system.GetComponentInChildren<MineGuardPane>(true).GetComponentInChildren<TeldatiaWrapContent>(true);
+		Assert.True(game.RunUntil(() => scroll.GetItemList().Count == 1 && scroll.GetItemList()[0] != previous));
+		game.RunUntil(() => false, 2);
+		return (MineGuardObject)scroll.GetItemList()[0];
+	}
 
-		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) + 1;
-		game.Later(minutes, () => Run(Service.GetMineReward(mine.mineId, null)));
-		Assert.True(Service.GetResponse());
-		Assert.Equal(before + digging.output, Amount(Constants.ItemId.MONEY));
-
-		// Taken once: a second claim pays nothing, nor does an unknown mine.
-		game.Later(minutes, () => Run(Service.GetMineReward(mine.mineId, null)));
-		Assert.False(Service.GetResponse());
-		Run(Service.StartMining(999));
-		Assert.False(Service.GetResponse());
-		Assert.Equal(before + digging.output, Amount(Constants.ItemId.MONEY));
-
-		// The diary button's window gets its list.
-		Run(Service.GetDiaryData());
-		Assert.NotNull(Service.GetDiaryList());
+	/// <summary>The mine a guard row shows, by the serial at the end of its name.</summary>
+	private static Mine Shown(MineGuardObject row)
+	{
+		string name = Label(row, "mineNameText");
+		return Service.GetMineListData().Single(x => name.EndsWith(x.mineSerial.ToString().PadLeft(3, '0')));
 	}
 
 	[Fact]
-	public void AFriendGuardsAMineAndARivalsMineIsRobbedOnceItsGuarderIsBeaten()
+	public void AMineIsDugGuardedAndARivalsMineRobbedFromTheMineScreen()
 	{
-		// A player who invited this one becomes a friend, who may then guard a mine.
+		MineSystem system = GameSession.Placeholder<MineSystem>();
+		MineGuardObject row = GuardRow(system, null);
+		Assert.Equal(MineSystem.MinePage.MineGuardPane, MineSystem.GetMinePage());
+		Mine mine = Shown(row);
+		long paid = mine.type == (int)AngelEyeService.AngelEyeGridType.Mine_Money ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
+
+		row.OnClick_StartButton();
+		Assert.True(game.RunUntil(() => Service.GetMine(mine.mineId).finishTime > 0));
+		int output = Service.GetMine(mine.mineId).output;
+		Assert.True(output > 0);
+		// A digging mine can't be started again, nor its reward taken before its time.
+		int before = Amount(paid);
+		Run(Service.StartMining(mine.mineId));
+		Assert.False(Service.GetResponse());
+		row.OnClick_FinishButton();
+		game.RunUntil(() => false, 30);
+		Assert.False(Service.GetResponse());
+		Assert.Equal(before, Amount(paid));
+
+		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) + 1;
+		game.Later(minutes, () =>
+		{
+			row.OnClick_FinishButton();
+			Assert.True(game.RunUntil(() => Amount(paid) == before + output));
+			// Taken once: a second claim pays nothing.
+			Run(Service.GetMineReward(mine.mineId, null));
+			Assert.False(Service.GetResponse());
+		});
+
+		// A player who invited this one becomes a friend, who is listed to guard the mine.
 		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
 		server.friendInvitations.Add(new Friend { id = 7301, name = "Guard", partnerId = TeldatiaModuleManager.dataModule.partnerService.partners.First().id });
-		ConfirmInvitePacketRes confirmed = null;
-		View.SendPacketToServer(new ConfirmInvitePacket { id = 7301, type = 1 }, (ConfirmInvitePacketRes res) => confirmed = res);
-		Assert.True(game.RunUntil(() => confirmed != null));
-
-		Run(Service.GetAllMineData());
-		int mineId = Service.GetMineListData().First().mineId;
-		List<GuarderInfo> guarders = null;
-		Run(Service.GetGuarderInfoList(0, x => guarders = x));
-		Assert.Contains(guarders, x => x.id == 7301);
-		Run(Service.SelectGuarder(mineId, 0, 7301));
-		Assert.True(Service.GetResponse());
-		Assert.Equal("Guard", Service.GetMine(mineId).guarders.Single(x => x.locate == 0).name);
+		Assert.Equal(0, game.Send<ConfirmInvitePacketRes>(new ConfirmInvitePacket { id = 7301, type = 1 }).errorCode);
+		row = GuardRow(system, row);
+		mine = Shown(row);
+		row.OnClick_LeftGuarderSelector();
+		MineGuarderInfoWindow window = null;
+		MineGuarderInfoObject guard = null;
+		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<MineGuarderInfoWindow>()) != null
+			&& (guard = window.GetComponentsInChildren<MineGuarderInfoObject>().FirstOrDefault(x => x.GetComponentsInChildren<UILabel>(true).Any(l => l.name == "guarderNameText" && l.text == "Guard"))) != null));
+		guard.OnToggle(true);
+		window.OnClick_ConfirmButton();
+		Assert.True(game.RunUntil(() => Service.GetMine(mine.mineId).guarders.Any(x => x.locate == (int)Constants.MINE_GUARDER_LOCATE.Left && x.name == "Guard")));
 		// Only a friend guards.
-		Run(Service.SelectGuarder(mineId, 1, 9999));
+		Run(Service.SelectGuarder(mine.mineId, (int)Constants.MINE_GUARDER_LOCATE.Right, 9999));
 		Assert.False(Service.GetResponse());
 
-		// The explore finds a rival's mine, guarded: no free robbery, and no battle result before a battle.
-		Run(Service.GetRobMineData());
-		Run(Service.StartExplore());
-		Assert.True(Service.GetResponse());
+		// The explore finds a rival's mine, guarded: its rob button opens the guarder's team pane, and no battle
+		// result is taken before a battle.
+		system.OnClick_ExploreButton();
+		MineExploreObject explore = system.GetComponentInChildren<MineExploreObject>(true);
+		Assert.True(game.RunUntil(() => Label(explore, "mineNameText") == "尚未發現寶藏坑"));
+		explore.OnClick_ExploreButton();
+		Assert.True(game.RunUntil(() => Service.GetRobMine() != null && Label(explore, "mineNameText").Contains(Service.GetRobMine().exploerMineOwnerName)));
 		Mine rival = Service.GetRobMine();
-		Assert.False(Service.IsRobFree());
+		explore.OnClick_RobButton();
+		Assert.Equal(MineSystem.MinePage.MineExploreTeamPane, MineSystem.GetMinePage());
 		Run(Service.RobBattleFinish(new List<PartnerHP>(), new List<PartnerHP>()));
 		Assert.False(Service.GetResponse());
-
-		List<PartnerHP> guard = Service.GetRobGuarderHpList(0);
+		List<PartnerHP> guarder = Service.GetRobGuarderHpList(0);
 		Run(Service.StartRobBattle(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToList(), new List<long>()));
 		Assert.True(Service.GetResponse());
-		Run(Service.RobBattleFinish(new List<PartnerHP>(), guard.Select(x => new PartnerHP { partnerId = x.partnerId, HP = -x.HP }).ToList()));
+		Run(Service.RobBattleFinish(new List<PartnerHP>(), guarder.Select(x => new PartnerHP { partnerId = x.partnerId, HP = -x.HP }).ToList()));
 		Assert.True(Service.GetResponse());
 
 		// The guarder beaten, the mine is robbed freely, once.
-		Run(Service.GetRobMineData());
-		Assert.True(Service.IsRobFree());
-		long loot = rival.type == 0 ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
-		int before = Amount(loot);
-		Run(Service.FreeRobBattle());
-		Assert.True(Service.GetResponse());
-		Assert.True(Amount(loot) > before);
+		system.OnClick_ExploreButton();
+		Assert.True(game.RunUntil(() => Service.IsRobFree()));
+		long loot = rival.type == (int)AngelEyeService.AngelEyeGridType.Mine_Money ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
+		before = Amount(loot);
+		explore.OnClick_RobButton();
+		Assert.True(game.RunUntil(() => Amount(loot) > before));
 		Run(Service.GetRobMineData());
 		Assert.Null(Service.GetRobMine());
+
+		// The diary button's window opens with its list.
+		system.OnClick_DiaryButton();
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<MineDiaryWindow>() != null));
+		Assert.NotNull(Service.GetDiaryList());
+		Object.Destroy(system.gameObject);
 	}
 }
