@@ -3,9 +3,9 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 25, Infinite battle: InfiniteView's season info (InfiniteBattleService.GetInitInfo), a run (its start, the
-// stages' points, the next stage that waits for no reply, its end with the cards), a raid on the week's record, a
-// purify on the bingo board, and the ticket purchase BuyCoin offers (BuyItemService.CheckBuyInfiniteTicketRule,
+// Job 25, Infinite battle: InfiniteView's season info (GUIModule.ChangeViewToInfiniteView), a run (its start, the
+// stages' points, the next stage that waits for no reply, its end with the cards), the view's raid on the week's
+// record, a purify on the bingo board, and the ticket purchase BuyCoin offers (BuyItemService.CheckBuyInfiniteTicketRule,
 // BuyInfiniteTicketByIndex), as many times a day as the VIP level allows, through NetworkModule to VirtualServer.
 [Collection("Game")]
 public class InfiniteTests
@@ -68,9 +68,13 @@ public class InfiniteTests
 	{
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
 		var network = (NetworkModule)TeldatiaModuleManager.networkModule;
-		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
-		Assert.True(infinite.IsOpening());
+		// The view asks for the season's info as it opens.
+		InfiniteView.infiniteView = null;
+		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
+		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
+		InfiniteView view = InfiniteView.infiniteView;
 
+		// The run, as the battle adjust and battle views send it.
 		infinite.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
 		Assert.Equal(0, game.Call(cb => infinite.SendBattleStartPacket(null, cb)));
 		infinite.SetCurrentRound(1);
@@ -84,13 +88,21 @@ public class InfiniteTests
 		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
 		Assert.Equal(2, infinite.WeekRound);
 
-		// A raid replays the week's record for a ticket; a result for a battle that isn't running is refused.
+		// The view's raid button replays the week's record for a ticket, once its cost window is confirmed; a result
+		// for a battle that isn't running is refused.
 		int tickets = Amount(Constants.ItemId.INFINITE_TICKET);
-		Assert.Equal(0, game.Call(cb => infinite.StartInfiniteRaids(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+		InfiniteBattleResultPacketRes run = infinite.infiniteBattleResultPacketRes;
+		view.OnInfiniteRaidsClick();
+		CostWindow cost = null;
+		Assert.True(game.RunUntil(() => (cost = UnityEngine.Object.FindObjectOfType<CostWindow>()) != null));
+		cost.OnConfirmClick();
+		Assert.True(game.RunUntil(() => infinite.infiniteBattleResultPacketRes != run && infinite.infiniteBattleResultPacketRes != null));
+		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
 		Assert.Equal(tickets - 1, Amount(Constants.ItemId.INFINITE_TICKET));
 		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
-		// A purify clears a cell of the board for a purify item and gives the board's drops; a board that isn't there is refused.
+		// A purify clears a cell of the board for a purify item and gives the board's drops; a board that isn't there
+		// is refused. (The bingo view is a child view of InfiniteView's prefab, which its blank placeholder lacks.)
 		int purify = Amount(Constants.ItemId.PURIFY);
 		List<int> cells = null;
 		Assert.Equal(0, game.Call(cb => infinite.GetBingoReward(0, 1, (code, x) => { cells = x; cb(code); })));

@@ -2,9 +2,12 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 24, Trial tower: TrialTowerView's floor (TrialTowerService.GetTrialTowerInfo), the battle on it
-// (SendBattleStartPacket, then SendBattleEndPacket with the HP changes the battle view sets), the floor reward
-// (the tower mission's drops and silver) and the climb to the next floor, through NetworkModule to VirtualServer and back.
+// Job 24, Trial tower: TrialTowerView (opened by GUIModule.ChangeViewToTrialTower) shows the floor; the battle on it
+// goes through TrialTowerService as the battle adjust and battle views call it (SendBattleStartPacket, then
+// SendBattleEndPacket with the HP changes the battle view sets, which opens the view again); the view's reward
+// button gives the floor reward (the tower mission's drops and silver) and its window's confirm climbs to the next
+// floor; the search button searches the floors cleared, whose reward is taken once its time is up, and the reset
+// button starts the tower again, through NetworkModule to VirtualServer and back.
 [Collection("Battle")]
 public class TrialTowerTests
 {
@@ -21,44 +24,77 @@ public class TrialTowerTests
 		get { return (TrialTowerService)TeldatiaModuleManager.dataModule.trialService; }
 	}
 
+	/// <summary>A window the view opened, once it is there; its confirm is the player's next tap.</summary>
+	private T Window<T>() where T : UnityEngine.Object
+	{
+		T window = null;
+		Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null));
+		return window;
+	}
+
+	/// <summary>Waits out the view's half-second lock on its buttons.</summary>
+	private void Wait()
+	{
+		game.RunUntil(() => false, 20);
+	}
+
 	[Fact]
-	public void AFloorWonGivesItsRewardOnceAndOpensTheNextFloor()
+	public void AFloorWonGivesItsRewardOnceThenTheTowerIsSearchedAndReset()
 	{
 		// VirtualServer keeps the tower in PlayerPrefs between runs and reads it on the first tower request;
 		// without its floor it starts a new tower, so that every run climbs from the same floor.
 		UnityEngine.PlayerPrefs.DeleteKey("virtual_server_trial_tower_floor");
-		bool loaded = false;
-		Tower.GetTrialTowerInfo(() => loaded = true);
-		Assert.True(game.RunUntil(() => loaded));
-		int floor = Tower.FloorNow;
-		Assert.Equal(1, floor);
+		TeldatiaModuleManager.guiModule.ChangeViewToTrialTower();
+		Assert.True(game.RunUntil(() => TrialTowerView.Inst != null && TrialTowerView.Inst.FloorNumber.text == "1"));
+		Assert.True(Tower.IsCanFightClick());
 
-		if (Tower.IsCanFightClick())
-		{
-			TrialTowerService.FloorEnemyInfo enemy = null;
-			Tower.GetLevelEnemyInfo(floor, x => enemy = x);
-			Assert.True(game.RunUntil(() => enemy != null));
-			// A reward asked for before the floor is passed is refused, and the floor stays as the battle adjust reads it.
-			Assert.Equal(-170002, game.Call(cb => Tower.GetBattleReward(cb)));
-			Assert.NotNull(Tower.EnemyEquips);
-			Tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-			Assert.Equal(0, game.Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
+		TrialTowerService.FloorEnemyInfo enemy = null;
+		Tower.GetLevelEnemyInfo(1, x => enemy = x);
+		Assert.True(game.RunUntil(() => enemy != null));
+		// A reward asked for before the floor is passed is refused, and the floor stays as the battle adjust reads it.
+		Assert.Equal(-170002, game.Call(cb => Tower.GetBattleReward(cb)));
+		Assert.NotNull(Tower.EnemyEquips);
+		Tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		Assert.Equal(0, game.Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
+		// The battle view reports the fight as HP changes: every guard of the floor loses all of its HP.
+		Tower.SetupBattleEndAttackHp(new PartnerHP[0]);
+		Tower.SetupBattleEndDefendHp(enemy.defenders.Select((x, i) => new PartnerHP { partnerId = x.id, HP = -enemy.hps[i] }).ToArray());
+		TrialTowerView view = TrialTowerView.Inst;
+		Tower.SendBattleEndPacket(true);
+		Assert.True(game.RunUntil(() => TrialTowerView.Inst != null && TrialTowerView.Inst != view && Tower.IsCanGetReward()));
+		view = TrialTowerView.Inst;
 
-			// The battle view reports the fight as HP changes: every guard of the floor loses all of its HP.
-			Tower.SetupBattleEndAttackHp(new PartnerHP[0]);
-			Tower.SetupBattleEndDefendHp(enemy.defenders.Select((x, i) => new PartnerHP { partnerId = x.id, HP = -enemy.hps[i] }).ToArray());
-			Tower.SendBattleEndPacket(true);
-			Assert.True(game.RunUntil(() => Tower.IsCanGetReward()));
-		}
-
-		Assert.Equal(0, game.Call(cb => Tower.GetBattleReward(cb)));
+		Wait();
+		view.OnGetSearchRewardClick();
+		PackageWindow reward = Window<PackageWindow>();
 		// The tower mission's drops once for each step of the floor's reward type, and its silver for each floor.
-		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100 * floor);
+		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100);
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == 1700000003 && x.amount == 10);
 		Assert.Equal(-170003, game.Call(cb => Tower.GetBattleReward(cb)));
-		Assert.Equal(0, game.Call(cb => Tower.SendGetRewardEndPacket(cb)));
-
-		Assert.Equal(floor + 1, Tower.FloorNow);
+		reward.OnConfirmClick();
+		Assert.True(game.RunUntil(() => view.FloorNumber.text == "2"));
 		Assert.True(Tower.IsCanFightClick());
+
+		// The search of the floor cleared: its reward once its time is up.
+		Wait();
+		view.OnStartSearchClick();
+		Window<MessageWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => Tower.IsSearching()));
+		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
+		game.Later(2, () =>
+		{
+			Assert.True(game.RunUntil(() => Tower.IsSearchFinished()));
+			Wait();
+			view.OnGetSearchRewardClick();
+			Window<ExploreDoubleWindow>().OnConfirmClick();
+			Assert.True(game.RunUntil(() => Tower.IsGetSearchRewardFinished()));
+		});
+		Assert.True(TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount > money);
+
+		// The reset starts the tower again at its first floor, once a day.
+		Wait();
+		view.OnResetClick();
+		Assert.True(game.RunUntil(() => view.FloorNumber.text == "1"));
+		Assert.False(Tower.IsCanReset());
 	}
 }
