@@ -7,7 +7,8 @@ using Xunit;
 // sending a partner to cleanse a tile (AngelEyeService.StartCleansing, as the grid item does) against
 // VirtualServer.AngelEye: the tile is cleansed on a timer and the purify items are paid; a busy tile is refused. A
 // cleansing whose time is up reveals its tile; a monster tile's boss is fought (GetBossHP, StartBossBattle,
-// BossBattleFinish as the boss battle reports it) and clears its tile.
+// BossBattleFinish as the boss battle reports it) and clears its tile; the map's one-touch receive window
+// (AngelEyeConfirmOneTouchReceiveWindow) finishes the cleansings whose time is up.
 // The boss battle view leaves the game scene, so these run in the battle tests' game.
 [Collection("Battle")]
 public class AngelEyeTests
@@ -77,21 +78,34 @@ public class AngelEyeTests
 		Run(Service.SelectCountry(open[1].id));
 		// What a tile hides is drawn at random; a fixed seed makes the draws the same every run.
 		UnityEngine.Random.InitState(26);
-		Partner partner = TeldatiaModuleManager.dataModule.partnerService.partners.First();
+		Partner[] cleansers = TeldatiaModuleManager.dataModule.partnerService.partners.Take(2).ToArray();
 		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) + 1;
-		int monster = -1;
-		for (int index = 0; index < 4 && monster < 0; index++)
+		// Two tiles at a time (the VIP level's partners): the first tile is finished as its grid item does, the others by
+		// the map's one-touch receive window, which finishes every cleansing whose time is up in one request.
+		for (int first = 0; first < 4; first += 2)
 		{
-			Run(Service.StartCleansing(index, partner.id));
-			Assert.True(Service.GetResponse());
-			game.Later(minutes, () => Run(Service.CleansingFinish(index, () => { })));
-			Assert.True(Service.GetResponse());
-			Assert.NotEqual((int)AngelEyeService.AngelEyeGridType.Cleansing, Service.GetAngelEyeGrid(index).type);
-			if (Service.GetAngelEyeGrid(index).type == (int)AngelEyeService.AngelEyeGridType.Monster)
+			int[] tiles = { first, first + 1 };
+			for (int i = 0; i < tiles.Length; i++)
 			{
-				monster = index;
+				Run(Service.StartCleansing(tiles[i], cleansers[i].id));
+				Assert.True(Service.GetResponse());
 			}
+			game.Later(minutes, () =>
+			{
+				if (first == 0)
+				{
+					Run(Service.CleansingFinish(0, () => { }));
+					Assert.True(Service.GetResponse());
+				}
+				AngelEyeConfirmOneTouchReceiveWindow.OpenByResources();
+				AngelEyeConfirmOneTouchReceiveWindow window = null;
+				Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<AngelEyeConfirmOneTouchReceiveWindow>()) != null));
+				Assert.Equal(first == 0 ? "1" : "2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
+				window.OnClick_ConfirmButton();
+				Assert.True(game.RunUntil(() => tiles.All(x => Service.GetAngelEyeGrid(x).type != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
+			});
 		}
+		int monster = Enumerable.Range(0, 4).FirstOrDefault(x => Service.GetAngelEyeGrid(x).type == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
 		Assert.True(monster >= 0);
 
 		long hp = -1;
