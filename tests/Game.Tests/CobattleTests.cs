@@ -6,7 +6,7 @@ using Xunit;
 // Job 28, Cobattle: CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView) joins the public room of another
 // player by its mission, by its id and by a quick join, changes its partner there (but can't make it private), leaves
 // it; an unknown room id is refused; it creates a room of its own, which the server's players join and get ready in,
-// gets ready there and makes it private, through VirtualServer.Cobattle. The battle that starts a ready room is the
+// gets ready there, makes it private and posts an invitation to the chat, through VirtualServer.Cobattle. The battle that starts a ready room is the
 // battle tests' part.
 [Collection("Game")]
 public class CobattleTests
@@ -78,6 +78,10 @@ public class CobattleTests
 		Assert.True(game.RunUntil(() => system.MEMBERS.Single(x => x.index == 0).isReady));
 		system.SendChangeRoomTypePacket();
 		Assert.True(game.RunUntil(() => system.ROOM_TYPE == CobattleSystem.RoomType.PrivateRoom));
+		// The room's invite button opens the invitation window, whose send button posts the room to the chat.
+		GameSession.Tap(system.GetComponentInChildren<CobattleBattleAdjustView>(true), "inviteButton");
+		GameSession.Tap(system.GetComponentInChildren<CobattleSendInvitationWindow>(true), "sendInvitationButton");
+		Assert.True(game.RunUntil(() => service.nextCanSendInvitationTime > 0));
 		Exit(system);
 	}
 }
