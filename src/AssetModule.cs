@@ -285,7 +285,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
             placeholderRoot = Placeholder.Create("Placeholders");
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
-            Placeholder.fill = x => FillFields(x, 0);
+            Placeholder.fill = x => { FillFields(x, 0); FillActor(x); };
             // Past the lists' slots: its lists and arrays are kept.
             Placeholder.fillOnWake = x => FillFields(x, 2);
         }
@@ -303,6 +303,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
         foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
         {
             FillFields(script, 0);
+            FillActor(script);
         }
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder ({1} objects)", assetId, go.GetComponentsInChildren<Transform>(true).Length));
         return go;
@@ -310,6 +311,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
 
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
     private const int BlankSlots = 5;
+
+    /// <summary>
+    /// The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
+    /// (HeroModel.skillDatas), and the fever gauge's bars, one a bar mode (BattleFeverTime); arrays of plain objects or
+    /// widgets among them get their slots at any depth.
+    /// </summary>
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 } };
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
@@ -348,10 +356,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    bool blanks = depth < 2 && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
+                    bool blanks = (depth < 2 || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros.
                     bool values = fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle");
-                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? BlankSlots : 0);
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
                         array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
@@ -385,10 +393,51 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
     }
 
-    /// <summary>Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools.</summary>
+    /// <summary>
+    /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
+    /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
+    /// and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle and close it (the blank clips'
+    /// only events: with none, no blow would land).
+    /// </summary>
+    private static void FillActor(Component component)
+    {
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor))
+        {
+            return;
+        }
+        component.gameObject.AddComponent<CapsuleCollider>();
+        foreach (BuffRoot.Parts part in Enum.GetValues(typeof(BuffRoot.Parts)))
+        {
+            GameObject root = new GameObject(part.ToString());
+            root.transform.parent = component.transform;
+            root.AddComponent<BuffRoot>().parts = part;
+        }
+        foreach (Weapon weapon in component.GetComponent<SetWeapons>().weapons)
+        {
+            BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();
+            reach.center = Vector3.forward * 0.5f;
+            reach.isTrigger = true;
+            reach.enabled = false;
+        }
+        AnimatorOverrideController controller = new AnimatorOverrideController();
+        foreach (string attack in new[] { "Att01", "Att02", "Att03" })
+        {
+            AnimationClip clip = new AnimationClip { length = 1f };
+            clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
+            clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
+            controller[attack] = clip;
+        }
+        component.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+    }
+
+    /// <summary>
+    /// Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools; nor
+    /// its actors: a field for one (a skill button's hero) holds the actor the battle makes, empty until then.
+    /// </summary>
     private static bool IsBlankable(Type type)
     {
-        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace);
+        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace
+            && !typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type));
     }
 
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
