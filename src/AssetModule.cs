@@ -325,10 +325,19 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
     /// each other array or list an empty one, each text asset a blank one: the fields of the game's scripts, and of
-    /// NGUI's components those that hold a widget (a toggle's active sprite, a bar's foreground, an input's label).
+    /// NGUI's components those that hold a widget (a toggle's active sprite, a bar's foreground, an input's label); an
+    /// animator gets a blank controller.
     /// </summary>
     public static void FillFields(Component component, int depth)
     {
+        Animator animator = component as Animator;
+        if (animator != null && animator.runtimeAnimatorController == null)
+        {
+            // A blank animator has a blank controller, whose one clip is blank (the code waits for its first clip).
+            AnimatorOverrideController controller = new AnimatorOverrideController();
+            controller["Blank"] = new AnimationClip();
+            animator.runtimeAnimatorController = controller;
+        }
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
             if (t.Assembly != typeof(AssetModule).Assembly && t.Assembly != typeof(UIWidget).Assembly)

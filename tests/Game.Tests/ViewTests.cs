@@ -118,6 +118,29 @@ public class ViewTests
 		return TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id);
 	}
 
+	// The mission map, and the Angel Eye map over it: the player picks a country for the cleansing and agrees to go there.
+	[Fact]
+	public void TheMissionMapAndTheAngelEyeMapBuildTheirGrids()
+	{
+		List<string> failures = new List<string>
+		{
+			OpenView("MissionCountryView", () => Gui.ChangeViewToMissionSystem()),
+			Open("AngelEyeSelectCountryWindow", () => Gui.ChangeViewToAngelEye(), () => UnityEngine.Object.FindObjectOfType<AngelEyeSelectCountryItem>() != null),
+			Open("MessageWindow", () =>
+			{
+				UnityEngine.Object.FindObjectOfType<AngelEyeSelectCountryItem>().OnToggle(true);
+				UnityEngine.Object.FindObjectOfType<AngelEyeSelectCountryWindow>().OnClick_Confirm();
+			}, () => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null),
+			// Asked to go to the chosen country's map.
+			Open("MessageWindow", () => UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick(), () => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null),
+			Open("AngelEyeMap", () => UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick(), () => MissionCountryView.Inst.AngelEyeMap.MapGrids != null),
+		};
+		failures.RemoveAll(x => x == null);
+		Assert.True(failures.Count == 0, string.Join("\n", failures));
+		Assert.Equal(TeldatiaModuleManager.dataModule.angelEyeService.GetSelectCountry(), TeldatiaModuleManager.dataModule.missionService.LastCountryData.id);
+		Assert.Equal(3, MissionCountryView.Inst.AngelEyeMap.MapGrids.OfType<AngelEyeGridItem>().Count());
+	}
+
 	[Fact]
 	public void TheWindowsOpenByTheirStaticOpen()
 	{
