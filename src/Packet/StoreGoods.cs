@@ -363,17 +363,18 @@ namespace Packet
 		}
 
 		/// <summary>
-		/// How buyCount limits a goods entry; its int limitStatus field carries one of these values.
+		/// How buyCount limits a goods entry; its int limitStatus field carries one of these values (the LIMIT_STATUS_*
+		/// constants).
 		/// </summary>
 		[ProtoBuf.ProtoContract(Name = @"LimitStatus")]
 		public enum LimitStatus
 		{
-			[ProtoBuf.ProtoEnum(Name = @"None", Value = 0)]
-			None = 0,
-			[ProtoBuf.ProtoEnum(Name = @"DailyLimit", Value = 1)]
-			DailyLimit = 1,
-			[ProtoBuf.ProtoEnum(Name = @"AccountLimit", Value = 2)]
-			AccountLimit = 2
+			[ProtoBuf.ProtoEnum(Name = @"None", Value = LIMIT_STATUS_NONE)]
+			None = LIMIT_STATUS_NONE,
+			[ProtoBuf.ProtoEnum(Name = @"DailyLimit", Value = LIMIT_STATUS_DAILY)]
+			DailyLimit = LIMIT_STATUS_DAILY,
+			[ProtoBuf.ProtoEnum(Name = @"AccountLimit", Value = LIMIT_STATUS_ACCOUNT)]
+			AccountLimit = LIMIT_STATUS_ACCOUNT
 		}
 	}
 }

@@ -97,6 +97,7 @@ public class ViewTests
 			OpenView("EquipWarehouseSystem", () => Gui.ChangeViewToEquipWarehouseSystem()),
 			OpenView("HomepageEquipSystemVer5", () => Gui.ChangeViewToHomepageEquipSystem()),
 			OpenView("StoreSystem", () => Gui.ChangeViewToStore()),
+			Open("StorePane", () => Gui.ChangeViewToStorePane(Packet.Store.StoreType.Active), () => ViewManager.Inst.CurrentView is StoreSystem && ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length > 0),
 			// The first story, as LoginView plays it; an album story, as the album's story list sets it; the battle's
 			// team, with the mission's type and data as the mission stage passes them.
 			OpenView("StorySystem", () => Gui.WatchStory(TeldatiaModuleManager.dataModule.tutorialService.FindFirstStoryId())),
