@@ -347,8 +347,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
                     bool blanks = depth < 2 && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
-                    // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros.
-                    bool values = fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle");
+                    // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
+                    // its hurt numbers' states (HurtTextManager.animNames): blank ones.
+                    bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
+                        || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? BlankSlots : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
@@ -379,7 +381,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
     /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
     /// and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle and close it (the blank clips'
-    /// only events: with none, no blow would land).
+    /// only events: with none, no blow would land); a hero's effects throw as the first kind (Solider1), which its
+    /// fever and throws go by.
     /// </summary>
     private static void FillActor(Component component)
     {
@@ -400,6 +403,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
             reach.center = Vector3.forward * 0.5f;
             reach.isTrigger = true;
             reach.enabled = false;
+        }
+        if (component is Assets.Scripts.Battle.Controller.ActorPackage.Hero)
+        {
+            component.transform.Find("EffectRoot").GetComponent<Assets.Scripts.Battle.View.Effect.EffectView>().throwType = Assets.Scripts.Battle.View.Effect.EffectView.ThrowType.Solider1;
         }
         AnimatorOverrideController controller = new AnimatorOverrideController();
         foreach (string attack in new[] { "Att01", "Att02", "Att03" })

@@ -22,17 +22,17 @@ public class BattleTests
 		Assert.True(game.LoggedIn);
 	}
 
-	/// <summary>The stage's battle button with the team, then auto on the battle view's mode button.</summary>
-	private void Fight(List<Packet.Partner> team)
+	/// <summary>The stage's battle button with the team (its three slots), then auto on the battle view's mode button.</summary>
+	private void Fight(params Packet.Partner[] team)
 	{
 		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
 		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9401);
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
 		missions.SaveBattleDetail(BattleType.None, false);
-		TeldatiaModuleManager.dataModule.teamService.team = team.ToArray();
+		TeldatiaModuleManager.dataModule.teamService.team = team;
 		TeldatiaModuleManager.dataModule.battleService.mBattleResultPacketRes = null;
-		missions.ChangeViewToBattle(mission, team.Select(x => x.id).ToList(), 0);
+		missions.ChangeViewToBattle(mission, team.Where(x => x != null).Select(x => x.id).ToList(), 0);
 		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
 		while (!OutSideData.IsAuto())
 		{
@@ -44,15 +44,15 @@ public class BattleTests
 	public void AStoryBossIsBeatenByAStrongTeamAndBeatsAWeakOne()
 	{
 		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
-		List<Packet.Partner> partners = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToList();
+		Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
 
-		Fight(partners);
+		Fight(partners[0], partners[1], partners[2]);
 		Assert.True(game.RunUntil(() => ActorManager.instance.GetBoss() != null && ActorManager.instance.GetBoss().IsDie(), 6000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 1200));
 		Assert.Equal(1, battles.mBattleResultType);
 		Assert.Equal(0, battles.mBattleResultPacketRes.errorCode);
 
-		Fight(partners.Take(1).ToList());
+		Fight(partners[0], null, null);
 		Hero hero = ActorManager.instance.GetUseHero();
 		Assert.True(game.RunUntil(() => hero.IsDie(), 6000));
 		Assert.False(ActorManager.instance.GetBoss().IsDie());
