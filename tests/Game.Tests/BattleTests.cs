@@ -26,7 +26,7 @@ public class BattleTests
 	private void Fight(params Packet.Partner[] team)
 	{
 		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
-		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9401);
+		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9701);
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
 		missions.SaveBattleDetail(BattleType.None, false);
