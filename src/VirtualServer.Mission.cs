@@ -686,7 +686,8 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The stars the player won in a country: those of each of its lists played.
+    /// The stars the player won in a country: those of each of its normal and difficult lists played, which the
+    /// star button counts (MissionService.GetStartGatherCount).
     /// </summary>
     private int CountCountryStars(CountryData data)
     {
@@ -695,7 +696,9 @@ public partial class VirtualServer : INetwork
         {
             return 0;
         }
-        return country.nodeArray.SelectMany(x => x.missionListArray).Sum(x => x.mission == null ? 0 : CountBits(x.mission.rank & 7));
+        return country.nodeArray.SelectMany(x => x.missionListArray)
+            .Where(x => FindData<MissionListData>(y => y.id == x.missionListId && (y.type == (int)MissionListData.MissionListType.Normal || y.type == (int)MissionListData.MissionListType.Difficult)) != null)
+            .Sum(x => x.mission == null ? 0 : CountBits(x.mission.rank & 7));
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ public class MissionTests
 {
 	private const long MissionId = 9401;
 	private const long MissionListId = 9301;
+	private const long ExploreMissionId = 9487;
 	private readonly GameSession game;
 	private readonly MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
 	private readonly IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
@@ -69,30 +70,35 @@ public class MissionTests
 		Assert.Equal(played + 1, Progress());
 	}
 
+	// Refusals: the stage's battle button (MissionStage) without the AP opens no team adjustment, nor does the server
+	// start the battle; a battle left (StageManager.SendLosePacket, BattleExitPacket) has no result to pay.
 	[Fact]
-	public void WithoutTheApNoBattleStartsAndAResultForNoBattlePaysNothing()
+	public void WithoutTheApNoBattleStartsAndALeftBattlePaysNothing()
 	{
 		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
-		int ap = player.AP;
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		player.AP = 4;
-		try
-		{
-			Assert.Equal(-130002, Send<BattlePacketRes>(new BattlePacket { missionId = MissionId }).battleId);
-			Assert.Equal(4, player.AP);
+		View view = ViewManager.Inst.CurrentView;
+		MissionStage stage = GameSession.Placeholder<MissionStage>();
+		stage.Show(Mission, -1);
+		stage.OnNextButtonClick();
+		EngineLoop.RunFrames(30);
+		Assert.Same(view, ViewManager.Inst.CurrentView);
+		Assert.Equal(-130002, Send<BattlePacketRes>(new BattlePacket { missionId = MissionId }).battleId);
+		Assert.Equal(4, player.AP);
 
-			battles.mBattleResultType = 1;
-			new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
-			Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
-			Assert.Equal(-130006, battles.mBattleResultPacketRes.errorCode);
-			missions.MergeBattleResultPacketResReward(battles.mBattleResultPacketRes);
-			Assert.Equal(4, player.AP);
-			Assert.Equal(money, bag.FindByItemId(Constants.ItemId.MONEY).amount);
-		}
-		finally
-		{
-			player.AP = ap;
-		}
+		player.AP = 100;
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		missions.ChangeViewToBattle(Mission, new List<long>(), 0);
+		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
+		new GameObject("StageManager").AddComponent<StageManager>().SendLosePacket();
+		battles.mBattleResultType = 1;
+		new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
+		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
+		Assert.Equal(-130006, battles.mBattleResultPacketRes.errorCode);
+		missions.MergeBattleResultPacketResReward(battles.mBattleResultPacketRes);
+		Assert.Equal(money, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 	}
 
 	private T Send<T>(object packet) where T : class
@@ -116,64 +122,91 @@ public class MissionTests
 	/// <summary>Wins a mission's battle as the team-adjust view and StageManager do, with the stars given.</summary>
 	public static BattleResultPacketRes Win(GameSession game, MissionData mission, int rank)
 	{
-		var missions = TeldatiaModuleManager.dataModule.missionService;
 		var battles = TeldatiaModuleManager.dataModule.battleService;
-		missions.ChangeViewToBattle(mission, new List<long>(), 0);
+		TeldatiaModuleManager.dataModule.missionService.ChangeViewToBattle(mission, new List<long>(), 0);
 		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
-		// StageManager reports the stars the battle's rules gave, here the test's.
-		BattleResultPacketRes res = Send<BattleResultPacketRes>(game, new BattleResultPacket { battleId = battles.battleId, rank = rank, result = 1 });
+		return Report(game, mission, rank);
+	}
+
+	/// <summary>
+	/// Ends the running battle as won with the stars given, as StageManager reports it (here the test's stars), then
+	/// as the battle report does: the reward merged, and the list's progress asked again.
+	/// </summary>
+	private static BattleResultPacketRes Report(GameSession game, MissionData mission, int rank)
+	{
+		var missions = TeldatiaModuleManager.dataModule.missionService;
+		BattleResultPacketRes res = Send<BattleResultPacketRes>(game, new BattleResultPacket { battleId = TeldatiaModuleManager.dataModule.battleService.battleId, rank = rank, result = 1 });
 		missions.MergeBattleResultPacketResReward(res);
+		bool updated = false;
+		ViewManager.Inst.StartCoroutine(missions.UpdateProgress(mission.belong, false, () => updated = true));
+		Assert.True(game.RunUntil(() => updated));
 		return res;
 	}
 
-	// A mission is swept (MissionStage's raid buttons) only once won with three stars, for a raid ticket and its AP
-	// each time; the country's stars (StarGatherButton, StarGatherWindow) pay each star reward once; a battle left
-	// (StageManager.SendLosePacket) has no result.
+	// A mission is swept from its stage (MissionStage's raid buttons, RaidPacket) only once won with three stars, for a
+	// raid ticket and its AP each time; the country's star button (StarGatherButton, on the country view) counts the
+	// explore missions' stars, and its window (StarGatherWindow) claims each reward reached once. (An explore stage
+	// shows its 3 stars in the prefab's 3 star slots, which its placeholder's 5 blank slots outnumber.)
 	[Fact]
 	public void ASweepNeedsThreeStarsAndTheStarsPayTheirRewardOnce()
 	{
+		MissionData explore = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == ExploreMissionId);
 		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
 		player.AP = 100;
 		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
+		int tickets = bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount;
 		missions.BattleMissionType = MissionType.Normal;
 		missions.BattleType = BattleType.None;
 		Win(Mission, 1);
+		MissionStage stage = HomeStage();
+		stage.OnClick_Raid_Once();
+		EngineLoop.RunFrames(30);
+		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
 		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 1 }).errorCode);
 
 		Win(Mission, 7);
-		int played = Progress();
+		Win(explore, 7);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP;
-		RaidPacketRes raid = Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 2 });
-		Assert.Equal(0, raid.errorCode);
-		Assert.Equal(2, raid.rewards.Count);
-		bag.AddPackages(raid.rewards);
+		stage = HomeStage();
+		stage.OnClick_Raid_Multiple();
+		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
+		EngineLoop.RunFrames(30);
 		Assert.Equal(money + 200, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 		Assert.Equal(ap - 10, player.AP);
-		Assert.Equal(played + 2, Progress());
 
-		long country = Mission.belong.belong.belong.id;
-		List<StarGather> list = null;
-		missions.GetStarGatherList(country, l => list = l);
-		Assert.True(game.RunUntil(() => list != null));
-		Assert.Equal(new[] { 0, 0 }, list.Select(x => x.state));
+		// A player past the tutorial's activity step sees the star button.
+		ITutorialService tutorial = TeldatiaModuleManager.dataModule.tutorialService;
+		tutorial.progress = System.Math.Max(tutorial.progress, TutorialManager.Inst.activityProgress + 1);
+		missions.LastCountryID = explore.belong.belong.belong.id;
+		StarGatherButton button = GameSession.Placeholder<StarGatherButton>();
+		button.transform.parent = ViewManager.Inst.CurrentView.transform;
+		button.StartCoroutine(button.SetButton(false));
+		Assert.True(game.RunUntil(() => button.transform.Find("progressText").GetComponent<UILabel>().text == "3/3"));
 		int diamonds = player.ECoin;
-		List<StarGather> after = null;
-		missions.GetStartGatherReward(country, 3, (reward, l) => after = l);
-		Assert.True(game.RunUntil(() => after != null));
+		button.OnButtonClick();
+		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Length == 2));
+		StarGatherWindow window = Object.FindObjectOfType<StarGatherWindow>();
+		window.OnReceiveClick(3);
+		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Single(x => x.thisIndex == 3).transform.Find("haveReceivedSeal").gameObject.activeSelf));
 		Assert.Equal(diamonds + 50, player.ECoin);
-		Assert.Equal(1, after.First(x => x.startCount == 3).state);
-		Assert.Equal(-130009, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 3 }).errorCode);
-		Assert.Equal(-130008, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = country, startCount = 99 }).errorCode);
+		window.OnReceiveClick(3);
+		window.OnReceiveClick(99);
+		EngineLoop.RunFrames(30);
+		Assert.Equal(-130009, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = missions.LastCountryID, startCount = 3 }).errorCode);
+		Assert.Equal(-130008, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = missions.LastCountryID, startCount = 99 }).errorCode);
 		Assert.Equal(diamonds + 50, player.ECoin);
+	}
 
-		missions.ChangeViewToBattle(Mission, new List<long>(), 0);
-		Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null && battles.battleId > 0));
-		new GameObject("StageManager").AddComponent<StageManager>().SendLosePacket();
-		battles.mBattleResultType = 1;
-		new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
-		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
-		Assert.Equal(-130006, battles.mBattleResultPacketRes.errorCode);
+	/// <summary>The story mission's stage, as the country view's MissionStageView shows it, here on the home page.</summary>
+	private MissionStage HomeStage()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		MissionStage stage = GameSession.Placeholder<MissionStage>();
+		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
+		stage.Show(Mission, -1);
+		return stage;
 	}
 
 	/// <summary>
@@ -203,13 +236,7 @@ public class MissionTests
 		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
 		Assert.Equal(mission.id, battles.mMissionData.id);
-		BattleResultPacketRes res = Send<BattleResultPacketRes>(new BattleResultPacket { battleId = battles.battleId, rank = 7, result = 1 });
-		Assert.Equal(0, res.errorCode);
-		// As the battle report does: the reward merged, then the list's progress asked again.
-		missions.MergeBattleResultPacketResReward(res);
-		bool updated = false;
-		ViewManager.Inst.StartCoroutine(missions.UpdateProgress(mission.belong, false, () => updated = true));
-		Assert.True(game.RunUntil(() => updated));
+		Assert.Equal(0, Report(game, mission, 7).errorCode);
 	}
 
 	/// <summary>The stage's sweep-once button: true once the reward came into the bag (a raid ticket spent).</summary>
