@@ -445,7 +445,7 @@ public class ChatroomModule : TeldatiaModule
                     {
                         //將封包裡發言的訊息放入暫存
                         AddNewMessage(_packet.message);
-                    });
+                    }, -1);
                     break;
             }
         }

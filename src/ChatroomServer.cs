@@ -103,8 +103,8 @@ public class ChatroomServer
     }
 
     /// <summary>
-    /// Keeps the message in its channel; a world message needs a chat ticket, which the client
-    /// takes on success.
+    /// Keeps the message in its channel and hands it on; a world message needs a chat ticket, which
+    /// the client takes on success.
     /// </summary>
     private IEnumerator OnChatSendMessagePacket(ChatSendMessagePacket req)
     {
@@ -129,6 +129,11 @@ public class ChatroomServer
         }
 
         AddPacket(res);
+        if (res.errorCode == 0)
+        {
+            // The channel's listeners, the speaker among them, get the new message as the chat's broadcast.
+            AddPacket(new ChatNewMessagePacketBc { message = VirtualServer.CopyOf(messages[messages.Count - 1]) });
+        }
         yield break;
     }
 

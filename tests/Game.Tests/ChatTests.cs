@@ -1,12 +1,12 @@
 using System;
-using System.Collections;
 using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 20, Chat: ChatroomModule (what ChatroomUIControl's buttons call) against ChatroomServer: a world message takes
-// a chat ticket and stays in its channel; with no ticket left it is refused, until tickets are bought (BuyLpData
-// row 999); the player search and the blacklist act on the players the server knows.
+// Job 20, Chat, through the chat window (ChatView, opened on the home page by ChatroomModule.Show) and its
+// handlers: a world message takes a chat ticket and comes back to the pane as the chat's broadcast; with no ticket
+// left the window opens its no-ticket pane and the server refuses, until tickets are bought (BuyLpData row 999);
+// the player search and the blacklist act on the players the server knows.
 [Collection("Game")]
 public class ChatTests
 {
@@ -29,42 +29,48 @@ public class ChatTests
 		get { return TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.LP_ITEM_ID).amount; }
 	}
 
-	private void Run(IEnumerator sync)
+	private ChatroomUIControl Open()
 	{
-		bool done = false;
-		TeldatiaThread.Start(Then(sync, () => done = true));
-		Assert.True(game.RunUntil(() => done));
+		if (!(ViewManager.Inst.CurrentView is HomepageView))
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+		}
+		chat.Show(ViewManager.Inst.CurrentView.gameObject);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Any(x => x.IsShow)));
+		return ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).First();
 	}
 
-	private static IEnumerator Then(IEnumerator sync, Action done)
+	private bool Shown(ChatroomUIControl window, string message)
 	{
-		yield return sync;
-		done();
+		return window.GetComponentsInChildren<ChatMessage_ListCell>(true).Any(x => x.gameObject.activeSelf && x.message.text == message);
 	}
 
-	private T Send<T>(object packet) where T : class
+	private void Say(ChatroomUIControl window, string message)
 	{
-		T res = null;
-		View.SendPacketToServer<T>(packet, r => res = r);
-		Assert.True(game.RunUntil(() => res != null));
-		return res;
+		window.chatMessageInput.value = message;
+		window.OnClick_BtnSendMessage();
 	}
 
 	[Fact]
-	public void AWorldMessageTakesATicketAndStaysInItsChannel()
+	public void AWorldMessageTakesATicketAndShowsInItsChannel()
 	{
+		ChatroomUIControl window = Open();
+		window.OnClick_BtnGlobal();
 		while (Tickets > 0)
 		{
-			Run(chat.SyncChatSendMessage(ChatChannelType.GLOBAL, 0, "hello " + Tickets));
+			int before = Tickets;
+			string message = "hello " + before;
+			Say(window, message);
+			Assert.True(game.RunUntil(() => Shown(window, message) && Tickets == before - 1));
 		}
-		Run(chat.SyncChatGetMessage(ChatChannelType.GLOBAL));
 		Assert.Contains(chat.globalChatMessage.chatMessages, x => x.message == "hello 1" && x.speaker.playerId == TeldatiaModuleManager.dataModule.playerService.playerId);
 
-		Run(chat.SyncChatSendMessage(ChatChannelType.GLOBAL, 0, "no ticket"));
-		Assert.True(chat.isShowNoTicketWindow);
-		chat.isShowNoTicketWindow = false;
-		Run(chat.SyncChatGetMessage(ChatChannelType.GLOBAL));
-		Assert.DoesNotContain(chat.globalChatMessage.chatMessages, x => x.message == "no ticket");
+		// No ticket: the window's check opens its no-ticket pane and sends nothing; the server refuses too.
+		Say(window, "no ticket");
+		game.RunUntil(() => false, 30);
+		Assert.False(Shown(window, "no ticket"));
+		Assert.Equal(-350302, game.Send<ChatSendMessagePacketRes>(new ChatSendMessagePacket { chatChannelType = ChatChannelType.GLOBAL, message = "no ticket" }).errorCode);
 
 		int coins = TeldatiaModuleManager.dataModule.playerService.ECoin;
 		bool bought = false;
@@ -72,26 +78,36 @@ public class ChatTests
 		Assert.True(game.RunUntil(() => bought));
 		Assert.Equal(5, Tickets);
 		Assert.Equal(coins - 50, TeldatiaModuleManager.dataModule.playerService.ECoin);
-		Run(chat.SyncChatSendMessage(ChatChannelType.GLOBAL, 0, "bought"));
-		Assert.Equal(4, Tickets);
+		Say(window, "bought");
+		Assert.True(game.RunUntil(() => Shown(window, "bought") && Tickets == 4));
 	}
 
 	[Fact]
 	public void TheSearchAndTheBlacklistActOnKnownPlayers()
 	{
-		Server.friendPlayers.Add(new Friend { id = 7301, name = "Chatty" });
-		Server.friendPlayers.Add(new Friend { id = 7302, name = "Quiet" });
-		Run(chat.SyncChatSearchPlayer("Chat"));
-		Assert.Equal(new[] { 7301 }, chat.chatMemberSearchByKeyWord.Select(x => x.playerId));
+		Server.friendPlayers.Add(new Friend { id = 7311, name = "Chatty", partnerId = 2102000044 });
+		Server.friendPlayers.Add(new Friend { id = 7312, name = "Quiet", partnerId = 2102000044 });
+		ChatroomUIControl window = Open();
+		window.OnClick_BtnSearch();
+		window.searchPlayerInput.value = "Chat";
+		window.OnClick_BtnSearchPlayerEnter();
+		Func<ChatSearchPlayersList_ListCell[]> rows = () => window.searchPlayersListGrid.GetComponentsInChildren<ChatSearchPlayersList_ListCell>(true).Where(x => x.gameObject.activeSelf && x.chatMember != null).ToArray();
+		Assert.True(game.RunUntil(() => rows().Length == 1));
+		Assert.Equal(7311, rows()[0].chatMember.playerId);
 
-		chat.blackPlayer = chat.chatMemberSearchByKeyWord[0];
-		Run(chat.SyncChatAddBlacklist(7301));
-		Assert.Equal(-350903, Send<ChatAddBlacklistPacketRes>(new ChatAddBlacklistPacket { playerId = 7399 }).errorCode);
-		Run(chat.SyncChatGetBlacklist());
-		Assert.Equal(new[] { 7301 }, chat.chatBlacklist.Select(x => x.playerId));
+		// The player's card from the search row, its blacklist button and the confirmation.
+		window.OnClick_BtnShowPlayerInfoSearch(rows()[0]);
+		window.playerInfoWindow.GetComponent<HeroInfoUIControl>().OnClick_BtnAddBlack();
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null));
+		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => chat.chatBlacklist.Any(x => x.playerId == 7311)));
+		Assert.Equal(-350903, game.Send<ChatAddBlacklistPacketRes>(new ChatAddBlacklistPacket { playerId = 7319 }).errorCode);
 
-		Run(chat.SyncChatRemoveBlacklist(7301));
-		Assert.Empty(chat.chatBlacklist);
-		Assert.Equal(-351101, Send<ChatRemoveBlacklistPacketRes>(new ChatRemoveBlacklistPacket { playerId = 7301 }).errorCode);
+		// The settings tab lists the blacklist; its row's button takes the player off it.
+		window.OnClick_BtnSetting();
+		Assert.True(game.RunUntil(() => rows().Length == 1 && rows()[0].chatMember.playerId == 7311));
+		rows()[0].OnClick_BtnRemoveBlack();
+		Assert.True(game.RunUntil(() => chat.chatBlacklist.Count == 0 && rows().Length == 0));
+		Assert.Equal(-351101, game.Send<ChatRemoveBlacklistPacketRes>(new ChatRemoveBlacklistPacket { playerId = 7311 }).errorCode);
 	}
 }

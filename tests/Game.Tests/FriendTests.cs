@@ -87,88 +87,10 @@ public class FriendTests
 		Assert.Equal(-460102, Send<CommunityBindingAccountPacketRes>(cb => TeldatiaModuleManager.dataModule.friendService.RegisterFacebook(cb)).errorCode);
 	}
 
-	// Job 19: find a player and invite him, accept another's invitation, send and take gifts, delete the friend.
-	// Other players are the server's public lists, as the invite codes above.
-	private int[] FriendIds()
-	{
-		return Send<FriendGetListPacketRes>(cb => View.SendPacketToServer(new FriendGetListPacket(), cb)).friends.Select(x => x.id).ToArray();
-	}
-
-	private int Confirm(int id, int type)
-	{
-		return Send<ConfirmInvitePacketRes>(cb => View.SendPacketToServer(new ConfirmInvitePacket { id = id, type = type }, cb)).errorCode;
-	}
-
-	private int Delete(int id)
-	{
-		return Send<DeleteFriendPacketRes>(cb => View.SendPacketToServer(new DeleteFriendPacket { id = id }, cb)).errorCode;
-	}
-
-	private int SendGift(int id)
-	{
-		return Send<SendGiftToFriendPacketRes>(cb => View.SendPacketToServer(new SendGiftToFriendPacket { id = id }, cb)).errorCode;
-	}
-
-	[Fact]
-	public void APlayerIsFoundInvitedBefriendedGiftedAndDeleted()
-	{
-		Server.friendPlayers.Add(new Friend { id = 7001, name = "Searchable" });
-		Server.friendInvitations.Add(new Friend { id = 7002, name = "Inviter" });
-		SearchFriendPacketRes found = Send<SearchFriendPacketRes>(cb => View.SendPacketToServer(new SearchFriendPacket { keyword = "Searcha", type = 0 }, cb));
-		Assert.Equal(new[] { 7001 }, found.friendList.Select(x => x.id));
-		Assert.Equal(0, Send<InviteFriendPacketRes>(cb => View.SendPacketToServer(new InviteFriendPacket { id = 7001 }, cb)).errorCode);
-		Assert.Equal(-5, Send<InviteFriendPacketRes>(cb => View.SendPacketToServer(new InviteFriendPacket { id = 7001 }, cb)).errorCode);
-
-		Assert.Equal(0, Confirm(7002, 1));
-		Assert.Contains(7002, FriendIds());
-		Assert.Equal(-2, Confirm(7002, 1));
-		Assert.Equal(0, SendGift(7002));
-		Assert.Equal(-3, SendGift(7002));
-		Server.ReceiveGiftFromFriend(7002);
-		Assert.Contains(7002, Send<FriendGetListPacketRes>(cb => View.SendPacketToServer(new FriendGetListPacket(), cb)).giftList);
-		Assert.Equal(0, Send<ReceiveFriendGiftPacketRes>(cb => View.SendPacketToServer(new ReceiveFriendGiftPacket { id = 7002 }, cb)).errorCode);
-		Assert.Equal(-1, Send<ReceiveFriendGiftPacketRes>(cb => View.SendPacketToServer(new ReceiveFriendGiftPacket { id = 7002 }, cb)).errorCode);
-
-		Assert.Equal(0, Delete(7002));
-		Assert.DoesNotContain(7002, FriendIds());
-		Assert.Equal(-2, Delete(7002));
-		Assert.Equal(-2, SendGift(7002));
-	}
-
-	// A full list refuses accepting and inviting but not rejecting; sending to all skips who got a gift today.
-	[Fact]
-	public void AFullListTakesNoFriendAndSendingToAllSkipsTodaysGifts()
-	{
-		int limit = TeldatiaModuleManager.dataModule.playerService.FriendsLimit;
-		int id = 7100;
-		while (FriendIds().Length < limit)
-		{
-			Server.friendInvitations.Add(new Friend { id = ++id, name = "F" + id });
-			Assert.Equal(0, Confirm(id, 1));
-		}
-		Assert.Equal(0, SendGift(id));
-		FriendSendAllGiftPacketRes all = Send<FriendSendAllGiftPacketRes>(cb => View.SendPacketToServer(new FriendSendAllGiftPacket(), cb));
-		Assert.DoesNotContain((long)id, all.sendIds);
-		Assert.Equal(limit - 1, all.sendIds.Count);
-
-		Server.friendInvitations.Add(new Friend { id = 7099, name = "Late" });
-		Server.friendPlayers.Add(new Friend { id = 7098, name = "Other" });
-		Assert.Equal(-4, Confirm(7099, 1));
-		Assert.Equal(-3, Send<InviteFriendPacketRes>(cb => View.SendPacketToServer(new InviteFriendPacket { id = 7098 }, cb)).errorCode);
-		Assert.Equal(limit, FriendIds().Length);
-		Assert.Equal(0, Confirm(7099, 0));
-		Assert.Equal(-2, Confirm(7099, 1));
-
-		foreach (int friend in FriendIds().Where(x => x > 7100))
-		{
-			Assert.Equal(0, Delete(friend));
-		}
-	}
-
-	// Job 19 through the friend screen (FriendSystemUI, opened as the home page opens it): another player's
-	// invitation and gift and the answer to this player's invite come as the broadcasts FriendService listens to;
-	// accepting, inviting, sending and taking a gift act on the friends the server keeps, which the list shows;
-	// a player's card is answered.
+	// Job 19 through the friend screen (FriendSystemUI, opened as the home page opens it): a player found by the
+	// search pane is invited and, answering, becomes a friend; another player's invitation and gift come as the
+	// broadcasts FriendService listens to; accepting, sending and taking a gift and deleting act on the friends the
+	// server keeps, which the list shows; a player's card is answered.
 	private T Open<T>() where T : UnityEngine.MonoBehaviour
 	{
 		if (!(ViewManager.Inst.CurrentView is FriendSystemUIControl))
@@ -179,45 +101,132 @@ public class FriendTests
 		return ViewManager.Inst.CurrentView.GetComponentInChildren<T>(true);
 	}
 
+	private static IFriendService Friends
+	{
+		get { return TeldatiaModuleManager.dataModule.friendService; }
+	}
+
+	private static IPlayerService Player
+	{
+		get { return TeldatiaModuleManager.dataModule.playerService; }
+	}
+
+	/// <summary>Another player's invitation, accepted on the invitation pane.</summary>
+	private void Befriend(int id)
+	{
+		Server.ReceiveFriendInvitation(new Friend { id = id, name = "F" + id, partnerId = 2102000044 });
+		Assert.True(game.RunUntil(() => Friends.InviteMeFriends.Any(x => x.id == id)));
+		Open<FriendInvitationController>().SendConfirmInvitePacket(id, true);
+		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(id) != null));
+	}
+
+	/// <summary>The friends another test made leave (the server's deletion broadcast), so the list starts empty.</summary>
+	private void StartWithNoFriends()
+	{
+		foreach (Friend friend in game.Send<FriendGetListPacketRes>(new FriendGetListPacket()).friends)
+		{
+			Server.DeletedByFriend(friend.id);
+		}
+		Assert.True(game.RunUntil(() => Friends.Friends.Count == 0));
+	}
+
 	[Fact]
 	public void TheFriendScreenListsTheFriendsTheServerKeeps()
 	{
-		IFriendService friendService = TeldatiaModuleManager.dataModule.friendService;
-		Server.ReceiveFriendInvitation(new Friend { id = 7201, name = "Asker", partnerId = -1 });
-		Assert.True(game.RunUntil(() => friendService.InviteMeFriends.Any(x => x.id == 7201)));
-		Open<FriendInvitationController>().SendConfirmInvitePacket(7201, true);
-		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7201) != null));
-		Assert.DoesNotContain(friendService.InviteMeFriends, x => x.id == 7201);
+		StartWithNoFriends();
+		Befriend(7201);
+		Assert.DoesNotContain(Friends.InviteMeFriends, x => x.id == 7201);
 
-		Server.friendPlayers.Add(new Friend { id = 7202, name = "Asked" });
-		Open<SearchFriendController>().SendInviteFriendPacket(new Friend { id = 7202, name = "Asked" });
-		Assert.True(game.RunUntil(() => friendService.CheckIsThisFriendInviting(7202)));
+		Server.friendPlayers.Add(new Friend { id = 7202, name = "Asked", partnerId = 2102000044 });
+		SearchFriendController search = Open<SearchFriendController>();
+		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnSearchFriendClick();
+		search.GetComponentsInChildren<UIInput>(true).First(x => x.name == "inputArea").value = "Aske";
+		GameSession.Tap(search, "keyWordSearchButton");
+		Assert.True(game.RunUntil(() => search.GetComponentsInChildren<SingleSendFriendInvitationUIControl>(true).Any(x => x.FRIEND.id == 7202)));
+		GameSession.Tap(search.GetComponentsInChildren<SingleSendFriendInvitationUIControl>(true).First(x => x.FRIEND.id == 7202), "sendInvitationButton");
+		Assert.True(game.RunUntil(() => Friends.CheckIsThisFriendInviting(7202)));
 		Assert.True(Server.AnswerFriendInvite(7202, true));
-		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7202) != null));
-		Assert.Contains(7202, FriendIds());
+		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(7202) != null));
 		FriendListController list = Open<FriendListController>();
 		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFriendListClick();
 		Assert.Equal(new[] { 7201, 7202 }, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX).OrderBy(x => x));
 
-		int sent = TeldatiaModuleManager.dataModule.playerService.SendGiftCount;
+		int sent = Player.SendGiftCount;
 		list.SendGiftToFriendPacket(7201);
-		Assert.True(game.RunUntil(() => friendService.GetMyFriendDataByIDX(7201).isSend == 1));
-		Assert.Equal(sent + 1, TeldatiaModuleManager.dataModule.playerService.SendGiftCount);
+		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(7201).isSend == 1));
+		Assert.Equal(sent + 1, Player.SendGiftCount);
 
-		int points = TeldatiaModuleManager.dataModule.playerService.FriendPoint;
+		int points = Player.FriendPoint;
 		Server.ReceiveGiftFromFriend(7201);
-		Assert.True(game.RunUntil(() => friendService.GiftFriendIDXs.Contains(7201)));
+		Assert.True(game.RunUntil(() => Friends.GiftFriendIDXs.Contains(7201)));
 		Open<ReceiveFriendGiftController>().SendReceiveFriendGiftPacket(7201);
-		Assert.True(game.RunUntil(() => !friendService.GiftFriendIDXs.Contains(7201)));
-		Assert.Equal(points + 10, TeldatiaModuleManager.dataModule.playerService.FriendPoint);
+		Assert.True(game.RunUntil(() => !Friends.GiftFriendIDXs.Contains(7201)));
+		Assert.Equal(points + 10, Player.FriendPoint);
 
-		GetPlayerTeamInfoPacketRes card = Send<GetPlayerTeamInfoPacketRes>(cb => View.SendPacketToServer(new GetPlayerTeamInfoPacket { playerId = 7202 }, cb));
+		GetPlayerTeamInfoPacketRes card = game.Send<GetPlayerTeamInfoPacketRes>(new GetPlayerTeamInfoPacket { playerId = 7202 });
 		Assert.Equal("Asked", card.playerInfo.name);
 		Assert.Equal(2, card.playerInfo.status);
 
-		Server.DeletedByFriend(7202);
+		// Deleted from the list (the day's deletes counted against the limit the login gives), and by the other.
+		int deleted = Player.DeleteFriendCount;
+		list.SendDeleteFriendPacket(7202);
+		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(7202) == null));
+		Assert.Equal(deleted + 1, Player.DeleteFriendCount);
+		Assert.DoesNotContain(7202, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX));
 		Server.DeletedByFriend(7201);
-		Assert.True(game.RunUntil(() => friendService.Friends.Count == 0));
-		Assert.Equal(-2, Delete(7201));
+		Assert.True(game.RunUntil(() => Friends.Friends.Count == 0));
+	}
+
+	// The screen's refusals: a second gift to a friend the same day (the server's), a delete past the day's limit,
+	// accepting or inviting with a full list; sending to all skips who got a gift today.
+	[Fact]
+	public void TheFriendScreenRefusesWhatTheRulesForbid()
+	{
+		StartWithNoFriends();
+		FriendListController list = Open<FriendListController>();
+		int id = 7100;
+		while (Friends.Friends.Count < Player.FriendsLimit)
+		{
+			Befriend(++id);
+		}
+		list.SendGiftToFriendPacket(id);
+		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(id).isSend == 1));
+		int sent = Player.SendGiftCount;
+		list.SendGiftToFriendPacket(id);
+		game.RunUntil(() => false, 30);
+		Assert.Equal(sent, Player.SendGiftCount);
+
+		GameSession.Tap(list, "sendAllFriendGiftButton");
+		Assert.True(game.RunUntil(() => Friends.Friends.All(x => x.isSend == 1)));
+		Assert.Equal(sent + Player.FriendsLimit - 1, Player.SendGiftCount);
+
+		Server.ReceiveFriendInvitation(new Friend { id = 7099, name = "Late", partnerId = 2102000044 });
+		Assert.True(game.RunUntil(() => Friends.InviteMeFriends.Any(x => x.id == 7099)));
+		Open<FriendInvitationController>().SendConfirmInvitePacket(7099, true);
+		game.RunUntil(() => false, 30);
+		Assert.Null(Friends.GetMyFriendDataByIDX(7099));
+		Assert.Contains(Friends.InviteMeFriends, x => x.id == 7099);
+		Server.friendPlayers.Add(new Friend { id = 7098, name = "Other", partnerId = 2102000044 });
+		Open<SearchFriendController>().SendInviteFriendPacket(new Friend { id = 7098, name = "Other" });
+		game.RunUntil(() => false, 30);
+		Assert.False(Friends.CheckIsThisFriendInviting(7098));
+
+		int deleted = Player.DeleteFriendCount;
+		Player.DeleteFriendCount = Friends.deleteLimit;
+		try
+		{
+			list.SendDeleteFriendPacket(id);
+			game.RunUntil(() => false, 30);
+			Assert.NotNull(Friends.GetMyFriendDataByIDX(id));
+		}
+		finally
+		{
+			Player.DeleteFriendCount = deleted;
+		}
+		foreach (int friend in Friends.Friends.Select(x => x.id).ToList())
+		{
+			Server.DeletedByFriend(friend);
+		}
+		Assert.True(game.RunUntil(() => Friends.Friends.Count == 0));
 	}
 }
