@@ -230,14 +230,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
     }
 
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
-    private GameObject placeholderRoot;
+    private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class (and the fields holding a row prefab), each with the scripts its root carries.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
 
-    /// <summary>The scripts PrefabScripts gives for a prefab id (or for the field that holds a row prefab), else null.</summary>
+    /// <summary>The scripts PrefabScripts gives for a prefab id (or for a Script.field), else null.</summary>
     private static string[] PrefabScripts(string assetId)
     {
         if (prefabScripts == null)
@@ -285,7 +285,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
             placeholderRoot = Placeholder.Create("Placeholders");
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
-            Placeholder.fill = x => FillFields(x, 0);
+            Placeholder.fill = x => { FillFields(x, 0); FillActor(x); };
+            // Past the lists' slots: its lists and arrays are kept.
+            Placeholder.fillOnWake = x => FillFields(x, 2);
         }
         GameObject go = new GameObject(assetId);
         go.transform.parent = placeholderRoot.transform;
@@ -301,6 +303,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
         foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
         {
             FillFields(script, 0);
+            FillActor(script);
         }
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder ({1} objects)", assetId, go.GetComponentsInChildren<Transform>(true).Length));
         return go;
@@ -309,18 +312,26 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>How many blank slots a serialized array of objects holds: the code indexes the slots its prefab has.</summary>
     private const int BlankSlots = 5;
 
-    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep).</summary>
+    /// <summary>
+    /// The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
+    /// (HeroModel.skillDatas), and the fever gauge's bars, one a bar mode (BattleFeverTime); arrays of plain objects or
+    /// widgets among them get their slots at any depth.
+    /// </summary>
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 } };
+
+    /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
 
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
-    /// each other array or list an empty one, each text asset a blank one.
+    /// each other array or list an empty one, each text asset a blank one: the fields of the game's scripts, and of
+    /// NGUI's components those that hold a widget (a toggle's active sprite, a bar's foreground, an input's label).
     /// </summary>
     public static void FillFields(Component component, int depth)
     {
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
-            if (t.Assembly != typeof(AssetModule).Assembly)
+            if (t.Assembly != typeof(AssetModule).Assembly && t.Assembly != typeof(UIWidget).Assembly)
             {
                 continue;
             }
@@ -330,7 +341,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
                 bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
                 {
                     continue;
                 }
@@ -345,10 +356,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    bool blanks = depth < 2 && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
+                    bool blanks = (depth < 2 || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros.
                     bool values = fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle");
-                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? BlankSlots : 0);
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
                         array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
@@ -366,22 +377,71 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     // script itself: an effect's hit effect is another one).
                     field.SetValue(component, component.GetComponentsInParent(fieldType, true).First(x => x != component));
                 }
-                else if (depth < BlankDepth && IsBlankable(fieldType) && !fieldType.IsInstanceOfType(component))
+                else if (IsBlankable(fieldType) && !fieldType.IsInstanceOfType(component))
                 {
-                    field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth));
+                    if (depth < BlankDepth)
+                    {
+                        field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth, PrefabScripts(component.GetType().Name + "." + field.Name)));
+                    }
+                    else
+                    {
+                        // Deeper than the blanks go: filled as the component wakes, where its own code first needs them.
+                        Placeholder.FillOnWake(component);
+                    }
                 }
             }
         }
     }
 
-    /// <summary>Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools.</summary>
+    /// <summary>
+    /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
+    /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
+    /// and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle and close it (the blank clips'
+    /// only events: with none, no blow would land).
+    /// </summary>
+    private static void FillActor(Component component)
+    {
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor))
+        {
+            return;
+        }
+        component.gameObject.AddComponent<CapsuleCollider>();
+        foreach (BuffRoot.Parts part in Enum.GetValues(typeof(BuffRoot.Parts)))
+        {
+            GameObject root = new GameObject(part.ToString());
+            root.transform.parent = component.transform;
+            root.AddComponent<BuffRoot>().parts = part;
+        }
+        foreach (Weapon weapon in component.GetComponent<SetWeapons>().weapons)
+        {
+            BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();
+            reach.center = Vector3.forward * 0.5f;
+            reach.isTrigger = true;
+            reach.enabled = false;
+        }
+        AnimatorOverrideController controller = new AnimatorOverrideController();
+        foreach (string attack in new[] { "Att01", "Att02", "Att03" })
+        {
+            AnimationClip clip = new AnimationClip { length = 1f };
+            clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
+            clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
+            controller[attack] = clip;
+        }
+        component.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+    }
+
+    /// <summary>
+    /// Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools; nor
+    /// its actors: a field for one (a skill button's hero) holds the actor the battle makes, empty until then.
+    /// </summary>
     private static bool IsBlankable(Type type)
     {
-        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace);
+        return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace
+            && !typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type));
     }
 
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
-    private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth)
+    private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth, string[] scripts = null)
     {
         GameObject child = new GameObject(name);
         child.SetActive(false);
@@ -391,14 +451,20 @@ public class AssetModule : TeldatiaModule, IAssetModule
         {
             blank = child.transform;
         }
-        else if (type == typeof(GameObject) && PrefabScripts(name) != null)
+        else if (scripts != null)
         {
-            // A row prefab that a list clones carries its row script, and stays hidden as the list's template.
-            foreach (Type script in ScriptTypes(PrefabScripts(name)))
+            // A prefab that the code clones (a list's row, a map's grid) carries the scripts it gets from it, and stays
+            // unawakened among the placeholders; a pane carries the script its view's field takes, hidden till shown.
+            if (type == typeof(GameObject))
+            {
+                child.transform.parent = placeholderRoot.transform;
+                child.SetActive(true);
+            }
+            foreach (Type script in ScriptTypes(scripts))
             {
                 FillFields(child.AddComponent(script), depth + 1);
             }
-            return blank;
+            return type == typeof(GameObject) ? blank : child.GetComponent(type);
         }
         else if (type != typeof(GameObject))
         {
