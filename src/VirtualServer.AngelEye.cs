@@ -335,7 +335,11 @@ public partial class VirtualServer : INetwork
         AddPacket(resPacket);
     }
 
-    private AngelEyeStartPacketRes StartAngelEyeGrid(AngelEyeStartPacket packet)
+    /// <summary>
+    /// A one-touch start sends every idle partner, as many as the free tiles, and pairs the replies by
+    /// position: the VIP level's number of cleansing partners binds a single start only.
+    /// </summary>
+    private AngelEyeStartPacketRes StartAngelEyeGrid(AngelEyeStartPacket packet, bool oneTouch = false)
     {
         LoadAngelEye();
         AngelEyeStartPacketRes resPacket = new AngelEyeStartPacketRes();
@@ -360,7 +364,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = ANGEL_EYE_ERROR_PARTNER_BUSY;
         }
-        else if (cleansing >= dataModule.playerService.vipData.angelEyePurifyPartnerAmount)
+        else if (!oneTouch && cleansing >= dataModule.playerService.vipData.angelEyePurifyPartnerAmount)
         {
             resPacket.errorCode = ANGEL_EYE_ERROR_PARTNER_LIMIT;
         }
@@ -537,9 +541,15 @@ public partial class VirtualServer : INetwork
     private IEnumerator OnAngelEyeOneTouchStartPacket(AngelEyeOneTouchStartPacket packet)
     {
         AngelEyeOneTouchStartPacketRes resPacket = new AngelEyeOneTouchStartPacketRes();
+        // All or none: the purify items for every tile first.
+        if (GetItemAmount(ItemId.PURIFY) < GetAngelEyeStartCost() * packet.packets.Count)
+        {
+            resPacket.errorCode = ANGEL_EYE_ERROR_COST_NOT_ENOUGH;
+            packet.packets.Clear();
+        }
         foreach (AngelEyeStartPacket start in packet.packets)
         {
-            AngelEyeStartPacketRes res = StartAngelEyeGrid(start);
+            AngelEyeStartPacketRes res = StartAngelEyeGrid(start, true);
             if (res.errorCode < 0)
             {
                 resPacket.errorCode = res.errorCode;

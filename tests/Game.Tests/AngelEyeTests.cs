@@ -3,13 +3,14 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 26, Angel Eye: choosing a country (AngelEyeSelectCountryWindow through AngelEyeService.SelectCountry) and
-// sending a partner to cleanse a tile (AngelEyeService.StartCleansing, as the grid item does) against
-// VirtualServer.AngelEye: the tile is cleansed on a timer and the purify items are paid; a busy tile is refused. A
-// cleansing whose time is up reveals its tile; a monster tile's boss is fought (GetBossHP, StartBossBattle,
-// BossBattleFinish as the boss battle reports it) and clears its tile; the map's one-touch receive window
-// (AngelEyeConfirmOneTouchReceiveWindow) finishes the cleansings whose time is up.
-// The boss battle view leaves the game scene, so these run in the battle tests' game.
+// Job 26, Angel Eye: GUIModule.ChangeViewToAngelEye opens MissionCountryView, whose Angel Eye button asks for a
+// country (AngelEyeSelectCountryWindow) and then for the switch to it, and opens its map (AngelEyeMap). A tile's tap
+// opens the partner window, where a partner starts its cleansing for the purify item (a busy tile is refused and costs
+// nothing) and the one-touch button sends idle partners to every other free tile; once their time is up, the tile's
+// finish and the map's one-touch receive window (AngelEyeConfirmOneTouchReceiveWindow) reveal the tiles, against
+// VirtualServer.AngelEye. A monster tile's boss is fought (GetBossHP, StartBossBattle, BossBattleFinish as the boss
+// battle reports it) and clears its tile. The boss battle view leaves the game scene, so this runs in the battle
+// tests' game.
 [Collection("Battle")]
 public class AngelEyeTests
 {
@@ -32,6 +33,12 @@ public class AngelEyeTests
 		return pack == null ? 0 : pack.amount;
 	}
 
+	private static int Type(int index)
+	{
+		AngelEyeGrid grid = Service.GetAngelEyeGrid(index);
+		return grid == null ? -1 : grid.type;
+	}
+
 	private void Run(IEnumerator routine)
 	{
 		bool done = false;
@@ -45,69 +52,74 @@ public class AngelEyeTests
 		done();
 	}
 
-	[Fact]
-	public void ChoosingACountryAndCleansingATilePaysThePurifyItems()
+	/// <summary>A window the view opened, once it is there.</summary>
+	private T Window<T>() where T : UnityEngine.Component
 	{
-		CountryData[] open = Service.GetOpenCountryrList().ToArray();
-		Assert.True(open.Length >= 2);
-		// The server keeps its map between runs; choosing another country first gives a map all under fog.
-		Run(Service.SelectCountry(open[0].id));
-		Run(Service.SelectCountry(open[1].id));
-		Assert.True(Service.GetResponse());
-		Assert.Equal(open[1].id, Service.GetSelectCountry());
-
-		Partner partner = TeldatiaModuleManager.dataModule.partnerService.partners.First();
-		int before = Purify();
-		Run(Service.StartCleansing(0, partner.id));
-		Assert.True(Service.GetResponse());
-		Assert.Equal(before - Constants.AngelEyeConst.START_CLEANSING_COST_AMOUNT, Purify());
-		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Cleansing, Service.GetAngelEyeGrid(0).type);
-		Assert.True(Service.GetCleansingPartnerStatus(partner.id));
-
-		// The same tile again is busy and costs nothing.
-		Run(Service.StartCleansing(0, TeldatiaModuleManager.dataModule.partnerService.partners.Last().id));
-		Assert.False(Service.GetResponse());
-		Assert.Equal(before - Constants.AngelEyeConst.START_CLEANSING_COST_AMOUNT, Purify());
+		T window = null;
+		Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null && window.gameObject.activeInHierarchy));
+		return window;
 	}
 
 	[Fact]
-	public void ACleansedTileRevealsAMonsterWhoseBossIsBeaten()
+	public void ACountryIsChosenItsTilesCleansedFromItsMapAndAMonstersBossBeaten()
 	{
 		CountryData[] open = Service.GetOpenCountryrList().ToArray();
-		Run(Service.SelectCountry(open[0].id));
-		Run(Service.SelectCountry(open[1].id));
+		TeldatiaModuleManager.guiModule.ChangeViewToAngelEye();
+		AngelEyeSelectCountryWindow countries = Window<AngelEyeSelectCountryWindow>();
+		AngelEyeSelectCountryItem[] items = null;
+		Assert.True(game.RunUntil(() => (items = countries.GetComponentsInChildren<AngelEyeSelectCountryItem>()).Length == open.Length));
+		items[1].OnToggle(true);
+		countries.OnClick_Confirm();
+		// The choice is asked once more, and then the switch to its country.
+		Window<MessageWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => Service.GetSelectCountry() == open[1].id));
+		Window<MessageWindow>().OnConfirmClick();
+		AngelEyeMap map = MissionCountryView.Inst.AngelEyeMap;
+		Assert.True(game.RunUntil(() => map.gameObject.activeSelf && map.MapGrids != null && map.MapGrids.Count(x => x != null) == 5));
+		AngelEyeGridItem[] tiles = map.MapGrids.Cast<AngelEyeGridItem>().ToArray();
+
+		// A tile's cleansing by the partner chosen in its window, for the purify items.
+		int before = Purify();
+		tiles[0].OnClick_Grid();
+		AngelEyeSelectCleansingPartnerWindow partners = Window<AngelEyeSelectCleansingPartnerWindow>();
+		AngelEyeSelectCleansingPartnerItem partner = null;
+		Assert.True(game.RunUntil(() => (partner = partners.GetComponentsInChildren<AngelEyeSelectCleansingPartnerItem>().FirstOrDefault()) != null));
+		partner.OnToggle(true);
+		Assert.True(game.RunUntil(() => Type(0) == (int)AngelEyeService.AngelEyeGridType.Cleansing));
+		int cost = Constants.AngelEyeConst.START_CLEANSING_COST_AMOUNT;
+		Assert.Equal(before - cost, Purify());
+		long cleanser = Service.GetAngelEyeGrid(0).id;
+		Assert.True(Service.GetCleansingPartnerStatus(cleanser));
+		// The same tile again (which its grid item no longer offers) is busy and costs nothing.
+		Run(Service.StartCleansing(0, TeldatiaModuleManager.dataModule.partnerService.partners.Last().id));
+		Assert.False(Service.GetResponse());
+		Assert.Equal(before - cost, Purify());
+
 		// What a tile hides is drawn at random; a fixed seed makes the draws the same every run.
 		UnityEngine.Random.InitState(26);
-		Partner[] cleansers = TeldatiaModuleManager.dataModule.partnerService.partners.Take(2).ToArray();
+		// Another tile's window: its one-touch button sends idle partners to every free tile.
+		tiles[1].OnClick_Grid();
+		partners = Window<AngelEyeSelectCleansingPartnerWindow>();
+		partners.OnClick_OneTouchCleansing();
+		Assert.True(game.RunUntil(() => Enumerable.Range(0, 5).All(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Cleansing)));
+		Assert.Equal(before - 5 * cost, Purify());
+
+		// Their time up: the first tile by its finish, the others by the map's one-touch receive window.
 		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) + 1;
-		// Two tiles at a time (the VIP level's partners): the first tile is finished as its grid item does, the others by
-		// the map's one-touch receive window, which finishes every cleansing whose time is up in one request.
-		for (int first = 0; first < 4; first += 2)
+		game.Later(minutes, () =>
 		{
-			int[] tiles = { first, first + 1 };
-			for (int i = 0; i < tiles.Length; i++)
-			{
-				Run(Service.StartCleansing(tiles[i], cleansers[i].id));
-				Assert.True(Service.GetResponse());
-			}
-			game.Later(minutes, () =>
-			{
-				if (first == 0)
-				{
-					Run(Service.CleansingFinish(0, () => { }));
-					Assert.True(Service.GetResponse());
-				}
-				AngelEyeConfirmOneTouchReceiveWindow.OpenByResources();
-				AngelEyeConfirmOneTouchReceiveWindow window = null;
-				Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<AngelEyeConfirmOneTouchReceiveWindow>()) != null));
-				Assert.Equal(first == 0 ? "1" : "2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
-				window.OnClick_ConfirmButton();
-				Assert.True(game.RunUntil(() => tiles.All(x => Service.GetAngelEyeGrid(x).type != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
-			});
-		}
-		int monster = Enumerable.Range(0, 4).FirstOrDefault(x => Service.GetAngelEyeGrid(x).type == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
+			tiles[0].OnClick_CleansingFinish();
+			Assert.True(game.RunUntil(() => Type(0) != (int)AngelEyeService.AngelEyeGridType.Cleansing));
+			map.OnClick_OneTouchReceive();
+			AngelEyeConfirmOneTouchReceiveWindow window = Window<AngelEyeConfirmOneTouchReceiveWindow>();
+			Assert.Equal("4", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
+			window.OnClick_ConfirmButton();
+			Assert.True(game.RunUntil(() => Enumerable.Range(0, 5).All(x => Type(x) != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
+		});
+		int monster = Enumerable.Range(0, 5).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
 		Assert.True(monster >= 0);
 
+		// The monster tile's boss: its HP, which the tile's tap asks for, and its battle, as the boss battle sends it.
 		long hp = -1;
 		Run(Service.GetBossHP(monster, x => hp = x));
 		Assert.Equal(5000, hp);
@@ -120,7 +132,7 @@ public class AngelEyeTests
 		AngelEyeBossBattleResultPacketRes result = null;
 		Run(Service.BossBattleFinish(0, x => result = x));
 		Assert.Equal(money + 100, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount);
-		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Service.GetAngelEyeGrid(monster).type);
+		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Type(monster));
 
 		// The beaten boss's tile has no boss left to fight.
 		Run(Service.GetBossHP(monster, x => hp = x));
