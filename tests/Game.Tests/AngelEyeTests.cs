@@ -6,8 +6,8 @@ using Xunit;
 // Job 26, Angel Eye: choosing a country (AngelEyeSelectCountryWindow through AngelEyeService.SelectCountry) and
 // sending a partner to cleanse a tile (AngelEyeService.StartCleansing, as the grid item does) against
 // VirtualServer.AngelEye: the tile is cleansed on a timer and the purify items are paid; a busy tile is refused. A
-// cleansing whose time is up reveals its tile; a monster tile's boss is fought (GetBossHP, StartBossBattle,
-// BossBattleFinish as the boss battle reports it) and clears its tile.
+// cleansing whose time is up reveals its tile; a monster tile's boss is fought (GetBossHP, StartBossBattle, the boss
+// battle, which reports the boss's HP through BossBattleFinish and opens its report), and a beaten boss clears its tile.
 // The boss battle view leaves the game scene, so these run in the battle tests' game.
 [Collection("Battle")]
 public class AngelEyeTests
@@ -97,16 +97,27 @@ public class AngelEyeTests
 		long hp = -1;
 		Run(Service.GetBossHP(monster, x => hp = x));
 		Assert.Equal(5000, hp);
-		// The team the battle adjust view sets goes to the fight.
+		// The team the battle adjust view sets goes to the fight: the boss battle opens, its only round ends it as won
+		// at once by the game's rule (its boss round has no round after it), and it reports the boss's HP, which no
+		// blow has touched, before its report opens; the boss keeps that HP on its tile.
 		Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
 		TeldatiaModuleManager.dataModule.teamService.team = team;
 		Run(Service.StartBossBattle(0, team.Select(x => x.id).ToList()));
 		Assert.True(Service.GetResponse());
-		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
-		AngelEyeBossBattleResultPacketRes result = null;
-		Run(Service.BossBattleFinish(0, x => result = x));
-		Assert.Equal(money + 100, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount);
-		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Service.GetAngelEyeGrid(monster).type);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleViewTop, 1200));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleReportViewTop, 3000));
+		Run(Service.GetBossHP(monster, x => hp = x));
+		Assert.Equal(5000, hp);
+
+		// A boss whose HP the result brings to 0 is beaten: its drops and silver are paid and its tile is cleared.
+		var fight = new AngelEyeBossBattlePacket { index = monster };
+		fight.partnerIds.AddRange(team.Select(x => x.id));
+		AngelEyeBossBattlePacketRes battle = game.Send<AngelEyeBossBattlePacketRes>(fight);
+		Assert.True(battle.battleId > 0, battle.battleId.ToString());
+		AngelEyeBossBattleResultPacketRes result = game.Send<AngelEyeBossBattleResultPacketRes>(new AngelEyeBossBattleResultPacket { index = monster, battleId = battle.battleId, bossRemainHp = 0 });
+		Assert.Equal(0, result.errorCode);
+		Assert.Contains(result.rewards.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100);
+		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, game.Send<AngelEyeGetGridPacketRes>(new AngelEyeGetGridPacket()).gridDatas.Single(x => x.index == monster).type);
 
 		// The beaten boss's tile has no boss left to fight.
 		Run(Service.GetBossHP(monster, x => hp = x));
