@@ -85,12 +85,14 @@ public static class Scenes
 
 	/// <summary>
 	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, the heroes' two
-	/// start points (the player's and the friend's), and the six places of the team fights (arena, tower: area 1's end
-	/// points, the attackers' three, then the defenders').
+	/// start points (the player's and the friend's), the six places of the team fights (arena, tower: area 1's end
+	/// points, the attackers' three, then the defenders'), and the arrow that points the hero in use to the next area
+	/// (BattleMoveArrow3D, hidden until shown).
 	/// </summary>
 	private static void BuildBattleMap(string sceneName)
 	{
 		SceneRoot root = Blank<SceneRoot>(sceneName);
+		Blank<BattleMoveArrow3D>("BattleMoveArrow3D", root.gameObject);
 		for (int i = 0; i < 8; i++)
 		{
 			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);
