@@ -106,6 +106,8 @@ public class ViewTests
 				TeldatiaModuleManager.dataModule.albumService.stories = new[] { Mission(1300001650) };
 				ViewManager.LoadView("AlbumStorySystem");
 			}),
+			// Its map with the grid of its nodes (AngelEyeTests opens the Angel Eye map over it).
+			OpenView("MissionCountryView", () => Gui.ChangeViewToMissionSystem()),
 			OpenView("BattleAdjustSystem", () => ViewManager.LoadViewNonAutoCloseLoadingAni("BattleAdjustSystem", null, new List<object> { BattleAdjustSystem.OpenBattleAdjustSystemType.mission, Mission(1300001050) })),
 			// Stays a while: its OnStart, which runs on after a view is left, loads the machines' models.
 			Open("KachaSystem", () => Gui.ChangeViewToKachaSystem(), () => ViewManager.Inst.CurrentView is KachaSystem && ++kachaFrames > 300),
@@ -117,29 +119,6 @@ public class ViewTests
 	private static MissionData Mission(long id)
 	{
 		return TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id);
-	}
-
-	// The mission map, and the Angel Eye map over it: the player picks a country for the cleansing and agrees to go there.
-	[Fact]
-	public void TheMissionMapAndTheAngelEyeMapBuildTheirGrids()
-	{
-		List<string> failures = new List<string>
-		{
-			OpenView("MissionCountryView", () => Gui.ChangeViewToMissionSystem()),
-			Open("AngelEyeSelectCountryWindow", () => Gui.ChangeViewToAngelEye(), () => UnityEngine.Object.FindObjectOfType<AngelEyeSelectCountryItem>() != null),
-			Open("MessageWindow", () =>
-			{
-				UnityEngine.Object.FindObjectOfType<AngelEyeSelectCountryItem>().OnToggle(true);
-				UnityEngine.Object.FindObjectOfType<AngelEyeSelectCountryWindow>().OnClick_Confirm();
-			}, () => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null),
-			// Asked to go to the chosen country's map.
-			Open("MessageWindow", () => UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick(), () => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null),
-			Open("AngelEyeMap", () => UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick(), () => MissionCountryView.Inst.AngelEyeMap.MapGrids != null),
-		};
-		failures.RemoveAll(x => x == null);
-		Assert.True(failures.Count == 0, string.Join("\n", failures));
-		Assert.Equal(TeldatiaModuleManager.dataModule.angelEyeService.GetSelectCountry(), TeldatiaModuleManager.dataModule.missionService.LastCountryData.id);
-		Assert.NotEmpty(MissionCountryView.Inst.AngelEyeMap.MapGrids.OfType<AngelEyeGridItem>());
 	}
 
 	[Fact]
