@@ -6,14 +6,28 @@ using Xunit;
 // (GetEnemyList) and the fight BattleAdjustSystem starts against one of them (StartFight), which costs one
 // arena point, through NetworkModule to VirtualServer and back.
 [Collection("Game")]
-public class ArenaTests
+public class ArenaTests : System.IDisposable
 {
 	private readonly GameSession game;
+	private readonly long clockMoved;
 
 	public ArenaTests(GameSession game)
 	{
 		this.game = game;
 		Assert.True(game.LoggedIn);
+		// The day's no-fight hours (ArenaData 150000, from 23:55) refuse fights: then the tests play a while before.
+		var time = TeldatiaModuleManager.timeModule;
+		if (TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>().First(x => x.id == 150000).time.IsOpening())
+		{
+			clockMoved = 10 * 60000L;
+			time.SetServerTime(time.ConvertToServerTime(time.Now) - clockMoved);
+		}
+	}
+
+	public void Dispose()
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		time.SetServerTime(time.ConvertToServerTime(time.Now) + clockMoved);
 	}
 
 	private static ArenaService Arena
