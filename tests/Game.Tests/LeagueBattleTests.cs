@@ -6,7 +6,7 @@ using Assets.Scripts.LeagueBattle;
 using Assets.Scripts.LeagueBattle.Model;
 
 // Job 22, League battle: the league view's battle button logs in to the battle server, which with Config.useVirtualServer
-// is a VirtualServer of its own (never the address GetBattleServerInfo names); the league signs up (once), gets its
+// is a VirtualServer of its own (never the address GetBattleServerInfo names), and opens the league battle view; the league signs up (once), gets its
 // grids, and during the fight attacks and takes a grid, plants a flag, buys WP and scores in the ranking, through the
 // requests the league battle's states send (BaseApp.SendPackOnece); the way back leads to the main server.
 [Collection("Game")]
@@ -46,6 +46,7 @@ public class LeagueBattleTests
 		((LeagueView)ViewManager.Inst.CurrentView).OnLeagueBattleClick();
 		Assert.True(game.RunUntil(() => network.network != main && network.network_battle != null && network.network_battle.IsConnected));
 		Assert.IsType<VirtualServer>(network.network);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
 
 		var timeModule = TeldatiaModuleManager.timeModule;
 		long before = timeModule.ConvertToServerTime(timeModule.Now);
