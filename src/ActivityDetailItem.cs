@@ -104,11 +104,11 @@ public class ActivityDetailItem : MonoBehaviour
                     receiveButten.SetActive(false);
                     unfinishedButten.SetActive(true);
                     break;
-                case (int)Packet.ActivityDetailType.Received://領取
+                case (int)Packet.ActivityDetailType.Finished://領取
                     receiveButten.SetActive(true);
                     unfinishedButten.SetActive(false);
                     break;
-                case (int)Packet.ActivityDetailType.Finished://已完成
+                case (int)Packet.ActivityDetailType.Received://已完成
                     receiveButten.SetActive(false);
                     unfinishedButten.SetActive(false);
                     break;
@@ -152,8 +152,8 @@ public class ActivityDetailItem : MonoBehaviour
     /// </summary>
     public void AskActivityReward()
     {
-        // Received marks a reward ready to claim, the same state that shows receiveButten.
-        if (playerActivityDetail.type == (int)Packet.ActivityDetailType.Received)
+        // Finished marks a reward ready to claim, the same state that shows receiveButten.
+        if (playerActivityDetail.type == (int)Packet.ActivityDetailType.Finished)
         {
 
             int awardEquipCount = 0;
@@ -176,7 +176,7 @@ public class ActivityDetailItem : MonoBehaviour
             Action okCallback = () =>
             {
 				LoadingAnimation.Open(LoadingAnimationType.NoMask);
-				ActivityManager.Instance.SendAskActivityRewardPacket(ActivityManager.Instance.MainActivity, playerActivityDetail);
+				ActivityManager.Instance.SendAskActivityRewardPacket(ActivityManager.Instance.MainActivity ?? ActivityView.Instance.MainActivity, playerActivityDetail);
 				foreach (var c in activityDetailNow.items)
 				{
 					Debug.Log(c.itemId + "Limit:" + TeldatiaModuleManager.dataModule.bagService.FindByItemId(c.itemId).detail.limit);

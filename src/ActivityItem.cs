@@ -66,9 +66,9 @@ public class ActivityItem : MonoBehaviour
             {
                 if (activityPoint != null)
                 {
-                    // The red dot shows when any detail is in the Received state, meaning a reward
+                    // The red dot shows when any detail is in the Finished state, meaning a reward
                     // is ready to claim.
-                    if (manager.PlayerActivityList.Where(x => x.id == activityNow.id).FirstOrDefault().detail.Where(x => x.type == (int)ActivityDetailType.Received).Count() == 0)
+                    if (manager.PlayerActivityList.Where(x => x.id == activityNow.id).FirstOrDefault().detail.Where(x => x.type == (int)ActivityDetailType.Finished).Count() == 0)
                         activityPoint.SetActive(false);
                     else
                         activityPoint.SetActive(true);

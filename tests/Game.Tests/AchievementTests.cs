@@ -1,11 +1,13 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Job 30, achievements: the lists AchievementManager asks (GetAchievementListPacket: 0 daily tasks, 1 lifelong, 2
 // commander tasks) move when the player does what each achievement's type counts, here a mission won; the state the
-// home page dot reads (AchievementService.AchievementStateInit) counts what is claimable; a reached one pays once
-// (GetAchievementRewardPacket, as AchievementManager claims it) and an unreached one is refused.
+// home page dot reads (AchievementService.AchievementStateInit) counts what is claimable; in the achievement window
+// (AchievementSystemWindow), the commander tab's reached row pays its reward once (its receive button), and the server
+// refuses a second claim and an unreached one.
 [Collection("Game")]
 public class AchievementTests
 {
@@ -30,6 +32,13 @@ public class AchievementTests
 		return MissionTests.Send<GetAchievementRewardPacketRes>(game, new GetAchievementRewardPacket { id = id });
 	}
 
+	/// <summary>The achievement window's row of the commander task, when it shows its receive button.</summary>
+	private static AchievementScrollItem Reached()
+	{
+		string desc = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().First(x => x.id == Commander).desc;
+		return AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().FirstOrDefault(x => x.contents.text == desc && x.buttenReceive.activeSelf && !x.buttenGoto.activeSelf);
+	}
+
 	[Fact]
 	public void AWonMissionMovesTheAchievementsAndAReachedOnePaysOnce()
 	{
@@ -49,11 +58,25 @@ public class AchievementTests
 		Assert.True(game.RunUntil(() => achievements.IsAchievementStateInit));
 		Assert.True(achievements.AchievementState.commanderState >= 1);
 
-		GetAchievementRewardPacketRes res = Claim(Commander);
-		Assert.Equal(0, res.errorCode);
-		Assert.Equal(5, res.exp);
-		Assert.Equal(1000, Assert.Single(res.item.packs).amount);
+		// The window's commander tab; the reached row shows its receive button, which claims it.
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		AchievementSystemWindow.OpenByResources();
+		// It opens on the daily tasks' tab.
+		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
+		AchievementView.Instance.SendAskHeadsPacket();
+		Assert.True(game.RunUntil(() => Reached() != null));
+		AchievementScrollItem row = Reached();
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		long bonus = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().First(x => x.id == Commander).bonus.id;
+		long had = bag.FindByItemId(bonus).amount;
+		row.AskAchievementReward();
+		Assert.True(game.RunUntil(() => bag.FindByItemId(bonus).amount == had + 1000));
+		Assert.True(game.RunUntil(() => Reached() == null));
 		Assert.Equal((int)AchievementType.HasGet, Listed(2, Commander).type);
+		row.AskAchievementReward();
+		EngineLoop.RunFrames(30);
+		Assert.Equal(had + 1000, bag.FindByItemId(bonus).amount);
 		Assert.NotEqual(0, Claim(Commander).errorCode);
 
 		GetAchievementRewardPacketRes refused = Claim(Unreached);

@@ -1,10 +1,12 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Job 31, activities: the server runs the activities of its operators' file; an entry moves when the player does what
 // it counts (here missions won), ActivityService.InitActivityHint lights the activity dot once one is finished, and
-// ActivityManager claims it with GetActivityRewardPacket once; an unfinished entry gives nothing.
+// the activity window (ActivityViewWindow) shows the finished entry's receive button, which claims it once; the
+// server refuses a second claim and an unfinished entry.
 [Collection("Game")]
 public class ActivityTests
 {
@@ -28,6 +30,12 @@ public class ActivityTests
 		return list.playerActivityData.Single(x => x.id == 1).detail.Single(x => x.id == detailId).progress;
 	}
 
+	/// <summary>The activity window's entries that show their receive button.</summary>
+	private static ActivityDetailItem[] Finished()
+	{
+		return ActivityView.Instance == null ? new ActivityDetailItem[0] : ActivityView.Instance.GetComponentsInChildren<ActivityDetailItem>().Where(x => x.receiveButten.activeSelf && !x.unfinishedButten.activeSelf).ToArray();
+	}
+
 	[Fact]
 	public void WonMissionsFinishAnEntryThatLightsTheDotAndPaysOnce()
 	{
@@ -48,9 +56,19 @@ public class ActivityTests
 		Assert.True(game.RunUntil(() => activityService.IsActivityStateInit), "no answer to GetActivityListPacket");
 		Assert.True(activityService.ActivityHint);
 
-		GetActivityRewardPacketRes reward = Claim(1, 1);
-		Assert.Equal(0, reward.errorCode);
-		Assert.Equal(3, reward.items.packs[0].amount);
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		ActivityViewWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => Finished().Length == 1));
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		long had = bag.FindByItemId(1703000085).amount;
+		ActivityDetailItem row = Finished()[0];
+		row.AskActivityReward();
+		Assert.True(game.RunUntil(() => Finished().Length == 0));
+		Assert.Equal(had + 3, bag.FindByItemId(1703000085).amount);
+		row.AskActivityReward();
+		EngineLoop.RunFrames(30);
+		Assert.Equal(had + 3, bag.FindByItemId(1703000085).amount);
 		Assert.NotEqual(0, Claim(1, 1).errorCode);
 		Assert.NotEqual(0, Claim(1, 2).errorCode);
 	}

@@ -1,9 +1,10 @@
 using Packet;
 using Xunit;
 
-// Job 34, rookie missions: opening the current newcomer mission (BeginnerMissionHomeView with no close time asks
-// BeginnerMissionService.SendRookieMissionOpenTimePacket) starts its time window on VirtualServer.Rookie once; its
-// "go to mission" finds the first-time player's story country (the first story node opened at login) open.
+// Job 34, rookie missions: the home page's rookie banner (BeginnerMissionHomeView, made from the activityBanner
+// prefab) opens the current newcomer mission's window (its button, RunaBtn), which with no close time
+// yet starts the mission's time window on VirtualServer.Rookie (RookieMissionOpenTimePacket) once; its "go to mission"
+// button finds the first-time player's story country open and goes to the mission map on it.
 [Collection("Game")]
 public class RookieTests
 {
@@ -29,22 +30,31 @@ public class RookieTests
 	}
 
 	[Fact]
-	public void OpeningTheCurrentMissionStartsItsWindowOnce()
+	public void TheBannerOpensTheCurrentMissionOnceAndGoesToItsMissionMap()
 	{
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		var missions = TeldatiaModuleManager.dataModule.missionService;
+		missions.MissionProgressInit();
+		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+		// The banner as the home page makes it: the activityBanner prefab's placeholder, on the home page.
+		BeginnerMissionHomeView banner = UnityEngine.Placeholder.Create("activityBanner").GetComponent<BeginnerMissionHomeView>();
+		banner.transform.parent = ViewManager.Inst.CurrentView.transform;
 		int progress = Service.BeginnerMissionprogress;
-		Assert.NotNull(Service.getRookieMissionDataCount(progress));
-		Assert.Equal(0, Open(progress));
+		GameSession.Tap(banner, "RunaBtn");
+		Assert.True(game.RunUntil(() => Service.BeginnerMissionCloseTime != -1));
+		Assert.Equal(Service.getRookieMissionDataCount(progress).title, banner.transform.Find("RankText").GetComponent<UILabel>().text);
 		long close = Service.BeginnerMissionCloseTime;
-		Assert.NotEqual(-1, close);
-		Assert.Equal(progress, Service.BeginnerMissionprogress);
 		Assert.False(Service.getTimeOutPace());
+		Assert.Equal(1, Service.BeginMissionCount()[1]);
 
 		// Asked again, the window runs on from where it was.
 		Assert.Equal(0, Open(progress));
 		Assert.Equal(close, Service.BeginnerMissionCloseTime);
 
-		// The mission's track counts its lists.
-		Assert.Equal(1, Service.BeginMissionCount()[1]);
+		banner.OnGoToMissionButtonClicked();
+		Assert.Equal(missions.MasterCountryID, missions.LastCountryID);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
 	}
 
 	[Fact]
@@ -59,17 +69,5 @@ public class RookieTests
 		Assert.Equal(progress, res.newProgress);
 		Assert.Equal(close, Service.BeginnerMissionCloseTime);
 		Assert.Equal(progress, Service.BeginnerMissionprogress);
-	}
-
-	[Fact]
-	public void GoingToTheMissionFindsTheStoryCountryOpen()
-	{
-		// As BeginnerMissionHomeView.OnGoToMissionButtonClicked asks, on the progress the login reads.
-		var missions = TeldatiaModuleManager.dataModule.missionService;
-		missions.MissionProgressInit();
-		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
-		long country = missions.MasterCountryID;
-		Assert.NotNull(missions.GetCountryData(country));
-		Assert.False(missions.IsCountryLock(country));
 	}
 }
