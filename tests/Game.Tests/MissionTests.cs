@@ -158,7 +158,7 @@ public class MissionTests
 		missions.BattleMissionType = MissionType.Normal;
 		missions.BattleType = BattleType.None;
 		Win(Mission, 1);
-		MissionStage stage = HomeStage();
+		MissionStage stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
 		stage.OnClick_Raid_Once();
 		EngineLoop.RunFrames(30);
 		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
@@ -168,7 +168,7 @@ public class MissionTests
 		Win(explore, 7);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP;
-		stage = HomeStage();
+		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
 		stage.OnClick_Raid_Multiple();
 		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
 		EngineLoop.RunFrames(30);
@@ -198,20 +198,10 @@ public class MissionTests
 		Assert.Equal(diamonds + 50, player.ECoin);
 	}
 
-	/// <summary>The story mission's stage, as the country view's MissionStageView shows it, here on the home page.</summary>
-	private MissionStage HomeStage()
-	{
-		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
-		MissionStage stage = GameSession.Placeholder<MissionStage>();
-		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
-		stage.Show(Mission, -1);
-		return stage;
-	}
-
 	/// <summary>
-	/// Opens a mission view by the game's own call and shows a mission's stage as MissionStageView does (the view's
-	/// placeholder has no Stage child to open): the MissionStage prefab's placeholder, shown for the mission.
+	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (the view's
+	/// placeholder has no Stage child to open; the story's country view doesn't open yet, so its stage goes on the
+	/// home page): the MissionStage prefab's placeholder, shown for the mission.
 	/// </summary>
 	private MissionStage OpenStage<T>(System.Action open, MissionData mission) where T : View
 	{
@@ -219,6 +209,7 @@ public class MissionTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T));
 		EngineLoop.RunFrames(30);
 		MissionStage stage = GameSession.Placeholder<MissionStage>();
+		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
 		stage.Show(mission, -1);
 		return stage;
 	}
@@ -256,7 +247,6 @@ public class MissionTests
 	[Fact]
 	public void DailyAndActivityMissionsArePlayedAndSweptFromTheirViews()
 	{
-		DailyData daily = missions.GetDailyDataList().Single();
 		ActivityData activity = missions.GetActivityDataList().Single();
 		MissionData dailyMission = missions.GetShowDailyMissionDatas().Single();
 		MissionData activityMission = ExtActivityData.GetMissionDatas(activity, true).First();
