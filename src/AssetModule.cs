@@ -325,10 +325,19 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>
     /// Gives each serialized GameObject/component field a blank child, each array of them BlankSlots blank children,
     /// each other array or list an empty one, each text asset a blank one: the fields of the game's scripts, and of
-    /// NGUI's components those that hold a widget (a toggle's active sprite, a bar's foreground, an input's label).
+    /// NGUI's components those that hold a widget (a toggle's active sprite, a bar's foreground, an input's label); an
+    /// animator gets a blank controller.
     /// </summary>
     public static void FillFields(Component component, int depth)
     {
+        Animator animator = component as Animator;
+        if (animator != null && animator.runtimeAnimatorController == null)
+        {
+            // A blank animator has a blank controller, whose one clip is blank (the code waits for its first clip).
+            AnimatorOverrideController controller = new AnimatorOverrideController();
+            controller["Blank"] = new AnimationClip();
+            animator.runtimeAnimatorController = controller;
+        }
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
             if (t.Assembly != typeof(AssetModule).Assembly && t.Assembly != typeof(UIWidget).Assembly)
@@ -357,8 +366,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
                     bool blanks = (depth < 2 || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
-                    // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros.
-                    bool values = fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle");
+                    // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
+                    // its hurt numbers' states (HurtTextManager.animNames): blank ones.
+                    bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
+                        || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
@@ -397,7 +408,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
     /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
     /// and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle and close it (the blank clips'
-    /// only events: with none, no blow would land).
+    /// only events: with none, no blow would land); a hero's effects throw as the first kind (Solider1), which its
+    /// fever and throws go by.
     /// </summary>
     private static void FillActor(Component component)
     {
@@ -418,6 +430,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
             reach.center = Vector3.forward * 0.5f;
             reach.isTrigger = true;
             reach.enabled = false;
+        }
+        if (component is Assets.Scripts.Battle.Controller.ActorPackage.Hero)
+        {
+            component.transform.Find("EffectRoot").GetComponent<Assets.Scripts.Battle.View.Effect.EffectView>().throwType = Assets.Scripts.Battle.View.Effect.EffectView.ThrowType.Solider1;
         }
         AnimatorOverrideController controller = new AnimatorOverrideController();
         foreach (string attack in new[] { "Att01", "Att02", "Att03" })
