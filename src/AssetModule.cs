@@ -314,10 +314,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
 
     /// <summary>
     /// The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
-    /// (HeroModel.skillDatas), and the fever gauge's bars, one a bar mode (BattleFeverTime); arrays of plain objects or
+    /// (HeroModel.skillDatas), the fever gauge's bars, one a bar mode (BattleFeverTime), and the battle report's hero
+    /// icons, one a team member (the team's fourth slot is the helper's, FriendIcon); arrays of plain objects or
     /// widgets among them get their slots at any depth.
     /// </summary>
-    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 } };
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 } };
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
@@ -439,12 +440,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
 
     /// <summary>
     /// Not the battle's flying and shooting effects: their fields name other effect prefabs, which the code pools; nor
-    /// its actors: a field for one (a skill button's hero) holds the actor the battle makes, empty until then.
+    /// its actors and their parts: a field for one (a skill button's hero, a throw's actor view and move) holds the
+    /// actor the battle makes, or the parts it adds as it wakes, empty until then.
     /// </summary>
     private static bool IsBlankable(Type type)
     {
         return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace
-            && !typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type));
+            && !typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type) && !typeof(Assets.Scripts.Battle.View.ActorPackage.ActorView).IsAssignableFrom(type)
+            && type != typeof(Assets.Scripts.Battle.Controller.ActorPackage.ActorMove));
     }
 
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
