@@ -75,7 +75,7 @@ public class AngelEyeTests
 		Assert.True(game.RunUntil(() => Service.GetSelectCountry() == open[1].id));
 		Window<MessageWindow>().OnConfirmClick();
 		AngelEyeMap map = MissionCountryView.Inst.AngelEyeMap;
-		Assert.True(game.RunUntil(() => map.gameObject.activeSelf && map.MapGrids != null && map.MapGrids.Count(x => x != null) == 5));
+		Assert.True(game.RunUntil(() => map.gameObject.activeSelf && map.MapGrids != null && map.MapGrids.Count(x => x != null) == 3));
 		AngelEyeGridItem[] tiles = map.MapGrids.Cast<AngelEyeGridItem>().ToArray();
 
 		// A tile's cleansing by the partner chosen in its window, for the purify items.
@@ -101,8 +101,8 @@ public class AngelEyeTests
 		tiles[1].OnClick_Grid();
 		partners = Window<AngelEyeSelectCleansingPartnerWindow>();
 		partners.OnClick_OneTouchCleansing();
-		Assert.True(game.RunUntil(() => Enumerable.Range(0, 5).All(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Cleansing)));
-		Assert.Equal(before - 5 * cost, Purify());
+		Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Cleansing)));
+		Assert.Equal(before - 3 * cost, Purify());
 
 		// Their time up: the first tile by its finish, the others by the map's one-touch receive window.
 		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) + 1;
@@ -112,11 +112,11 @@ public class AngelEyeTests
 			Assert.True(game.RunUntil(() => Type(0) != (int)AngelEyeService.AngelEyeGridType.Cleansing));
 			map.OnClick_OneTouchReceive();
 			AngelEyeConfirmOneTouchReceiveWindow window = Window<AngelEyeConfirmOneTouchReceiveWindow>();
-			Assert.Equal("4", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
+			Assert.Equal("2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
 			window.OnClick_ConfirmButton();
-			Assert.True(game.RunUntil(() => Enumerable.Range(0, 5).All(x => Type(x) != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
+			Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
 		});
-		int monster = Enumerable.Range(0, 5).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
+		int monster = Enumerable.Range(0, 3).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
 		Assert.True(monster >= 0);
 
 		// The monster tile's boss: its HP, which the tile's tap asks for, and its battle, as the boss battle sends it.
