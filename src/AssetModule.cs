@@ -345,6 +345,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     continue;
                 }
+                // The battle view is a prefab of its own (BattleView) that a battle's top loads and swaps its view in:
+                // a field for it is set by that code, never in another prefab.
+                if (typeof(BattleView).IsAssignableFrom(fieldType))
+                {
+                    continue;
+                }
                 if (isList)
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);

@@ -932,6 +932,8 @@ public class BattleAdjustSystem : View
 					if (errorCode != 0) {
 						LoadingAnimation.Close();
 						NewMessageWindow.ErrorCode(TeldatiaModuleManager.dataModule.GetGameText("ERROR_MESSAGE_TITLE"), errorCode, false);
+					} else {
+						ViewManager.LoadViewNonAutoCloseLoadingAni(Constants.ViewAssetID.INFINITE_EMPTY_VIEW, null, TeldatiaModuleManager.dataModule.infiniteService.infiniteStageData, null);
 					}
 				});
 				break;

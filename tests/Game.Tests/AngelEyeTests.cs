@@ -1,13 +1,15 @@
 using System.Collections;
 using System.Linq;
 using Packet;
+using Assets.Scripts.Battle.Controller.ActorPackage;
+using Assets.Scripts.Battle.Model;
 using Xunit;
 
 // Job 26, Angel Eye: choosing a country (AngelEyeSelectCountryWindow through AngelEyeService.SelectCountry) and
 // sending a partner to cleanse a tile (AngelEyeService.StartCleansing, as the grid item does) against
 // VirtualServer.AngelEye: the tile is cleansed on a timer and the purify items are paid; a busy tile is refused. A
 // cleansing whose time is up reveals its tile; a monster tile's boss is fought (GetBossHP, StartBossBattle, the boss
-// battle, which reports the boss's HP through BossBattleFinish and opens its report), and a beaten boss clears its tile;
+// battle, which reports the boss's HP through BossBattleFinish and opens its report): a beaten boss pays and clears its tile;
 // the map's one-touch receive window (AngelEyeConfirmOneTouchReceiveWindow) finishes the cleansings whose time is up.
 // The boss battle view leaves the game scene, so these run in the battle tests' game.
 [Collection("Battle")]
@@ -110,28 +112,27 @@ public class AngelEyeTests
 
 		long hp = -1;
 		Run(Service.GetBossHP(monster, x => hp = x));
-		Assert.Equal(5000, hp);
-		// The team the battle adjust view sets goes to the fight: the boss battle opens, its only round ends it as won
-		// at once by the game's rule (its boss round has no round after it), and it reports the boss's HP, which no
-		// blow has touched, before its report opens; the boss keeps that HP on its tile.
+		Assert.Equal(300, hp);
+		// The team the battle adjust view sets goes to the fight; on auto (the battle view's mode button) it kills the
+		// boss, the battle reports its HP through BossBattleFinish and the report opens with the pay.
 		Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
 		TeldatiaModuleManager.dataModule.teamService.team = team;
+		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
 		Run(Service.StartBossBattle(0, team.Select(x => x.id).ToList()));
 		Assert.True(Service.GetResponse());
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleViewTop, 1200));
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleReportViewTop, 3000));
-		Run(Service.GetBossHP(monster, x => hp = x));
-		Assert.Equal(5000, hp);
-
-		// A boss whose HP the result brings to 0 is beaten: its drops and silver are paid and its tile is cleared.
-		var fight = new AngelEyeBossBattlePacket { index = monster };
-		fight.partnerIds.AddRange(team.Select(x => x.id));
-		AngelEyeBossBattlePacketRes battle = game.Send<AngelEyeBossBattlePacketRes>(fight);
-		Assert.True(battle.battleId > 0, battle.battleId.ToString());
-		AngelEyeBossBattleResultPacketRes result = game.Send<AngelEyeBossBattleResultPacketRes>(new AngelEyeBossBattleResultPacket { index = monster, battleId = battle.battleId, bossRemainHp = 0 });
-		Assert.Equal(0, result.errorCode);
-		Assert.Contains(result.rewards.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100);
-		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, game.Send<AngelEyeGetGridPacketRes>(new AngelEyeGetGridPacket()).gridDatas.Single(x => x.index == monster).type);
+		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
+		// The mode button answers once the battle takes input (after the heroes' entrance).
+		Assert.True(game.RunUntil(() =>
+		{
+			if (!OutSideData.IsAuto())
+			{
+				BattleView.instance.modeUI.OnClickChangeMode();
+			}
+			return OutSideData.IsAuto();
+		}, 1200));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleReportViewTop, 6000));
+		Assert.Equal(money + 100, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount);
+		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Service.GetAngelEyeGrid(monster).type);
 
 		// The beaten boss's tile has no boss left to fight.
 		Run(Service.GetBossHP(monster, x => hp = x));

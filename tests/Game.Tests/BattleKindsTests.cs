@@ -1,5 +1,8 @@
 using System.Linq;
+using Assets.Scripts.Battle.Controller.ActorPackage;
+using OutSideData = Assets.Scripts.Battle.Model.OutSideData;
 using Assets.Scripts.LeagueBattle.Model;
+using UnityEngine;
 using Packet;
 using Xunit;
 
@@ -16,9 +19,23 @@ public class BattleKindsTests
 		Assert.True(game.LoggedIn);
 	}
 
+	/// <summary>The player's taps on the battle view's mode button till the heroes fight on auto (it answers once the battle takes input).</summary>
+	private void Auto()
+	{
+		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
+		Assert.True(game.RunUntil(() =>
+		{
+			if (!OutSideData.IsAuto())
+			{
+				BattleView.instance.modeUI.OnClickChangeMode();
+			}
+			return OutSideData.IsAuto();
+		}, 1200));
+	}
+
 	// A league PVE battle, as the league map's locked monster grid starts it (LeagueBattleModel.FightMonster with the
-	// grid's PVE mission): its only round has no boss or elite, so it ends as won once the round starts, and the
-	// monster is reported beaten to the league battle map it goes back to.
+	// grid's PVE mission): on auto the team beats the mission's monsters, and the win is handed (monsterWin) to the
+	// league battle map it goes back to.
 	[Fact]
 	public void ALeaguePveBattleRunsToItsEnd()
 	{
@@ -28,7 +45,8 @@ public class BattleKindsTests
 		LeagueBattleModel.FightMonster(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray(), new CommonBattleInfo(CommonBattleType.LeaguePVEBattle, mission));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeaguePVEBattleViewTop, 1200));
-		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 3000));
+		Auto();
+		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 6000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
 	}
 
@@ -51,5 +69,26 @@ public class BattleKindsTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerBattleViewTop, 1200));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerView, 7200));
 		Assert.Equal(enemy.defenders.Count(), tower.EndDefendTeamHpList.Length);
+	}
+
+	// An infinite battle run, as the battle adjust's battle button starts it (InfiniteBattlePacket, then the battle
+	// view it opens on the reply): on auto the partner beats the stage's boss and then its slime, the stage's points
+	// are reported and the next stage is offered (InfiniteBattleInfo).
+	[Fact]
+	public void AnInfiniteBattleStageIsWonAndReported()
+	{
+		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
+		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+		infinite.SetupAttackTeam(new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
+		TeldatiaModuleManager.guiModule.ChangeViewInfiniteViewToBattleAdjust();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		EngineLoop.RunFrames(60);
+		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
+		Auto();
+		// The stage is won: its points are reported (InfiniteHalfBattleResultPacket) and the next stage is offered.
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>() != null, 6000));
+		Assert.True(infinite.battleRankPoint > 0);
 	}
 }
