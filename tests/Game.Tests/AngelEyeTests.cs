@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Linq;
 using Packet;
-using Assets.Scripts.Battle.Controller.ActorPackage;
-using Assets.Scripts.Battle.Model;
 using Xunit;
 
 // Job 26, Angel Eye: choosing a country (AngelEyeSelectCountryWindow through AngelEyeService.SelectCountry) and
@@ -120,16 +118,7 @@ public class AngelEyeTests
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
 		Run(Service.StartBossBattle(0, team.Select(x => x.id).ToList()));
 		Assert.True(Service.GetResponse());
-		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
-		// The mode button answers once the battle takes input (after the heroes' entrance).
-		Assert.True(game.RunUntil(() =>
-		{
-			if (!OutSideData.IsAuto())
-			{
-				BattleView.instance.modeUI.OnClickChangeMode();
-			}
-			return OutSideData.IsAuto();
-		}, 1200));
+		game.Auto();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleReportViewTop, 6000));
 		Assert.Equal(money + 100, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount);
 		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Service.GetAngelEyeGrid(monster).type);

@@ -1,8 +1,5 @@
 using System.Linq;
-using Assets.Scripts.Battle.Controller.ActorPackage;
-using OutSideData = Assets.Scripts.Battle.Model.OutSideData;
 using Assets.Scripts.LeagueBattle.Model;
-using UnityEngine;
 using Packet;
 using Xunit;
 
@@ -19,20 +16,6 @@ public class BattleKindsTests
 		Assert.True(game.LoggedIn);
 	}
 
-	/// <summary>The player's taps on the battle view's mode button till the heroes fight on auto (it answers once the battle takes input).</summary>
-	private void Auto()
-	{
-		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
-		Assert.True(game.RunUntil(() =>
-		{
-			if (!OutSideData.IsAuto())
-			{
-				BattleView.instance.modeUI.OnClickChangeMode();
-			}
-			return OutSideData.IsAuto();
-		}, 1200));
-	}
-
 	// A league PVE battle, as the league map's locked monster grid starts it (LeagueBattleModel.FightMonster with the
 	// grid's PVE mission): on auto the team beats the mission's monsters, and the win is handed (monsterWin) to the
 	// league battle map it goes back to.
@@ -45,14 +28,15 @@ public class BattleKindsTests
 		LeagueBattleModel.FightMonster(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray(), new CommonBattleInfo(CommonBattleType.LeaguePVEBattle, mission));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeaguePVEBattleViewTop, 1200));
-		Auto();
+		game.Auto();
 		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 6000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
 	}
 
 	// The trial tower's battle, as its battle adjust starts it (SendBattleStartPacket opens TrialTowerBattleViewTopNew):
-	// the player's team and the floor's guards (TrialTowerActorManager) face each other, and the fight ends by its
-	// time limit, whose HP changes the battle's end sends (SendBattleEndPacket) before the tower view shows the floor.
+	// the player's team and the floor's guards (TrialTowerActorManager) face each other; on auto the team beats the
+	// guards, the battle's end sends every fighter's HP change (SendBattleEndPacket) and the tower view shows the floor
+	// passed.
 	[Fact]
 	public void ATrialTowerBattleRunsToItsEnd()
 	{
@@ -67,8 +51,10 @@ public class BattleKindsTests
 		Assert.Equal(0, game.Call(cb => tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerBattleViewTop, 1200));
+		game.Auto();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerView, 7200));
 		Assert.Equal(enemy.defenders.Count(), tower.EndDefendTeamHpList.Length);
+		Assert.True(tower.IsCanGetReward());
 	}
 
 	// An infinite battle run, as the battle adjust's battle button starts it (InfiniteBattlePacket, then the battle
@@ -82,11 +68,11 @@ public class BattleKindsTests
 		infinite.SetupAttackTeam(new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
 		TeldatiaModuleManager.guiModule.ChangeViewInfiniteViewToBattleAdjust();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
-		EngineLoop.RunFrames(60);
+		UnityEngine.EngineLoop.RunFrames(60);
 		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
 
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
-		Auto();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
+		game.Auto();
 		// The stage is won: its points are reported (InfiniteHalfBattleResultPacket) and the next stage is offered.
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>() != null, 6000));
 		Assert.True(infinite.battleRankPoint > 0);

@@ -101,6 +101,20 @@ public class GameSession
 		return res;
 	}
 
+	/// <summary>The player's taps on the battle view's mode button till the heroes fight on auto (it answers once the battle takes input).</summary>
+	public void Auto()
+	{
+		Assert.True(RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
+		Assert.True(RunUntil(() =>
+		{
+			if (!Assets.Scripts.Battle.Model.OutSideData.IsAuto())
+			{
+				BattleView.instance.modeUI.OnClickChangeMode();
+			}
+			return Assets.Scripts.Battle.Model.OutSideData.IsAuto();
+		}, 1200));
+	}
+
 	/// <summary>Runs frames until the condition holds; false when it never did.</summary>
 	public bool RunUntil(System.Func<bool> condition, int maxFrames = 600)
 	{
