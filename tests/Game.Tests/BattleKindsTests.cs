@@ -17,8 +17,8 @@ public class BattleKindsTests
 	}
 
 	// A league PVE battle, as the league map's locked monster grid starts it (LeagueBattleModel.FightMonster with the
-	// grid's PVE mission): its only round has no boss or elite, so it ends as won once the round starts, and the
-	// monster is reported beaten to the league battle map it goes back to.
+	// grid's PVE mission): on auto the team beats the mission's monsters, and the win is handed (monsterWin) to the
+	// league battle map it goes back to.
 	[Fact]
 	public void ALeaguePveBattleRunsToItsEnd()
 	{
@@ -28,13 +28,15 @@ public class BattleKindsTests
 		LeagueBattleModel.FightMonster(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray(), new CommonBattleInfo(CommonBattleType.LeaguePVEBattle, mission));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeaguePVEBattleViewTop, 1200));
-		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 3000));
+		game.Auto();
+		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 6000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
 	}
 
 	// The trial tower's battle, as its battle adjust starts it (SendBattleStartPacket opens TrialTowerBattleViewTopNew):
-	// the player's team and the floor's guards (TrialTowerActorManager) face each other, and the fight ends by its
-	// time limit, whose HP changes the battle's end sends (SendBattleEndPacket) before the tower view shows the floor.
+	// the player's team and the floor's guards (TrialTowerActorManager) face each other; on auto the team beats the
+	// guards, the battle's end sends every fighter's HP change (SendBattleEndPacket) and the tower view shows the floor
+	// passed.
 	[Fact]
 	public void ATrialTowerBattleRunsToItsEnd()
 	{
@@ -49,7 +51,30 @@ public class BattleKindsTests
 		Assert.Equal(0, game.Call(cb => tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerBattleViewTop, 1200));
+		game.Auto();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerView, 7200));
 		Assert.Equal(enemy.defenders.Count(), tower.EndDefendTeamHpList.Length);
+		Assert.True(tower.IsCanGetReward());
+	}
+
+	// An infinite battle run, as the battle adjust's battle button starts it (InfiniteBattlePacket, then the battle
+	// view it opens on the reply): on auto the partner beats the stage's boss and then its slime, the stage's points
+	// are reported and the next stage is offered (InfiniteBattleInfo).
+	[Fact]
+	public void AnInfiniteBattleStageIsWonAndReported()
+	{
+		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
+		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+		infinite.SetupAttackTeam(new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
+		TeldatiaModuleManager.guiModule.ChangeViewInfiniteViewToBattleAdjust();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		UnityEngine.EngineLoop.RunFrames(60);
+		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
+		game.Auto();
+		// The stage is won: its points are reported (InfiniteHalfBattleResultPacket) and the next stage is offered.
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>() != null, 6000));
+		Assert.True(infinite.battleRankPoint > 0);
 	}
 }
