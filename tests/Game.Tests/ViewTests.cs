@@ -138,7 +138,7 @@ public class ViewTests
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
 		Assert.Equal(TeldatiaModuleManager.dataModule.angelEyeService.GetSelectCountry(), TeldatiaModuleManager.dataModule.missionService.LastCountryData.id);
-		Assert.Equal(3, MissionCountryView.Inst.AngelEyeMap.MapGrids.OfType<AngelEyeGridItem>().Count());
+		Assert.Equal(5, MissionCountryView.Inst.AngelEyeMap.MapGrids.OfType<AngelEyeGridItem>().Count());
 	}
 
 	[Fact]
