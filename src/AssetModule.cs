@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries; for a list field, its slots (Name=Script each).</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -361,7 +361,19 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     continue;
                 }
-                if (isList)
+                // A list whose slots PrefabScripts names (Script.field Name=Script...) holds one blank child each, of that
+                // name (the one the code looks it up by, e.g. View.OpenChild), carrying that script.
+                string[] slotScripts = isList ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                if (slotScripts != null && depth < 2)
+                {
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
+                    foreach (string[] slot in slotScripts.Select(x => x.Split('=')))
+                    {
+                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, depth, new[] { slot.Last() }));
+                    }
+                    field.SetValue(component, list);
+                }
+                else if (isList)
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
                     for (int i = 0; slots && i < BlankSlots; i++)

@@ -77,6 +77,8 @@ public class ArenaTests : System.IDisposable
 			int before = ArenaPoints;
 			Assert.True(StartFight(rival) > 0);
 			Assert.Equal(before - 1, ArenaPoints);
+			// The fight's answer opens the arena on its battle, ArenaView's child ArenaBattleNew.
+			Assert.True(game.RunUntil(() => ArenaView.Inst != null && ArenaView.Inst.ArenaBattlePage.gameObject.activeInHierarchy));
 			rival = FirstRival();
 		}
 

@@ -121,6 +121,30 @@ public class ViewTests
 		return TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id);
 	}
 
+	// A child view (View.OpenChild) opens by its view's own handler, found by name among the view's children.
+	private string OpenChild<T>(Action tap) where T : View
+	{
+		return Open(typeof(T).Name, tap, () => ViewManager.Inst.CurrentView != null && ViewManager.Inst.CurrentView.GetComponentsInChildren<T>(true).Any(x => x.gameObject.activeSelf && x.IsCurrentChildView(x)));
+	}
+
+	[Fact]
+	public void TheChildViewsOpenByTheirViewsHandlers()
+	{
+		List<string> failures = new List<string>
+		{
+			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
+			OpenChild<InfiniteBingoView>(() => ((InfiniteView)ViewManager.Inst.CurrentView).OnClearClick()),
+			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
+			OpenChild<InfiniteRankList>(() => ((InfiniteView)ViewManager.Inst.CurrentView).OnRankClick()),
+			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
+			OpenChild<LeagueGoddessView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnWorshipClick()),
+			OpenChild<LeagueStudyView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnResearchClick()),
+			OpenChild<LeagueMissionView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnMissionClick()),
+		};
+		failures.RemoveAll(x => x == null);
+		Assert.True(failures.Count == 0, string.Join("\n", failures));
+	}
+
 	[Fact]
 	public void TheWindowsOpenByTheirStaticOpen()
 	{
