@@ -142,6 +142,7 @@ public partial class VirtualServer : INetwork
             CobattleRoom room = cobattleRoom;
             for (int i = 1; i < COBATTLE_ROOM_SIZE && room == cobattleRoom; i++)
             {
+                yield return new WaitForSeconds(0.1f);
                 CobattleMember standIn = NewCobattleStandIn(i);
                 room.members.Add(standIn);
                 AddPacket(new CobattlePlayerJoinPacketBc { newMember = CopyOf(standIn) });
@@ -341,12 +342,24 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// A battle action goes to the room's other members (the server's players, who act on none);
-    /// one meant for all comes back to the sender too.
+    /// A battle action goes to the room's other members (the server's players, who act on none
+    /// but the player's ready signal: each answers it with his own); one meant for all comes back
+    /// to the sender too.
     /// </summary>
     private IEnumerator OnCobattleActionSyncPacket(CobattleActionSyncPacket packet)
     {
-        if (packet.isAll && GetMyCobattleRoom((int)packet.partyToken) != null)
+        CobattleRoom room = GetMyCobattleRoom((int)packet.partyToken);
+        Hashtable value = MiniJSON.jsonDecode(packet.data) as Hashtable;
+        if (room != null && Convert.ToInt32(value["T"]) == (int)Assets.Scripts.CoBattle.Controller.Net.NetSync.Target.Flow
+            && Convert.ToInt32(value["C"]) == (int)Assets.Scripts.CoBattle.Controller.Net.FlowSync.Command.GameReady)
+        {
+            foreach (CobattleMember member in room.members.Where(x => x.index != cobattleIndex))
+            {
+                value["r"] = member.index;
+                AddPacket(new CobattleActionSyncPacketBc { data = MiniJSON.jsonEncode(value) });
+            }
+        }
+        if (packet.isAll && room != null)
         {
             AddPacket(new CobattleActionSyncPacketBc { data = packet.data });
         }

@@ -23,14 +23,11 @@ namespace Assets.Scripts.CoBattle.Model
 		//creatInfo
 		public CoBattleInfo cobattleInfo;
 
-        /// <summary>
-        /// This list is never created here. It must be set before SetReadyIndex, IsAllReady or
-        /// AddOfflineList are used.
-        /// </summary>
         public List<int> readyList;
         public CoBattleModel()
         {
             offlineList=new List<int>();
+            readyList=new List<int>();
         }
 		public void Awake()
 		{
