@@ -101,3 +101,60 @@ public class BattleKindsTests
 		Assert.True(game.RunUntil(() => ((Assets.Scripts.CoBattle.Controller.CoBattleController)Assets.Scripts.Battle.Controller.BattleController.instance).fsm.currentState is Assets.Scripts.CoBattle.Controller.Flow.FSM.ShowStartState, 1200));
 	}
 }
+
+// The arena's battle, as a rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the
+// battle adjust's battle button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
+// ArenaBattleView fights the rival's team under the heroes' AI; its end sends the result (ArenaEndFightPacket), VirtualServer
+// scores it in the player's record, and the arena's result (ArenaBattleEndController) shows it; its taps go back to
+// the arena.
+[Collection("Battle")]
+public class ArenaBattleTests(GameSession game)
+{
+	[Fact]
+	public void AnArenaBattleRunsToItsResult()
+	{
+		Assert.True(game.LoggedIn);
+		var arena = TeldatiaModuleManager.dataModule.arenaService;
+		var record = new ArenaGetPlayerInfoPacket { playerId = TeldatiaModuleManager.dataModule.playerService.playerId };
+		// The day's no-fight minutes (ArenaData 150000) refuse a fight: then the battle is fought a while before.
+		bool closed = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>().First(x => x.id == 150000).time.IsOpening();
+		game.Later(closed ? -10 : 0, () =>
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
+			UnityEngine.EngineLoop.RunFrames(60);
+			ArenaGetPlayerInfoPacketRes before = game.Send<ArenaGetPlayerInfoPacketRes>(record);
+			// The rival list of the arena's fight page, which asks for the rivals as it shows; its row's member icons are
+			// three in the prefab (one a star row), five on a blank.
+			RivalItem row = GameSession.Placeholder<ArenaRivalList>().RivalItems[0];
+			Assert.True(game.RunUntil(() => arena.GetRivalInfo(0) != null));
+			row.MemberIcon = row.MemberIcon.Take(3).ToArray();
+			row.UpdateData(0);
+			row.OnFightClick();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+			UnityEngine.EngineLoop.RunFrames(60);
+			// The team as the team edit keeps it.
+			arena.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+			GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+
+			// The arena's heroes fight under their AI: its battle view hides the mode button.
+			Assert.True(game.RunUntil(() => BattleView.instance is ArenaBattleView, 1200));
+			var battle = (ArenaBattleView)BattleView.instance;
+			Assert.True(game.RunUntil(() => battle.stageManager != null && battle.stageManager.isEndGame, 7200));
+			// The result's taps (the next step, then home) once it shows them.
+			ArenaBattleEndController end = ArenaView.Inst.ArenaBattlePage.BattleEndController;
+			Assert.True(game.RunUntil(() =>
+			{
+				if (BattleView.instance != null && end.TouchCollider.gameObject.activeSelf)
+				{
+					EventDelegate.Execute(end.TouchCollider.onClick);
+				}
+				return BattleView.instance == null && ViewManager.Inst.CurrentView is ArenaView;
+			}, 2400));
+			ArenaGetPlayerInfoPacketRes after = game.Send<ArenaGetPlayerInfoPacketRes>(record);
+			Assert.Equal(before.winCount + before.loseCount + 1, after.winCount + after.loseCount);
+			Assert.Equal(arena.IsPlayerWin ? before.winCount + 1 : before.winCount, after.winCount);
+			Assert.Equal(arena.PvpPoint, after.playerBasicInfo.rankPoint);
+		});
+	}
+}
