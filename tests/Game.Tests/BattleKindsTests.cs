@@ -104,9 +104,9 @@ public class BattleKindsTests
 
 // The arena's battle, as a rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the
 // battle adjust's battle button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
-// ArenaBattleView fights the rival's team under the heroes' AI; its end sends the result (ArenaEndFightPacket), VirtualServer
-// scores it in the player's record, and the arena's result (ArenaBattleEndController) shows it; its taps go back to
-// the arena.
+// ArenaBattleView fights the rival's team under the heroes' AI (on blank art they swing where they stand, so the arena's
+// clock ends it, as a loss); its end sends the result (ArenaEndFightPacket), VirtualServer scores it in the player's
+// record, and the arena's result (ArenaBattleEndController) shows it; its taps go back to the arena.
 [Collection("Battle")]
 public class ArenaBattleTests(GameSession game)
 {
