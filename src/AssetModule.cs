@@ -305,6 +305,15 @@ public class AssetModule : TeldatiaModule, IAssetModule
             FillFields(script, 0);
             FillActor(script);
         }
+        foreach (string[] part in (PrefabScripts(assetId) ?? new string[0]).Select(x => x.Split('=')).Where(x => x.Length > 1))
+        {
+            // A part of the prefab that no field names (Name=Script): a blank child carrying that script, which wakes with the view.
+            GameObject child = (GameObject)CreateBlank(part[0], typeof(GameObject), go.transform, 0);
+            foreach (Type type in ScriptTypes(new[] { part[1] }))
+            {
+                FillFields(child.AddComponent(type), 1);
+            }
+        }
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder ({1} objects)", assetId, go.GetComponentsInChildren<Transform>(true).Length));
         return go;
     }
@@ -315,10 +324,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>
     /// The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
     /// (HeroModel.skillDatas), the fever gauge's bars, one a bar mode (BattleFeverTime), and the battle report's hero
-    /// icons, one a team member (the team's fourth slot is the helper's, FriendIcon); arrays of plain objects or
-    /// widgets among them get their slots at any depth.
+    /// icons, one a team member (the team's fourth slot is the helper's, FriendIcon), the battle adjust's team slots, one
+    /// a member of the team it fills (BattleAdjustSystem.teamMemberUIs), and a stage's stars, one a star condition
+    /// (MissionStage.missionStars); arrays of plain objects or widgets among them get their slots at any depth.
     /// </summary>
-    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 } };
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 }, { "teamMemberUIs", 3 }, { "missionStars", 3 } };
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
@@ -338,6 +348,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
             AnimatorOverrideController controller = new AnimatorOverrideController();
             controller["Blank"] = new AnimationClip();
             animator.runtimeAnimatorController = controller;
+        }
+        UIGrid grid = component as UIGrid;
+        if (grid != null && grid.maxPerLine == 0)
+        {
+            // A blank grid lays its cells out in lines of BlankSlots: the code divides by the line of its prefab's grid.
+            grid.maxPerLine = BlankSlots;
         }
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
@@ -376,7 +392,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (isList)
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
-                    for (int i = 0; slots && i < BlankSlots; i++)
+                    for (int i = 0; slots && i < (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots); i++)
                     {
                         list.Add(CreateBlank(field.Name + i, fieldType.GetGenericArguments()[0], component.transform, depth));
                     }
@@ -392,7 +408,15 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
-                        array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
+                        // A slot of places sits in a holder of its own, which the code may show or hide (ChartsSystem's
+                        // treasureParent[i].parent), never the script's object.
+                        Transform parent = component.transform;
+                        if (fieldType.GetElementType() == typeof(Transform))
+                        {
+                            parent = new GameObject(field.Name + i).transform;
+                            parent.parent = component.transform;
+                        }
+                        array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), parent, depth), i);
                     }
                     field.SetValue(component, array);
                 }
@@ -509,7 +533,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
             FillFields(childComponent, depth + 1);
             blank = childComponent;
         }
-        child.SetActive(true);
+        // A window a prefab holds is closed till its Open shows it.
+        child.SetActive(!typeof(FrontView).IsAssignableFrom(type));
         return blank;
     }
 

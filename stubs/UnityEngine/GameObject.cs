@@ -707,8 +707,9 @@ namespace UnityEngine
 					c.m_Destroyed = true;
 				}
 				go.m_Destroyed = true;
-				s_All.Remove(go);
 			}
+			// One pass on the flag: a Remove per object compares each with the whole list through Object.Equals.
+			s_All.RemoveAll(x => x.m_Destroyed);
 		}
 
 		private void CollectTree(List<GameObject> tree)

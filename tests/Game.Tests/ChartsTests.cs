@@ -1,20 +1,19 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The charts activities (job 32): ChartsService fetches a running activity, the player's contribution and
-/// the personal exchange list, and exchanges contribution for rewards, against the in-process server, on
-/// which the test runs one activity as an operator would.
+/// The charts activities (job 32), from ChartsSystem as GUIModule opens it: the operators' activity
+/// (Resources/VirtualServer/Operations) shows its row, whose buttons open its exchanges, its ranking and its rank
+/// rewards; a personal exchange spends the contribution the player's draws earned, and one beyond what is left is
+/// refused.
 /// </summary>
 [Collection("Game")]
 public class ChartsTests
 {
-	private const long ActivityId = 3201;
-	private const int CheapReward = 1;
-	private const int DearReward = 2;
+	private const long ActivityId = 9421;
 
 	private readonly GameSession game;
 	private readonly ChartsService chartsService;
@@ -24,45 +23,86 @@ public class ChartsTests
 		this.game = game;
 		Assert.True(game.LoggedIn);
 		chartsService = (ChartsService)TeldatiaModuleManager.dataModule.chartsService;
-		RunActivity();
+	}
+
+	private static VirtualServer Server
+	{
+		get { return (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network; }
+	}
+
+	/// <summary>Opens the charts screen by the game's call, with the player's contribution as his draws left it; the activity's row.</summary>
+	private ChartsActivityObject OpenCharts(int contribution)
+	{
+		VirtualServer.ChartsActivity activity = Server.chartsActivities.First(x => x.detail.activityId == ActivityId);
+		activity.myContribution = activity.myRemainContribution = contribution;
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToChartsSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != before && ViewManager.Inst.CurrentView is ChartsSystem && ChartsSystem.IsInitEnd && ViewManager.Inst.CurrentView.gameObject.activeInHierarchy
+			&& Row() != null, 1200));
+		EngineLoop.RunFrames(10);
+		Assert.True(ViewManager.Inst.CurrentView.gameObject.activeInHierarchy);
+		return Row();
+	}
+
+	private static ChartsActivityObject Row()
+	{
+		return ViewManager.Inst.CurrentView.GetComponentsInChildren<ChartsActivityObject>()
+			.FirstOrDefault(x => x.ChartsActivityDetail != null && x.ChartsActivityDetail.activityId == ActivityId);
+	}
+
+	private static T[] Shown<T>() where T : Component
+	{
+		return ViewManager.Inst.CurrentView.GetComponentsInChildren<T>();
 	}
 
 	[Fact]
-	public void AnExchangeSpendsContributionAndGivesTheReward()
+	public void TheActivitysRowOpensItsExchangesRankingAndRankRewards()
 	{
-		int remain = chartsService.GetRemainContribution(ActivityId);
-		Acquisition got = null;
+		ChartsActivityObject row = OpenCharts(50);
 
-		chartsService.ExchangePersonalReward(ActivityId, CheapReward, x => got = x);
+		row.OnPersonalExchangeButtonClick();
+		Assert.True(game.RunUntil(() => Shown<ChartsPersonalExchangeObject>().Length == 1));
+		ChartsSystem.ChangeToMainView();
+		row.OnGlobalExchangeButtonClick();
+		Assert.True(game.RunUntil(() => Shown<ChartsGlobalExchangeObject>().Length == 1));
+		ChartsSystem.ChangeToMainView();
+		row.OnChartsButtonClick();
+		Assert.True(game.RunUntil(() => Shown<ChartsGlobalPlayerInfoObject>().Length == 1));
 
-		Assert.True(game.RunUntil(() => got != null));
-		Assert.Equal(1701000002, got.packs.Single().itemId);
-		Assert.Equal(remain - 100, chartsService.GetRemainContribution(ActivityId));
+		Shown<ChartsGlobalPlayerInfoView>().Single().OnChartsActivityRankingBonus();
+		Assert.True(game.RunUntil(() => Shown<ChartsRewardInfo>().Length == 2));
 	}
 
 	[Fact]
-	public void AnExchangeBeyondTheContributionLeftIsRefused()
+	public void AnExchangeSpendsContributionAndOneBeyondWhatIsLeftIsRefused()
 	{
-		int remain = chartsService.GetRemainContribution(ActivityId);
-		Acquisition got = null;
-		var hooks = ((NetworkModule)TeldatiaModuleManager.networkModule).network.GetAllHooks();
-		int waiting = hooks.Count;
+		OpenCharts(150).OnPersonalExchangeButtonClick();
+		Assert.True(game.RunUntil(() => Shown<ChartsPersonalExchangeObject>().Length == 1));
+		ChartsPersonalExchangeObject exchange = Shown<ChartsPersonalExchangeObject>().Single();
+		Pack held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(1701000002);
+		int amount = held == null ? 0 : held.amount;
 
-		chartsService.ExchangePersonalReward(ActivityId, DearReward, x => got = x);
+		exchange.OnExchangeButtonClick();
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<CostWindow>() != null));
+		Object.FindObjectOfType<CostWindow>().OnConfirmClick();
 
-		Assert.True(game.RunUntil(() => hooks.Count == waiting));
-		Assert.Null(got);
-		Assert.Equal(remain, chartsService.GetRemainContribution(ActivityId));
+		Assert.True(game.RunUntil(() => chartsService.GetRemainContribution(ActivityId) == 50 && Object.FindObjectOfType<RewardWindow>() != null));
+		Assert.Equal(amount + 1, TeldatiaModuleManager.dataModule.bagService.FindByItemId(1701000002).amount);
+
+		// 50 left of the 100 it costs: the screen tells so, and nothing is asked or spent.
+		Object.FindObjectOfType<RewardWindow>().OnClose();
+		exchange.OnExchangeButtonClick();
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<MessageWindow>() != null));
+		EngineLoop.RunFrames(30);
+		Assert.Equal(50, chartsService.GetRemainContribution(ActivityId));
+		Assert.Equal(50, Server.chartsActivities.First(x => x.detail.activityId == ActivityId).myRemainContribution);
 	}
 
-	// The operators' activity (Resources/VirtualServer/Operations) runs on a new server; an ended activity's rank reward
-	// comes by mail once (ChartsService claims it when the activity's time is up), and is refused when asked again.
+	// An ended activity's rank reward comes by mail once, as ChartsService claims it when the activity's time is up
+	// (ChartsGetRankRewardCounterManager, which nothing in the game starts), and is refused when asked again.
 	[Fact]
-	public void TheShippedActivityRunsAndAnEndedOnePaysItsRankRewardOnce()
+	public void AnEndedActivityPaysItsRankRewardOnce()
 	{
-		Assert.Contains(chartsService.GetChartsActivityDetail(), x => x.activityId == 9421);
-
-		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
 		var timeModule = TeldatiaModuleManager.timeModule;
 		var ended = new VirtualServer.ChartsActivity { myContribution = 50 };
 		ended.detail.activityId = 3202;
@@ -70,12 +110,12 @@ public class ChartsTests
 		ended.detail.startTime = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-2));
 		ended.detail.endTime = timeModule.ConvertToServerTime(timeModule.Now.AddHours(-1));
 		ended.rankRewards.Add(new ChartsRankReward { startRank = 1, endRank = 1, rewards = { new ItemAmount { itemId = 1700000002, amount = 30 } } });
-		server.chartsActivities.Add(ended);
+		Server.chartsActivities.Add(ended);
 
 		bool done = false;
 		ViewManager.Inst.StartCoroutine(Then(chartsService.ChartsTimeupGetRankReward(ViewManager.Inst, ended.detail), () => done = true));
 		Assert.True(game.RunUntil(() => done));
-		MailManager mail = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
+		MailManager mail = MailManager.Instance ?? new GameObject("MailWindow").AddComponent<MailManager>();
 		mail.SendAskNewMailListPacket();
 		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "Ended" && x.attachments.Any(a => a.itemId == 1700000002 && a.amount == 30))));
 
@@ -83,44 +123,6 @@ public class ChartsTests
 		View.SendPacketToServer<ChartsGetRankRewardPacketRes>(new ChartsGetRankRewardPacket { activityId = 3202 }, x => again = x);
 		Assert.True(game.RunUntil(() => again != null));
 		Assert.Equal(-281303, again.errorCode);
-	}
-
-	/// <summary>Runs the activity on the server once, then fetches it as ChartsSystem does.</summary>
-	private void RunActivity()
-	{
-		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
-		if (!server.chartsActivities.Any(x => x.detail.activityId == ActivityId))
-		{
-			var timeModule = TeldatiaModuleManager.timeModule;
-			var activity = new VirtualServer.ChartsActivity
-			{
-				myContribution = 1000,
-				myRemainContribution = 1000,
-				globalContribution = 1000
-			};
-			activity.detail.activityId = ActivityId;
-			activity.detail.startTime = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-1));
-			activity.detail.endTime = timeModule.ConvertToServerTime(timeModule.Now.AddDays(1));
-			activity.personalExchanges.Add(Exchange(CheapReward, 100));
-			activity.personalExchanges.Add(Exchange(DearReward, 1000000));
-			server.chartsActivities.Add(activity);
-		}
-		bool done = false;
-		ViewManager.Inst.StartCoroutine(Then(chartsService.UpdateData(), () => done = true));
-		Assert.True(game.RunUntil(() => done));
-		List<ChartsExchangeReward> exchanges = null;
-		chartsService.GetPersonalExchangeList(ActivityId, x => exchanges = x);
-		Assert.True(game.RunUntil(() => exchanges != null));
-	}
-
-	private static ChartsExchangeReward Exchange(int sid, int cost)
-	{
-		return new ChartsExchangeReward
-		{
-			reward = new Pack { id = sid, itemId = 1701000002, amount = 1 },
-			requiredContribution = cost,
-			maxExchangeTimes = -1
-		};
 	}
 
 	private static IEnumerator Then(IEnumerator routine, System.Action done)

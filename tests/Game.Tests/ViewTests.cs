@@ -116,6 +116,11 @@ public class ViewTests
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
 	}
 
+	private static Packet.Pack Reward()
+	{
+		return new Packet.Pack { id = -1, itemId = 1700000002, amount = 1 };
+	}
+
 	private static MissionData Mission(long id)
 	{
 		return TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id);
@@ -162,6 +167,9 @@ public class ViewTests
 			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
 			OpenWindow<AchievementSystemWindow>(() => AchievementSystemWindow.OpenByResources()),
 			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
+			// Each reward's cell steps the grid's line (RewardWindow, PackageWindow).
+			OpenWindow<RewardWindow>(() => RewardWindow.OpenByResources(new Packet.Acquisition { packs = { Reward(), Reward() } })),
+			OpenWindow<PackageWindow>(() => PackageWindow.OpenNoDoubleByResources(new Packet.Package { acquisition = new Packet.Acquisition { packs = { Reward() } } })),
 			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
 			// Leaving the view takes its windows with it.
 			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
