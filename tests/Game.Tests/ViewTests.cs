@@ -145,6 +145,14 @@ public class ViewTests
 			OpenChild<LeagueGoddessView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnWorshipClick()),
 			OpenChild<LeagueStudyView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnResearchClick()),
 			OpenChild<LeagueMissionView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnMissionClick()),
+			OpenView("MissionCountryView", () => Gui.ChangeViewToMissionSystem()),
+			OpenChild<MissionStageView>(() => ((MissionCountryView)ViewManager.Inst.CurrentView).OnClick_MonsterNode(9250, Mission(1300001050))),
+			// An activity's row opens its mission list, whose battle row opens the stage (their taps: UI messages).
+			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
+			OpenChild<MissionActivityListView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().First().SendMessage("OnClick")),
+			OpenChild<MissionStageView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().First().SendMessage("OnClick")),
+			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
+			OpenChild<MissionStageView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().First().SendMessage("OnClick")),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
