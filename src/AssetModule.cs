@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries; for a list field, its slots (Name=Script each).</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each).</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -322,7 +322,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     private const int BlankSlots = 5;
 
     /// <summary>
-    /// The serialized arrays whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
+    /// The serialized arrays and lists whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
     /// (HeroModel.skillDatas), the fever gauge's bars, one a bar mode (BattleFeverTime), and the battle report's hero
     /// icons, one a team member (the team's fourth slot is the helper's, FriendIcon), the battle adjust's team slots, one
     /// a member of the team it fills (BattleAdjustSystem.teamMemberUIs), and a stage's stars, one a star condition
