@@ -92,8 +92,10 @@ public class ChartsTests
 		// 50 left of the 100 it costs: the screen tells so, and nothing is asked or spent.
 		Object.FindObjectOfType<RewardWindow>().OnClose();
 		exchange.OnExchangeButtonClick();
-		Assert.True(game.RunUntil(() => Object.FindObjectOfType<MessageWindow>() != null));
+		string inadequate = TeldatiaModuleManager.dataModule.GetGameText("CONTRIBUTION_INADEQUATE_MESSAGE");
+		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MessageWindow>().Any(x => x.GetComponentsInChildren<UILabel>().Any(l => l.text == inadequate))));
 		EngineLoop.RunFrames(30);
+		Assert.Null(Object.FindObjectOfType<CostWindow>());
 		Assert.Equal(50, chartsService.GetRemainContribution(ActivityId));
 		Assert.Equal(50, Server.chartsActivities.First(x => x.detail.activityId == ActivityId).myRemainContribution);
 	}
