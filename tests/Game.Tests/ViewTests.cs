@@ -116,6 +116,11 @@ public class ViewTests
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
 	}
 
+	private static Packet.Pack Reward()
+	{
+		return new Packet.Pack { id = -1, itemId = 1700000002, amount = 1 };
+	}
+
 	private static MissionData Mission(long id)
 	{
 		return TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id);
@@ -140,6 +145,14 @@ public class ViewTests
 			OpenChild<LeagueGoddessView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnWorshipClick()),
 			OpenChild<LeagueStudyView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnResearchClick()),
 			OpenChild<LeagueMissionView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnMissionClick()),
+			OpenView("MissionCountryView", () => Gui.ChangeViewToMissionSystem()),
+			OpenChild<MissionStageView>(() => ((MissionCountryView)ViewManager.Inst.CurrentView).OnClick_MonsterNode(9250, Mission(1300001050))),
+			// An activity's row opens its mission list, whose battle row opens the stage (their taps: UI messages).
+			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
+			OpenChild<MissionActivityListView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().First().SendMessage("OnClick")),
+			OpenChild<MissionStageView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().First().SendMessage("OnClick")),
+			OpenView("MissionDailyView", () => Gui.ChangeViewToDailyMission()),
+			OpenChild<MissionStageView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().First().SendMessage("OnClick")),
 		};
 		failures.RemoveAll(x => x == null);
 		Assert.True(failures.Count == 0, string.Join("\n", failures));
@@ -162,6 +175,9 @@ public class ViewTests
 			OpenWindow<ActivityViewWindow>(() => ActivityViewWindow.OpenByResources()),
 			OpenWindow<AchievementSystemWindow>(() => AchievementSystemWindow.OpenByResources()),
 			OpenWindow<WeeklyPackageFrontView>(() => WeeklyPackageFrontView.OpenByResources()),
+			// Each reward's cell steps the grid's line (RewardWindow, PackageWindow).
+			OpenWindow<RewardWindow>(() => RewardWindow.OpenByResources(new Packet.Acquisition { packs = { Reward(), Reward() } })),
+			OpenWindow<PackageWindow>(() => PackageWindow.OpenNoDoubleByResources(new Packet.Package { acquisition = new Packet.Acquisition { packs = { Reward() } } })),
 			Open("ChatView", () => TeldatiaModuleManager.chatroomModule.Show(ViewManager.Inst.CurrentView.gameObject), () => ViewManager.Inst.CurrentView.GetComponentsInChildren<ChatroomUIControl>(true).Length > 0),
 			// Leaving the view takes its windows with it.
 			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
