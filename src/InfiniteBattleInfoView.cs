@@ -2,11 +2,12 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Base of the endless battle's stage info panes: the stage's name and rounds, its boss, its
-/// monsters and the partners it recommends, and the button that starts the fight. Subclasses wire
-/// the buttons in SetupButton.
+/// The endless battle's stage info panes: the stage's name and rounds, its boss, its monsters and
+/// the partners it recommends, and the button that starts the fight. As InfiniteView's child view
+/// "BattleInfo" it shows the stage a run starts from, and its button goes to the battle adjust;
+/// the battle's own pane (InfiniteBattleInfo) wires its buttons in SetupButton.
 /// </summary>
-public class InfiniteBattleInfoView : MonoBehaviour
+public class InfiniteBattleInfoView : View
 {
 	[Tooltip("關卡名稱")]
 	public UILabel StageName;
@@ -46,12 +47,11 @@ public class InfiniteBattleInfoView : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes the stage the one the battle is about, and waits a frame so the panes that read it
-	/// see the new stage.
+	/// Opens the fight button for the stage shown (the service moves on to it as the fight starts),
+	/// and waits a frame.
 	/// </summary>
 	protected IEnumerator UpdateBossData(InfiniteStageData infiniteStageData)
 	{
-		infiniteService.infiniteStageData = infiniteStageData;
 		if (GoFightButton != null)
 		{
 			Collider collider = GoFightButton.GetComponent<Collider>();
@@ -92,8 +92,44 @@ public class InfiniteBattleInfoView : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows the stage a run starts from: the first, or the jump the player chose.
+	/// </summary>
+	protected override IEnumerator OnStart(object param)
+	{
+		InfiniteStageData stage = infiniteService.GetJumpStageData();
+		if (stage != null)
+		{
+			GUIModule.SetupText(StageName, stage.stageName);
+			GUIModule.SetupText(MaxRound, infiniteService.WeekRound.ToString());
+			yield return StartCoroutine(UpdateBossData(stage));
+			BossInfo.ShowItem(stage.bossInfo, null);
+			SetupMonsterList(stage);
+			SetupHeroList(stage);
+		}
+	}
+
+	/// <summary>
+	/// 出戰：the team is chosen in the battle adjust, whose battle button starts the run.
+	/// </summary>
+	public void OnGoFightClick()
+	{
+		if (infiniteService.IsOpening())
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewInfiniteViewToBattleAdjust();
+		}
+	}
+
 	[ContextMenu("自動設定按鈕事件")]
 	public virtual void SetupButton()
 	{
+		if (GoFightButton != null)
+		{
+			EventDelegate.Set(GoFightButton.onClick, OnGoFightClick);
+		}
+		if (recommendButton != null)
+		{
+			EventDelegate.Set(recommendButton.onClick, OnRecommendClick);
+		}
 	}
 }

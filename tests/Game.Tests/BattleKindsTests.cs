@@ -57,25 +57,52 @@ public class BattleKindsTests
 		Assert.True(tower.IsCanGetReward());
 	}
 
-	// An infinite battle run, as the battle adjust's battle button starts it (InfiniteBattlePacket, then the battle
-	// view it opens on the reply): on auto the partner beats the stage's boss and then its slime, the stage's points
-	// are reported and the next stage is offered (InfiniteBattleInfo).
+	// An infinite battle run, from InfiniteView's fight button (its child BattleInfo, whose button opens the battle adjust,
+	// whose battle button starts the run: InfiniteBattlePacket, then the battle view): on auto the partner wins the first
+	// stage, its points are reported (InfiniteHalfBattleResultPacket) and the next stage's info offers the next fight;
+	// its button fights the second stage, the Slime King's, where the partner alone falls. The run's end sends its
+	// result (InfiniteBattleResultPacket), VirtualServer keeps it as the week's record, and the clearing deals its cards;
+	// a card is picked, and the finish button goes back to InfiniteView, which shows the record's rank.
 	[Fact]
-	public void AnInfiniteBattleStageIsWonAndReported()
+	public void AnInfiniteRunGoesStageAfterStageToItsEnd()
 	{
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
-		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+		InfiniteView.infiniteView = null;
+		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
+		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
+		InfiniteView.infiniteView.OnFightClick();
+		InfiniteBattleInfoView stageInfo = null;
+		Assert.True(game.RunUntil(() => (stageInfo = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfoView>()) != null));
 		infinite.SetupAttackTeam(new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
-		TeldatiaModuleManager.guiModule.ChangeViewInfiniteViewToBattleAdjust();
+		stageInfo.OnGoFightClick();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		UnityEngine.EngineLoop.RunFrames(60);
 		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
 		game.Auto();
-		// The stage is won: its points are reported (InfiniteHalfBattleResultPacket) and the next stage is offered.
-		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>() != null, 6000));
-		Assert.True(infinite.battleRankPoint > 0);
+		InfiniteBattleInfo next = null;
+		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
+		int firstStagePoints = infinite.battleRankPoint;
+		Assert.True(firstStagePoints > 0);
+		View firstStage = ViewManager.Inst.CurrentView;
+		next.OnClickNextButton();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != firstStage && ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
+		Assert.Equal(2, infinite.infiniteStageData.stage);
+		game.Auto();
+
+		// The partner falls: the run's end is settled and the clearing opens with the server's cards.
+		InfiniteBattleClearing clearing = null;
+		Assert.True(game.RunUntil(() => (clearing = UnityEngine.Object.FindObjectOfType<InfiniteBattleClearing>()) != null, 6000));
+		Assert.False(infinite.battleResult);
+		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
+		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
+		Assert.Equal(infinite.currentMaxRound, infinite.WeekRound);
+		clearing.cards[0].OnClick();
+		Assert.True(infinite.battleRankPoint >= firstStagePoints);
+		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
+		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteView && infinite.WeekRank > 0, 1200));
 	}
 
 	// A cobattle, as the host's battle button starts it in a room of his own (CobattleSystem.SendBattlePacket, then the

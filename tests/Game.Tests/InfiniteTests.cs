@@ -3,10 +3,11 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 25, Infinite battle: InfiniteView's season info (GUIModule.ChangeViewToInfiniteView), a run (its start, the
-// stages' points, the next stage that waits for no reply, its end with the cards), the view's raid on the week's
-// record, a purify on the bingo board, and the ticket purchase BuyCoin offers (BuyItemService.CheckBuyInfiniteTicketRule,
-// BuyInfiniteTicketByIndex), as many times a day as the VIP level allows, through NetworkModule to VirtualServer.
+// Job 25, Infinite battle, through InfiniteView as GUIModule.ChangeViewToInfiniteView opens it: its season info, a
+// run's record (the run's battles: BattleKindsTests), its buttons for the honour list and the player's own record
+// (child views opened on the server's answers), the raid on the week's record, the bingo board's purify (its child
+// view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a day as the VIP
+// level allows, through NetworkModule to VirtualServer.
 [Collection("Game")]
 public class InfiniteTests
 {
@@ -34,16 +35,28 @@ public class InfiniteTests
 		return res.errorCode;
 	}
 
+	/// <summary>The player's tap, once the view's click throttle lets it through, till its child view T is the current one.</summary>
+	private T Child<T>(System.Action tap) where T : View
+	{
+		T child = null;
+		UnityEngine.EngineLoop.RunFrames(30);
+		tap();
+		Assert.True(game.RunUntil(() => (child = ViewManager.Inst.CurrentView.GetComponentsInChildren<T>(true).FirstOrDefault(x => x.GetType() == typeof(T) && x.gameObject.activeSelf && x.IsCurrentChildView(x))) != null));
+		return child;
+	}
+
 	[Fact]
 	public void TicketsAreBoughtForDiamondsUpToTheVipLimitOfTheDay()
 	{
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
 		var buyItem = TeldatiaModuleManager.dataModule.buyItemService;
-		int? result = null;
-		infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, r => result = r);
-		Assert.True(game.RunUntil(() => result != null));
-		Assert.Equal(0, result);
+		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
 
+		// The ticket window, as the raid's message offers it when tickets are short: a row a ticket offer.
+		BuyCoinWindow.OpenByResources(BuyCoinWindow.BuyType.InfiniteTicket);
+		BuyCoinItem offer = null;
+		Assert.True(game.RunUntil(() => (offer = UnityEngine.Object.FindObjectsOfType<BuyCoin>().Where(x => x.buyType == BuyCoinWindow.BuyType.InfiniteTicket)
+			.SelectMany(x => x.GetComponentsInChildren<BuyCoinItem>()).FirstOrDefault(x => x.name == BuyId.ToString("D3"))) != null));
 		InfiniteBuyData row = buyItem.GetBuyInfiniteTicketDataById(BuyId);
 		long ticket = Constants.ItemId.INFINITE_TICKET;
 		long diamond = Constants.ItemId.SHOP_COIN;
@@ -51,20 +64,24 @@ public class InfiniteTests
 		while (buyItem.CheckBuyInfiniteTicketRule(BuyId) == 0)
 		{
 			int tickets = Amount(ticket), diamonds = Amount(diamond);
-			Assert.Equal(0, Buy());
+			UnityEngine.EngineLoop.RunFrames(30);
+			offer.SendMessage("OnClick");
+			Assert.True(game.RunUntil(() => Amount(ticket) != tickets));
 			Assert.Equal(tickets + row.ticket + row.plusTicket, Amount(ticket));
 			Assert.Equal(diamonds - row.costShopCoin, Amount(diamond));
 		}
 
+		// Past the limit the server refuses too.
 		Assert.Equal(CountMax, buyItem.CheckBuyInfiniteTicketRule(BuyId));
 		int ticketsBefore = Amount(ticket), diamondsBefore = Amount(diamond);
 		Assert.Equal(CountMax, Buy());
 		Assert.Equal(ticketsBefore, Amount(ticket));
 		Assert.Equal(diamondsBefore, Amount(diamond));
+		BuyCoinWindow.Close();
 	}
 
 	[Fact]
-	public void ASeasonRunIsRecordedRaidedAndTheBoardPurified()
+	public void TheViewsButtonsShowTheRecordRaidItAndPurifyTheBoard()
 	{
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
 		var network = (NetworkModule)TeldatiaModuleManager.networkModule;
@@ -74,22 +91,32 @@ public class InfiniteTests
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
 
-		// The run, as the battle adjust and battle views send it.
+		// A run's packets, as the battle views send them; the next stage waits for no reply, so no timeout is left to
+		// disconnect; a result for a battle that isn't running is refused.
 		infinite.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
 		Assert.Equal(0, game.Call(cb => infinite.SendBattleStartPacket(null, cb)));
 		infinite.SetCurrentRound(1);
 		Assert.Equal(0, game.Call(cb => infinite.SendBattleMidwayEndPacket(150, ok => cb(ok ? 0 : -1))));
-		// The next stage waits for no reply, so no timeout is left to disconnect.
 		int checkers = network.timeoutCheckerList.Count;
 		infinite.SendBattleMidwayStartPacket();
 		Assert.Equal(checkers, network.timeoutCheckerList.Count);
 		infinite.SetCurrentRound(2);
 		Assert.Equal(0, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
-		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
 		Assert.Equal(2, infinite.WeekRound);
+		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
-		// The view's raid button replays the week's record for a ticket, once its cost window is confirmed; a result
-		// for a battle that isn't running is refused.
+		// The honour list shows the ranking with the player in it, his own record the run's round.
+		InfiniteRankList ranks = Child<InfiniteRankList>(view.OnRankClick);
+		Assert.True(ranks.rankScroll.gameObject.activeSelf);
+		InfiniteRecordView record = Child<InfiniteRecordView>(view.OnSelfRecordClick);
+		Assert.Equal("2", record.roundText.text);
+		Assert.Contains(infinite.SelfRankList, x => x.id == TeldatiaModuleManager.dataModule.playerService.playerId);
+
+		// The fight button shows the stage a run starts from (the battle adjust's button: BattleKindsTests).
+		InfiniteBattleInfoView stage = Child<InfiniteBattleInfoView>(view.OnFightClick);
+		Assert.Equal(infinite.GetJumpStageData().stageName, stage.StageName.text);
+
+		// The raid button replays the week's record for a ticket, once its cost window is confirmed.
 		int tickets = Amount(Constants.ItemId.INFINITE_TICKET);
 		InfiniteBattleResultPacketRes run = infinite.infiniteBattleResultPacketRes;
 		view.OnInfiniteRaidsClick();
@@ -99,14 +126,16 @@ public class InfiniteTests
 		Assert.True(game.RunUntil(() => infinite.infiniteBattleResultPacketRes != run && infinite.infiniteBattleResultPacketRes != null));
 		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
 		Assert.Equal(tickets - 1, Amount(Constants.ItemId.INFINITE_TICKET));
-		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
-		// A purify clears a cell of the board for a purify item and gives the board's drops; a board that isn't there
-		// is refused. (The bingo view is a child view of InfiniteView's prefab, which its blank placeholder lacks.)
+		// The board's purify button clears a cell for a purify item and gives the board's drops; a board that isn't
+		// there is refused.
+		InfiniteBingoView board = Child<InfiniteBingoView>(view.OnClearClick);
 		int purify = Amount(Constants.ItemId.PURIFY);
-		List<int> cells = null;
-		Assert.Equal(0, game.Call(cb => infinite.GetBingoReward(0, 1, (code, x) => { cells = x; cb(code); })));
-		Assert.Single(cells);
+		Acquisition before = infinite.newPurifyReward;
+		UnityEngine.EngineLoop.RunFrames(30);
+		EventDelegate.Execute(board.PurifyOnceButton.onClick);
+		Assert.True(game.RunUntil(() => infinite.newPurifyReward != before));
+		Assert.Single(infinite.newPurifyIndex);
 		Assert.Equal(purify - 1, Amount(Constants.ItemId.PURIFY));
 		Assert.NotEmpty(infinite.newPurifyReward.packs);
 		Assert.Equal(-180007, game.Call(cb => infinite.GetBingoReward(5, 1, (code, x) => cb(code))));
