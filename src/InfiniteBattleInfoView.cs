@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -32,6 +33,9 @@ public class InfiniteBattleInfoView : View
 	public GameObject heroItem;
 	[Tooltip("推薦角色窗格")]
 	public GameObject recommendPane;
+
+	[Tooltip("跳關按鈕")]
+	public InfiniteJumpSelect[] jumpSelects;
 
 	[Tooltip("列表顯示數量")]
 	public int listShowCount = 4;
@@ -93,9 +97,20 @@ public class InfiniteBattleInfoView : View
 	}
 
 	/// <summary>
-	/// Shows the stage a run starts from: the first, or the jump the player chose.
+	/// Shows the jumps of the season (a jump is open to the week's record) and the stage a run
+	/// starts from.
 	/// </summary>
 	protected override IEnumerator OnStart(object param)
+	{
+		List<InfiniteRaidData> jumps = infiniteService.JumpDataList;
+		for (int i = 0; jumpSelects != null && i < jumpSelects.Length; i++)
+		{
+			jumpSelects[i].SetSelect(i < jumps.Count ? jumps[i] : null, new EventDelegate(this, "OnJumpSelect"));
+		}
+		yield return StartCoroutine(ShowStartStage());
+	}
+
+	private IEnumerator ShowStartStage()
 	{
 		InfiniteStageData stage = infiniteService.GetJumpStageData();
 		if (stage != null)
@@ -107,6 +122,17 @@ public class InfiniteBattleInfoView : View
 			SetupMonsterList(stage);
 			SetupHeroList(stage);
 		}
+	}
+
+	/// <summary>
+	/// A jump button: the run starts from the jump's round, paid with its cost; the same jump
+	/// tapped again starts it from the first stage.
+	/// </summary>
+	public void OnJumpSelect(int selectId)
+	{
+		infiniteService.UseJump = !(infiniteService.UseJump && infiniteService.JumpSelectId == selectId);
+		infiniteService.JumpSelectId = selectId;
+		StartCoroutine(ShowStartStage());
 	}
 
 	/// <summary>

@@ -112,9 +112,16 @@ public class InfiniteTests
 		Assert.Equal("2", record.roundText.text);
 		Assert.Contains(infinite.SelfRankList, x => x.id == TeldatiaModuleManager.dataModule.playerService.playerId);
 
-		// The fight button shows the stage a run starts from (the battle adjust's button: BattleKindsTests).
+		// The fight button shows the stage a run starts from (its button to the battle adjust: BattleKindsTests).
 		InfiniteBattleInfoView stage = Child<InfiniteBattleInfoView>(view.OnFightClick);
 		Assert.Equal(infinite.GetJumpStageData().stageName, stage.StageName.text);
+		// Its jump button, open to the week's record, starts the run from the jump's round; tapped again, from the first.
+		Assert.True(stage.jumpSelects[0].SelectButton.gameObject.activeSelf);
+		EventDelegate.Execute(stage.jumpSelects[0].SelectButton.onClick);
+		Assert.True(infinite.UseJump);
+		Assert.Equal(infinite.JumpDataList[0].id, infinite.JumpSelectId);
+		EventDelegate.Execute(stage.jumpSelects[0].SelectButton.onClick);
+		Assert.False(infinite.UseJump);
 
 		// The raid button replays the week's record for a ticket, once its cost window is confirmed.
 		int tickets = Amount(Constants.ItemId.INFINITE_TICKET);
