@@ -467,6 +467,16 @@ public class AssetModule : TeldatiaModule, IAssetModule
             root.transform.parent = component.transform;
             root.AddComponent<BuffRoot>().parts = part;
         }
+        foreach (Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType attack in new[] { Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att01, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att02, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att03 })
+        {
+            // Its normal attacks' reach: a trigger around it, which the actor runs to its target till the target is in.
+            GameObject reach = new GameObject(attack.ToString());
+            reach.transform.parent = component.transform;
+            reach.AddComponent<SphereCollider>().isTrigger = true;
+            Assets.Scripts.Battle.View.ActorPackage.FindRange range = reach.AddComponent<Assets.Scripts.Battle.View.ActorPackage.FindRange>();
+            range.rangeType = attack;
+            range.moveType = Assets.Scripts.Battle.View.ActorPackage.FindRange.MoveType.FindToAtk;
+        }
         foreach (Weapon weapon in component.GetComponent<SetWeapons>().weapons)
         {
             BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();

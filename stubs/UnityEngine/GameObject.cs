@@ -197,6 +197,10 @@ namespace UnityEngine
 				{
 					mb.OnBecameInactive();
 				}
+				if (c is Collider)
+				{
+					Physics.Forget((Collider)c);
+				}
 			}
 		}
 

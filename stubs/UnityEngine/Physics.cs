@@ -2,7 +2,8 @@
 // contacts), and ray or line casts hit nothing. Triggers are: each physics step, a trigger collider that overlaps a
 // solid one (their bounds, axis-aligned boxes), both enabled on active objects, one of them with a rigidbody and not
 // the same one, tells the scripts of both objects OnTriggerEnter when the overlap starts and OnTriggerExit when it
-// ends. Two triggers don't tell each other: no trigger of the game waits for another.
+// ends; a collider that goes off forgets its overlaps, so that on again it tells their enters anew. Two triggers don't
+// tell each other: no trigger of the game waits for another.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,7 +17,21 @@ namespace UnityEngine
 			s_Colliders.Add(this);
 		}
 
-		public bool enabled { get; set; } = true;
+		private bool m_Enabled = true;
+
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				m_Enabled = value;
+				if (!value)
+				{
+					Physics.Forget(this);
+				}
+			}
+		}
+
 		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
 		public PhysicMaterial sharedMaterial { get; set; }
@@ -442,6 +457,13 @@ namespace UnityEngine
 				}
 			}
 			s_Overlaps = overlaps;
+		}
+
+		// A collider that goes off (disabled, or its object inactive) loses its overlaps without an exit: on again, it
+		// tells OnTriggerEnter anew.
+		internal static void Forget(Collider collider)
+		{
+			s_Overlaps.RemoveWhere(x => x.Item1 == (object)collider || x.Item2 == (object)collider);
 		}
 
 		private static void Tell((Collider, Collider) pair, string message)
