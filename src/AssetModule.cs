@@ -325,10 +325,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// The serialized arrays and lists whose slots the code pairs with a fixed count: the skill buttons, one a hero's skill
     /// (HeroModel.skillDatas), the fever gauge's bars, one a bar mode (BattleFeverTime), and the battle report's hero
     /// icons, one a team member (the team's fourth slot is the helper's, FriendIcon), the battle adjust's team slots, one
-    /// a member of the team it fills (BattleAdjustSystem.teamMemberUIs), and a stage's stars, one a star condition
-    /// (MissionStage.missionStars); arrays of plain objects or widgets among them get their slots at any depth.
+    /// a member of the team it fills (BattleAdjustSystem.teamMemberUIs), a stage's stars, one a star condition
+    /// (MissionStage.missionStars), and an arena rival's member icons, one a star row (RivalItem.MemberIcon); arrays of plain objects or widgets among them get their slots at any depth.
     /// </summary>
-    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 }, { "teamMemberUIs", 3 }, { "missionStars", 3 } };
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 }, { "teamMemberUIs", 3 }, { "missionStars", 3 }, { "MemberIcon", 3 } };
 
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
@@ -525,15 +525,18 @@ public class AssetModule : TeldatiaModule, IAssetModule
         else if (scripts != null)
         {
             // A prefab that the code clones (a list's row, a map's grid) carries the scripts it gets from it, and stays
-            // unawakened among the placeholders; a pane carries the script its view's field takes, hidden till shown.
-            if (type == typeof(GameObject))
+            // unawakened among the placeholders; a pane carries the script its view's field takes, hidden till shown; so
+            // does a page that the view's code shows (Name=Script, e.g. ArenaSystem.RivalList), a part of the view's
+            // prefab whose script is filled as the view's own.
+            bool page = scripts.Any(x => x.Contains('='));
+            if (type == typeof(GameObject) && !page)
             {
                 child.transform.parent = placeholderRoot.transform;
                 child.SetActive(true);
             }
-            foreach (Type script in ScriptTypes(scripts))
+            foreach (Type script in ScriptTypes(scripts.Select(x => x.Split('=').Last()).ToArray()))
             {
-                FillFields(child.AddComponent(script), depth + 1);
+                FillFields(child.AddComponent(script), page ? depth : depth + 1);
             }
             return type == typeof(GameObject) ? blank : child.GetComponent(type);
         }

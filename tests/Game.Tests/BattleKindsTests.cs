@@ -151,13 +151,12 @@ public class ArenaBattleTests(GameSession game)
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
 			UnityEngine.EngineLoop.RunFrames(60);
 			ArenaGetPlayerInfoPacketRes before = game.Send<ArenaGetPlayerInfoPacketRes>(record);
-			// The rival list of the arena's fight page, which asks for the rivals as it shows; its row's member icons are
-			// three in the prefab (one a star row), five on a blank.
-			RivalItem row = GameSession.Placeholder<ArenaRivalList>().RivalItems[0];
-			Assert.True(game.RunUntil(() => arena.GetRivalInfo(0) != null));
-			row.MemberIcon = row.MemberIcon.Take(3).ToArray();
-			row.UpdateData(0);
-			row.OnFightClick();
+			// The arena top's fight button opens its System page on the rival list, which asks for the rivals as it shows.
+			ArenaView.Inst.ArenaStartPage.OnFight(null);
+			ArenaRivalList list = null;
+			Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && arena.GetRivalInfo(0) != null));
+			UnityEngine.EngineLoop.RunFrames(30);
+			list.RivalItems[0].OnFightClick();
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 			UnityEngine.EngineLoop.RunFrames(60);
 			// The team as the team edit keeps it.
