@@ -54,6 +54,8 @@ public class BattleKindsTests
 		game.Auto();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerView, 7200));
 		Assert.Equal(enemy.defenders.Count(), tower.EndDefendTeamHpList.Length);
+		// Blows landed: the guards' HP changes hold a loss.
+		Assert.Contains(tower.EndDefendTeamHpList, x => x.HP < 0);
 		Assert.True(tower.IsCanGetReward());
 	}
 
@@ -131,9 +133,10 @@ public class BattleKindsTests
 
 // The arena's battle, as a rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the
 // battle adjust's battle button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
-// ArenaBattleView fights the rival's team under the heroes' AI (on blank art they swing where they stand, so the arena's
-// clock ends it, as a loss); its end sends the result (ArenaEndFightPacket), VirtualServer scores it in the player's
-// record, and the arena's result (ArenaBattleEndController) shows it; its taps go back to the arena.
+// ArenaBattleView fights the rival's team under the heroes' AI: the player's team, one of whom wears a weapon that the
+// server's rivals don't have, wins; its end sends the result (ArenaEndFightPacket), VirtualServer scores the win in the
+// player's record with rank points and the class's reward, and the arena's result (ArenaBattleEndController) shows it;
+// its taps go back to the arena.
 [Collection("Battle")]
 public class ArenaBattleTests(GameSession game)
 {
@@ -151,6 +154,13 @@ public class ArenaBattleTests(GameSession game)
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
 			UnityEngine.EngineLoop.RunFrames(60);
 			ArenaGetPlayerInfoPacketRes before = game.Send<ArenaGetPlayerInfoPacketRes>(record);
+			// A member of the team wears the weapon (sid 1), as the equipment window does on the answer.
+			Partner member = TeldatiaModuleManager.dataModule.partnerService.partners[2];
+			if (!member.equipmentSids.Contains(1))
+			{
+				Assert.Equal(0, game.Send<ChangeEquipmentPacketRes>(new ChangeEquipmentPacket { partnerId = member.id, equipmentSid = 1 }).errorCode);
+				member.equipmentSids.Add(1);
+			}
 			// The arena top's fight button opens its System page on the rival list, which asks for the rivals as it shows.
 			ArenaView.Inst.ArenaStartPage.OnFight(null);
 			ArenaRivalList list = null;
@@ -178,9 +188,11 @@ public class ArenaBattleTests(GameSession game)
 				return BattleView.instance == null && ViewManager.Inst.CurrentView is ArenaView;
 			}, 2400));
 			ArenaGetPlayerInfoPacketRes after = game.Send<ArenaGetPlayerInfoPacketRes>(record);
-			Assert.Equal(before.winCount + before.loseCount + 1, after.winCount + after.loseCount);
-			Assert.Equal(arena.IsPlayerWin ? before.winCount + 1 : before.winCount, after.winCount);
+			Assert.True(arena.IsPlayerWin);
+			Assert.Equal(before.winCount + 1, after.winCount);
+			Assert.True(after.playerBasicInfo.rankPoint > before.playerBasicInfo.rankPoint);
 			Assert.Equal(arena.PvpPoint, after.playerBasicInfo.rankPoint);
+			Assert.NotNull(arena.RewardPackItem);
 		});
 	}
 }
