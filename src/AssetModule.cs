@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries; for a list field, its slots (Name=Script each).</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries; for a list or array field, its slots (Script or Name=Script each); for a number or word field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -348,6 +348,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 Type fieldType = field.FieldType;
+                // A number or word the prefab sets (Script.field Value) is set as it.
+                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                if (value != null)
+                {
+                    field.SetValue(component, Convert.ChangeType(value[0], fieldType));
+                    continue;
+                }
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
                 bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
@@ -361,17 +368,18 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     continue;
                 }
-                // A list whose slots PrefabScripts names (Script.field Name=Script...) holds one blank child each, of that
-                // name (the one the code looks it up by, e.g. View.OpenChild), carrying that script.
-                string[] slotScripts = isList ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                // A list or array whose slots PrefabScripts names (Script.field Script or Name=Script...) holds one blank
+                // child each, of that name (the one the code looks it up by, e.g. View.OpenChild), carrying that script.
+                string[] slotScripts = isList || fieldType.IsArray ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
                 if (slotScripts != null && depth < 2)
                 {
-                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
+                    Type slotType = isList ? fieldType.GetGenericArguments()[0] : fieldType.GetElementType();
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(slotType));
                     foreach (string[] slot in slotScripts.Select(x => x.Split('=')))
                     {
-                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, depth, new[] { slot.Last() }));
+                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, slotType, component.transform, depth, new[] { slot.Last() }));
                     }
-                    field.SetValue(component, list);
+                    field.SetValue(component, isList ? list : list.GetType().GetMethod("ToArray").Invoke(list, null));
                 }
                 else if (isList)
                 {

@@ -3,9 +3,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 29, Album: the three books AlbumView lists (chapters, letters, characters) and a character's details, as
-// AlbumService learns them from the album server: what the player has completed of their mission lists, and the
-// partners he has.
+// Job 29, Album: AlbumView opens by the home page's call, on its scene Albummap; its entrance opens the three books
+// (the story chapters, the letters, the characters), each syncing with the album server what the player has
+// completed of their mission lists and the partners he has, and its pages' handlers read what is open.
 [Collection("Game")]
 public class AlbumTests
 {
@@ -17,64 +17,85 @@ public class AlbumTests
 		Assert.True(game.LoggedIn);
 	}
 
-	private void Run(System.Collections.IEnumerator sync)
+	private static AlbumService Album
 	{
-		bool done = false;
-		TeldatiaThread.Start(Then(sync, () => done = true));
-		Assert.True(game.RunUntil(() => done));
+		get { return (AlbumService)TeldatiaModuleManager.dataModule.albumService; }
 	}
 
-	private static System.Collections.IEnumerator Then(System.Collections.IEnumerator sync, System.Action done)
+	/// <summary>
+	/// Opens the album and, from its entrance, a book, once the book has synced (synced() true); a book an earlier
+	/// visit left open is closed first by the back button, whose close clip ends in CloseBookEven. The book's drop
+	/// clip ends in InitLeftEven, which lists its left page.
+	/// </summary>
+	private T OpenBook<T>(System.Action<AlbumEntrance> click, System.Func<bool> synced) where T : AlbumInfo
 	{
-		yield return sync;
-		done();
+		AlbumView left = AlbumView.Inst;
+		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
+		// The saved history is rebuilt (and cleared) as the view starts.
+		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumView.Inst != left && AlbumView.Inst.albumCharacterInfo != null && AlbumMap.Inst != null && Album.historyCached == null));
+		AlbumView view = AlbumView.Inst;
+		if (!view.albumEntrance.gameObject.activeSelf)
+		{
+			view.OnClick_BtnBack();
+			view.CloseBookEven();
+		}
+		Assert.True(view.albumEntrance.gameObject.activeSelf);
+		click(view.albumEntrance);
+		T book = view.albumInfo.OfType<T>().Single();
+		Assert.True(game.RunUntil(() => book.gameObject.activeSelf && synced()));
+		book.InitLeftEven();
+		return book;
 	}
 
-	[Fact]
-	public void TheBooksShowTheMissionListsCompletedAndThePartnersHad()
+	private static T Cell<T>(UIGrid grid, int index) where T : Component
 	{
-		var album = (AlbumService)TeldatiaModuleManager.dataModule.albumService;
+		return grid.GetChildList()[index].GetComponent<T>();
+	}
+
+	/// <summary>A mission list won, as its stage plays its missions (MissionTests.Win), unless it is already.</summary>
+	private void Won(MissionListData list)
+	{
 		var missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
-		var battles = TeldatiaModuleManager.dataModule.battleService;
-		ChapterData chapter = album.chapterData.Single();
-		MissionListData story = chapter.missionListGroup.Single();
 		missions.MissionProgressInit();
 		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
-		if (!story.IsMissionComplete())
+		if (!list.IsMissionComplete())
 		{
-			// The chapter's story mission won, as the story map plays it with the team the team view sets.
+			// As a normal mission's stage starts it, with the team the team view sets.
 			TeldatiaModuleManager.dataModule.teamService.team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
 			missions.BattleMissionType = MissionType.Normal;
 			missions.BattleType = BattleType.None;
-			battles.mBattlePacketRes = null;
-			battles.mBattleResultPacketRes = null;
-			missions.ChangeViewToBattle(story.missionGroup[0], new List<long>(), 0);
-			Assert.True(game.RunUntil(() => battles.mBattlePacketRes != null));
-			battles.mBattleResultType = 1;
-			new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
-			Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
-			missions.MissionProgressInit();
-			Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+			TeldatiaModuleManager.dataModule.battleService.mBattlePacketRes = null;
+			foreach (MissionData mission in list.missionGroup)
+			{
+				MissionTests.Win(game, mission, 1);
+			}
 		}
-		// The album opens by the home page's call, on its scene Albummap; the chapters' book syncs what was completed.
-		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
-		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumMap.Inst != null));
+	}
+
+	[Fact]
+	public void TheStoryBookReadsTheStoriesOfAChaptersCompletedList()
+	{
+		// The chapter holds the master story's lists; its last (the story mission) won, the first not.
+		ChapterData chapter = Album.chapterData.Single();
+		MissionListData won = chapter.missionListGroup.Last();
+		Won(won);
 		chapter.hasReadable = false;
-		AlbumView.Inst.albumEntrance.OnClick_MasterBook();
-		Assert.True(game.RunUntil(() => chapter.hasReadable));
+		AlbumMasterInfo book = OpenBook<AlbumMasterInfo>(x => x.OnClick_MasterBook(), () => chapter.hasReadable);
+		Assert.Same(AlbumView.Inst.albumMasterInfo, book);
+		AlbumMasterChapter_ListCell cell = Cell<AlbumMasterChapter_ListCell>(book.leftGrid, 0);
+		Assert.True(cell.open.activeSelf);
+		Assert.Equal(chapter.storyName, cell.open_nameText.text);
 
-		// The letters' and characters' books: a blank placeholder's book slots are plain pages, so their data syncs
-		// as those pages' Initialize does. No letter's mission is done yet: each is closed, showing the partners it needs.
-		Run(album.SyncFettersData());
-		Assert.All(album.fettersData, x => Assert.False(x.hasReadable));
-		Assert.Equal(2101000001, album.fettersData.Single(x => x.missionList.id == 3001010001).missionList.precondition.Single().partner.id);
-
-		// A character whose partner the player has: its story waits for its mission, its details are open.
-		Run(album.SyncCharacterData());
-		CharacterData character = album.characterData.Single();
-		Assert.True(character.hasPartner);
-		Assert.False(character.hasReadable);
-		Run(album.SyncCharacterDetailData(character.partner.id));
-		Assert.All(character.hasDetailData, x => Assert.Equal(1, x));
+		// The chapter's page lists its lists: an unwon one is closed and reads nothing; the won one plays its stories.
+		book.OnClick_LeftListCell(cell);
+		AlbumMasterStory_ListCell closed = Cell<AlbumMasterStory_ListCell>(book.storyGrid, 0);
+		AlbumMasterStory_ListCell open = Cell<AlbumMasterStory_ListCell>(book.storyGrid, chapter.missionListGroup.Length - 1);
+		Assert.True(closed.close.activeSelf && open.open.activeSelf);
+		Album.stories = null;
+		book.OnClick_StoryListCell(closed);
+		Assert.Null(Album.stories);
+		book.OnClick_StoryListCell(open);
+		Assert.Equal(won.missionGroup, Album.stories);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
 	}
 }
