@@ -118,13 +118,17 @@ public class ChatroomServer
         {
             res.errorCode = 0;
             var timeModule = TeldatiaModuleManager.timeModule;
+            // Each message is later than the one before it, as the channel keeps them in order.
+            long speakTime = timeModule.ConvertToServerTime(timeModule.Now);
+            if (messages.Count > 0 && speakTime <= messages[messages.Count - 1].speakTime)
+                speakTime = messages[messages.Count - 1].speakTime + 1;
             messages.Add(new ChatMessage
             {
                 chatChannelType = req.chatChannelType,
                 targetId = req.targetId,
                 speaker = Self(),
                 message = req.message,
-                speakTime = timeModule.ConvertToServerTime(timeModule.Now)
+                speakTime = speakTime
             });
         }
 
