@@ -57,25 +57,52 @@ public class BattleKindsTests
 		Assert.True(tower.IsCanGetReward());
 	}
 
-	// An infinite battle run, as the battle adjust's battle button starts it (InfiniteBattlePacket, then the battle
-	// view it opens on the reply): on auto the partner beats the stage's boss and then its slime, the stage's points
-	// are reported and the next stage is offered (InfiniteBattleInfo).
+	// An infinite battle run, from InfiniteView's fight button (its child BattleInfo, whose button opens the battle adjust,
+	// whose battle button starts the run: InfiniteBattlePacket, then the battle view): on auto the partner wins the first
+	// stage, its points are reported (InfiniteHalfBattleResultPacket) and the next stage's info offers the next fight;
+	// its button fights the second stage, the Slime King's, where the partner alone falls. The run's end sends its
+	// result (InfiniteBattleResultPacket), VirtualServer keeps it as the week's record, and the clearing deals its cards;
+	// a card is picked, and the finish button goes back to InfiniteView, which shows the record's rank.
 	[Fact]
-	public void AnInfiniteBattleStageIsWonAndReported()
+	public void AnInfiniteRunGoesStageAfterStageToItsEnd()
 	{
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
-		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+		InfiniteView.infiniteView = null;
+		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
+		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
+		InfiniteView.infiniteView.OnFightClick();
+		InfiniteBattleInfoView stageInfo = null;
+		Assert.True(game.RunUntil(() => (stageInfo = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfoView>()) != null));
 		infinite.SetupAttackTeam(new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
-		TeldatiaModuleManager.guiModule.ChangeViewInfiniteViewToBattleAdjust();
+		stageInfo.OnGoFightClick();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		UnityEngine.EngineLoop.RunFrames(60);
 		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
 		game.Auto();
-		// The stage is won: its points are reported (InfiniteHalfBattleResultPacket) and the next stage is offered.
-		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>() != null, 6000));
-		Assert.True(infinite.battleRankPoint > 0);
+		InfiniteBattleInfo next = null;
+		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
+		int firstStagePoints = infinite.battleRankPoint;
+		Assert.True(firstStagePoints > 0);
+		View firstStage = ViewManager.Inst.CurrentView;
+		next.OnClickNextButton();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != firstStage && ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
+		Assert.Equal(2, infinite.infiniteStageData.stage);
+		game.Auto();
+
+		// The partner falls: the run's end is settled and the clearing opens with the server's cards.
+		InfiniteBattleClearing clearing = null;
+		Assert.True(game.RunUntil(() => (clearing = UnityEngine.Object.FindObjectOfType<InfiniteBattleClearing>()) != null, 6000));
+		Assert.False(infinite.battleResult);
+		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
+		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
+		Assert.Equal(infinite.currentMaxRound, infinite.WeekRound);
+		clearing.cards[0].OnClick();
+		Assert.True(infinite.battleRankPoint >= firstStagePoints);
+		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
+		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteView && infinite.WeekRank > 0, 1200));
 	}
 
 	// A cobattle, as the host's battle button starts it in a room of his own (CobattleSystem.SendBattlePacket, then the
@@ -99,5 +126,62 @@ public class BattleKindsTests
 		var model = Assets.Scripts.CoBattle.Model.CoBattleModel.instance;
 		Assert.True(game.RunUntil(() => model.readyList.Count == service.battleMembers.Count && model.IsAllReady(), 1200));
 		Assert.True(game.RunUntil(() => ((Assets.Scripts.CoBattle.Controller.CoBattleController)Assets.Scripts.Battle.Controller.BattleController.instance).fsm.currentState is Assets.Scripts.CoBattle.Controller.Flow.FSM.ShowStartState, 1200));
+	}
+}
+
+// The arena's battle, as a rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the
+// battle adjust's battle button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
+// ArenaBattleView fights the rival's team under the heroes' AI (on blank art they swing where they stand, so the arena's
+// clock ends it, as a loss); its end sends the result (ArenaEndFightPacket), VirtualServer scores it in the player's
+// record, and the arena's result (ArenaBattleEndController) shows it; its taps go back to the arena.
+[Collection("Battle")]
+public class ArenaBattleTests(GameSession game)
+{
+	[Fact]
+	public void AnArenaBattleRunsToItsResult()
+	{
+		Assert.True(game.LoggedIn);
+		var arena = TeldatiaModuleManager.dataModule.arenaService;
+		var record = new ArenaGetPlayerInfoPacket { playerId = TeldatiaModuleManager.dataModule.playerService.playerId };
+		// The day's no-fight minutes (ArenaData 150000) refuse a fight: then the battle is fought a while before.
+		bool closed = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>().First(x => x.id == 150000).time.IsOpening();
+		game.Later(closed ? -10 : 0, () =>
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
+			UnityEngine.EngineLoop.RunFrames(60);
+			ArenaGetPlayerInfoPacketRes before = game.Send<ArenaGetPlayerInfoPacketRes>(record);
+			// The rival list of the arena's fight page, which asks for the rivals as it shows; its row's member icons are
+			// three in the prefab (one a star row), five on a blank.
+			RivalItem row = GameSession.Placeholder<ArenaRivalList>().RivalItems[0];
+			Assert.True(game.RunUntil(() => arena.GetRivalInfo(0) != null));
+			row.MemberIcon = row.MemberIcon.Take(3).ToArray();
+			row.UpdateData(0);
+			row.OnFightClick();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+			UnityEngine.EngineLoop.RunFrames(60);
+			// The team as the team edit keeps it.
+			arena.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+			GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+
+			// The arena's heroes fight under their AI: its battle view hides the mode button.
+			Assert.True(game.RunUntil(() => BattleView.instance is ArenaBattleView, 1200));
+			var battle = (ArenaBattleView)BattleView.instance;
+			Assert.True(game.RunUntil(() => battle.stageManager != null && battle.stageManager.isEndGame, 7200));
+			// The result's taps (the next step, then home) once it shows them.
+			ArenaBattleEndController end = ArenaView.Inst.ArenaBattlePage.BattleEndController;
+			Assert.True(game.RunUntil(() =>
+			{
+				if (BattleView.instance != null && end.TouchCollider.gameObject.activeSelf)
+				{
+					EventDelegate.Execute(end.TouchCollider.onClick);
+				}
+				return BattleView.instance == null && ViewManager.Inst.CurrentView is ArenaView;
+			}, 2400));
+			ArenaGetPlayerInfoPacketRes after = game.Send<ArenaGetPlayerInfoPacketRes>(record);
+			Assert.Equal(before.winCount + before.loseCount + 1, after.winCount + after.loseCount);
+			Assert.Equal(arena.IsPlayerWin ? before.winCount + 1 : before.winCount, after.winCount);
+			Assert.Equal(arena.PvpPoint, after.playerBasicInfo.rankPoint);
+		});
 	}
 }
