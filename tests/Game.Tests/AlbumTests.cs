@@ -33,6 +33,9 @@ public class AlbumTests
 		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
 		// The saved history is rebuilt (and cleared) as the view starts.
 		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumView.Inst != left && AlbumView.Inst.albumCharacterInfo != null && AlbumMap.Inst != null && Album.historyCached == null));
+		// The view's start runs on ViewManager; after other screens it may still show the entrance a few frames on,
+		// so the book is opened once the view has settled.
+		EngineLoop.RunFrames(30);
 		AlbumView view = AlbumView.Inst;
 		if (!view.albumEntrance.gameObject.activeSelf)
 		{
@@ -97,5 +100,64 @@ public class AlbumTests
 		book.OnClick_StoryListCell(open);
 		Assert.Equal(won.missionGroup, Album.stories);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
+	}
+
+	[Fact]
+	public void TheLettersBookReadsALetterWhoseMissionIsWon()
+	{
+		FettersData letter = Album.fettersData.First();
+		Won(letter.missionList);
+		letter.hasReadable = false;
+		AlbumFettersInfo book = OpenBook<AlbumFettersInfo>(x => x.OnClick_FettersBook(), () => letter.hasReadable);
+		Assert.Same(AlbumView.Inst.albumFettersInfo, book);
+		List<AlbumMasterChapter_ListCell> cells = book.leftGrid.GetChildList().Select(x => x.GetComponent<AlbumMasterChapter_ListCell>()).ToList();
+		Assert.Equal(Album.fettersData.Length, cells.Count);
+		Assert.True(cells[0].open.activeSelf && cells[1].close.activeSelf);
+
+		// A letter's page shows the partners it needs, the player's own open. The second letter's mission is not won
+		// (nor can be: its list is on no node): its story stays closed and reads nothing.
+		book.OnClick_LeftListCell(cells[1]);
+		AlbumFettersChar_ListCell partner = Cell<AlbumFettersChar_ListCell>(book.charGrid, 0);
+		Assert.True(partner.open.activeSelf);
+		Assert.Equal(Album.fettersData[1].missionList.precondition.Single().partner.name, partner.open_nameText.text);
+		Assert.True(book.closeStory.activeSelf && book.closeStoryText.activeSelf && !book.openStory.activeSelf);
+		Album.stories = null;
+		book.OnClick_ReadStory(book.openStory.GetComponent<AlbumStoryBtn>());
+		Assert.Null(Album.stories);
+
+		// The first letter's story opens and plays.
+		book.OnClick_LeftListCell(cells[0]);
+		Assert.True(book.openStory.activeSelf);
+		book.OnClick_ReadStory(book.openStory.GetComponent<AlbumStoryBtn>());
+		Assert.Equal(letter.missionList.missionGroup, Album.stories);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
+	}
+
+	[Fact]
+	public void TheCharactersBookOpensTheDetailsOfAPartnerHad()
+	{
+		CharacterData character = Album.characterData.Single();
+		character.hasPartner = false;
+		AlbumCharacterInfo book = OpenBook<AlbumCharacterInfo>(x => x.OnClick_CharacterBook(), () => character.hasPartner);
+		Assert.Same(AlbumView.Inst.albumCharacterInfo, book);
+		AlbumMasterChapter_ListCell cell = Cell<AlbumMasterChapter_ListCell>(book.leftGrid, 0);
+		Assert.True(cell.open.activeSelf);
+		Assert.Equal(character.partner.name, cell.open_nameText.text);
+
+		// The character's page: its story waits for its mission, its partner's details open, every entry unlocked.
+		book.OnClick_LeftListCell(cell);
+		Assert.True(book.closeStory.activeSelf && book.partnerDetailButton.activeSelf);
+		character.hasDetailData = null;
+		book.OnClick_PartnerDetail();
+		Assert.True(game.RunUntil(() => character.hasDetailData != null));
+		Assert.True(AlbumView.Inst.albumPartnerDetail.gameObject.activeSelf);
+		Assert.Equal(new[] { 1, 1 }, character.hasDetailData);
+
+		// Back to the book, then the book closed.
+		AlbumView.Inst.OnClick_BtnBack();
+		Assert.True(book.gameObject.activeSelf);
+		AlbumView.Inst.OnClick_BtnBack();
+		AlbumView.Inst.CloseBookEven();
+		Assert.True(AlbumView.Inst.albumEntrance.gameObject.activeSelf);
 	}
 }
