@@ -31,11 +31,9 @@ public class AlbumTests
 	{
 		AlbumView left = AlbumView.Inst;
 		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
-		// The saved history is rebuilt (and cleared) as the view starts.
-		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumView.Inst != left && AlbumView.Inst.albumCharacterInfo != null && AlbumMap.Inst != null && Album.historyCached == null));
-		// The view's start runs on ViewManager; after other screens it may still show the entrance a few frames on,
-		// so the book is opened once the view has settled.
-		EngineLoop.RunFrames(30);
+		// Its start takes its typed books from its book slots once the scene is in, then shows the entrance or
+		// rebuilds the saved history (and clears it).
+		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumView.Inst != left && AlbumView.Inst.albumCharacterInfo == AlbumView.Inst.albumInfo[2] && Album.historyCached == null));
 		AlbumView view = AlbumView.Inst;
 		if (!view.albumEntrance.gameObject.activeSelf)
 		{
