@@ -339,6 +339,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
             controller["Blank"] = new AnimationClip();
             animator.runtimeAnimatorController = controller;
         }
+        Renderer renderer = component as Renderer;
+        if (renderer != null && renderer.material == null)
+        {
+            // A blank renderer draws a blank texture of a size (the league map sizes its camera by its map's).
+            renderer.material = new Material((Shader)null) { mainTexture = new Texture2D(1, 1) };
+        }
         for (Type t = component.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
         {
             if (t.Assembly != typeof(AssetModule).Assembly && t.Assembly != typeof(UIWidget).Assembly)
@@ -389,10 +395,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
-                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
+                    // An array whose slots PrefabScripts names (Script.field Name...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...).
+                    string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
-                        array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
+                        array.SetValue(CreateBlank(slotNames != null ? slotNames[i] : field.Name + i, fieldType.GetElementType(), component.transform, depth), i);
                     }
                     field.SetValue(component, array);
                 }
@@ -411,7 +419,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     if (depth < BlankDepth)
                     {
-                        field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth, PrefabScripts(component.GetType().Name + "." + field.Name)));
+                        // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too.
+                        string[] scripts = PrefabScripts(component.GetType().Name + "." + field.Name);
+                        bool placed = scripts != null && scripts[0].Contains('/');
+                        field.SetValue(component, CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed ? null : scripts));
                     }
                     else
                     {
@@ -480,9 +491,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
     private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth, string[] scripts = null)
     {
-        GameObject child = new GameObject(name);
+        GameObject child = new GameObject(System.IO.Path.GetFileName(name));
         child.SetActive(false);
-        child.transform.parent = parent;
+        child.transform.parent = name.Contains('/') ? parent.Find(System.IO.Path.GetDirectoryName(name)) : parent;
         UnityEngine.Object blank = child;
         if (type == typeof(Transform))
         {

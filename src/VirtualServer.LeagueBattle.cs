@@ -342,6 +342,7 @@ public partial class VirtualServer : INetwork
         LeagueBattleGridInfo grid = war.grids == null ? null : war.grids.gridInfo.FirstOrDefault(x => x.gridId == packet.gridIndex);
         TerritoryWarData data = TeldatiaModuleManager.dataModule.LoadSourceData<TerritoryWarData>().FirstOrDefault(x => x.id == packet.gridIndex);
         int action = packet.action;
+        LeagueBattleGridUpdatePacketBc taken = null;
         if (!war.joined || grid == null || data == null || GetLeagueWarState() != TimeState.Fight)
         {
             resPacket.errorCode = LEAGUE_WAR_ERROR_NOT_FIGHTING;
@@ -357,12 +358,13 @@ public partial class VirtualServer : INetwork
         else
         {
             resPacket.errorCode = 0;
-            resPacket.result = true;
+            // An attack reports the fight's result (the monster or the team beaten); the other actions succeed.
+            resPacket.result = action != (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk || packet.result;
             if (action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk)
             {
                 war.wp -= data.wpCostAttack;
             }
-            else if (action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridResult && packet.result && grid.occupyLeagueSid != war.leagueId)
+            if ((action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk || action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridResult) && packet.result && grid.occupyLeagueSid != war.leagueId)
             {
                 grid.occupyLeagueSid = war.leagueId;
                 grid.gridTeam.Clear();
@@ -371,6 +373,11 @@ public partial class VirtualServer : INetwork
                 grid.gridTeam.Add(team);
                 war.score += (int)ParameterData.Find(ParameterEnum.TERRITORYWAR_MVP_SCORE_LAND);
                 war.breakCount++;
+                // The league's map learns the grid taken from the grid update broadcast.
+                war.grids.actionIndex++;
+                taken = new LeagueBattleGridUpdatePacketBc { actionIndex = war.grids.actionIndex };
+                taken.action.Add(new LeagueBattleGridAction { gridInfo = CopyOf(grid), actionType = action, actionResult = 1, actionPlayerId = TeldatiaModuleManager.dataModule.playerService.playerId, actionPlayerScore = war.score });
+                taken.leagueInfo.AddRange(war.grids.leagueInfo.Select(x => CopyOf(x)));
             }
         }
         resPacket.wpAmount = war.wp;
@@ -378,6 +385,10 @@ public partial class VirtualServer : INetwork
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
+        if (taken != null)
+        {
+            AddPacket(taken);
+        }
     }
 
     /// <summary>

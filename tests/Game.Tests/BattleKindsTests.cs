@@ -16,21 +16,28 @@ public class BattleKindsTests
 		Assert.True(game.LoggedIn);
 	}
 
-	// A league PVE battle, as the league map's locked monster grid starts it (LeagueBattleModel.FightMonster with the
-	// grid's PVE mission): on auto the team beats the mission's monsters, and the win is handed (monsterWin) to the
-	// league battle map it goes back to.
+	// A league PVE battle, as the league map's monster grid starts it (its boss's fight button, the team's auto and OK:
+	// the grid is locked, then LeagueBattleModel.FightMonster): on auto the team beats the mission's monsters, the win
+	// (monsterWin) is reported to the battle server when the map is back, and the map shows the grid taken.
 	[Fact]
 	public void ALeaguePveBattleRunsToItsEnd()
 	{
-		TerritoryWarData grid = TeldatiaModuleManager.dataModule.LoadSourceData<TerritoryWarData>().First(x => x.id == 1);
-		MissionData mission = TeldatiaModuleManager.dataModule.missionService.GetMissionData(grid.pveMissionId);
-		LeagueBattleModel.monsterWin = false;
-		LeagueBattleModel.FightMonster(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray(), new CommonBattleInfo(CommonBattleType.LeaguePVEBattle, mission));
+		var time = TeldatiaModuleManager.timeModule;
+		long before = time.ConvertToServerTime(time.Now);
+		try
+		{
+			LeagueBattleTests.AttackMonsterGrid(LeagueBattleTests.ToTheFight(game), 1);
 
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeaguePVEBattleViewTop, 1200));
-		game.Auto();
-		Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 6000));
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeaguePVEBattleViewTop, 1200));
+			game.Auto();
+			Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 6000));
+			var map = LeagueBattleTests.Map(game, Assets.Scripts.LeagueBattle.Controller.FSM.StateID.FightNormalState);
+			Assert.True(game.RunUntil(() => !LeagueBattleModel.monsterWin && map.GetModel().CreateLeagueBattleGetGridStatePacketRes(1).gridData.state == (int)InitPlayerData.STATE.JY));
+		}
+		finally
+		{
+			time.SetServerTime(before);
+		}
 	}
 
 	// The trial tower's battle, as its battle adjust starts it (SendBattleStartPacket opens TrialTowerBattleViewTopNew):

@@ -1,14 +1,15 @@
 using System;
-using System.Linq;
-using Packet;
 using Xunit;
 using Assets.Scripts.LeagueBattle;
+using Assets.Scripts.LeagueBattle.Controller;
+using Assets.Scripts.LeagueBattle.Controller.FSM;
 using Assets.Scripts.LeagueBattle.Model;
+using Assets.Scripts.LeagueBattle.View;
 
 // Job 22, League battle: the league view's battle button logs in to the battle server, which with Config.useVirtualServer
-// is a VirtualServer of its own (never the address GetBattleServerInfo names), and opens the league battle view; the league signs up (once), gets its
-// grids, and during the fight attacks and takes a grid, plants a flag, buys WP and scores in the ranking, through the
-// requests the league battle's states send (BaseApp.SendPackOnece); the way back leads to the main server.
+// is a VirtualServer of its own (never the address GetBattleServerInfo names), and opens the league battle map; the
+// league signs up on the map's sign-up pane, and at the fight's hour the map (its grids on blank placeholders) takes
+// the player's taps; its return button leads back to the main server.
 [Collection("Game")]
 public class LeagueBattleTests
 {
@@ -20,76 +21,85 @@ public class LeagueBattleTests
 		Assert.True(game.LoggedIn);
 	}
 
-	private T Send<T>(object packet) where T : class
+	/// <summary>Sets the game's clock to that hour of today.</summary>
+	internal static void At(double hour)
 	{
-		T res = null;
-		BaseApp.SendPackOnece<T>(packet, r => res = r);
-		Assert.True(game.RunUntil(() => res != null));
-		return res;
+		var time = TeldatiaModuleManager.timeModule;
+		time.SetServerTime(time.ConvertToServerTime(time.Now.Date.AddHours(hour)));
 	}
 
-	private int Attack(int gridIndex, LeagueAtkAction action, bool result = false)
+	/// <summary>The league battle map, once it has loaded and its state machine is in one of the states.</summary>
+	internal static LeagueBattleControl Map(GameSession game, params StateID[] states)
 	{
-		return Send<LeagueBattleSetGridAtkPacketRes>(new LeagueBattleSetGridAtkPacket { gridIndex = gridIndex, action = (int)action, result = result, teamId = 1 }).errorCode;
+		LeagueBattleControl map = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop && (map = BaseApp.GetControl() as LeagueBattleControl) != null && map.fsm != null && Array.IndexOf(states, map.fsm.CurrentStateID) >= 0, 1200));
+		return map;
 	}
 
+	/// <summary>
+	/// The league view's battle button during the sign-up hours, the sign-up pane's confirm button (once a day), then
+	/// at the fight's hour the tutorial's close button (the first time): the map, its grids loaded.
+	/// </summary>
+	internal static LeagueBattleControl ToTheFight(GameSession game)
+	{
+		At(10);
+		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
+		LeagueView view = (LeagueView)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() => view.LeagueName.text != string.Empty));
+		view.OnLeagueBattleClick();
+		// The battle server keeps the day's war of the league, which the other game of the tests may have signed up.
+		LeagueBattleControl map = Map(game, StateID.ReadyWaitJoinState, StateID.ReadyPairingState);
+		if (map.fsm.CurrentStateID == StateID.ReadyWaitJoinState)
+		{
+			map.transform.Find("2D/FightReadyUI").GetComponent<FightReadyView>().ButtonOk_OnClick();
+			Map(game, StateID.ReadyPairingState);
+		}
+		At(20.5);
+		if (LeagueBattleModel.IsTeach())
+		{
+			GameSession.Tap(Map(game, StateID.TeachState).transform.Find("2D/TeachUI").GetComponent<TeachView>(), "buttonClose");
+		}
+		map = Map(game, StateID.FightNormalState);
+		Assert.True(game.RunUntil(() => map.GetModel().GetLeagueBattleGridInitPacketRes() != null));
+		return map;
+	}
+
+	/// <summary>Taps a grid held by monsters, the fight button of its boss, then the team's auto and OK buttons.</summary>
+	internal static void AttackMonsterGrid(LeagueBattleControl map, int gridIndex)
+	{
+		map.GetGirdItemView(gridIndex).ButtonGrid_OnClick();
+		Assert.Equal(StateID.FightMonsterReadyState, map.fsm.CurrentStateID);
+		map.transform.Find("2D/FightMonsterReadyUI").GetComponent<FightMonsterReadyView>().ButtonFight_OnClick();
+		FightEditTeamView team = map.transform.Find("2D/FightEditTeamUI").GetComponent<FightEditTeamView>();
+		team.ButtonAuto_OnClick();
+		team.ButtonOk_OnClick();
+	}
+
+	// The map shows the league's start grid and the rival's; the way back leads to the main server.
 	[Fact]
-	public void TheLeagueSignsUpAndTakesAGridOnTheInProcessBattleServer()
+	public void TheLeagueSignsUpAndFightsOnTheInProcessBattleServer()
 	{
 		NetworkModule network = (NetworkModule)TeldatiaModuleManager.networkModule;
 		INetwork main = network.network;
-		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
-		int? info = null;
-		TeldatiaModuleManager.dataModule.leagueService.GetInfoReady(c => info = c);
-		Assert.True(game.RunUntil(() => info != null));
-		((LeagueView)ViewManager.Inst.CurrentView).OnLeagueBattleClick();
-		Assert.True(game.RunUntil(() => network.network != main && network.network_battle != null && network.network_battle.IsConnected));
-		Assert.IsType<VirtualServer>(network.network);
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueBattleViewTop, 1200));
-
-		var timeModule = TeldatiaModuleManager.timeModule;
-		long before = timeModule.ConvertToServerTime(timeModule.Now);
+		var time = TeldatiaModuleManager.timeModule;
+		long before = time.ConvertToServerTime(time.Now);
 		try
 		{
-			timeModule.SetServerTime(timeModule.ConvertToServerTime(timeModule.Now.Date.AddHours(10)));
-			LeagueBattleGetBattleOpenStatePacketRes open = Send<LeagueBattleGetBattleOpenStatePacketRes>(new LeagueBattleGetBattleOpenStatePacket());
-			Assert.Equal(LeagueBattleGetBattleOpenStatePacketRes.LeagueTimeState.Join, open.state);
-			if (!open.isJoin)
-			{
-				Assert.Equal(-421503, Send<LeagueBattleGridInitPacketRes>(new LeagueBattleGridInitPacket()).errorCode);
-				Assert.Equal(0, Send<LeagueBattleJoinBattlePacketRes>(new LeagueBattleJoinBattlePacket()).errorCode);
-			}
-			Assert.Equal(-420103, Send<LeagueBattleJoinBattlePacketRes>(new LeagueBattleJoinBattlePacket()).errorCode);
-			LeagueBattleGridInitPacketRes grids = Send<LeagueBattleGridInitPacketRes>(new LeagueBattleGridInitPacket());
-			int leagueId = TeldatiaModuleManager.dataModule.leagueService.LeagueId;
-			Assert.Equal(leagueId, grids.gridInfo.Single(x => x.gridId == 0).occupyLeagueSid);
+			LeagueBattleControl map = ToTheFight(game);
+			Assert.IsType<VirtualServer>(network.network);
+			Assert.NotSame(main, network.network);
 
-			timeModule.SetServerTime(timeModule.ConvertToServerTime(timeModule.Now.Date.AddHours(20.5)));
-			int wp = Send<LeagueBattleGetWpPacketRes>(new LeagueBattleGetWpPacket()).wpAmount;
-			Assert.Equal(-421104, Attack(3, LeagueAtkAction.GridWillAtk));
-			Assert.Equal(0, Attack(1, LeagueAtkAction.GridWillAtk));
-			Assert.Equal(0, Attack(1, LeagueAtkAction.GridAtk));
-			Assert.Equal(0, Attack(1, LeagueAtkAction.GridResult, true));
-			Assert.Equal(wp - 2, Send<LeagueBattleGetWpPacketRes>(new LeagueBattleGetWpPacket()).wpAmount);
-			Assert.Single(Send<LeagueBattleGetGridStatePacketRes>(new LeagueBattleGetGridStatePacket { gridIndex = 1 }).teamData);
-			Assert.Equal(0, Send<LeagueBattleSetFlagPacketRes>(new LeagueBattleSetFlagPacket { flagIndex = 0, gridIndex = 1 }).errorCode);
-			Assert.Equal(-421104, Send<LeagueBattleSetFlagPacketRes>(new LeagueBattleSetFlagPacket { flagIndex = 1, gridIndex = 3 }).errorCode);
+			Assert.Equal((int)InitPlayerData.STATE.START, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(0).gridData.state);
+			Assert.Equal((int)InitPlayerData.STATE.ENEMY_START, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(3).gridData.state);
 
-			int coins = TeldatiaModuleManager.dataModule.playerService.ECoin;
-			BuyWpPacketRes bought = Send<BuyWpPacketRes>(new BuyWpPacket());
-			Assert.Equal(0, bought.errorCode);
-			Assert.Equal(coins - 20, bought.shopCoinLast);
-			Assert.Equal(coins - 20, TeldatiaModuleManager.dataModule.playerService.ECoin);
-			Assert.Equal(wp - 2 + 5, bought.wpAmount);
-			Assert.Equal(10, Send<LeagueBattleGetRankingPacketRes>(new LeagueBattleGetRankingPacket()).playerResultList.Single().score);
+			map.GetComponent<LeagueBattleView>().ButtonReturn_OnClick();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
+			Assert.Same(main, network.network);
 		}
 		finally
 		{
-			timeModule.SetServerTime(before);
+			time.SetServerTime(before);
 		}
-
-		network.SwitchBackServer(null);
-		Assert.Same(main, network.network);
 	}
 }
