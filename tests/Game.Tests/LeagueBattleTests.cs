@@ -43,8 +43,9 @@ public class LeagueBattleTests
 	internal static LeagueBattleControl ToTheFight(GameSession game)
 	{
 		At(10);
+		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView && ViewManager.Inst.CurrentView != before, 1200));
 		LeagueView view = (LeagueView)ViewManager.Inst.CurrentView;
 		Assert.True(game.RunUntil(() => view.LeagueName.text != string.Empty));
 		view.OnLeagueBattleClick();

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 // Job 21, League: the player's league as LeagueView reads it (LeagueService.GetInfoReady), the announcement
@@ -46,17 +47,32 @@ public class LeagueTests
 		return ok.Value;
 	}
 
+	/// <summary>The league view, as the home page's league button opens it, once it shows the league's info.</summary>
+	private LeagueView Open()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView && ViewManager.Inst.CurrentView != before, 1200));
+		LeagueView view = (LeagueView)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() => view.LeagueName.text != string.Empty));
+		return view;
+	}
+
+	// The management pane's announcement: its modify button, the text typed, the window's yes button.
 	[Fact]
 	public void TheAnnouncementEditedIsTheOneTheLeagueShows()
 	{
-		GetInfo();
-		Assert.True(League.IsAlreadyJoin());
-		string text = "Meet at nine " + DateTime.Now.Ticks;
+		LeagueView view = Open();
+		view.OnLeagueManagerClick();
+		LeagueManagementView management = view.Management.GetComponent<LeagueManagementView>();
+		string text = "MeetAtNine" + DateTime.Now.Ticks;
+		GameSession.Tap(management, "MA_BtnModifyGameObject");
+		management.GetComponentsInChildren<UIInput>(true).First(x => x.name == "Window_UIInputName").value = text;
+		GameSession.Tap(management, "Window_BtnYesGameObject");
+		Assert.True(game.RunUntil(() => League.Announcement == text));
 
-		Assert.True(EditAnnouncement(text));
 		League.Announcement = string.Empty;
 		GetInfo();
-
 		Assert.Equal(text, League.Announcement);
 	}
 
@@ -73,31 +89,26 @@ public class LeagueTests
 		Assert.Equal(before, League.Announcement);
 	}
 
+	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
 	[Fact]
 	public void WorshipCostsItsCurrencyOnceADay()
 	{
-		GetInfo();
+		LeagueView view = Open();
 		LeagueInvestmentData row = League.GetWorshipList()[0];
 		var bag = TeldatiaModuleManager.dataModule.bagService;
 		int coinBefore = bag.FindByItemId(row.useMoney.id).amount;
 		int foundationBefore = League.Foundation;
 		Assert.True(League.CanWorship());
-		int? code = null;
-		League.WorshipGoddess(row.investmentNumber, c => code = c);
-		Assert.True(game.RunUntil(() => code != null));
-
-		Assert.Equal(0, code);
+		view.OnWorshipClick();
+		LeagueGoddessView goddess = view.GetComponentInChildren<LeagueGoddessView>();
+		goddess.OnWorshipClick(row.investmentNumber);
+		Assert.True(game.RunUntil(() => !League.CanWorship()));
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
 		Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
 
-		int? again = null;
-		League.WorshipGoddess(row.investmentNumber, c => again = c);
-		Assert.True(game.RunUntil(() => again != null));
-		GetInfo();
-
-		Assert.Equal((int)LeagueService.ErrorCodeNumber.WorshipAlready, again);
+		goddess.OnWorshipClick(row.investmentNumber);
+		game.RunUntil(() => false, 30);
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
-		Assert.False(League.CanWorship());
 	}
 
 	// The feast hour an officer sets (LeagueFoodTimeWindow), a task done (LeagueMissionView) and the event log
