@@ -18,7 +18,8 @@ public class BattleKindsTests
 
 	// A league PVE battle, as the league map's monster grid starts it (its boss's fight button, the team's auto and OK:
 	// the grid is locked, then LeagueBattleModel.FightMonster): on auto the team beats the mission's monsters, the win
-	// (monsterWin) is reported to the battle server when the map is back, and the map shows the grid taken.
+	// (monsterWin) is reported to the battle server when the map is back, and the map shows the grid taken; the WP
+	// the attack cost is bought back.
 	[Fact]
 	public void ALeaguePveBattleRunsToItsEnd()
 	{
@@ -33,6 +34,13 @@ public class BattleKindsTests
 			Assert.True(game.RunUntil(() => LeagueBattleModel.monsterWin, 6000));
 			var map = LeagueBattleTests.Map(game, Assets.Scripts.LeagueBattle.Controller.FSM.StateID.FightNormalState);
 			Assert.True(game.RunUntil(() => !LeagueBattleModel.monsterWin && map.GetModel().CreateLeagueBattleGetGridStatePacketRes(1).gridData.state == (int)InitPlayerData.STATE.JY));
+
+			// The WP the attack took is bought back on the WP pane (the top bar's WP button, the pane's buy button).
+			var player = TeldatiaModuleManager.dataModule.playerService;
+			int coins = player.ECoin;
+			GameSession.Tap(map.fightUIView, "buttonWp");
+			GameSession.Tap(map.transform.Find("2D/BuyWPUI").GetComponent<Assets.Scripts.LeagueBattle.View.FightBuyWpView>(), "buttonBuy");
+			Assert.True(game.RunUntil(() => player.ECoin < coins));
 		}
 		finally
 		{

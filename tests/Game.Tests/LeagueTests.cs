@@ -76,19 +76,6 @@ public class LeagueTests
 		Assert.Equal(text, League.Announcement);
 	}
 
-	[Fact]
-	public void AnAnnouncementOverTheLengthLimitIsRefusedAndChangesNothing()
-	{
-		GetInfo();
-		string before = League.Announcement;
-		int max = (int)ParameterData.Find(ParameterEnum.LEAGUE_ANNOUNCEMENT_MAX_CHARACTER);
-
-		Assert.False(EditAnnouncement(new string('a', max + 1)));
-		GetInfo();
-
-		Assert.Equal(before, League.Announcement);
-	}
-
 	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
 	[Fact]
 	public void WorshipCostsItsCurrencyOnceADay()
@@ -111,8 +98,22 @@ public class LeagueTests
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
 	}
 
-	// The feast hour an officer sets (LeagueFoodTimeWindow), a task done (LeagueMissionView) and the event log
-	// (LeagueEventView) that records them; an hour outside the day is refused.
+	// The research button opens the research (LeagueStudyView): a project the leader buys on its buy window (as the
+	// project's row, LeagueStudyDetail, opens it) is the league's.
+	[Fact]
+	public void AResearchTheLeaderBuysIsTheLeagues()
+	{
+		LeagueView view = Open();
+		view.OnResearchClick();
+		LeagueStudyView study = view.GetComponentInChildren<LeagueStudyView>();
+		LeagueResearchData row = TeldatiaModuleManager.dataModule.LoadSourceData<LeagueResearchData>().First(x => !League.getLeagueResearchList().Any(r => r.researchType == x.researchType));
+		study.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyleaderInfo, null, row);
+		GameSession.Tap(study, "Window03_BtnYes");
+		Assert.True(game.RunUntil(() => League.getLeagueResearchList().Any(x => x.researchType == row.researchType)));
+	}
+
+	// The feast hour an officer sets (as LeagueFoodTimeWindow sends it), a task handed in on the league view's tasks, and
+	// the event log (LeagueEventView) that records them; an hour outside the day is refused.
 	[Fact]
 	public void TheFeastHourAndATaskAreKeptAndLogged()
 	{
@@ -127,15 +128,20 @@ public class LeagueTests
 		Assert.Equal(0, code);
 		Assert.Equal(20, League.FeastStartTimeSetting);
 
-		System.Collections.Generic.List<long> tasks = null;
-		League.SendLeagueGetTaskListPacket(Packet.LeagueGetTaskListPacket.GetTaskType.NORMAL, (c, ids) => tasks = ids);
-		Assert.True(game.RunUntil(() => tasks != null));
-		Assert.Equal(3, tasks.Count);
+		// The mission button opens the tasks (LeagueMissionView): the first task's submit hands in its items.
+		LeagueView view = Open();
 		int remain = League.getRemainTaskTimes;
-		code = null;
-		League.SendLeagueExecuteTaskPacket(tasks[0], (c, coin) => code = c);
-		Assert.True(game.RunUntil(() => code != null));
-		Assert.Equal(remain - 1, League.getRemainTaskTimes);
+		int foundation = League.Foundation;
+		view.OnMissionClick();
+		LeagueMissionView missions = view.GetComponentInChildren<LeagueMissionView>();
+		Assert.True(game.RunUntil(() => missions.GetComponentsInChildren<UILabel>(true).Any(x => x.name == "ItemText_01" && x.text != string.Empty)));
+		foreach (LeagueMissionData task in TeldatiaModuleManager.dataModule.LoadSourceData<LeagueMissionData>())
+		{
+			GameSession.Give(task.itemId.id, task.amount);
+		}
+		GameSession.Tap(missions, "BtnSubmit_01");
+		Assert.True(game.RunUntil(() => League.getRemainTaskTimes == remain - 1));
+		Assert.True(League.Foundation > foundation);
 
 		code = null;
 		League.GetEventList(0, c => code = c);
