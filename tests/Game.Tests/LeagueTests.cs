@@ -76,6 +76,16 @@ public class LeagueTests
 		Assert.Equal(text, League.Announcement);
 	}
 
+	// The member button opens the members' pane (LeagueMemberWindow), which lists the league's members.
+	[Fact]
+	public void TheMembersPaneListsTheLeaguesMembers()
+	{
+		LeagueView view = Open();
+		view.OnMemberClick();
+		LeagueMemberWindow members = view.Members.GetComponent<LeagueMemberWindow>();
+		Assert.True(game.RunUntil(() => members.GetComponentsInChildren<LeagueMemberScrollItem>().Length > 0));
+	}
+
 	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
 	[Fact]
 	public void WorshipCostsItsCurrencyOnceADay()
