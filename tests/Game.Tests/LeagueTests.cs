@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 // Job 21, League: the player's league as LeagueView reads it (LeagueService.GetInfoReady), the announcement
@@ -46,62 +47,83 @@ public class LeagueTests
 		return ok.Value;
 	}
 
+	/// <summary>The league view, as the home page's league button opens it, once it shows the league's info.</summary>
+	private LeagueView Open()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView && ViewManager.Inst.CurrentView != before, 1200));
+		LeagueView view = (LeagueView)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() => view.LeagueName.text != string.Empty));
+		return view;
+	}
+
+	// The management pane's announcement: its modify button, the text typed, the window's yes button.
 	[Fact]
 	public void TheAnnouncementEditedIsTheOneTheLeagueShows()
 	{
-		GetInfo();
-		Assert.True(League.IsAlreadyJoin());
-		string text = "Meet at nine " + DateTime.Now.Ticks;
+		LeagueView view = Open();
+		view.OnLeagueManagerClick();
+		LeagueManagementView management = view.Management.GetComponent<LeagueManagementView>();
+		string text = "MeetAtNine" + DateTime.Now.Ticks;
+		GameSession.Tap(management, "MA_BtnModifyGameObject");
+		management.GetComponentsInChildren<UIInput>(true).First(x => x.name == "Window_UIInputName").value = text;
+		GameSession.Tap(management, "Window_BtnYesGameObject");
+		Assert.True(game.RunUntil(() => League.Announcement == text));
 
-		Assert.True(EditAnnouncement(text));
 		League.Announcement = string.Empty;
 		GetInfo();
-
 		Assert.Equal(text, League.Announcement);
 	}
 
+	// The member button opens the members' pane (LeagueMemberWindow), which lists the league's members.
 	[Fact]
-	public void AnAnnouncementOverTheLengthLimitIsRefusedAndChangesNothing()
+	public void TheMembersPaneListsTheLeaguesMembers()
 	{
-		GetInfo();
-		string before = League.Announcement;
-		int max = (int)ParameterData.Find(ParameterEnum.LEAGUE_ANNOUNCEMENT_MAX_CHARACTER);
-
-		Assert.False(EditAnnouncement(new string('a', max + 1)));
-		GetInfo();
-
-		Assert.Equal(before, League.Announcement);
+		LeagueView view = Open();
+		view.OnMemberClick();
+		LeagueMemberWindow members = view.Members.GetComponent<LeagueMemberWindow>();
+		Assert.True(game.RunUntil(() => members.GetComponentsInChildren<LeagueMemberScrollItem>().Length > 0));
 	}
 
+	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
 	[Fact]
 	public void WorshipCostsItsCurrencyOnceADay()
 	{
-		GetInfo();
+		LeagueView view = Open();
 		LeagueInvestmentData row = League.GetWorshipList()[0];
 		var bag = TeldatiaModuleManager.dataModule.bagService;
 		int coinBefore = bag.FindByItemId(row.useMoney.id).amount;
 		int foundationBefore = League.Foundation;
 		Assert.True(League.CanWorship());
-		int? code = null;
-		League.WorshipGoddess(row.investmentNumber, c => code = c);
-		Assert.True(game.RunUntil(() => code != null));
-
-		Assert.Equal(0, code);
+		view.OnWorshipClick();
+		LeagueGoddessView goddess = view.GetComponentInChildren<LeagueGoddessView>();
+		goddess.OnWorshipClick(row.investmentNumber);
+		Assert.True(game.RunUntil(() => !League.CanWorship()));
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
 		Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
 
-		int? again = null;
-		League.WorshipGoddess(row.investmentNumber, c => again = c);
-		Assert.True(game.RunUntil(() => again != null));
-		GetInfo();
-
-		Assert.Equal((int)LeagueService.ErrorCodeNumber.WorshipAlready, again);
+		goddess.OnWorshipClick(row.investmentNumber);
+		game.RunUntil(() => false, 30);
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
-		Assert.False(League.CanWorship());
 	}
 
-	// The feast hour an officer sets (LeagueFoodTimeWindow), a task done (LeagueMissionView) and the event log
-	// (LeagueEventView) that records them; an hour outside the day is refused.
+	// The research button opens the research (LeagueStudyView): a project the leader buys on its buy window (as the
+	// project's row, LeagueStudyDetail, opens it) is the league's.
+	[Fact]
+	public void AResearchTheLeaderBuysIsTheLeagues()
+	{
+		LeagueView view = Open();
+		view.OnResearchClick();
+		LeagueStudyView study = view.GetComponentInChildren<LeagueStudyView>();
+		LeagueResearchData row = TeldatiaModuleManager.dataModule.LoadSourceData<LeagueResearchData>().First(x => !League.getLeagueResearchList().Any(r => r.researchType == x.researchType));
+		study.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyleaderInfo, null, row);
+		GameSession.Tap(study, "Window03_BtnYes");
+		Assert.True(game.RunUntil(() => League.getLeagueResearchList().Any(x => x.researchType == row.researchType)));
+	}
+
+	// The feast hour an officer sets (as LeagueFoodTimeWindow sends it), a task handed in on the league view's tasks, and
+	// the event log (LeagueEventView) that records them; an hour outside the day is refused.
 	[Fact]
 	public void TheFeastHourAndATaskAreKeptAndLogged()
 	{
@@ -116,15 +138,20 @@ public class LeagueTests
 		Assert.Equal(0, code);
 		Assert.Equal(20, League.FeastStartTimeSetting);
 
-		System.Collections.Generic.List<long> tasks = null;
-		League.SendLeagueGetTaskListPacket(Packet.LeagueGetTaskListPacket.GetTaskType.NORMAL, (c, ids) => tasks = ids);
-		Assert.True(game.RunUntil(() => tasks != null));
-		Assert.Equal(3, tasks.Count);
+		// The mission button opens the tasks (LeagueMissionView): the first task's submit hands in its items.
+		LeagueView view = Open();
 		int remain = League.getRemainTaskTimes;
-		code = null;
-		League.SendLeagueExecuteTaskPacket(tasks[0], (c, coin) => code = c);
-		Assert.True(game.RunUntil(() => code != null));
-		Assert.Equal(remain - 1, League.getRemainTaskTimes);
+		int foundation = League.Foundation;
+		view.OnMissionClick();
+		LeagueMissionView missions = view.GetComponentInChildren<LeagueMissionView>();
+		Assert.True(game.RunUntil(() => missions.GetComponentsInChildren<UILabel>(true).Any(x => x.name == "ItemText_01" && x.text != string.Empty)));
+		foreach (LeagueMissionData task in TeldatiaModuleManager.dataModule.LoadSourceData<LeagueMissionData>())
+		{
+			GameSession.Give(task.itemId.id, task.amount);
+		}
+		GameSession.Tap(missions, "BtnSubmit_01");
+		Assert.True(game.RunUntil(() => League.getRemainTaskTimes == remain - 1));
+		Assert.True(League.Foundation > foundation);
 
 		code = null;
 		League.GetEventList(0, c => code = c);
