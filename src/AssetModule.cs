@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each); for an array field, its slots' names; for a component field, the path its blank sits at (Path/Name).</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number or word field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -370,6 +370,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 Type fieldType = field.FieldType;
+                // A number or word the prefab sets (Script.field Value) is set as it.
+                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                if (value != null)
+                {
+                    field.SetValue(component, Convert.ChangeType(value[0], fieldType));
+                    continue;
+                }
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
                 bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
@@ -411,7 +418,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
-                    // An array whose slots PrefabScripts names (Script.field Name...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...).
+                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
                     string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
@@ -424,7 +431,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             parent = new GameObject(field.Name + i).transform;
                             parent.parent = component.transform;
                         }
-                        array.SetValue(CreateBlank(slotNames != null ? slotNames[i] : field.Name + i, fieldType.GetElementType(), parent, depth), i);
+                        string[] slot = slotNames != null ? slotNames[i].Split('=') : new[] { field.Name + i };
+                        array.SetValue(CreateBlank(slot[0], fieldType.GetElementType(), parent, depth, slot.Length > 1 ? new[] { slot[1] } : null), i);
                     }
                     field.SetValue(component, array);
                 }
