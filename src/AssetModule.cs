@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each).</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number or word field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -349,6 +349,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
             controller["Blank"] = new AnimationClip();
             animator.runtimeAnimatorController = controller;
         }
+        Renderer renderer = component as Renderer;
+        if (renderer != null && renderer.material == null)
+        {
+            // A blank renderer draws a blank texture of a size (the league map sizes its camera by its map's).
+            renderer.material = new Material((Shader)null) { mainTexture = new Texture2D(1, 1) };
+        }
         UIGrid grid = component as UIGrid;
         if (grid != null && grid.maxPerLine == 0)
         {
@@ -364,6 +370,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 Type fieldType = field.FieldType;
+                // A number or word the prefab sets (Script.field Value) is set as it.
+                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                if (value != null)
+                {
+                    field.SetValue(component, Convert.ChangeType(value[0], fieldType));
+                    continue;
+                }
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
                 bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
@@ -405,7 +418,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
-                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
+                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
+                    string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
                         // A slot of places sits in a holder of its own, which the code may show or hide (ChartsSystem's
@@ -416,7 +431,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             parent = new GameObject(field.Name + i).transform;
                             parent.parent = component.transform;
                         }
-                        array.SetValue(CreateBlank(field.Name + i, fieldType.GetElementType(), parent, depth), i);
+                        string[] slot = slotNames != null ? slotNames[i].Split('=') : new[] { field.Name + i };
+                        array.SetValue(CreateBlank(slot[0], fieldType.GetElementType(), parent, depth, slot.Length > 1 ? new[] { slot[1] } : null), i);
                     }
                     field.SetValue(component, array);
                 }
@@ -435,7 +451,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     if (depth < BlankDepth)
                     {
-                        field.SetValue(component, CreateBlank(field.Name, fieldType, component.transform, depth, PrefabScripts(component.GetType().Name + "." + field.Name)));
+                        // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too.
+                        string[] scripts = PrefabScripts(component.GetType().Name + "." + field.Name);
+                        bool placed = scripts != null && scripts[0].Contains('/');
+                        field.SetValue(component, CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed ? null : scripts));
                     }
                     else
                     {
@@ -514,9 +533,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
     private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth, string[] scripts = null)
     {
-        GameObject child = new GameObject(name);
+        GameObject child = new GameObject(System.IO.Path.GetFileName(name));
         child.SetActive(false);
-        child.transform.parent = parent;
+        child.transform.parent = name.Contains('/') ? parent.Find(System.IO.Path.GetDirectoryName(name)) : parent;
         UnityEngine.Object blank = child;
         if (type == typeof(Transform))
         {
