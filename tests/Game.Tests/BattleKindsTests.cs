@@ -146,8 +146,9 @@ public class BattleKindsTests
 	}
 }
 
-// The arena's battle, as a rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the
-// battle adjust's battle button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
+// The arena's battle, as the arena top's fight button (ArenaTop.OnFight: ArenaView's System page on its rival list), a
+// rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the battle adjust's battle
+// button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
 // ArenaBattleView fights the rival's team under the heroes' AI: the player's team, one of whom wears a weapon that the
 // server's rivals don't have, wins; its end sends the result (ArenaEndFightPacket), VirtualServer scores the win in the
 // player's record with rank points and the class's reward, and the arena's result (ArenaBattleEndController) shows it;
