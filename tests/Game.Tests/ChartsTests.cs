@@ -100,8 +100,8 @@ public class ChartsTests
 		Assert.Equal(50, Server.chartsActivities.First(x => x.detail.activityId == ActivityId).myRemainContribution);
 	}
 
-	// An ended activity's rank reward comes by mail once, as ChartsService claims it when the activity's time is up
-	// (ChartsGetRankRewardCounterManager, which nothing in the game starts), and is refused when asked again.
+	// An ended activity's rank reward comes by mail once, as the home page's ChartsGetRankRewardCounterManager claims it
+	// when the home page opens after the activity's time is up, and is refused when asked again.
 	[Fact]
 	public void AnEndedActivityPaysItsRankRewardOnce()
 	{
@@ -112,11 +112,12 @@ public class ChartsTests
 		ended.detail.startTime = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-2));
 		ended.detail.endTime = timeModule.ConvertToServerTime(timeModule.Now.AddHours(-1));
 		ended.rankRewards.Add(new ChartsRankReward { startRank = 1, endRank = 1, rewards = { new ItemAmount { itemId = 1700000002, amount = 30 } } });
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		// The operators' change: the server tells the client that its activities changed.
 		Server.chartsActivities.Add(ended);
-
-		bool done = false;
-		ViewManager.Inst.StartCoroutine(Then(chartsService.ChartsTimeupGetRankReward(ViewManager.Inst, ended.detail), () => done = true));
-		Assert.True(game.RunUntil(() => done));
+		Server.AddPacket(new ChartsRefreshActivityPacketBc());
+		Assert.True(game.RunUntil(() => ended.rankRewardTaken));
 		MailManager mail = MailManager.Instance ?? new GameObject("MailWindow").AddComponent<MailManager>();
 		mail.SendAskNewMailListPacket();
 		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "Ended" && x.attachments.Any(a => a.itemId == 1700000002 && a.amount == 30))));
@@ -125,11 +126,5 @@ public class ChartsTests
 		View.SendPacketToServer<ChartsGetRankRewardPacketRes>(new ChartsGetRankRewardPacket { activityId = 3202 }, x => again = x);
 		Assert.True(game.RunUntil(() => again != null));
 		Assert.Equal(-281303, again.errorCode);
-	}
-
-	private static IEnumerator Then(IEnumerator routine, System.Action done)
-	{
-		yield return ViewManager.Inst.StartCoroutine(routine);
-		done();
 	}
 }
