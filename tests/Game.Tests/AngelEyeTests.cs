@@ -95,8 +95,6 @@ public class AngelEyeTests
 		Assert.False(Service.GetResponse());
 		Assert.Equal(before - cost, Purify());
 
-		// What a tile hides is drawn at random; a fixed seed makes the draws the same every run.
-		UnityEngine.Random.InitState(26);
 		// Another tile's window: its one-touch button sends idle partners to every free tile.
 		tiles[1].OnClick_Grid();
 		partners = Window<AngelEyeSelectCleansingPartnerWindow>();
@@ -113,6 +111,9 @@ public class AngelEyeTests
 			map.OnClick_OneTouchReceive();
 			AngelEyeConfirmOneTouchReceiveWindow window = Window<AngelEyeConfirmOneTouchReceiveWindow>();
 			Assert.Equal("2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
+			// What a tile hides is drawn at random as the server takes the receive; a seed set right before it makes
+			// the draws the same every run (the server loops' timing draws from the same generator between frames).
+			UnityEngine.Random.InitState(26);
 			window.OnClick_ConfirmButton();
 			Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
 		});
