@@ -84,24 +84,25 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, the heroes' two
-	/// start points (the player's and the friend's), the six places of the team fights (arena, tower: area 1's end
-	/// points, the attackers' three, then the defenders'), and the arrow that points the hero in use to the next area
-	/// (BattleMoveArrow3D, hidden until shown).
+	/// A battle map (a round's mapAssetId): SceneRoot with its born points and the victory point, the heroes' four
+	/// start points (the player's and the friend's, a cobattle's members'), the six places of the team fights (arena,
+	/// tower: area 1's end points, the attackers' three, then the defenders'), and the arrow that points the hero in
+	/// use to the next area (BattleMoveArrow3D, hidden until shown).
 	/// </summary>
 	private static void BuildBattleMap(string sceneName)
 	{
 		SceneRoot root = Blank<SceneRoot>(sceneName);
 		Blank<BattleMoveArrow3D>("BattleMoveArrow3D", root.gameObject);
-		for (int i = 0; i < 8; i++)
+		for (int i = 0; i < 10; i++)
 		{
 			CrossAreaPoint point = Blank<CrossAreaPoint>("CrossAreaPoint" + i, root.gameObject);
-			point.type = i < 2 ? CrossAreaPoint.Type.Begin : CrossAreaPoint.Type.End;
-			point.area = i < 2 ? 0 : 1;
-			point.index = i < 2 ? i : i - 2;
-			if (i >= 2)
+			int end = i - 4;
+			point.type = end < 0 ? CrossAreaPoint.Type.Begin : CrossAreaPoint.Type.End;
+			point.area = end < 0 ? 0 : 1;
+			point.index = end < 0 ? i : end;
+			if (end >= 0)
 			{
-				point.transform.position = new Vector3(i < 5 ? -3 : 3, 0, i % 3 * 2);
+				point.transform.position = new Vector3(end < 3 ? -3 : 3, 0, (end + 2) % 3 * 2);
 			}
 		}
 	}

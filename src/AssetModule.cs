@@ -300,7 +300,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
         {
             go.AddComponent(type);
         }
-        foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+        foreach (string[] part in (PrefabScripts(assetId) ?? new string[0]).Select(x => x.Split('=')).Where(x => x.Length > 1))
+        {
+            // A part of the prefab that carries a script of its own (Name=Script): a child of that name.
+            GameObject child = new GameObject(part[0]);
+            child.transform.parent = go.transform;
+            ScriptTypes(new[] { part[1] }).ForEach(x => child.AddComponent(x));
+        }
+        foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>(true))
         {
             FillFields(script, 0);
             FillActor(script);

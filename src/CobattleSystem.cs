@@ -590,18 +590,18 @@ public class CobattleSystem : View
 	}
 
 	/// <summary>
-	/// Handlers are registered per packet type; RemoveBroadcastPacketListener removes them by type,
-	/// so each type has one handler here.
+	/// Handlers are registered per packet type, for every broadcast of the room (-1);
+	/// RemoveBroadcastPacketListener removes them by type, so each type has one handler here.
 	/// </summary>
 	public void SetBroadcastPacketListener()
     {
 		INetworkModule networkModule = TeldatiaModuleManager.networkModule;
-		networkModule.AddPacketHandler<CobattleChangePartnerPacketBc>(OnReceiveChangePartnerPacketBc);
-		networkModule.AddPacketHandler<CobattleChangeReadyStatePacketBc>(OnReceiveChangeReadyStatePacketBc);
-		networkModule.AddPacketHandler<CobattleChangeRoomTypePacketBc>(OnReceiveChangeRoomTypePacketBc);
-		networkModule.AddPacketHandler<CobattlePlayerJoinPacketBc>(OnReceivePlayerJoinPacketBc);
-		networkModule.AddPacketHandler<CobattleExitPacketBc>(OnReceiveExitPacketBc);
-		networkModule.AddPacketHandler<CobattleStartPacketBc>(OnReceiveStartPacketBc);
+		networkModule.AddPacketHandler<CobattleChangePartnerPacketBc>(OnReceiveChangePartnerPacketBc, -1);
+		networkModule.AddPacketHandler<CobattleChangeReadyStatePacketBc>(OnReceiveChangeReadyStatePacketBc, -1);
+		networkModule.AddPacketHandler<CobattleChangeRoomTypePacketBc>(OnReceiveChangeRoomTypePacketBc, -1);
+		networkModule.AddPacketHandler<CobattlePlayerJoinPacketBc>(OnReceivePlayerJoinPacketBc, -1);
+		networkModule.AddPacketHandler<CobattleExitPacketBc>(OnReceiveExitPacketBc, -1);
+		networkModule.AddPacketHandler<CobattleStartPacketBc>(OnReceiveStartPacketBc, -1);
 	}
 
 	public void RemoveBroadcastPacketListener()

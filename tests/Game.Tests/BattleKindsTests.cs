@@ -78,26 +78,23 @@ public class BattleKindsTests
 		Assert.True(infinite.battleRankPoint > 0);
 	}
 
-	// A cobattle, as the host's battle button starts it in a room of his own (CobattleSystem.SendBattlePacket, then the
-	// battle view CoBattleView): the server's players answer the player's ready signal through the room's action
-	// broadcast, so the battle stops waiting for its members (WaitToStartState) and shows its start.
+	// A cobattle, as the host's battle button starts it in a room of his own that the server's two players joined and
+	// got ready in (CobattleSystem.SendBattlePacket, then the battle view CoBattleView): the server's players answer
+	// the player's ready signal through the room's action broadcast, so the battle starts; on auto the team beats the
+	// mission's boss and the report of the win (CobattleBattleReportView) opens.
 	[Fact]
-	public void ACobattleStartsOnceEveryMemberIsReady()
+	public void ACobattleRunsToItsReport()
 	{
-		TeldatiaModuleManager.guiModule.ChangeViewToCobattleUIView();
-		CobattleSystem system = null;
-		Assert.True(game.RunUntil(() => (system = UnityEngine.Object.FindObjectOfType<CobattleSystem>()) != null));
-		var service = TeldatiaModuleManager.dataModule.cobattleService;
-		bool init = false;
-		service.GetCobattleInitData(() => init = true);
-		Assert.True(game.RunUntil(() => init));
-		system.SendCreateRoomPacket(service.GetNormalCobattleMissionDatas().Single());
-		Assert.True(game.RunUntil(() => system.MEMBERS != null && system.MEMBERS.Count(x => x.isReady) > 0, 3000));
+		CobattleSystem system = CobattleTests.Open(game, out CobattleMissionData mission);
+		system.SendCreateRoomPacket(mission);
+		Assert.True(game.RunUntil(() => system.MEMBERS != null && system.MEMBERS.Count(x => x.isReady) == 2, 3000));
 		system.SendBattlePacket();
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CoBattleView, 1200));
-		var model = Assets.Scripts.CoBattle.Model.CoBattleModel.instance;
-		Assert.True(game.RunUntil(() => model.readyList.Count == service.battleMembers.Count && model.IsAllReady(), 1200));
-		Assert.True(game.RunUntil(() => ((Assets.Scripts.CoBattle.Controller.CoBattleController)Assets.Scripts.Battle.Controller.BattleController.instance).fsm.currentState is Assets.Scripts.CoBattle.Controller.Flow.FSM.ShowStartState, 1200));
+		game.Auto();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CobattleBattleReportView, 6000));
+		Assert.Equal(3, TeldatiaModuleManager.dataModule.cobattleService.battleMembers.Count);
+		// The report of a win (its bool false): the success banner shows.
+		Assert.True(ViewManager.Inst.CurrentView.transform.Find("successObject").gameObject.activeSelf);
 	}
 }

@@ -37,8 +37,8 @@ public class CobattleTests
 		Assert.True(game.RunUntil(() => left));
 	}
 
-	[Fact]
-	public void RoomsAreJoinedByMissionIdOrQuicklyAndCreatedAndGotReadyIn()
+	/// <summary>Opens the cobattle view by the game's own call, with the player's tickets (CobattleInit), and gives its mission.</summary>
+	public static CobattleSystem Open(GameSession game, out CobattleMissionData mission)
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToCobattleUIView();
 		CobattleSystem system = null;
@@ -47,7 +47,15 @@ public class CobattleTests
 		bool init = false;
 		service.GetCobattleInitData(() => init = true);
 		Assert.True(game.RunUntil(() => init));
-		CobattleMissionData mission = service.GetNormalCobattleMissionDatas().Single();
+		mission = service.GetNormalCobattleMissionDatas().Single();
+		return system;
+	}
+
+	[Fact]
+	public void RoomsAreJoinedByMissionIdOrQuicklyAndCreatedAndGotReadyIn()
+	{
+		CobattleSystem system = Open(game, out CobattleMissionData mission);
+		var service = TeldatiaModuleManager.dataModule.cobattleService;
 
 		// Another player's room of the mission: the player joins it second and changes his partner there.
 		Join(system, () => system.SendJoinRoomPacket(mission), -1);

@@ -50,8 +50,8 @@ public class SyncActionController : BaseComponet
     public void SetNetwork(INetworkModule network)
     {
         this.network = network;
-        network.AddPacketHandler<CobattleActionSyncPacketBc>(OnCobattleActionSyncRes);
-        network.AddPacketHandler<CobattleDisconnectionSyncPacketBc>(OnDisconnectionSyncRes);
+        network.AddPacketHandler<CobattleActionSyncPacketBc>(OnCobattleActionSyncRes, -1);
+        network.AddPacketHandler<CobattleDisconnectionSyncPacketBc>(OnDisconnectionSyncRes, -1);
     }
 
 	/// <summary>

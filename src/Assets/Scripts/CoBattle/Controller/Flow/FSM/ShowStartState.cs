@@ -48,13 +48,14 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
         }
 
         /// <summary>
-        /// Builds a game-over transition with message { true }, the form OverState reads; the
-        /// transition is only built here, never performed.
+        /// Ends the battle as lost: a game-over transition with message { true }, the form OverState
+        /// reads.
         /// </summary>
         public void TimeUpGameOver()
         {
             Transition t = new Transition(Transition.TransType.TT_OVER);
             t.SetMessage(new object[] { true });
+            controller.fsm.PerformTransition(t);
         }
 
         public override void Update()
