@@ -11,7 +11,8 @@ using static Constants;
 /// them. Each open mission of CobattleMissionData has a public room hosted by a player the server
 /// makes, which the player may join by its id, by the mission or at random; a room the player
 /// creates is joined by the server's players, who get ready. The battle's start takes a cobattle
-/// ticket from each member; a room whose battle started takes no one.
+/// ticket from each member; a room whose battle started takes no one, and the server's player of
+/// its mission opens another.
 /// </summary>
 public partial class VirtualServer : INetwork
 {
@@ -62,12 +63,20 @@ public partial class VirtualServer : INetwork
             cobattleRooms = new Dictionary<int, CobattleRoom>();
             foreach (CobattleMissionData mission in (TeldatiaModuleManager.dataModule.LoadSourceData<CobattleMissionData>() ?? new CobattleMissionData[0]).Where(IsCobattleMissionOpen))
             {
-                CobattleRoom room = new CobattleRoom { roomId = ++lastCobattleRoomId, missionId = mission.id };
-                room.members.Add(NewCobattleStandIn(0));
-                cobattleRooms[room.roomId] = room;
+                AddCobattleRoom(mission.id);
             }
         }
         return cobattleRooms;
+    }
+
+    /// <summary>
+    /// A public room of the mission, hosted by a player the server makes.
+    /// </summary>
+    private void AddCobattleRoom(long missionId)
+    {
+        CobattleRoom room = new CobattleRoom { roomId = ++lastCobattleRoomId, missionId = missionId };
+        room.members.Add(NewCobattleStandIn(0));
+        cobattleRooms[room.roomId] = room;
     }
 
     /// <summary>
@@ -312,11 +321,16 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The room's battle begins: no one joins it any more, and the player pays his ticket.
+    /// The room's battle begins: no one joins it any more (a server's player opens a new room of its
+    /// mission), and the player pays his ticket.
     /// </summary>
     private void StartCobattleRoom(CobattleRoom room)
     {
         room.started = true;
+        if (GetCobattleRooms().ContainsKey(room.roomId))
+        {
+            AddCobattleRoom(room.missionId);
+        }
         PayFromBag(ItemId.CobattleTicketItem, 1);
     }
 

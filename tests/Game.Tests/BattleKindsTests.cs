@@ -80,8 +80,8 @@ public class BattleKindsTests
 
 	// A cobattle, as the host's battle button starts it in a room of his own that the server's two players joined and
 	// got ready in (CobattleSystem.SendBattlePacket, then the battle view CoBattleView): the server's players answer
-	// the player's ready signal through the room's action broadcast, so the battle starts; on auto the team beats the
-	// mission's boss and the report of the win (CobattleBattleReportView) opens.
+	// the player's ready signal through the room's action broadcast, so the battle starts; on auto the team of the
+	// three beats the mission's boss, and the report of the win (CobattleBattleReportView) opens.
 	[Fact]
 	public void ACobattleRunsToItsReport()
 	{
@@ -96,5 +96,32 @@ public class BattleKindsTests
 		Assert.Equal(3, TeldatiaModuleManager.dataModule.cobattleService.battleMembers.Count);
 		// The report of a win (its bool false): the success banner shows.
 		Assert.True(ViewManager.Inst.CurrentView.transform.Find("successObject").gameObject.activeSelf);
+	}
+
+	// A cobattle in the public room of one of the server's players, who starts it once the player is ready (the room's
+	// start broadcast); left alone (no auto), it lasts till its alarm runs out (180 s): it ends lost, its result goes
+	// to the server and the player is back at the cobattle rooms, where that player has opened a new room.
+	[Fact]
+	public void ACobattleInAnotherPlayersRoomLeftAloneEndsLostWhenItsTimeRunsOut()
+	{
+		CobattleSystem system = CobattleTests.Open(game, out CobattleMissionData mission);
+		system.SendJoinRoomPacket(mission);
+		Assert.True(game.RunUntil(() => system.MEMBERS != null));
+		int room = system.ROOM_ID;
+		system.SendChangeReadyStatePacket();
+
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CoBattleView, 1200));
+		// The player's tap on the battle view's mode button takes the heroes off the auto that another battle left on.
+		Assert.True(game.RunUntil(() =>
+		{
+			if (Assets.Scripts.Battle.Model.OutSideData.IsAuto() && BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null)
+			{
+				BattleView.instance.modeUI.OnClickChangeMode();
+			}
+			return !Assets.Scripts.Battle.Model.OutSideData.IsAuto();
+		}, 1200));
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as CobattleSystem) != null, 9000));
+		system.SendQuickJoinPacket();
+		Assert.True(game.RunUntil(() => system.MEMBERS != null && system.ROOM_ID != room));
 	}
 }
