@@ -823,19 +823,24 @@ public partial class VirtualServer : INetwork
     {
     }
     /// <summary>
+    /// Whether RunVirtualServer's loop runs: from a Connect until the connection has closed.
+    /// </summary>
+    private bool serving;
+
+    /// <summary>
     /// Main loop: each tick flushes the queue, then waits a random 0.02 to 0.2 seconds to imitate
-    /// uneven network timing.
+    /// uneven network timing. It ends once the connection has closed, as a closed connection
+    /// reads no more; the next Connect starts it again.
     /// </summary>
     IEnumerator RunVirtualServer()
     {
-        Init();
-        Start();
-        while (true)
+        for (serving = true; isConnected; )
         {
             Update();
             Dispatch();
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.02f, 0.2f));
         }
+        serving = false;
     }
 
     /// <summary>
@@ -879,6 +884,8 @@ public partial class VirtualServer : INetwork
     public void Connect(string ip, int port)
     {
         isConnected = true;
+        if (!serving)
+            TeldatiaThread.Start(RunVirtualServer());
         if (ConnectResponse != null)
         {
             ConnectResponse(isConnected);

@@ -28,19 +28,20 @@ public partial class VirtualServer : INetwork
     private ChatroomServer chatroomServer;
 
     /// <summary>
-    /// Creates the dispatcher the client hooks into and the album and chat servers, then starts
-    /// the server loop, which replies from then on.
+    /// Creates the dispatcher the client hooks into and the album and chat servers, and reads back
+    /// what the server keeps; Connect starts the server loop, which replies from then on.
     /// </summary>
     public VirtualServer()
     {
         dispatcher = new Com.Teldatia.Network.Dispatcher();
         albumServer = new AlbumServer(this);
         chatroomServer = new ChatroomServer(this);
-        TeldatiaThread.Start(RunVirtualServer());
+        Init();
+        Start();
     }
 
     /// <summary>
-    /// Runs once when the server loop starts: reads back what the server keeps between runs.
+    /// Runs once when the server is made: reads back what the server keeps between runs.
     /// </summary>
     public void Start()
     {

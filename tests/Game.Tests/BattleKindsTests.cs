@@ -19,12 +19,14 @@ public class BattleKindsTests
 	// A league PVE battle, as the league map's monster grid starts it (its boss's fight button, the team's auto and OK:
 	// the grid is locked, then LeagueBattleModel.FightMonster): on auto the team beats the mission's monsters, the win
 	// (monsterWin) is reported to the battle server when the map is back, and the map shows the grid taken; the WP
-	// the attack cost is bought back.
+	// the attack cost is bought back, and the map's return leads back to the main server.
 	[Fact]
 	public void ALeaguePveBattleRunsToItsEnd()
 	{
 		var time = TeldatiaModuleManager.timeModule;
 		long before = time.ConvertToServerTime(time.Now);
+		NetworkModule network = (NetworkModule)TeldatiaModuleManager.networkModule;
+		INetwork main = network.network;
 		try
 		{
 			LeagueBattleTests.AttackMonsterGrid(LeagueBattleTests.ToTheFight(game), 1);
@@ -39,8 +41,16 @@ public class BattleKindsTests
 			var player = TeldatiaModuleManager.dataModule.playerService;
 			int coins = player.ECoin;
 			GameSession.Tap(map.fightUIView, "buttonWp");
-			GameSession.Tap(map.transform.Find("2D/BuyWPUI").GetComponent<Assets.Scripts.LeagueBattle.View.FightBuyWpView>(), "buttonBuy");
+			var buy = map.transform.Find("2D/BuyWPUI").GetComponent<Assets.Scripts.LeagueBattle.View.FightBuyWpView>();
+			GameSession.Tap(buy, "buttonBuy");
 			Assert.True(game.RunUntil(() => player.ECoin < coins));
+
+			// The pane's close button, then the map's return button: back on the main server, and, the battle having
+			// cleared the view history, on the home page.
+			GameSession.Tap(buy, "buttonClose");
+			map.GetComponent<Assets.Scripts.LeagueBattle.View.LeagueBattleView>().ButtonReturn_OnClick();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+			Assert.Same(main, network.network);
 		}
 		finally
 		{
