@@ -475,7 +475,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// </summary>
     private static void FillActor(Component component)
     {
-        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor))
+        // An actor's own reach (an attack range below) is no fighter, though a weapon's trigger asks it for an Actor.
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor) || Enum.IsDefined(typeof(Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType), component.name))
         {
             return;
         }

@@ -132,6 +132,26 @@ public class BattleKindsTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteView && infinite.WeekRank > 0, 1200));
 	}
 
+	// A cobattle, as the host's battle button starts it in a room of his own that the server's two players joined and
+	// got ready in (CobattleSystem.SendBattlePacket, then the battle view CoBattleView): the server's players answer
+	// the player's ready signal through the room's action broadcast, so the battle starts; on auto the team of the
+	// three beats the mission's boss, and the report of the win (CobattleBattleReportView) opens.
+	[Fact]
+	public void ACobattleRunsToItsReport()
+	{
+		CobattleSystem system = CobattleTests.Open(game, out CobattleMissionData mission);
+		system.SendCreateRoomPacket(mission);
+		Assert.True(game.RunUntil(() => system.MEMBERS != null && system.MEMBERS.Count(x => x.isReady) == 2, 3000));
+		system.SendBattlePacket();
+
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CoBattleView, 1200));
+		game.Auto();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CobattleBattleReportView, 6000));
+		Assert.Equal(3, TeldatiaModuleManager.dataModule.cobattleService.battleMembers.Count);
+		// The report of a win (its bool false): the success banner shows.
+		Assert.True(ViewManager.Inst.CurrentView.transform.Find("successObject").gameObject.activeSelf);
+	}
+
 	// A cobattle in the public room of one of the server's players, who starts it once the player is ready (the room's
 	// start broadcast); left alone (no auto), it lasts till its alarm runs out (180 s): it ends lost, its result goes
 	// to the server and the player is back at the cobattle rooms, where that player has opened a new room.
