@@ -330,6 +330,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// </summary>
     private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 }, { "teamMemberUIs", 3 }, { "missionStars", 3 }, { "MemberIcon", 3 } };
 
+    /// <summary>How many blank slots a serialized array or list of that field holds.</summary>
+    private static int SlotCount(string field)
+    {
+        return FixedSlots.ContainsKey(field) ? FixedSlots[field] : BlankSlots;
+    }
+
     /// <summary>How deep blank children go: a script's field, its fields' fields... (arrays of blanks only two levels deep); deeper, a blank's fields are filled as it wakes.</summary>
     private const int BlankDepth = 4;
 
@@ -405,7 +411,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 else if (isList)
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
-                    for (int i = 0; slots && i < (FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots); i++)
+                    for (int i = 0; slots && i < SlotCount(field.Name); i++)
                     {
                         list.Add(CreateBlank(field.Name + i, fieldType.GetGenericArguments()[0], component.transform, depth));
                     }
@@ -420,7 +426,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
                     // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
                     string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
-                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : FixedSlots.ContainsKey(field.Name) ? FixedSlots[field.Name] : BlankSlots) : 0);
+                    Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : SlotCount(field.Name)) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
                         // A slot of places sits in a holder of its own, which the code may show or hide (ChartsSystem's

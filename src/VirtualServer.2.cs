@@ -834,7 +834,8 @@ public partial class VirtualServer : INetwork
     /// </summary>
     IEnumerator RunVirtualServer()
     {
-        for (serving = true; isConnected; )
+        serving = true;
+        while (isConnected)
         {
             Update();
             Dispatch();

@@ -342,6 +342,7 @@ public partial class VirtualServer : INetwork
         LeagueBattleGridInfo grid = war.grids == null ? null : war.grids.gridInfo.FirstOrDefault(x => x.gridId == packet.gridIndex);
         TerritoryWarData data = TeldatiaModuleManager.dataModule.LoadSourceData<TerritoryWarData>().FirstOrDefault(x => x.id == packet.gridIndex);
         int action = packet.action;
+        bool attack = action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk;
         LeagueBattleGridUpdatePacketBc taken = null;
         if (!war.joined || grid == null || data == null || GetLeagueWarState() != TimeState.Fight)
         {
@@ -351,7 +352,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = LEAGUE_WAR_ERROR_NOT_LINKED;
         }
-        else if (action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk && war.wp < data.wpCostAttack)
+        else if (attack && war.wp < data.wpCostAttack)
         {
             resPacket.errorCode = LEAGUE_WAR_ERROR_WP;
         }
@@ -359,12 +360,12 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = 0;
             // An attack reports the fight's result (the monster or the team beaten); the other actions succeed.
-            resPacket.result = action != (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk || packet.result;
-            if (action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk)
+            resPacket.result = !attack || packet.result;
+            if (attack)
             {
                 war.wp -= data.wpCostAttack;
             }
-            if ((action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk || action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridResult) && packet.result && grid.occupyLeagueSid != war.leagueId)
+            if ((attack || action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridResult) && packet.result && grid.occupyLeagueSid != war.leagueId)
             {
                 grid.occupyLeagueSid = war.leagueId;
                 grid.gridTeam.Clear();
