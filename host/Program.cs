@@ -27,10 +27,11 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Starts the web hosts' stand-in and the first scene, the splash (it loads at the next frame).</summary>
+	/// <summary>Starts the web hosts' stand-in, points the debug log's sender at this machine, and starts the first scene, the splash (it loads at the next frame).</summary>
 	public static void Start()
 	{
 		WebServices.Start();
+		Environment.SetEnvironmentVariable("DEBUG_LOG_HOST", "127.0.0.1");
 		Scenes.Register();
 		SceneManager.LoadScene(0);
 	}

@@ -124,7 +124,8 @@ public class TeldatiaDebug : MonoBehaviour
     UdpClient udp = new UdpClient(11000);
     try
     {
-      udp.Connect(IP, Port);
+      // The setting DEBUG_LOG_HOST, when set, names the host the messages go to instead of IP.
+      udp.Connect(Environment.GetEnvironmentVariable("DEBUG_LOG_HOST") ?? IP, Port);
       // Under ASCII encoding, non-ASCII characters become '?'.
       Byte[] sendBytes = Encoding.ASCII.GetBytes(message.ToString());
       udp.Send(sendBytes, sendBytes.Length);

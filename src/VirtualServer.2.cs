@@ -35,6 +35,7 @@ public partial class VirtualServer : INetwork
 
     private IEnumerator OnLoginPacket(LoginPacket packet)
     {
+        lastMarqueeCheck = TeldatiaModuleManager.timeModule.Now;
         LoginPacketRes loginResPacket = new LoginPacketRes()
         {
             errorCode = 0
@@ -818,6 +819,7 @@ public partial class VirtualServer : INetwork
 
     public void Update()
     {
+        BroadcastDueMarquees();
     }
     public void Init()
     {

@@ -119,8 +119,8 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// The league state, read back on first use, with the day started. On a new server it holds
     /// the league the account's login announced (LeagueInitPacket, as the client's league service
-    /// took it in), with the player as its president and only member. From the first use on, the
-    /// server watches the player's feast.
+    /// took it in), with the player as its president and only member. From the first use on
+    /// while connected, the server watches the player's feast.
     /// </summary>
     private LeagueServerRecord LeagueState
     {
@@ -141,6 +141,9 @@ public partial class VirtualServer : INetwork
                     }
                     SaveLeagueState();
                 }
+            }
+            if (!watchingLeagueFeast)
+            {
                 TeldatiaThread.Start(WatchLeagueFeast());
             }
             StartLeagueDay();

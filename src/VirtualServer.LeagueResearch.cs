@@ -426,14 +426,20 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// Pushes the feast broadcast whenever the feast of the player's league changes by itself (a
     /// new day, or its hour opening it), as LeagueService waits for it when the feast opens on
-    /// schedule.
+    /// schedule. It watches while the connection is open, as the server's loop runs, and starts
+    /// again with the next league request after the connection has closed.
     /// </summary>
     private IEnumerator WatchLeagueFeast()
     {
+        watchingLeagueFeast = true;
         string lastState = null;
-        while (true)
+        while (isConnected)
         {
             yield return new WaitForSeconds(LEAGUE_FEAST_WATCH_SECONDS);
+            if (!isConnected)
+            {
+                break;
+            }
             LeagueRecord league = GetMyLeague();
             LeagueOpenFeastPacketBc feastPacket = league == null ? null : NewLeagueFeastPacketBc(league);
             string state = feastPacket == null ? null : league.id + ":" + feastPacket.feastStartTime + ":" + feastPacket.feastEndTime;
@@ -443,7 +449,13 @@ public partial class VirtualServer : INetwork
             }
             lastState = state;
         }
+        watchingLeagueFeast = false;
     }
+
+    /// <summary>
+    /// Whether WatchLeagueFeast runs.
+    /// </summary>
+    private bool watchingLeagueFeast;
 
     /// <summary>
     /// Pushes the feast state of the player's league, opening a feast due at its hour first.

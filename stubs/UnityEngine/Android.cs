@@ -1,6 +1,10 @@
 // Stands in for the Unity engine: the Java bridge of Android builds (AndroidJavaObject, AndroidJavaClass,
-// AndroidJNIHelper). There is no Java machine here: calls do nothing and answer the default value.
+// AndroidJNIHelper). There is no Java machine here: calls do nothing and answer the default value, but for the
+// device's push registration (GCM's wrapper, com.amazonaws.unity.AWSUnityGCMWrapper: register), which hands back the
+// device's registration id for the sender ids.
 using System;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -32,7 +36,18 @@ namespace UnityEngine
 
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
 		{
+			if (m_ClassName == "com.amazonaws.unity.AWSUnityGCMWrapper" && methodName == "register" && typeof(ReturnType) == typeof(string))
+			{
+				return (ReturnType)(object)RegistrationId((string)args[0]);
+			}
 			return default(ReturnType);
+		}
+
+		// The registration id of this device for the sender ids: one id a device and senders, as GCM keeps it.
+		private static string RegistrationId(string senderIds)
+		{
+			byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier + "/" + senderIds));
+			return Convert.ToHexString(hash).ToLowerInvariant();
 		}
 
 		public FieldType Get<FieldType>(string fieldName)

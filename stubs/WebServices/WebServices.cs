@@ -4,8 +4,8 @@
 // Start() sets the environment variable EXAMPLE_HOSTS_URL to its address; the WWW and BestHTTP stand-ins then send
 // a request for a *.example host there. It serves the files of the program's WebServices/<host> folder (the CDN's
 // version info, server list, announcement, terms and language buttons, and the soft update's packages), the soft
-// update's node list made from those packages, a plain sign-in service (SignIn.cs), and pages that accept push
-// registration and redeem-portal calls.
+// update's node list made from those packages, a plain sign-in service (SignIn.cs), the push registration page (it
+// keeps each device's token and service) and a page that accepts redeem-portal calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,7 +67,11 @@ public static class WebServices
 			{
 				Write(response, SignIn.Answer(page, form));
 			}
-			else if (host == "push-register.example" || host == "redeem-portal.example")
+			else if (host == "push-register.example")
+			{
+				Write(response, PushRegister(form));
+			}
+			else if (host == "redeem-portal.example")
 			{
 				Write(response, "{\"check\":\"1\"}");
 			}
@@ -89,6 +93,22 @@ public static class WebServices
 		{
 			response.Close();
 		}
+	}
+
+	/// <summary>The push registrations: each device (Account) with its registration id and service.</summary>
+	public static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> PushRegistrations = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+
+	/// <summary>Registers a device's push token for a service (check 1), or refuses a request that lacks one of them (check 0).</summary>
+	private static string PushRegister(Dictionary<string, string> form)
+	{
+		string account, token, service;
+		if (!form.TryGetValue("Account", out account) || !form.TryGetValue("DeviceToken", out token) || !form.TryGetValue("ServceID", out service)
+			|| account.Length == 0 || token.Length == 0 || service.Length == 0)
+		{
+			return "{\"check\":\"0\"}";
+		}
+		PushRegistrations[account] = token + "/" + service;
+		return "{\"check\":\"1\"}";
 	}
 
 	/// <summary>The query's and a posted form's fields.</summary>
