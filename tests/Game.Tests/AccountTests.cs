@@ -5,7 +5,7 @@ using Xunit;
 
 // Account info: AccountInfoView shows the account, draws a random name from RandomNameData and renames the player
 // through AccountInfoManager.SendChangeNicknamePacket (VirtualServer checks the name by the client's rules); exchange
-// and invite codes are answered by VirtualServer from the operators' file VirtualServer/Operations.
+// codes are answered by VirtualServer from the operators' file VirtualServer/Operations (the invite code: FriendTests).
 [Collection("Game")]
 public class AccountTests
 {
@@ -93,28 +93,5 @@ public class AccountTests
 
 		Assert.Equal(-221305, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("WELCOME2016", code => cb(code))));
 		Assert.Equal(-221302, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("NO-SUCH-CODE", code => cb(code))));
-	}
-
-	[Fact]
-	public void AnotherAccountEnteringThePlayersInviteCodeReachesAGoalThatPaysOnce()
-	{
-		var homepageService = TeldatiaModuleManager.dataModule.homepageService;
-		string myCode = TeldatiaModuleManager.dataModule.playerService.inviteCode;
-
-		// Another account logs in to this server and enters the player's code.
-		VirtualServer other = new VirtualServer();
-		other.SendPacket(new LoginPacket { openId = "another account" });
-		other.SendPacket(new GetInviteRewardPacket { inviteCode = myCode });
-
-		Send<GetInviteInfoPacketRes>(cb => homepageService.GetInviteInfo(cb));
-		Assert.Equal(1, homepageService.InvitedCount);
-		Assert.True(homepageService.IsInviteCodeRewardCanReceive());
-		InviteAchievedReward goal = homepageService.InviteCountAchievedRewardList.First(x => x.index == 1);
-		int diamonds = TeldatiaModuleManager.dataModule.playerService.ECoin;
-
-		Assert.Equal(0, Send<GetInviteAchievedRewardPacketRes>(cb => homepageService.GetInvitedCountReward(goal, cb)).errorCode);
-		Assert.Equal(diamonds + goal.rewards[0].amount, TeldatiaModuleManager.dataModule.playerService.ECoin);
-		Assert.NotEqual(0, Send<GetInviteAchievedRewardPacketRes>(cb => homepageService.GetInvitedCountReward(goal, cb)).errorCode);
-		Assert.Equal(diamonds + goal.rewards[0].amount, TeldatiaModuleManager.dataModule.playerService.ECoin);
 	}
 }

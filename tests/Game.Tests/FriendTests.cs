@@ -4,8 +4,9 @@ using Packet;
 using Xunit;
 
 // Job 37, invite code: the invite page (HomepageService) shows the invite info, takes one other player's code,
-// whose reward comes by mail, and pays a reached invite goal once, through VirtualServer.Friend. The single-player
-// server knows no other player, so the test gives it one code and one goal, as SendMail gives it mail.
+// whose reward comes by mail, and pays a reached invite goal once from its row, through VirtualServer.Friend. The
+// single-player server knows no other player: the test gives it one code, as SendMail gives it mail, and another
+// account enters the player's code.
 [Collection("Game")]
 public class FriendTests
 {
@@ -55,28 +56,40 @@ public class FriendTests
 		Assert.Equal(-3, Send<GetInviteRewardPacketRes>(cb => homepage.SendInviteCodeToServer("FRIEND01", cb)).errorCode);
 	}
 
+	// The invite page (InviteNumberView, as the home page opens it) lists the operators' goals: once another account
+	// entered the player's code, the first goal's row pays its reward from its button, once; a goal not reached refuses.
 	[Fact]
-	public void AnInviteGoalPaysOnceAndOnlyWhenReached()
+	public void AnInviteGoalIsClaimedFromItsRowOnceAndOnlyWhenReached()
 	{
-		int first = Server.inviteGoals.Count + 1;
-		InviteAchievedReward reached = new InviteAchievedReward { index = first, requiredAchievedCount = 0 };
-		reached.rewards.Add(new ItemAmount { itemId = GiftItemId, amount = 3 });
-		InviteAchievedReward notReached = new InviteAchievedReward { index = first + 1, requiredAchievedCount = 1 };
-		notReached.rewards.Add(new ItemAmount { itemId = GiftItemId, amount = 3 });
-		Server.inviteGoals.Add(reached);
-		Server.inviteGoals.Add(notReached);
+		VirtualServer other = new VirtualServer();
+		other.SendPacket(new LoginPacket { openId = "another account" });
+		other.SendPacket(new GetInviteRewardPacket { inviteCode = TeldatiaModuleManager.dataModule.playerService.inviteCode });
 		Send<GetInviteInfoPacketRes>(cb => homepage.GetInviteInfo(cb));
-		InviteAchievedReward shown = homepage.InviteCountAchievedRewardList.First(x => x.index == first);
-		InviteAchievedReward shownNotReached = homepage.InviteCountAchievedRewardList.First(x => x.index == first + 1);
-		int gifts = TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount;
+		TeldatiaModuleManager.guiModule.ChangeViewToInviteCode();
+		InviteGifts[] rows = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InviteNumberView view && (rows = view.InviteAchievedGrid.GetComponentsInChildren<InviteGifts>()).Length > 0, 1200));
+		InviteGifts first = rows.Single(x => x.GetData<InviteAchievedReward>().index == 1);
+		InviteGifts notReached = rows.Single(x => x.GetData<InviteAchievedReward>().index == 2);
+		int diamonds = TeldatiaModuleManager.dataModule.playerService.ECoin;
+		int reward = first.GetData<InviteAchievedReward>().rewards[0].amount;
+		Assert.True(first.BTN_Get.activeSelf);
+		Assert.True(notReached.BTN_Not.activeSelf);
 
-		Assert.Equal(-5, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shownNotReached, cb)).errorCode);
-		Assert.Equal(0, shownNotReached.rewardState);
-		Assert.Equal(0, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shown, cb)).errorCode);
-		Assert.Equal(1, shown.rewardState);
-		Assert.Equal(gifts + 3, TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount);
-		Assert.Equal(-6, Send<GetInviteAchievedRewardPacketRes>(cb => homepage.GetInvitedCountReward(shown, cb)).errorCode);
-		Assert.Equal(gifts + 3, TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount);
+		Tap(first.BTN_Get);
+		Assert.True(game.RunUntil(() => first.BTN_Receive.activeSelf));
+		Assert.Equal(diamonds + reward, TeldatiaModuleManager.dataModule.playerService.ECoin);
+		Tap(first.BTN_Get);
+		Tap(notReached.BTN_Get);
+		Assert.Equal(diamonds + reward, TeldatiaModuleManager.dataModule.playerService.ECoin);
+		Assert.Equal(0, notReached.GetData<InviteAchievedReward>().rewardState);
+	}
+
+	/// <summary>A tap on a row's button, past the page's half-second lock, and its answer.</summary>
+	private void Tap(UnityEngine.GameObject button)
+	{
+		game.RunUntil(() => false, 20);
+		EventDelegate.Execute(button.GetComponent<UIButton>().onClick);
+		game.RunUntil(() => false, 20);
 	}
 
 	// Job 19: binding the Facebook account for its rewards needs the account signed in; the sign-in stand-in

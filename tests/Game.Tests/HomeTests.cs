@@ -63,7 +63,7 @@ public class HomeTests
 	}
 
 	// The bulletin button of the account view asks the server for the bulletin's page and opens it in the web
-	// window; the default marquee of the login and a marquee the server sends show their messages.
+	// window; the default marquee of the login and the operators' marquee message at its time show their messages.
 	[Fact]
 	public void TheBulletinOpensItsPageAndTheMarqueesShowTheirMessages()
 	{
@@ -78,9 +78,13 @@ public class HomeTests
 		string welcome = TeldatiaModuleManager.dataModule.LoadSourceData<MarqueeContextData>().First(x => x.key == 1).value;
 		Assert.Equal(welcome, marqueeModule.GetRandomMarquee().contentCompile());
 
-		int queued = marqueeModule.MessageCount();
+		// The operators' marquee message (Operations.json) comes at its time of day, as the server's loop broadcasts it.
 		var server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
-		server.SendMarqueePacket("-1,value_Maintenance");
-		Assert.True(game.RunUntil(() => marqueeModule.MessageCount() > queued));
+		VirtualServer.TimedMarquee operators = server.marquees[0];
+		System.DateTime now = TeldatiaModuleManager.timeModule.Now;
+		double minutes = (now.Date + System.TimeSpan.Parse(operators.time) - now).TotalMinutes;
+		int queued = marqueeModule.MessageCount();
+		game.Later((int)(minutes > 0 ? minutes : minutes + 1440) + 1, () => Assert.True(game.RunUntil(() => marqueeModule.MessageCount() > queued)));
+		Assert.Equal(new Marquee { message = operators.message }.contentCompile(), ((IMarqueeModule)marqueeModule).GetNextMessage().Message);
 	}
 }

@@ -5,7 +5,7 @@ using Xunit;
 
 // Jobs 1 and 2, the start: from the splash, the logo scene's guest button signs in a new guest at the sign-in stand-in,
 // touch to start runs the soft update, and LoginView's Play logs in against VirtualServer and opens a first-time player's first story
-// (GameSession plays it so). A named account's wrong password is refused with the logo's alert; that test starts its
+// (GameSession plays it so); the logo scene registers the device for push. A named account's wrong password is refused with the logo's alert; that test starts its
 // own game from the splash (its own collection: the "Game" collection's session is past the logo scene).
 [Collection("Game")]
 public class StartTests
@@ -34,6 +34,61 @@ public class StartTests
 		Assert.Equal(1, TeldatiaModuleManager.dataModule.playerService.serverId);
 		Assert.NotNull(TrackingSdkManager.Inst);
 		Assert.NotNull(TeldatiaGCMManager.Inst);
+		// The logo scene registered the device's push token at the push host.
+		Assert.Equal(SystemInfo.deviceUniqueIdentifier, TeldatiaGCMManager.Inst.udid);
+		Assert.StartsWith(GCM.Register(TeldatiaGCMManager.Inst.GoogleSenderId) + "/", WebServices.PushRegistrations[TeldatiaGCMManager.Inst.udid]);
+	}
+
+	// The debug log (TeldatiaDebug, which the logo scene starts) sends a logged error to this machine, as the
+	// host sets it, within its 10 s interval.
+	[Fact]
+	public void TheDebugLogSendsTheLoggedErrorsToThisMachine()
+	{
+		using (System.Net.Sockets.UdpClient udp = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 8001)))
+		{
+			System.Threading.Tasks.Task<System.Net.Sockets.UdpReceiveResult> received = udp.ReceiveAsync();
+			Debug.LogError("an error for the debug log");
+			Assert.True(game.RunUntil(() => received.IsCompleted, 450));
+		}
+	}
+}
+
+// A return to the logo scene (the account view's login button) after a league request, which has the server watch
+// the league's feast: the server, its connection closed, throws nothing while the logo scene runs. A game of its own,
+// as it leaves the game scene.
+[Collection("Start")]
+public class LogoReturnTests
+{
+	[Fact]
+	public void AReturnToTheLogoSceneLeavesTheServerQuiet()
+	{
+		GameSession game = new GameSession();
+		Assert.True(game.LoggedIn);
+		int? code = null;
+		TeldatiaModuleManager.dataModule.leagueService.GetInfoReady(c => code = c);
+		Assert.True(game.RunUntil(() => code != null));
+		System.Collections.Generic.List<string> thrown = new System.Collections.Generic.List<string>();
+		Application.LogCallback log = (text, stack, type) =>
+		{
+			if (type == LogType.Exception && stack.Contains("VirtualServer"))
+				thrown.Add(text);
+		};
+		Application.logMessageReceived += log;
+		try
+		{
+			LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
+			TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+			((AccountInfoView)ViewManager.Inst.CurrentView).OnLoginClick();
+			Assert.True(game.RunUntil(() => LogoView.Inst != null, 1200));
+			game.RunUntil(() => false, 450);
+		}
+		finally
+		{
+			Application.logMessageReceived -= log;
+			EngineLoop.Reset();
+		}
+		Assert.Empty(thrown);
 	}
 }
 
