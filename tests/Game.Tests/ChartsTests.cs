@@ -92,7 +92,7 @@ public class ChartsTests
 		// 50 left of the 100 it costs: the screen tells so, and nothing is asked or spent.
 		Object.FindObjectOfType<RewardWindow>().OnClose();
 		exchange.OnExchangeButtonClick();
-		string inadequate = TeldatiaModuleManager.dataModule.GetGameText("CONTRIBUTION_INADEQUATE_MESSAGE");
+		string inadequate = "貢獻度不足，無法兌換。";
 		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MessageWindow>().Any(x => x.GetComponentsInChildren<UILabel>().Any(l => l.text == inadequate))));
 		EngineLoop.RunFrames(30);
 		Assert.Null(Object.FindObjectOfType<CostWindow>());

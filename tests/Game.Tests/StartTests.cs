@@ -75,7 +75,7 @@ public class SignInTests
 			inputs[1].value = "wrong12";
 			login.OnClickRegisterLoginButton();
 			Assert.True(EngineLoop.RunUntil(() => LogoMessageWindow_Basic.IsShowing(), 600));
-			Assert.Contains(Object.FindObjectOfType<LogoMessageWindow_Basic>().GetComponentsInChildren<UILabel>(), x => x.text == TeldatiaLocalization.Get("ERROR_PASSWORD"));
+			Assert.Contains(Object.FindObjectOfType<LogoMessageWindow_Basic>().GetComponentsInChildren<UILabel>(), x => x.text == "帳號或密碼錯誤。");
 			Assert.Null(LoginData.sid);
 
 			inputs[1].value = "secret1";

@@ -47,8 +47,9 @@ public class StoreTests
 		Run(storeService.BuyGoods(store, goods));
 
 		Assert.False(storeService.GetResponse());
-		// The error window (opened once its prefab is loaded) shows the server's code for money not enough.
+		// The error window (opened once its prefab is loaded) shows the server's code for money not enough, and its text.
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-340704"));
+		Assert.Equal("持有的貨幣不足。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(coin, Amount(goods.useMoney));
 		Assert.Equal(held, Amount(goods.itemId));
 	}
