@@ -88,6 +88,7 @@ public class TrialTowerTests
 			view.OnGetSearchRewardClick();
 			Window<ExploreDoubleWindow>().OnConfirmClick();
 			Assert.True(game.RunUntil(() => Tower.IsGetSearchRewardFinished()));
+			Assert.Equal(new[] { "第1層" }, Tower.SearchRewardTitles);
 		});
 		Assert.True(TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount > money);
 
