@@ -481,8 +481,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// </summary>
     private static void FillActor(Component component)
     {
-        // An actor's own reach (an attack range below) is no fighter, though a weapon's trigger asks it for an Actor.
-        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor) || Enum.IsDefined(typeof(Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType), component.name))
+        // A part of an actor (its reach, its weapon) is no fighter, though a weapon's trigger asks it for an Actor.
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor) || (component.transform.parent != null && component.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length > 0))
         {
             return;
         }

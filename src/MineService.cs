@@ -231,8 +231,17 @@ public class MineService : ServiceBase, IMineService
     /// <returns>探索耗費。</returns>
     public int GetExploreCost()
     {
-        TeldatiaDebug.LogWarning("MineService.GetExploreCost()：尚未撰寫程式碼！");
-        return 0;
+        return GetExploreCost(robGetMinePacketRes == null ? 0 : robGetMinePacketRes.exploreTimes);
+    }
+
+    /// <summary>
+    /// 探索過幾次後的探索耗費：下一次探索的 AngelEyeExploreCost，超過最後一筆時取最後一筆。
+    /// </summary>
+    public static int GetExploreCost(int _exploreTimes)
+    {
+        AngelEyeExploreCost[] costs = TeldatiaModuleManager.dataModule.LoadSourceData<AngelEyeExploreCost>();
+        AngelEyeExploreCost cost = costs == null ? null : costs.Where(x => x.id <= _exploreTimes + 1).OrderByDescending(x => x.id).FirstOrDefault();
+        return cost == null ? 0 : cost.cost;
     }
 
     /// <summary>
@@ -241,8 +250,7 @@ public class MineService : ServiceBase, IMineService
     /// <returns>搶奪耗費。</returns>
     public int GetRobCost()
     {
-        TeldatiaDebug.LogWarning("MineService.GetRobCost()：尚未撰寫程式碼！");
-        return 0;
+        return (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_WREST_COST);
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ using static Constants;
 
 /// <summary>
 /// Angel Eye: the map of an open country (CountryData) whose tiles the player's partners cleanse
-/// on a timer, paid with purify items (AngelEyeExploreCost, else ANGEL_EYE_PURIFY_TICKET_COST);
+/// on a timer, paid with purify items (ANGEL_EYE_PURIFY_TICKET_COST);
 /// what a cleansed tile reveals by the chances of the country level's AngelEyeData (gift, gold
 /// chest, nothing, and in the rest monsters and the two mines); speeding a timer up with clear
 /// tickets or diamonds; the rewards of tiles and mines; and the bosses of monster tiles, whose HP
@@ -262,13 +262,12 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The purify items the next cleansing on this map costs: the AngelEyeExploreCost row of its
-    /// number, else ANGEL_EYE_PURIFY_TICKET_COST.
+    /// The purify items a cleansing costs, as its window shows: ANGEL_EYE_PURIFY_TICKET_COST
+    /// (AngelEyeExploreCost is the mine explore's, MineService.GetExploreCost).
     /// </summary>
     private int GetAngelEyeStartCost()
     {
-        AngelEyeExploreCost cost = FindData<AngelEyeExploreCost>(x => x.id == angelEyeExploreCount + 1);
-        return cost != null ? cost.cost : AngelEyeConst.START_CLEANSING_COST_AMOUNT;
+        return AngelEyeConst.START_CLEANSING_COST_AMOUNT;
     }
 
     private AngelEyeGrid GetAngelEyeGridAt(int index)

@@ -23,6 +23,7 @@ public partial class VirtualServer : INetwork
     private const int MINE_ERROR_NO_ROB_MINE = -192705;
     private const int MINE_ERROR_GUARDED = -192706;
     private const int MINE_ERROR_NO_BATTLE = -192707;
+    private const int MINE_ERROR_COST_NOT_ENOUGH = -192708;
 
     /// <summary>
     /// A robbery takes this share (in percent) of the rival mine's output.
@@ -219,11 +220,19 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// Finds a rival's digging mine, guarded at the left by one of his players.
+    /// Finds a rival's digging mine, guarded at the left by one of his players; refused without the
+    /// explore's tickets (MineService.GetExploreCost), which the client takes itself.
     /// </summary>
     private IEnumerator OnAngelEyeExploreMinePacket(AngelEyeExploreMinePacket packet)
     {
         AngelEyeExploreMinePacketRes resPacket = new AngelEyeExploreMinePacketRes();
+        if (GetItemAmount(ItemId.EXPAND_TICKET) < MineService.GetExploreCost(robExploreTimes))
+        {
+            resPacket.errorCode = MINE_ERROR_COST_NOT_ENOUGH;
+            yield return new WaitForSeconds(0.1f);
+            AddPacket(resPacket);
+            yield break;
+        }
         LoadAngelEye();
         AngelEyeData data = GetAngelEyeData();
         ServerRival owner = NewServerRival(GetPlayerTeamLevel(), 0);
@@ -294,7 +303,7 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// A robbing battle against the guarder at a position who still stands, with the player's own
-    /// partners.
+    /// partners, for the rob's tickets (ANGEL_EYE_TREASURE_WREST_COST), which the server takes.
     /// </summary>
     private IEnumerator OnAngelEyeRobMineBattlePacket(AngelEyeRobMineBattlePacket packet)
     {
@@ -309,8 +318,13 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = MINE_ERROR_NO_GUARDER;
         }
+        else if (GetItemAmount(ItemId.EXPAND_TICKET) < (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_WREST_COST))
+        {
+            resPacket.errorCode = MINE_ERROR_COST_NOT_ENOUGH;
+        }
         else
         {
+            PayFromBag(ItemId.EXPAND_TICKET, (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_WREST_COST));
             robBattleId = ServerNow;
             resPacket.battleId = robBattleId;
         }
