@@ -91,25 +91,30 @@ public class InfiniteTests
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
 
-		// A run's packets, as the battle views send them; the next stage waits for no reply, so no timeout is left to
-		// disconnect; a result for a battle that isn't running is refused.
+		// A run's packets, as the battle sends them: the stage's boss falls and its stage manager reports the stage won,
+		// its points and its last round (INFINITE_ROUND_COUNT rounds a stage); the next stage waits for no reply, so no
+		// timeout is left to disconnect; the run's end makes them the week's record; a result for a battle that isn't
+		// running is refused.
 		infinite.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
 		Assert.Equal(0, game.Call(cb => infinite.SendBattleStartPacket(null, cb)));
-		infinite.SetCurrentRound(1);
-		Assert.Equal(0, game.Call(cb => infinite.SendBattleMidwayEndPacket(150, ok => cb(ok ? 0 : -1))));
+		var stageManager = new UnityEngine.GameObject().AddComponent<InfiniteBattleStageManager>();
+		stageManager.AddRankPoint(GameSession.Placeholder<Assets.Scripts.Battle.Controller.ActorPackage.Boss>());
+		stageManager.SendResultPacket();
+		Assert.True(game.RunUntil(() => infinite.battleRankPoint > 0));
+		UnityEngine.Object.Destroy(stageManager.gameObject);
 		int checkers = network.timeoutCheckerList.Count;
 		infinite.SendBattleMidwayStartPacket();
 		Assert.Equal(checkers, network.timeoutCheckerList.Count);
-		infinite.SetCurrentRound(2);
 		Assert.Equal(0, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
-		Assert.Equal(2, infinite.WeekRound);
+		int round = Constants.InfiniteBattle.BattleRound;
+		Assert.Equal(round, infinite.WeekRound);
 		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
 		// The honour list shows the ranking with the player in it, his own record the run's round.
 		InfiniteRankList ranks = Child<InfiniteRankList>(view.OnRankClick);
 		Assert.True(ranks.rankScroll.gameObject.activeSelf);
 		InfiniteRecordView record = Child<InfiniteRecordView>(view.OnSelfRecordClick);
-		Assert.Equal("2", record.roundText.text);
+		Assert.Equal(round.ToString(), record.roundText.text);
 		Assert.Contains(infinite.SelfRankList, x => x.id == TeldatiaModuleManager.dataModule.playerService.playerId);
 
 		// The fight button shows the stage a run starts from (its button to the battle adjust: BattleKindsTests).
@@ -123,8 +128,9 @@ public class InfiniteTests
 		EventDelegate.Execute(stage.jumpSelects[0].SelectButton.onClick);
 		Assert.False(infinite.UseJump);
 
-		// The raid button replays the week's record for a ticket, once its cost window is confirmed.
-		int tickets = Amount(Constants.ItemId.INFINITE_TICKET);
+		// The raid button replays the week's record for a ticket, once its cost window is confirmed: the cards of its round.
+		long ticket = Constants.ItemId.INFINITE_TICKET;
+		int tickets = Amount(ticket);
 		InfiniteBattleResultPacketRes run = infinite.infiniteBattleResultPacketRes;
 		view.OnInfiniteRaidsClick();
 		CostWindow cost = null;
@@ -132,7 +138,13 @@ public class InfiniteTests
 		cost.OnConfirmClick();
 		Assert.True(game.RunUntil(() => infinite.infiniteBattleResultPacketRes != run && infinite.infiniteBattleResultPacketRes != null));
 		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
-		Assert.Equal(tickets - 1, Amount(Constants.ItemId.INFINITE_TICKET));
+		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
+		Assert.Equal(round, infinite.currentMaxRound);
+		Assert.Equal(tickets - 1, Amount(ticket));
+		// With no ticket the server refuses a raid.
+		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(ticket, Amount(ticket));
+		Assert.Equal(-180004, game.Call(cb => infinite.StartInfiniteRaids(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+		Assert.Equal(0, Amount(ticket));
 
 		// The board's purify button clears a cell for a purify item and gives the board's drops; a board that isn't
 		// there is refused.

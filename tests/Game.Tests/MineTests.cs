@@ -118,21 +118,38 @@ public class MineTests
 		Run(Service.SelectGuarder(mine.mineId, (int)Constants.MINE_GUARDER_LOCATE.Right, 9999));
 		Assert.False(Service.GetResponse());
 
-		// The explore finds a rival's mine, guarded: its rob button opens the guarder's team pane, and no battle
-		// result is taken before a battle.
+		// The explore finds a rival's mine, guarded, for its tickets: its rob button opens the guarder's team pane, and
+		// no battle result is taken before a battle.
 		system.OnClick_ExploreButton();
 		MineExploreObject explore = system.GetComponentInChildren<MineExploreObject>(true);
 		Assert.True(game.RunUntil(() => Label(explore, "mineNameText") == "尚未發現寶藏坑"));
+		long ticket = Constants.ItemId.EXPAND_TICKET;
+		int tickets = Amount(ticket), cost = Service.GetExploreCost();
+		Assert.True(cost > 0);
 		explore.OnClick_ExploreButton();
 		Assert.True(game.RunUntil(() => Service.GetRobMine() != null && Label(explore, "mineNameText").Contains(Service.GetRobMine().exploerMineOwnerName)));
+		Assert.Equal(tickets - cost, Amount(ticket));
 		Mine rival = Service.GetRobMine();
 		explore.OnClick_RobButton();
 		Assert.Equal(MineSystem.MinePage.MineExploreTeamPane, MineSystem.GetMinePage());
 		Run(Service.RobBattleFinish(new List<PartnerHP>(), new List<PartnerHP>()));
 		Assert.False(Service.GetResponse());
 		List<PartnerHP> guarder = Service.GetRobGuarderHpList(0);
-		Run(Service.StartRobBattle(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToList(), new List<long>()));
+		List<long> team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToList();
+		// Without tickets, the robbing battle and an explore are refused, by the client and by the server.
+		tickets = Amount(ticket);
+		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(ticket, tickets);
+		Run(Service.StartRobBattle(team, new List<long>()));
+		Assert.False(Service.GetResponse());
+		var rob = new AngelEyeRobMineBattlePacket { attackGuarderLocate = 0 };
+		rob.partnerIds.AddRange(team);
+		Assert.Equal(-192708, game.Send<AngelEyeRobMineBattlePacketRes>(rob).errorCode);
+		Assert.Equal(-192708, game.Send<AngelEyeExploreMinePacketRes>(new AngelEyeExploreMinePacket()).errorCode);
+		// With them, the robbing battle takes its ticket.
+		GameSession.Give(ticket, tickets);
+		Run(Service.StartRobBattle(team, new List<long>()));
 		Assert.True(Service.GetResponse());
+		Assert.Equal(tickets - Service.GetRobCost(), Amount(ticket));
 		Run(Service.RobBattleFinish(new List<PartnerHP>(), guarder.Select(x => new PartnerHP { partnerId = x.partnerId, HP = -x.HP }).ToList()));
 		Assert.True(Service.GetResponse());
 
