@@ -342,6 +342,9 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 		return (datas == null) ? new List<InfiniteStageData>() : datas.OrderBy(x => x.stage).ToList();
 	}
 
+	/// <summary>
+	/// The stage that follows the given rounds (each stage covers BattleRound rounds), or the last.
+	/// </summary>
 	private InfiniteStageData GetStageByRound(int round)
 	{
 		List<InfiniteStageData> stages = GetStages();
@@ -349,7 +352,7 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 		{
 			return null;
 		}
-		return stages[Mathf.Clamp(round, 0, stages.Count - 1)];
+		return stages[Mathf.Clamp(round / Constants.InfiniteBattle.BattleRound, 0, stages.Count - 1)];
 	}
 	#endregion
 
