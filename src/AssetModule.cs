@@ -460,7 +460,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too.
                         string[] scripts = PrefabScripts(component.GetType().Name + "." + field.Name);
                         bool placed = scripts != null && scripts[0].Contains('/');
-                        field.SetValue(component, CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed ? null : scripts));
+                        // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
+                        bool states = scripts != null && fieldType == typeof(Animator);
+                        UnityEngine.Object blank = CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed || states ? null : scripts);
+                        foreach (string[] transition in (states ? scripts : new string[0]).Select(x => x.Split('>', ':')))
+                        {
+                            ((Animator)blank).runtimeAnimatorController.AddTransition(transition[0], transition[1], transition.Length > 2 ? transition[2] : null);
+                        }
+                        field.SetValue(component, blank);
                     }
                     else
                     {

@@ -127,9 +127,9 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// The war's grids: each TerritoryWarData row, the first held by the player's league and the
-    /// last by the rival.
+    /// last by the rival, which also holds the one before it with a defending team.
     /// </summary>
-    private static LeagueBattleGridInitPacketRes NewLeagueWarGrids()
+    private LeagueBattleGridInitPacketRes NewLeagueWarGrids()
     {
         var dataModule = TeldatiaModuleManager.dataModule;
         int leagueId = dataModule.leagueService.LeagueId;
@@ -150,12 +150,30 @@ public partial class VirtualServer : INetwork
                 grid.occupyLeagueSid = LEAGUE_WAR_RIVAL_ID;
                 rival.startGridIndex.Add(id);
             }
+            else if (ids.Count > 2 && id == ids[ids.Count - 2])
+            {
+                grid.occupyLeagueSid = LEAGUE_WAR_RIVAL_ID;
+                AddLeagueWarRivalTeam(grids, grid);
+            }
             grids.gridInfo.Add(grid);
         }
         grids.leagueInfo.Add(mine);
         grids.leagueInfo.Add(rival);
         grids.leaguePlayer.Add(new LeagueBattleGridPlayer { leagueSid = leagueId, playerId = dataModule.playerService.playerId, playerName = dataModule.playerService.Nickname });
         return grids;
+    }
+
+    /// <summary>
+    /// The rival league's defending team on a grid it holds: two partners of a server-made player
+    /// (as the arena's rivals, at about the player's team level), who joins the war's players.
+    /// </summary>
+    private void AddLeagueWarRivalTeam(LeagueBattleGridInitPacketRes grids, LeagueBattleGridInfo grid)
+    {
+        ServerRival rival = NewServerRival(GetPlayerTeamLevel(), 0);
+        grids.leaguePlayer.Add(new LeagueBattleGridPlayer { leagueSid = LEAGUE_WAR_RIVAL_ID, playerId = rival.info.id, playerName = rival.info.nickname });
+        LeagueBattleGridTeam team = new LeagueBattleGridTeam { gridIndex = grid.gridId, playerId = rival.info.id, teamId = rival.info.id, totalPower = rival.info.partnerPower.Take(2).Sum() };
+        team.usePartnerId.AddRange(rival.info.partnerId.Take(2));
+        grid.gridTeam.Add(team);
     }
 
     /// <summary>
@@ -333,7 +351,8 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// A team acts on a grid during the fight: announcing an attack locks it (the grid must touch
     /// one the league holds), attacking costs the grid's wpCostAttack, and a won result takes the
-    /// grid for the league and scores TERRITORYWAR_MVP_SCORE_LAND.
+    /// grid for the league and scores TERRITORYWAR_MVP_SCORE_LAND. An attack on a rival team (PVP)
+    /// is judged here: the attacking partners' battle power against the team's.
     /// </summary>
     private IEnumerator OnLeagueBattleSetGridAtkPacket(LeagueBattleSetGridAtkPacket packet)
     {
@@ -344,6 +363,8 @@ public partial class VirtualServer : INetwork
         int action = packet.action;
         bool attack = action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridAtk;
         LeagueBattleGridUpdatePacketBc taken = null;
+        LeagueBattleGridTeam rivalTeam = !attack || grid == null || grid.occupyLeagueSid == war.leagueId ? null : grid.gridTeam.FirstOrDefault(x => x.teamId == packet.teamId);
+        var partnerService = TeldatiaModuleManager.dataModule.partnerService;
         if (!war.joined || grid == null || data == null || GetLeagueWarState() != TimeState.Fight)
         {
             resPacket.errorCode = LEAGUE_WAR_ERROR_NOT_FIGHTING;
@@ -359,13 +380,20 @@ public partial class VirtualServer : INetwork
         else
         {
             resPacket.errorCode = 0;
-            // An attack reports the fight's result (the monster or the team beaten); the other actions succeed.
-            resPacket.result = !attack || packet.result;
+            bool won = packet.result;
+            if (rivalTeam != null)
+            {
+                resPacket.myResult = new LeagueBattlePvpResultPower { totalBasic = (partnerService.partners ?? new Partner[0]).Where(x => packet.partnerId.Contains(x.id)).Sum(x => partnerService.GetMyPartnerTotalAbility(x).battlePower) };
+                resPacket.pkResult = new LeagueBattlePvpResultPower { totalBasic = rivalTeam.totalPower };
+                won = resPacket.myResult.totalBasic > resPacket.pkResult.totalBasic;
+            }
+            // An attack reports the fight's result (the monster beaten, or the rival team as judged); the other actions succeed.
+            resPacket.result = !attack || won;
             if (attack)
             {
                 war.wp -= data.wpCostAttack;
             }
-            if ((attack || action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridResult) && packet.result && grid.occupyLeagueSid != war.leagueId)
+            if ((attack || action == (int)Assets.Scripts.LeagueBattle.Model.LeagueAtkAction.GridResult) && won && grid.occupyLeagueSid != war.leagueId)
             {
                 grid.occupyLeagueSid = war.leagueId;
                 grid.gridTeam.Clear();
@@ -377,7 +405,7 @@ public partial class VirtualServer : INetwork
                 // The league's map learns the grid taken from the grid update broadcast.
                 war.grids.actionIndex++;
                 taken = new LeagueBattleGridUpdatePacketBc { actionIndex = war.grids.actionIndex };
-                taken.action.Add(new LeagueBattleGridAction { gridInfo = CopyOf(grid), actionType = action, actionResult = 1, actionPlayerId = TeldatiaModuleManager.dataModule.playerService.playerId, actionPlayerScore = war.score });
+                taken.action.Add(new LeagueBattleGridAction { gridInfo = CopyOf(grid), actionType = action, actionResult = 1, actionPlayerId = TeldatiaModuleManager.dataModule.playerService.playerId, actionPlayerScore = war.score, rivalPlayerId = rivalTeam != null ? rivalTeam.playerId : 0 });
                 taken.leagueInfo.AddRange(war.grids.leagueInfo.Select(x => CopyOf(x)));
             }
         }
@@ -411,7 +439,8 @@ public partial class VirtualServer : INetwork
             resPacket.gridData = new LeagueBattleGridData { gridIndex = grid.gridId, missionId = data.pveMissionId, teamNumbers = data.teamNumbers, type = data.type, coolTime = grid.cooldownTime, powerPlusPercent = grid.gridAtkCount };
             foreach (LeagueBattleGridTeam team in grid.gridTeam)
             {
-                LeagueBattleTeamData teamData = new LeagueBattleTeamData { teamId = team.teamId, playerName = TeldatiaModuleManager.dataModule.playerService.Nickname, own = true, totalPower = team.totalPower };
+                LeagueBattleGridPlayer player = war.grids.leaguePlayer.FirstOrDefault(x => x.playerId == team.playerId);
+                LeagueBattleTeamData teamData = new LeagueBattleTeamData { teamId = team.teamId, playerName = player != null ? player.playerName : string.Empty, own = team.playerId == TeldatiaModuleManager.dataModule.playerService.playerId, totalPower = team.totalPower };
                 teamData.partnerIds.AddRange(team.usePartnerId);
                 resPacket.teamData.Add(teamData);
             }

@@ -2,8 +2,10 @@
 // state runs for its clip's length (a plain second when the controller has no clip of that name), its normalized
 // time advancing with the animator's speed each frame, and the clip's events are sent to the scripts of the
 // animator's object as that time passes them. Once a state has run its length, the animator goes back to its entry
-// state, the first state it played (a controller's default state); the entry state loops. A blank clip carries no
-// events. The animator keeps its parameters.
+// state, the first state it played (a controller's default state); the entry state loops. A state that has
+// transitions in its controller (which Unity's controller asset holds; AddTransition gives them) instead stays till
+// one is taken: once it has run its length, to the state that one names, whose int parameter, if it names one, is
+// not 0. A blank clip carries no events. The animator keeps its parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -171,7 +173,16 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (m_StateHash == state && state != m_EntryHash && m_StateTime >= StateLength())
+			List<RuntimeAnimatorController.Transition> transitions = runtimeAnimatorController == null ? null : runtimeAnimatorController.m_Transitions.FindAll(x => x.from == state);
+			if (m_StateHash == state && transitions != null && transitions.Count > 0)
+			{
+				RuntimeAnimatorController.Transition taken = transitions.Find(x => x.parameter == null || GetInteger(x.parameter) != 0);
+				if (taken != null && m_StateTime >= StateLength())
+				{
+					Play(taken.to, -1, 0f);
+				}
+			}
+			else if (m_StateHash == state && state != m_EntryHash && m_StateTime >= StateLength())
 			{
 				float over = m_StateTime - StateLength();
 				Play(m_EntryHash, -1, 0f);
@@ -382,6 +393,21 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 		internal readonly List<AnimationClip> m_Clips = new List<AnimationClip>();
+		internal readonly List<Transition> m_Transitions = new List<Transition>();
+
+		internal class Transition
+		{
+			public int from;
+			public int to;
+			public string parameter;
+		}
+
+		// A transition of the controller's state machine: from a state, once it has run, to another, when the int
+		// parameter named (if any) is not 0.
+		public void AddTransition(string from, string to, string parameter)
+		{
+			m_Transitions.Add(new Transition { from = Animator.StringToHash(from), to = Animator.StringToHash(to), parameter = parameter });
+		}
 
 		public AnimationClip[] animationClips
 		{

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using Assets.Scripts.LeagueBattle;
 using Assets.Scripts.LeagueBattle.Controller;
@@ -75,6 +76,56 @@ public class LeagueBattleTests
 		FightEditTeamView team = map.transform.Find("2D/FightEditTeamUI").GetComponent<FightEditTeamView>();
 		team.ButtonAuto_OnClick();
 		team.ButtonOk_OnClick();
+	}
+
+	/// <summary>
+	/// Taps a rival team's grid, the attack button of its team, then the team's OK with the auto team or the weakest
+	/// partner alone; the PVP pane shows the battle server's judgement, and the map is back once it has played.
+	/// </summary>
+	internal static FightPvpView AttackRivalGrid(GameSession game, LeagueBattleControl map, int gridIndex, bool auto)
+	{
+		map.GetGirdItemView(gridIndex).ButtonGrid_OnClick();
+		Assert.Equal(StateID.FightEnemyReadyState, map.fsm.CurrentStateID);
+		GameSession.Tap(map.transform.Find("2D/FightSelectTeamUI").GetComponent<FightSelectTeamView>().enemy.GetComponentInChildren<FightTeamViewItem>(), "buttonFight");
+		FightEditTeamView team = map.transform.Find("2D/FightEditTeamUI").GetComponent<FightEditTeamView>();
+		if (auto)
+		{
+			team.ButtonAuto_OnClick();
+		}
+		else
+		{
+			var powers = TeldatiaModuleManager.dataModule.leagueBattlePartnerService;
+			GameSession.Tap(team.partnerListGrid.GetComponentsInChildren<PartnerHeadView>().OrderBy(x => powers.GetPartnerBattlePower(x.partnerId)).First(), "buttonPartner");
+		}
+		team.ButtonOk_OnClick();
+		FightPvpView pvp = map.transform.Find("2D/PVPUI").GetComponent<FightPvpView>();
+		Assert.True(game.RunUntil(() => pvp.panel.activeSelf));
+		Map(game, StateID.FightNormalState);
+		return pvp;
+	}
+
+	// PVP: the rival league holds grid 2, next to the league's start, with a server player's team; the fight with one
+	// weak partner is lost and the rival keeps the grid, the auto team's is won and the map shows the grid the league's.
+	[Fact]
+	public void ARivalGridIsFoughtForAndJudgedByTheBattleServer()
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		long before = time.ConvertToServerTime(time.Now);
+		try
+		{
+			LeagueBattleControl map = ToTheFight(game);
+			Assert.Equal((int)InitPlayerData.STATE.PQ, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state);
+			FightPvpView pvp = AttackRivalGrid(game, map, 2, false);
+			Assert.True(int.Parse(pvp.labelAtkPower.text) < int.Parse(pvp.labelDefPower.text));
+			Assert.Equal((int)InitPlayerData.STATE.PQ, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state);
+			AttackRivalGrid(game, map, 2, true);
+			Assert.True(int.Parse(pvp.labelAtkPower.text) > int.Parse(pvp.labelDefPower.text));
+			Assert.True(game.RunUntil(() => map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state == (int)InitPlayerData.STATE.JY));
+		}
+		finally
+		{
+			time.SetServerTime(before);
+		}
 	}
 
 	// The map shows the league's start grid and the rival's; the way back leads to the main server.
