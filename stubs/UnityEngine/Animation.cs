@@ -173,7 +173,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			List<RuntimeAnimatorController.Transition> transitions = runtimeAnimatorController == null ? null : runtimeAnimatorController.m_Transitions.FindAll(x => x.from == state);
+			List<RuntimeAnimatorController.Transition> transitions = runtimeAnimatorController == null || runtimeAnimatorController.m_Transitions.Count == 0 ? null : runtimeAnimatorController.m_Transitions.FindAll(x => x.from == state);
 			if (m_StateHash == state && transitions != null && transitions.Count > 0)
 			{
 				RuntimeAnimatorController.Transition taken = transitions.Find(x => x.parameter == null || GetInteger(x.parameter) != 0);

@@ -10,7 +10,8 @@ using Assets.Scripts.LeagueBattle.View;
 // Job 22, League battle: the league view's battle button logs in to the battle server, which with Config.useVirtualServer
 // is a VirtualServer of its own (never the address GetBattleServerInfo names), and opens the league battle map; the
 // league signs up on the map's sign-up pane, and at the fight's hour the map (its grids on blank placeholders) takes
-// the player's taps; its return button leads back to the main server.
+// the player's taps (a rival grid's PVP fight is judged by the battle server); its return button leads back to the
+// main server.
 [Collection("Game")]
 public class LeagueBattleTests
 {
@@ -82,7 +83,7 @@ public class LeagueBattleTests
 	/// Taps a rival team's grid, the attack button of its team, then the team's OK with the auto team or the weakest
 	/// partner alone; the PVP pane shows the battle server's judgement, and the map is back once it has played.
 	/// </summary>
-	internal static FightPvpView AttackRivalGrid(GameSession game, LeagueBattleControl map, int gridIndex, bool auto)
+	private static FightPvpView AttackRivalGrid(GameSession game, LeagueBattleControl map, int gridIndex, bool auto)
 	{
 		map.GetGirdItemView(gridIndex).ButtonGrid_OnClick();
 		Assert.Equal(StateID.FightEnemyReadyState, map.fsm.CurrentStateID);
@@ -121,6 +122,8 @@ public class LeagueBattleTests
 			AttackRivalGrid(game, map, 2, true);
 			Assert.True(int.Parse(pvp.labelAtkPower.text) > int.Parse(pvp.labelDefPower.text));
 			Assert.True(game.RunUntil(() => map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state == (int)InitPlayerData.STATE.JY));
+			map.GetComponent<LeagueBattleView>().ButtonReturn_OnClick();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
 		}
 		finally
 		{
