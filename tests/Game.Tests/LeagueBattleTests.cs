@@ -80,23 +80,19 @@ public class LeagueBattleTests
 	}
 
 	/// <summary>
-	/// Taps a rival team's grid, the attack button of its team, then the team's OK with the auto team or the weakest
-	/// partner alone; the PVP pane shows the battle server's judgement, and the map is back once it has played.
+	/// Taps a rival team's grid, the attack button of its team, then the last partners of the list and the team's OK;
+	/// the PVP pane shows the battle server's judgement, and the map is back once it has played. (The first partners,
+	/// the ones with a battle model, stay free for the other game's league PVE battle, as the day's war is shared.)
 	/// </summary>
-	private static FightPvpView AttackRivalGrid(GameSession game, LeagueBattleControl map, int gridIndex, bool auto)
+	private static FightPvpView AttackRivalGrid(GameSession game, LeagueBattleControl map, int gridIndex, int partners)
 	{
 		map.GetGirdItemView(gridIndex).ButtonGrid_OnClick();
 		Assert.Equal(StateID.FightEnemyReadyState, map.fsm.CurrentStateID);
 		GameSession.Tap(map.transform.Find("2D/FightSelectTeamUI").GetComponent<FightSelectTeamView>().enemy.GetComponentInChildren<FightTeamViewItem>(), "buttonFight");
 		FightEditTeamView team = map.transform.Find("2D/FightEditTeamUI").GetComponent<FightEditTeamView>();
-		if (auto)
+		foreach (PartnerHeadView head in team.partnerListGrid.GetComponentsInChildren<PartnerHeadView>().Reverse().Take(partners))
 		{
-			team.ButtonAuto_OnClick();
-		}
-		else
-		{
-			var powers = TeldatiaModuleManager.dataModule.leagueBattlePartnerService;
-			GameSession.Tap(team.partnerListGrid.GetComponentsInChildren<PartnerHeadView>().OrderBy(x => powers.GetPartnerBattlePower(x.partnerId)).First(), "buttonPartner");
+			GameSession.Tap(head, "buttonPartner");
 		}
 		team.ButtonOk_OnClick();
 		FightPvpView pvp = map.transform.Find("2D/PVPUI").GetComponent<FightPvpView>();
@@ -105,8 +101,9 @@ public class LeagueBattleTests
 		return pvp;
 	}
 
-	// PVP: the rival league holds grid 2, next to the league's start, with a server player's team; the fight with one
-	// weak partner is lost and the rival keeps the grid, the auto team's is won and the map shows the grid the league's.
+	// PVP: the rival league holds grid 2, next to the league's start, with a server player's team (two partners); the
+	// fight of one partner is lost and the rival keeps the grid, that of three is won and the map shows the grid the
+	// league's.
 	[Fact]
 	public void ARivalGridIsFoughtForAndJudgedByTheBattleServer()
 	{
@@ -116,10 +113,10 @@ public class LeagueBattleTests
 		{
 			LeagueBattleControl map = ToTheFight(game);
 			Assert.Equal((int)InitPlayerData.STATE.PQ, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state);
-			FightPvpView pvp = AttackRivalGrid(game, map, 2, false);
+			FightPvpView pvp = AttackRivalGrid(game, map, 2, 1);
 			Assert.True(int.Parse(pvp.labelAtkPower.text) < int.Parse(pvp.labelDefPower.text));
 			Assert.Equal((int)InitPlayerData.STATE.PQ, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state);
-			AttackRivalGrid(game, map, 2, true);
+			AttackRivalGrid(game, map, 2, 3);
 			Assert.True(int.Parse(pvp.labelAtkPower.text) > int.Parse(pvp.labelDefPower.text));
 			Assert.True(game.RunUntil(() => map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state == (int)InitPlayerData.STATE.JY));
 			map.GetComponent<LeagueBattleView>().ButtonReturn_OnClick();
