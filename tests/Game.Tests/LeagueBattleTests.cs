@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 using Assets.Scripts.LeagueBattle;
 using Assets.Scripts.LeagueBattle.Controller;
@@ -9,7 +10,8 @@ using Assets.Scripts.LeagueBattle.View;
 // Job 22, League battle: the league view's battle button logs in to the battle server, which with Config.useVirtualServer
 // is a VirtualServer of its own (never the address GetBattleServerInfo names), and opens the league battle map; the
 // league signs up on the map's sign-up pane, and at the fight's hour the map (its grids on blank placeholders) takes
-// the player's taps; its return button leads back to the main server.
+// the player's taps (a rival grid's PVP fight is judged by the battle server); its return button leads back to the
+// main server.
 [Collection("Game")]
 public class LeagueBattleTests
 {
@@ -75,6 +77,55 @@ public class LeagueBattleTests
 		FightEditTeamView team = map.transform.Find("2D/FightEditTeamUI").GetComponent<FightEditTeamView>();
 		team.ButtonAuto_OnClick();
 		team.ButtonOk_OnClick();
+	}
+
+	/// <summary>
+	/// Taps a rival team's grid, the attack button of its team, then the last partners of the list and the team's OK;
+	/// the PVP pane shows the battle server's judgement, and the map is back once it has played. (The first partners,
+	/// the ones with a battle model, stay free for the other game's league PVE battle, as the day's war is shared.)
+	/// </summary>
+	private static FightPvpView AttackRivalGrid(GameSession game, LeagueBattleControl map, int gridIndex, int partners)
+	{
+		map.GetGirdItemView(gridIndex).ButtonGrid_OnClick();
+		Assert.Equal(StateID.FightEnemyReadyState, map.fsm.CurrentStateID);
+		GameSession.Tap(map.transform.Find("2D/FightSelectTeamUI").GetComponent<FightSelectTeamView>().enemy.GetComponentInChildren<FightTeamViewItem>(), "buttonFight");
+		FightEditTeamView team = map.transform.Find("2D/FightEditTeamUI").GetComponent<FightEditTeamView>();
+		foreach (PartnerHeadView head in team.partnerListGrid.GetComponentsInChildren<PartnerHeadView>().Reverse().Take(partners))
+		{
+			GameSession.Tap(head, "buttonPartner");
+		}
+		team.ButtonOk_OnClick();
+		FightPvpView pvp = map.transform.Find("2D/PVPUI").GetComponent<FightPvpView>();
+		Assert.True(game.RunUntil(() => pvp.panel.activeSelf));
+		Map(game, StateID.FightNormalState);
+		return pvp;
+	}
+
+	// PVP: the rival league holds grid 2, next to the league's start, with a server player's team (two partners); the
+	// fight of one partner is lost and the rival keeps the grid, that of three is won and the map shows the grid the
+	// league's.
+	[Fact]
+	public void ARivalGridIsFoughtForAndJudgedByTheBattleServer()
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		long before = time.ConvertToServerTime(time.Now);
+		try
+		{
+			LeagueBattleControl map = ToTheFight(game);
+			Assert.Equal((int)InitPlayerData.STATE.PQ, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state);
+			FightPvpView pvp = AttackRivalGrid(game, map, 2, 1);
+			Assert.True(int.Parse(pvp.labelAtkPower.text) < int.Parse(pvp.labelDefPower.text));
+			Assert.Equal((int)InitPlayerData.STATE.PQ, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state);
+			AttackRivalGrid(game, map, 2, 3);
+			Assert.True(int.Parse(pvp.labelAtkPower.text) > int.Parse(pvp.labelDefPower.text));
+			Assert.True(game.RunUntil(() => map.GetModel().CreateLeagueBattleGetGridStatePacketRes(2).gridData.state == (int)InitPlayerData.STATE.JY));
+			map.GetComponent<LeagueBattleView>().ButtonReturn_OnClick();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
+		}
+		finally
+		{
+			time.SetServerTime(before);
+		}
 	}
 
 	// The map shows the league's start grid and the rival's; the way back leads to the main server.
