@@ -89,6 +89,11 @@ public class DailyRewardTests
 		}
 		Assert.Equal(DailyRewardService.enumDailyRewardState.SignInYet, manager.GetDailyRewardData(missed).state);
 		int gifts = Amount(GiftItemId);
+		// The home page's bonus monster draws its reward from every item, the ticket too.
+		if (Amount(TicketItemId) > 0)
+		{
+			TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(TicketItemId, Amount(TicketItemId));
+		}
 
 		Assert.Equal((int)DailyRewardErrorTypeEnum.LoginNotEnough, Take(missed, DailyRewardManager.RewardTypeNormal).errorCode);
 		Assert.Equal(-5, Take(missed, DailyRewardManager.RewardTypeBackSign).errorCode);
