@@ -376,16 +376,22 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 Type fieldType = field.FieldType;
-                // A number or word the prefab sets (Script.field Value) is set as it.
+                // A number or word the prefab sets (Script.field Value, or Name=Value for the blank of each name: a list's slots) is set as it.
                 string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
                 if (value != null)
                 {
-                    field.SetValue(component, Convert.ChangeType(value[0], fieldType));
+                    string set = value.Select(x => x.Split('=')).Where(x => x.Length == 1 || x[0] == component.name).Select(x => x.Last()).FirstOrDefault();
+                    if (set != null)
+                    {
+                        field.SetValue(component, Convert.ChangeType(set, fieldType));
+                    }
                     continue;
                 }
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
-                // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
-                bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
+                // A serialized list that its declaration makes empty is the prefab's list, holding its slots (at any depth
+                // where PrefabScripts names them).
+                string[] slotScripts = isList ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                bool slots = isList && (depth < 2 || slotScripts != null) && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
                 {
                     continue;
@@ -397,14 +403,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     continue;
                 }
                 // A list whose slots PrefabScripts names (Script.field Name=Script...) holds one blank child each, of that
-                // name (the one the code looks it up by, e.g. View.OpenChild), carrying that script.
-                string[] slotScripts = isList ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
-                if (slotScripts != null && depth < 2)
+                // name (the one the code looks it up by, e.g. View.OpenChild), carrying that script, filled as a slot of a
+                // top list however deep the list sits.
+                if (slotScripts != null)
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
                     foreach (string[] slot in slotScripts.Select(x => x.Split('=')))
                     {
-                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, depth, new[] { slot.Last() }));
+                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, Math.Min(depth, 1), new[] { slot.Last() }));
                     }
                     field.SetValue(component, list);
                 }

@@ -300,15 +300,16 @@ public class EquipService : ServiceBase, IEquipService
 
 	#region Costs
 	/// <summary>
-	/// Crystals needed to evolve from this star rank (EVOLVE_COST_AMOUNT_EQUIPMENT_RANK1 + rank - 1).
+	/// Crystals needed to evolve from this star rank to the next, or from 0 the slices a composite
+	/// makes a star 1 piece of (EVOLVE_COST_AMOUNT_EQUIPMENT_RANK1 + rank).
 	/// </summary>
 	public int GetEquipEvolveMaterialCost(int starRank_)
 	{
-		if (starRank_ < 1 || starRank_ > 7)
+		if (starRank_ < 0 || starRank_ > 6)
 		{
 			return 0;
 		}
-		return (int)ParameterData.Find((ParameterEnum)((int)ParameterEnum.EVOLVE_COST_AMOUNT_EQUIPMENT_RANK1 + starRank_ - 1));
+		return (int)ParameterData.Find((ParameterEnum)((int)ParameterEnum.EVOLVE_COST_AMOUNT_EQUIPMENT_RANK1 + starRank_));
 	}
 
 	/// <summary>

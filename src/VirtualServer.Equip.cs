@@ -323,7 +323,7 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = MIX_EQUIPMENT_ERROR_NO_EQUIPMENT;
         }
-        else if (GetItemAmount(equipData.sliceItem.id) < Math.Max(1, equipService.GetEquipEvolveMaterialCost(0)))
+        else if (GetItemAmount(equipData.sliceItem.id) < equipService.GetEquipEvolveMaterialCost(0))
         {
             resPacket.errorCode = MIX_EQUIPMENT_ERROR_SLICE;
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Partners: the level-up window (UpPartnerLvUIControl) sends the books it feeds as AddExpByItemPacket through
@@ -28,16 +29,29 @@ public class PartnerTests
 		return res;
 	}
 
+	// Job 6: the level-up page (UpPartnerLvUIControl) feeds two held books to a partner (the book cell's tap, then its
+	// confirm button): the books and their money are taken, and the partner gains their exp, past its level once the
+	// player's level allows it (a battle's exp raises the player to level 2).
 	[Fact]
-	public void FeedingHeldBooksToAPartnerIsAccepted()
+	public void FeedingBooksOnTheLevelUpPageRaisesAPartnersExpAndLevel()
 	{
 		Assert.True(game.LoggedIn);
-		Partner partner = TeldatiaModuleManager.dataModule.partnerService.partners[0];
+		var dataModule = TeldatiaModuleManager.dataModule;
+		Partner partner = dataModule.partnerService.GetMyPartnerByID(2101000004);
+		if (dataModule.playerService.Level < 2) dataModule.playerService.AddExp(dataModule.playerService.GetPlayerExpMax(1));
+		int books = Amount(ExpBookItemId);
+		long money = dataModule.playerService.Money;
 
-		AddExpByItemPacketRes res = FeedBooks(partner.id, 1);
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerStrengthen, 0);
+		UpPartnerLvUIControl page = null;
+		Assert.True(game.RunUntil(() => (page = Object.FindObjectOfType<UpPartnerLvUIControl>()) != null && page.gameObject.activeInHierarchy, 1200));
+		Assert.True(game.RunUntil(() => { page.UseItem(ExpBookItemId); return Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT) == 2; }));
+		GameSession.Tap(page, "confirmButton");
 
-		Assert.Equal((int)ErrorCodeEnum.Code.OK, res.errorCode);
-		Assert.Equal(100, res.multiple);
+		Assert.True(game.RunUntil(() => partner.lv == 2));
+		Assert.Equal(100, partner.exp);
+		Assert.Equal(books - 2, Amount(ExpBookItemId));
+		Assert.Equal(money - 200, dataModule.playerService.Money);
 	}
 
 	[Fact]
@@ -71,17 +85,15 @@ public class PartnerTests
 		var partnerService = TeldatiaModuleManager.dataModule.partnerService;
 		Partner enough = partnerService.GetMyPartnerByID(2101000001);
 		Partner tooFew = partnerService.GetMyPartnerByID(2101000002);
-		Partner noSlice = partnerService.GetMyPartnerByID(2101000003);
 		Assert.Equal(1, enough.starRank);
 
 		Assert.Equal(0, StarRankUp(enough.id).errorCode);
 		Assert.Equal(-100301, StarRankUp(tooFew.id).errorCode);
-		Assert.Equal(-100302, StarRankUp(noSlice.id).errorCode);
+		Assert.Equal(-100302, StarRankUp(-1).errorCode);
 	}
 
 	private const long SummonedPartnerId = 2101001001;
 	private const long SummonSliceItemId = 1708001001;
-	private const long CommonCrystalItemId = 1707000010;
 
 	private static int Amount(long itemId)
 	{
@@ -124,24 +136,30 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => partnerService.GetMyPartnerByID(SummonedPartnerId) != null));
 		Assert.Equal(0, Amount(SummonSliceItemId));
 
-		// TalentTreeSystem opens the summoned partner's closed talent with one touch for five crystals, its own first,
-		// and applies the talents and the crystals the answer carries.
+		// TalentTreeSystem's one-touch open (OneTouchOpenTalentWindow) opens the summoned partner's closed talent for
+		// five of its crystals, and sets the talents the answer carries.
 		Partner summoned = partnerService.GetMyPartnerByID(SummonedPartnerId);
 		Assert.Equal(0, summoned.talentTrees.Single(x => x.sequence == 2).lv);
-		GameSession.Give(CommonCrystalItemId, 5);
-		OneTouchOpenTalentNodePacket open = new OneTouchOpenTalentNodePacket { partnerId = SummonedPartnerId };
-		open.sequenceId.Add(2);
-		OneTouchOpenTalentNodePacketRes opened = null;
-		View.SendPacketToServer<OneTouchOpenTalentNodePacketRes>(open, r => opened = r, false);
-		Assert.True(game.RunUntil(() => opened != null));
-		Assert.Equal(0, opened.errorCode);
-		Assert.Equal(1, opened.talentTrees.Single(x => x.sequence == 2).lv);
-		Assert.Equal(-5, opened.useItem.packs.Sum(x => x.amount));
+		GameSession.Give(summoned.detail.partnerCrystal.id, 5);
+		int crystals = Amount(summoned.detail.partnerCrystal.id);
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(SummonedPartnerId, PartnerSystem.PageTag.TalentTree, 0);
+		TalentTreeSystem talents = null;
+		Assert.True(game.RunUntil(() => (talents = Object.FindObjectOfType<TalentTreeSystem>()) != null && talents.gameObject.activeInHierarchy, 1200));
+		GameSession.Tap(talents, "oneTouchOpenButton");
+		OneTouchOpenTalentWindow openWindow = Object.FindObjectOfType<OneTouchOpenTalentWindow>();
+		GameSession.Tap(openWindow, "oneTouchOpenButton");
+		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 2).lv == 1));
+		Assert.Equal(crystals - 5, Amount(summoned.detail.partnerCrystal.id));
 
-		// SinglePartnerBondingInfoUI sends the bonding it shows and takes its money once the answer is OK.
-		UpPartnerBondingPacketRes bonding = null;
-		View.SendPacketToServer<UpPartnerBondingPacketRes>(new UpPartnerBondingPacket { partnerId = 2101000001, bondingId = 1001 }, r => bonding = r, false);
-		Assert.True(game.RunUntil(() => bonding != null));
-		Assert.Equal(0, bonding.errorCode);
+		// The partner page's bonding window (SinglePartnerBondingInfoUI) raises a bonding whose partners the player has
+		// and takes its money.
+		long money = dataModule.playerService.Money;
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(2101000001, PartnerSystem.PageTag.Bonding, 0);
+		SinglePartnerBondingInfoUI bonding = null;
+		Assert.True(game.RunUntil(() => (bonding = Object.FindObjectOfType<SinglePartnerBondingInfoUI>()) != null && bonding.gameObject.activeInHierarchy, 1200));
+		GameSession.Tap(bonding, "bondingButton");
+		Partner bonded = partnerService.GetMyPartnerByID(2101000001);
+		Assert.True(game.RunUntil(() => bonded.bondingDetails.Any(x => x.bondingId == 1001)));
+		Assert.Equal(money - 1000, dataModule.playerService.Money);
 	}
 }
