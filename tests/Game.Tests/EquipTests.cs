@@ -1,5 +1,6 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Equipment: the equipment windows send ChangeEquipmentPacket through View.SendPacketToServer and, on OK, move the
@@ -93,5 +94,79 @@ public class EquipTests
 		Assert.Equal(0, dataModule.equipService.GetMyEquipment(2).isIdentify);
 		Assert.Equal(money, dataModule.playerService.Money);
 		Assert.Equal(crystals, dataModule.bagService.FindByItemId(1702001001).amount);
+	}
+
+	private const long SliceItemId = 1709001001;
+	private const long HammerItemId = 1703000011;
+	private const long GemItemId = 1704000001;
+
+	private static int Amount(long itemId)
+	{
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId).amount;
+	}
+
+	private static T Shown<T>() where T : Component
+	{
+		return Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
+	}
+
+	// Job 8: CompositeEquipInfo makes a piece from the five slices a star 1 piece costs and takes them (four are refused
+	// by the server and by the window, which sends nothing); the partner page's equipment list
+	// (SelectEquipForPartnerWindow) puts it on a partner once its row's tap is confirmed; InlaidGemWindow punches its
+	// first hole for a hammer (SingleEquipHoleController) and inlays a gem there from its gem list (SelectInlaidGemWindow).
+	[Fact]
+	public void APieceMadeFromSlicesIsWornPunchedAndInlaidThroughItsWindows()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		IEquipService equipService = dataModule.equipService;
+		int stray = Amount(SliceItemId);
+		if (stray > 0) dataModule.bagService.RemoveItemByItemId(SliceItemId, stray);
+		GameSession.Give(SliceItemId, 4);
+		int pieces = equipService.Equipments.Count();
+		CompositeEquipInfo composite = GameSession.Placeholder<CompositeEquipInfo>();
+		composite.UpdateCompositeEquipInfo(dataModule.bagService.FindByItemId(SliceItemId), null);
+		Assert.Equal(-200702, game.Send<MixEquipmentPacketRes>(new MixEquipmentPacket { equipmentId = 1720001621 }).errorCode);
+		GameSession.Tap(composite, "compositeButton");
+		game.RunUntil(() => false, 20);
+		Assert.Equal(4, Amount(SliceItemId));
+		GameSession.Give(SliceItemId, 1);
+		GameSession.Tap(composite, "compositeButton");
+		Assert.True(game.RunUntil(() => equipService.Equipments.Count() == pieces + 1));
+		Assert.Equal(0, Amount(SliceItemId));
+		Equipment piece = equipService.Equipments.OrderBy(x => x.sid).Last();
+
+		Partner partner = dataModule.partnerService.GetMyPartnerByID(2102000030);
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerInformation, 0);
+		PartnerInformationUIControl page = null;
+		Assert.True(game.RunUntil(() => (page = Shown<PartnerInformationUIControl>()) != null, 1200));
+		page.OpenEquipSystemByPartIdx(piece.detail.equipPart);
+		SelectEquipForPartnerWindow select = null;
+		Assert.True(game.RunUntil(() => (select = Object.FindObjectsOfType<SelectEquipForPartnerWindow>().FirstOrDefault(x => x.GetComponentsInChildren<SinglePartnerCanWearEquip>().Any())) != null, 1200));
+		select.CheckOpenCompareEquipWindow(piece);
+		Assert.True(game.RunUntil(() => Shown<MessageWindow>() != null));
+		Shown<MessageWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => partner.equipmentSids.Contains(piece.sid)));
+
+		// An identified piece whose identify found no gem.
+		piece.isIdentify = 1;
+		GameSession.Give(HammerItemId, 1);
+		int hammers = Amount(HammerItemId);
+		int gems = Amount(GemItemId);
+		InlaidGemWindow.OpenByResources(null, Vector3.zero, piece);
+		InlaidGemWindow inlaid = null;
+		Assert.True(game.RunUntil(() => (inlaid = Shown<InlaidGemWindow>()) != null));
+		SingleEquipHoleController hole = inlaid.GetComponentsInChildren<SingleEquipHoleController>(true).Single(x => x.HOLE_INDEX == 0);
+		GameSession.Tap(hole, "punchButton");
+		Assert.True(game.RunUntil(() => piece.holes.Any(x => x.holeIndex == 0)));
+		Assert.Equal(hammers - 1, Amount(HammerItemId));
+		GameSession.Tap(hole, "inlaidGemButton");
+		SelectInlaidGemWindow gemList = null;
+		Assert.True(game.RunUntil(() => (gemList = Shown<SelectInlaidGemWindow>()) != null));
+		gemList.GemSelected(GemItemId);
+		Assert.True(game.RunUntil(() => Shown<MessageWindow>() != null));
+		Shown<MessageWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => piece.holes.Single(x => x.holeIndex == 0).gemAbilityId == 1));
+		Assert.Equal(gems - 1, Amount(GemItemId));
 	}
 }
