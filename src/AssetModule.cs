@@ -425,13 +425,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    bool blanks = (depth < 2 || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
+                    string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
+                    bool blanks = (depth < 2 || slotNames != null || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
-                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
-                    string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
+                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, at any depth, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : SlotCount(field.Name)) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {

@@ -157,8 +157,9 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Combines a treasure from the slices its row asks for. The new treasure has the star rank of
-    /// its item and as many empty attributes as TreasureRefineData gives that rank; the window takes
-    /// the slices.
+    /// its item and as many attributes as TreasureRefineData gives that rank, drawn as a refine with
+    /// slices draws them (TreasureRefineWindow shows an empty one as closed); the window takes the
+    /// slices.
     /// </summary>
     private IEnumerator OnMixTreasurePacket(MixTreasurePacket packet)
     {
@@ -180,9 +181,11 @@ public partial class VirtualServer : INetwork
             };
             TreasureRefineData refineData = (TeldatiaModuleManager.dataModule.LoadSourceData<TreasureRefineData>() ?? new TreasureRefineData[0])
                 .FirstOrDefault(x => x.rank == starRank);
+            RandomAbilityData[] rows = (TeldatiaModuleManager.dataModule.LoadSourceData<RandomAbilityData>() ?? new RandomAbilityData[0])
+                .Where(x => x.level <= treasureData.temperLevelLimt && x.temperSliceItemPr > 0).ToArray();
             for (int i = 0; refineData != null && i < refineData.value; i++)
             {
-                resPacket.treasure.treasureAbilities.Add(new TreasureAbilityDetail { index = i, abilityType = -1 });
+                resPacket.treasure.treasureAbilities.Add(NewTreasureAbility(i, rows, false));
             }
         }
 

@@ -90,12 +90,8 @@ public static class NGUITools
 	/// <summary>The first T on the object or on one of its parents.</summary>
 	public static T FindInParents<T>(Transform trans) where T : Component
 	{
-		for (Transform t = trans; t != null; t = t.parent)
-		{
-			T comp = t.GetComponent<T>();
-			if (comp != null) return comp;
-		}
-		return null;
+		// The engine's own lookup up the parents, which asks a blank object for a blank only when no parent has one.
+		return trans == null ? null : trans.gameObject.GetComponentInParent<T>(true);
 	}
 
 	/// <summary>The first camera that draws the layer.</summary>

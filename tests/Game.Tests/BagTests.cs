@@ -93,4 +93,26 @@ public class BagTests
 		Assert.Equal(boxes - 1, bag.FindByItemId(DemandBoxItemId).amount);
 		Assert.Equal(diamonds + pick.amount, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
 	}
+
+	private const long GemItemId = 1704000001;
+	private const long NextGemItemId = 1704000002;
+
+	// Job 12: the bag's gem tab lists a held gem; with it picked, the gem button (BagWindow.OnUseGemClick) sends the
+	// gem's forging recipe (ForgingData) and the gem's recipe makes the next gem of it and two more.
+	[Fact]
+	public void TheBagsGemButtonMakesTheNextGem()
+	{
+		GameSession.Give(GemItemId, 3);
+		int gems = bag.FindByItemId(GemItemId).amount;
+		int next = bag.FindByItemId(NextGemItemId).amount;
+		BagWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy));
+		BagWindow.Inst.OnGemClick();
+		UISaveData row = null;
+		Assert.True(game.RunUntil(() => (row = BagWindow.Inst.GetComponentsInChildren<UISaveData>().FirstOrDefault(x => x.GetData() is Pack pack && pack.itemId == GemItemId)) != null));
+		BagWindow.Inst.OnBagListItemClick(row.gameObject);
+		BagWindow.Inst.OnUseGemClick();
+		Assert.True(game.RunUntil(() => bag.FindByItemId(NextGemItemId).amount == next + 1));
+		Assert.Equal(gems - 3, bag.FindByItemId(GemItemId).amount);
+	}
 }

@@ -61,8 +61,8 @@ public class EquipTests
 	}
 
 	// Job 8: the forge (1: it took, at the row's full rate) and the evolve with the evolve crystals and money held are
-	// answered, and the windows take their costs once the answer is OK; PartnerEquipIdentifyWindow's advanced button
-	// identifies a piece for its ticket; without a general ticket the identify is refused and nothing is taken.
+	// answered, and the windows take their costs once the answer is OK; without a general ticket the identify is
+	// refused and nothing is taken.
 	[Fact]
 	public void ForgingEvolvingAndIdentifyingAreAnsweredAndIdentifyingWithoutATicketIsRefused()
 	{
@@ -73,17 +73,6 @@ public class EquipTests
 
 		Assert.Equal(1, game.Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
 		Assert.Equal(0, game.Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
-		// An advanced ticket finds a gem in each of the piece's two holes (GemAbilityData identifyPr).
-		Equipment piece = dataModule.equipService.GetMyEquipment(4);
-		GameSession.Give(AdvancedTicketItemId, 1);
-		int tickets = dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount;
-		PartnerEquipIdentifyWindow identifyWindow = GameSession.Placeholder<PartnerEquipIdentifyWindow>();
-		identifyWindow.OpenByScene(piece);
-		GameSession.Tap(identifyWindow, "advancedIdentifyButton");
-		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
-		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
-		Assert.Equal(tickets - 1, dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount);
-
 		// Rewards drawn at random from the items may have given general tickets.
 		int stray = dataModule.bagService.FindByItemId(1703000012).amount;
 		if (stray > 0) dataModule.bagService.RemoveItemByItemId(1703000012, stray);
@@ -112,10 +101,11 @@ public class EquipTests
 
 	// Job 8: CompositeEquipInfo makes a piece from the five slices a star 1 piece costs and takes them (four are refused
 	// by the server and by the window, which sends nothing); the partner page's equipment list
-	// (SelectEquipForPartnerWindow) puts it on a partner once its row's tap is confirmed; InlaidGemWindow punches its
-	// first hole for a hammer (SingleEquipHoleController) and inlays a gem there from its gem list (SelectInlaidGemWindow).
+	// (SelectEquipForPartnerWindow) puts it on a partner once its row's tap is confirmed; the piece's page
+	// (PartnerSingleEquipInfo) identifies it (PartnerEquipIdentifyWindow) and opens InlaidGemWindow, whose hole 0
+	// (SingleEquipHoleController) gives up its gem and takes one from the gem list (SelectInlaidGemWindow).
 	[Fact]
-	public void APieceMadeFromSlicesIsWornPunchedAndInlaidThroughItsWindows()
+	public void APieceMadeFromSlicesIsWornIdentifiedAndInlaidThroughItsWindows()
 	{
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
@@ -137,36 +127,52 @@ public class EquipTests
 		Equipment piece = equipService.Equipments.OrderBy(x => x.sid).Last();
 
 		Partner partner = dataModule.partnerService.GetMyPartnerByID(2102000030);
+		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerInformation, 0);
 		PartnerInformationUIControl page = null;
-		Assert.True(game.RunUntil(() => (page = Shown<PartnerInformationUIControl>()) != null, 1200));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != before && (page = ViewManager.Inst.CurrentView.GetComponentInChildren<PartnerInformationUIControl>()) != null, 1200));
 		page.OpenEquipSystemByPartIdx(piece.detail.equipPart);
 		SelectEquipForPartnerWindow select = null;
 		Assert.True(game.RunUntil(() => (select = Object.FindObjectsOfType<SelectEquipForPartnerWindow>().FirstOrDefault(x => x.GetComponentsInChildren<SinglePartnerCanWearEquip>().Any())) != null, 1200));
-		select.CheckOpenCompareEquipWindow(piece);
-		Assert.True(game.RunUntil(() => Shown<MessageWindow>() != null));
-		Shown<MessageWindow>().OnConfirmClick();
+		Confirm(() => select.CheckOpenCompareEquipWindow(piece));
 		Assert.True(game.RunUntil(() => partner.equipmentSids.Contains(piece.sid)));
 
-		// An identified piece whose identify found no gem.
-		piece.isIdentify = 1;
+		// The worn piece's page identifies it for an advanced ticket, which finds a gem in each hole; its inlay window
+		// takes hole 0's gem out and inlays one from the bag there.
+		PartnerSingleEquipInfo info = page.GetComponentsInChildren<PartnerSingleEquipInfo>().Single();
+		GameSession.Give(AdvancedTicketItemId, 1);
+		info.OnIdentifyButtonClicked();
+		GameSession.Tap(Shown<PartnerEquipIdentifyWindow>(), "advancedIdentifyButton");
+		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
+		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
+		GameSession.Give(GemItemId, 1);
+		int gems = Amount(GemItemId);
+		info.OnInlaidButtonClickedToDo();
+		InlaidGemWindow inlaid = Shown<InlaidGemWindow>();
+		SingleEquipHoleController hole = inlaid.GetComponentsInChildren<SingleEquipHoleController>(true).Single(x => x.HOLE_INDEX == 0);
+		Confirm(() => GameSession.Tap(hole, "removeGemButton"));
+		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 0));
+		GameSession.Tap(hole, "inlaidGemButton");
+		SelectInlaidGemWindow gemList = inlaid.GetComponentInChildren<SelectInlaidGemWindow>();
+		Assert.True(game.RunUntil(() => gemList.gameObject.activeInHierarchy));
+		Confirm(() => gemList.GemSelected(GemItemId));
+		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 1));
+		Assert.Equal(gems - 1, Amount(GemItemId));
+
+		// A hole punched already is refused, and no hammer is taken.
 		GameSession.Give(HammerItemId, 1);
 		int hammers = Amount(HammerItemId);
-		int gems = Amount(GemItemId);
-		InlaidGemWindow.OpenByResources(null, Vector3.zero, piece);
-		InlaidGemWindow inlaid = null;
-		Assert.True(game.RunUntil(() => (inlaid = Shown<InlaidGemWindow>()) != null));
-		SingleEquipHoleController hole = inlaid.GetComponentsInChildren<SingleEquipHoleController>(true).Single(x => x.HOLE_INDEX == 0);
-		GameSession.Tap(hole, "punchButton");
-		Assert.True(game.RunUntil(() => piece.holes.Any(x => x.holeIndex == 0)));
-		Assert.Equal(hammers - 1, Amount(HammerItemId));
-		GameSession.Tap(hole, "inlaidGemButton");
-		SelectInlaidGemWindow gemList = null;
-		Assert.True(game.RunUntil(() => (gemList = Shown<SelectInlaidGemWindow>()) != null));
-		gemList.GemSelected(GemItemId);
-		Assert.True(game.RunUntil(() => Shown<MessageWindow>() != null));
-		Shown<MessageWindow>().OnConfirmClick();
-		Assert.True(game.RunUntil(() => piece.holes.Single(x => x.holeIndex == 0).gemAbilityId == 1));
-		Assert.Equal(gems - 1, Amount(GemItemId));
+		Assert.Equal(-200902, game.Send<PunchEquipmentPacketRes>(new PunchEquipmentPacket { equipmentSid = piece.sid, holeIndex = 1 }).errorCode);
+		Assert.Equal(hammers, Amount(HammerItemId));
+	}
+
+	/// <summary>Taps what opens a confirmation (MessageWindow) and its confirm button.</summary>
+	private void Confirm(System.Action tap)
+	{
+		foreach (MessageWindow open in Object.FindObjectsOfType<MessageWindow>()) open.OnClose();
+		tap();
+		MessageWindow window = null;
+		Assert.True(game.RunUntil(() => (window = Shown<MessageWindow>()) != null));
+		window.OnConfirmClick();
 	}
 }

@@ -38,7 +38,23 @@ public class PartnerTests
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
 		Partner partner = dataModule.partnerService.GetMyPartnerByID(2101000004);
-		if (dataModule.playerService.Level < 2) dataModule.playerService.AddExp(dataModule.playerService.GetPlayerExpMax(1));
+		int level = dataModule.playerService.Level, exp = dataModule.playerService.Exp;
+		dataModule.playerService.AddExp(dataModule.playerService.GetPlayerExpMax(level));
+		try
+		{
+			FeedTwoBooks(partner);
+		}
+		finally
+		{
+			// The other jobs' tests start from the login's level.
+			dataModule.playerService.Level = level;
+			dataModule.playerService.Exp = exp;
+		}
+	}
+
+	private void FeedTwoBooks(Partner partner)
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
 		int books = Amount(ExpBookItemId);
 		long money = dataModule.playerService.Money;
 

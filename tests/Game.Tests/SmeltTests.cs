@@ -106,4 +106,25 @@ public class SmeltTests
 		Assert.Equal(-201501, refused.errorCode);
 		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 	}
+
+	// Job 11: the forge workshop's item tab (ItemCompositeController) opens its gem list (SmeltGemController); a gem's
+	// row opens its composite window (CompositeItemWindow), whose button makes the gem from its recipe.
+	[Fact]
+	public void TheItemTabsGemListMakesAGemFromItsRecipe()
+	{
+		GameSession.Give(GEM, 2);
+		int gems = Amount(GEM);
+		int next = Amount(NEXT_GEM);
+		TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem();
+		ItemCompositeController items = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance && (items = ViewManager.Inst.CurrentView.GetComponentInChildren<ItemCompositeController>(true)) != null, 1200));
+		GameSession.Tap(items, "openSmeltGemControllerButton");
+		SmeltGemController gemList = items.GetComponentInChildren<SmeltGemController>();
+		GemListItem row = null;
+		Assert.True(game.RunUntil(() => (row = gemList.grid.GetComponentsInChildren<GemListItem>().FirstOrDefault()) != null));
+		row.SendMessage("OnClick");
+		gemList.compositeItemWindow.OnCompositeClick();
+		Assert.True(game.RunUntil(() => Amount(NEXT_GEM) == next + 1));
+		Assert.Equal(gems - 2, Amount(GEM));
+	}
 }

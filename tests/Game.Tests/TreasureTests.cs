@@ -29,7 +29,7 @@ public class TreasureTests
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
 		Partner partner = dataModule.partnerService.partners[5];
-		dataModule.treasureService.AddNewTreasure(new Treasure { id = 900001, treasureId = 1, starRank = 1 });
+		dataModule.treasureService.AddNewTreasure(new Treasure { id = 900001, treasureId = 1710001001, starRank = 1 });
 
 		Assert.Equal(ErrorCode.Success, Change(partner, 900001).errorCode);
 		Assert.Equal(ErrorCode.Partner_NoHaveTreasureSId, Change(partner, 999999).errorCode);
@@ -64,10 +64,11 @@ public class TreasureTests
 
 		Assert.Equal(-270503, game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id }).errorCode);
 		GameSession.Give(TreasureSliceId, 2);
-		RefineTreasurePacketRes refined = game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id });
-		Assert.Equal(0, refined.errorCode);
-		Assert.All(refined.abilities, x => Assert.Contains(x.abilityType, new[] { 1, 9 }));
-		Assert.Equal(2, bag.FindByItemId(TreasureSliceId).amount);
+		TreasureRefineWindow refine = GameSession.Placeholder<TreasureRefineWindow>();
+		refine.OpenTreasureRefineWindow(treasure);
+		GameSession.Tap(refine, "treasureClipRefineButton");
+		Assert.True(game.RunUntil(() => bag.FindByItemId(TreasureSliceId).amount == 0));
+		Assert.True(game.RunUntil(() => treasure.treasureAbilities.All(x => x.abilityType == 1 || x.abilityType == 9)));
 
 		dataModule.holyTreasureService.AddNewHolyTreasure(new HolyTreasure { id = 900001, holyTreasureId = 1712001001 });
 		Assert.Equal(0, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = 2101000001, holyTreasureSid = 900001 }).errorCode);
