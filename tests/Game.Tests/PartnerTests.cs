@@ -126,6 +126,34 @@ public class PartnerTests
 		return (PartnerSystem)ViewManager.Inst.CurrentView;
 	}
 
+	private static UILabel Label(Component view, string field)
+	{
+		return view.GetComponentsInChildren<UILabel>(true).First(x => x.name == field);
+	}
+
+	// Job 6: the partner list shows each owned partner's crystals (NewSinglePartnerUIControl; one the tutorial locks has
+	// no cell), and every owned partner's page (PartnerInformationUIControl) opens on its slices against the next star.
+	[Fact]
+	public void EveryPartnersCellShowsItsCrystalsAndEveryPageOpens()
+	{
+		Assert.True(game.LoggedIn);
+		PartnerSystem system = OpenPartnerSystem();
+		var partnerService = TeldatiaModuleManager.dataModule.partnerService;
+		NewSinglePartnerUIControl[] cells = null;
+		Assert.True(game.RunUntil(() => (cells = system.GetComponentsInChildren<NewSinglePartnerUIControl>(true)).Length > 0 && cells.All(x => x.PARTNER_ID > 0)
+			&& cells.Where(x => x.PARTNER != null).All(x => Label(x, "partnerCrystalCountText").text != "")));
+		Assert.Equal(partnerService.partners.Count(x => !LockedPartnerIDManager.LockedPartnerIDs.Contains(x.id)), cells.Count(x => x.PARTNER != null));
+
+		PartnerInformationUIControl page = system.GetComponentInChildren<PartnerInformationUIControl>(true);
+		foreach (PartnerData data in TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>().Where(x => partnerService.GetMyPartnerByID(x.id) != null))
+		{
+			UILabel starRank = Label(page, "upStarRankButtonText");
+			starRank.text = "";
+			system.OpenPartnerInformationUI(data.id);
+			Assert.True(game.RunUntil(() => starRank.text != ""), "the page of " + data.id);
+		}
+	}
+
 	// Job 6: the partner list summons a partner the player lacks from its slices (PartnerListUIControl.OpenPartnerSelected);
 	// a too short stack is refused and keeps its slices; the talent tree opens a talent for crystals; a bonding whose
 	// partners the player has is raised.
