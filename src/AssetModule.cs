@@ -376,8 +376,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 Type fieldType = field.FieldType;
+                // What PrefabScripts gives the field, under its script's name or the name of the class that declares it.
+                string[] given = PrefabScripts(component.GetType().Name + "." + field.Name) ?? PrefabScripts(t.Name + "." + field.Name);
                 // A number or word the prefab sets (Script.field Value, or Name=Value for the blank of each name: a list's slots) is set as it.
-                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? given : null;
                 if (value != null)
                 {
                     string set = value.Select(x => x.Split('=')).Where(x => x.Length == 1 || x[0] == component.name).Select(x => x.Last()).FirstOrDefault();
@@ -390,7 +392,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots (at any depth
                 // where PrefabScripts names them).
-                string[] slotScripts = isList ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                string[] slotScripts = isList ? given : null;
                 bool slots = isList && (depth < 2 || slotScripts != null) && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
                 {
@@ -425,7 +427,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
+                    string[] slotNames = given;
                     bool blanks = (depth < 2 || slotNames != null || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
@@ -464,7 +466,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     if (depth < BlankDepth)
                     {
                         // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too.
-                        string[] scripts = PrefabScripts(component.GetType().Name + "." + field.Name);
+                        string[] scripts = given;
                         bool placed = scripts != null && scripts[0].Contains('/');
                         field.SetValue(component, CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed ? null : scripts));
                     }

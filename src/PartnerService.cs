@@ -327,6 +327,11 @@ public class PartnerService : ServiceBase, IPartnerService
 	#region Total ability
 	public PartnerTotalAbility GetMyPartnerTotalAbility(Partner partner_)
 	{
+		// An unworn piece's page (EquipInfoBase.OpenEquipInfo) has no wearer: no abilities.
+		if (partner_ == null)
+		{
+			return new PartnerTotalAbility();
+		}
 		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
 		List<Equipment> equipments = new List<Equipment>();
 		foreach (int sid in partner_.equipmentSids)

@@ -99,8 +99,8 @@ public class EquipTests
 		return Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
 	}
 
-	// Job 8: CompositeEquipInfo makes a piece from the five slices a star 1 piece costs and takes them (four are refused
-	// by the server and by the window, which sends nothing); the partner page's equipment list
+	// Job 8: the equipment system's slice list (CompositeEquipInfo) makes a piece from the five slices a star 1 piece
+	// costs and takes them (four are refused by the server and by the window, which sends nothing); the partner page's equipment list
 	// (SelectEquipForPartnerWindow) puts it on a partner once its row's tap is confirmed; the piece's page
 	// (PartnerSingleEquipInfo) identifies it (PartnerEquipIdentifyWindow) and opens InlaidGemWindow, whose hole 0
 	// (SingleEquipHoleController) gives up its gem and takes one from the gem list (SelectInlaidGemWindow).
@@ -114,8 +114,12 @@ public class EquipTests
 		if (stray > 0) dataModule.bagService.RemoveItemByItemId(SliceItemId, stray);
 		GameSession.Give(SliceItemId, 4);
 		int pieces = equipService.Equipments.Count();
-		CompositeEquipInfo composite = GameSession.Placeholder<CompositeEquipInfo>();
-		composite.UpdateCompositeEquipInfo(dataModule.bagService.FindByItemId(SliceItemId), null);
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
+		HomepageEquipSystemVer5 system = null;
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
+		system.OnEquipSlicesButtonClickedToDo();
+		system.GetComponentInChildren<EquipSliceListController>(true).EquipSliceSelected(dataModule.bagService.FindByItemId(SliceItemId));
+		CompositeEquipInfo composite = system.GetComponentInChildren<CompositeEquipInfo>(true);
 		Assert.Equal(-200702, game.Send<MixEquipmentPacketRes>(new MixEquipmentPacket { equipmentId = 1720001621 }).errorCode);
 		GameSession.Tap(composite, "compositeButton");
 		game.RunUntil(() => false, 20);
