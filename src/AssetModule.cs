@@ -376,16 +376,24 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (System.Reflection.FieldInfo field in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
                 Type fieldType = field.FieldType;
-                // A number or word the prefab sets (Script.field Value) is set as it.
-                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
+                // What PrefabScripts gives the field, under its script's name or the name of the class that declares it.
+                string[] given = PrefabScripts(component.GetType().Name + "." + field.Name) ?? PrefabScripts(t.Name + "." + field.Name);
+                // A number or word the prefab sets (Script.field Value, or Name=Value for the blank of each name: a list's slots) is set as it.
+                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? given : null;
                 if (value != null)
                 {
-                    field.SetValue(component, Convert.ChangeType(value[0], fieldType));
+                    string set = value.Select(x => x.Split('=')).Where(x => x.Length == 1 || x[0] == component.name).Select(x => x.Last()).FirstOrDefault();
+                    if (set != null)
+                    {
+                        field.SetValue(component, Convert.ChangeType(set, fieldType));
+                    }
                     continue;
                 }
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
-                // A serialized list that its declaration makes empty is the prefab's list, holding its slots.
-                bool slots = isList && depth < 2 && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
+                // A serialized list that its declaration makes empty is the prefab's list, holding its slots (at any depth
+                // where PrefabScripts names them).
+                string[] slotScripts = isList ? given : null;
+                bool slots = isList && (depth < 2 || slotScripts != null) && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
                 if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
                 {
                     continue;
@@ -397,14 +405,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     continue;
                 }
                 // A list whose slots PrefabScripts names (Script.field Name=Script...) holds one blank child each, of that
-                // name (the one the code looks it up by, e.g. View.OpenChild), carrying that script.
-                string[] slotScripts = isList ? PrefabScripts(component.GetType().Name + "." + field.Name) : null;
-                if (slotScripts != null && depth < 2)
+                // name (the one the code looks it up by, e.g. View.OpenChild), carrying that script, filled as a slot of a
+                // top list however deep the list sits.
+                if (slotScripts != null)
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(fieldType);
                     foreach (string[] slot in slotScripts.Select(x => x.Split('=')))
                     {
-                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, depth, new[] { slot.Last() }));
+                        list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, Math.Min(depth, 1), new[] { slot.Last() }));
                     }
                     field.SetValue(component, list);
                 }
@@ -419,13 +427,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    bool blanks = (depth < 2 || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
+                    string[] slotNames = given;
+                    bool blanks = (depth < 2 || slotNames != null || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
-                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
-                    string[] slotNames = PrefabScripts(component.GetType().Name + "." + field.Name);
+                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, at any depth, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : SlotCount(field.Name)) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
@@ -458,7 +466,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     if (depth < BlankDepth)
                     {
                         // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too.
-                        string[] scripts = PrefabScripts(component.GetType().Name + "." + field.Name);
+                        string[] scripts = given;
                         bool placed = scripts != null && scripts[0].Contains('/');
                         // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
                         bool states = scripts != null && fieldType == typeof(Animator);

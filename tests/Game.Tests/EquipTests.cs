@@ -1,5 +1,6 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Equipment: the equipment windows send ChangeEquipmentPacket through View.SendPacketToServer and, on OK, move the
@@ -60,8 +61,8 @@ public class EquipTests
 	}
 
 	// Job 8: the forge (1: it took, at the row's full rate) and the evolve with the evolve crystals and money held are
-	// answered, and the windows take their costs once the answer is OK; PartnerEquipIdentifyWindow's advanced button
-	// identifies a piece for its ticket; without a general ticket the identify is refused and nothing is taken.
+	// answered, and the windows take their costs once the answer is OK; without a general ticket the identify is
+	// refused and nothing is taken.
 	[Fact]
 	public void ForgingEvolvingAndIdentifyingAreAnsweredAndIdentifyingWithoutATicketIsRefused()
 	{
@@ -72,17 +73,6 @@ public class EquipTests
 
 		Assert.Equal(1, game.Send<ForgeEquipmentPacketRes>(new ForgeEquipmentPacket { equipmentSid = 2 }).errorCode);
 		Assert.Equal(0, game.Send<EquipmentEvolvePacketRes>(new EquipmentEvolvePacket { equipmentSid = 2 }).errorCode);
-		// An advanced ticket finds a gem in each of the piece's two holes (GemAbilityData identifyPr).
-		Equipment piece = dataModule.equipService.GetMyEquipment(4);
-		GameSession.Give(AdvancedTicketItemId, 1);
-		int tickets = dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount;
-		PartnerEquipIdentifyWindow identifyWindow = GameSession.Placeholder<PartnerEquipIdentifyWindow>();
-		identifyWindow.OpenByScene(piece);
-		GameSession.Tap(identifyWindow, "advancedIdentifyButton");
-		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
-		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
-		Assert.Equal(tickets - 1, dataModule.bagService.FindByItemId(AdvancedTicketItemId).amount);
-
 		// Rewards drawn at random from the items may have given general tickets.
 		int stray = dataModule.bagService.FindByItemId(1703000012).amount;
 		if (stray > 0) dataModule.bagService.RemoveItemByItemId(1703000012, stray);
@@ -93,5 +83,100 @@ public class EquipTests
 		Assert.Equal(0, dataModule.equipService.GetMyEquipment(2).isIdentify);
 		Assert.Equal(money, dataModule.playerService.Money);
 		Assert.Equal(crystals, dataModule.bagService.FindByItemId(1702001001).amount);
+	}
+
+	private const long SliceItemId = 1709001001;
+	private const long HammerItemId = 1703000011;
+	private const long GemItemId = 1704000001;
+
+	private static int Amount(long itemId)
+	{
+		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId).amount;
+	}
+
+	private static T Shown<T>() where T : Component
+	{
+		return Object.FindObjectsOfType<T>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
+	}
+
+	// Job 8: the equipment system's slice list (CompositeEquipInfo) makes a piece from the five slices a star 1 piece
+	// costs and takes them (four are refused by the server and by the window, which sends nothing); the partner page's equipment list
+	// (SelectEquipForPartnerWindow) puts it on a partner once its row's tap is confirmed; the piece's page
+	// (PartnerSingleEquipInfo) identifies it (PartnerEquipIdentifyWindow) and opens InlaidGemWindow, whose hole 0
+	// (SingleEquipHoleController) gives up its gem and takes one from the gem list (SelectInlaidGemWindow).
+	[Fact]
+	public void APieceMadeFromSlicesIsWornIdentifiedAndInlaidThroughItsWindows()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		IEquipService equipService = dataModule.equipService;
+		int stray = Amount(SliceItemId);
+		if (stray > 0) dataModule.bagService.RemoveItemByItemId(SliceItemId, stray);
+		GameSession.Give(SliceItemId, 4);
+		int pieces = equipService.Equipments.Count();
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
+		HomepageEquipSystemVer5 system = null;
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
+		system.OnEquipSlicesButtonClickedToDo();
+		system.GetComponentInChildren<EquipSliceListController>(true).EquipSliceSelected(dataModule.bagService.FindByItemId(SliceItemId));
+		CompositeEquipInfo composite = system.GetComponentInChildren<CompositeEquipInfo>(true);
+		Assert.Equal(-200702, game.Send<MixEquipmentPacketRes>(new MixEquipmentPacket { equipmentId = 1720001621 }).errorCode);
+		GameSession.Tap(composite, "compositeButton");
+		game.RunUntil(() => false, 20);
+		Assert.Equal(4, Amount(SliceItemId));
+		GameSession.Give(SliceItemId, 1);
+		GameSession.Tap(composite, "compositeButton");
+		Assert.True(game.RunUntil(() => equipService.Equipments.Count() == pieces + 1));
+		Assert.Equal(0, Amount(SliceItemId));
+		Equipment piece = equipService.Equipments.OrderBy(x => x.sid).Last();
+
+		Partner partner = dataModule.partnerService.GetMyPartnerByID(2102000030);
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerInformation, 0);
+		PartnerInformationUIControl page = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != before && (page = ViewManager.Inst.CurrentView.GetComponentInChildren<PartnerInformationUIControl>()) != null, 1200));
+		page.OpenEquipSystemByPartIdx(piece.detail.equipPart);
+		SelectEquipForPartnerWindow select = null;
+		Assert.True(game.RunUntil(() => (select = Object.FindObjectsOfType<SelectEquipForPartnerWindow>().FirstOrDefault(x => x.GetComponentsInChildren<SinglePartnerCanWearEquip>().Any())) != null, 1200));
+		Confirm(() => select.CheckOpenCompareEquipWindow(piece));
+		Assert.True(game.RunUntil(() => partner.equipmentSids.Contains(piece.sid)));
+
+		// The worn piece's page identifies it for an advanced ticket, which finds a gem in each hole; its inlay window
+		// takes hole 0's gem out and inlays one from the bag there.
+		PartnerSingleEquipInfo info = page.GetComponentsInChildren<PartnerSingleEquipInfo>().Single();
+		GameSession.Give(AdvancedTicketItemId, 1);
+		info.OnIdentifyButtonClicked();
+		GameSession.Tap(Shown<PartnerEquipIdentifyWindow>(), "advancedIdentifyButton");
+		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
+		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
+		GameSession.Give(GemItemId, 1);
+		int gems = Amount(GemItemId);
+		info.OnInlaidButtonClickedToDo();
+		InlaidGemWindow inlaid = Shown<InlaidGemWindow>();
+		SingleEquipHoleController hole = inlaid.GetComponentsInChildren<SingleEquipHoleController>(true).Single(x => x.HOLE_INDEX == 0);
+		Confirm(() => GameSession.Tap(hole, "removeGemButton"));
+		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 0));
+		GameSession.Tap(hole, "inlaidGemButton");
+		SelectInlaidGemWindow gemList = inlaid.GetComponentInChildren<SelectInlaidGemWindow>();
+		Assert.True(game.RunUntil(() => gemList.gameObject.activeInHierarchy));
+		Confirm(() => gemList.GemSelected(GemItemId));
+		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 1));
+		Assert.Equal(gems - 1, Amount(GemItemId));
+
+		// A hole punched already is refused, and no hammer is taken.
+		GameSession.Give(HammerItemId, 1);
+		int hammers = Amount(HammerItemId);
+		Assert.Equal(-200902, game.Send<PunchEquipmentPacketRes>(new PunchEquipmentPacket { equipmentSid = piece.sid, holeIndex = 1 }).errorCode);
+		Assert.Equal(hammers, Amount(HammerItemId));
+	}
+
+	/// <summary>Taps what opens a confirmation (MessageWindow) and its confirm button.</summary>
+	private void Confirm(System.Action tap)
+	{
+		foreach (MessageWindow open in Object.FindObjectsOfType<MessageWindow>()) open.OnClose();
+		tap();
+		MessageWindow window = null;
+		Assert.True(game.RunUntil(() => (window = Shown<MessageWindow>()) != null));
+		window.OnConfirmClick();
 	}
 }
