@@ -132,6 +132,7 @@ public class HomepageService : ServiceBase, IHomepageService
 		{
 			serverHints[hint.systemId] = hint;
 		}
+		TeldatiaModuleManager.dataModule.beginnerMissionService.CheckHintPacket(hintResPacket);
 		NotifyHintChanged();
 	}
 

@@ -488,6 +488,7 @@ public partial class VirtualServer : INetwork
                 }
                 SaveMissionProgress();
                 SetTravelMerchant(resPacket);
+                CompleteRookieMission(mission);
             }
         }
 

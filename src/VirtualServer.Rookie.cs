@@ -22,6 +22,11 @@ public partial class VirtualServer : INetwork
     private long rookieMissionFinishTime = -1;
 
     /// <summary>
+    /// The mission whose step was won in its window, -1 while the current step is not.
+    /// </summary>
+    private int rookieMissionDone = -1;
+
+    /// <summary>
     /// Opens the window of the current mission (again: the window already running), or of the next
     /// one once the current one has been opened.
     /// </summary>
@@ -47,5 +52,25 @@ public partial class VirtualServer : INetwork
 
         yield return new UnityEngine.WaitForSeconds(0.1f);
         AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// A won mission that is the current step's, before the step's close time, completes the
+    /// step: its rewards come by mail, whose hint tells the client (ROOKIEMISSION) too.
+    /// </summary>
+    private void CompleteRookieMission(MissionData mission)
+    {
+        RookieMissionData data = TeldatiaModuleManager.dataModule.LoadSourceData<RookieMissionData>().FirstOrDefault(x => x.id == rookieMissionProgress);
+        if (data == null || data.mission == null || data.mission.id != mission.id || rookieMissionDone == rookieMissionProgress
+            || rookieMissionFinishTime == -1 || ServerNow >= rookieMissionFinishTime)
+        {
+            return;
+        }
+        rookieMissionDone = rookieMissionProgress;
+        var rewards = new[] { data.item1, data.item2, data.item3, data.item4, data.item5 }
+            .Zip(new[] { data.amount1, data.amount2, data.amount3, data.amount4, data.amount5 }, (item, amount) => new { item, amount })
+            .Where(x => x.item != null && x.amount > 0)
+            .Select(x => new MailAttachment { itemId = x.item.id, amount = x.amount });
+        SendMail(MailSenderType.System, string.Empty, data.title, data.progressDescription, rewards.ToList());
     }
 }

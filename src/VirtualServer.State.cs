@@ -87,6 +87,10 @@ public partial class VirtualServer : INetwork
         {
             hintPacket.hints.Add(new Hint { systemId = (long)SystemIdEnum.INVITE_CODE });
         }
+        if (rookieMissionDone != -1 && rookieMissionDone == rookieMissionProgress)
+        {
+            hintPacket.hints.Add(new Hint { systemId = (long)Hint.Type.ROOKIEMISSION });
+        }
         AddPacket(hintPacket);
     }
 

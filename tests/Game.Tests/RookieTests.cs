@@ -1,3 +1,4 @@
+using System.Linq;
 using Packet;
 using Xunit;
 
@@ -69,5 +70,36 @@ public class RookieTests
 		Assert.Equal(progress, res.newProgress);
 		Assert.Equal(close, Service.BeginnerMissionCloseTime);
 		Assert.Equal(progress, Service.BeginnerMissionprogress);
+	}
+
+	[Fact]
+	public void AStepWonInItsTimeCompletesAndMailsItsRewardAndOneNotWonStaysOpen()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		BeginnerMissionHomeView banner = UnityEngine.Placeholder.Create("activityBanner").GetComponent<BeginnerMissionHomeView>();
+		banner.transform.parent = ViewManager.Inst.CurrentView.transform;
+		GameSession.Tap(banner, "RunaBtn");
+		Assert.True(game.RunUntil(() => Service.BeginnerMissionCloseTime != -1));
+		RookieMissionData step = Service.getRookieMissionDataCount(Service.BeginnerMissionprogress);
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		TeldatiaModuleManager.dataModule.missionService.BattleMissionType = MissionType.Normal;
+		TeldatiaModuleManager.dataModule.missionService.BattleType = BattleType.None;
+
+		// Won after its close time, the step stays open.
+		game.Later(step.openHours * 60 + 1, () => MissionTests.Win(game, step.mission, 1));
+		game.RunUntil(() => false, 30);
+		Assert.False(Service.CheckMissionFinishInTime());
+
+		MissionTests.Win(game, step.mission, 1);
+		Assert.True(game.RunUntil(() => Service.CheckMissionFinishInTime()));
+		MailListPacketRes mails = game.Send<MailListPacketRes>(new MailListPacket { systemState = 1 });
+		Mail mail = mails.mails.Single(x => x.title == step.title);
+		Assert.Equal(step.amount1, mail.attachments.Single(x => x.itemId == step.item1.id).amount);
+
+		// Closed once the next step's condition is won, the banner goes on to the next step, whose window opens.
+		MissionTests.Win(game, Service.getRookieMissionDataCount(Service.BeginnerMissionprogress + 1).missionCondition, 1);
+		banner.CloseBtnLogic();
+		Assert.True(game.RunUntil(() => Service.BeginnerMissionprogress == step.id + 1 && Service.BeginnerMissionCloseTime != -1));
 	}
 }

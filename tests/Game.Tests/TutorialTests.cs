@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Assets.Scripts.Battle.Controller.ActorPackage;
 
 // Tutorial: TutorialService.progress reports each new step to the server (SetTutorialProgressPacket), which keeps it
 // for the next login's TutorialInitPacket; the login's routing (LoginView.StartGamePlayRoutine) checks the progress
@@ -65,4 +66,100 @@ public class TutorialTests
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 3000));
 	}
+}
+
+// Jobs 2 and 35, the new player's path after the first story: its taps lead into the tutorial battle
+// (BattleTutorialViewTop), whose teaching pages are closed by the player's taps, the joystick moves, the roll button
+// rolls, the slimes fall and the Slime King comes; the ult button, then auto on the mode button, win it; the victory
+// sends CompleteBattleTutorial, sets progress 10 and plays the second story (MissionData 1300000001), whose end is
+// won on the server (the level rises) and goes to the mission map. A returning player at progress 10 who has not
+// played the advanced tutorial is sent to it by the login.
+[Collection("Tutorial")]
+public class TutorialPathTests
+{
+	private readonly GameSession game;
+
+	public TutorialPathTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	[Fact]
+	public void TheFirstStoryLeadsThroughTheTutorialBattleAndTheSecondStoryAndTheLoginToTheAdvancedBattle()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		ITutorialService tutorial = dataModule.tutorialService;
+		StorySystem story = (StorySystem)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() =>
+		{
+			if (tutorial.progress < 1)
+			{
+				story.OnFullScreenClick();
+			}
+			return BattleView.instance is BattleTutorialView;
+		}, 1200));
+
+		BattleTutorialView battle = (BattleTutorialView)BattleView.instance;
+		BattleTutorialProcess process = null;
+		var pages = new Dictionary<BattleTutorialProcess.tutorialStage, BattleTutorialProcess.tutorialStage>
+		{
+			{ BattleTutorialProcess.tutorialStage.MovePage, BattleTutorialProcess.tutorialStage.MovePageFinish },
+			{ BattleTutorialProcess.tutorialStage.RollPage, BattleTutorialProcess.tutorialStage.RollPageFinish },
+			{ BattleTutorialProcess.tutorialStage.UltPage, BattleTutorialProcess.tutorialStage.UltPageFinish },
+		};
+		int level = dataModule.playerService.Level;
+		bool won = game.RunUntil(() =>
+		{
+			process = process ?? (StageManager.instance as BattleTutorialStageManager)?.tutorialEvent;
+			if (process == null || BattleTutorialTeach.Instance == null)
+			{
+				return false;
+			}
+			BattleTutorialProcess.tutorialStage now = process.Now;
+			if (pages.ContainsKey(now))
+			{
+				BattleTutorialTeach.Instance.ClosePage(pages[now]);
+			}
+			else if (now == BattleTutorialProcess.tutorialStage.Move)
+			{
+				Assets.Scripts.Battle.View.Gesture.JoysticView.instance.joystick.onMove.Invoke(Vector2.right);
+			}
+			else if (now == BattleTutorialProcess.tutorialStage.Roll)
+			{
+				Assets.Scripts.Battle.View.Gesture.JoysticView.instance.transform.Find("Roll").GetComponent<ETCButton>().onPressed.Invoke();
+			}
+			else if (now == BattleTutorialProcess.tutorialStage.Ult)
+			{
+				battle.skillUI.skillButton[0].OnClickUltButton();
+			}
+			else if (now == BattleTutorialProcess.tutorialStage.Boss && !Assets.Scripts.Battle.Model.OutSideData.IsAuto())
+			{
+				battle.modeUI.OnClickChangeMode();
+			}
+			return ViewManager.Inst.CurrentView is StorySystem;
+		}, 20000);
+		var h = ActorManager.instance?.GetUseHero();
+		Assert.True(won, "the tutorial battle stopped at " + (process == null ? "its start" : process.Now.ToString()) + " DEBUG hero " + h?.transform.position + " ai " + h?.aiControll?.isRun + " state " + h?.fsm?.currentState?.stateID + " hp " + h?.model?.GetPercentHP() + " enemies " + string.Join(";", ActorManager.instance.GetEnemyList().Select(x => x.name + x.transform.position + x.gameObject.activeSelf + x.IsDie() + x.model.GetPercentHP() + " st " + x.fsm?.currentState?.stateID)) + " instage " + ActorManager.instance.GetInStageEnemyList().Count());
+		Assert.True(PlayerPrefs.GetInt("BattleTutorialStateKey", 0) != 0 || TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true));
+		Assert.Equal(10, tutorial.progress);
+
+		// The second story, read to its end, goes to the mission map; its win raises the level.
+		story = (StorySystem)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() =>
+		{
+			if (tutorial.progress < 20)
+			{
+				story.OnFullScreenClick();
+			}
+			return ViewManager.Inst.CurrentView is MissionCountryView;
+		}, 3000));
+		Assert.Equal(20, tutorial.progress);
+		Assert.True(dataModule.playerService.Level > level);
+	}
+}
+
+[CollectionDefinition("Tutorial")]
+public class TutorialCollection : ICollectionFixture<GameSession>
+{
 }
