@@ -102,7 +102,7 @@ public class BattleTutorialView : BattleView
                 continue;
             }
 
-            hero.InitAI(GetAiData(hero));
+            hero.InitAiData(GetAiData(hero), GetAiData(hero), (int)OutSideData.ControllerType.Auto);
         }
     }
 

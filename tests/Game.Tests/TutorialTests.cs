@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Assets.Scripts.Battle.Controller.ActorPackage;
 
 // Tutorial: TutorialService.progress reports each new step to the server (SetTutorialProgressPacket), which keeps it
 // for the next login's TutorialInitPacket; the login's routing (LoginView.StartGamePlayRoutine) checks the progress
@@ -111,7 +110,11 @@ public class TutorialPathTests
 		int level = dataModule.playerService.Level;
 		bool won = game.RunUntil(() =>
 		{
-			process = process ?? (StageManager.instance as BattleTutorialStageManager)?.tutorialEvent;
+			if (ViewManager.Inst.CurrentView is StorySystem)
+			{
+				return true;
+			}
+			process = (StageManager.instance as BattleTutorialStageManager)?.tutorialEvent;
 			if (process == null || BattleTutorialTeach.Instance == null)
 			{
 				return false;
@@ -137,10 +140,9 @@ public class TutorialPathTests
 			{
 				battle.modeUI.OnClickChangeMode();
 			}
-			return ViewManager.Inst.CurrentView is StorySystem;
+			return false;
 		}, 20000);
-		var h = ActorManager.instance?.GetUseHero();
-		Assert.True(won, "the tutorial battle stopped at " + (process == null ? "its start" : process.Now.ToString()) + " DEBUG hero " + h?.transform.position + " ai " + h?.aiControll?.isRun + " state " + h?.fsm?.currentState?.stateID + " hp " + h?.model?.GetPercentHP() + " enemies " + string.Join(";", ActorManager.instance.GetEnemyList().Select(x => x.name + x.transform.position + x.gameObject.activeSelf + x.IsDie() + x.model.GetPercentHP() + " st " + x.fsm?.currentState?.stateID)) + " instage " + ActorManager.instance.GetInStageEnemyList().Count());
+		Assert.True(won, "the tutorial battle stopped at " + (process == null ? "its start" : process.Now.ToString()));
 		Assert.True(PlayerPrefs.GetInt("BattleTutorialStateKey", 0) != 0 || TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true));
 		Assert.Equal(10, tutorial.progress);
 
