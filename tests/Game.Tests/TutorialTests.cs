@@ -108,6 +108,7 @@ public class TutorialPathTests
 			{ BattleTutorialProcess.tutorialStage.UltPage, BattleTutorialProcess.tutorialStage.UltPageFinish },
 		};
 		int level = dataModule.playerService.Level;
+		bool paused = false;
 		bool won = game.RunUntil(() =>
 		{
 			if (ViewManager.Inst.CurrentView is StorySystem)
@@ -123,6 +124,13 @@ public class TutorialPathTests
 			if (pages.ContainsKey(now))
 			{
 				BattleTutorialTeach.Instance.ClosePage(pages[now]);
+			}
+			else if (now == BattleTutorialProcess.tutorialStage.Move && !paused)
+			{
+				// The pause button stops the game and shows the skip window; its back button goes on.
+				paused = Pause(battle);
+				EventDelegate.Execute(battle.battleTutorialViewTop.SkipTeachingWindowwBackBtn.onClick);
+				Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused);
 			}
 			else if (now == BattleTutorialProcess.tutorialStage.Move)
 			{
@@ -158,6 +166,26 @@ public class TutorialPathTests
 		}, 3000));
 		Assert.Equal(20, tutorial.progress);
 		Assert.True(dataModule.playerService.Level > level);
+
+		// The account page's tutorial battle, quit from its pause, goes back to the account page.
+		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+		((AccountInfoView)ViewManager.Inst.CurrentView).OnBattleTutorialPhysicClick();
+		Assert.True(game.RunUntil(() => (StageManager.instance as BattleTutorialStageManager)?.canAutoPause == true, 3000));
+		battle = (BattleTutorialView)BattleView.instance;
+		Pause(battle);
+		EventDelegate.Execute(battle.battleTutorialViewTop.SkipTeachingWindowQuitBtn.onClick);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView, 1200));
+		Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused);
+		Assert.Equal(20, tutorial.progress);
+	}
+
+	private static bool Pause(BattleTutorialView battle)
+	{
+		EventDelegate.Execute(battle.pauseUI.pauseButton.GetComponent<UIButton>().onClick);
+		Assert.True(TeldatiaModuleManager.timeModule.IsGlobalPaused);
+		Assert.True(battle.battleTutorialViewTop.SkipTeachingWindow.activeSelf);
+		return true;
 	}
 }
 
