@@ -162,7 +162,7 @@ public class TutorialPathTests
 			{
 				story.OnFullScreenClick();
 			}
-			return ViewManager.Inst.CurrentView is MissionCountryView;
+			return ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map);
 		}, 3000));
 		Assert.Equal(20, tutorial.progress);
 		Assert.True(dataModule.playerService.Level > level);
