@@ -391,8 +391,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     continue;
                 }
                 // The battle view is a prefab of its own (BattleView) that a battle's top loads and swaps its view in:
-                // a field for it is set by that code, never in another prefab.
-                if (typeof(BattleView).IsAssignableFrom(fieldType))
+                // a field for it is set by that code, never in another prefab; so is the stage manager, which the
+                // battle makes (a teaching page's BattleAdvancedStageManager).
+                if (typeof(BattleView).IsAssignableFrom(fieldType) || typeof(StageManager).IsAssignableFrom(fieldType))
                 {
                     continue;
                 }

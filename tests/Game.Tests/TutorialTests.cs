@@ -68,11 +68,13 @@ public class TutorialTests
 }
 
 // Jobs 2 and 35, the new player's path after the first story: its taps lead into the tutorial battle
-// (BattleTutorialViewTop), whose teaching pages are closed by the player's taps, the joystick moves, the roll button
-// rolls, the slimes fall and the Slime King comes; the ult button, then auto on the mode button, win it; the victory
-// sends CompleteBattleTutorial, sets progress 10 and plays the second story (MissionData 1300000001), whose end is
-// won on the server (the level rises) and goes to the mission map. A returning player at progress 10 who has not
-// played the advanced tutorial is sent to it by the login.
+// (BattleTutorialViewTop), whose teaching pages close on the player's taps; the joystick moves, the roll button rolls,
+// the slime falls and the Slime King comes; the ult button, then auto on the mode button, win it (the pause button
+// pauses it on the way). The victory sends CompleteBattleTutorial, sets progress 10 and plays the second story
+// (MissionData 1300000001), whose end is won on the server (the level rises) and goes to the mission map. The account
+// page's tutorial battle, quit from its pause, goes back there. A returning player who has not played the advanced
+// tutorial is sent to it by the login; its pages, attack and fever buttons and hero changes lead to its boss, beaten
+// on auto, and its end is sent to the server.
 [Collection("Tutorial")]
 public class TutorialPathTests
 {
@@ -151,14 +153,16 @@ public class TutorialPathTests
 			return false;
 		}, 20000);
 		Assert.True(won, "the tutorial battle stopped at " + (process == null ? "its start" : process.Now.ToString()));
-		Assert.True(PlayerPrefs.GetInt("BattleTutorialStateKey", 0) != 0 || TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true));
+		Assert.True(TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true));
 		Assert.Equal(10, tutorial.progress);
 
 		// The second story, read to its end, goes to the mission map; its win raises the level.
 		story = (StorySystem)ViewManager.Inst.CurrentView;
+		int frames = 0;
 		Assert.True(game.RunUntil(() =>
 		{
-			if (tutorial.progress < 20)
+			// A tap a half second, while the story is on.
+			if (++frames % 30 == 0 && ViewManager.Inst.CurrentView == story)
 			{
 				story.OnFullScreenClick();
 			}
@@ -178,6 +182,83 @@ public class TutorialPathTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView, 1200));
 		Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused);
 		Assert.Equal(20, tutorial.progress);
+
+		// The player comes back: the login sends him to the advanced tutorial, which he has not played; its end goes on to
+		// the mission map, as he is past the second story.
+		TeldatiaModuleManager.guiModule.ChangeViewToLogin();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
+		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		Assert.True(game.RunUntil(() => BattleView.instance is BattleAdvancedView, 3000));
+		BattleAdvancedView advanced = (BattleAdvancedView)BattleView.instance;
+		BattleAdvancedProcess steps = null;
+		int bossShown = 0;
+		won = game.RunUntil(() =>
+		{
+			if (ViewManager.Inst.CurrentView is MissionCountryView)
+			{
+				return true;
+			}
+			steps = (StageManager.instance as BattleAdvancedStageManager)?.AdvancedEvent;
+			if (steps == null || advanced.battleAdvancedViewTop.Teaching == null)
+			{
+				return false;
+			}
+			BattleAdvancedTeach teach = advanced.battleAdvancedViewTop.Teaching;
+			var joystick = Assets.Scripts.Battle.View.Gesture.JoysticView.instance;
+			if (joystick == null)
+			{
+				return false;
+			}
+			switch (steps.Now)
+			{
+				case BattleAdvancedProcess.battleAdvancedStage.None:
+					if (teach.TutorialStepObject[0].activeSelf)
+					{
+						steps.Now = BattleAdvancedProcess.battleAdvancedStage.Step1_ShowWava;
+					}
+					break;
+				case BattleAdvancedProcess.battleAdvancedStage.Step1_ShowWava:
+					advanced.StartCoroutine(Press(joystick.transform.Find("Attack").GetComponent<ETCButton>()));
+					break;
+				case BattleAdvancedProcess.battleAdvancedStage.Step1_BattleFinish:
+					steps.Now = BattleAdvancedProcess.battleAdvancedStage.Step2_ChangeHero;
+					teach.ChangeSecondHero();
+					steps.Now = BattleAdvancedProcess.battleAdvancedStage.Step2_ShowWava;
+					break;
+				case BattleAdvancedProcess.battleAdvancedStage.Step2_BattleFinish:
+					steps.Now = BattleAdvancedProcess.battleAdvancedStage.Step3_ChangeHero;
+					teach.ChangeThirdHero();
+					steps.Now = BattleAdvancedProcess.battleAdvancedStage.Step3_ShowWava;
+					break;
+				case BattleAdvancedProcess.battleAdvancedStage.Step2_ShowWava:
+				case BattleAdvancedProcess.battleAdvancedStage.Step3_ShowWava:
+					advanced.StartCoroutine(Press(joystick.transform.Find("Fever").GetComponent<ETCButton>()));
+					break;
+				case BattleAdvancedProcess.battleAdvancedStage.Boss_ShowFinish:
+					// The boss's page shows once the routine has seen its show end.
+					if (++bossShown > 2)
+					{
+						steps.Now = BattleAdvancedProcess.battleAdvancedStage.Boss_BattleStar;
+					}
+					break;
+				case BattleAdvancedProcess.battleAdvancedStage.Boss_BattleStar:
+					if (!Assets.Scripts.Battle.Model.OutSideData.IsAuto())
+					{
+						advanced.modeUI.OnClickChangeMode();
+					}
+					break;
+			}
+			return false;
+		}, 30000);
+		Assert.True(won, "the advanced tutorial stopped at " + (steps == null ? "its start" : steps.Now.ToString()));
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_advanced", 0));
+	}
+
+	/// <summary>A button's press in a frame, as the touch screen raises it (what it throws, the frame logs).</summary>
+	private static System.Collections.IEnumerator Press(ETCButton button)
+	{
+		yield return null;
+		button.onPressed.Invoke();
 	}
 
 	private static bool Pause(BattleTutorialView battle)
