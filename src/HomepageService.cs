@@ -124,7 +124,7 @@ public class HomepageService : ServiceBase, IHomepageService
 	}
 
 	/// <summary>
-	/// Keeps the hints of the broadcast (one per system id) and tells the homepage.
+	/// Keeps the hints of the broadcast (one per system id), hands it to the rookie missions, and tells the homepage.
 	/// </summary>
 	public void OnHintPacketBroadcast(HintPacketBc hintResPacket)
 	{

@@ -5,7 +5,7 @@ using Packet;
 /// <summary>
 /// The newcomer missions' time window (RookieMissionOpenTimePacket): progress is the current
 /// RookieMissionData id; opening it starts a window of its openHours from now, which
-/// BeginnerMissionService keeps as the close time.
+/// BeginnerMissionService keeps as the close time. The step's mission won before then completes it.
 /// </summary>
 public partial class VirtualServer : INetwork
 {
@@ -22,7 +22,7 @@ public partial class VirtualServer : INetwork
     private long rookieMissionFinishTime = -1;
 
     /// <summary>
-    /// The mission whose step was won in its window, -1 while the current step is not.
+    /// The step (its progress) whose mission was won in its window, -1 before any.
     /// </summary>
     private int rookieMissionDone = -1;
 

@@ -70,7 +70,7 @@ public partial class VirtualServer : INetwork
     #region Broadcasts
     /// <summary>
     /// Tells the client which systems have something waiting on the server: new mail, today's
-    /// sign-in reward, a reached invite goal.
+    /// sign-in reward, a reached invite goal, a rookie step won in its window.
     /// </summary>
     public void SendHintPacketBc()
     {

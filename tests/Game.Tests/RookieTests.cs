@@ -5,7 +5,9 @@ using Xunit;
 // Job 34, rookie missions: the home page's rookie banner (BeginnerMissionHomeView, made from the activityBanner
 // prefab) opens the current newcomer mission's window (its button, RunaBtn), which with no close time
 // yet starts the mission's time window on VirtualServer.Rookie (RookieMissionOpenTimePacket) once; its "go to mission"
-// button finds the first-time player's story country open and goes to the mission map on it.
+// button finds the first-time player's story country open and goes to the mission map on it. The step's mission won
+// in its window completes it (the server's ROOKIEMISSION hint) and mails its rewards; won after it, the step stays
+// open. Closed, the banner goes on to the next step.
 [Collection("Game")]
 public class RookieTests
 {
