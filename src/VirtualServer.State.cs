@@ -70,7 +70,7 @@ public partial class VirtualServer : INetwork
     #region Broadcasts
     /// <summary>
     /// Tells the client which systems have something waiting on the server: new mail, today's
-    /// sign-in reward, a reached invite goal.
+    /// sign-in reward, a reached invite goal, a rookie step won in its window.
     /// </summary>
     public void SendHintPacketBc()
     {
@@ -86,6 +86,10 @@ public partial class VirtualServer : INetwork
         if (inviteGoals.Any(x => x.rewardState == 0 && inviteAchievedCount >= x.requiredAchievedCount))
         {
             hintPacket.hints.Add(new Hint { systemId = (long)SystemIdEnum.INVITE_CODE });
+        }
+        if (rookieMissionDone != -1 && rookieMissionDone == rookieMissionProgress)
+        {
+            hintPacket.hints.Add(new Hint { systemId = (long)Hint.Type.ROOKIEMISSION });
         }
         AddPacket(hintPacket);
     }
