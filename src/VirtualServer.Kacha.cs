@@ -39,9 +39,9 @@ public partial class VirtualServer : INetwork
     private const int KACHA_DRAW_EQUIP_TEN_TICKET = 11;
 
     /// <summary>
-    /// Crystals of a partner drawn again, for each star of its first rank.
+    /// Slices of a partner drawn again, for each star of its first rank.
     /// </summary>
-    private const int KACHA_CRYSTALS_PER_STAR = 10;
+    private const int KACHA_SLICES_PER_STAR = 10;
 
     /// <summary>
     /// The server's machines. The client's tables hold no machine, so a new server sets up one
@@ -49,6 +49,11 @@ public partial class VirtualServer : INetwork
     /// GetKachaMachines); an operator may replace them.
     /// </summary>
     public List<KachaDetail> kachaMachines;
+    /// <summary>
+    /// Each machine's opening, as the operators set it (Resources/VirtualServer/Operations): the
+    /// machine's id to its open and close time (server time).
+    /// </summary>
+    public Dictionary<long, long[]> kachaPeriods = new Dictionary<long, long[]>();
     public List<KachaDoubleActivity> kachaDoubleActivities = new List<KachaDoubleActivity>();
     public List<KachaSaleActivity> kachaSaleActivities = new List<KachaSaleActivity>();
 
@@ -357,6 +362,15 @@ public partial class VirtualServer : INetwork
             freeDrawInterval = -1,
             maxMustTrunCount = 0
         });
+        foreach (KachaDetail machine in kachaMachines)
+        {
+            long[] period;
+            if (kachaPeriods.TryGetValue(machine.id, out period))
+            {
+                machine.openTime = period[0];
+                machine.closeTime = period[1];
+            }
+        }
         return kachaMachines;
     }
 
@@ -436,7 +450,7 @@ public partial class VirtualServer : INetwork
     /// used. Each ten-draw counts toward the machine's maxMustTrunCount (the bar the client
     /// fills); the ten-draw made once it is full gives the top rank as its last result and
     /// empties it. A partner the player has (or drew earlier in the same request) comes as its
-    /// crystals. Null when the machine's pools are empty.
+    /// slices, as the client's result shows it. Null when the machine's pools are empty.
     /// </summary>
     private List<KachaResult> DrawKacha(KachaDetail machine, int draws, int mustRank, bool isTen, Dictionary<long, int> packIds)
     {
@@ -471,13 +485,13 @@ public partial class VirtualServer : INetwork
                 PartnerData partnerData = DrawByWeight(pool, x => KachaRankWeight(x.initialRank));
                 bool owned = ownedPartners.Contains(partnerData.id) || partnerService.GetMyPartnerByID(partnerData.id) != null;
                 result.everGet = owned ? 1 : 0;
-                if (owned && partnerData.partnerCrystal != null)
+                if (owned && partnerData.sliceItem != null)
                 {
-                    int amount = KACHA_CRYSTALS_PER_STAR * Math.Max(1, partnerData.initialRank);
+                    int amount = KACHA_SLICES_PER_STAR * Math.Max(1, partnerData.initialRank);
                     result.isPartnerBefore = 1;
-                    result.itemAmount = new ItemAmount { itemId = partnerData.partnerCrystal.id, amount = amount };
+                    result.itemAmount = new ItemAmount { itemId = partnerData.sliceItem.id, amount = amount };
                     result.acquisition = new Acquisition();
-                    result.acquisition.packs.Add(NewPack(partnerData.partnerCrystal.id, amount, packIds));
+                    result.acquisition.packs.Add(NewPack(partnerData.sliceItem.id, amount, packIds));
                 }
                 else if (!owned)
                 {

@@ -1,11 +1,13 @@
+using System;
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 using static Constants;
 
 /// <summary>
-/// The kacha (job 13): KachaSystem fetches the machines and draws through StartKacha, as its machine
-/// objects call it, against the in-process server.
+/// The kacha (job 13): KachaSystem lists the machines, and a machine's single and ten buttons draw after their
+/// confirm window, against the in-process server.
 /// </summary>
 [Collection("Game")]
 public class KachaTests
@@ -18,60 +20,138 @@ public class KachaTests
 		Assert.True(game.LoggedIn);
 	}
 
+	// The one test that draws from the diamond machines, so their free draws of the day are still due.
 	[Fact]
-	public void ASingleDrawTakesItsPriceAndGivesTheResult()
+	public void TheButtonsDrawSingleAndTenOfPartnersAndEquipment()
 	{
-		KachaSystem kacha = OpenKacha();
-		KachaDetail machine = TeldatiaModuleManager.dataModule.kachaService.GetKachaList().First(x => x.costItemId == ItemId.SHOP_COIN && x.allPartners != string.Empty);
+		OpenKacha();
+		IPartnerService partners = TeldatiaModuleManager.dataModule.partnerService;
+		KachaObject partnerMachine = Machine(KachaPlayerPrefs.KachaType.ShopCoinBase, out KachaDetail partnerDetail);
+		Assert.True(partnerMachine.IsFreeKachaTime());
+
+		Draw(partnerMachine.OnNormalKachaClick);
+		Assert.False(partnerMachine.IsFreeKachaTime());
+		// The single draw spends the best star ticket the player has. A two-star ticket draws from the machine's
+		// partners of two stars, the summoned partner alone; drawn again, it comes as its slices.
+		while (Amount(ParameterData.Find(ParameterEnum.TICKET_ID_THREE_STAR_GASHAPON)) > 0)
+		{
+			Draw(partnerMachine.OnNormalKachaClick);
+		}
+		long twoStarTicket = ParameterData.Find(ParameterEnum.TICKET_ID_TWO_STAR_GASHAPON);
+		GameSession.Give(twoStarTicket, 2);
+		int tickets = Amount(twoStarTicket);
+		Draw(partnerMachine.OnNormalKachaClick);
+		PartnerData twoStars = partners.GetPartnerDataByID(SummonedPartnerId);
+		Assert.NotNull(partners.GetMyPartnerByID(twoStars.id));
+		int slices = Amount(twoStars.sliceItem.id);
+		Draw(partnerMachine.OnNormalKachaClick);
+		Assert.Equal(slices + 10 * twoStars.initialRank, Amount(twoStars.sliceItem.id));
+		Assert.Equal(tickets - 2, Amount(twoStarTicket));
+
+		GameSession.Give(ItemId.SHOP_COIN, partnerDetail.tenCost);
 		int diamonds = Amount(ItemId.SHOP_COIN);
-		bool done = false;
+		Draw(partnerMachine.OnTenKachaClick);
+		Assert.Equal(diamonds - partnerDetail.tenCost, Amount(ItemId.SHOP_COIN));
 
-		kacha.StartKacha(machine, 0, machine.costItemId, machine.singleCost, () => done = true, null);
-
-		Assert.True(game.RunUntil(() => done));
-		Assert.Equal(diamonds - machine.singleCost, Amount(ItemId.SHOP_COIN));
+		KachaObject equipMachine = Machine(KachaPlayerPrefs.KachaType.EquipBase, out KachaDetail equipDetail);
+		IEquipService equipment = TeldatiaModuleManager.dataModule.equipService;
+		int pieces = equipment.Equipments.Count;
+		Draw(equipMachine.OnNormalKachaClick);
+		Assert.Equal(pieces + 1, equipment.Equipments.Count);
+		GameSession.Give(ItemId.SHOP_COIN, equipDetail.tenCost);
+		diamonds = Amount(ItemId.SHOP_COIN);
+		Draw(equipMachine.OnTenKachaClick);
+		Assert.Equal(diamonds - equipDetail.tenCost, Amount(ItemId.SHOP_COIN));
+		Assert.Equal(pieces + 11, equipment.Equipments.Count);
 	}
 
+	// The friendship ten draws as many as the points pay for; with too few, the server refuses and nothing is taken.
 	[Fact]
-	public void ADrawWithoutEnoughPointsGivesTheErrorAndTakesNothing()
+	public void AFriendshipDrawWithoutEnoughPointsGivesTheErrorAndTakesNothing()
 	{
-		KachaSystem kacha = OpenKacha();
-		KachaDetail machine = TeldatiaModuleManager.dataModule.kachaService.GetKachaList().First(x => x.costItemId == ItemId.FRIEND_POINT);
+		OpenKacha();
+		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
 		int points = Amount(ItemId.FRIEND_POINT);
-		Assert.True(points < machine.tenCost);
-		int? errorCode = null;
+		Assert.True(points < detail.singleCost);
 
-		kacha.StartKacha(machine, 1, machine.costItemId, machine.tenCost, null, x => errorCode = x);
+		Tap(machine.OnTenKachaClick);
 
-		Assert.True(game.RunUntil(() => errorCode != null));
-		Assert.Equal(-250103, errorCode);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-250103"));
 		Assert.Equal(points, Amount(ItemId.FRIEND_POINT));
 	}
 
 	[Fact]
 	public void TheDrawHistoryListsTheDraws()
 	{
-		KachaSystem kacha = OpenKacha();
-		KachaDetail machine = TeldatiaModuleManager.dataModule.kachaService.GetKachaList().First(x => x.costItemId == ItemId.SHOP_COIN && x.allPartners != string.Empty);
-		bool done = false;
-		kacha.StartKacha(machine, 0, machine.costItemId, machine.singleCost, () => done = true, null);
-		Assert.True(game.RunUntil(() => done));
+		OpenKacha();
+		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
+		GameSession.Give(ItemId.FRIEND_POINT, detail.singleCost);
+		Draw(machine.OnTenKachaClick);
 
-		kacha.OnClick_KachaCourseButton();
+		KachaSystem.Inst.OnClick_KachaCourseButton();
 
 		KachaCourseWindow window = UnityEngine.Object.FindObjectOfType<KachaCourseWindow>();
 		Assert.True(game.RunUntil(() => window.GetComponentsInChildren<SingleKachaCourseUI>().Length > 0));
 	}
 
-	private KachaSystem OpenKacha()
+	private const long SummonedPartnerId = 2101001001;
+
+	/// <summary>A tap on the button, then on its confirm window (a cost window, or a message one for a free draw).</summary>
+	private void Tap(Action<GameObject> button)
+	{
+		GameObject pressed = ((KachaObject)button.Target).gameObject;
+		// A button waits for the last draw's tap to be over.
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() == null && UnityEngine.Object.FindObjectOfType<MessageWindow>() == null));
+		Assert.True(game.RunUntil(() =>
+		{
+			button(pressed);
+			return UnityEngine.Object.FindObjectOfType<CostWindow>() != null || UnityEngine.Object.FindObjectOfType<MessageWindow>() != null;
+		}));
+		CostWindow cost = UnityEngine.Object.FindObjectOfType<CostWindow>();
+		if (cost != null)
+		{
+			cost.OnConfirmClick();
+		}
+		else
+		{
+			UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		}
+	}
+
+	/// <summary>
+	/// A draw through the button: the result page opens; its end (reached through the art's animation events) leads
+	/// back to the machines.
+	/// </summary>
+	private void Draw(Action<GameObject> button)
+	{
+		Tap(button);
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<KachaAnim>().Any(x => x.gameObject.activeInHierarchy)));
+		KachaSystem.Inst.ChangePage(KachaSystem.KachaSystemPage.Menu);
+	}
+
+	/// <summary>The machine's object in KachaSystem's grid, where the list's last machine is the first child (_000).</summary>
+	private static KachaObject Machine(KachaPlayerPrefs.KachaType type, out KachaDetail machine)
+	{
+		var list = TeldatiaModuleManager.dataModule.kachaService.GetKachaList();
+		int index = list.FindIndex(x => x.kachaType == (int)type);
+		machine = list[index];
+		string suffix = "_" + (list.Count - 1 - index).ToString().PadLeft(3, '0');
+		return UnityEngine.Object.FindObjectsOfType<KachaObject>().Single(x => x.name.EndsWith(suffix));
+	}
+
+	private void OpenKacha()
 	{
 		if (!(ViewManager.Inst.CurrentView is KachaSystem))
 		{
 			TeldatiaModuleManager.guiModule.ChangeViewToKachaSystem();
 		}
-		// The machines are kept once KachaSystem has fetched them.
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is KachaSystem && TeldatiaModuleManager.playerPrefsModule.GetString("KachaDetail", null, true) != null, 1200));
-		return (KachaSystem)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is KachaSystem && UnityEngine.Object.FindObjectsOfType<KachaObject>().Length == 3, 1200));
+	}
+
+	private static string ShownErrorCode()
+	{
+		MessageWindow window = UnityEngine.Object.FindObjectOfType<MessageWindow>();
+		return window == null || window.longErroeCodeText == null ? null : window.longErroeCodeText.text;
 	}
 
 	private static int Amount(long itemId)
