@@ -65,19 +65,23 @@ public class KachaTests
 		Assert.Equal(pieces + 11, equipment.Equipments.Count);
 	}
 
-	// The friendship ten draws as many as the points pay for; with too few, the server refuses and nothing is taken.
+	// The friendship ten draws as many as the points pay for; a draw without the points for it opens the guide to
+	// them, and nothing is drawn or taken.
 	[Fact]
-	public void AFriendshipDrawWithoutEnoughPointsGivesTheErrorAndTakesNothing()
+	public void AFriendshipDrawWithoutEnoughPointsOpensTheGuideAndTakesNothing()
 	{
 		OpenKacha();
 		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
 		int points = Amount(ItemId.FRIEND_POINT);
-		Assert.True(points < detail.singleCost);
-
-		Tap(machine.OnTenKachaClick);
-
-		Assert.True(game.RunUntil(() => ShownErrorCode() == "-250103"));
+		Draw(machine.OnTenKachaClick);
+		points %= detail.singleCost;
 		Assert.Equal(points, Amount(ItemId.FRIEND_POINT));
+
+		Tap(machine.OnNormalKachaClick);
+
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GuideWindow>() != null));
+		Assert.Equal(points, Amount(ItemId.FRIEND_POINT));
+		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<KachaAnim>(), x => x.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
@@ -86,7 +90,7 @@ public class KachaTests
 		OpenKacha();
 		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
 		GameSession.Give(ItemId.FRIEND_POINT, detail.singleCost);
-		Draw(machine.OnTenKachaClick);
+		Draw(machine.OnNormalKachaClick);
 
 		KachaSystem.Inst.OnClick_KachaCourseButton();
 

@@ -81,26 +81,38 @@ public class StoreTests
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 	}
 
-	// The tutorial brings the travel merchant, whose store opens with his end time; he sells until he leaves.
+	// The tutorial brings the travel merchant: his pane lists his goods, and a row's buy button, confirmed, buys them
+	// until he leaves.
 	[Fact]
-	public void TheTravelMerchantSellsUntilHeLeaves()
+	public void TheTravelMerchantsPaneSellsUntilHeLeaves()
 	{
 		TeldatiaModuleManager.dataModule.tutorialService.ChangeViewBySystemId(SystemIdEnum.BUSINESSMAN);
-		Assert.True(game.RunUntil(() => storeService.IsTravelStoreOpen()));
-		Assert.True(storeService.GetTravelStoreLocalEndTime() > TeldatiaModuleManager.timeModule.Now.Ticks);
-		Store store = OpenStore(Store.StoreType.Travel);
-		StoreGoods goods = storeService.GetGoodsPacket(store).storeGoodsList.First(x => x.sellPrice <= Amount(x.useMoney));
+		TravelStorePane pane = null;
+		Assert.True(game.RunUntil(() => (pane = UnityEngine.Object.FindObjectOfType<TravelStorePane>()) != null && pane.GetComponentsInChildren<StoreGoodsObject>().Length > 0, 1200));
+		Store store = storeService.GetStore(Store.StoreType.Travel);
+		Assert.Equal(storeService.GetGoodsPacket(store).storeGoodsList.Count, pane.GetComponentsInChildren<StoreGoodsObject>().Length);
+		StoreGoodsObject row = pane.GetComponentsInChildren<StoreGoodsObject>()[0];
+		StoreGoods goods = storeService.GetGoodsPacket(store).storeGoodsList[0];
 		int held = Amount(goods.itemId);
 
-		Run(storeService.BuyGoods(store, goods));
+		BuyFrom(row);
+		Assert.True(game.RunUntil(() => Amount(goods.itemId) == held + goods.amount));
 		Assert.True(storeService.GetResponse());
-		Assert.Equal(held + goods.amount, Amount(goods.itemId));
 
+		// Gone, he sells no more.
 		TeldatiaModuleManager.networkModule.SendPacketWithoutTimeout(new EndTutorialBusinessPacket());
 		game.RunUntil(() => false, 30);
-		Run(storeService.BuyGoods(store, goods));
-		Assert.False(storeService.GetResponse());
+		BuyFrom(row);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-340709"));
 		Assert.Equal(held + goods.amount, Amount(goods.itemId));
+	}
+
+	private void BuyFrom(StoreGoodsObject row)
+	{
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() == null));
+		row.OnClick_BuyButton();
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() != null));
+		UnityEngine.Object.FindObjectOfType<CostWindow>().OnConfirmClick();
 	}
 
 	private Store OpenActiveStore()
