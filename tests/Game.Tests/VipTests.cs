@@ -1,3 +1,4 @@
+using System.Linq;
 using Packet;
 using Xunit;
 
@@ -29,15 +30,36 @@ public class VipTests
 		return res.achievementData.Find(x => x.id == id);
 	}
 
+	/// <summary>The achievement window's VIP tab: the row of the VIP level's daily reward.</summary>
+	private static VIPScrollItem VipRow()
+	{
+		return AchievementView.Instance.GetComponentsInChildren<VIPScrollItem>().FirstOrDefault(x => x.titleText.text == "VIP");
+	}
+
+	// The row shows the bonus of the VIP level's daily reward; its button pays it, once a day.
 	[Fact]
 	public void TheVipDailyRewardIsPaidOnceADay()
 	{
 		Assert.True(game.LoggedIn);
-		Assert.Equal(1, Listed(3, 3000001).type);
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		AchievementSystemWindow.OpenByResources();
+		// It opens on the daily tasks' tab.
+		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
+		AchievementView.Instance.SendAskVIPPacket();
+		VipDailyRewardData reward = TeldatiaModuleManager.dataModule.LoadSourceData<VipDailyRewardData>().Single(x => x.id == 3000001);
+		Assert.True(game.RunUntil(() => VipRow() != null && VipRow().buttonFinish.activeSelf));
+		int money = Amount(reward.bonus_1.id);
+		int diamonds = Amount(reward.bonus_2.id);
 
-		Assert.Equal(0, Claim(new GetAchievementVipRewardPacket()).errorCode);
+		VipRow().AskVIPReward();
+
+		Assert.True(game.RunUntil(() => Amount(reward.bonus_1.id) == money + reward.bonusAmount_1));
+		Assert.Equal(diamonds + reward.bonusAmount_2, Amount(reward.bonus_2.id));
+		// Taken today: the row shows so, and the server refuses another claim.
+		Assert.True(game.RunUntil(() => VipRow() != null && VipRow().finish.activeSelf && !VipRow().buttonFinish.activeSelf));
 		Assert.Equal(-310204, Claim(new GetAchievementVipRewardPacket()).errorCode);
-		Assert.Equal((int)AchievementType.HasGet, Listed(3, 3000001).type);
+		Assert.Equal(money + reward.bonusAmount_1, Amount(reward.bonus_1.id));
 	}
 
 	// No card was paid for (the billing stand-in answers unpaid), so the month card reward is refused.
