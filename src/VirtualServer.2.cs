@@ -313,7 +313,7 @@ public partial class VirtualServer : INetwork
         _valuePackage.Add(ValuePackage02);
         valuePackageInitPacket.packages.AddRange(_valuePackage);
         valuePackageInitPacket.packages.AddRange(GetOfferedValuePackages(playerInitPacket.playerLv, LOGIN_SERVER_TIME));
-        valuePackageInitPacket.materialBuyTimes = 10;
+        valuePackageInitPacket.materialBuyTimes = materialPackagesBought;
 
         RookieMissionInitPacket rookieMission = new RookieMissionInitPacket()
         {

@@ -54,6 +54,7 @@ public partial class VirtualServer : INetwork
     private bool growUpBought;
     private HashSet<int> growUpClaimed = new HashSet<int>();
     private HashSet<int> levelUpPackagesBought = new HashSet<int>();
+    private int materialPackagesBought;
 
     /// <summary>
     /// Opens a new window of SELECTIVE_KIT_LEVEL_TIME, _DIAMOND_TIME or _MATERIAL_TIME hours from
@@ -228,7 +229,8 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// Buys or claims a package by its type: a money-god kit of the order on offer for diamonds
     /// (the client takes the price; the diamonds come back with a bonus of a ratio drawn from the
-    /// kit's pay-back ranges), the weekly pack's day once it has come, the consumption return once
+    /// kit's pay-back ranges), a material kit of the material on offer (the client takes the
+    /// price once its reward window closes; the kit's amount of the material comes), the weekly pack's day once it has come, the consumption return once
     /// its days are over (a claim with nothing left ends it), and the growing-up fund (id 0 buys it
     /// for diamonds, which the client takes; a level's id claims that level's reward once reached).
     /// </summary>
@@ -243,6 +245,9 @@ public partial class VirtualServer : INetwork
             {
                 case ValuePackage.ValuePackageType.GodofWealth:
                     errorCode = BuyMoneyGodPackage(package.id, resPacket);
+                    break;
+                case ValuePackage.ValuePackageType.Material:
+                    errorCode = BuyMaterialPackage(package.id, resPacket.items);
                     break;
                 case ValuePackage.ValuePackageType.Weekly:
                     errorCode = ClaimWeeklyPackage(package.id, resPacket.items);
@@ -281,6 +286,29 @@ public partial class VirtualServer : INetwork
         resPacket.ratioValue = range == null ? 0 : UnityEngine.Random.Range(range.rangeMin, range.rangeMax + 1);
         resPacket.items.Add(NewAcquisition(ItemId.SHOP_COIN, kit.price + kit.price * resPacket.ratioValue / 100));
         AddConsumption(ItemId.SHOP_COIN, kit.price);
+        return 0;
+    }
+
+    private int BuyMaterialPackage(long kitId, List<Acquisition> items)
+    {
+        IPackageSystemService packageService = TeldatiaModuleManager.dataModule.packageSystemService;
+        ItemData material = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>().FirstOrDefault(x => x.id == packageService.getMaterialGoodsPackageList());
+        SelectiveKitMaterialData kit = material == null || material.kitGroup == null ? null : material.kitGroup.FirstOrDefault(x => x.id == kitId);
+        if (kit == null)
+        {
+            return PACKAGE_ERROR_NOT_OFFERED;
+        }
+        if (packageService.getMaterialPackageIsOver())
+        {
+            return PACKAGE_ERROR_NOT_DUE;
+        }
+        if (GetItemAmount(kit.currencyItem.id) < kit.price)
+        {
+            return PACKAGE_ERROR_COIN_NOT_ENOUGH;
+        }
+        materialPackagesBought++;
+        items.Add(NewAcquisition(material.id, kit.itemAmount));
+        AddConsumption(kit.currencyItem.id, kit.price);
         return 0;
     }
 

@@ -128,6 +128,39 @@ public class PackageTests
 		Assert.Equal(diamonds + payBack, Amount(ItemId.SHOP_COIN));
 	}
 
+	// A material the player looks up may bring its kit's offer (a chance in a hundred, SELECTIVE_KIT_MATERIAL_TRIGGER_CHANCE):
+	// the package view shows its two kits; the cheaper one's button and the confirm buy it, its reward window's close
+	// takes the price; the offer then ends, and the kit is refused.
+	[Fact]
+	public void AMaterialKitIsBoughtAndClaimedOnce()
+	{
+		ItemData material = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>().Single(x => x.kitGroup != null && x.kitGroup.Length > 0);
+		Assert.True(game.RunUntil(() =>
+		{
+			if (!PresentView.IsShowing)
+			{
+				GetEquipMaterialHintWindow.OpenByResources(material);
+			}
+			return PresentView.IsShowing;
+		}, 3000));
+		PresentView view = null;
+		Assert.True(game.RunUntil(() => (view = UnityEngine.Object.FindObjectOfType<PresentView>()) != null && !packageService.getMaterialPackageIsOver()));
+		SelectiveKitMaterialData kit = material.kitGroup.OrderBy(x => x.price).First();
+		int diamonds = Amount(kit.currencyItem.id);
+		int held = Amount(material.id);
+
+		GameSession.Tap(view, "Material03_LiftMateriaBtnBuy");
+		GameSession.Tap(view, "Windows_BtnYes");
+		RewardWindow reward = null;
+		Assert.True(game.RunUntil(() => Amount(material.id) == held + kit.itemAmount && (reward = UnityEngine.Object.FindObjectOfType<RewardWindow>()) != null));
+		reward.OnConfirmClick();
+		Assert.True(game.RunUntil(() => Amount(kit.currencyItem.id) == diamonds - kit.price));
+
+		packageService.SendPackageBuyTypePacket(new ValuePackage { type = ValuePackage.ValuePackageType.Material, id = kit.id }, null);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310301"));
+		Assert.Equal(held + kit.itemAmount, Amount(material.id));
+	}
+
 	// The level-up pack is offered, but a receipt the billing does not confirm buys nothing.
 	[Fact]
 	public void TheLevelUpPackStaysUnpaid()
