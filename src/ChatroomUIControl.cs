@@ -110,6 +110,7 @@ public class ChatroomUIControl : MonoBehaviour
 	};
 
 	int chatMaxCount = 20;
+	int chatMessageDraws;
 
 
 
@@ -341,7 +342,10 @@ public class ChatroomUIControl : MonoBehaviour
 		chatMessages.Reverse();
 		// The old cells must be gone before the grid is refilled. If they remained, children would
 		// be reused by index and a cell of the wrong side (mine or theirs) could show a message.
+		int draw = ++chatMessageDraws;
 		yield return StartCoroutine(DestroyUIGrid(chatMessageGrid));
+		// A later redraw, started while this one waited, shows the newer list.
+		if (draw != chatMessageDraws) yield break;
 		List<Transform> children = chatMessageGrid.GetChildList();
 
 		for (int i = 0; i < chatMessages.Count; i++)
