@@ -497,8 +497,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// </summary>
     private static void FillActor(Component component)
     {
-        // A part of an actor (its reach, its weapon) is no fighter, though a weapon's trigger asks it for an Actor.
-        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor) || (component.transform.parent != null && component.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length > 0))
+        // A part of an actor (its reach, its weapon) or of the UI (a button a blow passes) is no fighter, though a
+        // weapon's trigger asks it for an Actor.
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor) || (component.transform.parent != null && component.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length > 0)
+            || component.GetComponentsInParent<UIRoot>(true).Length > 0)
         {
             return;
         }
