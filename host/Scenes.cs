@@ -19,6 +19,11 @@ public static class Scenes
 	{
 		SceneManager.SetBuildScenes(Splash, "LogoScene", Constants.SceneName.EmptySceneName, "SoftupdateScene", Constants.SceneName.GameMainScene);
 		SceneManager.builder = Build;
+		// The project's layer collision matrix: the UI's buttons are for its camera's touches, and meet no body.
+		for (int layer = 0; layer < 32; layer++)
+		{
+			Physics.IgnoreLayerCollision(LayerMask.NameToLayer(Layers._2D_UI), layer);
+		}
 		if (Placeholder.fill == null)
 		{
 			Placeholder.fill = x => AssetModule.FillFields(x, 0);
@@ -172,13 +177,14 @@ public static class Scenes
 		});
 	}
 
-	/// <summary>The NGUI "UI Root" with its camera, under which the scene's windows open.</summary>
+	/// <summary>The NGUI "UI Root" with its camera, on the UI's layer, under which the scene's windows open.</summary>
 	public static GameObject UiRoot()
 	{
 		GameObject uiRoot = new GameObject("UI Root");
+		uiRoot.layer = LayerMask.NameToLayer(Layers._2D_UI);
 		uiRoot.AddComponent<UIRoot>();
-		GameObject camera = new GameObject("Camera");
-		camera.transform.parent = uiRoot.transform;
+		GameObject camera = NGUITools.AddChild(uiRoot);
+		camera.name = "Camera";
 		camera.AddComponent<Camera>();
 		camera.AddComponent<UICamera>();
 		return uiRoot;

@@ -94,7 +94,8 @@ namespace UnityEngine
 			GameObject go = new GameObject(source.name, true);
 			go.m_ActiveSelf = source.m_ActiveSelf;
 			go.tag = source.tag;
-			go.layer = source.layer;
+			go.m_Layer = source.m_Layer;
+			go.m_LayerSet = source.m_LayerSet;
 			go.hideFlags = source.hideFlags;
 			go.m_Placeholder = source.IsPlaceholder;
 			map[source] = go;

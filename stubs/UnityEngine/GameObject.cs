@@ -17,7 +17,8 @@ namespace UnityEngine
 		internal Scene m_Scene;
 		private Transform m_Transform;
 		private string m_Tag = "Untagged";
-		private int m_Layer;
+		internal int m_Layer;
+		internal bool m_LayerSet;
 
 		public GameObject() : this("New Game Object")
 		{
@@ -93,10 +94,11 @@ namespace UnityEngine
 			set { m_Tag = value ?? "Untagged"; }
 		}
 
+		// A blank part of a placeholder lies on the layer of what it is part of, as the parts of a prefab do, until one is set.
 		public int layer
 		{
-			get { return m_Layer; }
-			set { m_Layer = value; }
+			get { return m_LayerSet || (object)m_Transform.m_Parent == null || !IsPlaceholder ? m_Layer : m_Transform.m_Parent.m_GameObject.layer; }
+			set { m_Layer = value; m_LayerSet = true; }
 		}
 
 		public bool CompareTag(string tag)

@@ -3,7 +3,8 @@
 // solid one (their bounds, axis-aligned boxes), both enabled on active objects, one of them with a rigidbody and not
 // the same one, tells the scripts of both objects OnTriggerEnter when the overlap starts and OnTriggerExit when it
 // ends; a collider that goes off forgets its overlaps, so that on again it tells their enters anew. Two triggers don't
-// tell each other: no trigger of the game waits for another.
+// tell each other: no trigger of the game waits for another. Two layers set to ignore each other (the project's layer
+// collision matrix, IgnoreLayerCollision) don't meet.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -436,7 +437,7 @@ namespace UnityEngine
 				foreach (Collider solid in live)
 				{
 					Rigidbody solidBody = solid.isTrigger ? null : solid.Body;
-					if (!solid.isTrigger && (triggerBody != null || solidBody != null) && triggerBody != solidBody && area.Intersects(solid.bounds))
+					if (!solid.isTrigger && !GetIgnoreLayerCollision(trigger.gameObject.layer, solid.gameObject.layer) && (triggerBody != null || solidBody != null) && triggerBody != solidBody && area.Intersects(solid.bounds))
 					{
 						overlaps.Add((trigger, solid));
 					}
@@ -613,8 +614,23 @@ namespace UnityEngine
 		{
 		}
 
+		// Each layer's layers it ignores, one bit a layer.
+		private static readonly int[] s_IgnoredLayers = new int[32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2)
+		{
+			IgnoreLayerCollision(layer1, layer2, true);
+		}
+
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
+			s_IgnoredLayers[layer1] = ignore ? s_IgnoredLayers[layer1] | 1 << layer2 : s_IgnoredLayers[layer1] & ~(1 << layer2);
+			s_IgnoredLayers[layer2] = ignore ? s_IgnoredLayers[layer2] | 1 << layer1 : s_IgnoredLayers[layer2] & ~(1 << layer1);
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return (uint)layer1 < 32 && (uint)layer2 < 32 && (s_IgnoredLayers[layer1] & 1 << layer2) != 0;
 		}
 	}
 }
