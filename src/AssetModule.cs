@@ -286,6 +286,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
             Placeholder.fill = x => { FillFields(x, 0); FillActor(x); };
+            // A part of an actor (its reach, its weapon) is no fighter: a blow's trigger that asks it for an Actor finds none.
+            Placeholder.answers = (x, type) => !typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type) || x.transform.parent == null || x.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length == 0;
             // Past the lists' slots: its lists and arrays are kept.
             Placeholder.fillOnWake = x => FillFields(x, 2);
         }
@@ -497,10 +499,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// </summary>
     private static void FillActor(Component component)
     {
-        // A part of an actor (its reach, its weapon) or of the UI (a button a blow passes) is no fighter, though a
-        // weapon's trigger asks it for an Actor.
-        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor) || (component.transform.parent != null && component.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length > 0)
-            || component.GetComponentsInParent<UIRoot>(true).Length > 0)
+        if (!(component is Assets.Scripts.Battle.Controller.ActorPackage.Actor))
         {
             return;
         }

@@ -270,7 +270,7 @@ namespace UnityEngine
 		// What a lookup on a placeholder finds when nothing is there: a blank component, filled before it wakes.
 		internal Component AddBlank(Type type)
 		{
-			if (!IsPlaceholder || !Placeholder.CanAdd(type))
+			if (!IsPlaceholder || !Placeholder.CanAdd(type) || (Placeholder.answers != null && !Placeholder.answers(this, type)))
 			{
 				return null;
 			}
