@@ -85,7 +85,7 @@ public class AccountTests
 		view.OnExchangeCodeInputChange();
 		view.OnExchangeCodeClick();
 
-		MailManager mail = MailManager.Instance ?? new GameObject("MailWindow").AddComponent<MailManager>();
+		MailManager mail = MailTests.OpenMailbox(game);
 		mail.SendAskNewMailListPacket();
 		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "WELCOME2016")));
 		Mail exchanged = mail.MailList.First(x => x.title == "WELCOME2016");

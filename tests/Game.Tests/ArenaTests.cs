@@ -128,7 +128,6 @@ public class ArenaTests : System.IDisposable
 		var time = TeldatiaModuleManager.timeModule;
 		long before = time.ConvertToServerTime(time.Now);
 		System.DateTime today = time.Now;
-		MailManager mail = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
 		try
 		{
 			time.SetServerTime(time.ConvertToServerTime(today.Date.AddHours(23.9)));
@@ -137,6 +136,7 @@ public class ArenaTests : System.IDisposable
 			OpenArenaAndGoHome(150000);
 			ArenaRankRewardData row = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>().First(x => x.id == 150001).rankRewardGroup
 				.First(x => x.rankStart <= Arena.NowRanking && Arena.NowRanking <= x.rankEnd);
+			MailManager mail = MailTests.OpenMailbox(game);
 			mail.SendAskNewMailListPacket();
 			Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "競技場排名獎勵")));
 			Assert.Equal(row.itemGroup.Select(x => x.item.id + "x" + x.amount), mail.MailList.Single(x => x.title == "競技場排名獎勵").attachments.Select(x => x.itemId + "x" + x.amount));

@@ -118,7 +118,7 @@ public class ChartsTests
 		Server.chartsActivities.Add(ended);
 		Server.AddPacket(new ChartsRefreshActivityPacketBc());
 		Assert.True(game.RunUntil(() => ended.rankRewardTaken));
-		MailManager mail = MailManager.Instance ?? new GameObject("MailWindow").AddComponent<MailManager>();
+		MailManager mail = MailTests.OpenMailbox(game);
 		mail.SendAskNewMailListPacket();
 		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "Ended" && x.attachments.Any(a => a.itemId == 1700000002 && a.amount == 30))));
 

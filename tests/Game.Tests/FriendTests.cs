@@ -49,7 +49,7 @@ public class FriendTests
 		Assert.Equal(NetworkErrorCode.OK, Send<GetInviteRewardPacketRes>(cb => homepage.SendInviteCodeToServer("FRIEND01", cb)).errorCode);
 		Assert.Equal("FRIEND01", homepage.InvitedSomeoneCode);
 		// The mailbox, asked for new mail, lists the reward.
-		MailManager mail = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
+		MailManager mail = MailTests.OpenMailbox(game);
 		mail.SendAskNewMailListPacket();
 		Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "FRIEND01" && x.attachments.Any(a => a.itemId == GiftItemId && a.amount == 2))));
 

@@ -27,23 +27,13 @@ public class MailTests
 		return TeldatiaModuleManager.dataModule.bagService.FindByItemId(GiftItemId).amount;
 	}
 
-	// Lists the mailbox as the mail window does on opening: its MailManager asks only for the new mail when the
-	// cache holds as many as the server counted, else for the old mail first. (The blank window prefab can't show
-	// the list, so the manager is the test's.)
-	private static MailManager Open()
+	// The mail button: the mail window opens (loaded on the first tap) and its MailManager asks for the new mail when
+	// the cache holds as many as the server counted, else for the old mail first.
+	public static MailManager OpenMailbox(GameSession game)
 	{
-		MailManager manager = MailManager.Instance ?? new UnityEngine.GameObject("MailWindow").AddComponent<MailManager>();
-		manager.RenewMailList();
-		MailService service = (MailService)TeldatiaModuleManager.dataModule.mailService;
-		if (service.RemoteMailCount == service.GetLacalMailCount())
-		{
-			manager.SendAskNewMailListPacket();
-		}
-		else
-		{
-			manager.SendAskOldMailListPacket();
-		}
-		return manager;
+		MailWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => MailWindow.Inst != null && MailWindow.Inst.gameObject.activeSelf && MailManager.Instance != null));
+		return MailManager.Instance;
 	}
 
 	// Sends a mail from the server and opens the mailbox, which lists it.
@@ -56,7 +46,7 @@ public class MailTests
 		}
 		string title = "mail " + System.Guid.NewGuid();
 		Server.SendMail(from, "GM", title, "text", attachments);
-		Open();
+		OpenMailbox(game);
 		Assert.True(game.RunUntil(() => MailManager.Instance.MailList != null && MailManager.Instance.MailList.Any(x => x.title == title)));
 		return MailManager.Instance.MailList.First(x => x.title == title);
 	}
@@ -120,8 +110,7 @@ public class MailTests
 	[Fact]
 	public void ReceivingAllPaysEveryUntakenAttachmentOnce()
 	{
-		MailWindow.OpenByResources();
-		Assert.True(game.RunUntil(() => MailWindow.Inst != null && MailManager.Instance == MailWindow.Inst.GetComponent<MailManager>()));
+		OpenMailbox(game);
 		Assert.Equal(0, Receive(SendAndOpen(MailSenderType.System, 4)).errorCode);
 		Mail player = SendAndOpen(MailSenderType.Player, 2);
 		SendAndOpen(MailSenderType.System, 3);

@@ -140,6 +140,8 @@ public class MissionTests
 		bool updated = false;
 		ViewManager.Inst.StartCoroutine(missions.UpdateProgress(mission.belong, false, () => updated = true));
 		Assert.True(game.RunUntil(() => updated));
+		// The battle's loading overlay keeps the player's next taps till the battle view has loaded.
+		game.RunUntil(() => Object.FindObjectOfType<LoadingAnimation>() == null);
 		return res;
 	}
 

@@ -78,7 +78,8 @@ public class LogoReturnTests
 		{
 			LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
 			TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
-			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+			// Once loaded: its loading overlay keeps the taps till then.
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && Object.FindObjectOfType<LoadingAnimation>() == null));
 			((AccountInfoView)ViewManager.Inst.CurrentView).OnLoginClick();
 			Assert.True(game.RunUntil(() => LogoView.Inst != null, 1200));
 			game.RunUntil(() => false, 450);

@@ -59,11 +59,20 @@ public class TutorialTests
 		Assert.False(tutorialService.isAdvancedTutorial);
 		Assert.True(tutorialService.isHomepageLaunch);
 
-		// The returning player logs out and plays again: LoginView's own login routes to the home page.
-		TeldatiaModuleManager.guiModule.ChangeViewToLogin();
+		// The returning player logs out from the home page (its back button's logout) and plays again: LoginView's own
+		// login routes to the home page.
+		Logout(game);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 3000));
+	}
+
+	// The home page's back button's logout, once the home page has loaded (its loading overlay keeps the taps till then).
+	public static void Logout(GameSession game)
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView && Object.FindObjectOfType<LoadingAnimation>() == null));
+		TeldatiaModuleManager.guiModule.ChangeViewToLogin();
 	}
 }
 
@@ -185,7 +194,7 @@ public class TutorialPathTests
 
 		// The player comes back: the login sends him to the advanced tutorial, which he has not played; its end goes on to
 		// the mission map, as he is past the second story.
-		TeldatiaModuleManager.guiModule.ChangeViewToLogin();
+		TutorialTests.Logout(game);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		Assert.True(game.RunUntil(() => BattleView.instance is BattleAdvancedView, 3000));
