@@ -140,8 +140,9 @@ public class MissionTests
 		bool updated = false;
 		ViewManager.Inst.StartCoroutine(missions.UpdateProgress(mission.belong, false, () => updated = true));
 		Assert.True(game.RunUntil(() => updated));
-		// The battle's loading overlay keeps the player's next taps till the battle view has loaded.
-		game.RunUntil(() => Object.FindObjectOfType<LoadingAnimation>() == null);
+		// The battle's loading overlay keeps the player's next taps till the battle view has loaded (its load ends with
+		// OpenHome), unless its load stopped on the way.
+		game.RunUntil(() => ViewManager.Inst.CurrentView is View view && view.IsCurrentChildView(view));
 		return res;
 	}
 

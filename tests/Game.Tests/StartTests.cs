@@ -78,8 +78,8 @@ public class LogoReturnTests
 		{
 			LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
 			TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
-			// Once loaded: its loading overlay keeps the taps till then.
-			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && Object.FindObjectOfType<LoadingAnimation>() == null));
+			// Once loaded: its loading overlay keeps the taps till its load ends with OpenHome.
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView view && view.IsCurrentChildView(view)));
 			((AccountInfoView)ViewManager.Inst.CurrentView).OnLoginClick();
 			Assert.True(game.RunUntil(() => LogoView.Inst != null, 1200));
 			game.RunUntil(() => false, 450);

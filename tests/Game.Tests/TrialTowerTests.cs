@@ -56,8 +56,9 @@ public class TrialTowerTests
 		Assert.NotNull(Tower.EnemyEquips);
 		Tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
 		Assert.Equal(0, game.Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
-		// The battle's loading overlay keeps the player's taps till the battle view has loaded.
-		game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null);
+		// The battle's loading overlay keeps the player's taps till the battle view has loaded (its load ends with OpenHome),
+		// unless its load stopped on the way.
+		game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView battle && battle.IsCurrentChildView(battle));
 		// The battle view reports the fight as HP changes: every guard of the floor loses all of its HP.
 		Tower.SetupBattleEndAttackHp(new PartnerHP[0]);
 		Tower.SetupBattleEndDefendHp(enemy.defenders.Select((x, i) => new PartnerHP { partnerId = x.id, HP = -enemy.hps[i] }).ToArray());

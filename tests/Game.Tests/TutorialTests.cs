@@ -67,11 +67,12 @@ public class TutorialTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 3000));
 	}
 
-	// The home page's back button's logout, once the home page has loaded (its loading overlay keeps the taps till then).
+	// The home page's back button's logout, once the home page has loaded (its loading overlay keeps the taps till its
+	// load ends with OpenHome).
 	public static void Logout(GameSession game)
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView && Object.FindObjectOfType<LoadingAnimation>() == null));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home.IsCurrentChildView(home)));
 		TeldatiaModuleManager.guiModule.ChangeViewToLogin();
 	}
 }
