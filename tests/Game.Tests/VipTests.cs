@@ -42,7 +42,7 @@ public class VipTests
 	{
 		Assert.True(game.LoggedIn);
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home.IsCurrentChildView(home)));
 		AchievementSystemWindow.OpenByResources();
 		// It opens on the daily tasks' tab.
 		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
