@@ -40,9 +40,11 @@ public class CobattleTests
 	/// <summary>Opens the cobattle view by the game's own call, with the player's tickets (CobattleInit), and gives its mission.</summary>
 	public static CobattleSystem Open(GameSession game, out CobattleMissionData mission)
 	{
+		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToCobattleUIView();
-		CobattleSystem system = null;
-		Assert.True(game.RunUntil(() => (system = UnityEngine.Object.FindObjectOfType<CobattleSystem>()) != null));
+		// The new view, once its load ended with OpenHome (its loading overlay keeps the taps till then).
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CobattleSystem view && view != before && view.IsCurrentChildView(view)));
+		CobattleSystem system = (CobattleSystem)ViewManager.Inst.CurrentView;
 		var service = TeldatiaModuleManager.dataModule.cobattleService;
 		bool init = false;
 		service.GetCobattleInitData(() => init = true);
