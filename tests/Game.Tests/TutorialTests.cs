@@ -69,7 +69,7 @@ public class TutorialTests
 
 	// The home page's back button's logout, once the home page has loaded (its loading overlay keeps the taps till its
 	// load ends with OpenHome).
-	public static void Logout(GameSession game)
+	internal static void Logout(GameSession game)
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home.IsCurrentChildView(home)));
