@@ -81,10 +81,10 @@ public class TutorialTests
 // (BattleTutorialViewTop), whose teaching pages close on the player's taps; the joystick moves, the roll button rolls,
 // the slime falls and the Slime King comes; the ult button, then auto on the mode button, win it (the pause button
 // pauses it on the way). The victory sends CompleteBattleTutorial, sets progress 10 and plays the second story
-// (MissionData 1300000001), whose end is won on the server (the level rises) and goes to the mission map. The account
-// page's tutorial battle, quit from its pause, goes back there. A returning player who has not played the advanced
-// tutorial is sent to it by the login; its pages, attack and fever buttons and hero changes lead to its boss, beaten
-// on auto, and its end is sent to the server.
+// (MissionData 1300000001). The player quits in it; back at progress 10, the login sends him to the advanced tutorial
+// he has not played; its pages, attack and fever buttons and hero changes lead to its boss, beaten on auto, and its end
+// is sent to the server and plays the second story, whose end is won on the server (progress 20, the level rises) and
+// goes to the mission map. The account page's tutorial battle, quit from its pause, goes back there.
 [Collection("Tutorial")]
 public class TutorialPathTests
 {
@@ -166,35 +166,9 @@ public class TutorialPathTests
 		Assert.True(TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true));
 		Assert.Equal(10, tutorial.progress);
 
-		// The second story, read to its end, goes to the mission map; its win raises the level.
-		story = (StorySystem)ViewManager.Inst.CurrentView;
-		int frames = 0;
-		Assert.True(game.RunUntil(() =>
-		{
-			// A tap a half second, while the story is on.
-			if (++frames % 30 == 0 && ViewManager.Inst.CurrentView == story)
-			{
-				story.OnFullScreenClick();
-			}
-			return ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map);
-		}, 3000));
-		Assert.Equal(20, tutorial.progress);
-		Assert.True(dataModule.playerService.Level > level);
-
-		// The account page's tutorial battle, quit from its pause, goes back to the account page.
-		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
-		((AccountInfoView)ViewManager.Inst.CurrentView).OnBattleTutorialPhysicClick();
-		Assert.True(game.RunUntil(() => (StageManager.instance as BattleTutorialStageManager)?.canAutoPause == true, 3000));
-		battle = (BattleTutorialView)BattleView.instance;
-		Pause(battle);
-		EventDelegate.Execute(battle.battleTutorialViewTop.SkipTeachingWindowQuitBtn.onClick);
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView, 1200));
-		Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused);
-		Assert.Equal(20, tutorial.progress);
-
-		// The player comes back: the login sends him to the advanced tutorial, which he has not played; its end goes on to
-		// the mission map, as he is past the second story.
+		// The player quits in the second story and comes back: the login sends him to the advanced tutorial, which he has
+		// not played; its end plays the second story, as he is still at progress 10 (the login's services are new ones).
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem s && s.IsCurrentChildView(s), 3000));
 		TutorialTests.Logout(game);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
@@ -204,7 +178,7 @@ public class TutorialPathTests
 		int bossShown = 0;
 		won = game.RunUntil(() =>
 		{
-			if (ViewManager.Inst.CurrentView is MissionCountryView)
+			if (ViewManager.Inst.CurrentView is StorySystem)
 			{
 				return true;
 			}
@@ -262,6 +236,35 @@ public class TutorialPathTests
 		}, 30000);
 		Assert.True(won, "the advanced tutorial stopped at " + (steps == null ? "its start" : steps.Now.ToString()));
 		Assert.Equal(1, PlayerPrefs.GetInt("tutorial_advanced", 0));
+		tutorial = dataModule.tutorialService;
+		Assert.Equal(10, tutorial.progress);
+
+		// The second story, read to its end, goes to the mission map; its win raises the level.
+		story = (StorySystem)ViewManager.Inst.CurrentView;
+		int frames = 0;
+		Assert.True(game.RunUntil(() =>
+		{
+			// A tap a half second, while the story is on.
+			if (++frames % 30 == 0 && ViewManager.Inst.CurrentView == story)
+			{
+				story.OnFullScreenClick();
+			}
+			return ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map);
+		}, 3000));
+		Assert.Equal(20, tutorial.progress);
+		Assert.True(dataModule.playerService.Level > level);
+
+		// The account page's tutorial battle, quit from its pause, goes back to the account page.
+		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
+		((AccountInfoView)ViewManager.Inst.CurrentView).OnBattleTutorialPhysicClick();
+		Assert.True(game.RunUntil(() => (StageManager.instance as BattleTutorialStageManager)?.canAutoPause == true, 3000));
+		battle = (BattleTutorialView)BattleView.instance;
+		Pause(battle);
+		EventDelegate.Execute(battle.battleTutorialViewTop.SkipTeachingWindowQuitBtn.onClick);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView, 1200));
+		Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused);
+		Assert.Equal(20, tutorial.progress);
 	}
 
 	/// <summary>A button's press in a frame, as the touch screen raises it (what it throws, the frame logs).</summary>
