@@ -59,8 +59,11 @@ public class AchievementTests
 		Assert.True(achievements.AchievementState.commanderState >= 1);
 
 		// The window's commander tab; the reached row shows its receive button, which claims it.
+		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home.IsCurrentChildView(home)));
+		// The home page keeps the player's taps till its opening windows are done (ShowWindowsRoutine_End): a window
+		// opened earlier is recorded on it and opened again (ViewManager.OpenRecordWindow).
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
 		AchievementSystemWindow.OpenByResources();
 		// It opens on the daily tasks' tab.
 		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
