@@ -303,13 +303,14 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// A robbing battle against the guarder at a position who still stands, with the player's own
-    /// partners, for the rob's tickets (ANGEL_EYE_TREASURE_WREST_COST), which the server takes.
+    /// partners, for the rob's tickets (MineService.GetRobCost), which the server takes.
     /// </summary>
     private IEnumerator OnAngelEyeRobMineBattlePacket(AngelEyeRobMineBattlePacket packet)
     {
         AngelEyeRobMineBattlePacketRes resPacket = new AngelEyeRobMineBattlePacketRes();
         List<PartnerHP> hps;
         var partnerService = TeldatiaModuleManager.dataModule.partnerService;
+        int cost = TeldatiaModuleManager.dataModule.mineService.GetRobCost();
         if (robMine == null || !robGuarderHp.TryGetValue(packet.attackGuarderLocate, out hps) || !hps.Any(x => x.HP > 0))
         {
             resPacket.errorCode = MINE_ERROR_NO_ROB_MINE;
@@ -318,13 +319,13 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = MINE_ERROR_NO_GUARDER;
         }
-        else if (GetItemAmount(ItemId.EXPAND_TICKET) < (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_WREST_COST))
+        else if (GetItemAmount(ItemId.EXPAND_TICKET) < cost)
         {
             resPacket.errorCode = MINE_ERROR_COST_NOT_ENOUGH;
         }
         else
         {
-            PayFromBag(ItemId.EXPAND_TICKET, (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_WREST_COST));
+            PayFromBag(ItemId.EXPAND_TICKET, cost);
             robBattleId = ServerNow;
             resPacket.battleId = robBattleId;
         }
