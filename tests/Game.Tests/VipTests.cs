@@ -50,8 +50,10 @@ public class VipTests
 		// It opens on the daily tasks' tab.
 		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
 		AchievementView.Instance.SendAskVIPPacket();
-		VipDailyRewardData reward = TeldatiaModuleManager.dataModule.LoadSourceData<VipDailyRewardData>().Single(x => x.id == 3000001);
+		VipData vip = TeldatiaModuleManager.dataModule.LoadSourceData<VipData>().Single(x => x.vipLevel == TeldatiaModuleManager.dataModule.playerService.vipLevel);
+		VipDailyRewardData reward = vip.dailyItem;
 		Assert.True(game.RunUntil(() => VipRow() != null && VipRow().buttonFinish.activeSelf));
+		Assert.Equal(vip.className, VipRow().progressValue.text);
 		int money = Amount(reward.bonus_1.id);
 		int diamonds = Amount(reward.bonus_2.id);
 
