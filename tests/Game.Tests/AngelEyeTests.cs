@@ -71,8 +71,10 @@ public class AngelEyeTests
 		items[1].OnToggle(true);
 		countries.OnClick_Confirm();
 		// The choice is asked once more, and then the switch to its country.
+		Assert.Equal("確定要淨化" + open[1].name + "嗎？", Window<MessageWindow>().shortMessage.text);
 		Window<MessageWindow>().OnConfirmClick();
 		Assert.True(game.RunUntil(() => Service.GetSelectCountry() == open[1].id));
+		Assert.Equal("正在淨化" + open[1].name + "，是否前往？", Window<MessageWindow>().shortMessage.text);
 		Window<MessageWindow>().OnConfirmClick();
 		AngelEyeMap map = MissionCountryView.Inst.AngelEyeMap;
 		Assert.True(game.RunUntil(() => map.gameObject.activeSelf && map.MapGrids != null && map.MapGrids.Count(x => x != null) == 3));

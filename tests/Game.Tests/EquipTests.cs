@@ -138,7 +138,7 @@ public class EquipTests
 		page.OpenEquipSystemByPartIdx(piece.detail.equipPart);
 		SelectEquipForPartnerWindow select = null;
 		Assert.True(game.RunUntil(() => (select = Object.FindObjectsOfType<SelectEquipForPartnerWindow>().FirstOrDefault(x => x.GetComponentsInChildren<SinglePartnerCanWearEquip>().Any())) != null, 1200));
-		Confirm(() => select.CheckOpenCompareEquipWindow(piece));
+		Confirm("確定要穿上這件裝備嗎？", () => select.CheckOpenCompareEquipWindow(piece));
 		Assert.True(game.RunUntil(() => partner.equipmentSids.Contains(piece.sid)));
 
 		// The worn piece's page identifies it for an advanced ticket, which finds a gem in each hole; its inlay window
@@ -154,12 +154,12 @@ public class EquipTests
 		info.OnInlaidButtonClickedToDo();
 		InlaidGemWindow inlaid = Shown<InlaidGemWindow>();
 		SingleEquipHoleController hole = inlaid.GetComponentsInChildren<SingleEquipHoleController>(true).Single(x => x.HOLE_INDEX == 0);
-		Confirm(() => GameSession.Tap(hole, "removeGemButton"));
+		Confirm("確定要卸下" + equipService.GetGemItemDataByAbilityDataId(piece.holes[0].gemAbilityId).name + "嗎？", () => GameSession.Tap(hole, "removeGemButton"));
 		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 0));
 		GameSession.Tap(hole, "inlaidGemButton");
 		SelectInlaidGemWindow gemList = inlaid.GetComponentInChildren<SelectInlaidGemWindow>();
 		Assert.True(game.RunUntil(() => gemList.gameObject.activeInHierarchy));
-		Confirm(() => gemList.GemSelected(GemItemId));
+		Confirm("確定要將" + dataModule.bagService.GetItemDataById(GemItemId).name + "鑲嵌到" + dataModule.bagService.GetItemDataById(piece.equipId).name + "上嗎？", () => gemList.GemSelected(GemItemId));
 		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 1));
 		Assert.Equal(gems - 1, Amount(GemItemId));
 
@@ -170,13 +170,14 @@ public class EquipTests
 		Assert.Equal(hammers, Amount(HammerItemId));
 	}
 
-	/// <summary>Taps what opens a confirmation (MessageWindow) and its confirm button.</summary>
-	private void Confirm(System.Action tap)
+	/// <summary>Taps what opens a confirmation (MessageWindow), reads its message and taps its confirm button.</summary>
+	private void Confirm(string message, System.Action tap)
 	{
 		foreach (MessageWindow open in Object.FindObjectsOfType<MessageWindow>()) open.OnClose();
 		tap();
 		MessageWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Shown<MessageWindow>()) != null));
+		Assert.Contains(window.GetComponentsInChildren<UILabel>(), x => x.text == message);
 		window.OnConfirmClick();
 	}
 }

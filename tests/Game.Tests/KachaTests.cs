@@ -80,6 +80,7 @@ public class KachaTests
 		Tap(machine.OnNormalKachaClick);
 
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GuideWindow>() != null));
+		Assert.Contains(UnityEngine.Object.FindObjectOfType<GuideWindow>().GetComponentsInChildren<UILabel>(), x => x.text == "友情點不足，是否前往取得友情點？");
 		Assert.Equal(points, Amount(ItemId.FRIEND_POINT));
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<KachaAnim>(), x => x.gameObject.activeInHierarchy);
 	}
@@ -118,6 +119,7 @@ public class KachaTests
 		}
 		else
 		{
+			Assert.Equal("確定要使用免費召喚嗎？", UnityEngine.Object.FindObjectOfType<MessageWindow>().shortMessage.text);
 			UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
 		}
 	}

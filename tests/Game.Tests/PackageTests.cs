@@ -52,6 +52,7 @@ public class PackageTests
 		SelectiveKitDiamondData other = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitDiamondData>().First(x => x.order != kit.order);
 		packageService.SendPackageBuyTypePacket(new ValuePackage { type = ValuePackage.ValuePackageType.GodofWealth, id = other.id }, null);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310301"));
+		Assert.Equal("目前沒有此禮包。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 	}
 
 	[Fact]
@@ -71,6 +72,7 @@ public class PackageTests
 		// The next day has not come.
 		view.ReceiveAward();
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
+		Assert.Equal("尚未到領取時間。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(money + day.amount, Amount(ItemId.MONEY));
 	}
 
@@ -94,9 +96,11 @@ public class PackageTests
 
 		view.OnCliskReceiveButton(reached.level);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310303"));
+		Assert.Equal("已經領取過了。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		SelectiveKitGrowingUpData notReached = levels.First(x => x.level > TeldatiaModuleManager.dataModule.playerService.Level);
 		packageService.SendGrowUpPackageReceivePacket(notReached.level, null);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
+		Assert.Equal("尚未到領取時間。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(diamonds + reached.amount, Amount(ItemId.SHOP_COIN));
 	}
 
@@ -109,6 +113,7 @@ public class PackageTests
 		BuyMoneyGodKit(out _);
 		packageService.SendConsumptionReturnTypePacket(null);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
+		Assert.Equal("尚未到領取時間。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 
 		Server.consumptionReturnStart = timeModule.ConvertToServerTime(timeModule.Now.AddDays(-7));
 		ConsumptionReturnFrontView.OpenByResources();
@@ -158,6 +163,7 @@ public class PackageTests
 
 		packageService.SendPackageBuyTypePacket(new ValuePackage { type = ValuePackage.ValuePackageType.Material, id = kit.id }, null);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310301"));
+		Assert.Equal("目前沒有此禮包。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(held + kit.itemAmount, Amount(material.id));
 	}
 

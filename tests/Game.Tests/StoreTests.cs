@@ -79,6 +79,7 @@ public class StoreTests
 
 		Assert.False(storeService.GetResponse());
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-340705"));
+		Assert.Equal("此商店無法刷新，或商品尚未解鎖。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 	}
 
@@ -105,6 +106,7 @@ public class StoreTests
 		game.RunUntil(() => false, 30);
 		BuyFrom(row);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-340709"));
+		Assert.Equal("商店已關閉。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(held + goods.amount, Amount(goods.itemId));
 	}
 

@@ -81,6 +81,7 @@ public class TrialTowerTests
 		// The search of the floor cleared: its reward once its time is up.
 		Wait();
 		view.OnStartSearchClick();
+		Assert.Equal("是否探索已通過的第1～1層？", Window<MessageWindow>().shortMessage.text);
 		Window<MessageWindow>().OnConfirmClick();
 		Assert.True(game.RunUntil(() => Tower.IsSearching()));
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
