@@ -107,7 +107,8 @@ public class AngelEyeTests
 		game.Later(minutes, () =>
 		{
 			tiles[0].OnClick_CleansingFinish();
-			Assert.True(game.RunUntil(() => Type(0) != (int)AngelEyeService.AngelEyeGridType.Cleansing));
+			// A gift or an empty tile found claims its reward at once (OnGetCleansingResult), and is then no longer due.
+			Assert.True(game.RunUntil(() => new[] { AngelEyeService.AngelEyeGridType.Cleansing, AngelEyeService.AngelEyeGridType.Gift, AngelEyeService.AngelEyeGridType.None_Event }.All(x => Type(0) != (int)x)));
 			map.OnClick_OneTouchReceive();
 			AngelEyeConfirmOneTouchReceiveWindow window = Window<AngelEyeConfirmOneTouchReceiveWindow>();
 			Assert.Equal("2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);

@@ -23,10 +23,10 @@ public class BattleTests
 	}
 
 	/// <summary>The stage's battle button with the team (its three slots), then auto on the battle view's mode button.</summary>
-	private void Fight(params Packet.Partner[] team)
+	private void Fight(long missionId, params Packet.Partner[] team)
 	{
 		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
-		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9701);
+		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == missionId);
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
 		missions.SaveBattleDetail(BattleType.None, false);
@@ -46,18 +46,41 @@ public class BattleTests
 		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
 		Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
 
-		Fight(partners[0], partners[1], partners[2]);
+		Fight(9701, partners[0], partners[1], partners[2]);
 		Assert.True(game.RunUntil(() => ActorManager.instance.GetBoss() != null && ActorManager.instance.GetBoss().IsDie(), 6000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 1200));
 		Assert.Equal(1, battles.mBattleResultType);
 		Assert.Equal(0, battles.mBattleResultPacketRes.errorCode);
 
-		Fight(partners[0], null, null);
+		Fight(9701, partners[0], null, null);
 		Hero hero = ActorManager.instance.GetUseHero();
 		Assert.True(game.RunUntil(() => hero.IsDie(), 6000));
 		Assert.False(ActorManager.instance.GetBoss().IsDie());
 		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null && ViewManager.Inst.CurrentView is MissionCountryView, 1200));
 		Assert.Equal(0, battles.mBattleResultType);
 		Assert.Equal(0, battles.mBattleResultPacketRes.errorCode);
+	}
+
+	// An explore stage (MissionData 9487) has star rules: the battle's pause button shows them in the star pause window,
+	// and the report of the win shows them with the stars held.
+	[Fact]
+	public void AnExploreStageShowsItsStarRulesOnPauseAndItsStarsOnItsReport()
+	{
+		Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
+		Fight(9487, partners[0], partners[1], partners[2]);
+		string[] rules = { "全員存活", "全員生命50%以上", "不使用必殺技" };
+		Assets.Scripts.Battle.View.BattleUI.PauseUIView pause = BattleView.instance.pauseUI;
+		Assert.True(game.RunUntil(() => pause.starPauseWindowTexts.All(x => x.text != "")));
+		pause.OnClickPauseButton();
+		Assert.True(pause.starPauseWindow.activeSelf);
+		Assert.Equal(rules, pause.starPauseWindowTexts.Select(x => x.text));
+		pause.OnClickPauseButton();
+
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 6000));
+		BattleReportView report = (BattleReportView)ViewManager.Inst.CurrentView;
+		Assert.True(game.RunUntil(() => report.StarBGObject.activeSelf && report.RuleLabelTexts[2].text != ""));
+		Assert.Equal(rules, report.RuleLabelTexts.Take(3).Select(x => x.text));
+		System.Collections.BitArray won = TeldatiaModuleManager.dataModule.battleService.mBattleRankBitArray;
+		Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(i => report.Stars[i].gameObject.activeSelf == won[i] && report.RuleStars[i].gameObject.activeSelf == won[i])));
 	}
 }
