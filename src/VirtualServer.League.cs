@@ -620,7 +620,6 @@ public partial class VirtualServer : INetwork
     #region The player's league
     /// <summary>
     /// The league, its foundation, experience and contribution, and the player's own standing.
-    /// The feast state follows as the broadcast the client keeps it from.
     /// </summary>
     private IEnumerator OnLeagueGetInfomationPacket(LeagueGetInfomationPacket packet)
     {
@@ -646,10 +645,6 @@ public partial class VirtualServer : INetwork
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
-        if (league != null)
-        {
-            AddPacket(NewLeagueFeastPacketBc(league));
-        }
     }
 
     private IEnumerator OnLeagueGetMemberListPacket(LeagueGetMemberListPacket packet)

@@ -424,9 +424,9 @@ public partial class VirtualServer : INetwork
     private const float LEAGUE_FEAST_WATCH_SECONDS = 10f;
 
     /// <summary>
-    /// Pushes the feast broadcast whenever the feast of the player's league changes by itself (a
-    /// new day, or its hour opening it), as LeagueService waits for it when the feast opens on
-    /// schedule. It watches while the connection is open, as the server's loop runs, and starts
+    /// Pushes the feast broadcast when the feast of the player's league opens by itself at its
+    /// hour (or fails to, for the foundation), as LeagueService takes it once when the feast opens
+    /// on schedule. It watches while the connection is open, as the server's loop runs, and starts
     /// again with the next league request after the connection has closed.
     /// </summary>
     private IEnumerator WatchLeagueFeast()
@@ -442,8 +442,8 @@ public partial class VirtualServer : INetwork
             }
             LeagueRecord league = GetMyLeague();
             LeagueOpenFeastPacketBc feastPacket = league == null ? null : NewLeagueFeastPacketBc(league);
-            string state = feastPacket == null ? null : league.id + ":" + feastPacket.feastStartTime + ":" + feastPacket.feastEndTime;
-            if (state != null && lastState != null && state != lastState)
+            string state = feastPacket == null ? null : league.id + ":" + league.feastStartTime + ":" + league.feastFailed;
+            if (state != null && lastState != null && state != lastState && feastPacket.feastEndTime != -1)
             {
                 AddPacket(feastPacket);
             }

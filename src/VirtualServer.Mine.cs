@@ -45,13 +45,14 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// The rival's mine the last explore found, the HP its guarders have left by position, the
-    /// explores and robberies done, and the robbing battle being fought.
+    /// explores and robberies done, the robbing battle being fought, and the diary of the robberies.
     /// </summary>
     private Mine robMine;
     private Dictionary<int, List<PartnerHP>> robGuarderHp = new Dictionary<int, List<PartnerHP>>();
     private int robExploreTimes;
     private int robbedTimes;
     private long robBattleId;
+    private List<Diary> diarys = new List<Diary>();
 
     private List<Mine> LoadMines()
     {
@@ -150,12 +151,13 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The diary of the player's mines: robberies by other players, of which this single-player
-    /// server has none.
+    /// The diary of the player's mines: the player's own robberies, newest first (robberies by other
+    /// players this single-player server has none of).
     /// </summary>
     private IEnumerator OnAngelEyeGetDiaryPacket(AngelEyeGetDiaryPacket packet)
     {
         AngelEyeGetDiaryPacketRes resPacket = new AngelEyeGetDiaryPacketRes();
+        resPacket.diarys.AddRange(diarys.Select(CopyOf));
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
     }
@@ -293,12 +295,23 @@ public partial class VirtualServer : INetwork
         }
         else
         {
-            resPacket.reward = NewAcquisition(robMine.type == MINE_TYPE_MONEY ? ItemId.MONEY : ItemId.SHOP_COIN, Math.Max(1, robMine.output * MINE_ROB_PERCENT / 100));
+            int amount = Math.Max(1, robMine.output * MINE_ROB_PERCENT / 100);
+            resPacket.reward = NewAcquisition(robMine.type == MINE_TYPE_MONEY ? ItemId.MONEY : ItemId.SHOP_COIN, amount);
+            AddRobDiary(amount);
             robbedTimes++;
             robMine = null;
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// Keeps a robbery of the rival's mine in the diary (diaryType 1: the player robbed), with the
+    /// mine's type as its serial, by which Diary names what was taken.
+    /// </summary>
+    private void AddRobDiary(int amount)
+    {
+        diarys.Insert(0, new Diary { diaryType = 1, mineType = robMine.type, mineSerial = robMine.type, playerName = robMine.exploerMineOwnerName, amount = amount, time = ServerNow });
     }
 
     /// <summary>
@@ -335,6 +348,8 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// The robbing battle's HP changes of the guarders; a guarder with no HP left leaves the mine.
+    /// The battle is a robbery in the diary, of nothing taken: the mine's output is taken by the
+    /// free robbery once no guarder is left.
     /// </summary>
     private IEnumerator OnAngelEyeRobMineBattleResultPacket(AngelEyeRobMineBattleResultPacket packet)
     {
@@ -346,6 +361,7 @@ public partial class VirtualServer : INetwork
         else
         {
             robBattleId = 0;
+            AddRobDiary(0);
             foreach (var guarderHp in robGuarderHp.ToList())
             {
                 foreach (PartnerHP hp in guarderHp.Value)

@@ -159,6 +159,38 @@ public class LeagueTests
 		Assert.Contains(League.GetEventLogToShow, x => x.content.EndsWith("20 點"));
 	}
 
+	// The feast opens by itself at the hour an officer set, once the league has the feast's level (the daily worship's
+	// experience, then the level-up): the server's broadcast reaches the handler the login registered in LeagueService,
+	// and the league view shows the open feast's countdown.
+	[Fact]
+	public void TheFeastOpensAtItsHourOnTheLeagueView()
+	{
+		LeagueView view = Open();
+		LeagueInvestmentData row = League.GetWorshipList()[0];
+		var time = TeldatiaModuleManager.timeModule;
+		game.Later((int)(time.Now.Date.AddHours(36) - time.Now).TotalMinutes, () =>
+		{
+			for (int day = 0; League.LeagueLevel < ParameterData.Find(ParameterEnum.LEAGUE_FUNTION_OPEN_FEAST); day++)
+			{
+				game.Later(day * 1440, () =>
+				{
+					GetInfo();
+					GameSession.Give(row.useMoney.id, row.cost);
+					Assert.Equal(0, game.Call(c => League.WorshipGoddess(row.investmentNumber, c)));
+				});
+				if (League.Experience >= League.GetLevelDataNow().requireExp)
+				{
+					Assert.Equal(0, game.Call(League.SendLeagueUpgradeLvPacket));
+				}
+			}
+			Assert.Equal(0, game.Call(c => League.SendFeastOpenToServer(13, c)));
+			// The server's watch sees the feast not yet open, then open at its hour.
+			game.RunUntil(() => false, 310);
+			game.Later(61, () => Assert.True(game.RunUntil(() => League.FeastStartTime.Hour == 13 && view.LeagueFeastTimeText_1.gameObject.activeSelf
+				&& view.LeagueFeastTimeText_1.text != string.Empty, 900)));
+		});
+	}
+
 	// A name or a description over its length limit (LEAGUE_NAME_/LEAGUE_DESCRIPTION_MAX_CHARACTER) is refused,
 	// one within it is taken.
 	[Fact]

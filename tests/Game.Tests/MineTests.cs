@@ -10,7 +10,7 @@ using Xunit;
 // starts a dig and takes its reward once its time is up, a friend chosen in MineGuarderInfoWindow guards the mine;
 // the explore pane finds a rival's guarded mine, whose rob button opens the guarder's team pane; its robbing battle
 // (which no button starts yet: MineExploreTeamPane.OnClick_RobButton) goes through MineService, then the mine is
-// robbed freely; the diary button opens its window. Against VirtualServer.Mine.
+// robbed freely; the diary button's window lists both robberies. Against VirtualServer.Mine.
 [Collection("Game")]
 public class MineTests
 {
@@ -163,10 +163,11 @@ public class MineTests
 		Run(Service.GetRobMineData());
 		Assert.Null(Service.GetRobMine());
 
-		// The diary button's window opens with its list.
+		// The diary button's window lists the two robberies of the rival's mine: the robbing battle and the free one.
 		system.OnClick_DiaryButton();
-		Assert.True(game.RunUntil(() => Object.FindObjectOfType<MineDiaryWindow>() != null));
-		Assert.NotNull(Service.GetDiaryList());
+		MineDiaryWindow diary = null;
+		Assert.True(game.RunUntil(() => (diary = Object.FindObjectOfType<MineDiaryWindow>()) != null
+			&& diary.GetComponentsInChildren<MineDiaryObject>().Count(x => Label(x, "messageText").Contains(rival.exploerMineOwnerName)) == 2));
 		Object.Destroy(system.gameObject);
 	}
 }
