@@ -397,7 +397,7 @@ public class EquipService : ServiceBase, IEquipService
 	{
 		MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm_Cancel,
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_TITLE"),
-			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_MESSAGE"),
+			string.Format(TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DECOMPOSITE_HINT_MESSAGE"), TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_TITLE")),
 			() => TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem(),
 			TeldatiaModuleManager.dataModule.GetGameText("EQUIP_BUTTON_NAME_CONFIRM_DECOMPOSITE"),
 			later, false,
