@@ -853,12 +853,13 @@ public class PartnerService : ServiceBase, IPartnerService
 	}
 
 	/// <summary>
-	/// Slices needed to summon the partner: the amount of its initial star rank.
+	/// Slices needed to summon the partner: the amounts of the star ranks from 1 up to its initial
+	/// star rank, as the partner list's cell counts them (NewSinglePartnerUIControl).
 	/// </summary>
 	public int GetPartnerSummonSliceAmount(long partnerId)
 	{
 		PartnerData data = GetPartnerDataByID(partnerId);
-		return (data == null) ? 0 : GetPartnerReqClipAmount(data.initialRank);
+		return (data == null) ? 0 : Enumerable.Range(1, data.initialRank).Sum(GetPartnerReqClipAmount);
 	}
 
 	public void AddNeedSyncPartnerID(long partnerID_)

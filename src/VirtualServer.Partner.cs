@@ -26,7 +26,9 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Feeds EXP books to a partner: every book must be held in the amount given, and the money the
-    /// books cost (EXPBOOK_COST_LVn by the book's value2) must be there. The multiple is in percent.
+    /// books cost (EXPBOOK_COST_LVn by the book's value2) must be there. The multiple is in percent:
+    /// 100, 150 or 200, drawn by the weights EXPBOOK_RATE_SUCCESS, _GREATSUCCESS and _SUPERSUCCESS;
+    /// UpPartnerLvUIControl gives the partner the books' exp times it.
     /// </summary>
     private IEnumerator OnAddExpByItemPacket(AddExpByItemPacket packet)
     {
@@ -64,6 +66,9 @@ public partial class VirtualServer : INetwork
         if (resPacket.errorCode == 0)
         {
             CountAchievement(ACHIEVEMENT_COUNT_PARTNER_EXP, 1);
+            long success = ParameterData.Find(ParameterEnum.EXPBOOK_RATE_SUCCESS), great = ParameterData.Find(ParameterEnum.EXPBOOK_RATE_GREATSUCCESS);
+            long roll = UnityEngine.Random.Range(0, (int)(success + great + ParameterData.Find(ParameterEnum.EXPBOOK_RATE_SUPERSUCCESS)));
+            resPacket.multiple = roll < success ? 100 : roll < success + great ? 150 : 200;
         }
 
         yield return new WaitForSeconds(0.1f);
@@ -116,7 +121,7 @@ public partial class VirtualServer : INetwork
     private const int TALENT_STAR_ERROR_MONEY = -250503;
 
     /// <summary>
-    /// Summons a partner the player does not have from the slices its first star rank needs. The
+    /// Summons a partner the player does not have from the slices of the star ranks up to its first one. The
     /// partner starts at level 1 and its first star rank, with the talents that open by default;
     /// the answer carries its crystal stack. PartnerListUIControl takes the slices.
     /// </summary>

@@ -170,6 +170,58 @@ public class EquipTests
 		Assert.Equal(hammers, Amount(HammerItemId));
 	}
 
+	private const long ForgeMaterialItemId = 1703001001;
+	private const long EvolveCrystalItemId = 1702001001;
+
+	// Job 8: the equipment system's piece page (HomepageSingleEquipInfo, a row's tap in its list) forges two pieces
+	// (EquipForgeWindow: the forge row's material and money are taken, the forge level rises) and evolves them
+	// (EquipEvolveWindow: the evolve crystals and money of the star are taken, the star rises); a forge without the
+	// material opens the hint to it and changes nothing.
+	[Fact]
+	public void APiecesPageForgesAndEvolvesItForItsCostsAndAForgeWithoutTheMaterialOpensTheHint()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		int stray = Amount(ForgeMaterialItemId);
+		if (stray > 0) dataModule.bagService.RemoveItemByItemId(ForgeMaterialItemId, stray);
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
+		HomepageEquipSystemVer5 system = null;
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
+		system.OnMyEquipsButtonClickedToDo();
+		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
+		foreach (int sid in new[] { 5, 6 })
+		{
+			Equipment piece = dataModule.equipService.GetMyEquipment(sid);
+			list.EquipSelected(piece);
+			list.homepageEquipInfo.OnForgeButtonClickedToDo();
+			EquipForgeWindow forge = Shown<EquipForgeWindow>();
+			long money = dataModule.playerService.Money;
+			GameSession.Tap(forge, "forgeButton");
+			Assert.True(game.RunUntil(() => Shown<GetEquipMaterialHintWindow>() != null));
+			Shown<GetEquipMaterialHintWindow>().OnClose();
+			Assert.Equal(0, piece.forgeLv);
+			GameSession.Give(ForgeMaterialItemId, 2);
+			GameSession.Tap(forge, "forgeButton");
+			Assert.True(game.RunUntil(() => piece.forgeLv == 1));
+			Assert.Equal(0, Amount(ForgeMaterialItemId));
+			Assert.Equal(money - 1000, dataModule.playerService.Money);
+			GameSession.Tap(forge, "closeButton");
+
+			int cost = dataModule.equipService.GetEquipEvolveMaterialCost(1);
+			GameSession.Give(EvolveCrystalItemId, cost);
+			int crystals = Amount(EvolveCrystalItemId);
+			money = dataModule.playerService.Money;
+			list.homepageEquipInfo.OnEvolveButtonClickedToDo();
+			EquipEvolveWindow evolve = Shown<EquipEvolveWindow>();
+			GameSession.Tap(evolve, "evolveButton");
+			Assert.True(game.RunUntil(() => piece.starRank == 2));
+			Assert.Equal(crystals - cost, Amount(EvolveCrystalItemId));
+			Assert.Equal(money - dataModule.equipService.GetEquipEvolveMoneyCost(1), dataModule.playerService.Money);
+			GameSession.Tap(evolve, "closeButton");
+		}
+		GameSession.Give(ForgeMaterialItemId, stray);
+	}
+
 	/// <summary>Taps what opens a confirmation (MessageWindow) and its confirm button.</summary>
 	private void Confirm(System.Action tap)
 	{

@@ -31,21 +31,23 @@ public class KachaTests
 
 		Draw(partnerMachine.OnNormalKachaClick);
 		Assert.False(partnerMachine.IsFreeKachaTime());
-		// The single draw spends the best star ticket the player has. A two-star ticket draws from the machine's
-		// partners of two stars, the summoned partner alone; drawn again, it comes as its slices.
-		while (Amount(ParameterData.Find(ParameterEnum.TICKET_ID_THREE_STAR_GASHAPON)) > 0)
+		// The single draw spends the best star ticket the player has, and draws a partner of the ticket's stars or more:
+		// three or more draws of three stars come from its two partners of three stars, so one comes again, as its slices.
+		long threeStarTicket = ParameterData.Find(ParameterEnum.TICKET_ID_THREE_STAR_GASHAPON);
+		GameSession.Give(threeStarTicket, 3);
+		PartnerData[] threeStars = TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>().Where(x => x.initialRank == 3).ToArray();
+		int owned = threeStars.Count(x => partners.GetMyPartnerByID(x.id) != null), slices = threeStars.Sum(x => Amount(x.sliceItem.id)), draws = 0;
+		for (; Amount(threeStarTicket) > 0; draws++)
 		{
-			Draw(partnerMachine.OnNormalKachaClick);
+			Assert.Equal(3, DrawPartner(partnerMachine.OnNormalKachaClick).initialRank);
 		}
+		int drawnNew = threeStars.Count(x => partners.GetMyPartnerByID(x.id) != null) - owned;
+		Assert.Equal(slices + 30 * (draws - drawnNew), threeStars.Sum(x => Amount(x.sliceItem.id)));
 		long twoStarTicket = ParameterData.Find(ParameterEnum.TICKET_ID_TWO_STAR_GASHAPON);
 		GameSession.Give(twoStarTicket, 2);
 		int tickets = Amount(twoStarTicket);
-		Draw(partnerMachine.OnNormalKachaClick);
-		PartnerData twoStars = partners.GetPartnerDataByID(SummonedPartnerId);
-		Assert.NotNull(partners.GetMyPartnerByID(twoStars.id));
-		int slices = Amount(twoStars.sliceItem.id);
-		Draw(partnerMachine.OnNormalKachaClick);
-		Assert.Equal(slices + 10 * twoStars.initialRank, Amount(twoStars.sliceItem.id));
+		Assert.True(DrawPartner(partnerMachine.OnNormalKachaClick).initialRank >= 2);
+		Assert.True(DrawPartner(partnerMachine.OnNormalKachaClick).initialRank >= 2);
 		Assert.Equal(tickets - 2, Amount(twoStarTicket));
 
 		GameSession.Give(ItemId.SHOP_COIN, partnerDetail.tenCost);
@@ -98,7 +100,16 @@ public class KachaTests
 		Assert.True(game.RunUntil(() => window.GetComponentsInChildren<SingleKachaCourseUI>().Length > 0));
 	}
 
-	private const long SummonedPartnerId = 2101001001;
+	/// <summary>A draw of one partner: the partner the player gained, or whose slices came.</summary>
+	private PartnerData DrawPartner(Action<GameObject> button)
+	{
+		IPartnerService partners = TeldatiaModuleManager.dataModule.partnerService;
+		PartnerData[] all = TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>();
+		Func<PartnerData, int> held = x => partners.GetMyPartnerByID(x.id) == null ? -1 : Amount(x.sliceItem.id);
+		var before = all.ToDictionary(x => x.id, held);
+		Draw(button);
+		return all.Single(x => held(x) != before[x.id]);
+	}
 
 	/// <summary>A tap on the button, then on its confirm window (a cost window, or a message one for a free draw).</summary>
 	private void Tap(Action<GameObject> button)

@@ -29,9 +29,10 @@ public class PartnerTests
 		return res;
 	}
 
-	// Job 6: the level-up page (UpPartnerLvUIControl) feeds two held books to a partner (the book cell's tap, then its
-	// confirm button): the books and their money are taken, and the partner gains their exp, past its level once the
-	// player's level allows it (a battle's exp raises the player to level 2).
+	// Job 6: the level-up page (UpPartnerLvUIControl) feeds a held book to a partner (the book cell's tap, then its
+	// confirm button): the book and its money are taken, and the partner gains its exp times the multiple the server
+	// drew (its success's animation plays), past its level once the player's level allows it (a battle's exp raises the
+	// player to level 2). The server draws each of the three multiples by its rates.
 	[Fact]
 	public void FeedingBooksOnTheLevelUpPageRaisesAPartnersExpAndLevel()
 	{
@@ -61,13 +62,23 @@ public class PartnerTests
 		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerStrengthen, 0);
 		UpPartnerLvUIControl page = null;
 		Assert.True(game.RunUntil(() => (page = Object.FindObjectOfType<UpPartnerLvUIControl>()) != null && page.gameObject.activeInHierarchy, 1200));
-		Assert.True(game.RunUntil(() => { page.UseItem(ExpBookItemId); return Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT) == 2; }));
+		Assert.True(game.RunUntil(() => { page.UseItem(ExpBookItemId); return Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT) == 1; }));
 		GameSession.Tap(page, "confirmButton");
 
-		Assert.True(game.RunUntil(() => partner.lv == 2));
-		Assert.Equal(100, partner.exp);
-		Assert.Equal(books - 2, Amount(ExpBookItemId));
-		Assert.Equal(money - 200, dataModule.playerService.Money);
+		string[] successes = { "normalSuccessAnimator", "greatSuccessAnimator", "superSuccessAnimator" };
+		int shown = -1;
+		Assert.True(game.RunUntil(() => (shown = System.Array.FindIndex(successes, x => page.GetComponentsInChildren<Animator>().Any(a => a.name == x))) >= 0));
+		Assert.Equal(2, partner.lv);
+		Assert.Equal(100 * (100 + 50 * shown) / 100 - 100, partner.exp);
+		Assert.Equal(books - 1, Amount(ExpBookItemId));
+		Assert.Equal(money - 100, dataModule.playerService.Money);
+
+		HashSet<int> multiples = new HashSet<int>();
+		for (int i = 0; i < 300 && multiples.Count < 3; i++)
+		{
+			multiples.Add(FeedBooks(partner.id, 1).multiple);
+		}
+		Assert.Equal(new[] { 100, 150, 200 }, multiples.OrderBy(x => x));
 	}
 
 	[Fact]
@@ -154,9 +165,10 @@ public class PartnerTests
 		}
 	}
 
-	// Job 6: the partner list summons a partner the player lacks from its slices (PartnerListUIControl.OpenPartnerSelected);
-	// a too short stack is refused and keeps its slices; the talent tree opens a talent for crystals; a bonding whose
-	// partners the player has is raised.
+	// Job 6: the partner list's cell (NewSinglePartnerUIControl) summons a partner the player lacks from the slices of
+	// each star rank up to its first one; a stack of its first rank's slices alone opens the hint to them, and the server
+	// refuses it; the talent tree opens a talent for crystals, and a node's windows raise its level for crystals (none
+	// held opens the hint to them) and its star for money; a bonding whose partners the player has is raised.
 	[Fact]
 	public void SummoningOpeningATalentAndRaisingABondingAreAnsweredAndAShortStackIsRefused()
 	{
@@ -166,17 +178,24 @@ public class PartnerTests
 		PartnerSystem system = OpenPartnerSystem();
 		PartnerListUIControl list = system.GetComponentInChildren<PartnerListUIControl>(true);
 
-		int slices = Amount(SummonSliceItemId);
-		int needed = partnerService.GetPartnerSummonSliceAmount(SummonedPartnerId);
-		GameSession.Give(SummonSliceItemId, needed - 1 - slices);
-		SummonPartnerPacketRes refused = null;
-		View.SendPacketToServer<SummonPartnerPacketRes>(new SummonPartnerPacket { partnerId = SummonedPartnerId }, r => refused = r, false);
-		Assert.True(game.RunUntil(() => refused != null));
-		Assert.Equal(-100502, refused.errorCode);
-		Assert.Equal(needed - 1, Amount(SummonSliceItemId));
+		int firstRank = partnerService.GetPartnerReqClipAmount(partnerService.GetPartnerDataByID(SummonedPartnerId).initialRank);
+		Assert.Equal(30, partnerService.GetPartnerSummonSliceAmount(SummonedPartnerId));
+		GameSession.Give(SummonSliceItemId, firstRank - Amount(SummonSliceItemId));
+		Assert.Equal(-100502, game.Send<SummonPartnerPacketRes>(new SummonPartnerPacket { partnerId = SummonedPartnerId }).errorCode);
+		System.Func<NewSinglePartnerUIControl> summonCell = () => system.GetComponentsInChildren<NewSinglePartnerUIControl>(true).FirstOrDefault(x => x.PARTNER_ID == SummonedPartnerId);
+		// An owned partner's page, and back to the list, which shows the stack against the summon's slices.
+		Assert.True(game.RunUntil(() => !list.gameObject.activeInHierarchy || summonCell() != null, 1200));
+		list.OpenPartnerSelected(2101000001);
+		system.OpenPartnerListUI();
+		NewSinglePartnerUIControl cell = null;
+		Assert.True(game.RunUntil(() => (cell = summonCell()) != null && Label(cell, "partnerClipAmount").text == firstRank + "/30", 1200));
+		GameSession.Tap(cell, "partnerButton");
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<GetEquipMaterialHintWindow>() != null));
+		Object.FindObjectOfType<GetEquipMaterialHintWindow>().OnClose();
+		Assert.Equal(firstRank, Amount(SummonSliceItemId));
 
-		GameSession.Give(SummonSliceItemId, 1);
-		list.OpenPartnerSelected(SummonedPartnerId);
+		GameSession.Give(SummonSliceItemId, 30 - firstRank);
+		GameSession.Tap(cell, "partnerButton");
 		Assert.True(game.RunUntil(() => partnerService.GetMyPartnerByID(SummonedPartnerId) != null));
 		Assert.Equal(0, Amount(SummonSliceItemId));
 
@@ -195,9 +214,32 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 2).lv == 1));
 		Assert.Equal(crystals - 5, Amount(summoned.detail.partnerCrystal.id));
 
+		// The first node's info window (TalentInfoWindow) opens its level window (UpTalentLvWindow) and its star window
+		// (UpTalentStarRankWindow); the summoned partner's second star lets the talent take its second.
+		TalentTree node = summoned.talentTrees.Single(x => x.sequence == 1);
+		long commonCrystal = ParameterData.Find(ParameterEnum.TICKET_ID_GENERIC_CRYSTAL);
+		if (Amount(commonCrystal) > 0) dataModule.bagService.RemoveItemByItemId(commonCrystal, Amount(commonCrystal));
+		talents.GetComponentsInChildren<SingleTalentController>(true).Single(x => x.name == "Talent1").OnTalentButtonClickedToDo();
+		TalentInfoWindow info = Object.FindObjectOfType<TalentInfoWindow>();
+		GameSession.Tap(info, "openUpTalentLvWindowButton");
+		GameSession.Tap(Object.FindObjectOfType<UpTalentLvWindow>(), "upTalentLvButton");
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<GetEquipMaterialHintWindow>() != null));
+		Object.FindObjectOfType<GetEquipMaterialHintWindow>().OnClose();
+		Assert.Equal(1, node.lv);
+		GameSession.Give(summoned.detail.partnerCrystal.id, 10);
+		GameSession.Tap(info, "openUpTalentLvWindowButton");
+		GameSession.Tap(Object.FindObjectOfType<UpTalentLvWindow>(), "upTalentLvButton");
+		Assert.True(game.RunUntil(() => node.lv == 2));
+		Assert.Equal(crystals - 5, Amount(summoned.detail.partnerCrystal.id));
+		long money = dataModule.playerService.Money;
+		GameSession.Tap(info, "openUpTalentStarRankWindowButton");
+		GameSession.Tap(Object.FindObjectOfType<UpTalentStarRankWindow>(), "upTalentStarRankButton");
+		Assert.True(game.RunUntil(() => node.starRank == 2));
+		Assert.Equal(money - 1000, dataModule.playerService.Money);
+
 		// The partner page's bonding window (SinglePartnerBondingInfoUI) raises a bonding whose partners the player has
 		// and takes its money.
-		long money = dataModule.playerService.Money;
+		money = dataModule.playerService.Money;
 		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(2101000001, PartnerSystem.PageTag.Bonding, 0);
 		SinglePartnerBondingInfoUI bonding = null;
 		Assert.True(game.RunUntil(() => (bonding = Object.FindObjectOfType<SinglePartnerBondingInfoUI>()) != null && bonding.gameObject.activeInHierarchy, 1200));
