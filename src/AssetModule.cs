@@ -437,7 +437,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
-                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, at any depth, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books).
+                    // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, at any depth, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books; a GameObject slot is a part of the prefab, hidden till shown: the bag's gem window, PackItemContent.UsedWindow).
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : SlotCount(field.Name)) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)
                     {
@@ -450,7 +450,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             parent.parent = component.transform;
                         }
                         string[] slot = slotNames != null ? slotNames[i].Split('=') : new[] { field.Name + i };
-                        array.SetValue(CreateBlank(slot[0], fieldType.GetElementType(), parent, depth, slot.Length > 1 ? new[] { slot[1] } : null), i);
+                        array.SetValue(CreateBlank(slot[0], fieldType.GetElementType(), parent, depth, slot.Length > 1 ? new[] { fieldType.GetElementType() == typeof(GameObject) ? slotNames[i] : slot[1] } : null), i);
                     }
                     field.SetValue(component, array);
                 }

@@ -4,21 +4,20 @@ using System.Text;
 using Packet;
 
 /// <summary>
-/// Gem synthesis read from the gem recipes (CompositeData of productType gem): a gem is made from
-/// the gem one level below (its "evolution ago", the recipe's first material) plus the recipe's
-/// materials. These helpers are called on the lower gem (or its pack) to ask what evolving it
-/// needs and whether the bag holds it; the lower gem itself takes one more of its own kind
-/// besides the materials.
+/// Gem synthesis read from the gems' forging recipes (ItemData.forgingId, ForgingData, as the bag's
+/// GemUpWindow reads them): a gem is made from the gem one level below (its "evolution ago", whose
+/// forgingEquip it is) plus that gem's forging materials. These helpers are called on the lower gem
+/// (or its pack) to ask what evolving it needs and whether the bag holds it; the lower gem itself
+/// takes one more of its own kind besides the materials.
 /// </summary>
 public static class GemDataExtension
 {
     /// <summary>
-    /// The gem this gem is made from (the first material of its recipe), or null.
+    /// The gem this gem is made from (the gem whose forgingEquip it is), or null.
     /// </summary>
     public static ItemData IsGemEvolutionAgo(this ItemData gem)
     {
-        CompositeData recipe = GemRecipes().FirstOrDefault(x => x.product != null && x.product.id == gem.id);
-        return (recipe == null) ? null : recipe.material1;
+        return TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>().FirstOrDefault(x => x.forgingId != null && x.forgingEquip != null && x.forgingEquip.id == gem.id);
     }
 
     /// <summary>
@@ -26,13 +25,13 @@ public static class GemDataExtension
     /// </summary>
     public static ItemAmount[] IsGemMaterialToItemAmount(this ItemData gem)
     {
-        CompositeData recipe = EvolveRecipe(gem);
+        ForgingData recipe = gem.forgingEquip == null ? null : gem.forgingId;
         List<ItemAmount> result = new List<ItemAmount>();
         if (recipe != null)
         {
-            AddMaterial(result, recipe.material1, recipe.amount1);
-            AddMaterial(result, recipe.material2, recipe.amount2);
-            AddMaterial(result, recipe.material3, recipe.amount3);
+            AddMaterial(result, recipe.forgingMaterials1, recipe.forgingAmount1);
+            AddMaterial(result, recipe.forgingMaterials2, recipe.forgingAmount2);
+            AddMaterial(result, recipe.forgingMaterials3, recipe.forgingAmount3);
         }
         return result.ToArray();
     }
@@ -141,16 +140,6 @@ public static class GemDataExtension
             text.Append(partnerService.GetPartnerAbilityTypeName(i + 1)).Append(" +").Append(values[i]);
         }
         return text.ToString();
-    }
-
-    private static IEnumerable<CompositeData> GemRecipes()
-    {
-        return TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByProductType((int)ProductType.GEM);
-    }
-
-    private static CompositeData EvolveRecipe(ItemData gem)
-    {
-        return GemRecipes().FirstOrDefault(x => x.material1 != null && x.material1.id == gem.id);
     }
 
     private static void AddMaterial(List<ItemAmount> list, ItemData item, int amount)

@@ -37,7 +37,7 @@ public class GemUpWindow : FrontView {
 
     public UIButton useButton;
 
-    public BagView Bag;
+    public BagWindow Bag;
 
     public Pack usedItem;
 

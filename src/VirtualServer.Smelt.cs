@@ -7,9 +7,9 @@ using Packet;
 using static Constants;
 
 /// <summary>
-/// The forge workshop: the gem synthesis (SmeltGemManager.GemSynthesis): an open gem recipe of
-/// CompositeData whose first material is the gem sent takes that gem, the recipe's materials and
-/// its silver and diamond costs, and gives the recipe's product; the mix of EXP items and evolve
+/// The forge workshop: the gem synthesis (SmeltGemManager.GemSynthesis, the bag's gem button): the
+/// gem sent takes one of itself and its forging recipe's materials (ItemData.forgingId, ForgingData),
+/// and gives its next gem (forgingEquip), as GemUpWindow shows them; the mix of EXP items and evolve
 /// crystals (CompositeItemWindow) and the decomposition of equipment into slices
 /// (SmeltEquipDecompositeController, EquipDecompositeController).
 /// </summary>
@@ -23,40 +23,38 @@ public partial class VirtualServer : INetwork
         SynthesisGemPacketRes resPacket = new SynthesisGemPacketRes();
         long gemId = packet.originGem == null ? 0 : packet.originGem.itemId;
         int times = packet.originGem == null ? 0 : packet.originGem.amount;
-        CompositeData recipe = TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>().FirstOrDefault(x =>
-            x.productType == (int)ProductType.GEM && x.open == 1 && x.product != null
-            && x.material1 != null && x.material1.id == gemId);
+        ItemData gem = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(gemId);
+        ForgingData recipe = gem == null || gem.forgingEquip == null ? null : gem.forgingId;
 
         // What the synthesis takes, by item: the gem itself once a time besides the materials.
         Dictionary<long, int> need = new Dictionary<long, int>();
         if (recipe != null && times > 0)
         {
             need[gemId] = times;
-            AddRecipeMaterials(need, recipe, times);
+            foreach (ItemAmount material in gem.IsGemMaterialToItemAmount())
+            {
+                need[material.itemId] = (need.ContainsKey(material.itemId) ? need[material.itemId] : 0) + material.amount * times;
+            }
         }
 
         if (recipe == null || times <= 0)
         {
             resPacket.errorCode = SMELT_ERROR_NO_RECIPE;
         }
-        else if (need.Any(x => GetItemAmount(x.Key) < x.Value)
-            || GetItemAmount(ItemId.MONEY) < recipe.costCoin * times
-            || GetItemAmount(ItemId.SHOP_COIN) < recipe.costECoin * times)
+        else if (need.Any(x => GetItemAmount(x.Key) < x.Value))
         {
             resPacket.errorCode = SMELT_ERROR_NOT_ENOUGH;
         }
         else
         {
             resPacket.errorCode = 0;
-            PayFromBag(ItemId.MONEY, recipe.costCoin * times);
-            PayFromBag(ItemId.SHOP_COIN, recipe.costECoin * times);
             // The client adds these packs to its bag: the materials as negative amounts, the product as a positive one.
             Dictionary<long, int> packIds = new Dictionary<long, int>();
             foreach (var item in need)
             {
                 resPacket.evoGem.Add(NewPack(item.Key, -item.Value, packIds));
             }
-            resPacket.evoGem.Add(NewPack(recipe.product.id, Math.Max(1, recipe.productAmount) * times, packIds));
+            resPacket.evoGem.Add(NewPack(gem.forgingEquip.id, times, packIds));
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);

@@ -157,7 +157,8 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Combines a treasure from the slices its row asks for. The new treasure has the star rank of
-    /// its item and as many attributes as TreasureRefineData gives that rank, drawn as a refine with
+    /// its item and as many attributes as TreasureRefineData gives that rank, numbered from 1 as the
+    /// treasure's page reads them (TreasureInfoWindowBase.UpdateAbility), drawn as a refine with
     /// slices draws them (TreasureRefineWindow shows an empty one as closed); the window takes the
     /// slices.
     /// </summary>
@@ -185,7 +186,7 @@ public partial class VirtualServer : INetwork
                 .Where(x => x.level <= treasureData.temperLevelLimt && x.temperSliceItemPr > 0).ToArray();
             for (int i = 0; refineData != null && i < refineData.value; i++)
             {
-                resPacket.treasure.treasureAbilities.Add(NewTreasureAbility(i, rows, false));
+                resPacket.treasure.treasureAbilities.Add(NewTreasureAbility(i + 1, rows, false));
             }
         }
 

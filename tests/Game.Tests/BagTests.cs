@@ -97,22 +97,35 @@ public class BagTests
 	private const long GemItemId = 1704000001;
 	private const long NextGemItemId = 1704000002;
 
-	// Job 12: the bag's gem tab lists a held gem; with it picked, the gem button (BagWindow.OnUseGemClick) sends the
-	// gem's forging recipe (ForgingData) and the gem's recipe makes the next gem of it and two more.
+	// Job 12: the bag's gem tab lists a held gem; with it picked, its gem button (PackItemContent.ShowWindows) opens the
+	// gem window (GemUpWindow: the gem, its next gem and its forging recipe, ForgingData), whose use button
+	// (BagWindow.OnUseGemClick) makes the next gem of it and two more, twice, and shows the result; with the gems spent
+	// the window hides its use button.
 	[Fact]
-	public void TheBagsGemButtonMakesTheNextGem()
+	public void TheBagsGemWindowMakesTheNextGem()
 	{
-		GameSession.Give(GemItemId, 3);
-		int gems = bag.FindByItemId(GemItemId).amount;
+		int stray = bag.FindByItemId(GemItemId).amount;
+		if (stray > 0) bag.RemoveItemByItemId(GemItemId, stray);
+		GameSession.Give(GemItemId, 6);
 		int next = bag.FindByItemId(NextGemItemId).amount;
 		BagWindow.OpenByResources();
-		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy));
+		// Its start hides the list's templates once the first tab is listed.
+		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy && !BagWindow.Inst.ItemPrefab.activeSelf));
 		BagWindow.Inst.OnGemClick();
 		UISaveData row = null;
 		Assert.True(game.RunUntil(() => (row = BagWindow.Inst.GetComponentsInChildren<UISaveData>().FirstOrDefault(x => x.GetData() is Pack pack && pack.itemId == GemItemId)) != null));
 		BagWindow.Inst.OnBagListItemClick(row.gameObject);
-		BagWindow.Inst.OnUseGemClick();
-		Assert.True(game.RunUntil(() => bag.FindByItemId(NextGemItemId).amount == next + 1));
-		Assert.Equal(gems - 3, bag.FindByItemId(GemItemId).amount);
+		BagWindow.Inst.ItemContent.ShowWindows();
+		GemUpWindow window = BagWindow.Inst.ItemContent.UsedWindow[3].GetComponent<GemUpWindow>();
+		Assert.True(window.gameObject.activeInHierarchy);
+		for (int i = 1; i <= 2; i++)
+		{
+			Assert.True(window.useButton.gameObject.activeSelf);
+			BagWindow.Inst.OnUseGemClick();
+			Assert.True(game.RunUntil(() => window.AfterAmount.text == (next + i).ToString()));
+		}
+		Assert.Equal(0, bag.FindByItemId(GemItemId).amount);
+		Assert.Equal(next + 2, bag.FindByItemId(NextGemItemId).amount);
+		Assert.False(window.useButton.gameObject.activeSelf);
 	}
 }

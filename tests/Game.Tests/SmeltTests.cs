@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 11, Smelt: synthesising a gem in the forge workshop (SmeltGemManager.GemSynthesis, as SmeltGemWindows calls it)
-// against VirtualServer.Smelt: the gem recipe (CompositeData) takes the gem and its materials and gives the next gem;
+// against VirtualServer.Smelt: the gem's forging recipe (ForgingData) takes the gem and its materials and gives the next gem;
 // a bag short of the gem itself is refused and changes nothing.
 [Collection("Game")]
 public class SmeltTests
@@ -108,11 +108,12 @@ public class SmeltTests
 	}
 
 	// Job 11: the forge workshop's item tab (ItemCompositeController) opens its gem list (SmeltGemController); a gem's
-	// row opens its composite window (CompositeItemWindow), whose button makes the gem from its recipe.
+	// row opens its composite window (CompositeItemWindow), whose button makes the gem from its recipe: three of the gem
+	// below, as the gem's forging recipe takes them.
 	[Fact]
 	public void TheItemTabsGemListMakesAGemFromItsRecipe()
 	{
-		GameSession.Give(GEM, 2);
+		GameSession.Give(GEM, 3);
 		int gems = Amount(GEM);
 		int next = Amount(NEXT_GEM);
 		TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem();
@@ -125,6 +126,6 @@ public class SmeltTests
 		row.SendMessage("OnClick");
 		gemList.compositeItemWindow.OnCompositeClick();
 		Assert.True(game.RunUntil(() => Amount(NEXT_GEM) == next + 1));
-		Assert.Equal(gems - 2, Amount(GEM));
+		Assert.Equal(gems - 3, Amount(GEM));
 	}
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Treasures: TreasureSystem and SelectPartnerForTreasureWindow send ChangeTreasurePacket through
@@ -37,12 +38,26 @@ public class TreasureTests
 
 	private const long TreasureId = 1710001001;
 	private const long TreasureSliceId = 1710001001 + 1000000;
+	// Partners of the job the treasure is exclusive to (TreasureData.exclusivePartner).
+	private static readonly long[] TreasureOwnerIds = { 2101000001, 2101000002 };
 
-	// Job 10: TreasureCompositeUI combines a treasure from its ten slices (the window takes them and adds the treasure the
-	// answer carries), TreasureRefineWindow refines its attributes for two slices, and a refine without the slices is
-	// refused; HolyTreasureSystem gives a partner a holy treasure the player owns.
+	/// <summary>A partner's page, as the partner list opens it.</summary>
+	private PartnerInformationUIControl Page(long partnerId)
+	{
+		if (!(ViewManager.Inst.CurrentView is PartnerSystem)) TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystem();
+		PartnerSystem partners = null;
+		Assert.True(game.RunUntil(() => (partners = ViewManager.Inst.CurrentView as PartnerSystem) != null && partners.IsCurrentChildView(partners), 1200));
+		partners.OpenPartnerInformationUI(partnerId);
+		return partners.GetComponentInChildren<PartnerInformationUIControl>(true);
+	}
+
+	// Job 10: the forge workshop's slice tab (SliceCompositeController) lists the treasure slices; a row opens the
+	// treasure combine (SmeltTreasureCompositeInfo), whose button makes a treasure of ten slices, twice (a third has none
+	// and sends nothing). A partner page's treasure button opens its TreasureSystem, where a listed treasure is worn and
+	// shown (TreasureFunctionWindow) with its two abilities, numbered from 1, on two partners; the second's refine window
+	// locks the first ability and refines the other for the slices; a refine without them is refused.
 	[Fact]
-	public void CombiningAndRefiningATreasureAreAnsweredAndARefineWithoutSlicesIsRefused()
+	public void TheWorkshopCombinesTreasuresThatPartnerPagesWearRefineAndLock()
 	{
 		Assert.True(game.LoggedIn);
 		var dataModule = TeldatiaModuleManager.dataModule;
@@ -50,27 +65,78 @@ public class TreasureTests
 		// Rewards drawn at random from the items may have given slices already.
 		int stray = bag.FindByItemId(TreasureSliceId).amount;
 		if (stray > 0) bag.RemoveItemByItemId(TreasureSliceId, stray);
-		GameSession.Give(TreasureSliceId, 10);
-
+		GameSession.Give(TreasureSliceId, 20);
 		int treasures = dataModule.treasureService.Treasures.Count;
-		TreasureCompositeUI composite = GameSession.Placeholder<TreasureCompositeUI>();
-		composite.OpenTreasureCompositeUI(bag.FindByItemId(TreasureSliceId));
-		GameSession.Tap(composite, "compositeButton");
-		Assert.True(game.RunUntil(() => dataModule.treasureService.Treasures.Count == treasures + 1));
-		Treasure treasure = dataModule.treasureService.Treasures.Last();
-		Assert.Equal(TreasureId, treasure.treasureId);
-		Assert.Equal(2, treasure.treasureAbilities.Count);
+
+		TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem();
+		SmeltSystemEntrance smelt = null;
+		Assert.True(game.RunUntil(() => (smelt = ViewManager.Inst.CurrentView as SmeltSystemEntrance) != null && smelt.IsCurrentChildView(smelt), 1200));
+		GameSession.Tap(smelt, "openSliceCompositeButton");
+		GameSession.Tap(smelt.GetComponentInChildren<SliceCompositeController>(), "openTreasureCompositeButton");
+		SingleSmeltTreasureSliceUI row = null;
+		Assert.True(game.RunUntil(() => (row = smelt.GetComponentsInChildren<SingleSmeltTreasureSliceUI>().FirstOrDefault()) != null));
+		GameSession.Tap(row, "button");
+		SmeltTreasureCompositeInfo combine = smelt.GetComponentInChildren<SmeltTreasureCompositeInfo>();
+		for (int i = 1; i <= 3; i++)
+		{
+			GameSession.Tap(combine, "compositeButton");
+			game.RunUntil(() => dataModule.treasureService.Treasures.Count == treasures + i);
+		}
+		Assert.Equal(treasures + 2, dataModule.treasureService.Treasures.Count);
 		Assert.Equal(0, bag.FindByItemId(TreasureSliceId).amount);
 
-		Assert.Equal(-270503, game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = treasure.id }).errorCode);
-		GameSession.Give(TreasureSliceId, 2);
-		TreasureRefineWindow refine = GameSession.Placeholder<TreasureRefineWindow>();
-		refine.OpenTreasureRefineWindow(treasure);
+		TreasureFunctionWindow info = null;
+		for (int i = 0; i < 2; i++)
+		{
+			Treasure treasure = dataModule.treasureService.Treasures[treasures + i];
+			Partner partner = dataModule.partnerService.GetMyPartnerByID(TreasureOwnerIds[i]);
+			PartnerInformationUIControl page = Page(partner.id);
+			GameSession.Tap(page.GetComponentInChildren<SinglePartnerTreasureButton>(true), "button");
+			SingleTreasure listed = null;
+			Assert.True(game.RunUntil(() => (listed = page.GetComponentsInChildren<SingleTreasure>().FirstOrDefault(x => x.TREASURE_SID == treasure.id)) != null));
+			listed.OnTreasureButtonClickedToDo(listed.gameObject);
+			info = page.GetComponentInChildren<TreasureFunctionWindow>(true);
+			Assert.True(game.RunUntil(() => partner.treasureSid == treasure.id && info.gameObject.activeInHierarchy));
+			Assert.Equal(new[] { 1, 2 }, treasure.treasureAbilities.Select(x => x.index));
+			Assert.Equal(treasure.treasureAbilities[1].abilityValue.ToString(), info.GetComponentsInChildren<UILabel>(true).First(x => x.name == "Value2" && x.transform.parent == info.transform).text);
+		}
+
+		Treasure worn = dataModule.treasureService.Treasures[treasures + 1];
+		GameSession.Tap(info, "openRefineWindowButton");
+		TreasureRefineWindow refine = info.GetComponentInChildren<TreasureRefineWindow>();
+		refine.SendLockAbilityPacket(refine.GetComponentsInChildren<TreasureAbilityController>(true).First().LOCK_INDEX);
+		Assert.True(game.RunUntil(() => worn.treasureAbilities[0].isLock == 1));
+		int lockedType = worn.treasureAbilities[0].abilityType, lockedValue = worn.treasureAbilities[0].abilityValue;
+		Assert.Equal(-270503, game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = worn.id }).errorCode);
+		// One lock raises the cost by TEMPER_LOCK_COST_RATE (150%): three slices.
+		GameSession.Give(TreasureSliceId, 3);
 		GameSession.Tap(refine, "treasureClipRefineButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(TreasureSliceId).amount == 0));
-		Assert.True(game.RunUntil(() => treasure.treasureAbilities.All(x => x.abilityType == 1 || x.abilityType == 9)));
+		Assert.Equal(new[] { lockedType, lockedValue }, new[] { worn.treasureAbilities[0].abilityType, worn.treasureAbilities[0].abilityValue });
+	}
 
+	// Job 10: the partner page's holy treasure button opens its HolyTreasureSystem, which lists the free holy treasures
+	// by their icons (HallowsData); a row's tap, once confirmed, gives the partner that holy treasure; one the player
+	// does not own is refused.
+	[Fact]
+	public void ThePartnerPagesHolyTreasureListGivesThePartnerOne()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
 		dataModule.holyTreasureService.AddNewHolyTreasure(new HolyTreasure { id = 900001, holyTreasureId = 1712001001 });
-		Assert.Equal(0, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = 2101000001, holyTreasureSid = 900001 }).errorCode);
+		dataModule.holyTreasureService.AddNewHolyTreasure(new HolyTreasure { id = 900002, holyTreasureId = 1712001001 });
+		Partner partner = dataModule.partnerService.GetMyPartnerByID(2101000003);
+		PartnerInformationUIControl page = Page(partner.id);
+		GameSession.Tap(page.GetComponentInChildren<SinglePartnerHolyTreasureButton>(true), "button");
+		SingleHolyTreasure listed = null;
+		Assert.True(game.RunUntil(() => (listed = page.GetComponentsInChildren<SingleHolyTreasure>().FirstOrDefault(x => x.HOLY_TREASURE_SID == 900002)) != null));
+		foreach (MessageWindow open in Object.FindObjectsOfType<MessageWindow>()) open.OnClose();
+		listed.OnTreasureButtonClickedToDo(listed.gameObject);
+		MessageWindow confirm = null;
+		Assert.True(game.RunUntil(() => (confirm = Object.FindObjectsOfType<MessageWindow>().FirstOrDefault(x => x.gameObject.activeInHierarchy)) != null));
+		confirm.OnConfirmClick();
+		Assert.True(game.RunUntil(() => partner.holyTreasureSid == 900002));
+
+		Assert.Equal(-270901, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = partner.id, holyTreasureSid = 999999 }).errorCode);
 	}
 }
