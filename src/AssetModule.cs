@@ -417,6 +417,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     foreach (string[] slot in slotScripts.Select(x => x.Split('=')))
                     {
                         list.Add(CreateBlank(slot.Length > 1 ? slot[0] : field.Name + list.Count, fieldType.GetGenericArguments()[0], component.transform, Math.Min(depth, 1), new[] { slot.Last() }));
+                        // A row of a window (the refine window's abilities, a talent's nodes) is shown with it; a view's
+                        // child page (children, Transforms) waits for the view's code to open it.
+                        if (list[list.Count - 1] is Component row && !(row is Transform))
+                        {
+                            row.gameObject.SetActive(true);
+                        }
                     }
                     field.SetValue(component, list);
                 }

@@ -104,7 +104,7 @@ public class TreasureTests
 		Treasure worn = dataModule.treasureService.Treasures[treasures + 1];
 		GameSession.Tap(info, "openRefineWindowButton");
 		TreasureRefineWindow refine = info.GetComponentInChildren<TreasureRefineWindow>();
-		refine.SendLockAbilityPacket(refine.GetComponentsInChildren<TreasureAbilityController>(true).First().LOCK_INDEX);
+		GameSession.Tap(refine.GetComponentsInChildren<TreasureAbilityController>(true).First(), "lockButton");
 		Assert.True(game.RunUntil(() => worn.treasureAbilities[0].isLock == 1));
 		int lockedType = worn.treasureAbilities[0].abilityType, lockedValue = worn.treasureAbilities[0].abilityValue;
 		Assert.Equal(-270503, game.Send<RefineTreasurePacketRes>(new RefineTreasurePacket { treasureSid = worn.id }).errorCode);
