@@ -83,8 +83,7 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// A team of count partners drawn from the master data's partners that a battle can show (those with a battle
-    /// model: the arena's and the tower's fights build them), at about the given level.
+    /// A team of count partners drawn from the master data's partners, at about the given level.
     /// </summary>
     private static RivalPartnerInfo NewRivalTeam(int level, int count)
     {
@@ -94,7 +93,7 @@ public partial class VirtualServer : INetwork
         {
             return team;
         }
-        List<PartnerData> pool = datas.Where(x => !string.IsNullOrEmpty(x.battleModel)).ToList();
+        List<PartnerData> pool = datas.ToList();
         for (int i = 0; i < count && pool.Count > 0; i++)
         {
             PartnerData data = pool[UnityEngine.Random.Range(0, pool.Count)];

@@ -72,7 +72,8 @@ public class BattleKindsTests
 		TrialTowerService.FloorEnemyInfo enemy = null;
 		tower.GetLevelEnemyInfo(tower.FloorNow, x => enemy = x);
 		Assert.True(game.RunUntil(() => enemy != null));
-		tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		// The team as the tower's auto team picks it on its second floor.
+		tower.SetupAttackTeam(new long[] { 2101000004, 2101000005, 2102000001 });
 		Assert.Equal(0, game.Call(cb => tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TrialTowerBattleViewTop, 1200));

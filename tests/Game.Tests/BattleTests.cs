@@ -44,9 +44,11 @@ public class BattleTests
 	public void AStoryBossIsBeatenByAStrongTeamAndBeatsAWeakOne()
 	{
 		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
-		Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
+		IPartnerService partnerService = TeldatiaModuleManager.dataModule.partnerService;
+		Packet.Partner[] partners = partnerService.partners;
 
-		Fight(9701, partners[0], partners[1], partners[2]);
+		// A team as the team edit picks it, each partner with its own battle model.
+		Fight(9701, new long[] { 2101000004, 2101000005, 2102000001 }.Select(partnerService.GetMyPartnerByID).ToArray());
 		Assert.True(game.RunUntil(() => ActorManager.instance.GetBoss() != null && ActorManager.instance.GetBoss().IsDie(), 6000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 1200));
 		Assert.Equal(1, battles.mBattleResultType);

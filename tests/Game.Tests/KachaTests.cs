@@ -52,7 +52,13 @@ public class KachaTests
 
 		GameSession.Give(ItemId.SHOP_COIN, partnerDetail.tenCost);
 		int diamonds = Amount(ItemId.SHOP_COIN);
-		Draw(partnerMachine.OnTenKachaClick);
+		Tap(partnerMachine.OnTenKachaClick);
+		// The ten draw's eggs, one in each of the church's ten orbs, as its start animation shows them (OnShowEgg).
+		KachaChurch church = KachaSystem.Inst.GetChurch();
+		Assert.True(game.RunUntil(() => church.churchAni.GetCurrentAnimatorStateInfo(0).IsName("Camera1_Animation")));
+		KachaSystem.Inst.GetKachaAnim().OnShowEgg();
+		Assert.All(church.eggParent.Take(10), x => Assert.True(x.childCount == 1 && x.GetChild(0).gameObject.activeSelf));
+		KachaSystem.Inst.ChangePage(KachaSystem.KachaSystemPage.Menu);
 		Assert.Equal(diamonds - partnerDetail.tenCost, Amount(ItemId.SHOP_COIN));
 
 		KachaObject equipMachine = Machine(KachaPlayerPrefs.KachaType.EquipBase, out KachaDetail equipDetail);
