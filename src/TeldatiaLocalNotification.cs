@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using UnityEngine.iOS;
 
 /// <summary>
 /// Local notifications of the game (NotificationData): Schdule works out the next time of each, at its
@@ -8,14 +8,6 @@ using System.Collections.Generic;
 /// </summary>
 public static class TeldatiaLocalNotification
 {
-    private class Scheduled
-    {
-        public NotificationData data;
-        public DateTime fireDate;
-    }
-
-    private static List<Scheduled> scheduled = new List<Scheduled>();
-
     /// <summary>Replaces what was scheduled before with the notifications of the master data.</summary>
     public static void Schdule()
     {
@@ -42,13 +34,14 @@ public static class TeldatiaLocalNotification
             {
                 fireDate = fireDate.AddDays(1);
             }
-            scheduled.Add(new Scheduled { data = data, fireDate = fireDate });
+            // repeat 1: again every day at its time.
+            NotificationServices.ScheduleLocalNotification(new LocalNotification { fireDate = fireDate, alertTitle = data.title, alertBody = data.message, repeatInterval = data.repeat == 1 ? CalendarUnit.Day : 0 });
             TeldatiaDebug.Log(string.Format("LocalNotification {0} at {1}: {2}", data.id, fireDate, data.title));
         }
     }
 
     public static void CancelAllLocalNotificationsForReset()
     {
-        scheduled.Clear();
+        NotificationServices.CancelAllLocalNotifications();
     }
 }

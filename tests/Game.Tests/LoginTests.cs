@@ -26,6 +26,9 @@ public class LoginTests
 		// The bag's items are kept only when their item data is known: the currencies are shown.
 		Assert.True(dataModule.playerService.Money > 0);
 		Assert.True(dataModule.playerService.ECoin > 0);
+		// The login schedules the device's notifications of the daily events (NotificationData) at their hour.
+		Assert.Contains(UnityEngine.iOS.NotificationServices.scheduledLocalNotifications, x => x.alertTitle == "公會宴會" && x.fireDate.TimeOfDay.Hours == 22);
+		Assert.Contains(UnityEngine.iOS.NotificationServices.scheduledLocalNotifications, x => x.alertTitle == "公會戰" && x.fireDate.TimeOfDay.Hours == 20);
 	}
 
 	[Fact]

@@ -130,6 +130,10 @@ public class MineTests
 		Assert.True(game.RunUntil(() => Service.GetRobMine() != null && Label(explore, "mineNameText").Contains(Service.GetRobMine().exploerMineOwnerName)));
 		Assert.Equal(tickets - cost, Amount(ticket));
 		Mine rival = Service.GetRobMine();
+		// The row of the mine found shows its rob and explore-again buttons, the robs left and its guarder's leader.
+		Assert.True(explore.GetComponentsInChildren<Transform>(true).Where(x => x.name == "robButton" || x.name == "exploreAgainButton").All(x => x.gameObject.activeSelf));
+		Assert.Equal(string.Format("剩餘搶奪次數 ({0}/2)", Service.GetRobbedTimes()), Label(explore, "remainRobCountText"));
+		Assert.Contains(explore.GetComponentsInChildren<MineGuarderLeaderObject>(), x => Label(x, "guarderNameText") == rival.guarders.First().name);
 		explore.OnClick_RobButton();
 		Assert.Equal(MineSystem.MinePage.MineExploreTeamPane, MineSystem.GetMinePage());
 		Run(Service.RobBattleFinish(new List<PartnerHP>(), new List<PartnerHP>()));

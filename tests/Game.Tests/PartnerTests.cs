@@ -228,12 +228,19 @@ public class PartnerTests
 		Assert.Equal(1, node.lv);
 		GameSession.Give(summoned.detail.partnerCrystal.id, 10);
 		GameSession.Tap(info, "openUpTalentLvWindowButton");
-		GameSession.Tap(Object.FindObjectOfType<UpTalentLvWindow>(), "upTalentLvButton");
+		// The windows show the stat the node's type raises (its move speed): now, and after the level and the star.
+		string[] stat = { "能力提升 1", "能力提升 1" };
+		Assert.Equal("能力提升 1", Label(info, "talentIntro").text);
+		UpTalentLvWindow lvWindow = Object.FindObjectOfType<UpTalentLvWindow>();
+		Assert.Equal(stat, new[] { Label(lvWindow, "currentTalentIntro").text, Label(lvWindow, "nextTalentIntro").text });
+		GameSession.Tap(lvWindow, "upTalentLvButton");
 		Assert.True(game.RunUntil(() => node.lv == 2));
 		Assert.Equal(crystals - 5, Amount(summoned.detail.partnerCrystal.id));
 		long money = dataModule.playerService.Money;
 		GameSession.Tap(info, "openUpTalentStarRankWindowButton");
-		GameSession.Tap(Object.FindObjectOfType<UpTalentStarRankWindow>(), "upTalentStarRankButton");
+		UpTalentStarRankWindow starWindow = Object.FindObjectOfType<UpTalentStarRankWindow>();
+		Assert.Equal(stat, new[] { Label(starWindow, "currentTalentIntro").text, Label(starWindow, "nextTalentIntro").text });
+		GameSession.Tap(starWindow, "upTalentStarRankButton");
 		Assert.True(game.RunUntil(() => node.starRank == 2));
 		Assert.Equal(money - 1000, dataModule.playerService.Money);
 
