@@ -153,8 +153,9 @@ public class BattleKindsTests
 	}
 
 	// A cobattle in the public room of one of the server's players, who starts it once the player is ready (the room's
-	// start broadcast); left alone (no auto), it lasts till its alarm runs out (180 s): it ends lost, its result goes
-	// to the server and the player is back at the cobattle rooms, where that player has opened a new room.
+	// start broadcast); the player's hero, fallen, stands again by the revive pane; left alone (no auto), it lasts till
+	// its alarm runs out (180 s): it ends lost, its result goes to the server and the player is back at the cobattle
+	// rooms, where that player has opened a new room.
 	[Fact]
 	public void ACobattleInAnotherPlayersRoomLeftAloneEndsLostWhenItsTimeRunsOut()
 	{
@@ -174,6 +175,17 @@ public class BattleKindsTests
 			}
 			return !Assets.Scripts.Battle.Model.OutSideData.IsAuto();
 		}, 1200));
+		// The player's hero falls: the revive pane's button and its OK (AliveUIView's ConfirmAlive) reach the battle's
+		// controller (CoBattleController.ReLive), and the hero stands again at full HP.
+		Assets.Scripts.Battle.Controller.ActorPackage.Hero hero = null;
+		Assert.True(game.RunUntil(() => ActorManager.instance != null && (hero = ActorManager.instance.GetUseHero()) != null, 1200));
+		hero.Kill();
+		Assert.True(hero.IsDie());
+		var alive = CoBattleView.instance.aliveView;
+		EventDelegate.Execute(alive.buttonAlive.onClick);
+		EventDelegate.Execute(alive.buttonOk.onClick);
+		Assert.False(hero.IsDie());
+		Assert.Equal(hero.GetMaxHP(), hero.GetHP());
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as CobattleSystem) != null, 9000));
 		system.SendQuickJoinPacket();
 		Assert.True(game.RunUntil(() => system.MEMBERS != null && system.ROOM_ID != room));

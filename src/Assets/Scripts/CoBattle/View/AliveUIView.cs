@@ -28,8 +28,8 @@ namespace Assets.Scripts.CoBattle.View
             EventDelegate.Add(buttonCancel.onClick, OnClickCancel);
             EventDelegate.Add(buttonClose.onClick, OnClickCancel);
             EventDelegate.Add(buttonAlive.onClick, OnClickAlive);
-            // Notifications from this view go to the battle controller.
-            addNotify(((BaseComponet)BattleController.instance).OnNotification);
+            // Notifications from this view go to the battle controller, which CoBattleView adds after this Start.
+            addNotify((sender, e) => BattleController.instance.OnNotification(sender, e));
         }
 
 
