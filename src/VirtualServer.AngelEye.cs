@@ -439,7 +439,7 @@ public partial class VirtualServer : INetwork
         bool timed = grid != null && (grid.type == (int)AngelEyeService.AngelEyeGridType.Cleansing
             || grid.type == (int)AngelEyeService.AngelEyeGridType.Mine_Money
             || grid.type == (int)AngelEyeService.AngelEyeGridType.Mine_ShopCoin);
-        int units = (!timed || timeUnit <= 0) ? 0 : Mathf.CeilToInt(Mathf.CeilToInt((grid.time - now) / 60000f) / timeUnit);
+        int units = !timed ? 0 : Mathf.CeilToInt(Mathf.CeilToInt((grid.time - now) / 60000f) / timeUnit);
 
         if (!timed)
         {
@@ -453,8 +453,8 @@ public partial class VirtualServer : INetwork
         {
             int needed = units * AngelEyeConst.SPEED_UP_TICKET_COST_UNIT;
             int tickets = Math.Min(GetItemAmount(ItemId.CD_CLEAR_TICKET), needed);
-            int ticketUnit = Math.Max(1, AngelEyeConst.SPEED_UP_TICKET_COST_UNIT);
-            if (tickets <= 0 || tickets < ticketUnit)
+            int ticketUnit = AngelEyeConst.SPEED_UP_TICKET_COST_UNIT;
+            if (tickets < ticketUnit)
             {
                 resPacket.errorCode = ANGEL_EYE_ERROR_COST_NOT_ENOUGH;
             }

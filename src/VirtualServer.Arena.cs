@@ -177,11 +177,7 @@ public partial class VirtualServer : INetwork
 
     private static int ArenaMaxRankPoint
     {
-        get
-        {
-            int max = (int)ParameterData.Find(ParameterEnum.ARENA_MAX_RANK_POINT);
-            return max > 0 ? max : int.MaxValue;
-        }
+        get { return (int)ParameterData.Find(ParameterEnum.ARENA_MAX_RANK_POINT); }
     }
 
     /// <summary>
@@ -288,8 +284,8 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private void MakeArenaMatchList()
     {
-        int pairNumber = Math.Max(1, (int)ParameterData.Find(ParameterEnum.ARENA_PAIR_NUMBER));
-        int search = Math.Max(1, (int)ParameterData.Find(ParameterEnum.ARENA_RANK_POINT_SEARCH));
+        int pairNumber = (int)ParameterData.Find(ParameterEnum.ARENA_PAIR_NUMBER);
+        int search = (int)ParameterData.Find(ParameterEnum.ARENA_RANK_POINT_SEARCH);
         List<ServerRival> near = arenaRivals.Where(x => Math.Abs(x.info.rankPoint - arenaRankPoint) <= search)
             .OrderBy(x => UnityEngine.Random.value).Take(pairNumber).ToList();
         int level = GetPlayerTeamLevel();

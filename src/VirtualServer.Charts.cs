@@ -338,10 +338,6 @@ public partial class VirtualServer : INetwork
         {
             points = (int)ParameterData.Find(ParameterEnum.LEADER_BOARD_GASHAPON_DIAMOND_SINGAL) * draws;
         }
-        if (points <= 0)
-        {
-            return;
-        }
         foreach (ChartsActivity activity in chartsActivities.Where(x => IsChartsRunning(x)
             && (x.detail.type == chartType || x.detail.type == KachaPlayerPrefs.Chart_Type_All)))
         {

@@ -236,13 +236,13 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Adds the infinite tickets recovered since the last one, one every INFINITE_RECOVER_MIN
-    /// minutes up to the most the item holds.
+    /// minutes up to the VIP level's most, as the account page counts them down.
     /// </summary>
     private void RecoverInfiniteTickets()
     {
         long step = (long)ParameterData.Find(ParameterEnum.INFINITE_RECOVER_MIN) * 60000L;
         long now = ServerNow;
-        if (infiniteLastAddTicketTime <= 0 || step <= 0)
+        if (infiniteLastAddTicketTime <= 0)
         {
             infiniteLastAddTicketTime = now;
             return;
@@ -253,9 +253,7 @@ public partial class VirtualServer : INetwork
             return;
         }
         infiniteLastAddTicketTime += steps * step;
-        ItemData detail = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(ItemId.INFINITE_TICKET);
-        int have = GetItemAmount(ItemId.INFINITE_TICKET);
-        int add = (detail != null && detail.limit > 0) ? Math.Min(steps, Math.Max(0, detail.limit - have)) : steps;
+        int add = Math.Min(steps, Math.Max(0, TeldatiaModuleManager.dataModule.playerService.vipData.maxInfiniteTicket - GetItemAmount(ItemId.INFINITE_TICKET)));
         if (add > 0)
         {
             GrantToBag(NewAcquisition(ItemId.INFINITE_TICKET, add));
@@ -402,7 +400,7 @@ public partial class VirtualServer : INetwork
             resPacket.battleId = infiniteRun.battleId;
             int min = (int)ParameterData.Find(ParameterEnum.INFINITE_SCORE_ITEM_AMOUNT_MIN);
             int max = (int)ParameterData.Find(ParameterEnum.INFINITE_SCORE_ITEM_AMOUNT_MAX);
-            resPacket.bonusItemAmount = UnityEngine.Random.Range(min, Math.Max(min, max) + 1);
+            resPacket.bonusItemAmount = UnityEngine.Random.Range(min, max + 1);
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);

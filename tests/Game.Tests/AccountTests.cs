@@ -77,6 +77,33 @@ public class AccountTests
 		Assert.Equal(before, TeldatiaModuleManager.dataModule.playerService.Nickname);
 	}
 
+	// The account page counts down to the next infinite ticket, INFINITE_RECOVER_MIN minutes after the server's last, and
+	// the season info (InfiniteInitPacket, as the login and InfiniteView ask it) adds the ticket when its time comes.
+	[Fact]
+	public void TheAccountPageCountsDownToTheNextInfiniteTicketWhichTheServerAdds()
+	{
+		var infinite = TeldatiaModuleManager.dataModule.infiniteService;
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		long ticket = Constants.ItemId.INFINITE_TICKET;
+		int max = TeldatiaModuleManager.dataModule.playerService.vipData.maxInfiniteTicket;
+		int minutes = (int)ParameterData.Find(ParameterEnum.INFINITE_RECOVER_MIN);
+		Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+		bag.RemoveItemByItemId(ticket, bag.FindByItemId(ticket).amount);
+		GameSession.Give(ticket, max - 1);
+
+		AccountInfoView view = OpenView();
+		System.TimeSpan left = System.TimeSpan.Zero;
+		Assert.True(game.RunUntil(() => System.TimeSpan.TryParse(view.Label_InfiniteTicketTime.text, out left)));
+		Assert.InRange(left, System.TimeSpan.FromSeconds(1), System.TimeSpan.FromMinutes(minutes));
+
+		game.Later(minutes, () =>
+		{
+			Assert.Equal(0, game.Call(cb => infinite.GetInitInfo(InfiniteBattleService.InfoState.Empty, cb)));
+			Assert.Equal(max, bag.FindByItemId(ticket).amount);
+			Assert.True(game.RunUntil(() => view.Label_InfiniteTicketTime.text == "--:--:--"));
+		});
+	}
+
 	[Fact]
 	public void AnExchangeCodeGivesItsItemsByMailOnce()
 	{
