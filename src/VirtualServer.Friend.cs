@@ -53,11 +53,12 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// What the server keeps of invites for all its accounts: the codes it gave, how many accounts
-    /// entered each code, and the code each account entered.
+    /// entered each code, the code each account entered, and the goals each account took.
     /// </summary>
     private const string INVITE_CODES_KEY = "virtual_server_invite_codes";
     private const string INVITED_COUNT_KEY = "virtual_server_invited_";
     private const string INVITE_ENTERED_KEY = "virtual_server_invite_entered_";
+    private const string INVITE_GOAL_TAKEN_KEY = "virtual_server_invite_goal_taken_";
 
     /// <summary>
     /// The invite code of the account logged in.
@@ -84,7 +85,7 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// The invite code of the account the client logs in with, made from its id, which the server
-    /// then takes from other accounts.
+    /// then takes from other accounts; the goals show what this account took.
     /// </summary>
     private string NewInviteCode(string openId)
     {
@@ -100,6 +101,10 @@ public partial class VirtualServer : INetwork
             codes.Add(accountInviteCode);
             PlayerPrefs.SetString(INVITE_CODES_KEY, string.Join(",", codes));
             PlayerPrefs.Save();
+        }
+        foreach (InviteAchievedReward goal in inviteGoals)
+        {
+            goal.rewardState = PlayerPrefs.GetInt(INVITE_GOAL_TAKEN_KEY + accountInviteCode + "_" + goal.index, 0);
         }
         return accountInviteCode;
     }
@@ -319,6 +324,8 @@ public partial class VirtualServer : INetwork
         {
             resPacket.errorCode = 0;
             goal.rewardState = 1;
+            PlayerPrefs.SetInt(INVITE_GOAL_TAKEN_KEY + accountInviteCode + "_" + goal.index, 1);
+            PlayerPrefs.Save();
             resPacket.rewardItemList = NewAcquisition(goal.rewards.Select(x => new KeyValuePair<long, int>(x.itemId, x.amount)), new Dictionary<long, int>());
             GrantToBag(resPacket.rewardItemList);
         }

@@ -63,7 +63,10 @@ public partial class VirtualServer : INetwork
     public string defaultMarquee;
     public List<ExchangeCode> exchangeCodes = new List<ExchangeCode>();
 
-    private List<string> usedExchangeCodes = new List<string>();
+    /// <summary>
+    /// The codes the player used, kept between runs as the server keeps its other one-time records.
+    /// </summary>
+    private const string USED_EXCHANGE_CODES_KEY = "virtual_server_used_exchange_codes";
     private DateTime lastMonsterTreasureDay = DateTime.MinValue;
 
     /// <summary>
@@ -248,6 +251,7 @@ public partial class VirtualServer : INetwork
         ExchangeCodePacketRes resPacket = new ExchangeCodePacketRes();
         string text = packet.exchangeCode == null ? string.Empty : packet.exchangeCode.Trim();
         ExchangeCode code = exchangeCodes.FirstOrDefault(x => string.Equals(x.code, text, StringComparison.OrdinalIgnoreCase));
+        List<string> usedExchangeCodes = SplitRecord(PlayerPrefs.GetString(USED_EXCHANGE_CODES_KEY, string.Empty)).ToList();
         long now = ServerNow;
         if (code == null)
         {
@@ -274,6 +278,8 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             code.uses++;
             usedExchangeCodes.Add(code.code);
+            PlayerPrefs.SetString(USED_EXCHANGE_CODES_KEY, string.Join("\n", usedExchangeCodes.ToArray()));
+            PlayerPrefs.Save();
             SendMail(MailSenderType.System, string.Empty, code.code, string.Empty, code.rewards.Select(x => new MailAttachment { itemId = x.itemId, amount = x.amount }));
         }
 

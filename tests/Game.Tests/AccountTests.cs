@@ -77,6 +77,7 @@ public class AccountTests
 		Assert.Equal(before, TeldatiaModuleManager.dataModule.playerService.Nickname);
 	}
 
+	// A used code stays used after the program starts again.
 	[Fact]
 	public void AnExchangeCodeGivesItsItemsByMailOnce()
 	{
@@ -92,6 +93,7 @@ public class AccountTests
 		Assert.Equal(100, exchanged.attachments.Single(x => x.itemId == Constants.ItemId.SHOP_COIN).amount);
 
 		Assert.Equal(-221305, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("WELCOME2016", code => cb(code))));
+		Assert.Equal(-221305, FriendTests.AfterRestart<ExchangeCodePacketRes>(game, new ExchangeCodePacket { exchangeCode = "WELCOME2016" }).errorCode);
 		Assert.Equal(-221302, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("NO-SUCH-CODE", code => cb(code))));
 	}
 }

@@ -57,7 +57,8 @@ public class FriendTests
 	}
 
 	// The invite page (InviteNumberView, as the home page opens it) lists the operators' goals: once another account
-	// entered the player's code, the first goal's row pays its reward from its button, once; a goal not reached refuses.
+	// entered the player's code, the first goal's row pays its reward from its button, once, also after the program
+	// starts again; a goal not reached refuses.
 	[Fact]
 	public void AnInviteGoalIsClaimedFromItsRowOnceAndOnlyWhenReached()
 	{
@@ -82,6 +83,24 @@ public class FriendTests
 		Tap(notReached.BTN_Get);
 		Assert.Equal(diamonds + reward, TeldatiaModuleManager.dataModule.playerService.ECoin);
 		Assert.Equal(0, notReached.GetData<InviteAchievedReward>().rewardState);
+		Assert.Equal(-6, AfterRestart<GetInviteAchievedRewardPacketRes>(game, new GetInviteAchievedRewardPacket { index = 1 }).errorCode);
+	}
+
+	/// <summary>
+	/// The answer to a request of the player's to a new server, as the program makes it when it starts again (it reads
+	/// back what the server keeps), after the player's login to it.
+	/// </summary>
+	internal static T AfterRestart<T>(GameSession game, object packet) where T : class
+	{
+		VirtualServer restarted = new VirtualServer();
+		restarted.Connect(null, 0);
+		T res = null;
+		restarted.AddHook<T>(new PacketTypeFilter(GamePacket.GetPacketType(typeof(T))), r => res = r);
+		restarted.SendPacket(new LoginPacket { openId = TeldatiaModuleManager.dataModule.playerService.sid });
+		restarted.SendPacket(packet);
+		Assert.True(game.RunUntil(() => res != null));
+		restarted.Disconnect();
+		return res;
 	}
 
 	/// <summary>A tap on a row's button, past the page's half-second lock, and its answer.</summary>
