@@ -198,6 +198,9 @@ public partial class VirtualServer : INetwork
         AddPacket(resPacket);
     }
 
+    /// <summary>
+    /// Today's war times; once today's war is over, the sign-up time is tomorrow's, the next one.
+    /// </summary>
     private IEnumerator OnLeagueWarOpenStatePacket(LeagueBattleGetBattleOpenStatePacket packet)
     {
         LeagueWar war = GetLeagueWar();
@@ -205,7 +208,7 @@ public partial class VirtualServer : INetwork
         LeagueBattleGetBattleOpenStatePacketRes resPacket = new LeagueBattleGetBattleOpenStatePacketRes
         {
             errorCode = 0,
-            joinTime = timeModule.ConvertToServerTime(LeagueWarTime(0)),
+            joinTime = timeModule.ConvertToServerTime(LeagueWarTime(GetLeagueWarState() == TimeState.Over ? 24 : 0)),
             pairTime = timeModule.ConvertToServerTime(LeagueWarTime(LEAGUE_WAR_PAIR_HOUR)),
             openTime = timeModule.ConvertToServerTime(LeagueWarTime(LEAGUE_WAR_OPEN_HOUR)),
             endTime = timeModule.ConvertToServerTime(LeagueWarTime(LEAGUE_WAR_END_HOUR)),

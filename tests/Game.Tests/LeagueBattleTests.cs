@@ -10,8 +10,8 @@ using Assets.Scripts.LeagueBattle.View;
 // Job 22, League battle: the league view's battle button logs in to the battle server, which with Config.useVirtualServer
 // is a VirtualServer of its own (never the address GetBattleServerInfo names), and opens the league battle map; the
 // league signs up on the map's sign-up pane, and at the fight's hour the map (its grids on blank placeholders) takes
-// the player's taps (a rival grid's PVP fight is judged by the battle server); its return button leads back to the
-// main server.
+// the player's taps (a rival grid's PVP fight is judged by the battle server); after the war it counts down to the
+// next sign-up; its return button leads back to the main server.
 [Collection("Game")]
 public class LeagueBattleTests
 {
@@ -144,6 +144,21 @@ public class LeagueBattleTests
 
 			Assert.Equal((int)InitPlayerData.STATE.START, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(0).gridData.state);
 			Assert.Equal((int)InitPlayerData.STATE.ENEMY_START, map.GetModel().CreateLeagueBattleGetGridStatePacketRes(3).gridData.state);
+
+			// After the war its result shows; the player's touch (the stand-in has no touch screen: the map's touch notice)
+			// leads to the war's end, which counts down to tomorrow's sign-up after one request for the war's state.
+			int requests = 0;
+			Action<object> count = p => requests += p is Packet.LeagueBattleGetBattleOpenStatePacketRes ? 1 : 0;
+			network.network.dispatcher.globalHook += count;
+			At(22.5);
+			Map(game, StateID.FightOverAnimationState);
+			map.transform.Find("2D/FightUI").GetComponent<FightUIView>().notify(Assets.Scripts.LeagueBattle.Event.OnClickEventArgs.GetInstance(Assets.Scripts.LeagueBattle.Event.OnClickEventArgs.Action.Touch));
+			Map(game, StateID.FightOverState);
+			game.RunUntil(() => false, 150);
+			network.network.dispatcher.globalHook -= count;
+			Assert.Equal(StateID.FightOverState, map.fsm.CurrentStateID);
+			Assert.Equal(1, requests);
+			Assert.StartsWith("1:29:", map.transform.Find("2D/FightOverUI").GetComponent<FightOverView>().view[0].labelTime.text);
 
 			map.GetComponent<LeagueBattleView>().ButtonReturn_OnClick();
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView, 1200));
