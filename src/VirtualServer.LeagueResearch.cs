@@ -426,8 +426,9 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// Pushes the feast broadcast when the feast of the player's league opens by itself at its
     /// hour (or fails to, for the foundation), as LeagueService takes it once when the feast opens
-    /// on schedule. It watches while the connection is open, as the server's loop runs, and starts
-    /// again with the next league request after the connection has closed.
+    /// on schedule, and on its first look when today's feast is open (or failed) already, as for a
+    /// player who logs in after the hour. It watches while the connection is open, as the server's
+    /// loop runs, and starts again with the next league request after the connection has closed.
     /// </summary>
     private IEnumerator WatchLeagueFeast()
     {
@@ -443,7 +444,7 @@ public partial class VirtualServer : INetwork
             LeagueRecord league = GetMyLeague();
             LeagueOpenFeastPacketBc feastPacket = league == null ? null : NewLeagueFeastPacketBc(league);
             string state = feastPacket == null ? null : league.id + ":" + league.feastStartTime + ":" + league.feastFailed;
-            if (state != null && lastState != null && state != lastState && feastPacket.feastEndTime != -1)
+            if (state != null && state != lastState && feastPacket.feastEndTime != -1)
             {
                 AddPacket(feastPacket);
             }

@@ -161,7 +161,8 @@ public class LeagueTests
 
 	// The feast opens by itself at the hour an officer set, once the league has the feast's level (the daily worship's
 	// experience, then the level-up): the server's broadcast reaches the handler the login registered in LeagueService,
-	// and the league view shows the open feast's countdown.
+	// and the league view shows the open feast's countdown. A player who logs in after the feast's hour (the login sets
+	// the clock to the server's, 15:24) is told too, and eats from the view's food pane.
 	[Fact]
 	public void TheFeastOpensAtItsHourOnTheLeagueView()
 	{
@@ -188,7 +189,24 @@ public class LeagueTests
 			game.RunUntil(() => false, 310);
 			game.Later(61, () => Assert.True(game.RunUntil(() => League.FeastStartTime.Hour == 13 && view.LeagueFeastTimeText_1.gameObject.activeSelf
 				&& view.LeagueFeastTimeText_1.text != string.Empty, 900)));
+			Assert.Equal(0, game.Call(c => League.SendFeastOpenToServer(15, c)));
 		});
+
+		// The player leaves (the server's watch ends with the connection) and comes back.
+		TutorialTests.Logout(game);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
+		game.RunUntil(() => false, 310);
+		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is View v && !(v is LoginView) && v.IsCurrentChildView(v), 3000));
+		view = Open();
+		Assert.True(game.RunUntil(() => League.FeastStartTime.Hour == 15 && view.LeagueFeastTimeText_1.gameObject.activeSelf
+			&& view.LeagueFeastTimeText_1.text != string.Empty, 900));
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		int ap = bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount;
+		view.OnFeastClick();
+		GameSession.Tap(view.LeagueFoodGameObject.GetComponent<LeagueFoodView>(), "Receive_BtnYes");
+		Assert.True(game.RunUntil(() => League.HadFinishedEating));
+		Assert.True(bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount > ap);
 	}
 
 	// A name or a description over its length limit (LEAGUE_NAME_/LEAGUE_DESCRIPTION_MAX_CHARACTER) is refused,
