@@ -459,6 +459,8 @@ public partial class VirtualServer : INetwork
                     record.nextBattleTime = ServerNow + daily.coolDown * 1000L;
                 }
 
+                // The report reads the three-star bonus of every win: empty when there is none.
+                resPacket.threeStarTreasure = new Acquisition();
                 if (battle != null)
                 {
                     if (battle.costItem != null && battle.costItem.id == ItemId.ACTION_POINT)

@@ -62,7 +62,8 @@ public class BattleTests
 	}
 
 	// An explore stage (MissionData 9487) has star rules: the battle's pause button shows them in the star pause window,
-	// and the report of the win shows them with the stars held.
+	// and the report of the win shows them with the stars held; a second win's report, with no three-star bonus to give,
+	// goes through its three-star step too.
 	[Fact]
 	public void AnExploreStageShowsItsStarRulesOnPauseAndItsStarsOnItsReport()
 	{
@@ -82,5 +83,11 @@ public class BattleTests
 		Assert.Equal(rules, report.RuleLabelTexts.Take(3).Select(x => x.text));
 		System.Collections.BitArray won = TeldatiaModuleManager.dataModule.battleService.mBattleRankBitArray;
 		Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(i => report.Stars[i].gameObject.activeSelf == won[i] && report.RuleStars[i].gameObject.activeSelf == won[i])));
+
+		Fight(9487, partners[0], partners[1], partners[2]);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView second && second != report, 6000));
+		report = (BattleReportView)ViewManager.Inst.CurrentView;
+		// Its three-star step places the star row (BattleReportView's places: beside the bonus, or centred with none).
+		Assert.True(game.RunUntil(() => report.StarsParentObject.transform.localPosition.y == -14, 1200));
 	}
 }
