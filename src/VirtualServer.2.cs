@@ -393,6 +393,11 @@ public partial class VirtualServer : INetwork
                 resPacket.items = new Acquisition();
                 resPacket.items.packs.Add(item);
             }
+            else if (IsWpRecoverTicket(detail.id))
+            {
+                // A WP recovery ticket (the league war's FightBuyWpView) gives its value of WP to the day's war.
+                GetLeagueWar().wp += detail.value * useAmount;
+            }
             else if (detail.effect >= USE_ITEM_EFFECT_FIRST && detail.effect <= USE_ITEM_EFFECT_LAST)
             {
                 resPacket.items = UseItemContents(detail, useAmount, packet.index);

@@ -175,6 +175,7 @@ public partial class VirtualServer : INetwork
                 resPacket.item = NewAcquisition(bonus.id, row != null ? row.bonusAmount : task.bonusAmount);
             }
             resPacket.exp = row != null ? row.exp : task.exp;
+            GrantLevelUpAp(resPacket.exp);
             resPacket.vipExp += row != null ? row.vipExp : task.vipExp;
         }
         yield return new UnityEngine.WaitForSeconds(0.1f);

@@ -320,6 +320,16 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
+    /// The WP recovery tickets that FightBuyWpView offers (TICKET_ID_WP_RECOVER_*).
+    /// </summary>
+    private static bool IsWpRecoverTicket(long itemId)
+    {
+        return itemId == ParameterData.Find(ParameterEnum.TICKET_ID_WP_RECOVER_SMALL)
+            || itemId == ParameterData.Find(ParameterEnum.TICKET_ID_WP_RECOVER_MEDIUN)
+            || itemId == ParameterData.Find(ParameterEnum.TICKET_ID_WP_RECOVER_BIG);
+    }
+
+    /// <summary>
     /// Buys WP with shop coins by the BuyWpData row of the war's next purchase (the last row once
     /// past them).
     /// </summary>

@@ -466,6 +466,7 @@ public partial class VirtualServer : INetwork
                     if (battle.costItem != null && battle.costItem.id == ItemId.ACTION_POINT)
                     {
                         resPacket.exp = (int)(battle.costItemAmount * ParameterData.Find(ParameterEnum.AP_EXCHANGE_PLAYER_EXP));
+                        GrantLevelUpAp(resPacket.exp);
                     }
                     resPacket.partnerExp = battle.partnerExp;
                     if (battle.dropSliverCoin > 0)
@@ -669,6 +670,7 @@ public partial class VirtualServer : INetwork
             if (battle.costItem != null && battle.costItem.id == ItemId.ACTION_POINT)
             {
                 resPacket.exp = (int)(battle.costItemAmount * count * ParameterData.Find(ParameterEnum.AP_EXCHANGE_PLAYER_EXP));
+                GrantLevelUpAp(resPacket.exp);
                 PayFromBag(ItemId.ACTION_POINT, battle.costItemAmount * count);
             }
             record.completeTimes += count;

@@ -198,6 +198,26 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
+    /// Gives AP_LEVEL_UP AP for each level that exp takes the player up (as PlayerService.AddExp counts them), which
+    /// the level-up window (LevelUpEffectLauncher) shows added.
+    /// </summary>
+    private void GrantLevelUpAp(int exp)
+    {
+        var player = TeldatiaModuleManager.dataModule.playerService;
+        int level = player.Level, left = player.Exp + exp;
+        int max = player.GetPlayerExpMax(level);
+        while (max != -1 && left >= max && level < ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL))
+        {
+            left -= max;
+            max = player.GetPlayerExpMax(++level);
+        }
+        if (level > player.Level)
+        {
+            GrantToBag(NewAcquisition(Constants.ItemId.ACTION_POINT, (level - player.Level) * (int)ParameterData.Find(ParameterEnum.AP_LEVEL_UP)));
+        }
+    }
+
+    /// <summary>
     /// Takes a cost from the account for requests whose client handler does not take it itself.
     /// </summary>
     private static void PayFromBag(long itemId, int amount)

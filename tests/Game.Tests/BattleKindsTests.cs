@@ -42,8 +42,18 @@ public class BattleKindsTests
 			int coins = player.ECoin;
 			GameSession.Tap(map.fightUIView, "buttonWp");
 			var buy = map.transform.Find("2D/BuyWPUI").GetComponent<Assets.Scripts.LeagueBattle.View.FightBuyWpView>();
+			var wp = map.GetModel().GetWpModel();
+			int points = wp.actionPoint;
 			GameSession.Tap(buy, "buttonBuy");
-			Assert.True(game.RunUntil(() => player.ECoin < coins));
+			Assert.True(game.RunUntil(() => player.ECoin < coins && wp.actionPoint > points));
+			// A WP recovery ticket, its row's use button, gives the war its WP (the prefab's row holds the ticket on its use
+			// button's object, which its blanks split in two).
+			ItemData small = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(ParameterData.Find(ParameterEnum.TICKET_ID_WP_RECOVER_SMALL));
+			GameSession.Give(small.id, 1);
+			points = wp.actionPoint;
+			buy.listUseItemUIs[0].GetComponent<UISaveData>().SetData(buy.listUseWpObjects[0].GetData());
+			buy.listUseItemUIs[0].ButtonUse_OnClick();
+			Assert.True(game.RunUntil(() => wp.actionPoint == points + small.value));
 
 			// The pane's close button, then the map's return button: back on the main server, and, the battle having
 			// cleared the view history, on the home page.

@@ -51,21 +51,31 @@ public class MissionTests
 	public void AWonBattleTakesItsApAndPaysItsRewardAndProgress()
 	{
 		int played = Progress();
-		long ap = TeldatiaModuleManager.dataModule.playerService.AP;
+		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+		// The win's exp takes the player up a level, which gives its AP (AP_LEVEL_UP, as the level-up window shows it).
+		int level = player.Level, exp = player.Exp;
+		player.Exp = player.GetPlayerExpMax(level) - 1;
+		long ap = player.AP;
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 
 		BattlePacketRes start = StartBattle();
 		Assert.True(start.battleId > 0);
 		Assert.Equal(start.battleId, battles.battleId);
 
-		// The battle won, StageManager reports it; the battle report merges the reward.
+		// The battle won, StageManager reports it; the battle report merges the reward and the exp.
 		battles.mBattleResultType = 1;
 		new GameObject("StageManager").AddComponent<StageManager>().SendResultPacket();
 		Assert.True(game.RunUntil(() => battles.mBattleResultPacketRes != null));
 		Assert.Equal(0, battles.mBattleResultPacketRes.errorCode);
 		missions.MergeBattleResultPacketResReward(battles.mBattleResultPacketRes);
+		missions.MergeBattleResultPacketResExp(battles.mBattleResultPacketRes);
+		int reached = player.Level;
+		// The other jobs' tests start from the login's level.
+		player.Level = level;
+		player.Exp = exp;
 
-		Assert.Equal(ap - 5, TeldatiaModuleManager.dataModule.playerService.AP);
+		Assert.Equal(level + 1, reached);
+		Assert.Equal(ap - 5 + ParameterData.Find(ParameterEnum.AP_LEVEL_UP), player.AP);
 		Assert.Equal(money + 100, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 		Assert.Equal(played + 1, Progress());
 	}
@@ -170,13 +180,18 @@ public class MissionTests
 		Win(Mission, 7);
 		Win(explore, 7);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
-		int ap = player.AP;
+		int ap = player.AP, level = player.Level, exp = player.Exp;
 		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
 		stage.OnClick_Raid_Multiple();
 		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(money + 200, bag.FindByItemId(Constants.ItemId.MONEY).amount);
-		Assert.Equal(ap - 10, player.AP);
+		// The rewards' window closed, the raids' exp comes, with the AP of each level it reached.
+		Object.FindObjectOfType<ExploreWindow>().OnConfirmClick();
+		int reached = player.Level;
+		player.Level = level;
+		player.Exp = exp;
+		Assert.Equal(ap - 10 + (reached - level) * ParameterData.Find(ParameterEnum.AP_LEVEL_UP), player.AP);
 
 		// A player past the tutorial's activity step sees the star button.
 		ITutorialService tutorial = TeldatiaModuleManager.dataModule.tutorialService;
