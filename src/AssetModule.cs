@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number or word field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number or word field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -564,9 +564,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>A blank child of that name: the game object, or its component of that type filled, woken once filled.</summary>
     private static UnityEngine.Object CreateBlank(string name, Type type, Transform parent, int depth, string[] scripts = null)
     {
-        GameObject child = new GameObject(System.IO.Path.GetFileName(name));
+        Transform at = name.Contains('/') ? parent.Find(System.IO.Path.GetDirectoryName(name)) : parent;
+        // A slot that two lists of a script name alike is one object carrying both lists' scripts (a WP ticket's row: its data and its use button).
+        Transform named = scripts == null ? null : at.Cast<Transform>().FirstOrDefault(x => x.name == System.IO.Path.GetFileName(name));
+        GameObject child = named != null ? named.gameObject : new GameObject(System.IO.Path.GetFileName(name));
         child.SetActive(false);
-        child.transform.parent = name.Contains('/') ? parent.Find(System.IO.Path.GetDirectoryName(name)) : parent;
+        child.transform.parent = at;
         UnityEngine.Object blank = child;
         if (type == typeof(Transform))
         {

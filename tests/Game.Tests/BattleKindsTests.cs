@@ -46,13 +46,11 @@ public class BattleKindsTests
 			int points = wp.actionPoint;
 			GameSession.Tap(buy, "buttonBuy");
 			Assert.True(game.RunUntil(() => player.ECoin < coins && wp.actionPoint > points));
-			// A WP recovery ticket, its row's use button, gives the war its WP (the prefab's row holds the ticket on its use
-			// button's object, which its blanks split in two).
+			// A WP recovery ticket, its row's use button, gives the war its WP (the row holds the ticket on its use button's object).
 			ItemData small = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(ParameterData.Find(ParameterEnum.TICKET_ID_WP_RECOVER_SMALL));
 			GameSession.Give(small.id, 1);
 			points = wp.actionPoint;
-			buy.listUseItemUIs[0].GetComponent<UISaveData>().SetData(buy.listUseWpObjects[0].GetData());
-			buy.listUseItemUIs[0].ButtonUse_OnClick();
+			GameSession.Tap(buy.listUseItemUIs[0], "buttonUse");
 			Assert.True(game.RunUntil(() => wp.actionPoint == points + small.value));
 
 			// The pane's close button, then the map's return button: back on the main server, and, the battle having

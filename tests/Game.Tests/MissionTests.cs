@@ -233,17 +233,32 @@ public class MissionTests
 	}
 
 	/// <summary>
-	/// The stage's battle button, then BattleAdjustSystem's battle button with the team the team edit keeps; the
-	/// battle, won with three stars.
+	/// The stage's battle button, then BattleAdjustSystem's team edit (its button): the stage's recommendations shown,
+	/// the partners of its list picked till the team is full, and its confirm button; the battle button starts the
+	/// battle with that team, won with three stars.
 	/// </summary>
 	private void WinFromStage(MissionStage stage, MissionData mission)
 	{
 		stage.OnNextButtonClick();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		EngineLoop.RunFrames(60);
-		TeldatiaModuleManager.playerPrefsModule.SetLongArray("MissionTeam", true, TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+		View adjust = ViewManager.Inst.CurrentView;
+		GameSession.Tap(adjust, "editTeamButton");
+		EditTeamUI edit = adjust.GetComponentInChildren<EditTeamUI>();
+		// Its recommendations: the race of the stage's enemies (monsters) and the element they are weak to (wood).
+		RecommendKillerUI recommend = edit.GetComponentInChildren<RecommendKillerUI>();
+		Assert.Equal("魔物", recommend.transform.Find("KillName1/Name").GetComponent<UILabel>().text);
+		Assert.True(game.RunUntil(() => recommend.transform.Find("Element1").GetComponent<UISprite>().spriteName == "element_03"));
+		foreach (SingleJoinPartner row in edit.GetComponentsInChildren<SingleJoinPartner>().Take(3))
+		{
+			GameSession.Tap(row, "partnerButton");
+		}
+		long[] team = edit.GetComponentsInChildren<SingleTeamMember>().Select(x => x.PARTNER_ID).ToArray();
+		Assert.DoesNotContain(-1L, team);
+		GameSession.Tap(edit, "confirmEditButton");
+		GameSession.Tap(adjust, "battleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
+		Assert.Equal(team, TeldatiaModuleManager.dataModule.teamService.team.Take(3).Select(x => x.id));
 		Assert.Equal(mission.id, battles.mMissionData.id);
 		Assert.Equal(0, Report(game, mission, 7).errorCode);
 	}
