@@ -686,7 +686,7 @@ public class MissionStage:MonoBehaviour{
 					int cChallengeTicketCount = 1;
 
 					TeldatiaDebug.LogWarning("MissionStage.OnNextButtonClick()：尚未設定挑戰卷所需數量，暫定1！");// 目前不知道需要多少張挑戰卷
-					if (ownerChallengeTicketCount > cChallengeTicketCount) {
+					if (ownerChallengeTicketCount >= cChallengeTicketCount) {
 						PopupUseChallengeTicketWindow(cChallengeTicketCount);
 					} else if (ownerVip >= missionData.requireVIP) {
 						PopupPayForChallengeWindow();

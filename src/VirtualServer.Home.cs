@@ -64,9 +64,10 @@ public partial class VirtualServer : INetwork
     public List<ExchangeCode> exchangeCodes = new List<ExchangeCode>();
 
     /// <summary>
-    /// The codes the player used, kept between runs as the server keeps its other one-time records.
+    /// The codes each account used (the key + the account's invite code), kept between runs as the
+    /// server keeps its other one-time records.
     /// </summary>
-    private const string USED_EXCHANGE_CODES_KEY = "virtual_server_used_exchange_codes";
+    private const string USED_EXCHANGE_CODES_KEY = "virtual_server_used_exchange_codes_";
     private DateTime lastMonsterTreasureDay = DateTime.MinValue;
 
     /// <summary>
@@ -251,7 +252,7 @@ public partial class VirtualServer : INetwork
         ExchangeCodePacketRes resPacket = new ExchangeCodePacketRes();
         string text = packet.exchangeCode == null ? string.Empty : packet.exchangeCode.Trim();
         ExchangeCode code = exchangeCodes.FirstOrDefault(x => string.Equals(x.code, text, StringComparison.OrdinalIgnoreCase));
-        List<string> usedExchangeCodes = SplitRecord(PlayerPrefs.GetString(USED_EXCHANGE_CODES_KEY, string.Empty)).ToList();
+        List<string> usedExchangeCodes = SplitRecord(PlayerPrefs.GetString(USED_EXCHANGE_CODES_KEY + accountInviteCode, string.Empty)).ToList();
         long now = ServerNow;
         if (code == null)
         {
@@ -278,7 +279,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             code.uses++;
             usedExchangeCodes.Add(code.code);
-            PlayerPrefs.SetString(USED_EXCHANGE_CODES_KEY, string.Join("\n", usedExchangeCodes.ToArray()));
+            PlayerPrefs.SetString(USED_EXCHANGE_CODES_KEY + accountInviteCode, string.Join("\n", usedExchangeCodes.ToArray()));
             PlayerPrefs.Save();
             SendMail(MailSenderType.System, string.Empty, code.code, string.Empty, code.rewards.Select(x => new MailAttachment { itemId = x.itemId, amount = x.amount }));
         }

@@ -104,9 +104,10 @@ public class AccountTests
 		});
 	}
 
-	// A used code stays used after the program starts again.
+	// A used code stays used after the program starts again; the codes are kept for each account, so another account
+	// uses the public code once too.
 	[Fact]
-	public void AnExchangeCodeGivesItsItemsByMailOnce()
+	public void AnExchangeCodeGivesItsItemsByMailOnceToEachAccount()
 	{
 		AccountInfoView view = OpenView();
 		view.ExchangeCodeInput.value = "WELCOME2016";
@@ -122,5 +123,17 @@ public class AccountTests
 		Assert.Equal(-221305, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("WELCOME2016", code => cb(code))));
 		Assert.Equal(-221305, FriendTests.AfterRestart<ExchangeCodePacketRes>(game, new ExchangeCodePacket { exchangeCode = "WELCOME2016" }).errorCode);
 		Assert.Equal(-221302, Send<object>(cb => AccountInfoManager.SendExchangeCodePacket("NO-SUCH-CODE", code => cb(code))));
+
+		VirtualServer other = new VirtualServer();
+		other.Connect(null, 0);
+		var answers = new System.Collections.Generic.List<int>();
+		other.AddHook<ExchangeCodePacketRes>(new PacketTypeFilter(GamePacket.GetPacketType(typeof(ExchangeCodePacketRes))), r => answers.Add(r.errorCode), 2);
+		other.SendPacket(new LoginPacket { openId = "another account" });
+		other.SendPacket(new ExchangeCodePacket { exchangeCode = "WELCOME2016" });
+		Assert.True(game.RunUntil(() => answers.Count == 1));
+		other.SendPacket(new ExchangeCodePacket { exchangeCode = "WELCOME2016" });
+		Assert.True(game.RunUntil(() => answers.Count == 2));
+		other.Disconnect();
+		Assert.Equal(new[] { 0, -221305 }, answers);
 	}
 }

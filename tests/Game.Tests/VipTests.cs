@@ -1,5 +1,6 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // VIP and month card daily rewards: AchievementManager.SendAskVIPRewardPacket sends GetAchievementVipRewardPacket (type 0)
@@ -99,6 +100,59 @@ public class VipTests
 		Assert.True(game.RunUntil(() => errorCode != null));
 		Assert.Equal(-310103, errorCode);
 		Assert.Equal(diamonds - pack.sellPrice, Amount(Constants.ItemId.SHOP_COIN));
+	}
+
+	// Job 5's VIP daily mission (requireVIP, a daily list's second mission): its stage (MissionStage) uses a held
+	// challenge ticket, one being enough, and with none asks a VIP player for the diamonds; the daily battle
+	// (DailyBattlePacket, BattleType Challenge or ECoin) starts and takes the ticket, then the diamonds. The player
+	// leaves each battle, so the daily list's progress stays as it was.
+	[Fact]
+	public void TheVipDailyMissionUsesAHeldChallengeTicketThenAsksForTheDiamonds()
+	{
+		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().Single(x => x.belong != null && x.belong.IsType_Daily() && x.requireVIP > 0);
+		Assert.True(TeldatiaModuleManager.dataModule.playerService.vipLevel >= mission.requireVIP);
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		long ticket = Constants.ItemId.CHALLENGE_TICKET;
+		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(ticket, Amount(ticket));
+		GameSession.Give(ticket, 1);
+		int diamonds = Amount(Constants.ItemId.SHOP_COIN);
+
+		PlayAndLeave(mission, "挑戰次數不足，是否使用1張挑戰券？");
+		Assert.Equal(0, Amount(ticket));
+		Assert.Equal(diamonds, Amount(Constants.ItemId.SHOP_COIN));
+
+		PlayAndLeave(mission, "是否花費10鑽石重置挑戰次數？");
+		Assert.Equal(diamonds - 10, Amount(Constants.ItemId.SHOP_COIN));
+	}
+
+	/// <summary>
+	/// The daily view's row and stage of the mission (placeholders, as MissionStageView shows them), its battle button,
+	/// the popup's confirm, then BattleAdjustSystem's battle button; the battle started, the player leaves it.
+	/// </summary>
+	private void PlayAndLeave(MissionData mission, string popup)
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToDailyMission();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionDailyView));
+		EngineLoop.RunFrames(30);
+		MainMissionObject row = GameSession.Placeholder<MainMissionObject>();
+		row.ShowMission(mission);
+		row.SendMessage("OnClick");
+		MissionStage stage = GameSession.Placeholder<MissionStage>();
+		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
+		stage.Show(mission, -1);
+
+		stage.OnNextButtonClick();
+		MessageWindow window = null;
+		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<MessageWindow>()) != null && window.shortMessage.text == popup));
+		window.OnConfirmClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		EngineLoop.RunFrames(60);
+		TeldatiaModuleManager.playerPrefsModule.SetLongArray("MissionTeam", true, TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
+		Assert.Equal(mission.id, battles.mMissionData.id);
+		new GameObject("StageManager").AddComponent<StageManager>().SendLosePacket();
 	}
 
 	private static int Amount(long itemId)
