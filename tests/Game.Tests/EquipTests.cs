@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Packet;
 using UnityEngine;
@@ -176,7 +177,8 @@ public class EquipTests
 	// Job 8: the equipment system's piece page (HomepageSingleEquipInfo, a row's tap in its list) forges two pieces
 	// (EquipForgeWindow: the forge row's material and money are taken, the forge level rises) and evolves them
 	// (EquipEvolveWindow: the evolve crystals and money of the star are taken, the star rises); a forge without the
-	// material opens the hint to it and changes nothing.
+	// material opens the hint to it and changes nothing. The weapon (sid 1, last) shows its physical attack, the growth
+	// curve's at its power level (1, 11 after the forge, 21 and 31 for the stars), rising on its page and in the window.
 	[Fact]
 	public void APiecesPageForgesAndEvolvesItForItsCostsAndAForgeWithoutTheMaterialOpensTheHint()
 	{
@@ -189,10 +191,14 @@ public class EquipTests
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
 		system.OnMyEquipsButtonClickedToDo();
 		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
-		foreach (int sid in new[] { 5, 6 })
+		List<string> attack = new List<string>();
+		foreach (int sid in new[] { 6, 1 })
 		{
+			attack.Clear();
 			Equipment piece = dataModule.equipService.GetMyEquipment(sid);
 			list.EquipSelected(piece);
+			Assert.True(game.RunUntil(() => Label(list.homepageEquipInfo, "powerLevel").text == piece.detail.powerLevel.ToString()));
+			attack.Add(Label(list.homepageEquipInfo, "Value1").text);
 			list.homepageEquipInfo.OnForgeButtonClickedToDo();
 			EquipForgeWindow forge = Shown<EquipForgeWindow>();
 			long money = dataModule.playerService.Money;
@@ -206,6 +212,7 @@ public class EquipTests
 			Assert.Equal(0, Amount(ForgeMaterialItemId));
 			Assert.Equal(money - 1000, dataModule.playerService.Money);
 			GameSession.Tap(forge, "closeButton");
+			attack.Add(Label(list.homepageEquipInfo, "Value1").text);
 
 			int cost = dataModule.equipService.GetEquipEvolveMaterialCost(1);
 			GameSession.Give(EvolveCrystalItemId, cost);
@@ -213,13 +220,25 @@ public class EquipTests
 			money = dataModule.playerService.Money;
 			list.homepageEquipInfo.OnEvolveButtonClickedToDo();
 			EquipEvolveWindow evolve = Shown<EquipEvolveWindow>();
+			attack.AddRange(new[] { Label(evolve, "Value1").text, Label(evolve, "NextValue1").text });
 			GameSession.Tap(evolve, "evolveButton");
 			Assert.True(game.RunUntil(() => piece.starRank == 2));
+			Animator star = evolve.GetComponentsInChildren<Animator>(true).First(x => x.name == "evolveAnimator");
+			Assert.True(game.RunUntil(() => !star.gameObject.activeSelf));
+			attack.AddRange(new[] { Label(evolve, "Value1").text, Label(evolve, "NextValue1").text });
 			Assert.Equal(crystals - cost, Amount(EvolveCrystalItemId));
 			Assert.Equal(money - dataModule.equipService.GetEquipEvolveMoneyCost(1), dataModule.playerService.Money);
 			GameSession.Tap(evolve, "closeButton");
+			attack.Add(Label(list.homepageEquipInfo, "Value1").text);
 		}
+		Assert.Equal(new[] { "100", "226", "226", "384", "384", "542", "384" }, attack);
 		GameSession.Give(ForgeMaterialItemId, stray);
+	}
+
+	/// <summary>The window's own label of that name, not a nested window's.</summary>
+	private static UILabel Label(Component view, string field)
+	{
+		return view.GetComponentsInChildren<UILabel>(true).Where(x => x.name == field).OrderBy(x => x.GetComponentsInParent<Transform>(true).Length).First();
 	}
 
 	/// <summary>Taps what opens a confirmation (MessageWindow), reads its message and taps its confirm button.</summary>

@@ -31,8 +31,9 @@ public class PartnerTests
 
 	// Job 6: the level-up page (UpPartnerLvUIControl) feeds a held book to a partner (the book cell's tap, then its
 	// confirm button): the book and its money are taken, and the partner gains its exp times the multiple the server
-	// drew (its success's animation plays), past its level once the player's level allows it (a battle's exp raises the
-	// player to level 2). The server draws each of the three multiples by its rates.
+	// drew (its success's animation plays), past its level once the player's level allows it (exp raises the player to
+	// level 4); three more books take it to level 4, where the page's battle power is higher than at level 2. The server
+	// draws each of the three multiples by its rates.
 	[Fact]
 	public void FeedingBooksOnTheLevelUpPageRaisesAPartnersExpAndLevel()
 	{
@@ -40,7 +41,10 @@ public class PartnerTests
 		var dataModule = TeldatiaModuleManager.dataModule;
 		Partner partner = dataModule.partnerService.GetMyPartnerByID(2101000004);
 		int level = dataModule.playerService.Level, exp = dataModule.playerService.Exp;
-		dataModule.playerService.AddExp(dataModule.playerService.GetPlayerExpMax(level));
+		for (int i = 0; i < 3; i++)
+		{
+			dataModule.playerService.AddExp(dataModule.playerService.GetPlayerExpMax(dataModule.playerService.Level));
+		}
 		try
 		{
 			FeedTwoBooks(partner);
@@ -56,13 +60,16 @@ public class PartnerTests
 	private void FeedTwoBooks(Partner partner)
 	{
 		var dataModule = TeldatiaModuleManager.dataModule;
+		GameSession.Give(ExpBookItemId, 4);
 		int books = Amount(ExpBookItemId);
 		long money = dataModule.playerService.Money;
 
 		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerStrengthen, 0);
 		UpPartnerLvUIControl page = null;
 		Assert.True(game.RunUntil(() => (page = Object.FindObjectOfType<UpPartnerLvUIControl>()) != null && page.gameObject.activeInHierarchy, 1200));
-		Assert.True(game.RunUntil(() => { page.UseItem(ExpBookItemId); return Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT) == 1; }));
+		System.Func<int> used = () => Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT);
+		System.Func<int, bool> use = n => { if (used() < n) page.UseItem(ExpBookItemId); return used() == n; };
+		Assert.True(game.RunUntil(() => use(1)));
 		GameSession.Tap(page, "confirmButton");
 
 		string[] successes = { "normalSuccessAnimator", "greatSuccessAnimator", "superSuccessAnimator" };
@@ -72,6 +79,13 @@ public class PartnerTests
 		Assert.Equal(100 * (100 + 50 * shown) / 100 - 100, partner.exp);
 		Assert.Equal(books - 1, Amount(ExpBookItemId));
 		Assert.Equal(money - 100, dataModule.playerService.Money);
+
+		UILabel power = Label(page, "partnerBattlePointText");
+		int levelTwo = int.Parse(power.text);
+		Assert.True(game.RunUntil(() => use(3)), "used " + used());
+		GameSession.Tap(page, "confirmButton");
+		Assert.True(game.RunUntil(() => partner.lv == 4));
+		Assert.True(int.Parse(power.text) > levelTwo, power.text + " at level 4, " + levelTwo + " at level 2");
 
 		HashSet<int> multiples = new HashSet<int>();
 		for (int i = 0; i < 300 && multiples.Count < 3; i++)
@@ -117,6 +131,40 @@ public class PartnerTests
 		Assert.Equal(0, StarRankUp(enough.id).errorCode);
 		Assert.Equal(-100301, StarRankUp(tooFew.id).errorCode);
 		Assert.Equal(-100302, StarRankUp(-1).errorCode);
+	}
+
+	private const long RankedPartnerId = 2102000003;
+
+	// Job 6: the partner page's star button (PartnerInformationUIControl) raises a partner star by star to its top
+	// (rankMax 5) for the slices of each next rank, and the page's battle power rises at the fifth star.
+	[Fact]
+	public void ThePartnerPageRaisesAPartnersStarsToItsTop()
+	{
+		Assert.True(game.LoggedIn);
+		IPartnerService partnerService = TeldatiaModuleManager.dataModule.partnerService;
+		Partner partner = partnerService.GetMyPartnerByID(RankedPartnerId);
+		long slice = partner.detail.sliceItem.id;
+		GameSession.Give(slice, Enumerable.Range(partner.starRank + 1, 5 - partner.starRank).Sum(partnerService.GetPartnerReqClipAmount) - Amount(slice));
+		PartnerSystem system = OpenPartnerSystem();
+		PartnerInformationUIControl page = system.GetComponentInChildren<PartnerInformationUIControl>(true);
+		GameObject mask = page.GetComponentsInChildren<Transform>(true).First(x => x.name == "animationMask").gameObject;
+		UILabel power = Label(page, "partnerBattlePower");
+		power.text = "";
+		system.OpenPartnerInformationUI(partner.id);
+		Assert.True(game.RunUntil(() => power.text != ""));
+		int before = 0;
+		while (partner.starRank < 5)
+		{
+			int rank = partner.starRank + 1;
+			before = int.Parse(power.text);
+			GameSession.Tap(page, "upStarRankButton");
+			Assert.True(game.RunUntil(() => partner.starRank == rank && !mask.activeSelf, 1200), "star " + rank);
+		}
+		Assert.Equal(0, Amount(slice));
+		Assert.True(int.Parse(power.text) > before, power.text + " at star 5, " + before + " at star 4");
+		// Home, so that the next look at the partners opens their list anew.
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
 	}
 
 	private const long SummonedPartnerId = 2101001001;
