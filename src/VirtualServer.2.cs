@@ -370,10 +370,10 @@ public partial class VirtualServer : INetwork
         else
         {
             resPacket.errorCode = 0;
-            // Items of type 15 produce action points equal to the item's value.
-            if (packet.item.detail.type == 15)
+            // An AP potion (effect ApRecover) produces action points equal to the item's value times the amount used.
+            if (detail.effect == (int)Constants.ItemEffect.ApRecover)
             {
-                var item = new Pack { itemId = ItemId.ACTION_POINT, amount = bagPackItem.detail.value };
+                var item = new Pack { itemId = ItemId.ACTION_POINT, amount = bagPackItem.detail.value * useAmount };
 
                 var oldPack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(item.itemId);
 
@@ -392,6 +392,8 @@ public partial class VirtualServer : INetwork
 
                 resPacket.items = new Acquisition();
                 resPacket.items.packs.Add(item);
+                // BagService.UseItemSuccess only takes the potions (effect 1), so the server gives the AP.
+                GrantToBag(resPacket.items);
             }
             else if (IsWpRecoverTicket(detail.id))
             {

@@ -3,12 +3,12 @@ using Packet;
 using UnityEngine;
 using Xunit;
 
-// Job 12, bag: using an AP potion through the bag window's BagManager takes the potion and gives its AP, as
-// VirtualServer answers a type-15 item.
+// Job 12, bag: an AP potion picked in the bag's props tab and used through its use window gives its value of AP for
+// each potion used, as VirtualServer answers an AP potion (effect ApRecover), and the potions are taken.
 [Collection("Game")]
 public class BagTests
 {
-	private const long PotionItemId = 910004;
+	private const long PotionItemId = 1703000006;
 	private readonly GameSession game;
 	private readonly IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 
@@ -27,17 +27,58 @@ public class BagTests
 		return res;
 	}
 
-	[Fact]
-	public void UsingAnApPotionTakesItAndGivesItsAp()
+	/// <summary>The bag window, opened by the game's call; its start hides the list's templates once the first tab is listed.</summary>
+	private BagWindow OpenBag()
 	{
-		GameSession.Give(PotionItemId, 2);
-		Pack potion = bag.FindByItemId(PotionItemId);
-		int potions = potion.amount;
-		int ap = TeldatiaModuleManager.dataModule.playerService.AP;
+		BagWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy && !BagWindow.Inst.ItemPrefab.activeSelf));
+		return BagWindow.Inst;
+	}
 
-		Assert.Equal(0, Use(potion).errorCode);
-		Assert.Equal(potions - 1, bag.FindByItemId(PotionItemId).amount);
-		Assert.Equal(ap + 10, TeldatiaModuleManager.dataModule.playerService.AP);
+	/// <summary>The row the shown tab lists for the item.</summary>
+	private UISaveData Row(long itemId)
+	{
+		UISaveData row = null;
+		Assert.True(game.RunUntil(() => (row = BagWindow.Inst.GetComponentsInChildren<UISaveData>().FirstOrDefault(x => x.gameObject != BagWindow.Inst.ItemContent.gameObject && x.GetData() is Pack pack && pack.itemId == itemId)) != null), "no row of " + itemId);
+		return row;
+	}
+
+	[Fact]
+	public void ApPotionsPickedInThePropsTabGiveTheirValueForEachUsed()
+	{
+		var player = TeldatiaModuleManager.dataModule.playerService;
+		GameSession.Give(PotionItemId, 3);
+		int potions = bag.FindByItemId(PotionItemId).amount;
+		player.AP = 100;
+
+		OpenBag().OnPropsClick();
+		BagWindow.Inst.OnBagListItemClick(Row(PotionItemId).gameObject);
+		BagWindow.Inst.ItemContent.ShowWindows();
+		UseItemWindow window = null;
+		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<UseItemWindow>()) != null && window.gameObject.activeInHierarchy));
+		window.sliderBar(3);
+		window.OnUseItemClick();
+
+		Assert.True(game.RunUntil(() => bag.FindByItemId(PotionItemId).amount == potions - 3));
+		Assert.Equal(130, player.AP);
+	}
+
+	// Job 12: the bag's partner, material and props tabs list the held items of their kinds (ItemData packType): a
+	// partner slice, an exp book, a ticket and a chest.
+	[Fact]
+	public void TheBagsTabsListTheHeldItemsOfTheirKinds()
+	{
+		foreach (long itemId in new[] { 1708001001L, 1701000011L, 1703000009L, ChestItemId })
+		{
+			GameSession.Give(itemId, 1);
+		}
+		OpenBag().OnPartnerClick();
+		Row(1708001001);
+		BagWindow.Inst.OnMaterialClick();
+		Row(1701000011);
+		BagWindow.Inst.OnPropsClick();
+		Row(1703000009);
+		Row(ChestItemId);
 	}
 
 	[Fact]
@@ -108,13 +149,8 @@ public class BagTests
 		if (stray > 0) bag.RemoveItemByItemId(GemItemId, stray);
 		GameSession.Give(GemItemId, 6);
 		int next = bag.FindByItemId(NextGemItemId).amount;
-		BagWindow.OpenByResources();
-		// Its start hides the list's templates once the first tab is listed.
-		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy && !BagWindow.Inst.ItemPrefab.activeSelf));
-		BagWindow.Inst.OnGemClick();
-		UISaveData row = null;
-		Assert.True(game.RunUntil(() => (row = BagWindow.Inst.GetComponentsInChildren<UISaveData>().FirstOrDefault(x => x.GetData() is Pack pack && pack.itemId == GemItemId)) != null));
-		BagWindow.Inst.OnBagListItemClick(row.gameObject);
+		OpenBag().OnGemClick();
+		BagWindow.Inst.OnBagListItemClick(Row(GemItemId).gameObject);
 		BagWindow.Inst.ItemContent.ShowWindows();
 		GemUpWindow window = BagWindow.Inst.ItemContent.UsedWindow[3].GetComponent<GemUpWindow>();
 		Assert.True(window.gameObject.activeInHierarchy);
