@@ -237,6 +237,19 @@ public class MissionTests
 	/// the partners of its list picked till the team is full, and its confirm button; the battle button starts the
 	/// battle with that team, won with three stars.
 	/// </summary>
+	/// <summary>The team edit's partner rows tapped till the team is full, then its confirm button; the team picked.</summary>
+	public static long[] PickTeam(EditTeamUI edit)
+	{
+		foreach (SingleJoinPartner row in edit.GetComponentsInChildren<SingleJoinPartner>().Take(3))
+		{
+			GameSession.Tap(row, "partnerButton");
+		}
+		long[] team = edit.GetComponentsInChildren<SingleTeamMember>().Select(x => x.PARTNER_ID).ToArray();
+		Assert.DoesNotContain(-1L, team);
+		GameSession.Tap(edit, "confirmEditButton");
+		return team;
+	}
+
 	private void WinFromStage(MissionStage stage, MissionData mission)
 	{
 		stage.OnNextButtonClick();
@@ -249,13 +262,7 @@ public class MissionTests
 		RecommendKillerUI recommend = edit.GetComponentInChildren<RecommendKillerUI>();
 		Assert.Equal("魔物", recommend.transform.Find("KillName1/Name").GetComponent<UILabel>().text);
 		Assert.True(game.RunUntil(() => recommend.transform.Find("Element1").GetComponent<UISprite>().spriteName == "element_03"));
-		foreach (SingleJoinPartner row in edit.GetComponentsInChildren<SingleJoinPartner>().Take(3))
-		{
-			GameSession.Tap(row, "partnerButton");
-		}
-		long[] team = edit.GetComponentsInChildren<SingleTeamMember>().Select(x => x.PARTNER_ID).ToArray();
-		Assert.DoesNotContain(-1L, team);
-		GameSession.Tap(edit, "confirmEditButton");
+		long[] team = PickTeam(edit);
 		GameSession.Tap(adjust, "battleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
 		Assert.Equal(team, TeldatiaModuleManager.dataModule.teamService.team.Take(3).Select(x => x.id));

@@ -127,7 +127,7 @@ public class VipTests
 
 	/// <summary>
 	/// The daily view's row and stage of the mission (placeholders, as MissionStageView shows them), its battle button,
-	/// the popup's confirm, then BattleAdjustSystem's battle button; the battle started, the player leaves it.
+	/// the popup's confirm, then BattleAdjustSystem's team edit and battle button; the battle started, the player leaves it.
 	/// </summary>
 	private void PlayAndLeave(MissionData mission, string popup)
 	{
@@ -147,8 +147,10 @@ public class VipTests
 		window.OnConfirmClick();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		EngineLoop.RunFrames(60);
-		TeldatiaModuleManager.playerPrefsModule.SetLongArray("MissionTeam", true, TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+		View adjust = ViewManager.Inst.CurrentView;
+		GameSession.Tap(adjust, "editTeamButton");
+		MissionTests.PickTeam(adjust.GetComponentInChildren<EditTeamUI>());
+		GameSession.Tap(adjust, "battleButton");
 		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
 		Assert.Equal(mission.id, battles.mMissionData.id);
