@@ -138,8 +138,8 @@ public static class Scenes
 
 	/// <summary>
 	/// The logo scene: the UI Root, the push manager, the loading window, the language panel, and LogoView with its
-	/// panes (the terms, the platform list, the web login view and its pages, the announcement, the node setting) and
-	/// the tracking SDK's prefab it clones.
+	/// panes (the terms, the platform list and its clear button, the web login view and its pages, the announcement,
+	/// the node setting) and the tracking SDK's prefab it clones.
 	/// </summary>
 	private static void BuildLogo()
 	{
@@ -158,6 +158,7 @@ public static class Scenes
 		{
 			Set(x, "trackingSdkManagerOriginal", Blank<TrackingSdkManager>("TrackingSdkManager", prefabs).gameObject);
 			Set(x, "logoNodeSetting", Blank<LogoNodeSetting>("LogoNodeSetting", x.gameObject).gameObject);
+			x.clearButton = Blank<ClearPlayerPrefsButton>("ClearButton", x.gameObject).gameObject;
 			// The web login view's pages: sign in, register, change and forget the password, bind a guest.
 			x.webLogin = Blank<WebLoginView>("WebLoginView", x.gameObject, y =>
 			{

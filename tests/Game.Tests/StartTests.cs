@@ -5,8 +5,8 @@ using Xunit;
 
 // Jobs 1 and 2, the start: from the splash, the logo scene's guest button signs in a new guest at the sign-in stand-in,
 // touch to start runs the soft update, and LoginView's Play logs in against VirtualServer and opens a first-time player's first story
-// (GameSession plays it so); the logo scene registers the device for push. A named account's wrong password is refused with the logo's alert; that test starts its
-// own game from the splash (its own collection: the "Game" collection's session is past the logo scene).
+// (GameSession plays it so); the logo scene registers the device for push. A named account's wrong password is refused with the logo's alert, and the sign-in
+// list's clear button wipes the install; those tests start their own game from the splash (their own collection: the "Game" collection's session is past the logo scene).
 [Collection("Game")]
 public class StartTests
 {
@@ -138,6 +138,43 @@ public class SignInTests
 			login.OnClickRegisterLoginButton();
 			Assert.True(EngineLoop.RunUntil(() => LoginData.sid != null, 600));
 			Assert.Equal(sid, LoginData.sid);
+		}
+		finally
+		{
+			EngineLoop.Reset();
+			Config.useVirtualServer = useVirtualServer;
+		}
+	}
+
+	// The sign-in list's clear button (the binding button lists it for a guest) asks first: its cancel keeps the guest
+	// and the language, its confirm wipes them and loads the logo scene again, which asks the language and the terms.
+	[Fact]
+	public void TheSignInListsClearButtonWipesThisInstallAfterAsking()
+	{
+		bool useVirtualServer = Config.useVirtualServer;
+		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
+		try
+		{
+			Program.Start();
+			GameSession.OpenLogo();
+			LogoView.Inst.OnClick_BindingAccountButton();
+			Assert.True(LogoView.Inst.clearButton.activeInHierarchy);
+			LogoView.Inst.clearButton.SendMessage("OnClick");
+			Assert.True(LogoMessageWindow_TwoButton.IsShowing());
+			Object.FindObjectOfType<LogoMessageWindow_TwoButton>().OnClick_Cancel();
+			Assert.False(LogoMessageWindow_TwoButton.IsShowing());
+			Assert.False(WebLoginService.Inst.accounts.IsFirstLogin);
+			Assert.True(PlayerPrefs.HasKey("i18n"));
+
+			LogoView view = LogoView.Inst;
+			LogoView.Inst.clearButton.SendMessage("OnClick");
+			Object.FindObjectOfType<LogoMessageWindow_TwoButton>().OnClick_Confirm();
+			Assert.False(PlayerPrefs.HasKey("i18n"));
+			Assert.True(EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst != view && LogoLocalization.IsShowing, 3000));
+			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
+			Assert.True(EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000));
+			Assert.True(WebLoginService.Inst.accounts.IsFirstLogin);
 		}
 		finally
 		{
