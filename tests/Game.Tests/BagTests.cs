@@ -64,7 +64,7 @@ public class BagTests
 	}
 
 	// Job 12: the bag's partner, material and props tabs list the held items of their kinds (ItemData packType): a
-	// partner slice, an exp book, a ticket and a chest.
+	// partner slice and the login's slices of 2101000001 and 2101000002, an exp book, a ticket and a chest.
 	[Fact]
 	public void TheBagsTabsListTheHeldItemsOfTheirKinds()
 	{
@@ -74,6 +74,8 @@ public class BagTests
 		}
 		OpenBag().OnPartnerClick();
 		Row(1708001001);
+		Row(1708000001);
+		Row(1708000073);
 		BagWindow.Inst.OnMaterialClick();
 		Row(1701000011);
 		BagWindow.Inst.OnPropsClick();

@@ -177,8 +177,11 @@ public class EquipTests
 	// Job 8: the equipment system's piece page (HomepageSingleEquipInfo, a row's tap in its list) forges two pieces
 	// (EquipForgeWindow: the forge row's material and money are taken, the forge level rises) and evolves them
 	// (EquipEvolveWindow: the evolve crystals and money of the star are taken, the star rises); a forge without the
-	// material opens the hint to it and changes nothing. The weapon (sid 1, last) shows its physical attack, the growth
-	// curve's at its power level (1, 11 after the forge, 21 and 31 for the stars), rising on its page and in the window.
+	// material opens the hint to it and changes nothing. Each shows its two abilities, the growth curve's at its power
+	// level (1, 11 after the forge, 21 and 31 for the stars) times its percents, rising on its page and in the window:
+	// the part 6 piece (sid 6) its magic attack (50%) and HP (10%), the weapon (sid 1, last) its physical and magic
+	// attack (100%). The part 6 piece's change button (SelectPartnerForEquipWindow) puts it on a partner, whose totals
+	// rise by its abilities.
 	[Fact]
 	public void APiecesPageForgesAndEvolvesItForItsCostsAndAForgeWithoutTheMaterialOpensTheHint()
 	{
@@ -191,14 +194,14 @@ public class EquipTests
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
 		system.OnMyEquipsButtonClickedToDo();
 		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
-		List<string> attack = new List<string>();
+		Dictionary<int, List<string>> shown = new Dictionary<int, List<string>>();
 		foreach (int sid in new[] { 6, 1 })
 		{
-			attack.Clear();
+			List<string> values = shown[sid] = new List<string>();
 			Equipment piece = dataModule.equipService.GetMyEquipment(sid);
 			list.EquipSelected(piece);
 			Assert.True(game.RunUntil(() => Label(list.homepageEquipInfo, "powerLevel").text == piece.detail.powerLevel.ToString()));
-			attack.Add(Label(list.homepageEquipInfo, "Value1").text);
+			values.Add(Values(list.homepageEquipInfo, "Value"));
 			list.homepageEquipInfo.OnForgeButtonClickedToDo();
 			EquipForgeWindow forge = Shown<EquipForgeWindow>();
 			long money = dataModule.playerService.Money;
@@ -212,7 +215,7 @@ public class EquipTests
 			Assert.Equal(0, Amount(ForgeMaterialItemId));
 			Assert.Equal(money - 1000, dataModule.playerService.Money);
 			GameSession.Tap(forge, "closeButton");
-			attack.Add(Label(list.homepageEquipInfo, "Value1").text);
+			values.Add(Values(list.homepageEquipInfo, "Value"));
 
 			int cost = dataModule.equipService.GetEquipEvolveMaterialCost(1);
 			GameSession.Give(EvolveCrystalItemId, cost);
@@ -220,19 +223,38 @@ public class EquipTests
 			money = dataModule.playerService.Money;
 			list.homepageEquipInfo.OnEvolveButtonClickedToDo();
 			EquipEvolveWindow evolve = Shown<EquipEvolveWindow>();
-			attack.AddRange(new[] { Label(evolve, "Value1").text, Label(evolve, "NextValue1").text });
+			values.AddRange(new[] { Values(evolve, "Value"), Values(evolve, "NextValue") });
 			GameSession.Tap(evolve, "evolveButton");
 			Assert.True(game.RunUntil(() => piece.starRank == 2));
 			Animator star = evolve.GetComponentsInChildren<Animator>(true).First(x => x.name == "evolveAnimator");
 			Assert.True(game.RunUntil(() => !star.gameObject.activeSelf));
-			attack.AddRange(new[] { Label(evolve, "Value1").text, Label(evolve, "NextValue1").text });
+			values.AddRange(new[] { Values(evolve, "Value"), Values(evolve, "NextValue") });
 			Assert.Equal(crystals - cost, Amount(EvolveCrystalItemId));
 			Assert.Equal(money - dataModule.equipService.GetEquipEvolveMoneyCost(1), dataModule.playerService.Money);
 			GameSession.Tap(evolve, "closeButton");
-			attack.Add(Label(list.homepageEquipInfo, "Value1").text);
+			values.Add(Values(list.homepageEquipInfo, "Value"));
 		}
-		Assert.Equal(new[] { "100", "226", "226", "384", "384", "542", "384" }, attack);
+		Assert.Equal(new[] { "50 100", "113 226", "113 226", "192 384", "192 384", "271 542", "192 384" }, shown[6]);
+		Assert.Equal(new[] { "100 100", "226 226", "226 226", "384 384", "384 384", "542 542", "384 384" }, shown[1]);
 		GameSession.Give(ForgeMaterialItemId, stray);
+
+		Equipment worn = dataModule.equipService.GetMyEquipment(6);
+		list.EquipSelected(worn);
+		GameSession.Tap(list.homepageEquipInfo, "changeEquipButton");
+		SingleCanWearEquipPartner row = null;
+		Assert.True(game.RunUntil(() => (row = Object.FindObjectsOfType<SingleCanWearEquipPartner>().FirstOrDefault(x => x.gameObject.activeInHierarchy)) != null, 1200));
+		Partner wearer = row.PARTNER;
+		PartnerTotalAbility before = dataModule.partnerService.GetMyPartnerTotalAbility(wearer);
+		Confirm("確定要穿上這件裝備嗎？", () => GameSession.Tap(row, "partnerButton"));
+		Assert.True(game.RunUntil(() => wearer.equipmentSids.Contains(worn.sid)));
+		PartnerTotalAbility after = dataModule.partnerService.GetMyPartnerTotalAbility(wearer);
+		Assert.Equal(new[] { before.magicAtk + 192, before.hp + 384 }, new[] { after.magicAtk, after.hp });
+	}
+
+	/// <summary>The two ability values a window shows, its labels prefix1 and prefix2.</summary>
+	private static string Values(Component view, string prefix)
+	{
+		return Label(view, prefix + "1").text + " " + Label(view, prefix + "2").text;
 	}
 
 	/// <summary>The window's own label of that name, not a nested window's.</summary>
