@@ -542,7 +542,8 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 	}
 
 	/// <summary>
-	/// A raid with infinite tickets: the week's best run is rewarded again without a battle.
+	/// A raid with infinite tickets: the week's best run is rewarded again without a battle. A
+	/// refusal shows its error code's text and calls nothing back.
 	/// </summary>
 	public void StartInfiniteRaids(Action battleCallback)
 	{
@@ -558,11 +559,13 @@ public class InfiniteBattleService : ServiceBase, IInfiniteBattleService
 			infiniteBattleResultPacketRes = resPacket;
 			battleRankPoint = WeekPoint;
 			currentMaxRound = WeekRound;
-			if (resPacket.errorCode == 0)
+			if (resPacket.errorCode != 0)
 			{
-				Pack ticket = TeldatiaModuleManager.dataModule.bagService.itemInfiniteTicket;
-				ticket.amount = Mathf.Max(0, ticket.amount - (int)ParameterData.Find(ParameterEnum.INFINITE_TICKET_REQUIRE_COUNT));
+				MessageWindow.OpenServerError(resPacket.errorCode);
+				return;
 			}
+			Pack ticket = TeldatiaModuleManager.dataModule.bagService.itemInfiniteTicket;
+			ticket.amount = Mathf.Max(0, ticket.amount - (int)ParameterData.Find(ParameterEnum.INFINITE_TICKET_REQUIRE_COUNT));
 			if (battleCallback != null)
 			{
 				battleCallback();

@@ -46,6 +46,7 @@ public class InfiniteBattleView : BattleView
         Packet.Partner[] team = battleInfoParam.team ?? infiniteService.AttackTeam;
         yield return StartCoroutine(BattleInitializer(team, GetBattleModel().missionData.battle));
         yield return StartCoroutine(CreateCameraRoutine());
+        SetClickedButton();
 
         UpdateRankPoint(stageManager.rankPoint);
         BattleController.instance.initFSM();
@@ -68,6 +69,34 @@ public class InfiniteBattleView : BattleView
             CreateUtils.CreateByPrefab(obj, StageManager.instance.transform, obj.transform.position, obj.transform.eulerAngles, true);
             HurtTextManager.Instance.Init(CameraManager.instance.mainCamera);
         }));
+    }
+
+    private void SetClickedButton()
+    {
+        EventDelegate.Set(pauseUI.pauseButton.GetComponent<UIButton>().onClick, OnClickPauseButton);
+        EventDelegate.Set(pauseUI.pauseWindowBackBtn.onClick, OnClickPauseButton);
+        EventDelegate.Set(pauseUI.pauseWindowQuitBtn.onClick, OnClickQuitGame);
+    }
+
+    private void OnClickPauseButton()
+    {
+        PauseGame((b) => pauseUI.pauseWindow.SetActive(b));
+    }
+
+    /// <summary>
+    /// The pause window's quit ends the run as a fall does: its result, then the clearing.
+    /// </summary>
+    private void OnClickQuitGame()
+    {
+        OnClickPauseButton();
+        if (stageManager.isEndGame)
+        {
+            return;
+        }
+        stageManager.EndGame();
+        stageManager.PauseAllMonsters();
+        infiniteService.battleResult = false;
+        FinishRun();
     }
 
     /// <summary>

@@ -4,10 +4,10 @@ using Packet;
 using Xunit;
 
 // Job 25, Infinite battle, through InfiniteView as GUIModule.ChangeViewToInfiniteView opens it: its season info, a
-// run's record (the run's battles: BattleKindsTests), its buttons for the honour list and the player's own record
-// (child views opened on the server's answers), the raid on the week's record, the bingo board's purify (its child
-// view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a day as the VIP
-// level allows, through NetworkModule to VirtualServer.
+// run ended by its pause window's quit (a run to its fall: BattleKindsTests), its buttons for the honour list and the
+// player's own record (child views opened on the server's answers), the raid on the week's record, the bingo board's
+// purify (its child view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a
+// day as the VIP level allows, through NetworkModule to VirtualServer.
 [Collection("Game")]
 public class InfiniteTests
 {
@@ -43,6 +43,21 @@ public class InfiniteTests
 		tap();
 		Assert.True(game.RunUntil(() => (child = ViewManager.Inst.CurrentView.GetComponentsInChildren<T>(true).FirstOrDefault(x => x.GetType() == typeof(T) && x.gameObject.activeSelf && x.IsCurrentChildView(x))) != null));
 		return child;
+	}
+
+	/// <summary>The raid button's tap and its cost window's confirm.</summary>
+	private void Raid(InfiniteView view)
+	{
+		view.OnInfiniteRaidsClick();
+		CostWindow cost = null;
+		Assert.True(game.RunUntil(() => (cost = UnityEngine.Object.FindObjectOfType<CostWindow>()) != null));
+		cost.OnConfirmClick();
+	}
+
+	private static string ShownErrorCode()
+	{
+		MessageWindow window = UnityEngine.Object.FindObjectOfType<MessageWindow>();
+		return window == null || window.longErroeCodeText == null ? null : window.longErroeCodeText.text;
 	}
 
 	[Fact]
@@ -91,23 +106,58 @@ public class InfiniteTests
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
 
-		// A run's packets, as the battle sends them: the stage's boss falls and its stage manager reports the stage won,
-		// its points and its last round (INFINITE_ROUND_COUNT rounds a stage); the next stage waits for no reply, so no
-		// timeout is left to disconnect; the run's end makes them the week's record; a result for a battle that isn't
-		// running is refused.
+		// With no week's record yet the raid is refused: the refusal's text shows and no clearing opens.
+		Raid(view);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-180006"));
+		Assert.Equal("沒有本週的紀錄。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
+		UnityEngine.EngineLoop.RunFrames(30);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<InfiniteBattleClearing>());
+		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+
+		// A run, from the fight button's stage info through the battle adjust: on auto the team wins the first stage,
+		// whose points are reported; the next stage's button waits for no reply, so no timeout is left to disconnect.
 		infinite.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-		Assert.Equal(0, game.Call(cb => infinite.SendBattleStartPacket(null, cb)));
-		var stageManager = new UnityEngine.GameObject().AddComponent<InfiniteBattleStageManager>();
-		stageManager.AddRankPoint(GameSession.Placeholder<Assets.Scripts.Battle.Controller.ActorPackage.Boss>());
-		stageManager.SendResultPacket();
-		Assert.True(game.RunUntil(() => infinite.battleRankPoint > 0));
-		UnityEngine.Object.Destroy(stageManager.gameObject);
+		Child<InfiniteBattleInfoView>(view.OnFightClick).OnGoFightClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		UnityEngine.EngineLoop.RunFrames(60);
+		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
+		game.Auto();
+		InfiniteBattleInfo next = null;
+		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
+		Assert.True(infinite.battleRankPoint > 0);
+		View firstStage = ViewManager.Inst.CurrentView;
 		int checkers = network.timeoutCheckerList.Count;
-		infinite.SendBattleMidwayStartPacket();
+		next.OnClickNextButton();
 		Assert.Equal(checkers, network.timeoutCheckerList.Count);
-		Assert.Equal(0, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != firstStage && BattleView.instance != null && BattleView.instance.pauseUI.panel.activeSelf, 1200));
+
+		// The pause button pauses the battle, its window's back resumes it, and its quit ends the run as a fall does:
+		// the run's result is sent, the clearing deals its cards, and its finish goes back to the view with the run as
+		// the week's record; a result for a battle that isn't running is then refused.
+		Assert.Equal(0, infinite.WeekPoint);
+		var time = TeldatiaModuleManager.timeModule;
+		var pause = BattleView.instance.pauseUI;
+		EventDelegate.Execute(pause.pauseButton.GetComponent<UIButton>().onClick);
+		Assert.True(time.IsGlobalPaused && pause.pauseWindow.activeSelf);
+		EventDelegate.Execute(pause.pauseWindowBackBtn.onClick);
+		Assert.False(time.IsGlobalPaused || pause.pauseWindow.activeSelf);
+		EventDelegate.Execute(pause.pauseButton.GetComponent<UIButton>().onClick);
+		EventDelegate.Execute(pause.pauseWindowQuitBtn.onClick);
+		Assert.False(time.IsGlobalPaused);
+		InfiniteBattleClearing clearing = null;
+		Assert.True(game.RunUntil(() => (clearing = UnityEngine.Object.FindObjectOfType<InfiniteBattleClearing>()) != null));
+		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
+		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
 		int round = Constants.InfiniteBattle.BattleRound;
 		Assert.Equal(round, infinite.WeekRound);
+		Assert.Equal(infinite.battleRankPoint, infinite.WeekPoint);
+		Assert.True(game.RunUntil(() => clearing.cardTop.activeSelf));
+		clearing.cards[0].OnClick();
+		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
+		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);
+		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && ViewManager.Inst.CurrentView == InfiniteView.infiniteView && infinite.WeekRank > 0, 1200));
+		view = InfiniteView.infiniteView;
 		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
 		// The honour list shows the ranking with the player in it, his own record the run's round.
@@ -132,10 +182,7 @@ public class InfiniteTests
 		long ticket = Constants.ItemId.INFINITE_TICKET;
 		int tickets = Amount(ticket);
 		InfiniteBattleResultPacketRes run = infinite.infiniteBattleResultPacketRes;
-		view.OnInfiniteRaidsClick();
-		CostWindow cost = null;
-		Assert.True(game.RunUntil(() => (cost = UnityEngine.Object.FindObjectOfType<CostWindow>()) != null));
-		cost.OnConfirmClick();
+		Raid(view);
 		Assert.True(game.RunUntil(() => infinite.infiniteBattleResultPacketRes != run && infinite.infiniteBattleResultPacketRes != null));
 		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
 		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
@@ -143,7 +190,9 @@ public class InfiniteTests
 		Assert.Equal(tickets - 1, Amount(ticket));
 		// With no ticket the server refuses a raid.
 		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(ticket, Amount(ticket));
-		Assert.Equal(-180004, game.Call(cb => infinite.StartInfiniteRaids(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
+		infinite.StartInfiniteRaids(null);
+		Assert.True(game.RunUntil(() => ShownErrorCode() == "-180004"));
+		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
 		Assert.Equal(0, Amount(ticket));
 
 		// The board's purify button clears a cell for a purify item and gives the board's drops; a board that isn't
