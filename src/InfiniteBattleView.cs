@@ -89,14 +89,7 @@ public class InfiniteBattleView : BattleView
     private void OnClickQuitGame()
     {
         OnClickPauseButton();
-        if (stageManager.isEndGame)
-        {
-            return;
-        }
-        stageManager.EndGame();
-        stageManager.PauseAllMonsters();
-        infiniteService.battleResult = false;
-        FinishRun();
+        StartCoroutine(StageOverRoutine(true));
     }
 
     /// <summary>
