@@ -109,18 +109,8 @@ public class BattleKindsTests
 		InfiniteView.infiniteView.OnFightClick();
 		InfiniteBattleInfoView stageInfo = null;
 		Assert.True(game.RunUntil(() => (stageInfo = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfoView>()) != null));
-		infinite.SetupAttackTeam(new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
-		stageInfo.OnGoFightClick();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
-		UnityEngine.EngineLoop.RunFrames(60);
-		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
-
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
-		game.Auto();
-		InfiniteBattleInfo next = null;
-		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
+		InfiniteBattleInfo next = InfiniteTests.WinFirstStage(game, stageInfo, new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
 		int firstStagePoints = infinite.battleRankPoint;
-		Assert.True(firstStagePoints > 0);
 		View firstStage = ViewManager.Inst.CurrentView;
 		next.OnClickNextButton();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != firstStage && ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));

@@ -54,6 +54,25 @@ public class InfiniteTests
 		cost.OnConfirmClick();
 	}
 
+	/// <summary>
+	/// A run from the stage info's fight button through the battle adjust's battle button, with that team: on auto it
+	/// wins the first stage, whose points are reported; the next stage's info.
+	/// </summary>
+	public static InfiniteBattleInfo WinFirstStage(GameSession game, InfiniteBattleInfoView stageInfo, long[] team)
+	{
+		TeldatiaModuleManager.dataModule.infiniteService.SetupAttackTeam(team);
+		stageInfo.OnGoFightClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		UnityEngine.EngineLoop.RunFrames(60);
+		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
+		game.Auto();
+		InfiniteBattleInfo next = null;
+		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
+		Assert.True(TeldatiaModuleManager.dataModule.infiniteService.battleRankPoint > 0);
+		return next;
+	}
+
 	private static string ShownErrorCode()
 	{
 		MessageWindow window = UnityEngine.Object.FindObjectOfType<MessageWindow>();
@@ -116,16 +135,7 @@ public class InfiniteTests
 
 		// A run, from the fight button's stage info through the battle adjust: on auto the team wins the first stage,
 		// whose points are reported; the next stage's button waits for no reply, so no timeout is left to disconnect.
-		infinite.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-		Child<InfiniteBattleInfoView>(view.OnFightClick).OnGoFightClick();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
-		UnityEngine.EngineLoop.RunFrames(60);
-		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
-		game.Auto();
-		InfiniteBattleInfo next = null;
-		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
-		Assert.True(infinite.battleRankPoint > 0);
+		InfiniteBattleInfo next = WinFirstStage(game, Child<InfiniteBattleInfoView>(view.OnFightClick), TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
 		View firstStage = ViewManager.Inst.CurrentView;
 		int checkers = network.timeoutCheckerList.Count;
 		next.OnClickNextButton();

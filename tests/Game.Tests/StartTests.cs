@@ -96,8 +96,8 @@ public class LogoReturnTests
 [Collection("Start")]
 public class SignInTests
 {
-	[Fact]
-	public void ANamedAccountSignsInWithItsPasswordAndAWrongOneGetsTheAlert()
+	/// <summary>A fresh install's own game from the splash to the logo scene's sign-in (GameSession.OpenLogo), then the test's taps.</summary>
+	private static void FromTheSplash(System.Action play)
 	{
 		bool useVirtualServer = Config.useVirtualServer;
 		EngineLoop.Reset();
@@ -106,6 +106,20 @@ public class SignInTests
 		{
 			Program.Start();
 			GameSession.OpenLogo();
+			play();
+		}
+		finally
+		{
+			EngineLoop.Reset();
+			Config.useVirtualServer = useVirtualServer;
+		}
+	}
+
+	[Fact]
+	public void ANamedAccountSignsInWithItsPasswordAndAWrongOneGetsTheAlert()
+	{
+		FromTheSplash(() =>
+		{
 			string guestSid = LoginData.sid;
 			Assert.False(string.IsNullOrEmpty(guestSid));
 
@@ -138,12 +152,7 @@ public class SignInTests
 			login.OnClickRegisterLoginButton();
 			Assert.True(EngineLoop.RunUntil(() => LoginData.sid != null, 600));
 			Assert.Equal(sid, LoginData.sid);
-		}
-		finally
-		{
-			EngineLoop.Reset();
-			Config.useVirtualServer = useVirtualServer;
-		}
+		});
 	}
 
 	// The sign-in list's clear button (the binding button lists it for a guest) asks first: its cancel keeps the guest
@@ -151,13 +160,8 @@ public class SignInTests
 	[Fact]
 	public void TheSignInListsClearButtonWipesThisInstallAfterAsking()
 	{
-		bool useVirtualServer = Config.useVirtualServer;
-		EngineLoop.Reset();
-		PlayerPrefs.DeleteAll();
-		try
+		FromTheSplash(() =>
 		{
-			Program.Start();
-			GameSession.OpenLogo();
 			LogoView.Inst.OnClick_BindingAccountButton();
 			Assert.True(LogoView.Inst.clearButton.activeInHierarchy);
 			LogoView.Inst.clearButton.SendMessage("OnClick");
@@ -175,11 +179,6 @@ public class SignInTests
 			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
 			Assert.True(EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000));
 			Assert.True(WebLoginService.Inst.accounts.IsFirstLogin);
-		}
-		finally
-		{
-			EngineLoop.Reset();
-			Config.useVirtualServer = useVirtualServer;
-		}
+		});
 	}
 }
