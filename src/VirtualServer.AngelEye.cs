@@ -615,7 +615,7 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// A fight against a monster tile's boss with the player's partners and, when one is chosen,
-    /// a friend's partner as helper. AngelEyeService reads a negative battleId as the error.
+    /// a helper's partner. AngelEyeService reads a negative battleId as the error.
     /// </summary>
     private IEnumerator OnAngelEyeBossBattlePacket(AngelEyeBossBattlePacket packet)
     {
@@ -638,21 +638,7 @@ public partial class VirtualServer : INetwork
             angelEyeBattleId++;
             angelEyeBattleIndex = packet.index;
             resPacket.battleId = angelEyeBattleId;
-            Friend helper = packet.battleHelperId > 0 ? friends.FirstOrDefault(x => x.id == packet.battleHelperId) : null;
-            if (helper != null && helper.partnerId > 0)
-            {
-                RivalPartnerInfo helperInfo = new RivalPartnerInfo();
-                helperInfo.partnerDatas.Add(new Partner
-                {
-                    id = helper.partnerId,
-                    lv = helper.partnerLv,
-                    starRank = Math.Max(1, helper.partnerStarRank),
-                    treasureSid = -1,
-                    holyTreasureSid = -1
-                });
-                helperInfo.starSum = Math.Max(1, helper.partnerStarRank);
-                resPacket.rivalPartnerInfo = helperInfo;
-            }
+            resPacket.rivalPartnerInfo = GetBattleHelperInfo(packet.battleHelperId);
         }
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);

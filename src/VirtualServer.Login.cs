@@ -1,10 +1,12 @@
+using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 using Packet;
 
 /// <summary>
 /// What the client asks as its login's init packets arrive: the battle helpers (other players'
-/// partners that can join a mission; this server has one player, so there are none) and, after
+/// partners that can join a mission: the friends and the players the server lists) and, after
 /// the init packets, the mini-game coins earned while the soft update downloaded
 /// (LoginService.SendFlipGamePacket).
 /// </summary>
@@ -25,10 +27,58 @@ public partial class VirtualServer : INetwork
         AddPacket(resPacket);
     }
 
+    /// <summary>
+    /// Each other player with a partner to lend: a friend (state 0) or a player the search and the
+    /// recommend list find (a stranger, state -1), as BattleService.UpdateBattleHelperState sets
+    /// the state.
+    /// </summary>
     IEnumerator OnGetBattleHelperListPacket(GetBattleHelperListPacket packet)
     {
+        GetBattleHelperListPacketRes resPacket = new GetBattleHelperListPacketRes();
+        foreach (Friend player in friends.Concat(friendPlayers.Where(x => !IsFriend(x.id))).Where(x => x.partnerId > 0))
+        {
+            RivalPartnerInfo info = NewBattleHelperInfo(player);
+            Partner partner = info.partnerDatas[0];
+            resPacket.battleHelperList.Add(new BattleHelper
+            {
+                playerId = player.id,
+                name = player.name,
+                playerLv = player.playerLv,
+                lastLoginTime = player.lastLoginTime,
+                partnerId = partner.id,
+                partnerLv = partner.lv,
+                partnerRank = partner.starRank,
+                partnerPower = TeldatiaModuleManager.dataModule.partnerService.GetRivalPartnerTotalAbility(partner, info.equipments, info.treasures, info.holyTreasures, info.starSum, info.leagueResearchs).battlePower,
+                state = IsFriend(player.id) ? 0 : -1
+            });
+        }
         yield return null;
-        AddPacket(new GetBattleHelperListPacketRes());
+        AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// The partner the chosen helper lends to a battle (the battle packets' rivalPartnerInfo), or
+    /// null with no helper chosen or none such.
+    /// </summary>
+    private RivalPartnerInfo GetBattleHelperInfo(long battleHelperId)
+    {
+        Friend helper = battleHelperId > 0 ? friends.Concat(friendPlayers).FirstOrDefault(x => x.id == battleHelperId) : null;
+        return helper != null && helper.partnerId > 0 ? NewBattleHelperInfo(helper) : null;
+    }
+
+    private static RivalPartnerInfo NewBattleHelperInfo(Friend helper)
+    {
+        RivalPartnerInfo helperInfo = new RivalPartnerInfo();
+        helperInfo.partnerDatas.Add(new Partner
+        {
+            id = helper.partnerId,
+            lv = helper.partnerLv,
+            starRank = Math.Max(1, helper.partnerStarRank),
+            treasureSid = -1,
+            holyTreasureSid = -1
+        });
+        helperInfo.starSum = Math.Max(1, helper.partnerStarRank);
+        return helperInfo;
     }
 
     /// <summary>

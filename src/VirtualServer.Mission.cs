@@ -267,7 +267,8 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Starts a mission's battle (or story): checks that it is open and that the player can pay,
-    /// and rolls the drops its monsters carry. An error goes back as a negative battleId. The cost
+    /// rolls the drops its monsters carry and lends the chosen helper's partner (the daily and
+    /// activity battles come through here too). An error goes back as a negative battleId. The cost
     /// is paid with the result (useItem); the paid battle types' diamonds and tickets the client
     /// takes itself.
     /// </summary>
@@ -312,6 +313,7 @@ public partial class VirtualServer : INetwork
                 drops = RollDrops(battle == null ? null : battle.drop)
             };
             resPacket.battleId = runningBattle.battleId;
+            resPacket.rivalPartnerInfo = GetBattleHelperInfo(packet.battleHelperId);
             foreach (var drop in runningBattle.drops)
             {
                 resPacket.reward.Add(new Pack { itemId = drop.Key, amount = drop.Value });

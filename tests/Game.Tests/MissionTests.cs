@@ -317,3 +317,70 @@ public class MissionTests
 		Assert.True(SweepOnce(stage));
 	}
 }
+
+// Job 4's battle helpers: a story stage's battle adjust lists the other players the server keeps (the operators' file
+// lists a stranger) with their partners; the one picked fights as the team's fourth (the battle view's friend icon
+// shows it), and the won battle's report adds the stranger's friendship points and offers to befriend him, whose
+// invite reaches the friend service; its next button asks for a fresh helper list. The battle leaves the game scene.
+[Collection("Battle")]
+public class MissionHelperTests
+{
+	private readonly GameSession game;
+
+	public MissionHelperTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	[Fact]
+	public void APickedHelperFightsFourthAndTheReportPaysItsFriendshipPoints()
+	{
+		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
+		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9701);
+		player.AP = 100;
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
+		MissionStage stage = GameSession.Placeholder<MissionStage>();
+		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
+		stage.Show(mission, -1);
+		stage.OnNextButtonClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		View adjust = ViewManager.Inst.CurrentView;
+		SingleBattleHelper row = null;
+		Assert.True(game.RunUntil(() => (row = adjust.GetComponentsInChildren<SingleBattleHelper>().SingleOrDefault()) != null));
+		BattleHelper helper = row.BATTLE_HELPER;
+		Assert.Equal(new object[] { "星見", 12, 2102000001L, 10, 2, -1 }, new object[] { helper.name, helper.playerLv, helper.partnerId, helper.partnerLv, helper.partnerRank, helper.state });
+		Assert.True(helper.partnerPower > 0);
+
+		GameSession.Tap(adjust, "editTeamButton");
+		MissionTests.PickTeam(adjust.GetComponentInChildren<EditTeamUI>());
+		GameSession.Tap(row, "battleHelperButton");
+		GameSession.Tap(adjust, "battleButton");
+		game.Auto();
+		Assets.Scripts.Battle.Controller.ActorPackage.Hero friend = ActorManager.instance.prepHeros[3];
+		Assert.Equal(helper.partnerId, friend.GetModel().GetPartner().id);
+		Assert.Same(friend, BattleView.instance.actorUI.friendIcon.hero);
+
+		int points = player.FriendPoint;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 6000));
+		BattleReportView report = (BattleReportView)ViewManager.Inst.CurrentView;
+		// Past its reward window (when the drops gave any), the report offers to befriend the stranger.
+		PackageWindow rewards = null;
+		BattleReportInviteFriendWindow invite = null;
+		Assert.True(game.RunUntil(() => (invite = Object.FindObjectOfType<BattleReportInviteFriendWindow>()) != null
+			|| ((rewards = Object.FindObjectOfType<PackageWindow>()) != null && rewards.gameObject.activeInHierarchy), 1200));
+		if (invite == null)
+		{
+			rewards.OnConfirmClick();
+			Assert.True(game.RunUntil(() => (invite = Object.FindObjectOfType<BattleReportInviteFriendWindow>()) != null));
+		}
+		Assert.Equal(points + ParameterData.Find(ParameterEnum.ADD_FRIEND_POINT_STRANGER), player.FriendPoint);
+		GameSession.Tap(invite, "inviteButton");
+		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.friendService.CheckIsThisFriendInviting(helper.playerId)));
+
+		report.OnClickNextButton();
+		Assert.True(game.RunUntil(() => battles.UsedBattleHelper == null && battles.BattleHelpers.Any(x => x.playerId == helper.playerId && x != helper)));
+	}
+}
