@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Packet;
 
 /// <summary>
 /// The member list of the league view: fetched each time the page opens and shown in a loop
 /// scroll of LeagueMemberScrollItem rows. The rows' leave and disband buttons come here for the
-/// confirmation; after leaving or disbanding the player goes back to the homepage.
+/// confirmation; after leaving or disbanding the player goes back to the homepage. A row's manage
+/// button opens the member's window (LeagueInfoWindow), whose buttons act on that member.
 /// </summary>
 public class LeagueMemberWindow : MonoBehaviour
 {
@@ -21,6 +23,9 @@ public class LeagueMemberWindow : MonoBehaviour
 
     [Tooltip("列表項目")]
     public GameObject DefaultObject;
+
+    [Tooltip("成員資訊視窗")]
+    public LeagueInfoWindow InfoWindow;
     #endregion
 
     private void Awake()
@@ -51,6 +56,10 @@ public class LeagueMemberWindow : MonoBehaviour
             if (loopScrollView != null)
             {
                 loopScrollView.Show(DefaultObject, 4, memberList);
+                foreach (LeagueMemberScrollItem item in loopScrollView.GetItemList())
+                {
+                    EventDelegate.Add(item.OnInfoClickEvent, () => ShowInfoWindow(item, memberList.FirstOrDefault(x => x.playerId == item.playerId)));
+                }
             }
         }
         else
@@ -86,6 +95,58 @@ public class LeagueMemberWindow : MonoBehaviour
         {
             LoadingAnimation.Open(LoadingAnimationType.NoMask);
             dataModule.leagueService.DisbandLeague(OnLeaveResult);
+        });
+    }
+
+    /// <summary>
+    /// Opens the member's window for a row's manage button: appoint or dismiss as vice president,
+    /// hand the office over, remove him or chat with him.
+    /// </summary>
+    private void ShowInfoWindow(LeagueMemberScrollItem item, LeagueMemberInfo member)
+    {
+        DataModule dataModule = TeldatiaModuleManager.dataModule;
+        ILeagueService leagueService = dataModule.leagueService;
+        GUIModule.SetupText(InfoWindow.NameText, member.nickname);
+        GUIModule.SetupText(InfoWindow.PlayerLevel, dataModule.GetGameText("LEAGUE_MEMBER_RANK", member.lv));
+        GUIModule.SetTexture(InfoWindow.PlayerIcon, dataModule.partnerService.GetPartnerDataByID(member.partnerId).icon);
+        InfoWindow.IsVicePresident = member.leagueMemberClass == LeagueMemberInfo.LeagueMemberClass.VICE_PRESIDENT;
+
+        EventDelegate.Set(InfoWindow.onAppointViceEvent, new EventDelegate(() => Manage(leagueService.AppointVicePresident, member.playerId)));
+        EventDelegate.Set(InfoWindow.onDismissViceEvent, new EventDelegate(() => Manage(leagueService.DismissVicePresident, member.playerId)));
+        EventDelegate.Set(InfoWindow.onRemoveMemberEvent, new EventDelegate(() => Manage(leagueService.RemoveMember, member.playerId)));
+        EventDelegate.Set(InfoWindow.onTransferPresidentEvent, new EventDelegate(() =>
+        {
+            LeagueService.CanNotDoReasonInLeagueBattle leagueState = leagueService.CanTransgerPresident();
+            if (leagueState == LeagueService.CanNotDoReasonInLeagueBattle.NOT_IN_BATTLE)
+            {
+                Manage(leagueService.TransferPresident, member.playerId);
+            }
+            else if (LeagueView.Inst != null)
+            {
+                LeagueView.Inst.ShowCannotDoMessageWhenBattle(leagueState);
+            }
+        }));
+        EventDelegate.Set(InfoWindow.onChatEvent, new EventDelegate(item.OnChatClick));
+        InfoWindow.gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Sends the member's change and shows the list again, or the reason it was refused.
+    /// </summary>
+    private void Manage(Action<int, Action<int>> send, int playerId)
+    {
+        LoadingAnimation.Open(LoadingAnimationType.NoMask);
+        send(playerId, errorCode =>
+        {
+            if (errorCode == 0)
+            {
+                TeldatiaModuleManager.dataModule.leagueService.GetMemberList(OnGetMemberListReturn);
+            }
+            else
+            {
+                LoadingAnimation.Close();
+                NewMessageWindow.ErrorCode(TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_TITLE_MESSAGE"), errorCode);
+            }
         });
     }
 

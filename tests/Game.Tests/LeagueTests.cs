@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -84,6 +85,60 @@ public class LeagueTests
 		view.OnMemberClick();
 		LeagueMemberWindow members = view.Members.GetComponent<LeagueMemberWindow>();
 		Assert.True(game.RunUntil(() => members.GetComponentsInChildren<LeagueMemberScrollItem>().Length > 0));
+	}
+
+	// The join-apply pane lists the server's other players asking to join; those accepted are in the members' pane, where a
+	// row's manage button opens the member's window: its appoint makes him vice president and the same button then
+	// dismisses him, an appoint past the vice presidents' limit is refused with its text, and its remove takes him out.
+	[Fact]
+	public void AnApplicantAcceptedIsManagedFromHisRow()
+	{
+		LeagueView view = Open();
+		view.OnAskJoinClick();
+		LeagueJoinApplyWindow apply = view.AskJoinLists.GetComponent<LeagueJoinApplyWindow>();
+		Func<LeagueAskJoinScrollItem[]> applicants = () => apply.GetComponentsInChildren<LeagueAskJoinScrollItem>();
+		Assert.True(game.RunUntil(() => applicants().Length >= 4));
+		List<string> names = new List<string>();
+		for (int i = 0; i < 4; i++)
+		{
+			string name = applicants()[0].ApplicantName.text;
+			names.Add(name);
+			applicants()[0].OnAcceptClick();
+			Assert.True(game.RunUntil(() => applicants().All(x => x.ApplicantName.text != name)));
+		}
+
+		view.OnMemberClick();
+		LeagueMemberWindow members = view.Members.GetComponent<LeagueMemberWindow>();
+		Func<string, LeagueMemberScrollItem> row = name => members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.MemberName.text == name);
+		Func<string, bool> vice = name => row(name) != null && row(name).TitleIcon.gameObject.activeSelf && row(name).TitleIcon.spriteName == "ImgCrown_002";
+		Assert.True(game.RunUntil(() => names.All(x => row(x) != null)));
+		LeagueInfoWindow info = members.InfoWindow;
+		row(names[0]).OnInfoClick();
+		Assert.Equal(names[0], info.NameText.text);
+		GameSession.Tap(info, "BtnRemove");
+		Assert.True(game.RunUntil(() => vice(names[0])));
+		row(names[0]).OnInfoClick();
+		Assert.Equal(TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_DISMISS_VICE_PRESIDENT"), info.LabelRemove.text);
+		GameSession.Tap(info, "BtnRemove");
+		Assert.True(game.RunUntil(() => row(names[0]) != null && !vice(names[0])));
+
+		foreach (string name in names.Take(3))
+		{
+			row(name).OnInfoClick();
+			GameSession.Tap(info, "BtnRemove");
+			Assert.True(game.RunUntil(() => vice(name)));
+		}
+		row(names[3]).OnInfoClick();
+		GameSession.Tap(info, "BtnRemove");
+		MessageWindow refused = null;
+		Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
+		Assert.Equal(TeldatiaModuleManager.dataModule.LoadSourceData<ErrorCodeData>().First(x => x.id == (int)LeagueService.ErrorCodeNumber.AppointViceMax).errorText, refused.longMessage.text);
+		refused.OnConfirmClick();
+		Assert.False(vice(names[3]));
+
+		row(names[3]).OnInfoClick();
+		info.OnRemoveMemberClick();
+		Assert.True(game.RunUntil(() => row(names[3]) == null && row(names[2]) != null));
 	}
 
 	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
