@@ -152,7 +152,7 @@ public class LeagueMemberScrollItem : ScrollItem
             // gets manage for members and chat for the president and other vice presidents; a
             // president gets manage for all.
             var myIdentityClass = TeldatiaModuleManager.dataModule.leagueService.SelfClass;
-            if (myIdentityClass == Packet.LeagueMemberInfo.LeagueMemberClass.MEMBER)
+            if (myIdentityClass == Packet.LeagueMemberInfo.LeagueMemberClass.NORMAL)
             {
                 this.BtnChat.gameObject.SetActive(true);
                 this.BtnInfo.gameObject.SetActive(false);

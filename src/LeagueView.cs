@@ -715,7 +715,7 @@ public class LeagueView : View
 
         // The button is already hidden for ordinary members in UpdateData. This is a second gate
         // that shows a no-permission message if the handler is reached anyway.
-        if (dataModule.leagueService.SelfClass == LeagueMemberInfo.LeagueMemberClass.MEMBER)
+        if (dataModule.leagueService.SelfClass == LeagueMemberInfo.LeagueMemberClass.NORMAL)
         {
             MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("LEAGUE_NO_POWER"), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
         }

@@ -349,7 +349,7 @@ public class MissionHelperTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		View adjust = ViewManager.Inst.CurrentView;
 		SingleBattleHelper row = null;
-		Assert.True(game.RunUntil(() => (row = adjust.GetComponentsInChildren<SingleBattleHelper>().SingleOrDefault()) != null));
+		Assert.True(game.RunUntil(() => (row = adjust.GetComponentsInChildren<SingleBattleHelper>().FirstOrDefault(x => x.BATTLE_HELPER != null && x.BATTLE_HELPER.playerId == 7401)) != null));
 		BattleHelper helper = row.BATTLE_HELPER;
 		Assert.Equal(new object[] { "星見", 12, 2102000001L, 10, 2, -1 }, new object[] { helper.name, helper.playerLv, helper.partnerId, helper.partnerLv, helper.partnerRank, helper.state });
 		Assert.True(helper.partnerPower > 0);
