@@ -440,9 +440,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     string[] slotNames = given;
                     bool blanks = (depth < 2 || slotNames != null || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
-                    // its hurt numbers' states (HurtTextManager.animNames): blank ones.
+                    // its hurt numbers' states (HurtTextManager.animNames): blank ones; and values whose slots PrefabScripts
+                    // names (the kacha showcase's partner art places, KachaEquipmentPartnerCgAnim.position): zeros.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
-                        || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager);
+                        || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager) || (fieldType.GetElementType().IsValueType && slotNames != null);
                     // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, at any depth, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books; a GameObject slot is a part of the prefab, hidden till shown: the bag's gem window, PackItemContent.UsedWindow).
                     Array array = Array.CreateInstance(fieldType.GetElementType(), blanks || values ? (slotNames != null ? slotNames.Length : SlotCount(field.Name)) : 0);
                     for (int i = 0; blanks && i < array.Length; i++)

@@ -182,4 +182,30 @@ public class KachaTests
 		Pack pack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemId);
 		return pack == null ? 0 : pack.amount;
 	}
+
+	// The diamond machines' showcase: the partner machine's arrows and its paging every 6 s go from partner to partner
+	// (each page shows its partner's CG), and the equipment machine's suit button shows its suit's 3-6-piece effects.
+	[Fact]
+	public void TheShowcaseArrowsAndPagingGoThroughThePartnersAndTheSuitWindowShowsTheEffects()
+	{
+		OpenKacha();
+		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.ShopCoinBase, out KachaDetail detail);
+		KachaObjectShopCoinType showcase = machine.GetComponentInChildren<KachaObjectShopCoinType>(true);
+		Transform cgParent = showcase.GetComponentsInChildren<Transform>(true).First(x => x.name == "partnerCgParent");
+		string[] cgs = detail.ShowPartnerIds().Select(x => "CG_" + x).ToArray();
+		Func<string> shown = () => string.Join(",", cgParent.Cast<Transform>().Where(x => x.gameObject.activeSelf).Select(x => x.name));
+		int at = Array.IndexOf(cgs, shown());
+		Assert.True(cgs.Length == 3 && at >= 0, shown());
+		// The next arrow moves on once the other partners' models and CGs are loaded; the page turns by itself 6 s on.
+		Assert.True(game.RunUntil(() => { showcase.OnNextButtonClick(); return shown() == cgs[(at + 1) % 3]; }, 3000));
+		Assert.True(game.RunUntil(() => shown() == cgs[(at + 2) % 3], 240));
+		showcase.OnPrevButtonClick();
+		Assert.Equal(cgs[(at + 1) % 3], shown());
+
+		Machine(KachaPlayerPrefs.KachaType.EquipBase, out _).GetComponentInChildren<KachaObjectShopCoinType>(true).OnClick_EquipmentDetailButton();
+		Func<int, string> effect = n => UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>()?.GetComponentsInChildren<UILabel>(true).First(x => x.name == "suitEffect_" + n + "parts").text;
+		Assert.True(game.RunUntil(() => effect(3) == "[280000]物理防禦 +10"));
+		Assert.Equal(new[] { "[280000]魔法防禦 +10", "[280000]爆擊 +5", "[280000]物理攻擊 +20" }, new[] { effect(4), effect(5), effect(6) });
+		UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>().OnClick_CloseButton();
+	}
 }
