@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number or word field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -381,14 +381,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 Type fieldType = field.FieldType;
                 // What PrefabScripts gives the field, under its script's name or the name of the class that declares it.
                 string[] given = PrefabScripts(component.GetType().Name + "." + field.Name) ?? PrefabScripts(t.Name + "." + field.Name);
-                // A number or word the prefab sets (Script.field Value, or Name=Value for the blank of each name: a list's slots) is set as it.
-                string[] value = fieldType.IsPrimitive || fieldType == typeof(string) ? given : null;
+                // A number, word or named value the prefab sets (Script.field Value, or Name=Value for the blank of each name: a list's slots) is set as it.
+                string[] value = fieldType.IsPrimitive || fieldType.IsEnum || fieldType == typeof(string) ? given : null;
                 if (value != null)
                 {
                     string set = value.Select(x => x.Split('=')).Where(x => x.Length == 1 || x[0] == component.name).Select(x => x.Last()).FirstOrDefault();
                     if (set != null)
                     {
-                        field.SetValue(component, Convert.ChangeType(set, fieldType));
+                        field.SetValue(component, fieldType.IsEnum ? Enum.Parse(fieldType, set) : Convert.ChangeType(set, fieldType));
                     }
                     continue;
                 }

@@ -67,6 +67,44 @@ public class TutorialTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 3000));
 	}
 
+	// The system-open steps (TutorialSystemOpen, on the level-up window and the home page): a player past the second
+	// story who reaches level 3 gets the partners' step after the level-up window (SystemOpenWindow), whose tap sets the
+	// progress to 150 and opens the partner system, where a partner's page shows its level-up hint.
+	[Fact]
+	public void TheLevelUpToThreeOpensThePartnersStepWhoseTapSetsItsProgress()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		IPlayerService player = dataModule.playerService;
+		int level = player.Level, progress = tutorialService.progress;
+		tutorialService.progress = 20;
+		player.Level = 3;
+		try
+		{
+			TeldatiaThread.Start(LevelUpEffectLauncher.LaunchRoutine(2, 3, null));
+			LevelUpEffectWindow levelUp = null;
+			Assert.True(game.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpEffectWindow>()) != null));
+			EngineLoop.RunFrame();
+			levelUp.OnTouchAnywhere();
+			SystemOpenWindow open = null;
+			Assert.True(game.RunUntil(() => (open = Object.FindObjectOfType<SystemOpenWindow>()) != null && open.GetComponentInChildren<UILabel>().text == "夥伴強化已開放，快去提升夥伴的等級吧！"));
+
+			open.OnClick();
+			Assert.Equal(150, tutorialService.progress);
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is PartnerSystem && PlayerPrefs.GetInt("tutorial_progress", 0) == 150, 1200));
+			Packet.Partner partner = dataModule.partnerService.partners.First(x => x.lv < 3);
+			GameSession.Give(1701000010, 1);
+			PartnerSystem system = (PartnerSystem)ViewManager.Inst.CurrentView;
+			system.OpenPartnerInformationUI(partner.id);
+			Assert.True(system.GetComponentsInChildren<Transform>(true).First(x => x.name == "partnerStrengthenButtonRemindObject").gameObject.activeSelf);
+		}
+		finally
+		{
+			// The other jobs' tests start from the login's level and progress.
+			player.Level = level;
+			tutorialService.progress = progress;
+		}
+	}
+
 	// The home page's back button's logout, once the home page has loaded (its loading overlay keeps the taps till its
 	// load ends with OpenHome).
 	internal static void Logout(GameSession game)
