@@ -32,17 +32,25 @@ public class RookieTests
 		return code.Value;
 	}
 
+	// The banner as the home page makes it: the activityBanner prefab's placeholder, on the home page (a new one: the
+	// home page is loaded anew, which ends the one shown before).
+	private BeginnerMissionHomeView HomeBanner()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView && ViewManager.Inst.CurrentView != before));
+		BeginnerMissionHomeView banner = UnityEngine.Placeholder.Create("activityBanner").GetComponent<BeginnerMissionHomeView>();
+		banner.transform.parent = ViewManager.Inst.CurrentView.transform;
+		return banner;
+	}
+
 	[Fact]
 	public void TheBannerOpensTheCurrentMissionOnceAndGoesToItsMissionMap()
 	{
-		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		BeginnerMissionHomeView banner = HomeBanner();
 		var missions = TeldatiaModuleManager.dataModule.missionService;
 		missions.MissionProgressInit();
 		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
-		// The banner as the home page makes it: the activityBanner prefab's placeholder, on the home page.
-		BeginnerMissionHomeView banner = UnityEngine.Placeholder.Create("activityBanner").GetComponent<BeginnerMissionHomeView>();
-		banner.transform.parent = ViewManager.Inst.CurrentView.transform;
 		int progress = Service.BeginnerMissionprogress;
 		GameSession.Tap(banner, "RunaBtn");
 		Assert.True(game.RunUntil(() => Service.BeginnerMissionCloseTime != -1));
@@ -77,10 +85,7 @@ public class RookieTests
 	[Fact]
 	public void AStepWonInItsTimeCompletesAndMailsItsRewardAndOneNotWonStaysOpen()
 	{
-		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
-		BeginnerMissionHomeView banner = UnityEngine.Placeholder.Create("activityBanner").GetComponent<BeginnerMissionHomeView>();
-		banner.transform.parent = ViewManager.Inst.CurrentView.transform;
+		BeginnerMissionHomeView banner = HomeBanner();
 		GameSession.Tap(banner, "RunaBtn");
 		Assert.True(game.RunUntil(() => Service.BeginnerMissionCloseTime != -1));
 		RookieMissionData step = Service.getRookieMissionDataCount(Service.BeginnerMissionprogress);
