@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for a number or word field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for an object field, onClick=Method for a button on its blank whose tap runs that method; for a number or word field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -481,6 +481,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
                         bool states = scripts != null && fieldType == typeof(Animator);
                         UnityEngine.Object blank = CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed || states ? null : scripts);
+                        // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown): its tap runs that method of the script.
+                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && blank is GameObject))
+                        {
+                            EventDelegate.Add(((GameObject)blank).AddComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)component, tap[1]));
+                        }
                         foreach (string[] transition in (states ? scripts : new string[0]).Select(x => x.Split('>', ':')))
                         {
                             ((Animator)blank).runtimeAnimatorController.AddTransition(transition[0], transition[1], transition.Length > 2 ? transition[2] : null);
@@ -500,9 +505,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>
     /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
     /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
-    /// and an animator whose normal attacks (Att01-Att03) open weapon 0 in their middle and close it (the blank clips'
-    /// only events: with none, no blow would land); a hero's effects throw as the first kind (Solider1), which its
-    /// fever and throws go by.
+    /// and an animator whose normal attacks (Att01-Att03) and skills (a monster's Skill01, a hero's SpecialSkill_01-03,
+    /// with the first skill's reach) open weapon 0 in their middle and close it (the blank clips' only events: with none,
+    /// no blow would land); a hero's effects throw as the first kind (Solider1), which its fever and throws go by.
     /// </summary>
     private static void FillActor(Component component)
     {
@@ -517,9 +522,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
             root.transform.parent = component.transform;
             root.AddComponent<BuffRoot>().parts = part;
         }
-        foreach (Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType attack in new[] { Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att01, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att02, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att03 })
+        foreach (Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType attack in new[] { Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att01, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att02, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Att03, Assets.Scripts.Battle.View.ActorPackage.FindRange.RangeType.Skill01 })
         {
-            // Its normal attacks' reach: a trigger around it, which the actor runs to its target till the target is in.
+            // Its attacks' and first skill's reach: a trigger around it, which the actor runs to its target till the target is in.
             GameObject reach = new GameObject(attack.ToString());
             reach.transform.parent = component.transform;
             reach.AddComponent<SphereCollider>().isTrigger = true;
@@ -539,7 +544,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
             component.transform.Find("EffectRoot").GetComponent<Assets.Scripts.Battle.View.Effect.EffectView>().throwType = Assets.Scripts.Battle.View.Effect.EffectView.ThrowType.Solider1;
         }
         AnimatorOverrideController controller = new AnimatorOverrideController();
-        foreach (string attack in new[] { "Att01", "Att02", "Att03" })
+        foreach (string attack in new[] { "Att01", "Att02", "Att03", "Skill01", "SpecialSkill_01", "SpecialSkill_02", "SpecialSkill_03" })
         {
             AnimationClip clip = new AnimationClip { length = 1f };
             clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });

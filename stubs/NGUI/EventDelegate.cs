@@ -51,8 +51,9 @@ public class EventDelegate
 
 	public bool oneShot = false;
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	// Kept with a copy, as a prefab's serialized callback (its target and method name).
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Parameter[] mParameters;
 	Callback mCallback;
 	MethodInfo mMethod;
@@ -124,6 +125,8 @@ public class EventDelegate
 			mCallback();
 			return true;
 		}
+		// A copy's method is found again by its name, on the copy's target.
+		if (mMethod == null && mTarget != null && !string.IsNullOrEmpty(mMethodName)) Set(mTarget, mMethodName);
 		if (mTarget == null || mMethod == null) return false;
 		object[] args = null;
 		if (mParameters != null && mParameters.Length > 0)

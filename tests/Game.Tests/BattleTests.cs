@@ -25,6 +25,12 @@ public class BattleTests
 	/// <summary>The stage's battle button with the team (its three slots), then auto on the battle view's mode button.</summary>
 	private void Fight(long missionId, params Packet.Partner[] team)
 	{
+		Fight(missionId, OutSideData.ControllerType.Auto, team);
+	}
+
+	/// <summary>The stage's battle button with the team, then the battle view's mode button till the mode.</summary>
+	private void Fight(long missionId, OutSideData.ControllerType mode, params Packet.Partner[] team)
+	{
 		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
 		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == missionId);
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
@@ -34,7 +40,7 @@ public class BattleTests
 		TeldatiaModuleManager.dataModule.battleService.mBattleResultPacketRes = null;
 		missions.ChangeViewToBattle(mission, team.Where(x => x != null).Select(x => x.id).ToList(), 0);
 		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
-		while (!OutSideData.IsAuto())
+		while (OutSideData.ControlType != (int)mode)
 		{
 			BattleView.instance.modeUI.OnClickChangeMode();
 		}
@@ -91,5 +97,31 @@ public class BattleTests
 		report = (BattleReportView)ViewManager.Inst.CurrentView;
 		// Its three-star step places the star row (BattleReportView's places: beside the bonus, or centred with none).
 		Assert.True(game.RunUntil(() => report.StarsParentObject.transform.localPosition.y == -14, 1200));
+	}
+
+	// The skills as a player runs them (story stage 9487, the hero fighting on its own, the skills by hand): a skill
+	// button shows nothing to tap till the hero's SP reaches the skill's cost; SP fills as the hero attacks, the button
+	// lights, and its tap plays the skill: its name shows, SP falls by its cost and its blow takes the foe's HP.
+	[Fact]
+	public void ASkillButtonLightsAtItsCostAndItsTapPlaysTheSkill()
+	{
+		Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
+		Fight(9487, OutSideData.ControllerType.Support, partners[0], partners[1], partners[2]);
+		Hero hero = ActorManager.instance.GetUseHero();
+		UltButtonActive button = BattleView.instance.skillUI.skillButton[0];
+		SkillData skill = hero.model.skillDatas[0];
+		Assert.True(hero.GetSp() < skill.spCost);
+		Assert.Empty(button.GetComponentsInChildren<UIButton>());
+
+		Assert.True(game.RunUntil(() => button.GetComponentsInChildren<UIButton>().Length > 0, 3000));
+		Assert.True(hero.GetSp() >= skill.spCost);
+		float sp = hero.GetSp();
+		EventDelegate.Execute(button.GetComponentInChildren<UIButton>().onClick);
+		Assert.Equal(sp - skill.spCost, hero.GetSp());
+		Assert.Equal(skill.name, BattleView.instance.skillUI.skillNameText.text);
+		Actor foe = hero.GetAttackTarget();
+		float hp = foe.model.attributes.hp.value;
+		Assert.True(game.RunUntil(() => foe.model.attributes.hp.value < hp, 60));
+		Assert.Equal((int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.UltState, hero.GetCurrentStateId());
 	}
 }

@@ -108,6 +108,21 @@ public class KachaTests
 	}
 
 	/// <summary>A draw of one partner: the partner the player gained, or whose slices came.</summary>
+	// The partner machine's showcase: its detail button opens KachaPartnerDetailWindow on the partner shown, with its
+	// first skill's name and text (level 1, 150% times its first talent's 100%).
+	[Fact]
+	public void TheShowcasesDetailWindowShowsThePartnersFirstSkill()
+	{
+		OpenKacha();
+		KachaObjectShopCoinType showcase = Machine(KachaPlayerPrefs.KachaType.ShopCoinBase, out KachaDetail machine).GetComponentInChildren<KachaObjectShopCoinType>(true);
+		showcase.OnClick_PartnerDetailButton();
+		KachaPartnerDetailWindow window = null;
+		Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<KachaPartnerDetailWindow>()) != null));
+		Func<string, string> text = name => window.GetComponentsInChildren<UILabel>(true).First(x => x.name == name).text;
+		Assert.Equal(new[] { "烈風斬 Lv.1", "對敵人造成150%傷害" }, new[] { text("skillTitleText"), text("skillDescText") });
+		window.OnClose();
+	}
+
 	private PartnerData DrawPartner(Action<GameObject> button)
 	{
 		IPartnerService partners = TeldatiaModuleManager.dataModule.partnerService;

@@ -185,6 +185,21 @@ public class PartnerTests
 		return (PartnerSystem)ViewManager.Inst.CurrentView;
 	}
 
+	/// <summary>The name in the first skill row of a partner's page, opened by the page's detail button.</summary>
+	private string SkillRow(long partnerId)
+	{
+		PartnerSystem system = OpenPartnerSystem();
+		system.OpenPartnerInformationUI(partnerId);
+		System.Func<UILabel[]> rows = () => Object.FindObjectsOfType<SinglePartnerInfoSkill>().Select(x => Label(x, "skillNameLabel")).ToArray();
+		foreach (UILabel shown in rows())
+		{
+			shown.text = "";
+		}
+		GameSession.Tap(system.GetComponentInChildren<PartnerInformationUIControl>(true), "partnerDetailButton");
+		Assert.True(game.RunUntil(() => rows().Any(x => x.text != ""), 1200));
+		return rows().First(x => x.text != "").text;
+	}
+
 	private static UILabel Label(Component view, string field)
 	{
 		return view.GetComponentsInChildren<UILabel>(true).First(x => x.name == field);
@@ -276,21 +291,23 @@ public class PartnerTests
 		Assert.Equal(1, node.lv);
 		GameSession.Give(summoned.detail.partnerCrystal.id, 10);
 		GameSession.Tap(info, "openUpTalentLvWindowButton");
-		// The windows show the stat the node's type raises (its move speed): now, and after the level and the star.
-		string[] stat = { "能力提升 1", "能力提升 1" };
-		Assert.Equal("能力提升 1", Label(info, "talentIntro").text);
+		// The node raises the first skill (烈風斬, 150/180% at levels 1/2, times 100/110% at stars 1/2): the windows show
+		// it now and after the level and the star, and so does the partner page's skill row.
+		Assert.Equal("[280000]對敵人造成150%傷害", Label(info, "talentIntro").text);
 		UpTalentLvWindow lvWindow = Object.FindObjectOfType<UpTalentLvWindow>();
-		Assert.Equal(stat, new[] { Label(lvWindow, "currentTalentIntro").text, Label(lvWindow, "nextTalentIntro").text });
+		Assert.Equal(new[] { "[280000]對敵人造成150%傷害", "[280000]對敵人造成180%傷害" }, new[] { Label(lvWindow, "currentTalentIntro").text, Label(lvWindow, "nextTalentIntro").text });
+		Assert.Equal("烈風斬 Lv.1", SkillRow(SummonedPartnerId));
 		GameSession.Tap(lvWindow, "upTalentLvButton");
 		Assert.True(game.RunUntil(() => node.lv == 2));
 		Assert.Equal(crystals - 5, Amount(summoned.detail.partnerCrystal.id));
 		long money = dataModule.playerService.Money;
 		GameSession.Tap(info, "openUpTalentStarRankWindowButton");
 		UpTalentStarRankWindow starWindow = Object.FindObjectOfType<UpTalentStarRankWindow>();
-		Assert.Equal(stat, new[] { Label(starWindow, "currentTalentIntro").text, Label(starWindow, "nextTalentIntro").text });
+		Assert.Equal(new[] { "[280000]對敵人造成180%傷害", "[280000]對敵人造成198%傷害" }, new[] { Label(starWindow, "currentTalentIntro").text, Label(starWindow, "nextTalentIntro").text });
 		GameSession.Tap(starWindow, "upTalentStarRankButton");
 		Assert.True(game.RunUntil(() => node.starRank == 2));
 		Assert.Equal(money - 1000, dataModule.playerService.Money);
+		Assert.Equal("烈風斬 Lv.2", SkillRow(SummonedPartnerId));
 
 		// The partner page's bonding window (SinglePartnerBondingInfoUI) raises a bonding whose partners the player has
 		// and takes its money.
