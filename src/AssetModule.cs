@@ -506,9 +506,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>
     /// A blank actor has what its prefab's art gives a fight: a body (a solid collider) with its head, center and foot
     /// (BuffRoot: where hits, hurt numbers and bars show), weapons whose colliders are closed triggers in front of it,
-    /// and an animator whose normal attacks (Att01-Att03) and skills (a monster's Skill01, a hero's SpecialSkill_01-03,
-    /// with the first skill's reach) open weapon 0 in their middle and close it (the blank clips' only events: with none,
-    /// no blow would land); a hero's effects throw as the first kind (Solider1), which its fever and throws go by.
+    /// and an animator whose normal attacks (Att01-Att03) and a monster's skill (Skill01) open weapon 0 in their middle
+    /// and close it (the blank clips' only events: with none, no blow would land), and whose hero's skills
+    /// (SpecialSkill_01-03, with the first skill's reach) play its skill effect there instead, whose own weapon deals the
+    /// skill's blow; a hero's effects throw as the first kind (Solider1), which its fever and throws go by.
     /// </summary>
     private static void FillActor(Component component)
     {
@@ -542,17 +543,56 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
         if (component is Assets.Scripts.Battle.Controller.ActorPackage.Hero)
         {
-            component.transform.Find("EffectRoot").GetComponent<Assets.Scripts.Battle.View.Effect.EffectView>().throwType = Assets.Scripts.Battle.View.Effect.EffectView.ThrowType.Solider1;
+            Assets.Scripts.Battle.View.Effect.EffectView effects = component.transform.Find("EffectRoot").GetComponent<Assets.Scripts.Battle.View.Effect.EffectView>();
+            effects.throwType = Assets.Scripts.Battle.View.Effect.EffectView.ThrowType.Solider1;
+            FillSkillEffect(effects.gbSkill1);
         }
         AnimatorOverrideController controller = new AnimatorOverrideController();
         foreach (string attack in new[] { "Att01", "Att02", "Att03", "Skill01", "SpecialSkill_01", "SpecialSkill_02", "SpecialSkill_03" })
         {
             AnimationClip clip = new AnimationClip { length = 1f };
-            clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
-            clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
+            if (attack.StartsWith("SpecialSkill"))
+            {
+                // A hero's skill plays its skill effect, which its art names (IAnimationEvent.PlayEffectRoot).
+                clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "PlayEffectRoot", stringParameter = "gbSkill1" });
+            }
+            else
+            {
+                clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
+                clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
+            }
             controller[attack] = clip;
         }
         component.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+        component.gameObject.AddComponent<IAnimationEvent>();
+    }
+
+    /// <summary>
+    /// A blank hero's skill effect (EffectView.gbSkill1, a prefab that the battle's effects pool copies and shows, so
+    /// hidden itself) has what its art gives a skill's blow: an animated part (Ani) whose one state opens the skill's
+    /// weapon, a closed trigger in front of it, in its middle, then ends (End), where the pool puts the effect away.
+    /// </summary>
+    private static void FillSkillEffect(GameObject effect)
+    {
+        effect.SetActive(false);
+        GameObject ani = new GameObject("Ani");
+        ani.transform.parent = effect.transform;
+        GameObject weaponObject = new GameObject("weapon");
+        weaponObject.transform.parent = ani.transform;
+        Weapon weapon = weaponObject.AddComponent<Weapon>();
+        weapon.weaponType = Weapon.WeaponType.SkillWeapon;
+        BoxCollider reach = weaponObject.AddComponent<BoxCollider>();
+        reach.center = Vector3.forward * 0.5f;
+        reach.isTrigger = true;
+        reach.enabled = false;
+        ani.AddComponent<SetWeapons>().weapons = new[] { weapon };
+        AnimationClip clip = new AnimationClip { length = 1f };
+        clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
+        clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
+        AnimatorOverrideController controller = new AnimatorOverrideController();
+        controller["Skill"] = clip;
+        controller.AddTransition("Skill", "End", null);
+        ani.AddComponent<Animator>().runtimeAnimatorController = controller;
     }
 
     /// <summary>

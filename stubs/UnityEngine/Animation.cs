@@ -5,7 +5,8 @@
 // state, the first state it played (a controller's default state); the entry state loops. A state that has
 // transitions in its controller (which Unity's controller asset holds; AddTransition gives them) instead stays till
 // one is taken: once it has run its length, to the state that one names, whose int parameter, if it names one, is
-// not 0. A blank clip carries no events. The animator keeps its parameters.
+// not 0. An animator whose controller has transitions starts at the first one's state whenever its object is shown.
+// A blank clip carries no events. The animator keeps its parameters.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -143,6 +144,16 @@ namespace UnityEngine
 		private float StateLength()
 		{
 			return m_Clip != null && m_Clip.length > 0f ? m_Clip.length : PlainLength;
+		}
+
+		// Its object has just become active: a controller with a state machine (transitions) starts over at its default
+		// state, the one its first transition leaves, as Unity's animator starts at its controller's default state.
+		internal void OnBecameActive()
+		{
+			if (runtimeAnimatorController != null && runtimeAnimatorController.m_Transitions.Count > 0)
+			{
+				Play(runtimeAnimatorController.m_Transitions[0].from, -1, 0f);
+			}
 		}
 
 		// Each frame, after the scripts' Update: the animators that are on advance their state.

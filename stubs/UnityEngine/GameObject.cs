@@ -162,7 +162,8 @@ namespace UnityEngine
 			}
 		}
 
-		// Called when the object has just become active in the hierarchy: Awake/OnEnable on it and its active children.
+		// Called when the object has just become active in the hierarchy: Awake/OnEnable on it and its active children, and
+		// their animators start.
 		internal static void ActivateTree(GameObject go)
 		{
 			foreach (Component c in go.ComponentsSnapshot())
@@ -171,6 +172,11 @@ namespace UnityEngine
 				if ((object)mb != null && mb && go.activeInHierarchy)
 				{
 					mb.OnBecameActive();
+				}
+				Animator animator = c as Animator;
+				if ((object)animator != null && animator.enabled && go.activeInHierarchy)
+				{
+					animator.OnBecameActive();
 				}
 			}
 			foreach (Transform child in go.m_Transform.ChildrenSnapshot())

@@ -101,7 +101,8 @@ public class BattleTests
 
 	// The skills as a player runs them (story stage 9487, the hero fighting on its own, the skills by hand): a skill
 	// button shows nothing to tap till the hero's SP reaches the skill's cost; SP fills as the hero attacks, the button
-	// lights, and its tap plays the skill: its name shows, SP falls by its cost and its blow takes the foe's HP.
+	// lights, and its tap plays the skill: its name shows, SP falls by its cost and its effect's blow takes the foe's HP
+	// at the skill's rate.
 	[Fact]
 	public void ASkillButtonLightsAtItsCostAndItsTapPlaysTheSkill()
 	{
@@ -123,5 +124,9 @@ public class BattleTests
 		float hp = foe.model.attributes.hp.value;
 		Assert.True(game.RunUntil(() => foe.model.attributes.hp.value < hp, 60));
 		Assert.Equal((int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.UltState, hero.GetCurrentStateId());
+		// The blow is the skill effect's weapon's, whose attack rate (the damage formula's) is the skill's percent.
+		Weapon blow = Assets.Scripts.Battle.View.Effect.EffectManager.Instance.GetComponentsInChildren<Weapon>().Single(x => x.GetHolder() == hero);
+		Assert.Equal(Weapon.WeaponType.SkillWeapon, foe.doHurt.lastWeaponType);
+		Assert.Equal(skill.percentValue / 100f, blow.GetAtkRate());
 	}
 }

@@ -320,8 +320,9 @@ public class MissionTests
 
 // Job 4's battle helpers: a story stage's battle adjust lists the other players the server keeps (the operators' file
 // lists a stranger) with their partners; the one picked fights as the team's fourth (the battle view's friend icon
-// shows it), and the won battle's report adds the stranger's friendship points and offers to befriend him, whose
-// invite reaches the friend service; its next button asks for a fresh helper list. The battle leaves the game scene.
+// shows it, and its button, once the helper's cooldown is over, plays the helper's skill), and the won battle's report
+// adds the stranger's friendship points and offers to befriend him, whose invite reaches the friend service; its next
+// button asks for a fresh helper list. The battle leaves the game scene.
 [Collection("Battle")]
 public class MissionHelperTests
 {
@@ -362,6 +363,13 @@ public class MissionHelperTests
 		Assets.Scripts.Battle.Controller.ActorPackage.Hero friend = ActorManager.instance.prepHeros[3];
 		Assert.Equal(helper.partnerId, friend.GetModel().GetPartner().id);
 		Assert.Same(friend, BattleView.instance.actorUI.friendIcon.hero);
+		// Its ultimate: once its cooldown is over the friend icon shows its button, whose tap plays the helper's skill.
+		HeroIcon icon = BattleView.instance.actorUI.friendIcon;
+		Assert.True(game.RunUntil(() => icon.friendUlt.activeInHierarchy, 1200));
+		GameSession.Tap(icon, "friendUlt");
+		Assert.Equal((int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.UltFriendState, friend.GetCurrentStateId());
+		Assert.True(friend.GetActorView().IsAnimatorName("SpecialSkill_01"));
+		Assert.False(icon.friendUlt.activeSelf);
 
 		int points = player.FriendPoint;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 6000));
