@@ -128,5 +128,11 @@ public class BattleTests
 		Weapon blow = Assets.Scripts.Battle.View.Effect.EffectManager.Instance.GetComponentsInChildren<Weapon>().Single(x => x.GetHolder() == hero);
 		Assert.Equal(Weapon.WeaponType.SkillWeapon, foe.doHurt.lastWeaponType);
 		Assert.Equal(skill.percentValue / 100f, blow.GetAtkRate());
+		// The formula's blows before its hit, crit and ±10% spread (attack × rate − defence): a normal one's is above the
+		// floor and the skill's above it; the HP the skill took is within the skill's (a miss halves, a crit adds half).
+		float atk = hero.model.attributes.physicalAtk.value, def = foe.model.attributes.physicalDef.value;
+		float skilled = atk * blow.GetAtkRate() - def;
+		Assert.True(Formula.GetInitialDamageMin() < atk - def && atk - def < skilled);
+		Assert.InRange(hp - foe.model.attributes.hp.value, skilled * 0.45f - 1, skilled * 1.65f + 1);
 	}
 }
