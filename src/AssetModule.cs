@@ -536,10 +536,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
         }
         foreach (Weapon weapon in component.GetComponent<SetWeapons>().weapons)
         {
-            BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();
-            reach.center = Vector3.forward * 0.5f;
-            reach.isTrigger = true;
-            reach.enabled = false;
+            AddClosedReach(weapon);
         }
         if (component is Assets.Scripts.Battle.Controller.ActorPackage.Hero)
         {
@@ -550,16 +547,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
         AnimatorOverrideController controller = new AnimatorOverrideController();
         foreach (string attack in new[] { "Att01", "Att02", "Att03", "Skill01", "SpecialSkill_01", "SpecialSkill_02", "SpecialSkill_03" })
         {
-            AnimationClip clip = new AnimationClip { length = 1f };
+            AnimationClip clip = attack.StartsWith("SpecialSkill") ? new AnimationClip { length = 1f } : SwingClip();
             if (attack.StartsWith("SpecialSkill"))
             {
                 // A hero's skill plays its skill effect, which its art names (IAnimationEvent.PlayEffectRoot).
                 clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "PlayEffectRoot", stringParameter = "gbSkill1" });
-            }
-            else
-            {
-                clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
-                clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
             }
             controller[attack] = clip;
         }
@@ -581,18 +573,30 @@ public class AssetModule : TeldatiaModule, IAssetModule
         weaponObject.transform.parent = ani.transform;
         Weapon weapon = weaponObject.AddComponent<Weapon>();
         weapon.weaponType = Weapon.WeaponType.SkillWeapon;
-        BoxCollider reach = weaponObject.AddComponent<BoxCollider>();
+        AddClosedReach(weapon);
+        ani.AddComponent<SetWeapons>().weapons = new[] { weapon };
+        AnimatorOverrideController controller = new AnimatorOverrideController();
+        controller["Skill"] = SwingClip();
+        controller.AddTransition("Skill", "End", null);
+        ani.AddComponent<Animator>().runtimeAnimatorController = controller;
+    }
+
+    /// <summary>A weapon's reach: a closed trigger in front of it, which its swing opens.</summary>
+    private static void AddClosedReach(Weapon weapon)
+    {
+        BoxCollider reach = weapon.gameObject.AddComponent<BoxCollider>();
         reach.center = Vector3.forward * 0.5f;
         reach.isTrigger = true;
         reach.enabled = false;
-        ani.AddComponent<SetWeapons>().weapons = new[] { weapon };
+    }
+
+    /// <summary>A blank swing: its clip opens the weapons in its middle and closes them.</summary>
+    private static AnimationClip SwingClip()
+    {
         AnimationClip clip = new AnimationClip { length = 1f };
         clip.AddEvent(new AnimationEvent { time = 0.4f, functionName = "OpenWeaopnColider" });
         clip.AddEvent(new AnimationEvent { time = 0.6f, functionName = "CloseWeaopnColider" });
-        AnimatorOverrideController controller = new AnimatorOverrideController();
-        controller["Skill"] = clip;
-        controller.AddTransition("Skill", "End", null);
-        ani.AddComponent<Animator>().runtimeAnimatorController = controller;
+        return clip;
     }
 
     /// <summary>
