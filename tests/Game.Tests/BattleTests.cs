@@ -129,10 +129,11 @@ public class BattleTests
 		Assert.Equal(Weapon.WeaponType.SkillWeapon, foe.doHurt.lastWeaponType);
 		Assert.Equal(skill.percentValue / 100f, blow.GetAtkRate());
 		// The formula's blows before its hit, crit and ±10% spread (attack × rate − defence): a normal one's is above the
-		// floor and the skill's above it; the HP the skill took is within the skill's (a miss halves, a crit adds half).
+		// floor and the skill's above it; the HP the skill took is within the skill's (a miss halves, a crit adds half), or
+		// all that a foe with less left had.
 		float atk = hero.model.attributes.physicalAtk.value, def = foe.model.attributes.physicalDef.value;
 		float skilled = atk * blow.GetAtkRate() - def;
 		Assert.True(Formula.GetInitialDamageMin() < atk - def && atk - def < skilled);
-		Assert.InRange(hp - foe.model.attributes.hp.value, skilled * 0.45f - 1, skilled * 1.65f + 1);
+		Assert.InRange(hp - foe.model.attributes.hp.value, System.Math.Min(hp, skilled * 0.45f - 1), skilled * 1.65f + 1);
 	}
 }
