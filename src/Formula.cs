@@ -194,7 +194,7 @@ public class Formula
     {
         if (negativeRate == DefaultValue)
         {
-            negativeRate = ParameterData.Find(ParameterEnum.NEGATIVE_CRI_ADD_RATE) / 100;
+            negativeRate = ParameterData.Find(ParameterEnum.NEGATIVE_CRI_ADD_RATE) / 100f;
         }
         return negativeRate;
     }
