@@ -441,7 +441,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                     bool blanks = (depth < 2 || slotNames != null || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones; and values whose slots PrefabScripts
-                    // names (the kacha showcase's partner art places, KachaEquipmentPartnerCgAnim.position): zeros.
+                    // names (the kacha showcase's partner art places, KachaEquipmentPartnerCgAnim.position): zeros, or the values it gives.
                     bool values = (fieldType.GetElementType().IsValueType && component.GetType().Namespace != null && component.GetType().Namespace.StartsWith("Assets.Scripts.Battle"))
                         || (fieldType.GetElementType() == typeof(string) && component is HurtTextManager) || (fieldType.GetElementType().IsValueType && slotNames != null);
                     // An array whose slots PrefabScripts names (Script.field Name... or Name=Script...) holds one blank of each name, at any depth, as its code finds them (the league map's flags, Flag0...), carrying its script if named (the album's books; a GameObject slot is a part of the prefab, hidden till shown: the bag's gem window, PackItemContent.UsedWindow).
@@ -458,6 +458,16 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         }
                         string[] slot = slotNames != null ? slotNames[i].Split('=') : new[] { field.Name + i };
                         array.SetValue(CreateBlank(slot[0], fieldType.GetElementType(), parent, depth, slot.Length > 1 ? new[] { fieldType.GetElementType() == typeof(GameObject) ? slotNames[i] : slot[1] } : null), i);
+                    }
+                    // A named value slot's value (Name=x,y,z: the kacha showcase's art places and scales).
+                    for (int i = 0; values && slotNames != null && i < array.Length; i++)
+                    {
+                        string[] slot = slotNames[i].Split('=');
+                        if (slot.Length > 1)
+                        {
+                            float[] v = slot[1].Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                            array.SetValue(fieldType.GetElementType() == typeof(Vector3) ? (object)new Vector3(v[0], v[1], v[2]) : Convert.ChangeType(slot[1], fieldType.GetElementType(), System.Globalization.CultureInfo.InvariantCulture), i);
+                        }
                     }
                     field.SetValue(component, array);
                 }

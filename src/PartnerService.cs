@@ -658,7 +658,8 @@ public class PartnerService : ServiceBase, IPartnerService
 	}
 
 	/// <summary>
-	/// The three skills at the level their talents raised them to, with the talents' SP changes;
+	/// The three skills at the level their talents raised them to, with the SP cost their talents' skillSPPlus
+	/// leaves (a percent of the skill's, as the partner page and the talent windows read it);
 	/// and the trigger buffs of the talents, the reached suits and the treasures' exclusive buff
 	/// groups, sorted into the lists of their trigger condition.
 	/// </summary>
@@ -673,7 +674,7 @@ public class PartnerService : ServiceBase, IPartnerService
 
 		SkillData[][] groups = { pData.activeSkillGroup1, pData.activeSkillGroup2, pData.activeSkillGroup3 };
 		int[] skillLevels = { 1, 1, 1 };
-		int[] spPlus = { 0, 0, 0 };
+		int[] spRates = { 100, 100, 100 };
 		int skill3Duration = 0;
 
 		TalentData[] talents = (pData.talentType ?? new TalentData[0]).Concat(pData.talent ?? new TalentData[0]).ToArray();
@@ -693,10 +694,15 @@ public class PartnerService : ServiceBase, IPartnerService
 			{
 				int g = talent.skillGroupOn - 1;
 				skillLevels[g] = Mathf.Max(skillLevels[g], talent.skillGroupSetting > 0 ? talent.skillGroupSetting : tree.lv);
-				spPlus[g] += ValueAtLevel(talent.skillSPPlus, tree.lv);
+				// By star rank, or by level with a LevelUpType of 1; no list leaves the cost whole.
+				int spRate = ValueAtLevel(talent.skillSPPlus, talent.skillSPPlusLevelUpType == 1 ? tree.lv : tree.starRank);
+				if (spRate > 0)
+				{
+					spRates[g] = spRate;
+				}
 				if (g == 2)
 				{
-					skill3Duration += ValueAtLevel(talent.duration, tree.lv);
+					skill3Duration += ValueAtLevel(talent.duration, talent.durationLevelUpType == 1 ? tree.lv : tree.starRank);
 				}
 			}
 
@@ -720,9 +726,9 @@ public class PartnerService : ServiceBase, IPartnerService
 		result.skill_1 = skills[0];
 		result.skill_2 = skills[1];
 		result.skill_3 = skills[2];
-		result.skillFinalSpCost_1 = (skills[0] == null) ? 0 : Mathf.Max(0, skills[0].spCost + spPlus[0]);
-		result.skillFinalSpCost_2 = (skills[1] == null) ? 0 : Mathf.Max(0, skills[1].spCost + spPlus[1]);
-		result.skillFinalSpCost_3 = (skills[2] == null) ? 0 : Mathf.Max(0, skills[2].spCost + spPlus[2]);
+		result.skillFinalSpCost_1 = (skills[0] == null) ? 0 : Mathf.RoundToInt(skills[0].spCost * spRates[0] / 100f);
+		result.skillFinalSpCost_2 = (skills[1] == null) ? 0 : Mathf.RoundToInt(skills[1].spCost * spRates[1] / 100f);
+		result.skillFinalSpCost_3 = (skills[2] == null) ? 0 : Mathf.RoundToInt(skills[2].spCost * spRates[2] / 100f);
 		result.skill3Duration = skill3Duration;
 
 		foreach (SuitData suit in GetActiveSuits(equipments_))

@@ -109,7 +109,7 @@ public class KachaTests
 
 	/// <summary>A draw of one partner: the partner the player gained, or whose slices came.</summary>
 	// The partner machine's showcase: its detail button opens KachaPartnerDetailWindow on the partner shown, with its
-	// first skill's name and text (level 1, 150% times its first talent's 100%).
+	// first skill's name and text (level 1, 150% times its first talent's 100%), and its own talent's buff.
 	[Fact]
 	public void TheShowcasesDetailWindowShowsThePartnersFirstSkill()
 	{
@@ -120,6 +120,7 @@ public class KachaTests
 		Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<KachaPartnerDetailWindow>()) != null));
 		Func<string, string> text = name => window.GetComponentsInChildren<UILabel>(true).First(x => x.name == name).text;
 		Assert.Equal(new[] { "烈風斬 Lv.1", "對敵人造成150%傷害" }, new[] { text("skillTitleText"), text("skillDescText") });
+		Assert.Equal(new[] { "堅毅", "生命低於30%時，防禦力提升" }, new[] { text("buffNameText"), text("buffDescText") });
 		window.OnClose();
 	}
 
@@ -199,7 +200,8 @@ public class KachaTests
 	}
 
 	// The diamond machines' showcase: the partner machine's arrows and its paging every 6 s go from partner to partner
-	// (each page shows its partner's CG), and the equipment machine's suit button shows its suit's 3-6-piece effects.
+	// (each page shows its partner's CG), and the equipment machine's suit button shows its suit's 3-6-piece effects; its
+	// page shows three partners' CGs of the equipment's job in its three places, the front one white, and turns them.
 	[Fact]
 	public void TheShowcaseArrowsAndPagingGoThroughThePartnersAndTheSuitWindowShowsTheEffects()
 	{
@@ -217,7 +219,14 @@ public class KachaTests
 		showcase.OnPrevButtonClick();
 		Assert.Equal(cgs[(at + 1) % 3], shown());
 
-		Machine(KachaPlayerPrefs.KachaType.EquipBase, out _).GetComponentInChildren<KachaObjectShopCoinType>(true).OnClick_EquipmentDetailButton();
+		KachaObjectShopCoinType equipment = Machine(KachaPlayerPrefs.KachaType.EquipBase, out _).GetComponentInChildren<KachaObjectShopCoinType>(true);
+		Transform places = equipment.GetComponentInChildren<KachaEquipmentPartnerCgAnim>(true).transform;
+		Func<Transform[]> art = () => places.Cast<Transform>().Where(x => x.gameObject.activeSelf && x.name.StartsWith("CG_")).ToArray();
+		Assert.True(game.RunUntil(() => art().Length == 3 && art().Select(x => x.localPosition).Distinct().Count() == 3, 600));
+		Transform front = art().Single(x => x.localScale == Vector3.one);
+		Assert.All(front.GetComponentsInChildren<UIWidget>(), x => Assert.Equal(Color.white, x.color));
+		Assert.True(game.RunUntil(() => front.localScale.x < 1f, 240));
+		equipment.OnClick_EquipmentDetailButton();
 		Func<int, string> effect = n => UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>()?.GetComponentsInChildren<UILabel>(true).First(x => x.name == "suitEffect_" + n + "parts").text;
 		Assert.True(game.RunUntil(() => effect(3) == "[280000]物理防禦 +10"));
 		Assert.Equal(new[] { "[280000]魔法防禦 +10", "[280000]爆擊 +5", "[280000]物理攻擊 +20" }, new[] { effect(4), effect(5), effect(6) });

@@ -185,19 +185,30 @@ public class PartnerTests
 		return (PartnerSystem)ViewManager.Inst.CurrentView;
 	}
 
-	/// <summary>The name in the first skill row of a partner's page, opened by the page's detail button.</summary>
-	private string SkillRow(long partnerId)
+	/// <summary>
+	/// The three skill rows of a partner's page, opened by the page's detail button: each one's name, and the text its
+	/// long press shows (SkillInformationWindow).
+	/// </summary>
+	private string[] SkillRows(long partnerId)
 	{
 		PartnerSystem system = OpenPartnerSystem();
 		system.OpenPartnerInformationUI(partnerId);
-		System.Func<UILabel[]> rows = () => Object.FindObjectsOfType<SinglePartnerInfoSkill>().Select(x => Label(x, "skillNameLabel")).ToArray();
-		foreach (UILabel shown in rows())
+		System.Func<SinglePartnerInfoSkill[]> rows = () => Object.FindObjectsOfType<SinglePartnerInfoSkill>();
+		foreach (SinglePartnerInfoSkill row in rows())
 		{
-			shown.text = "";
+			Label(row, "skillNameLabel").text = "";
 		}
 		GameSession.Tap(system.GetComponentInChildren<PartnerInformationUIControl>(true), "partnerDetailButton");
-		Assert.True(game.RunUntil(() => rows().Any(x => x.text != ""), 1200));
-		return rows().First(x => x.text != "").text;
+		Assert.True(game.RunUntil(() => rows().Length == 3 && rows().All(x => Label(x, "skillNameLabel").text != ""), 1200));
+		System.Func<string, string> window = field => Object.FindObjectOfType<SkillInformationWindow>() is SkillInformationWindow shown ? Label(shown, field).text : null;
+		return rows().SelectMany(x =>
+		{
+			GameObject press = x.GetComponentInChildren<LongPressListener>(true).gameObject;
+			press.SendMessage("OnPress", true);
+			Assert.True(game.RunUntil(() => window("skillName") == Label(x, "skillNameLabel").text));
+			press.SendMessage("OnPress", false);
+			return new[] { window("skillName"), window("skillDescription") };
+		}).ToArray();
 	}
 
 	private static UILabel Label(Component view, string field)
@@ -282,7 +293,8 @@ public class PartnerTests
 		TalentTree node = summoned.talentTrees.Single(x => x.sequence == 1);
 		long commonCrystal = ParameterData.Find(ParameterEnum.TICKET_ID_GENERIC_CRYSTAL);
 		if (Amount(commonCrystal) > 0) dataModule.bagService.RemoveItemByItemId(commonCrystal, Amount(commonCrystal));
-		talents.GetComponentsInChildren<SingleTalentController>(true).Single(x => x.name == "Talent1").OnTalentButtonClickedToDo();
+		System.Action<string> tapNode = name => talents.GetComponentsInChildren<SingleTalentController>(true).Single(x => x.name == name).OnTalentButtonClickedToDo();
+		tapNode("Talent1");
 		TalentInfoWindow info = Object.FindObjectOfType<TalentInfoWindow>();
 		GameSession.Tap(info, "openUpTalentLvWindowButton");
 		GameSession.Tap(Object.FindObjectOfType<UpTalentLvWindow>(), "upTalentLvButton");
@@ -296,7 +308,7 @@ public class PartnerTests
 		Assert.Equal("[280000]對敵人造成150%傷害", Label(info, "talentIntro").text);
 		UpTalentLvWindow lvWindow = Object.FindObjectOfType<UpTalentLvWindow>();
 		Assert.Equal(new[] { "[280000]對敵人造成150%傷害", "[280000]對敵人造成180%傷害" }, new[] { Label(lvWindow, "currentTalentIntro").text, Label(lvWindow, "nextTalentIntro").text });
-		Assert.Equal("烈風斬 Lv.1", SkillRow(SummonedPartnerId));
+		Assert.Equal(new[] { "烈風斬 Lv.1", "[280000]對敵人造成150%傷害", "旋風劍 Lv.1", "[280000]消耗2點SP，對周圍敵人造成傷害", "戰吼 Lv.1", "[280000]攻擊力提升，持續10秒" }, SkillRows(SummonedPartnerId));
 		GameSession.Tap(lvWindow, "upTalentLvButton");
 		Assert.True(game.RunUntil(() => node.lv == 2));
 		Assert.Equal(crystals - 5, Amount(summoned.detail.partnerCrystal.id));
@@ -307,7 +319,20 @@ public class PartnerTests
 		GameSession.Tap(starWindow, "upTalentStarRankButton");
 		Assert.True(game.RunUntil(() => node.starRank == 2));
 		Assert.Equal(money - 1000, dataModule.playerService.Money);
-		Assert.Equal("烈風斬 Lv.2", SkillRow(SummonedPartnerId));
+		// Talents 3 and 4 raise the second and third skills: 旋風劍 a level (its SP cost, 100% of the skill's) and 戰吼's
+		// duration a star (10/12 s at stars 1/2).
+		GameSession.Give(summoned.detail.partnerCrystal.id, 10);
+		tapNode("Talent3");
+		GameSession.Tap(info, "openUpTalentLvWindowButton");
+		Assert.Equal("[280000]消耗2點SP，對周圍敵人造成傷害", Label(lvWindow, "nextTalentIntro").text);
+		GameSession.Tap(lvWindow, "upTalentLvButton");
+		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 3).lv == 2));
+		tapNode("Talent4");
+		GameSession.Tap(info, "openUpTalentStarRankWindowButton");
+		Assert.Equal(new[] { "[280000]攻擊力提升，持續10秒", "[280000]攻擊力提升，持續12秒" }, new[] { Label(starWindow, "currentTalentIntro").text, Label(starWindow, "nextTalentIntro").text });
+		GameSession.Tap(starWindow, "upTalentStarRankButton");
+		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 4).starRank == 2));
+		Assert.Equal(new[] { "烈風斬 Lv.2", "[280000]對敵人造成198%傷害", "旋風劍 Lv.2", "[280000]消耗2點SP，對周圍敵人造成傷害", "戰吼 Lv.1", "[280000]攻擊力提升，持續12秒" }, SkillRows(SummonedPartnerId));
 
 		// The partner page's bonding window (SinglePartnerBondingInfoUI) raises a bonding whose partners the player has
 		// and takes its money.
