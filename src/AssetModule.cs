@@ -481,11 +481,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         bool placed = scripts != null && scripts[0].Contains('/');
                         // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
                         bool states = scripts != null && fieldType == typeof(Animator);
-                        UnityEngine.Object blank = CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed || states ? null : scripts);
-                        // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown): its tap runs that method of the script.
-                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && blank is GameObject))
+                        bool button = scripts != null && fieldType == typeof(UIButton);
+                        UnityEngine.Object blank = CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed || states || button ? null : scripts);
+                        // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script.
+                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
                         {
-                            EventDelegate.Add(((GameObject)blank).AddComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)component, tap[1]));
+                            EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, new EventDelegate((MonoBehaviour)component, tap[1]));
                         }
                         foreach (string[] transition in (states ? scripts : new string[0]).Select(x => x.Split('>', ':')))
                         {

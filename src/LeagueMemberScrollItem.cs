@@ -102,6 +102,7 @@ public class LeagueMemberScrollItem : ScrollItem
         this.playerId = memberInfo.playerId;
 
         var dataModule = TeldatiaModuleManager.dataModule;
+        this.IsSelf = this.playerId == dataModule.playerService.playerId;
 
         // The avatar comes from the member's partner ID.
         var partnerData = dataModule.partnerService.GetPartnerDataByID(memberInfo.partnerId);
@@ -135,6 +136,8 @@ public class LeagueMemberScrollItem : ScrollItem
         // leave.
         if (this.IsSelf)
         {
+            this.BtnChat.gameObject.SetActive(false);
+            this.BtnInfo.gameObject.SetActive(false);
             if (memberInfo.leagueMemberClass == Packet.LeagueMemberInfo.LeagueMemberClass.PRESIDENT)
             {
                 this.BtnDisband.gameObject.SetActive(true);
@@ -148,6 +151,8 @@ public class LeagueMemberScrollItem : ScrollItem
         }
         else
         {
+            this.BtnDisband.gameObject.SetActive(false);
+            this.BtnLeave.gameObject.SetActive(false);
             // Other rows depend on the viewer's rank: a member only gets chat; a vice president
             // gets manage for members and chat for the president and other vice presidents; a
             // president gets manage for all.

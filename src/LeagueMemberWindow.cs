@@ -146,6 +146,8 @@ public class LeagueMemberWindow : MonoBehaviour
             {
                 LoadingAnimation.Close();
                 NewMessageWindow.ErrorCode(TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_TITLE_MESSAGE"), errorCode);
+                // A refusal may empty the service's cached list, which the rows' manage buttons read: it is fetched again.
+                TeldatiaModuleManager.dataModule.leagueService.GetMemberList(OnGetMemberListReturn);
             }
         });
     }

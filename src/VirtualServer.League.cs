@@ -13,8 +13,8 @@ using MemberClass = Packet.LeagueMemberInfo.LeagueMemberClass;
 /// and the player's own league day (worship, study, tasks). Costs and limits come from
 /// LeagueLevelData, LeagueResearchData, LeagueInvestmentData, LeagueMissionData, LeagueFeastData
 /// and ParameterData. This server has one player: a league's members are the player alone at
-/// first, the other players the server keeps (friends, invitations, the public list) ask to join
-/// a league the player leads as it is made, and nobody answers the player's own applications.
+/// first, the other players the server keeps (friends, invitations, the public list) who are in
+/// no league ask to join a league the player leads as it is made, and nobody answers the player's own applications.
 /// </summary>
 public partial class VirtualServer : INetwork
 {
@@ -216,7 +216,7 @@ public partial class VirtualServer : INetwork
             day = TeldatiaModuleManager.timeModule.Now.Date.Ticks
         };
         league.members.Add(NewMyMemberInfo(MemberClass.PRESIDENT));
-        league.applicants.AddRange(GetKnownPlayers().Select(x => new LeagueApplicantInfo
+        league.applicants.AddRange(GetKnownPlayers().Where(x => !leagueState.leagues.Any(l => l.members.Any(m => m.playerId == x.playerId))).Select(x => new LeagueApplicantInfo
         {
             playerId = x.playerId,
             nickname = x.nickname,

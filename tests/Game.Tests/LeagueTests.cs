@@ -59,76 +59,91 @@ public class LeagueTests
 		return view;
 	}
 
-	// The management pane's announcement: its modify button, the text typed, the window's yes button.
+	// The management pane's announcement and description: the manage button shows the pane, then a modify button, the
+	// text typed, the window's yes button; the pane shows the text.
 	[Fact]
 	public void TheAnnouncementEditedIsTheOneTheLeagueShows()
 	{
 		LeagueView view = Open();
 		view.OnLeagueManagerClick();
-		LeagueManagementView management = view.Management.GetComponent<LeagueManagementView>();
 		string text = "MeetAtNine" + DateTime.Now.Ticks;
-		GameSession.Tap(management, "MA_BtnModifyGameObject");
-		management.GetComponentsInChildren<UIInput>(true).First(x => x.name == "Window_UIInputName").value = text;
-		GameSession.Tap(management, "Window_BtnYesGameObject");
-		Assert.True(game.RunUntil(() => League.Announcement == text));
+		foreach (string part in new[] { "MS", "MA" })
+		{
+			GameSession.Tap(view.Management.transform, part + "_BtnModifyGameObject");
+			view.Management.GetComponentsInChildren<UIInput>(true).First(x => x.name == "Window_UIInputName").value = text + part;
+			GameSession.Tap(view.Management.transform, "Window_BtnYesGameObject");
+			Assert.True(game.RunUntil(() => view.Management.GetComponentsInChildren<UILabel>().Any(x => x.name == part + "_TextGameObject" && x.text == text + part)));
+		}
+		Assert.Equal(text + "MS", League.EditDescription);
+		text += "MA";
+		Assert.Equal(text, League.Announcement);
 
 		League.Announcement = string.Empty;
 		GetInfo();
 		Assert.Equal(text, League.Announcement);
 	}
 
-	// The member button opens the members' pane (LeagueMemberWindow), which lists the league's members.
+	// The league view's panes stay hidden till their buttons show them. The member button shows the members' pane
+	// (LeagueMemberWindow): the president's own row offers to disband, neither to leave nor to manage; its close button hides it.
 	[Fact]
 	public void TheMembersPaneListsTheLeaguesMembers()
 	{
 		LeagueView view = Open();
+		Assert.False(view.Members.activeSelf || view.AskJoinLists.activeSelf || view.Management.activeSelf || view.EventGameObject.activeSelf);
 		view.OnMemberClick();
-		LeagueMemberWindow members = view.Members.GetComponent<LeagueMemberWindow>();
-		Assert.True(game.RunUntil(() => members.GetComponentsInChildren<LeagueMemberScrollItem>().Length > 0));
+		LeagueMemberScrollItem self = null;
+		Assert.True(game.RunUntil(() => (self = view.Members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.playerId == TeldatiaModuleManager.dataModule.playerService.playerId)) != null));
+		Assert.True(self.BtnDisband.gameObject.activeSelf);
+		Assert.False(self.BtnLeave.gameObject.activeSelf || self.BtnInfo.gameObject.activeSelf || self.BtnChat.gameObject.activeSelf);
+		GameSession.Tap(view.Members.transform, "BtnClose");
+		Assert.False(view.Members.activeSelf);
 	}
 
-	// The join-apply pane lists the server's other players asking to join; those accepted are in the members' pane, where a
-	// row's manage button opens the member's window: its appoint makes him vice president and the same button then
-	// dismisses him, an appoint past the vice presidents' limit is refused with its text, and its remove takes him out.
+	// The applicants button shows the join-apply pane, which lists the server's other players asking to join: a declined one
+	// leaves the list, those accepted are in the members' pane, where a row's manage button opens the member's window: its
+	// appoint makes him vice president and the same button then dismisses him, an appoint past the vice presidents' limit
+	// is refused with its text, the next row's manage still opens, its remove takes him out, its chat opens the private chat
+	// with him, its close closes it, and its hand-over makes him president: then the player's own row offers to leave, the
+	// others only chat. A league the player makes after leaving lists none of the old league's members among its applicants.
 	[Fact]
 	public void AnApplicantAcceptedIsManagedFromHisRow()
 	{
 		LeagueView view = Open();
 		view.OnAskJoinClick();
-		LeagueJoinApplyWindow apply = view.AskJoinLists.GetComponent<LeagueJoinApplyWindow>();
-		Func<LeagueAskJoinScrollItem[]> applicants = () => apply.GetComponentsInChildren<LeagueAskJoinScrollItem>();
-		Assert.True(game.RunUntil(() => applicants().Length >= 4));
+		Func<LeagueAskJoinScrollItem[]> applicants = () => view.AskJoinLists.GetComponentsInChildren<LeagueAskJoinScrollItem>();
+		Assert.True(game.RunUntil(() => applicants().Length >= 5));
 		List<string> names = new List<string>();
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < 5; i++)
 		{
 			string name = applicants()[0].ApplicantName.text;
 			names.Add(name);
-			applicants()[0].OnAcceptClick();
+			GameSession.Tap(applicants()[0], i == 0 ? "Reject" : "Accept");
 			Assert.True(game.RunUntil(() => applicants().All(x => x.ApplicantName.text != name)));
 		}
+		names.RemoveAt(0);
+		GameSession.Tap(view.AskJoinLists.transform, "BtnClose");
 
 		view.OnMemberClick();
-		LeagueMemberWindow members = view.Members.GetComponent<LeagueMemberWindow>();
-		Func<string, LeagueMemberScrollItem> row = name => members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.MemberName.text == name);
+		Func<string, LeagueMemberScrollItem> row = name => view.Members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.MemberName.text == name);
 		Func<string, bool> vice = name => row(name) != null && row(name).TitleIcon.gameObject.activeSelf && row(name).TitleIcon.spriteName == "ImgCrown_002";
 		Assert.True(game.RunUntil(() => names.All(x => row(x) != null)));
-		LeagueInfoWindow info = members.InfoWindow;
-		row(names[0]).OnInfoClick();
+		LeagueInfoWindow info = LeagueMemberWindow.Inst.InfoWindow;
+		GameSession.Tap(row(names[0]), "BtnInfo");
 		Assert.Equal(names[0], info.NameText.text);
 		GameSession.Tap(info, "BtnRemove");
 		Assert.True(game.RunUntil(() => vice(names[0])));
-		row(names[0]).OnInfoClick();
+		GameSession.Tap(row(names[0]), "BtnInfo");
 		Assert.Equal(TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_DISMISS_VICE_PRESIDENT"), info.LabelRemove.text);
 		GameSession.Tap(info, "BtnRemove");
 		Assert.True(game.RunUntil(() => row(names[0]) != null && !vice(names[0])));
 
 		foreach (string name in names.Take(3))
 		{
-			row(name).OnInfoClick();
+			GameSession.Tap(row(name), "BtnInfo");
 			GameSession.Tap(info, "BtnRemove");
 			Assert.True(game.RunUntil(() => vice(name)));
 		}
-		row(names[3]).OnInfoClick();
+		GameSession.Tap(row(names[3]), "BtnInfo");
 		GameSession.Tap(info, "BtnRemove");
 		MessageWindow refused = null;
 		Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
@@ -136,9 +151,40 @@ public class LeagueTests
 		refused.OnConfirmClick();
 		Assert.False(vice(names[3]));
 
-		row(names[3]).OnInfoClick();
-		info.OnRemoveMemberClick();
+		GameSession.Tap(row(names[3]), "BtnInfo");
+		Assert.Equal(names[3], info.NameText.text);
+		GameSession.Tap(info, "BtnOut");
 		Assert.True(game.RunUntil(() => row(names[3]) == null && row(names[2]) != null));
+
+		int chatWith = row(names[2]).playerId;
+		GameSession.Tap(row(names[2]), "BtnInfo");
+		GameSession.Tap(info, "BtnChat");
+		Assert.Equal(chatWith, TeldatiaModuleManager.chatroomModule.privateChatPlayer.chatMember.playerId);
+		GameSession.Tap(row(names[2]), "BtnInfo");
+		GameSession.Tap(info, "BtnClose");
+		Assert.False(info.gameObject.activeSelf);
+
+		GameSession.Tap(row(names[0]), "BtnInfo");
+		GameSession.Tap(info, "BtnHandOver");
+		LeagueMemberScrollItem self = null;
+		Assert.True(game.RunUntil(() => (self = row(TeldatiaModuleManager.dataModule.playerService.Nickname)) != null && self.BtnLeave.gameObject.activeSelf));
+		Assert.False(self.BtnDisband.gameObject.activeSelf || row(names[0]).BtnInfo.gameObject.activeSelf);
+		Assert.True(row(names[0]).BtnChat.gameObject.activeSelf);
+		GameSession.Tap(self, "BtnLeave");
+		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+
+		GameSession.Give(Constants.ItemId.SHOP_COIN, (int)ParameterData.Find(ParameterEnum.LEAGUE_CREAT_COST));
+		Assert.Equal(0, game.Call(c => League.CreateLeague("L" + DateTime.Now.Ticks % 100000, c)));
+		GetInfo();
+		view = Open();
+		view.OnAskJoinClick();
+		Assert.True(game.RunUntil(() => applicants().Length > 0));
+		// names[3] was removed from the old league; the others are still in it.
+		Assert.DoesNotContain(applicants(), x => names.Take(3).Contains(x.ApplicantName.text));
+		string joined = applicants()[0].ApplicantName.text;
+		GameSession.Tap(applicants()[0], "Accept");
+		Assert.True(game.RunUntil(() => applicants().All(x => x.ApplicantName.text != joined)));
 	}
 
 	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
@@ -152,7 +198,7 @@ public class LeagueTests
 		int foundationBefore = League.Foundation;
 		Assert.True(League.CanWorship());
 		view.OnWorshipClick();
-		LeagueGoddessView goddess = view.GetComponentInChildren<LeagueGoddessView>();
+		LeagueGoddessView goddess = view.GetComponentsInChildren<LeagueGoddessView>().Single();
 		goddess.OnWorshipClick(row.investmentNumber);
 		Assert.True(game.RunUntil(() => !League.CanWorship()));
 		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
@@ -170,7 +216,7 @@ public class LeagueTests
 	{
 		LeagueView view = Open();
 		view.OnResearchClick();
-		LeagueStudyView study = view.GetComponentInChildren<LeagueStudyView>();
+		LeagueStudyView study = view.GetComponentsInChildren<LeagueStudyView>().Single();
 		LeagueResearchData row = TeldatiaModuleManager.dataModule.LoadSourceData<LeagueResearchData>().First(x => !League.getLeagueResearchList().Any(r => r.researchType == x.researchType));
 		study.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyleaderInfo, null, row);
 		GameSession.Tap(study, "Window03_BtnYes");
@@ -178,7 +224,7 @@ public class LeagueTests
 	}
 
 	// The feast hour an officer sets (as LeagueFoodTimeWindow sends it), a task handed in on the league view's tasks, and
-	// the event log (LeagueEventView) that records them; an hour outside the day is refused.
+	// the event log (LeagueEventView, the event button's pane) that records them; an hour outside the day is refused.
 	[Fact]
 	public void TheFeastHourAndATaskAreKeptAndLogged()
 	{
@@ -198,7 +244,7 @@ public class LeagueTests
 		int remain = League.getRemainTaskTimes;
 		int foundation = League.Foundation;
 		view.OnMissionClick();
-		LeagueMissionView missions = view.GetComponentInChildren<LeagueMissionView>();
+		LeagueMissionView missions = view.GetComponentsInChildren<LeagueMissionView>().Single();
 		Assert.True(game.RunUntil(() => missions.GetComponentsInChildren<UILabel>(true).Any(x => x.name == "ItemText_01" && x.text != string.Empty)));
 		foreach (LeagueMissionData task in TeldatiaModuleManager.dataModule.LoadSourceData<LeagueMissionData>())
 		{
@@ -208,10 +254,9 @@ public class LeagueTests
 		Assert.True(game.RunUntil(() => League.getRemainTaskTimes == remain - 1));
 		Assert.True(League.Foundation > foundation);
 
-		code = null;
-		League.GetEventList(0, c => code = c);
-		Assert.True(game.RunUntil(() => code != null));
-		Assert.Contains(League.GetEventLogToShow, x => x.content.EndsWith("20 點"));
+		// The event button shows the event log.
+		view.OnLeagueEventClick();
+		Assert.True(game.RunUntil(() => view.EventGameObject.GetComponentsInChildren<UILabel>().Any(x => x.text.EndsWith("20 點"))));
 	}
 
 	// The feast opens by itself at the hour an officer set, once the league has the feast's level (the daily worship's
@@ -259,7 +304,7 @@ public class LeagueTests
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		int ap = bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount;
 		view.OnFeastClick();
-		GameSession.Tap(view.LeagueFoodGameObject.GetComponent<LeagueFoodView>(), "Receive_BtnYes");
+		GameSession.Tap(view.LeagueFoodGameObject.transform, "Receive_BtnYes");
 		Assert.True(game.RunUntil(() => League.HadFinishedEating));
 		Assert.True(bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount > ap);
 	}
