@@ -5,7 +5,8 @@ using Xunit;
 // Job 34, rookie missions: the home page's rookie banner (BeginnerMissionHomeView, made from the activityBanner
 // prefab) opens the current newcomer mission's window (its button, RunaBtn), which with no close time
 // yet starts the mission's time window on VirtualServer.Rookie (RookieMissionOpenTimePacket) once; its "go to mission"
-// button finds the first-time player's story country open and goes to the mission map on it. The step's mission won
+// button finds the first-time player's story country open and goes to the mission map on it, whose node lists the
+// step's mission (MissionListData.group: the node's missionListGroup holds the rookie lists). The step's mission won
 // in its window completes it (the server's ROOKIEMISSION hint) and mails its rewards; won after it, the step stays
 // open. Closed, the banner goes on to the next step.
 [Collection("Game")]
@@ -63,9 +64,29 @@ public class RookieTests
 		Assert.Equal(0, Open(progress));
 		Assert.Equal(close, Service.BeginnerMissionCloseTime);
 
+		// Once the missions before the step's in its list are won, as the player plays them, the go button's map lists
+		// the step's mission on its node (the node's tap), in the row that shows its name and place in its list, whose
+		// tap opens its stage.
+		RookieMissionData step = Service.getRookieMissionDataCount(progress);
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		foreach (MissionData before in step.mission.belong.missionGroup.Where(x => x.progress < step.mission.progress))
+		{
+			MissionTests.Win(game, before, 1);
+		}
 		banner.OnGoToMissionButtonClicked();
 		Assert.Equal(missions.MasterCountryID, missions.LastCountryID);
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
+		MissionCountryView map = null;
+		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null));
+		UnityEngine.Object.FindObjectsOfType<MissionMapItem>().Single(x => x.nodeData == step.mission.belong.belong).SendMessage("OnClick");
+		// The card of a list whose mission was won since slides the next mission in (1.5 s), then takes taps.
+		Assert.True(game.RunUntil(() => map.GetComponentsInChildren<MainMissionObject>().Length > 0));
+		game.RunUntil(() => false, 120);
+		string place = step.mission.progress + "/" + step.mission.belong.missionGroup.Length;
+		MainMissionObject row = map.GetComponentsInChildren<MainMissionObject>().Single(x => x.missionName.text == step.mission.name && x.missionProgress.text == place);
+		row.SendMessage("OnClick");
+		Assert.True(game.RunUntil(() => map.GetComponentInChildren<MissionStageView>() is MissionStageView stage && stage.IsCurrentChildView(stage)));
 	}
 
 	[Fact]
