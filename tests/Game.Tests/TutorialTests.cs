@@ -69,9 +69,10 @@ public class TutorialTests
 
 	// The system-open steps (TutorialSystemOpen, on the level-up window and the home page): a player past the second
 	// story who reaches level 3 gets the partners' step after the level-up window (SystemOpenWindow), whose tap sets the
-	// progress to 150 and opens the partner system, where a partner's page shows its level-up hint.
+	// progress to 150 and opens the partner system, where a partner's page shows its level-up hint; at level 12, the
+	// treasure and smelt steps (1000, 1002).
 	[Fact]
-	public void TheLevelUpToThreeOpensThePartnersStepWhoseTapSetsItsProgress()
+	public void TheLevelUpsOpenTheirSystemStepsWhoseTapsSetTheirProgress()
 	{
 		var dataModule = TeldatiaModuleManager.dataModule;
 		IPlayerService player = dataModule.playerService;
@@ -96,6 +97,33 @@ public class TutorialTests
 			PartnerSystem system = (PartnerSystem)ViewManager.Inst.CurrentView;
 			system.OpenPartnerInformationUI(partner.id);
 			Assert.True(system.GetComponentsInChildren<Transform>(true).First(x => x.name == "partnerStrengthenButtonRemindObject").gameObject.activeSelf);
+
+			// Past the partners' equipment step (600), a won mission's exp takes the player to level 12 (the level table and
+			// MAX_KNIGHT_LEVEL reach it): the level-up window gives the treasure step, whose tap sets 1000 and opens the
+			// treasure system; the home page then gives the smelt step (TutorialSystemOpenWindow), whose tap sets 1002.
+			tutorialService.progress = 600;
+			player.Level = 11;
+			player.Exp = player.GetPlayerExpMax(11) - 1;
+			player.AP = 100;
+			dataModule.missionService.BattleMissionType = MissionType.Normal;
+			dataModule.missionService.BattleType = BattleType.None;
+			dataModule.missionService.MergeBattleResultPacketResExp(MissionTests.Win(game, dataModule.LoadSourceData<MissionData>().First(x => x.id == 9401), 1));
+			Assert.Equal(12, player.Level);
+			TeldatiaThread.Start(LevelUpEffectLauncher.LaunchRoutine(11, 12, null));
+			Assert.True(game.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpEffectWindow>()) != null));
+			EngineLoop.RunFrame();
+			levelUp.OnTouchAnywhere();
+			Assert.True(game.RunUntil(() => (open = Object.FindObjectOfType<SystemOpenWindow>()) != null && open.GetComponentInChildren<UILabel>().text == "寶物系統已開放，快去看看吧！"));
+			open.OnClick();
+			Assert.Equal(1000, tutorialService.progress);
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TreasureSystemEntrance, 1200));
+
+			TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+			TutorialSystemOpenWindow smelt = null;
+			Assert.True(game.RunUntil(() => (smelt = Object.FindObjectOfType<TutorialSystemOpenWindow>()) != null && smelt.GetComponentInChildren<UILabel>().text == "碎片合成已開放，快去熔煉看看吧！", 1200));
+			smelt.OnClick();
+			Assert.Equal(1002, tutorialService.progress);
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance && PlayerPrefs.GetInt("tutorial_progress", 0) == 1002, 1200));
 		}
 		finally
 		{
