@@ -1,4 +1,6 @@
-// Stands in for the Unity engine: Input. There is no keyboard, mouse or touch screen here: nothing is pressed.
+// Stands in for the Unity engine: Input. There is no keyboard, mouse or touch screen here: nothing is pressed, but for a
+// key that the host or a test presses (PressKey, the device's key, such as Android's back key: Escape), down in the
+// next frame.
 namespace UnityEngine
 {
 	public static class Input
@@ -55,9 +57,19 @@ namespace UnityEngine
 			return false;
 		}
 
+		private static KeyCode s_Pressed;
+		private static int s_PressedFrame = -1;
+
+		/// <summary>Presses a key: GetKeyDown tells it in the next frame only.</summary>
+		public static void PressKey(KeyCode key)
+		{
+			s_Pressed = key;
+			s_PressedFrame = Time.frameCount + 1;
+		}
+
 		public static bool GetKeyDown(KeyCode key)
 		{
-			return false;
+			return key == s_Pressed && Time.frameCount == s_PressedFrame;
 		}
 
 		public static bool GetKeyDown(string name)

@@ -62,6 +62,37 @@ public class HomeTests
 		Assert.Equal(bagAmount, dataModule.bagService.items.Sum(x => x.amount));
 	}
 
+	// The back key (HomepageBackCheck, which the home page carries) asks to log out: its continue button keeps the home
+	// page, its other button goes back to LoginView.
+	[Fact]
+	public void TheBackKeyAsksToLogOutAndItsButtonsKeepTheHomePageOrLogOut()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		HomepageView home = null;
+		Assert.True(game.RunUntil(() => (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && home.IsCurrentChildView(home)));
+		MessageWindow ask = BackKey();
+		Assert.Equal(new[] { "登出", "繼續遊戲", "返回登入" }, new[] { ask.shortTitle.text, ask.shortYesButtonName.text, ask.shortNoButtonName.text });
+		ask.OnConfirmClick();
+		game.RunUntil(() => false, 30);
+		Assert.Same(home, ViewManager.Inst.CurrentView);
+
+		BackKey().OnCancelClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
+
+		// The player plays again (the other tests go on logged in).
+		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is View view && !(view is LoginView) && view.IsCurrentChildView(view), 3000));
+	}
+
+	private MessageWindow BackKey()
+	{
+		UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+		MessageWindow ask = null;
+		Assert.True(game.RunUntil(() => (ask = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null && ask.shortMessage.text == TeldatiaModuleManager.dataModule.GetGameText("EXIT_GAME_MESSAGE")));
+		return ask;
+	}
+
 	// The bulletin button of the account view asks the server for the bulletin's page and opens it in the web
 	// window; the default marquee of the login and the operators' marquee message at its time show their messages.
 	[Fact]
