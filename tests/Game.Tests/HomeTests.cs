@@ -70,7 +70,7 @@ public class HomeTests
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 		HomepageView home = null;
-		Assert.True(game.RunUntil(() => (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && home.IsCurrentChildView(home)));
+		Assert.True(game.RunUntil(() => (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && home.IsCurrentChildView(home) && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null));
 		MessageWindow ask = BackKey();
 		Assert.Equal(new[] { "登出", "繼續遊戲", "返回登入" }, new[] { ask.shortTitle.text, ask.shortYesButtonName.text, ask.shortNoButtonName.text });
 		ask.OnConfirmClick();
@@ -85,6 +85,7 @@ public class HomeTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is View view && !(view is LoginView) && view.IsCurrentChildView(view), 3000));
 	}
 
+	/// <summary>The player's back key, and the prompt it opens.</summary>
 	private MessageWindow BackKey()
 	{
 		UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);

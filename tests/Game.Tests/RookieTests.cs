@@ -8,8 +8,8 @@ using Xunit;
 // button finds the first-time player's story country open and goes to the mission map on it, whose node lists the
 // step's mission (MissionListData.group: the node's missionListGroup holds the rookie lists). The step's mission won
 // in its window completes it (the server's ROOKIEMISSION hint) and mails its rewards; won after it, the step stays
-// open. Closed, the banner goes on to the next step.
-[Collection("Game")]
+// open. Closed, the banner goes on to the next step. A game of their own, as the tutorial's tests win the rookie lists.
+[Collection("Rookie")]
 public class RookieTests
 {
 	private readonly GameSession game;
@@ -130,4 +130,9 @@ public class RookieTests
 		banner.CloseBtnLogic();
 		Assert.True(game.RunUntil(() => Service.BeginnerMissionprogress == step.id + 1 && Service.BeginnerMissionCloseTime != -1));
 	}
+}
+
+[CollectionDefinition("Rookie")]
+public class RookieCollection : ICollectionFixture<GameSession>
+{
 }
