@@ -286,9 +286,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
             placeholderRoot.SetActive(false);
             DontDestroyOnLoad(placeholderRoot);
             Placeholder.fill = x => { FillFields(x, 0); FillActor(x); };
-            // A part of an actor (its reach, its weapon) is no fighter: a blow's trigger that asks it for an Actor finds none;
-            // nor is a blank a flying item (as no field's blank is): a throw's blank ball asked for one finds none.
-            Placeholder.answers = (x, type) => type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace && (!typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type) || x.transform.parent == null || x.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length == 0);
+            // A part of an actor (its reach, its weapon, or a skill effect's weapon, which its caster holds) is no fighter: a
+            // blow's trigger that asks it for an Actor finds none; nor is a blank a flying item (as no field's blank is): a
+            // throw's blank ball asked for one finds none.
+            Placeholder.answers = (x, type) => type.Namespace != typeof(Assets.Scripts.Battle.View.Effect.FlyPackage.FlyItem).Namespace && (!typeof(Assets.Scripts.Battle.Controller.ActorPackage.Actor).IsAssignableFrom(type) || x.GetComponents<Weapon>().Length == 0 && (x.transform.parent == null || x.transform.parent.GetComponentsInParent<Assets.Scripts.Battle.Controller.ActorPackage.Actor>(true).Length == 0));
             // Past the lists' slots: its lists and arrays are kept.
             Placeholder.fillOnWake = x => FillFields(x, 2);
         }

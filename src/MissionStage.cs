@@ -638,6 +638,7 @@ public class MissionStage:MonoBehaviour{
             parameters.Add(missionData);
 
             ViewManager.LoadViewNonAutoCloseLoadingAni(viewName, null, parameters, null);
+            return;
         } else if(ExtMissionListData.IsType_ExploreHard (missionData.belong)) {
 			bool limit = true;
 			int resetMaxCount = ExtMissionListData.IsType_DailyExploreHard(missionData.belong) ? TeldatiaModuleManager.dataModule.playerService.vipData.maxDailyLimitMissionTimes : (int)ParameterData.Find(ParameterEnum.HARD_MISSION_EXPLORE_TIMES);

@@ -8,8 +8,10 @@ using Xunit;
 // opens the partner window, where a partner starts its cleansing for the purify item (a busy tile is refused and costs
 // nothing) and the one-touch button sends idle partners to every other free tile; once their time is up, the tile's
 // finish and the map's one-touch receive window (AngelEyeConfirmOneTouchReceiveWindow) reveal the tiles, against
-// VirtualServer.AngelEye. A monster tile's boss is fought on auto (GetBossHP, StartBossBattle, the boss battle, which
-// reports the boss's HP through BossBattleFinish and opens its report), and a beaten boss pays and clears its tile.
+// VirtualServer.AngelEye. A monster tile's tap opens its boss's stage (MissionStageView, with the boss's HP), whose
+// battle button opens the battle adjust; its battle button starts the boss battle with the team and the helper picked,
+// fought on auto (the boss hurts the team; the battle reports the boss's HP through BossBattleFinish and opens its
+// report), and a beaten boss pays and clears its tile.
 // The boss battle view leaves the game scene, so this runs in the battle tests' game.
 [Collection("Battle")]
 public class AngelEyeTests
@@ -123,24 +125,34 @@ public class AngelEyeTests
 		int monster = Enumerable.Range(0, 3).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
 		Assert.True(monster >= 0);
 
-		// The monster tile's boss: its HP, which the tile's tap asks for, and its battle, as the boss battle sends it.
-		long hp = -1;
-		Run(Service.GetBossHP(monster, x => hp = x));
-		Assert.Equal(300, hp);
-		// The team the battle adjust view sets goes to the fight; on auto (the battle view's mode button) it kills the
-		// boss, the battle reports its HP through BossBattleFinish and the report opens with the pay.
-		Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
-		TeldatiaModuleManager.dataModule.teamService.team = team;
+		// The monster tile's tap (once the reveal's result on the tiles is gone, 1.5 s) asks for the boss's HP and opens
+		// its stage with it; the stage's battle button opens the battle adjust, whose helper rows list the server's
+		// players: with the team picked and a helper, its battle button starts the boss battle, where the boss's blows
+		// hurt the team; on auto the team kills the boss, the battle reports its HP through BossBattleFinish and the
+		// report opens with the pay.
+		UnityEngine.EngineLoop.RunFrames(45);
+		tiles[monster].OnClick_Grid();
+		MissionStage stage = Window<MissionStage>();
+		Assert.Equal("100.00%", stage.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "bossHpPercentText").text);
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
-		Run(Service.StartBossBattle(0, team.Select(x => x.id).ToList()));
-		Assert.True(Service.GetResponse());
+		stage.OnNextButtonClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		View adjust = ViewManager.Inst.CurrentView;
+		SingleBattleHelper helper = null;
+		Assert.True(game.RunUntil(() => (helper = adjust.GetComponentsInChildren<SingleBattleHelper>().FirstOrDefault(x => x.BATTLE_HELPER != null)) != null));
+		GameSession.Tap(adjust, "editTeamButton");
+		MissionTests.PickTeam(adjust.GetComponentInChildren<EditTeamUI>());
+		GameSession.Tap(helper, "battleHelperButton");
+		GameSession.Tap(adjust, "battleButton");
 		game.Auto();
+		Assert.Equal(helper.BATTLE_HELPER.partnerId, ActorManager.instance.prepHeros[3].GetModel().GetPartner().id);
+		Assert.True(game.RunUntil(() => ActorManager.instance.prepHeros.Any(x => x != null && x.model.attributes.hp.value < x.model.attributes.hp.max), 3000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AngelEyeBossBattleReportViewTop, 6000));
 		Assert.Equal(money + 100, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount);
 		Assert.Equal((int)AngelEyeService.AngelEyeGridType.Clear, Service.GetAngelEyeGrid(monster).type);
 
 		// The beaten boss's tile has no boss left to fight.
-		Run(Service.GetBossHP(monster, x => hp = x));
+		Run(Service.GetBossHP(monster, x => { }));
 		Assert.False(Service.GetResponse());
 	}
 }

@@ -133,8 +133,9 @@ public class BattleKindsTests
 
 	// A cobattle, as the host's battle button starts it in a room of his own that the server's two players joined and
 	// got ready in (CobattleSystem.SendBattlePacket, then the battle view CoBattleView): the server's players answer
-	// the player's ready signal through the room's action broadcast, so the battle starts; on auto the team of the
-	// three beats the mission's boss, and the report of the win (CobattleBattleReportView) opens.
+	// the player's ready signal through the room's action broadcast, so the battle starts; on auto the mission's
+	// monsters hurt the player's hero, the team of the three beats the mission's boss, and the report of the win
+	// (CobattleBattleReportView) opens.
 	[Fact]
 	public void ACobattleRunsToItsReport()
 	{
@@ -145,6 +146,8 @@ public class BattleKindsTests
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CoBattleView, 1200));
 		game.Auto();
+		var hero = ActorManager.instance.GetUseHero();
+		Assert.True(game.RunUntil(() => hero.GetHP() < hero.GetMaxHP(), 3000));
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CobattleBattleReportView, 6000));
 		Assert.Equal(3, TeldatiaModuleManager.dataModule.cobattleService.battleMembers.Count);
 		// The report of a win (its bool false): the success banner shows.

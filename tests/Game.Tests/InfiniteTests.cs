@@ -55,8 +55,8 @@ public class InfiniteTests
 	}
 
 	/// <summary>
-	/// A run from the stage info's fight button through the battle adjust's battle button, with that team: on auto it
-	/// wins the first stage, whose points are reported; the next stage's info.
+	/// A run from the stage info's fight button through the battle adjust's battle button, with that team: on auto the
+	/// stage's monsters hurt it and it wins the first stage, whose points are reported; the next stage's info.
 	/// </summary>
 	public static InfiniteBattleInfo WinFirstStage(GameSession game, InfiniteBattleInfoView stageInfo, long[] team)
 	{
@@ -67,6 +67,8 @@ public class InfiniteTests
 		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
 		game.Auto();
+		var hero = ActorManager.instance.GetUseHero();
+		Assert.True(game.RunUntil(() => hero.GetHP() < hero.GetMaxHP(), 3000));
 		InfiniteBattleInfo next = null;
 		Assert.True(game.RunUntil(() => (next = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfo>()) != null, 6000));
 		Assert.True(TeldatiaModuleManager.dataModule.infiniteService.battleRankPoint > 0);

@@ -56,8 +56,8 @@ namespace Assets.Scripts.Battle.Model
             feverAdd = partner.detail.paraclete.atkRate;
             feverMax = (int)ParameterData.Find(ParameterEnum.FEVER_LAUNCH);
             feverDecreasing = (int)(feverMax / ParameterData.Find(ParameterEnum.FEVER_TIMES));
-            feverDamageRate = ParameterData.Find(ParameterEnum.FEVER_INFLUENCE_ATK) / 100;
-            feverCritRate = ParameterData.Find(ParameterEnum.FEVER_ADD_HIT_CRITAL) / 100;
+            feverDamageRate = ParameterData.Find(ParameterEnum.FEVER_INFLUENCE_ATK) / 100f;
+            feverCritRate = ParameterData.Find(ParameterEnum.FEVER_ADD_HIT_CRITAL) / 100f;
             feverBaseCost = ParameterData.Find(ParameterEnum.FEVER_LAUNCH_BASE_COST);
 
         }
