@@ -5,7 +5,8 @@ using Packet;
 /// <summary>
 /// The newcomer missions' time window (RookieMissionOpenTimePacket): progress is the current
 /// RookieMissionData id; opening it starts a window of its openHours from now, which
-/// BeginnerMissionService keeps as the close time. The step's mission won before then completes it.
+/// BeginnerMissionService keeps as the close time. The step's mission won before then completes it,
+/// one won before the window opens as it opens.
 /// </summary>
 public partial class VirtualServer : INetwork
 {
@@ -22,13 +23,13 @@ public partial class VirtualServer : INetwork
     private long rookieMissionFinishTime = -1;
 
     /// <summary>
-    /// The step (its progress) whose mission was won in its window, -1 before any.
+    /// The step (its progress) whose mission was won before its close time, -1 before any.
     /// </summary>
     private int rookieMissionDone = -1;
 
     /// <summary>
     /// Opens the window of the current mission (again: the window already running), or of the next
-    /// one once the current one has been opened.
+    /// one once the current one has been opened; a step whose mission is won already completes then.
     /// </summary>
     private IEnumerator OnRookieMissionOpenTimePacket(RookieMissionOpenTimePacket packet)
     {
@@ -41,6 +42,11 @@ public partial class VirtualServer : INetwork
             {
                 rookieMissionProgress = packet.progress;
                 rookieMissionFinishTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now.AddHours(data.openHours));
+                MissionList record = data.mission == null ? null : GetMissionListRecord(data.mission.belong, false);
+                if (record != null && record.progress > data.mission.progress)
+                {
+                    CompleteRookieMission(data.mission);
+                }
             }
         }
         else

@@ -35,7 +35,7 @@ public class RookieTests
 
 	// The banner as the home page makes it: the activityBanner prefab's placeholder, on the home page (a new one: the
 	// home page is loaded anew, which ends the one shown before).
-	private BeginnerMissionHomeView HomeBanner()
+	internal static BeginnerMissionHomeView HomeBanner(GameSession game)
 	{
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
@@ -48,7 +48,7 @@ public class RookieTests
 	[Fact]
 	public void TheBannerOpensTheCurrentMissionOnceAndGoesToItsMissionMap()
 	{
-		BeginnerMissionHomeView banner = HomeBanner();
+		BeginnerMissionHomeView banner = HomeBanner(game);
 		var missions = TeldatiaModuleManager.dataModule.missionService;
 		missions.MissionProgressInit();
 		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
@@ -106,7 +106,7 @@ public class RookieTests
 	[Fact]
 	public void AStepWonInItsTimeCompletesAndMailsItsRewardAndOneNotWonStaysOpen()
 	{
-		BeginnerMissionHomeView banner = HomeBanner();
+		BeginnerMissionHomeView banner = HomeBanner(game);
 		GameSession.Tap(banner, "RunaBtn");
 		Assert.True(game.RunUntil(() => Service.BeginnerMissionCloseTime != -1));
 		RookieMissionData step = Service.getRookieMissionDataCount(Service.BeginnerMissionprogress);
@@ -134,5 +134,53 @@ public class RookieTests
 
 [CollectionDefinition("Rookie")]
 public class RookieCollection : ICollectionFixture<GameSession>
+{
+}
+
+// Issue 76: a new player plays node 9201's rows in the order the map shows them before the banner comes, so both steps'
+// missions are won before their windows open; each step then completes as its window opens and mails its reward. A game
+// of its own, as the rookie tests open step 1's window first.
+[Collection("RookieInOrder")]
+public class RookieInOrderTests
+{
+	private readonly GameSession game;
+
+	public RookieInOrderTests(GameSession game)
+	{
+		this.game = game;
+		Assert.True(game.LoggedIn);
+	}
+
+	[Fact]
+	public void RowsWonBeforeTheBannerCompleteEachStepAsItsWindowOpens()
+	{
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		TeldatiaModuleManager.dataModule.missionService.BattleMissionType = MissionType.Normal;
+		TeldatiaModuleManager.dataModule.missionService.BattleType = BattleType.None;
+		foreach (long id in new long[] { 9401, 1300000002, 1300000003, 1300000004, 1300000005, 1300000006 })
+		{
+			MissionTests.Win(game, TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == id), 1);
+		}
+		BeginnerMissionHomeView banner = RookieTests.HomeBanner(game);
+		GameSession.Tap(banner, "RunaBtn");
+		Completed(1);
+		// Closed, the banner opens step 2, whose condition and mission are won too.
+		banner.CloseBtnLogic();
+		Completed(2);
+	}
+
+	// The step is current and finished in time, and its mail carries its reward.
+	private void Completed(int progress)
+	{
+		IBeginnerMissionService service = TeldatiaModuleManager.dataModule.beginnerMissionService;
+		RookieMissionData step = service.getRookieMissionDataCount(progress);
+		Assert.True(game.RunUntil(() => service.BeginnerMissionprogress == progress && service.CheckMissionFinishInTime()));
+		Mail mail = game.Send<MailListPacketRes>(new MailListPacket { systemState = 1 }).mails.Single(x => x.title == step.title);
+		Assert.Equal(step.amount1, mail.attachments.Single(x => x.itemId == step.item1.id).amount);
+	}
+}
+
+[CollectionDefinition("RookieInOrder")]
+public class RookieInOrderCollection : ICollectionFixture<GameSession>
 {
 }
