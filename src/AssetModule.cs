@@ -494,10 +494,18 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         bool states = scripts != null && fieldType == typeof(Animator);
                         bool button = scripts != null && fieldType == typeof(UIButton);
                         UnityEngine.Object blank = CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed || states || button ? null : scripts);
-                        // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script.
+                        // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script,
+                        // or onClick=Script.Method of a script above it, given the blank's script that the method takes (a cell's tap: its view's handler, given the cell).
                         foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
                         {
-                            EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, new EventDelegate((MonoBehaviour)component, tap[1]));
+                            string[] method = tap[1].Split('.');
+                            MonoBehaviour target = method.Length > 1 ? component.GetComponentsInParent<MonoBehaviour>(true).First(x => x.GetType().Name == method[0]) : (MonoBehaviour)component;
+                            EventDelegate tapped = new EventDelegate(target, method.Last());
+                            foreach (System.Reflection.ParameterInfo parameter in method.Length > 1 ? target.GetType().GetMethod(method[1]).GetParameters() : new System.Reflection.ParameterInfo[0])
+                            {
+                                tapped.parameters[parameter.Position] = new EventDelegate.Parameter((button ? ((UIButton)blank).gameObject : (GameObject)blank).GetComponent(parameter.ParameterType), null);
+                            }
+                            EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
                         foreach (string[] transition in (states ? scripts : new string[0]).Select(x => x.Split('>', ':')))
                         {

@@ -51,10 +51,10 @@ public class EventDelegate
 
 	public bool oneShot = false;
 
-	// Kept with a copy, as a prefab's serialized callback (its target and method name).
+	// Kept with a copy, as a prefab's serialized callback (its target, method name and parameters).
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
-	Parameter[] mParameters;
+	[SerializeField] Parameter[] mParameters;
 	Callback mCallback;
 	MethodInfo mMethod;
 
@@ -125,8 +125,13 @@ public class EventDelegate
 			mCallback();
 			return true;
 		}
-		// A copy's method is found again by its name, on the copy's target.
-		if (mMethod == null && mTarget != null && !string.IsNullOrEmpty(mMethodName)) Set(mTarget, mMethodName);
+		// A copy's method is found again by its name, on the copy's target; its parameters are kept.
+		if (mMethod == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
+		{
+			Parameter[] kept = mParameters;
+			Set(mTarget, mMethodName);
+			if (kept != null && mParameters != null && kept.Length == mParameters.Length) mParameters = kept;
+		}
 		if (mTarget == null || mMethod == null) return false;
 		object[] args = null;
 		if (mParameters != null && mParameters.Length > 0)

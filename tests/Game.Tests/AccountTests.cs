@@ -104,6 +104,38 @@ public class AccountTests
 		});
 	}
 
+	// The leader icon button shows the picker, one cell a partner; a cell's tap asks to confirm: cancel keeps the icon, the
+	// confirm makes the partner the leader (VirtualServer's ChangeLeaderPartnerPacket) and its answer's window closes the picker.
+	[Fact]
+	public void TheLeaderIconPickerChangesTheIconToAConfirmedPartner()
+	{
+		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+		AccountInfoView view = OpenView();
+		Assert.False(view.HeroIconWindow.activeSelf);
+		GameSession.Tap(view, "Btn_ChangeLeaderIcon");
+		HeroIcon_ListCell[] cells = null;
+		Assert.True(game.RunUntil(() => (cells = view.HeroIconWindow.GetComponentsInChildren<HeroIcon_ListCell>()).Length > 0));
+		Assert.Equal(TeldatiaModuleManager.dataModule.partnerService.partners.Select(x => x.id), cells.Select(x => x.heroID));
+		long before = player.playerIconID;
+		HeroIcon_ListCell cell = cells.First(x => x.heroID != before);
+
+		MessageWindow ask = null;
+		System.Func<string, bool> asks = key => (ask = Object.FindObjectOfType<MessageWindow>()) != null && ask.shortMessage.text == TeldatiaModuleManager.dataModule.GetGameText(key);
+		GameSession.Tap(cell, cell.name);
+		Assert.True(game.RunUntil(() => asks(StoreText.CHANGE_HERO_ICON_MESSAGE)));
+		ask.OnCancelClick();
+		Assert.Equal(before, player.playerIconID);
+
+		GameSession.Tap(cell, cell.name);
+		Assert.True(game.RunUntil(() => asks(StoreText.CHANGE_HERO_ICON_MESSAGE)));
+		ask.OnConfirmClick();
+		Assert.True(game.RunUntil(() => asks(StoreText.CHANGE_PASSWORD_RES_SUCCESS_WINDOW_TITLE)));
+		Assert.Equal(cell.heroID, player.playerIconID);
+		Assert.Equal(cell.heroLv.text, view.Label_PlayerLv.text);
+		ask.OnConfirmClick();
+		Assert.False(view.HeroIconWindow.activeSelf);
+	}
+
 	// A used code stays used after the program starts again; the codes are kept for each account, so another account
 	// uses the public code once too.
 	[Fact]
