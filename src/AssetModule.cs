@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name); for an object field, onClick=Method for a button on its blank whose tap runs that method; for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method; for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -487,13 +487,17 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     if (depth < BlankDepth)
                     {
-                        // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too.
+                        // A field's blank that PrefabScripts places (Script.field Path/Name) sits where its prefab's code finds it by path too;
+                        // placed as a page (Path/Name=Script), it carries its script (a pane beside the one whose script shows it).
                         string[] scripts = given;
                         bool placed = scripts != null && scripts[0].Contains('/');
+                        bool page = placed && scripts[0].Contains('=');
                         // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
                         bool states = scripts != null && fieldType == typeof(Animator);
                         bool button = scripts != null && fieldType == typeof(UIButton);
-                        UnityEngine.Object blank = CreateBlank(placed ? scripts[0] : field.Name, fieldType, component.transform, depth, placed || states || button ? null : scripts);
+                        // A GameObject field placed at a path is the object there (a pane's way back to the one beside it).
+                        UnityEngine.Object blank = placed && !page && fieldType == typeof(GameObject) ? component.transform.Find(scripts[0]).gameObject
+                            : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button ? null : scripts);
                         // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script.
                         foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
                         {

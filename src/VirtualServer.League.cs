@@ -221,10 +221,26 @@ public partial class VirtualServer : INetwork
             playerId = x.playerId,
             nickname = x.nickname,
             lv = x.lv,
-            partnerId = x.leaderPartnerId
+            partnerId = x.leaderPartnerId,
+            partnerPower = GetKnownPlayerPower(x.playerId)
         }));
         OnLeagueLevelReached(league);
         return league;
+    }
+
+    /// <summary>
+    /// The battle power of another player's leader partner, as the helper list computes it; 0
+    /// for a player with none.
+    /// </summary>
+    private int GetKnownPlayerPower(int playerId)
+    {
+        Friend player = friends.Concat(friendInvitations).Concat(friendPlayers).FirstOrDefault(x => x.id == playerId);
+        if (player == null || player.partnerId <= 0)
+        {
+            return 0;
+        }
+        RivalPartnerInfo info = NewBattleHelperInfo(player);
+        return TeldatiaModuleManager.dataModule.partnerService.GetRivalPartnerTotalAbility(info.partnerDatas[0], info.equipments, info.treasures, info.holyTreasures, info.starSum, info.leagueResearchs).battlePower;
     }
 
     /// <summary>

@@ -104,7 +104,10 @@ public class LeagueTests
 	// appoint makes him vice president and the same button then dismisses him, an appoint past the vice presidents' limit
 	// is refused with its text, the next row's manage still opens, its remove takes him out, its chat opens the private chat
 	// with him, its close closes it, and its hand-over makes him president: then the player's own row offers to leave, the
-	// others only chat. A league the player makes after leaving lists none of the old league's members among its applicants.
+	// others only chat. In no league, the view shows its first pane: its join pane lists the leagues, a search (an empty one finds
+	// them all) finds the old league, he applies to it and cancels; its create pane refuses an empty name, its cancel is back to
+	// the first pane, and the view opens on the league it makes, which lists none of the old league's members among its
+	// applicants. Each applicant shows his power.
 	[Fact]
 	public void AnApplicantAcceptedIsManagedFromHisRow()
 	{
@@ -112,6 +115,7 @@ public class LeagueTests
 		view.OnAskJoinClick();
 		Func<LeagueAskJoinScrollItem[]> applicants = () => view.AskJoinLists.GetComponentsInChildren<LeagueAskJoinScrollItem>();
 		Assert.True(game.RunUntil(() => applicants().Length >= 5));
+		Assert.DoesNotContain(applicants(), x => x.Power.text == "0");
 		List<string> names = new List<string>();
 		for (int i = 0; i < 5; i++)
 		{
@@ -170,14 +174,48 @@ public class LeagueTests
 		Assert.True(game.RunUntil(() => (self = row(TeldatiaModuleManager.dataModule.playerService.Nickname)) != null && self.BtnLeave.gameObject.activeSelf));
 		Assert.False(self.BtnDisband.gameObject.activeSelf || row(names[0]).BtnInfo.gameObject.activeSelf);
 		Assert.True(row(names[0]).BtnChat.gameObject.activeSelf);
+		string left = League.LeagueName;
 		GameSession.Tap(self, "BtnLeave");
 		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 
+		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView v && v.JoinYetWindow.activeInHierarchy, 1200));
+		view = (LeagueView)ViewManager.Inst.CurrentView;
+		GameSession.Tap(view.JoinYetWindow.transform, "BtnJoin");
+		LeagueJoinWindow join = LeagueJoinWindow.Inst;
+		Func<LeagueInfoScrollItem> found = () => join.GetComponentsInChildren<LeagueInfoScrollItem>().FirstOrDefault(x => x.Name.text == left);
+		Assert.True(game.RunUntil(() => found() != null));
+		foreach (string keyword in new[] { string.Empty, left })
+		{
+			// The player types for a second, meanwhile the list asks for its next page.
+			game.RunUntil(() => false, 30);
+			LeagueInfoScrollItem before = found();
+			join.SearchInput.value = keyword;
+			GameSession.Tap(join, "BtnSearch");
+			Assert.True(game.RunUntil(() => before == null && found() != null));
+		}
+		GameSession.Tap(found(), "AskJoin");
+		Assert.True(game.RunUntil(() => found().CancelJoin.gameObject.activeSelf && !found().AskJoin.gameObject.activeSelf));
+		GameSession.Tap(found(), "CancelJoin");
+		Assert.True(game.RunUntil(() => found().AskJoin.gameObject.activeSelf && !found().CancelJoin.gameObject.activeSelf));
+		GameSession.Tap(join, "BtnClose");
+		Assert.True(view.JoinYetWindow.activeSelf && !join.gameObject.activeSelf);
+
+		GameSession.Tap(view.JoinYetWindow.transform, "BtnCreate");
+		UnityEngine.Transform create = view.transform.Find("Create");
+		UIInput input = create.GetComponentsInChildren<UIInput>().Single();
 		GameSession.Give(Constants.ItemId.SHOP_COIN, (int)ParameterData.Find(ParameterEnum.LEAGUE_CREAT_COST));
-		Assert.Equal(0, game.Call(c => League.CreateLeague("L" + DateTime.Now.Ticks % 100000, c)));
-		GetInfo();
-		view = Open();
+		GameSession.Tap(create, "BtnYes");
+		Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null && refused.shortMessage.text == TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_CREATE_EMPTY")));
+		refused.OnConfirmClick();
+		GameSession.Tap(create, "BtnNo");
+		Assert.True(view.JoinYetWindow.activeSelf && !create.gameObject.activeSelf);
+		GameSession.Tap(view.JoinYetWindow.transform, "BtnCreate");
+		string made = "L" + DateTime.Now.Ticks % 100000;
+		input.value = made;
+		GameSession.Tap(create, "BtnYes");
+		Assert.True(game.RunUntil(() => view.LeagueName.text == made && !create.gameObject.activeSelf && !view.JoinYetWindow.activeSelf));
 		view.OnAskJoinClick();
 		Assert.True(game.RunUntil(() => applicants().Length > 0));
 		// names[3] was removed from the old league; the others are still in it.
