@@ -555,6 +555,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
             Assets.Scripts.Battle.View.Effect.EffectView effects = component.transform.Find("EffectRoot").GetComponent<Assets.Scripts.Battle.View.Effect.EffectView>();
             effects.throwType = Assets.Scripts.Battle.View.Effect.EffectView.ThrowType.Solider1;
             FillSkillEffect(effects.gbSkill1);
+            // A soldier's fever ball goes with it (the self ball), so its art has no ball at the target.
+            UnityEngine.Object.DestroyImmediate(effects.throwballTarget);
+            effects.throwballTarget = null;
+            FillThrowball(effects.throwballSelf);
         }
         AnimatorOverrideController controller = new AnimatorOverrideController();
         foreach (string attack in new[] { "Att01", "Att02", "Att03", "Skill01", "SpecialSkill_01", "SpecialSkill_02", "SpecialSkill_03" })
@@ -591,6 +595,20 @@ public class AssetModule : TeldatiaModule, IAssetModule
         controller["Skill"] = SwingClip();
         controller.AddTransition("Skill", "End", null);
         ani.AddComponent<Animator>().runtimeAnimatorController = controller;
+    }
+
+    /// <summary>
+    /// A blank hero's fever ball (EffectView.throwballSelf, which its effects copy and show while the fever drains) has
+    /// what its art gives the fever's blows: a thrown weapon whose open trigger reaches the foes around the ball, and
+    /// strikes those still inside again each half second.
+    /// </summary>
+    private static void FillThrowball(GameObject ball)
+    {
+        Weapon weapon = ball.AddComponent<Weapon>();
+        weapon.weaponType = Weapon.WeaponType.ThrownWeapon;
+        weapon.closeColiderTime = 0.5f;
+        ball.AddComponent<SphereCollider>().isTrigger = true;
+        ball.AddComponent<SetWeapons>().weapons = new[] { weapon };
     }
 
     /// <summary>A weapon's reach: a closed trigger in front of it, which its swing opens.</summary>

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Model;
+using UnityEngine;
 using Xunit;
 
 // Job 21, battles: a story stage's battle, started as BattleAdjustSystem's battle button starts it, opens BattleView,
@@ -135,5 +136,34 @@ public class BattleTests
 		float skilled = atk * blow.GetAtkRate() - def;
 		Assert.True(Formula.GetInitialDamageMin() < atk - def && atk - def < skilled);
 		Assert.InRange(hp - foe.model.attributes.hp.value, System.Math.Min(hp, skilled * 0.45f - 1), skilled * 1.65f + 1);
+	}
+
+	// A fever as a player starts it (story stage 9487, by hand): the joystick's attack button, tapped once the round's
+	// foes are on the stage, fills the hero's gauge; its fever button held starts the fever, and while the gauge drains
+	// the ball's thrown weapon takes the HP of the foes it reaches; let go, the fever ends.
+	[Fact]
+	public void AFeverStartedByTheFeverButtonHurtsTheFoesItsBallReaches()
+	{
+		Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
+		Fight(9487, OutSideData.ControllerType.Joystick, partners[0], partners[1], partners[2]);
+		Hero hero = ActorManager.instance.GetUseHero();
+		Transform joystick = Assets.Scripts.Battle.View.Gesture.JoysticView.instance.transform;
+		ETCButton attack = joystick.Find("Attack").GetComponent<ETCButton>(), fever = joystick.Find("Fever").GetComponent<ETCButton>();
+		int frames = 0;
+		Assert.True(game.RunUntil(() =>
+		{
+			if (++frames % 20 == 0 && ActorManager.instance.GetInStageEnemyList().Any())
+			{
+				attack.Press();
+			}
+			return hero.GetModel().CanFever();
+		}, 6000));
+		// Held: pressed each frame (as the touch screen raises it) till the hero's fever starts.
+		Assert.True(game.RunUntil(() => { fever.Press(); return hero.IsFever(); }, 300));
+		Dictionary<Actor, float> hp = ActorManager.instance.GetEnemyList().ToDictionary(x => x, x => x.model.attributes.hp.value);
+		Assert.True(game.RunUntil(() => hp.Keys.Any(x => x.model.attributes.hp.value < hp[x] && x.doHurt.lastWeaponType == Weapon.WeaponType.ThrownWeapon), 600));
+		Assert.True(hero.GetModel().GetFeverRate() < 1);
+		fever.Release();
+		Assert.True(game.RunUntil(() => !hero.IsFever(), 300));
 	}
 }
