@@ -168,14 +168,14 @@ public class BattleKindsTests
 		system.SendChangeReadyStatePacket();
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is CoBattleView, 1200));
-		// The player's tap on the battle view's mode button takes the heroes off the auto that another battle left on.
+		// The player's taps on the battle view's mode button take the heroes to his hand, off the auto or support that another battle left on.
 		Assert.True(game.RunUntil(() =>
 		{
-			if (Assets.Scripts.Battle.Model.OutSideData.IsAuto() && BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null)
+			if (Assets.Scripts.Battle.Model.OutSideData.ControlType != 0 && BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null)
 			{
 				BattleView.instance.modeUI.OnClickChangeMode();
 			}
-			return !Assets.Scripts.Battle.Model.OutSideData.IsAuto();
+			return Assets.Scripts.Battle.Model.OutSideData.ControlType == 0;
 		}, 1200));
 		// The player's hero falls: the revive pane's button and its OK (AliveUIView's ConfirmAlive) reach the battle's
 		// controller (CoBattleController.ReLive), and the hero stands again at full HP.
