@@ -239,8 +239,7 @@ public partial class VirtualServer : INetwork
         {
             return 0;
         }
-        RivalPartnerInfo info = NewBattleHelperInfo(player);
-        return TeldatiaModuleManager.dataModule.partnerService.GetRivalPartnerTotalAbility(info.partnerDatas[0], info.equipments, info.treasures, info.holyTreasures, info.starSum, info.leagueResearchs).battlePower;
+        return GetBattleHelperPower(NewBattleHelperInfo(player));
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ public partial class VirtualServer : INetwork
                 partnerId = partner.id,
                 partnerLv = partner.lv,
                 partnerRank = partner.starRank,
-                partnerPower = TeldatiaModuleManager.dataModule.partnerService.GetRivalPartnerTotalAbility(partner, info.equipments, info.treasures, info.holyTreasures, info.starSum, info.leagueResearchs).battlePower,
+                partnerPower = GetBattleHelperPower(info),
                 state = IsFriend(player.id) ? 0 : -1
             });
         }
@@ -79,6 +79,14 @@ public partial class VirtualServer : INetwork
         });
         helperInfo.starSum = Math.Max(1, helper.partnerStarRank);
         return helperInfo;
+    }
+
+    /// <summary>
+    /// The battle power of a helper's partner (NewBattleHelperInfo).
+    /// </summary>
+    private static int GetBattleHelperPower(RivalPartnerInfo info)
+    {
+        return TeldatiaModuleManager.dataModule.partnerService.GetRivalPartnerTotalAbility(info.partnerDatas[0], info.equipments, info.treasures, info.holyTreasures, info.starSum, info.leagueResearchs).battlePower;
     }
 
     /// <summary>
