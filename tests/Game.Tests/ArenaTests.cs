@@ -150,6 +150,43 @@ public class ArenaTests : System.IDisposable
 		}
 	}
 
+	// ArenaTop's four buttons show the System view's pages, each its content, and back (View.Prev) returns to the top:
+	// the hall of fame (the server's top ten), the player's own record, the class rewards (ArenaClassRewardData of the
+	// class a button picks, ClassFour's: the second) and the ranking rewards (a row each ArenaRankRewardData of the stage).
+	[Fact]
+	public void ArenaTopsButtonsShowTheirPages()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
+		UnityEngine.EngineLoop.RunFrames(30);
+		ArenaTop top = ArenaView.Inst.ArenaStartPage;
+		ArenaSystem system = ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true);
+
+		top.OnRankingListClick();
+		var topTen = game.Send<ArenaGetRankingListPacketRes>(new ArenaGetRankingListPacket()).playerBasicInfo.Select(x => x.nickname);
+		Assert.True(game.RunUntil(() => system.TopTenList.GetComponentsInChildren<RivalItem>().Select(x => x.PlayerName.text).SequenceEqual(topTen)));
+		View.Prev();
+		Assert.False(system.gameObject.activeSelf);
+
+		top.OnMyRankInfoClick();
+		string name = TeldatiaModuleManager.dataModule.playerService.Nickname;
+		Assert.True(game.RunUntil(() => system.ViewMyRecordPage.GetComponentsInChildren<UILabel>().Any(x => x.text == name)));
+		View.Prev();
+
+		top.OnClassTypeInfoClick();
+		UnityEngine.EngineLoop.RunFrames(5);
+		GameSession.Tap(system.RewardList.transform, "ClassFour");
+		Assert.Equal(new[] { 1700000002L, 1700000001L }, system.RewardList.GetComponentsInChildren<ItemObject>().Select(x => x.ItemData.id));
+		Assert.Subset(system.RewardList.GetComponentsInChildren<UILabel>().Select(x => x.text).ToHashSet(), new System.Collections.Generic.HashSet<string> { "30", "200" });
+		View.Prev();
+
+		top.OnRankingInfoClick();
+		UnityEngine.EngineLoop.RunFrames(5);
+		Assert.Equal(new[] { "1", "2～10", "11～999999" }, system.RankingInfoList.GetComponentsInChildren<ArenaRankBonusItem>().Select(x => x.rankRange.text));
+		View.Prev();
+		Assert.False(system.gameObject.activeSelf);
+	}
+
 	private void OpenArenaAndGoHome(int stage)
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
