@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method; for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -510,6 +510,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
                                 tapped.parameters[parameter.Position] = new EventDelegate.Parameter((button ? ((UIButton)blank).gameObject : (GameObject)blank).GetComponent(parameter.ParameterType), null);
                             }
                             EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
+                        }
+                        // A row's toggle (Script.field onChange=Script.Method): its change runs that method of the blank's script, given the toggle's value.
+                        foreach (string[] change in (scripts ?? new string[0]).Select(x => x.Split('=', '.')).Where(x => x[0] == "onChange" && blank is GameObject))
+                        {
+                            UIToggle toggle = ((GameObject)blank).AddComponent<UIToggle>();
+                            EventDelegate changed = new EventDelegate(((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change[2]);
+                            changed.parameters[0] = new EventDelegate.Parameter(toggle, "value");
+                            EventDelegate.Add(toggle.onChange, changed);
                         }
                         foreach (string[] transition in (states ? scripts : new string[0]).Select(x => x.Split('>', ':')))
                         {

@@ -70,7 +70,9 @@ public class AngelEyeTests
 		AngelEyeSelectCountryWindow countries = Window<AngelEyeSelectCountryWindow>();
 		AngelEyeSelectCountryItem[] items = null;
 		Assert.True(game.RunUntil(() => (items = countries.GetComponentsInChildren<AngelEyeSelectCountryItem>()).Length == open.Length));
-		items[1].OnToggle(true);
+		// The player taps the second row's toggle (shown a frame before), which lets the confirm button take its country.
+		UnityEngine.EngineLoop.RunFrame();
+		items[1].SendMessage("OnClick");
 		countries.OnClick_Confirm();
 		// The choice is asked once more, and then the switch to its country.
 		Assert.Equal("確定要淨化" + open[1].name + "嗎？", Window<MessageWindow>().shortMessage.text);
