@@ -281,6 +281,39 @@ public class MissionTests
 		return swept;
 	}
 
+	// The country map's kingdom button (shown on the country page) opens its Kingdom child (MissionKingdomView): a page
+	// a kingdom showing its map, whose countries are buttons; a country's tap opens that country's map, and so does
+	// the back button (BackController's tap: View.Prev).
+	[Fact]
+	public void TheKingdomButtonOpensTheKingdomMapWhoseCountryAndBackReturnToTheCountryMap()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		MissionCountryView map = null;
+		MissionKindomButton button = null;
+		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
+			&& (button = map.GetComponentsInChildren<MissionKindomButton>().SingleOrDefault()) != null));
+		foreach (bool back in new[] { false, true })
+		{
+			button.SendMessage("OnClick");
+			KindomObject kingdom = null;
+			Assert.True(game.RunUntil(() => map.Kingdom.IsCurrentChildView(map.Kingdom) && !button.gameObject.activeSelf
+				&& (kingdom = map.Kingdom.GetComponentsInChildren<KindomObject>().FirstOrDefault(x => x.KingdomData != null)) != null));
+			Assert.Equal(9001, kingdom.KingdomData.id);
+			MissionCountry country = kingdom.GetComponentsInChildren<MissionCountry>().Single();
+			Assert.Equal(9101, country.CountryID);
+			if (back)
+			{
+				View.Prev();
+			}
+			else
+			{
+				country.SendMessage("OnClick");
+			}
+			Assert.True(game.RunUntil(() => map.IsCurrentChildView(map) && !map.Kingdom.gameObject.activeSelf && button.gameObject.activeSelf));
+			Assert.Equal(MissionCountryView.MissionPage.Country, MissionCountryView.Page);
+		}
+	}
+
 	// Job 5: the daily mission view lists the open daily missions; a row's tap sets the daily battle, whose stage
 	// (MissionStage) starts it through the team adjustment (DailyBattlePacket) and, once won with three stars, sweeps
 	// it (DailyRaidPacket); the activity view's missions likewise (ActivityBattlePacket, ActivityRaidPacket).
