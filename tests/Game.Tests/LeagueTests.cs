@@ -248,15 +248,18 @@ public class LeagueTests
 	}
 
 	// The research button opens the research (LeagueStudyView): a project the leader buys on its buy window (as the
-	// project's row, LeagueStudyDetail, opens it) is the league's.
+	// tap on the project's closed row, LeagueStudyDetail, opens it) is the league's.
 	[Fact]
 	public void AResearchTheLeaderBuysIsTheLeagues()
 	{
 		LeagueView view = Open();
 		view.OnResearchClick();
 		LeagueStudyView study = view.GetComponentsInChildren<LeagueStudyView>().Single();
-		LeagueResearchData row = TeldatiaModuleManager.dataModule.LoadSourceData<LeagueResearchData>().First(x => !League.getLeagueResearchList().Any(r => r.researchType == x.researchType));
-		study.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyleaderInfo, null, row);
+		LeagueStudyDetail closed = null;
+		Assert.True(game.RunUntil(() => (closed = study.GetComponentsInChildren<LeagueStudyDetail>().FirstOrDefault(x => x.transform.Find("ListClose").gameObject.activeSelf)) != null));
+		string name = closed.GetComponentsInChildren<UILabel>().First(x => x.name == "ListCloseTitleText").text;
+		LeagueResearchData row = TeldatiaModuleManager.dataModule.LoadSourceData<LeagueResearchData>().First(x => x.projectName == name);
+		GameSession.Tap(closed, "ListClose");
 		GameSession.Tap(study, "Window03_BtnYes");
 		Assert.True(game.RunUntil(() => League.getLeagueResearchList().Any(x => x.researchType == row.researchType)));
 	}
@@ -319,7 +322,15 @@ public class LeagueTests
 				});
 				if (League.Experience >= League.GetLevelDataNow().requireExp)
 				{
-					Assert.Equal(0, game.Call(League.SendLeagueUpgradeLvPacket));
+					// The management pane's upgrade; the level-up pane (LeagueLiveUpView) beside it then shows the new level's gains.
+					int level = League.LeagueLevel;
+					view.OnLeagueManagerClick();
+					GameSession.Tap(view.Management.transform, "MU_BtnUpGameObject");
+					UnityEngine.Transform liveUp = view.transform.Find("LiveUp");
+					Assert.True(game.RunUntil(() => liveUp.gameObject.activeSelf && liveUp.GetComponentsInChildren<LevelUpScrollInfo>().Length == 3
+						&& liveUp.GetComponentsInChildren<UILabel>().Any(x => x.name == "LevelUpInfoLvText" && x.text == (level + 1).ToString())));
+					GameSession.Tap(liveUp, "LevelUp_BtnClose");
+					GameSession.Tap(view.Management.transform, "Management_BtnCloseGameObject");
 				}
 			}
 			Assert.Equal(0, game.Call(c => League.SendFeastOpenToServer(13, c)));
