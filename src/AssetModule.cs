@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value); for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle field, onChange=Method); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -495,9 +495,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
                         bool states = scripts != null && fieldType == typeof(Animator);
                         bool button = scripts != null && fieldType == typeof(UIButton);
+                        bool toggled = scripts != null && fieldType == typeof(UIToggle);
                         // A GameObject field placed at a path is the object there (a pane's way back to the one beside it).
                         UnityEngine.Object blank = placed && !page && fieldType == typeof(GameObject) ? component.transform.Find(scripts[0]).gameObject
-                            : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button ? null : scripts);
+                            : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button || toggled ? null : scripts);
                         // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script,
                         // or onClick=Script.Method of a script above it, given the blank's script that the method takes (a cell's tap: its view's handler, given the cell).
                         foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
@@ -511,11 +512,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             }
                             EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
-                        // A row's toggle (Script.field onChange=Script.Method): its change runs that method of the blank's script, given the toggle's value.
-                        foreach (string[] change in (scripts ?? new string[0]).Select(x => x.Split('=', '.')).Where(x => x[0] == "onChange" && blank is GameObject))
+                        // A row's toggle (Script.field onChange=Script.Method): its change runs that method of the blank's script, given the toggle's value;
+                        // a toggle field's blank is that toggle (Script.field onChange=Method: a method of the script).
+                        foreach (string[] change in (scripts ?? new string[0]).Select(x => x.Split('=', '.')).Where(x => x[0] == "onChange" && (blank is GameObject || toggled)))
                         {
-                            UIToggle toggle = ((GameObject)blank).AddComponent<UIToggle>();
-                            EventDelegate changed = new EventDelegate(((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change[2]);
+                            UIToggle toggle = toggled ? (UIToggle)blank : ((GameObject)blank).AddComponent<UIToggle>();
+                            EventDelegate changed = new EventDelegate(toggled ? (MonoBehaviour)component : ((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change.Last());
                             changed.parameters[0] = new EventDelegate.Parameter(toggle, "value");
                             EventDelegate.Add(toggle.onChange, changed);
                         }

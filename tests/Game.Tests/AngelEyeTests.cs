@@ -73,7 +73,7 @@ public class AngelEyeTests
 		// The player taps the second row's toggle (shown a frame before), which lets the confirm button take its country.
 		UnityEngine.EngineLoop.RunFrame();
 		items[1].SendMessage("OnClick");
-		countries.OnClick_Confirm();
+		GameSession.Tap(countries, "confirmButton");
 		// The choice is asked once more, and then the switch to its country.
 		Assert.Equal("確定要淨化" + open[1].name + "嗎？", Window<MessageWindow>().shortMessage.text);
 		Window<MessageWindow>().OnConfirmClick();
@@ -90,7 +90,9 @@ public class AngelEyeTests
 		AngelEyeSelectCleansingPartnerWindow partners = Window<AngelEyeSelectCleansingPartnerWindow>();
 		AngelEyeSelectCleansingPartnerItem partner = null;
 		Assert.True(game.RunUntil(() => (partner = partners.GetComponentsInChildren<AngelEyeSelectCleansingPartnerItem>().FirstOrDefault()) != null));
-		partner.OnToggle(true);
+		// The player taps the row's toggle (shown a frame before), which starts the cleansing at once.
+		UnityEngine.EngineLoop.RunFrame();
+		partner.GetComponentInChildren<UIToggle>().SendMessage("OnClick");
 		Assert.True(game.RunUntil(() => Type(0) == (int)AngelEyeService.AngelEyeGridType.Cleansing));
 		int cost = Constants.AngelEyeConst.START_CLEANSING_COST_AMOUNT;
 		Assert.Equal(before - cost, Purify());
