@@ -111,4 +111,15 @@ public class ChatTests
 		Assert.True(game.RunUntil(() => chat.chatBlacklist.Count == 0 && rows().Length == 0));
 		Assert.Equal(-351101, game.Send<ChatRemoveBlacklistPacketRes>(new ChatRemoveBlacklistPacket { playerId = 7311 }).errorCode);
 	}
+
+	// The face button shows the emotion symbol pane (EmotionSymbolUIControl); its close button hides it.
+	[Fact]
+	public void TheEmotionSymbolPaneOpensAndCloses()
+	{
+		ChatroomUIControl window = Open();
+		window.OnClick_BtnShowEmotionSymbol();
+		Assert.True(window.faceInfoWindow.activeSelf);
+		GameSession.Tap(window.faceInfoWindow.transform, "BtnClose");
+		Assert.False(window.faceInfoWindow.activeSelf);
+	}
 }
