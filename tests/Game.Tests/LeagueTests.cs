@@ -262,6 +262,15 @@ public class LeagueTests
 		GameSession.Tap(closed, "ListClose");
 		GameSession.Tap(study, "Window03_BtnYes");
 		Assert.True(game.RunUntil(() => League.getLeagueResearchList().Any(x => x.researchType == row.researchType)));
+
+		// The buy spent the funds (the worship's): another project's buy shows the pane for too few funds, whose tap closes it.
+		Assert.True(game.RunUntil(() => (closed = study.GetComponentsInChildren<LeagueStudyDetail>().FirstOrDefault(x => x.transform.Find("ListClose").gameObject.activeSelf)) != null));
+		GameSession.Tap(closed, "ListClose");
+		Assert.False(study.LeagueFoundationNotEnough_Window.activeSelf);
+		GameSession.Tap(study, "Window03_BtnYes");
+		Assert.True(study.LeagueFoundationNotEnough_Window.activeSelf);
+		GameSession.Tap(study, "LeagueFoundationNotEnough_Window");
+		Assert.False(study.LeagueFoundationNotEnough_Window.activeSelf);
 	}
 
 	// The feast hour an officer sets (as LeagueFoodTimeWindow sends it), a task handed in on the league view's tasks, and
