@@ -500,7 +500,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         UnityEngine.Object blank = placed && !page && fieldType == typeof(GameObject) ? component.transform.Find(scripts[0]).gameObject
                             : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button || toggled ? null : scripts);
                         // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script,
-                        // or onClick=Script.Method of a script above it, given the blank's script that the method takes (a cell's tap: its view's handler, given the cell).
+                        // or onClick=Script.Method of a script above it, given the blank's script that the method takes, or the blank itself for a GameObject (a cell's tap: its view's handler, given the cell).
                         foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
                         {
                             string[] method = tap[1].Split('.');
@@ -508,7 +508,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             EventDelegate tapped = new EventDelegate(target, method.Last());
                             foreach (System.Reflection.ParameterInfo parameter in method.Length > 1 ? target.GetType().GetMethod(method[1]).GetParameters() : new System.Reflection.ParameterInfo[0])
                             {
-                                tapped.parameters[parameter.Position] = new EventDelegate.Parameter((button ? ((UIButton)blank).gameObject : (GameObject)blank).GetComponent(parameter.ParameterType), null);
+                                GameObject tappedObject = button ? ((UIButton)blank).gameObject : (GameObject)blank;
+                                tapped.parameters[parameter.Position] = new EventDelegate.Parameter(parameter.ParameterType == typeof(GameObject) ? tappedObject : (UnityEngine.Object)tappedObject.GetComponent(parameter.ParameterType), null);
                             }
                             EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
