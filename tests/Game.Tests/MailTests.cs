@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 
 // Job 18, mail: the mail window lists the server's mail, reading marks it, receiving its attachment puts the
@@ -59,22 +60,32 @@ public class MailTests
 		return res;
 	}
 
+	// The player taps the mail's row: the open mail shows it and marks it read; its receive button pays the
+	// attachment once, and its remove button deletes it.
 	[Fact]
 	public void ListReadReceiveAndDeleteAMail()
 	{
 		Mail mail = SendAndOpen(MailSenderType.System, 3);
 		Assert.Equal((int)MailState.haveNotReceived, mail.state);
+		MailScrollItem row = null;
+		Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
+		Transform open = MailWindow.Inst.MailNormalWindow.transform;
+		MailInfo info = open.GetComponent<MailInfo>();
 
-		MailManager.Instance.SendReadMailPacket(mail.id);
+		GameSession.Tap(row, row.name);
+		Assert.True(open.gameObject.activeSelf);
+		Assert.Equal(mail.title, info.titleLabel.text);
 		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.haveReceived));
 
 		int before = BagAmount();
-		Assert.Equal(0, Receive(mail).errorCode);
-		Assert.Equal(before + 3, BagAmount());
+		GameSession.Tap(open, "receiveButton");
+		Assert.True(game.RunUntil(() => BagAmount() == before + 3));
 		Assert.Equal((int)MailState.alreadyReceived, MailManager.Instance.MailList.First(x => x.id == mail.id).state);
+		Assert.False(info.receiveButton.activeSelf);
 
-		MailManager.Instance.SendDelMailPacket(MailManager.Instance.MailList.Where(x => x.id == mail.id).ToList(), 0);
+		GameSession.Tap(open, "removeButton");
 		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.All(x => x.id != mail.id)));
+		Assert.False(open.gameObject.activeSelf);
 		// Opened again, the mailbox doesn't bring it back.
 		SendAndOpen(MailSenderType.System, 0);
 		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mail.id);
