@@ -73,7 +73,7 @@ public class AchievementTests
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		long bonus = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().First(x => x.id == Commander).bonus.id;
 		long had = bag.FindByItemId(bonus).amount;
-		row.AskAchievementReward();
+		GameSession.Tap(row, "buttenReceive");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(bonus).amount == had + 1000));
 		Assert.True(game.RunUntil(() => Reached() == null));
 		Assert.Equal((int)AchievementType.HasGet, Listed(2, Commander).type);

@@ -63,7 +63,7 @@ public class ActivityTests
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		long had = bag.FindByItemId(1703000085).amount;
 		ActivityDetailItem row = Finished()[0];
-		row.AskActivityReward();
+		GameSession.Tap(row, "receiveButten");
 		Assert.True(game.RunUntil(() => Finished().Length == 0));
 		Assert.Equal(had + 3, bag.FindByItemId(1703000085).amount);
 		row.AskActivityReward();

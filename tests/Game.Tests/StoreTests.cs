@@ -113,7 +113,7 @@ public class StoreTests
 	private void BuyFrom(StoreGoodsObject row)
 	{
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() == null));
-		row.OnClick_BuyButton();
+		GameSession.Tap(row, "buyButton");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() != null));
 		UnityEngine.Object.FindObjectOfType<CostWindow>().OnConfirmClick();
 	}
@@ -123,13 +123,16 @@ public class StoreTests
 		return OpenStore(Store.StoreType.Active);
 	}
 
-	/// <summary>As StoreSystem opens a store page: the store list, then the store's goods.</summary>
+	/// <summary>As the player opens a store: the store menu's row of the store, whose tap shows its pane, which fetches its goods.</summary>
 	private Store OpenStore(Store.StoreType type)
 	{
-		Run(storeService.UpdateStoreData());
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToStore();
+		StoreObject row = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem view && view != before && (row = view.GetComponentsInChildren<StoreObject>().FirstOrDefault(x => x.name == "Store_" + (int)type)) != null, 1200));
+		GameSession.Tap(row, "button");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length > 0, 1200));
 		Store store = storeService.GetStore(type);
-		Assert.NotNull(store);
-		Run(storeService.UpdateGoodsData(store));
 		Assert.NotNull(storeService.GetGoodsPacket(store));
 		return store;
 	}

@@ -58,7 +58,7 @@ public class VipTests
 		int money = Amount(reward.bonus_1.id);
 		int diamonds = Amount(reward.bonus_2.id);
 
-		VipRow().AskVIPReward();
+		GameSession.Tap(VipRow(), "buttonFinish");
 
 		Assert.True(game.RunUntil(() => Amount(reward.bonus_1.id) == money + reward.bonusAmount_1));
 		Assert.Equal(diamonds + reward.bonusAmount_2, Amount(reward.bonus_2.id));
