@@ -136,6 +136,26 @@ public class AccountTests
 		Assert.False(view.HeroIconWindow.activeSelf);
 	}
 
+	// The game info button shows its pane, one cell an article of GameInfoData; a cell's tap shows that article, the close hides it.
+	[Fact]
+	public void TheGameInfoPaneShowsTheTappedArticle()
+	{
+		GameInfoData[] articles = TeldatiaModuleManager.dataModule.homepageService.gameInfoData;
+		AccountInfoView view = OpenView();
+		Assert.False(view.InfoWindow.activeSelf);
+		GameSession.Tap(view, "Btn_Tutorial");
+		GameInfo_ListCell[] cells = null;
+		Assert.True(game.RunUntil(() => (cells = view.InfoWindow.GetComponentsInChildren<GameInfo_ListCell>()).Length > 0));
+		Assert.Equal(articles.Select(x => x.title), cells.Select(x => x.titleText.text));
+
+		GameSession.Tap(cells[1], cells[1].name);
+		UILabel[] labels = view.InfoWindow.GetComponentsInChildren<UILabel>();
+		Assert.Contains(labels, x => x.text == articles[1].title);
+		Assert.Contains(labels, x => x.text.Contains(articles[1].contents));
+		GameSession.Tap(view, "Btn_TutorialClose");
+		Assert.False(view.InfoWindow.activeSelf);
+	}
+
 	// A used code stays used after the program starts again; the codes are kept for each account, so another account
 	// uses the public code once too.
 	[Fact]
