@@ -12,6 +12,7 @@ using static Constants;
 [Collection("Game")]
 public class KachaTests
 {
+	private const string Single = "singleKachaButton", Ten = "tenKachaButton";
 	private readonly GameSession game;
 
 	public KachaTests(GameSession game)
@@ -29,7 +30,7 @@ public class KachaTests
 		KachaObject partnerMachine = Machine(KachaPlayerPrefs.KachaType.ShopCoinBase, out KachaDetail partnerDetail);
 		Assert.True(partnerMachine.IsFreeKachaTime());
 
-		Draw(partnerMachine.OnNormalKachaClick);
+		Draw(partnerMachine, Single);
 		Assert.False(partnerMachine.IsFreeKachaTime());
 		// The single draw spends the best star ticket the player has, and draws a partner of the ticket's stars or more:
 		// three or more draws of three stars come from its two partners of three stars, so one comes again, as its slices.
@@ -39,20 +40,20 @@ public class KachaTests
 		int owned = threeStars.Count(x => partners.GetMyPartnerByID(x.id) != null), slices = threeStars.Sum(x => Amount(x.sliceItem.id)), draws = 0;
 		for (; Amount(threeStarTicket) > 0; draws++)
 		{
-			Assert.Equal(3, DrawPartner(partnerMachine.OnNormalKachaClick).initialRank);
+			Assert.Equal(3, DrawPartner(partnerMachine, Single).initialRank);
 		}
 		int drawnNew = threeStars.Count(x => partners.GetMyPartnerByID(x.id) != null) - owned;
 		Assert.Equal(slices + 30 * (draws - drawnNew), threeStars.Sum(x => Amount(x.sliceItem.id)));
 		long twoStarTicket = ParameterData.Find(ParameterEnum.TICKET_ID_TWO_STAR_GASHAPON);
 		GameSession.Give(twoStarTicket, 2);
 		int tickets = Amount(twoStarTicket);
-		Assert.True(DrawPartner(partnerMachine.OnNormalKachaClick).initialRank >= 2);
-		Assert.True(DrawPartner(partnerMachine.OnNormalKachaClick).initialRank >= 2);
+		Assert.True(DrawPartner(partnerMachine, Single).initialRank >= 2);
+		Assert.True(DrawPartner(partnerMachine, Single).initialRank >= 2);
 		Assert.Equal(tickets - 2, Amount(twoStarTicket));
 
 		GameSession.Give(ItemId.SHOP_COIN, partnerDetail.tenCost);
 		int diamonds = Amount(ItemId.SHOP_COIN);
-		Tap(partnerMachine.OnTenKachaClick);
+		Tap(partnerMachine, Ten);
 		// The ten draw's eggs, one in each of the church's ten orbs, as its start animation shows them (OnShowEgg).
 		KachaChurch church = KachaSystem.Inst.GetChurch();
 		Assert.True(game.RunUntil(() => church.churchAni.GetCurrentAnimatorStateInfo(0).IsName("Camera1_Animation")));
@@ -64,11 +65,11 @@ public class KachaTests
 		KachaObject equipMachine = Machine(KachaPlayerPrefs.KachaType.EquipBase, out KachaDetail equipDetail);
 		IEquipService equipment = TeldatiaModuleManager.dataModule.equipService;
 		int pieces = equipment.Equipments.Count;
-		Draw(equipMachine.OnNormalKachaClick);
+		Draw(equipMachine, Single);
 		Assert.Equal(pieces + 1, equipment.Equipments.Count);
 		GameSession.Give(ItemId.SHOP_COIN, equipDetail.tenCost);
 		diamonds = Amount(ItemId.SHOP_COIN);
-		Draw(equipMachine.OnTenKachaClick);
+		Draw(equipMachine, Ten);
 		Assert.Equal(diamonds - equipDetail.tenCost, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(pieces + 11, equipment.Equipments.Count);
 	}
@@ -81,11 +82,11 @@ public class KachaTests
 		OpenKacha();
 		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
 		int points = Amount(ItemId.FRIEND_POINT);
-		Draw(machine.OnTenKachaClick);
+		Draw(machine, Ten);
 		points %= detail.singleCost;
 		Assert.Equal(points, Amount(ItemId.FRIEND_POINT));
 
-		Tap(machine.OnNormalKachaClick);
+		Tap(machine, Single);
 
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<GuideWindow>() != null));
 		Assert.Contains(UnityEngine.Object.FindObjectOfType<GuideWindow>().GetComponentsInChildren<UILabel>(), x => x.text == "友情點不足，是否前往取得友情點？");
@@ -99,7 +100,7 @@ public class KachaTests
 		OpenKacha();
 		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
 		GameSession.Give(ItemId.FRIEND_POINT, detail.singleCost);
-		Draw(machine.OnNormalKachaClick);
+		Draw(machine, Single);
 
 		KachaSystem.Inst.OnClick_KachaCourseButton();
 
@@ -124,25 +125,25 @@ public class KachaTests
 		window.OnClose();
 	}
 
-	private PartnerData DrawPartner(Action<GameObject> button)
+	private PartnerData DrawPartner(KachaObject machine, string button)
 	{
 		IPartnerService partners = TeldatiaModuleManager.dataModule.partnerService;
 		PartnerData[] all = TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>();
 		Func<PartnerData, int> held = x => partners.GetMyPartnerByID(x.id) == null ? -1 : Amount(x.sliceItem.id);
 		var before = all.ToDictionary(x => x.id, held);
-		Draw(button);
+		Draw(machine, button);
 		return all.Single(x => held(x) != before[x.id]);
 	}
 
-	/// <summary>A tap on the button, then on its confirm window (a cost window, or a message one for a free draw).</summary>
-	private void Tap(Action<GameObject> button)
+	/// <summary>A tap on the machine's button, then on its confirm window (a cost window, or a message one for a free draw).</summary>
+	private void Tap(KachaObject machine, string button)
 	{
-		GameObject pressed = ((KachaObject)button.Target).gameObject;
 		// A button waits for the last draw's tap to be over.
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() == null && UnityEngine.Object.FindObjectOfType<MessageWindow>() == null));
 		Assert.True(game.RunUntil(() =>
 		{
-			button(pressed);
+			// The button of the machine's shown pane (the diamond one, or the friendship one).
+			GameSession.Tap(machine.GetComponentInChildren<KachaObjectBase>(), button);
 			return UnityEngine.Object.FindObjectOfType<CostWindow>() != null || UnityEngine.Object.FindObjectOfType<MessageWindow>() != null;
 		}));
 		CostWindow cost = UnityEngine.Object.FindObjectOfType<CostWindow>();
@@ -161,9 +162,9 @@ public class KachaTests
 	/// A draw through the button: the result page opens; its end (reached through the art's animation events) leads
 	/// back to the machines.
 	/// </summary>
-	private void Draw(Action<GameObject> button)
+	private void Draw(KachaObject machine, string button)
 	{
-		Tap(button);
+		Tap(machine, button);
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<KachaAnim>().Any(x => x.gameObject.activeInHierarchy)));
 		KachaSystem.Inst.ChangePage(KachaSystem.KachaSystemPage.Menu);
 	}
@@ -222,7 +223,8 @@ public class KachaTests
 		KachaObjectShopCoinType equipment = Machine(KachaPlayerPrefs.KachaType.EquipBase, out _).GetComponentInChildren<KachaObjectShopCoinType>(true);
 		Transform places = equipment.GetComponentInChildren<KachaEquipmentPartnerCgAnim>(true).transform;
 		Func<Transform[]> art = () => places.Cast<Transform>().Where(x => x.gameObject.activeSelf && x.name.StartsWith("CG_")).ToArray();
-		Assert.True(game.RunUntil(() => art().Length == 3 && art().Select(x => x.localPosition).Distinct().Count() == 3, 600));
+		// The art turns a place every 2 s (1 s at rest, 1 s moving): the front one is looked at while it rests.
+		Assert.True(game.RunUntil(() => art().Length == 3 && art().Select(x => x.localPosition).Distinct().Count() == 3 && art().Any(x => x.localScale == Vector3.one), 600));
 		Transform front = art().Single(x => x.localScale == Vector3.one);
 		Assert.All(front.GetComponentsInChildren<UIWidget>(), x => Assert.Equal(Color.white, x.color));
 		Assert.True(game.RunUntil(() => front.localScale.x < 1f, 240));
