@@ -6,7 +6,8 @@ using Xunit;
 // Job 26, Angel Eye: GUIModule.ChangeViewToAngelEye opens MissionCountryView, whose Angel Eye button asks for a
 // country (AngelEyeSelectCountryWindow) and then for the switch to it, and opens its map (AngelEyeMap). A tile's tap
 // opens the partner window, where a partner starts its cleansing for the purify item (a busy tile is refused and costs
-// nothing) and the one-touch button sends idle partners to every other free tile; once their time is up, the tile's
+// nothing; its cleansing partner's tap offers a speed-up) and the one-touch button sends idle partners to every other
+// free tile; once their time is up, the tile's
 // finish and the map's one-touch receive window (AngelEyeConfirmOneTouchReceiveWindow) reveal the tiles, against
 // VirtualServer.AngelEye. A monster tile's tap opens its boss's stage (MissionStageView, with the boss's HP), whose
 // battle button opens the battle adjust; its battle button starts the boss battle with the team and the helper picked,
@@ -86,7 +87,7 @@ public class AngelEyeTests
 
 		// A tile's cleansing by the partner chosen in its window, for the purify items.
 		int before = Purify();
-		tiles[0].OnClick_Grid();
+		GameSession.Tap(tiles[0], "gridButton");
 		AngelEyeSelectCleansingPartnerWindow partners = Window<AngelEyeSelectCleansingPartnerWindow>();
 		AngelEyeSelectCleansingPartnerItem partner = null;
 		Assert.True(game.RunUntil(() => (partner = partners.GetComponentsInChildren<AngelEyeSelectCleansingPartnerItem>().FirstOrDefault()) != null));
@@ -98,13 +99,17 @@ public class AngelEyeTests
 		Assert.Equal(before - cost, Purify());
 		long cleanser = Service.GetAngelEyeGrid(0).id;
 		Assert.True(Service.GetCleansingPartnerStatus(cleanser));
+		// The cleansing partner's tap offers its speed-up.
+		GameSession.Tap(tiles[0], "cleansingUI");
+		Assert.Equal("加速淨化", Window<AngelEyeTreasureUnlockWindow>().GetComponentsInChildren<UILabel>(true).Single(x => x.name == "title").text);
+		AngelEyeTreasureUnlockWindow.Inst.OnClose();
 		// The same tile again (which its grid item no longer offers) is busy and costs nothing.
 		Run(Service.StartCleansing(0, TeldatiaModuleManager.dataModule.partnerService.partners.Last().id));
 		Assert.False(Service.GetResponse());
 		Assert.Equal(before - cost, Purify());
 
 		// Another tile's window: its one-touch button sends idle partners to every free tile.
-		tiles[1].OnClick_Grid();
+		GameSession.Tap(tiles[1], "gridButton");
 		partners = Window<AngelEyeSelectCleansingPartnerWindow>();
 		partners.OnClick_OneTouchCleansing();
 		Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Cleansing)));
@@ -114,7 +119,7 @@ public class AngelEyeTests
 		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) + 1;
 		game.Later(minutes, () =>
 		{
-			tiles[0].OnClick_CleansingFinish();
+			GameSession.Tap(tiles[0], "cleansingFinishButton");
 			// A gift or an empty tile found claims its reward at once (OnGetCleansingResult), and is then no longer due.
 			Assert.True(game.RunUntil(() => new[] { AngelEyeService.AngelEyeGridType.Cleansing, AngelEyeService.AngelEyeGridType.Gift, AngelEyeService.AngelEyeGridType.None_Event }.All(x => Type(0) != (int)x)));
 			map.OnClick_OneTouchReceive();
@@ -135,7 +140,7 @@ public class AngelEyeTests
 		// hurt the team; on auto the team kills the boss, the battle reports its HP through BossBattleFinish and the
 		// report opens with the pay.
 		UnityEngine.EngineLoop.RunFrames(45);
-		tiles[monster].OnClick_Grid();
+		GameSession.Tap(tiles[monster], "gridButton");
 		MissionStage stage = Window<MissionStage>();
 		Assert.Equal("100.00%", stage.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "bossHpPercentText").text);
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
