@@ -96,7 +96,7 @@ public class ChatTests
 		Assert.Equal(7311, rows()[0].chatMember.playerId);
 
 		// The player's card from the search row, its blacklist button and the confirmation.
-		window.OnClick_BtnShowPlayerInfoSearch(rows()[0]);
+		GameSession.Tap(rows()[0], rows()[0].name);
 		window.playerInfoWindow.GetComponent<HeroInfoUIControl>().OnClick_BtnAddBlack();
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null));
 		Assert.Equal("加入黑名單後將刪除此玩家的所有訊息，確定嗎？", UnityEngine.Object.FindObjectOfType<MessageWindow>().shortMessage.text);
@@ -106,10 +106,34 @@ public class ChatTests
 
 		// The settings tab lists the blacklist; its row's button takes the player off it.
 		window.OnClick_BtnSetting();
-		Assert.True(game.RunUntil(() => rows().Length == 1 && rows()[0].chatMember.playerId == 7311));
-		rows()[0].OnClick_BtnRemoveBlack();
+		Assert.True(game.RunUntil(() => rows().Length == 1 && rows()[0].chatMember.playerId == 7311 && rows()[0].cellType == ChatroomUIControl.PlayerListType.Black));
+		GameSession.Tap(rows()[0], "BtnLock");
 		Assert.True(game.RunUntil(() => chat.chatBlacklist.Count == 0 && rows().Length == 0));
 		Assert.Equal(-351101, game.Send<ChatRemoveBlacklistPacketRes>(new ChatRemoveBlacklistPacket { playerId = 7311 }).errorCode);
+	}
+
+	// Whispers from two players: the private tab lists the partner not shown; tapping its icon shows its messages,
+	// and tapping its message shows the speaker's card.
+	[Fact]
+	public void APrivatePartnersIconAndMessageShowItsChatAndCard()
+	{
+		ChatroomUIControl window = Open();
+		foreach (int id in new[] { 7313, 7314 })
+		{
+			Server.AddPacket(new ChatNewMessagePacketBc { message = new ChatMessage { chatChannelType = ChatChannelType.PRIVATE, targetId = TeldatiaModuleManager.dataModule.playerService.playerId, message = "psst " + id,
+				speaker = new ChatMember { playerId = id, nickname = "Whisper", leaderPartnerId = 2102000044, lv = 1 }, speakTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now) + id } });
+		}
+		Assert.True(game.RunUntil(() => chat.privateChatMessageCollect.ContainsKey(7314)));
+		window.OnClick_BtnPrivate();
+		ChatMessageHereIcon_ListCell icon = null;
+		Assert.True(game.RunUntil(() => (icon = window.chatWithFriendsListGrid.GetComponentsInChildren<ChatMessageHereIcon_ListCell>(true).FirstOrDefault(x => x.chatMemberStructure.chatMember.playerId == 7313)) != null));
+		GameSession.Tap(icon, icon.name);
+		Assert.Equal(7313, chat.privateChatPlayer.chatMember.playerId);
+		ChatMessage_ListCell said = null;
+		Assert.True(game.RunUntil(() => (said = window.chatMessageGrid.GetComponentsInChildren<ChatMessage_ListCell>(true).FirstOrDefault(x => x.message.text == "psst 7313")) != null));
+		GameSession.Tap(said, said.name);
+		Assert.True(window.playerInfoWindow.activeSelf);
+		Assert.Equal(7313, window.playerInfoWindow.GetComponent<HeroInfoUIControl>().chatMember.playerId);
 	}
 
 	// The face button shows the emotion symbol pane (EmotionSymbolUIControl); its close button hides it.
