@@ -7,7 +7,7 @@ using Xunit;
 /// <summary>
 /// The charts activities (job 32), from ChartsSystem as GUIModule opens it: the operators' activity
 /// (Resources/VirtualServer/Operations) shows its row, whose buttons open its exchanges, its ranking and its rank
-/// rewards; a personal exchange spends the contribution the player's draws earned, and one beyond what is left is
+/// rewards; a global exchange's button takes its reward once the global contribution reaches it; a personal exchange's spends the contribution the player's draws earned, and one beyond what is left is
 /// refused.
 /// </summary>
 [Collection("Game")]
@@ -58,6 +58,8 @@ public class ChartsTests
 	[Fact]
 	public void TheActivitysRowOpensItsExchangesRankingAndRankRewards()
 	{
+		VirtualServer.ChartsActivity activity = Server.chartsActivities.First(x => x.detail.activityId == ActivityId);
+		activity.globalContribution = 1000;
 		ChartsActivityObject row = OpenCharts(50);
 
 		row.OnPersonalExchangeButtonClick();
@@ -65,6 +67,10 @@ public class ChartsTests
 		ChartsSystem.ChangeToMainView();
 		row.OnGlobalExchangeButtonClick();
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalExchangeObject>().Length == 1));
+		// The global contribution reached the reward's 1000: its button takes it.
+		GameSession.Tap(Shown<ChartsGlobalExchangeObject>().Single(), "getRewardButton");
+		Assert.True(game.RunUntil(() => activity.globalExchanges[0].alreadyExchangeTimes == 1 && Object.FindObjectOfType<RewardWindow>() != null));
+		Object.FindObjectOfType<RewardWindow>().OnClose();
 		ChartsSystem.ChangeToMainView();
 		row.OnChartsButtonClick();
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalPlayerInfoObject>().Length == 1));
@@ -82,7 +88,7 @@ public class ChartsTests
 		Pack held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(1701000002);
 		int amount = held == null ? 0 : held.amount;
 
-		exchange.OnExchangeButtonClick();
+		GameSession.Tap(exchange, "exchangeButton");
 		Assert.True(game.RunUntil(() => Object.FindObjectOfType<CostWindow>() != null));
 		Object.FindObjectOfType<CostWindow>().OnConfirmClick();
 
@@ -91,7 +97,7 @@ public class ChartsTests
 
 		// 50 left of the 100 it costs: the screen tells so, and nothing is asked or spent.
 		Object.FindObjectOfType<RewardWindow>().OnClose();
-		exchange.OnExchangeButtonClick();
+		GameSession.Tap(exchange, "exchangeButton");
 		string inadequate = "貢獻度不足，無法兌換。";
 		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MessageWindow>().Any(x => x.GetComponentsInChildren<UILabel>().Any(l => l.text == inadequate))));
 		EngineLoop.RunFrames(30);
