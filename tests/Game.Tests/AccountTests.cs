@@ -57,14 +57,25 @@ public class AccountTests
 		Assert.False(string.IsNullOrEmpty(view.Label_Honor.text));
 		Assert.False(string.IsNullOrEmpty(view.Label_Trial.text));
 
-		view.OnRandomNicknameClick();
+		GameSession.Tap(view, "Btn_CloseBounceWindow");
+		Assert.False(view.NickNameWindow.activeSelf);
+		GameSession.Tap(view, "Btn_ChangeNickname");
+		Assert.True(view.NickNameWindow.activeSelf);
+		GameSession.Tap(view, "Btn_RandomNickname");
 		string name = view.ChangeNicknameInput.value;
 		RandomNameData[] names = TeldatiaModuleManager.dataModule.LoadSourceData<RandomNameData>();
 		Assert.Contains(names, x => name.StartsWith(x.surname));
 		Assert.Contains(names, x => name.EndsWith(x.name));
-		view.OnChangeNicknameClick();
+		GameSession.Tap(view, "Btn_SendChangeNickname");
 		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.playerService.Nickname == name));
 		Assert.Equal(name, view.Label_NickName.text);
+		Assert.False(view.NickNameWindow.activeSelf);
+
+		// Home goes to the homepage; back, from the view opened there, goes back to it.
+		GameSession.Tap(view, "Btn_Home");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+		GameSession.Tap(OpenView(), "Btn_Back");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
 	}
 
 	[Fact]
@@ -162,9 +173,14 @@ public class AccountTests
 	public void AnExchangeCodeGivesItsItemsByMailOnceToEachAccount()
 	{
 		AccountInfoView view = OpenView();
+		GameSession.Tap(view, "Btn_ExchangeClose");
+		Assert.False(view.ExchangeCodeWindow.activeSelf);
+		GameSession.Tap(view, "Btn_ExchangeCode");
+		Assert.True(view.ExchangeCodeWindow.activeSelf);
 		view.ExchangeCodeInput.value = "WELCOME2016";
 		view.OnExchangeCodeInputChange();
-		view.OnExchangeCodeClick();
+		GameSession.Tap(view, "Btn_SendExchangeCode");
+		Assert.True(game.RunUntil(() => !view.ExchangeCodeWindow.activeSelf));
 
 		MailManager mail = MailTests.OpenMailbox(game);
 		mail.SendAskNewMailListPacket();
