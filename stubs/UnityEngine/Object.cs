@@ -1,5 +1,5 @@
 // Stands in for the Unity engine: UnityEngine.Object, the base of every engine object, with Unity's null semantics
-// (a destroyed object compares equal to null and converts to false).
+// (a destroyed object compares equal to null, and to itself, and converts to false).
 using System;
 using System.Collections.Generic;
 
@@ -40,7 +40,7 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			Object o = other as Object;
-			if (o == null && other != null)
+			if ((object)o == null && other != null)
 			{
 				return false;
 			}
@@ -68,11 +68,12 @@ namespace UnityEngine
 
 		private static bool CompareBaseObjects(Object a, Object b)
 		{
-			bool aNull = (object)a == null || a.m_Destroyed;
-			bool bNull = (object)b == null || b.m_Destroyed;
+			bool aNull = (object)a == null;
+			bool bNull = (object)b == null;
 			if (aNull || bNull)
 			{
-				return aNull && bNull;
+				// Null equals null and a destroyed object; a destroyed object still equals itself.
+				return aNull ? bNull || b.m_Destroyed : a.m_Destroyed;
 			}
 			return ReferenceEquals(a, b);
 		}

@@ -40,16 +40,23 @@ public class MailTests
 	// Sends a mail from the server and opens the mailbox, which lists it.
 	private Mail SendAndOpen(MailSenderType from, int amount)
 	{
-		List<MailAttachment> attachments = new List<MailAttachment>();
-		if (amount > 0)
-		{
-			attachments.Add(new MailAttachment { itemId = GiftItemId, amount = amount });
-		}
+		return SendAndOpen(from, amount > 0 ? new[] { new MailAttachment { itemId = GiftItemId, amount = amount } } : new MailAttachment[0]);
+	}
+
+	private Mail SendAndOpen(MailSenderType from, params MailAttachment[] attachments)
+	{
 		string title = "mail " + System.Guid.NewGuid();
 		Server.SendMail(from, "GM", title, "text", attachments);
 		OpenMailbox(game);
 		Assert.True(game.RunUntil(() => MailManager.Instance.MailList != null && MailManager.Instance.MailList.Any(x => x.title == title)));
 		return MailManager.Instance.MailList.First(x => x.title == title);
+	}
+
+	// What the open mail's attachment cells show, the diamonds' and money's rows above the items' grid: icon and amount.
+	private static string[] Shown(MailInfo info)
+	{
+		return info.ValueItemPosition.GetComponentsInChildren<IconAmount>().Concat(info.itemGrid.GetComponentsInChildren<IconAmount>())
+			.Select(x => x.IconSprite.spriteName + " " + x.AmountLabel.text).ToArray();
 	}
 
 	private ReceiveMailAttachmentPacketRes Receive(Mail mail)
@@ -60,35 +67,52 @@ public class MailTests
 		return res;
 	}
 
-	// The player taps the mail's row: the open mail shows it and marks it read; its receive button pays the
-	// attachment once, and its remove button deletes it.
+	// The player taps the mails' rows in turn: the open mail shows each one's attachments and marks it read; its
+	// receive button pays them once and shows the mail again, and its remove button deletes it.
 	[Fact]
-	public void ListReadReceiveAndDeleteAMail()
+	public void ListReadReceiveAndDeleteMails()
 	{
-		Mail mail = SendAndOpen(MailSenderType.System, 3);
-		Assert.Equal((int)MailState.haveNotReceived, mail.state);
-		MailScrollItem row = null;
-		Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
+		MailAttachment diamonds = new MailAttachment { itemId = Constants.ItemId.SHOP_COIN, amount = 20 };
+		MailAttachment money = new MailAttachment { itemId = Constants.ItemId.MONEY, amount = 300 };
+		Mail[] mails =
+		{
+			SendAndOpen(MailSenderType.System, money),
+			SendAndOpen(MailSenderType.System, money, new MailAttachment { itemId = GiftItemId, amount = 2 }, diamonds),
+			SendAndOpen(MailSenderType.System, 3),
+			SendAndOpen(MailSenderType.System, 0)
+		};
 		Transform open = MailWindow.Inst.MailNormalWindow.transform;
 		MailInfo info = open.GetComponent<MailInfo>();
-
-		GameSession.Tap(row, row.name);
-		Assert.True(open.gameObject.activeSelf);
-		Assert.Equal(mail.title, info.titleLabel.text);
-		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.haveReceived));
-
 		int before = BagAmount();
-		GameSession.Tap(open, "receiveButton");
-		Assert.True(game.RunUntil(() => BagAmount() == before + 3));
-		Assert.Equal((int)MailState.alreadyReceived, MailManager.Instance.MailList.First(x => x.id == mail.id).state);
-		Assert.False(info.receiveButton.activeSelf);
+		foreach (Mail mail in mails)
+		{
+			MailScrollItem row = null;
+			Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
+			Assert.Equal((int)MailState.haveNotReceived, mail.state);
+			GameSession.Tap(row, row.name);
+			Assert.True(open.gameObject.activeSelf);
+			Assert.Equal(mail.title, info.titleLabel.text);
+			string[] attachments = mail.attachments.OrderBy(x => x.itemId == diamonds.itemId ? 0 : x.itemId == money.itemId ? 1 : 2)
+				.Select(x => "ImgIcon_" + x.itemId + " " + x.amount).ToArray();
+			Assert.True(game.RunUntil(() => Shown(info).SequenceEqual(attachments)), string.Join(", ", Shown(info)));
+			int read = mail.attachments.Count > 0 ? (int)MailState.haveReceived : (int)MailState.alreadyReceived;
+			Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == read));
+			if (mail.attachments.Count > 0)
+			{
+				GameSession.Tap(open, "receiveButton");
+				Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.alreadyReceived));
+				Assert.False(info.receiveButton.activeSelf);
+				Assert.True(game.RunUntil(() => Shown(info).SequenceEqual(attachments)));
+			}
+		}
+		Assert.Equal(before + 5, BagAmount());
 
 		GameSession.Tap(open, "removeButton");
-		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.All(x => x.id != mail.id)));
+		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.All(x => x.id != mails[3].id)));
 		Assert.False(open.gameObject.activeSelf);
 		// Opened again, the mailbox doesn't bring it back.
 		SendAndOpen(MailSenderType.System, 0);
-		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mail.id);
+		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mails[3].id);
 	}
 
 	[Fact]
