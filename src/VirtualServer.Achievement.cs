@@ -39,6 +39,12 @@ public partial class VirtualServer : INetwork
     public const int ACHIEVEMENT_COUNT_KACHA_DRAW = 2;
     public const int ACHIEVEMENT_COUNT_PARTNER_EXP = 3;
 
+    /// <summary>
+    /// The noon and night roll calls (AchievementEveryDayData, as AchievementService keys them) and their windows
+    /// (IntervalData): each is offered as reached inside its window only, once a day.
+    /// </summary>
+    private static readonly Dictionary<long, long> ROLL_CALL_INTERVALS = new Dictionary<long, long> { { 5000001, 1800000201 }, { 5000002, 1800000202 } };
+
     private Dictionary<long, int> achievementProgress = new Dictionary<long, int>();
 
     private HashSet<long> achievementTaken = new HashSet<long>();
@@ -49,6 +55,11 @@ public partial class VirtualServer : INetwork
     private DateTime achievementDay;
     private Dictionary<long, int> dailyTaskProgress = new Dictionary<long, int>();
     private HashSet<long> dailyTaskTaken = new HashSet<long>();
+
+    /// <summary>
+    /// How many times the daily list was asked for that day (todayEnterTimes: the challenge joins the list from the third).
+    /// </summary>
+    private int dailyListTimes;
 
     /// <summary>
     /// Counts amount towards an achievement's target.
@@ -92,6 +103,7 @@ public partial class VirtualServer : INetwork
             achievementDay = today;
             dailyTaskProgress.Clear();
             dailyTaskTaken.Clear();
+            dailyListTimes = 0;
         }
     }
 
@@ -107,8 +119,18 @@ public partial class VirtualServer : INetwork
     {
         int progress;
         dailyTaskProgress.TryGetValue(row.id, out progress);
+        if (ROLL_CALL_INTERVALS.ContainsKey(row.id))
+        {
+            progress = IsRollCallOpen(row.id) ? row.targetCount : 0;
+        }
         int type = dailyTaskTaken.Contains(row.id) ? (int)AchievementType.HasGet : progress >= row.targetCount ? 1 : 0;
         return new AchievementData { id = row.id, progress = progress, type = type };
+    }
+
+    private static bool IsRollCallOpen(long id)
+    {
+        IntervalData window = TeldatiaModuleManager.dataModule.LoadSourceData<IntervalData>().FirstOrDefault(x => x.id == ROLL_CALL_INTERVALS[id]);
+        return window != null && window.IsOpening();
     }
 
     /// <summary>
@@ -120,7 +142,7 @@ public partial class VirtualServer : INetwork
         var dataModule = TeldatiaModuleManager.dataModule;
         if (listType == ACHIEVEMENT_LIST_EVERYDAY)
         {
-            return dataModule.LoadSourceData<AchievementEveryDayData>().Select(GetDailyTask);
+            return dataModule.LoadSourceData<AchievementEveryDayData>().Where(x => !ROLL_CALL_INTERVALS.ContainsKey(x.id) || IsRollCallOpen(x.id)).Select(GetDailyTask);
         }
         bool commander = listType == ACHIEVEMENT_LIST_COMMANDER;
         return dataModule.LoadSourceData<AchievementLifelongData>().Where(x => (x.commanderType != 0) == commander).Select(GetAchievement);
@@ -128,9 +150,14 @@ public partial class VirtualServer : INetwork
 
     IEnumerator OnGetAchievementListPacket(GetAchievementListPacket packet)
     {
+        StartAchievementDay();
+        if (packet.type == ACHIEVEMENT_LIST_EVERYDAY)
+        {
+            dailyListTimes++;
+        }
         var resPacket = new GetAchievementListPacketRes()
         {
-            todayEnterTimes = 1
+            todayEnterTimes = dailyListTimes
         };
         if (packet.type == ACHIEVEMENT_LIST_EVERYDAY || packet.type == ACHIEVEMENT_LIST_LIFELONG || packet.type == ACHIEVEMENT_LIST_COMMANDER)
         {
@@ -172,7 +199,22 @@ public partial class VirtualServer : INetwork
             ItemData bonus = row != null ? row.bonus : task.bonus;
             if (bonus != null)
             {
-                resPacket.item = NewAcquisition(bonus.id, row != null ? row.bonusAmount : task.bonusAmount);
+                int amount = row != null ? row.bonusAmount : task.bonusAmount;
+                resPacket.item = NewAcquisition(bonus.id, amount);
+                if (bonus.type == (int)Constants.ItemType.EQUIPMENT)
+                {
+                    // A piece of equipment comes as pieces, which the client adds to its equipment.
+                    resPacket.item = new Acquisition();
+                    for (int i = 0; i < amount; i++)
+                    {
+                        resPacket.item.equipments.Add(NewEquipment(bonus.id, resPacket.item.equipments));
+                    }
+                }
+                else if (bonus.id == Constants.ItemId.ACTION_POINT)
+                {
+                    // The client keeps AP out of its bag (AchievementManager), so the server puts it there.
+                    GrantToBag(NewAcquisition(bonus.id, amount));
+                }
             }
             resPacket.exp = row != null ? row.exp : task.exp;
             GrantLevelUpAp(resPacket.exp);

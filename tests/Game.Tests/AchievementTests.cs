@@ -39,6 +39,144 @@ public class AchievementTests
 		return AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().FirstOrDefault(x => x.contents.text == desc && x.buttenReceive.activeSelf && !x.buttenGoto.activeSelf);
 	}
 
+	/// <summary>The minutes from now to the hour given of the day so many days ahead (a new day's daily list).</summary>
+	private static int Until(int days, double hour)
+	{
+		var time = TeldatiaModuleManager.timeModule;
+		return (int)(time.Now.Date.AddDays(days).AddHours(hour) - time.Now).TotalMinutes;
+	}
+
+	/// <summary>The achievement window from the home page, on its daily tab once its rows are shown.</summary>
+	private AchievementView OpenDaily()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
+		AchievementSystemWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => AchievementView.Instance != null && Rows().Any(x => x.progress.text != string.Empty)));
+		return AchievementView.Instance;
+	}
+
+	/// <summary>The list's rows, top first.</summary>
+	private static AchievementScrollItem[] Rows()
+	{
+		return AchievementView.Instance.achievementListScrollView.GetComponentsInChildren<AchievementScrollItem>();
+	}
+
+	private static AchievementScrollItem Row(string title)
+	{
+		return Rows().First(x => x.title.text == title);
+	}
+
+	/// <summary>The challenge's card, once shown.</summary>
+	private ChallengeItem Card()
+	{
+		ChallengeItem card = null;
+		Assert.True(game.RunUntil(() => (card = AchievementView.Instance.GetComponentsInChildren<ChallengeItem>().FirstOrDefault(x => x.title.text != string.Empty)) != null));
+		return card;
+	}
+
+	/// <summary>A long press on an icon, till the item detail window's setter of its kind shows the item.</summary>
+	private T LongPress<T>(Component icon, string item) where T : ItemDetailWinSetter
+	{
+		T shown = null;
+		icon.gameObject.SendMessage("OnPress", true);
+		Assert.True(game.RunUntil(() => (shown = Object.FindObjectsOfType<T>().FirstOrDefault(x => x.ItemName.text == item)) != null));
+		icon.gameObject.SendMessage("OnPress", false);
+		return shown;
+	}
+
+	// Issue 81: on a day's first two visits the daily tab shows the challenge's card (ChallengeItem: AchievementEveryDayData
+	// 5500085, counting mission wins), whose go button opens the story map; from the third it is pinned at the list's top,
+	// and its claim pays its piece of equipment once.
+	[Fact]
+	public void TheDailyChallengeShowsItsCardThenTopsTheListAndPaysOnce()
+	{
+		game.Later(Until(1, 10), () =>
+		{
+			OpenDaily();
+			ChallengeItem card = Card();
+			Assert.Equal(new[] { "每日挑戰", "0/3", "1" }, new[] { card.title.text, card.progress.text, card.itemCount.text });
+			Assert.DoesNotContain(Rows(), x => x.title.text == "每日挑戰");
+			GameSession.Tap(card, "buttenGoto");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
+
+			TeldatiaModuleManager.dataModule.playerService.AP = 100;
+			TeldatiaModuleManager.dataModule.missionService.BattleMissionType = MissionType.Normal;
+			TeldatiaModuleManager.dataModule.missionService.BattleType = BattleType.None;
+			for (int i = 0; i < 3; i++)
+			{
+				MissionTests.Win(game, TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9401), 1);
+			}
+			OpenDaily();
+			card = Card();
+			Assert.Equal("3/3", card.progress.text);
+			Assert.True(card.buttenReceive.activeSelf);
+			Object.FindObjectOfType<AchievementSystemWindow>().OnClose();
+
+			AchievementSystemWindow.OpenByResources();
+			Assert.True(game.RunUntil(() => AchievementView.Instance != null && Rows().Length > 0 && Rows()[0].title.text == "每日挑戰" && Rows()[0].buttenReceive.activeSelf));
+			IEquipService equipment = TeldatiaModuleManager.dataModule.equipService;
+			int pieces = equipment.Equipments.Count;
+			GameSession.Tap(Rows()[0], "buttenReceive");
+			Assert.True(game.RunUntil(() => equipment.Equipments.Count == pieces + 1));
+			Assert.NotEqual(0, Claim(5500085).errorCode);
+			Assert.Equal(pieces + 1, equipment.Equipments.Count);
+		});
+	}
+
+	// Issue 81: a row whose task is done in a system shows its go button, which opens that system: the daily mission
+	// wins' and the lifelong mission wins' the story map.
+	[Fact]
+	public void AnUnfinishedRowsGoButtonOpensItsSystem()
+	{
+		game.Later(Until(2, 10), () =>
+		{
+			OpenDaily();
+			GameSession.Tap(Row("每日任務"), "buttenGoto");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
+			OpenDaily().SendAskLifelongPacket();
+			string desc = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().First(x => x.id == Unreached).desc;
+			AchievementScrollItem row = null;
+			Assert.True(game.RunUntil(() => (row = Rows().FirstOrDefault(x => x.contents.text == desc && x.buttenGoto.activeSelf)) != null));
+			GameSession.Tap(row, "buttenGoto");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
+		});
+	}
+
+	// Issue 86, roll call: in the noon window (IntervalData 1800000201) the daily tab lists the noon roll call (5000001),
+	// whose claim gives its AP once; outside the windows neither roll call is offered. Issue 81: a long press on the
+	// daily tab's rewards shows the item detail window's setter of each kind: the roll call's AP its description
+	// (ItemSetter), the daily task's partner slice its count towards the next star or summon, the challenge's piece of
+	// equipment its power level and abilities (EquipmentAndSliceSetter).
+	[Fact]
+	public void TheNoonRollCallPaysItsApOnceInItsWindowAndTheRewardsShowTheirDetails()
+	{
+		var player = TeldatiaModuleManager.dataModule.playerService;
+		game.Later(Until(3, 12.5), () =>
+		{
+			OpenDaily();
+			Assert.Equal("進行任務戰鬥所需的體力", LongPress<ItemSetter>(Row("午休點名").itemIcon, "體力").ItemContent.text);
+			ItemSetter slice = LongPress<ItemSetter>(Row("每日任務").itemIcon, "夥伴碎片");
+			Assert.Contains("/", slice.itemAmount.text);
+			Assert.NotEqual(string.Empty, slice.AmountTitle.text);
+			EquipmentAndSliceSetter piece = LongPress<EquipmentAndSliceSetter>(Card().itemIcon, "裝備");
+			Assert.Equal(TeldatiaModuleManager.dataModule.bagService.GetItemDataById(1720001621).powerLevel.ToString(), piece.powerValue.text);
+			Assert.NotEqual(string.Empty, piece.equipAbilityName[0].text);
+
+			int ap = player.AP;
+			GameSession.Tap(Row("午休點名"), "buttenReceive");
+			Assert.True(game.RunUntil(() => player.AP == ap + 30));
+			Assert.NotEqual(0, Claim(5000001).errorCode);
+			Assert.Equal(ap + 30, player.AP);
+		});
+		game.Later(Until(3, 15), () =>
+		{
+			Assert.DoesNotContain(MissionTests.Send<GetAchievementListPacketRes>(game, new GetAchievementListPacket { type = 0 }).achievementData, x => x.id == 5000001 || x.id == 5000002);
+			Assert.NotEqual(0, Claim(5000002).errorCode);
+		});
+	}
+
 	[Fact]
 	public void AWonMissionMovesTheAchievementsAndAReachedOnePaysOnce()
 	{
