@@ -438,7 +438,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 else if (fieldType.IsArray && fieldType.GetArrayRank() == 1)
                 {
-                    string[] slotNames = given;
+                    string[] slotNames = given == null ? null : given.Where(x => !x.StartsWith("onClick=")).ToArray();
                     bool blanks = (depth < 2 || slotNames != null || (FixedSlots.ContainsKey(field.Name) && depth < BlankDepth && fieldType.GetElementType().Assembly != typeof(AssetModule).Assembly)) && IsBlankable(fieldType.GetElementType()) && !fieldType.GetElementType().IsInstanceOfType(component);
                     // The battle's tuning values (BattleModel.SizeMass...) are read by slot too: zeros; and the names of
                     // its hurt numbers' states (HurtTextManager.animNames): blank ones; and values whose slots PrefabScripts
@@ -468,6 +468,16 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         {
                             float[] v = slot[1].Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
                             array.SetValue(fieldType.GetElementType() == typeof(Vector3) ? (object)new Vector3(v[0], v[1], v[2]) : Convert.ChangeType(slot[1], fieldType.GetElementType(), System.Globalization.CultureInfo.InvariantCulture), i);
+                        }
+                    }
+                    // A button slot's tap handed a value of its row (onClick=Method(Script.field)): that method of the script, given that field of the slot's script (the goddess's worship buttons, each its UISaveData's value).
+                    foreach (string[] tap in (given ?? new string[0]).Where(x => x.StartsWith("onClick=")).Select(x => x.Substring(8).Split('(', '.', ')')))
+                    {
+                        foreach (UIButton slot in array.OfType<UIButton>())
+                        {
+                            EventDelegate tapped = new EventDelegate((MonoBehaviour)component, tap[0]);
+                            tapped.parameters[0] = new EventDelegate.Parameter(slot.GetComponent(ScriptTypes(new[] { tap[1] })[0]), tap[2]);
+                            EventDelegate.Add(slot.onClick, tapped);
                         }
                     }
                     field.SetValue(component, array);

@@ -50,7 +50,7 @@ public class LeagueBattleTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView && ViewManager.Inst.CurrentView != before, 1200));
 		LeagueView view = (LeagueView)ViewManager.Inst.CurrentView;
 		Assert.True(game.RunUntil(() => view.LeagueName.text != string.Empty));
-		view.OnLeagueBattleClick();
+		GameSession.Tap(view, "LeagueLeagueBattleBtn");
 		// The battle server keeps the day's war of the league, which the other game of the tests may have signed up.
 		LeagueBattleControl map = Map(game, StateID.ReadyWaitJoinState, StateID.ReadyPairingState);
 		if (map.fsm.CurrentStateID == StateID.ReadyWaitJoinState)

@@ -65,7 +65,7 @@ public class LeagueTests
 	public void TheAnnouncementEditedIsTheOneTheLeagueShows()
 	{
 		LeagueView view = Open();
-		view.OnLeagueManagerClick();
+		GameSession.Tap(view, "LeagueManagerBtn");
 		string text = "MeetAtNine" + DateTime.Now.Ticks;
 		foreach (string part in new[] { "MS", "MA" })
 		{
@@ -90,7 +90,7 @@ public class LeagueTests
 	{
 		LeagueView view = Open();
 		Assert.False(view.Members.activeSelf || view.AskJoinLists.activeSelf || view.Management.activeSelf || view.EventGameObject.activeSelf);
-		view.OnMemberClick();
+		GameSession.Tap(view, "LeagueMemberBtn");
 		LeagueMemberScrollItem self = null;
 		Assert.True(game.RunUntil(() => (self = view.Members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.playerId == TeldatiaModuleManager.dataModule.playerService.playerId)) != null));
 		Assert.True(self.BtnDisband.gameObject.activeSelf);
@@ -112,7 +112,7 @@ public class LeagueTests
 	public void AnApplicantAcceptedIsManagedFromHisRow()
 	{
 		LeagueView view = Open();
-		view.OnAskJoinClick();
+		GameSession.Tap(view, "LeagueAskJoinBtn");
 		Func<LeagueAskJoinScrollItem[]> applicants = () => view.AskJoinLists.GetComponentsInChildren<LeagueAskJoinScrollItem>();
 		Assert.True(game.RunUntil(() => applicants().Length >= 5));
 		Assert.DoesNotContain(applicants(), x => x.Power.text == "0");
@@ -127,7 +127,7 @@ public class LeagueTests
 		names.RemoveAt(0);
 		GameSession.Tap(view.AskJoinLists.transform, "BtnClose");
 
-		view.OnMemberClick();
+		GameSession.Tap(view, "LeagueMemberBtn");
 		Func<string, LeagueMemberScrollItem> row = name => view.Members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.MemberName.text == name);
 		Func<string, bool> vice = name => row(name) != null && row(name).TitleIcon.gameObject.activeSelf && row(name).TitleIcon.spriteName == "ImgCrown_002";
 		Assert.True(game.RunUntil(() => names.All(x => row(x) != null)));
@@ -216,7 +216,7 @@ public class LeagueTests
 		input.value = made;
 		GameSession.Tap(create, "BtnYes");
 		Assert.True(game.RunUntil(() => view.LeagueName.text == made && !create.gameObject.activeSelf && !view.JoinYetWindow.activeSelf));
-		view.OnAskJoinClick();
+		GameSession.Tap(view, "LeagueAskJoinBtn");
 		Assert.True(game.RunUntil(() => applicants().Length > 0));
 		// names[3] was removed from the old league; the others are still in it.
 		Assert.DoesNotContain(applicants(), x => names.Take(3).Contains(x.ApplicantName.text));
@@ -225,26 +225,60 @@ public class LeagueTests
 		Assert.True(game.RunUntil(() => applicants().All(x => x.ApplicantName.text != joined)));
 	}
 
-	// The worship button opens the goddess (LeagueGoddessView), whose worship takes its currency once a day.
+	// The worship button opens the goddess (LeagueGoddessView): its three rows show the worships' names, rewards and prices, and
+	// each row's button worships by its row, a day each, taking its currency; a second worship the same day is refused, and a
+	// diamond worship without the diamonds opens the diamond shop. The back button closes the goddess.
 	[Fact]
 	public void WorshipCostsItsCurrencyOnceADay()
 	{
 		LeagueView view = Open();
-		LeagueInvestmentData row = League.GetWorshipList()[0];
+		List<LeagueInvestmentData> rows = League.GetWorshipList();
+		Assert.Equal(3, rows.Count);
 		var bag = TeldatiaModuleManager.dataModule.bagService;
-		int coinBefore = bag.FindByItemId(row.useMoney.id).amount;
-		int foundationBefore = League.Foundation;
-		Assert.True(League.CanWorship());
-		view.OnWorshipClick();
-		LeagueGoddessView goddess = view.GetComponentsInChildren<LeagueGoddessView>().Single();
-		goddess.OnWorshipClick(row.investmentNumber);
-		Assert.True(game.RunUntil(() => !League.CanWorship()));
-		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
-		Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
+		foreach (LeagueInvestmentData row in rows)
+		{
+			game.Later((row.investmentNumber - 1) * 1440, () =>
+			{
+				GetInfo();
+				GameSession.Tap(view, "LeagueWorshipBtn");
+				LeagueGoddessView goddess = view.GetComponentsInChildren<LeagueGoddessView>().Single();
+				Assert.True(game.RunUntil(() => goddess.Cost[2].text == rows[2].cost.ToString()));
+				for (int i = 0; i < 3; i++)
+				{
+					Assert.Equal(rows[i].name, goddess.WorshipName[i].text);
+					Assert.Equal(TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_WORSHIP_REWARD", rows[i].gainLeagueFund, rows[i].gainLeagueCoin), goddess.RewardFoundation[i].text);
+					Assert.True(goddess.BtnWorship[i].gameObject.activeSelf);
+				}
+				UnityEngine.Transform rowObject = goddess.transform.Find(row.investmentNumber.ToString());
+				if (row.useMoney.id == Constants.ItemId.SHOP_COIN)
+				{
+					bag.RemoveItemByItemId(Constants.ItemId.SHOP_COIN, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
+					GameSession.Tap(rowObject, "BtnWorship");
+					BuyDiamondWindow shop = null;
+					Assert.True(game.RunUntil(() => (shop = UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>()) != null));
+					shop.OnClose();
+					Assert.True(League.CanWorship());
+				}
+				GameSession.Give(row.useMoney.id, row.cost);
+				int coinBefore = bag.FindByItemId(row.useMoney.id).amount;
+				int foundationBefore = League.Foundation;
+				GameSession.Tap(rowObject, "BtnWorship");
+				Assert.True(game.RunUntil(() => !League.CanWorship() && goddess.WorshipedWindow.activeSelf));
+				Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
+				Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
+				GameSession.Tap(goddess, "BtnWorshiped");
+				Assert.False(goddess.WorshipedWindow.activeSelf || goddess.BtnWorship[0].gameObject.activeSelf);
 
-		goddess.OnWorshipClick(row.investmentNumber);
-		game.RunUntil(() => false, 30);
-		Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
+				GameSession.Give(row.useMoney.id, row.cost);
+				GameSession.Tap(rowObject, "BtnWorship");
+				MessageWindow refused = null;
+				Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
+				refused.OnConfirmClick();
+				Assert.Equal(coinBefore, bag.FindByItemId(row.useMoney.id).amount);
+				GameSession.Tap(view, "BackBtn");
+				Assert.False(goddess.gameObject.activeInHierarchy);
+			});
+		}
 	}
 
 	// The research button opens the research (LeagueStudyView): a project the leader buys on its buy window (as the
@@ -253,7 +287,7 @@ public class LeagueTests
 	public void AResearchTheLeaderBuysIsTheLeagues()
 	{
 		LeagueView view = Open();
-		view.OnResearchClick();
+		GameSession.Tap(view, "LeagueResearchBtn");
 		LeagueStudyView study = view.GetComponentsInChildren<LeagueStudyView>().Single();
 		LeagueStudyDetail closed = null;
 		Assert.True(game.RunUntil(() => (closed = study.GetComponentsInChildren<LeagueStudyDetail>().FirstOrDefault(x => x.transform.Find("ListClose").gameObject.activeSelf)) != null));
@@ -271,6 +305,42 @@ public class LeagueTests
 		Assert.True(study.LeagueFoundationNotEnough_Window.activeSelf);
 		GameSession.Tap(study, "LeagueFoundationNotEnough_Window");
 		Assert.False(study.LeagueFoundationNotEnough_Window.activeSelf);
+
+		// The bought project's row shows its study window, three tiers at their prices; a tier studies once a day, spending
+		// its price (money, then diamonds) for its experience; a diamond tier without the diamonds opens the diamond shop.
+		var bag = TeldatiaModuleManager.dataModule.bagService;
+		Func<string, UILabel> label = labelName => study.GetComponentsInChildren<UILabel>(true).First(x => x.name == labelName);
+		Func<int> exp = () => League.getLeagueResearchList().First(x => x.researchType == row.researchType).exp;
+		for (int tier = 1; tier <= 3; tier++)
+		{
+			game.Later((tier - 1) * 1440, () =>
+			{
+				GetInfo();
+				LeagueStudyDetail bought = null;
+				Assert.True(game.RunUntil(() => (bought = study.GetComponentsInChildren<LeagueStudyDetail>().FirstOrDefault(x => x.transform.Find("ListOpen").gameObject.activeSelf
+					&& x.GetComponentsInChildren<UILabel>().First(y => y.name == "ListOpenTitleText").text == name)) != null));
+				GameSession.Tap(bought, "ListOpen");
+				for (int i = 1; i <= 3; i++)
+				{
+					Assert.Equal(League.getLeagueInvestmentData(2, i).cost.ToString(), label("Window01_0" + i + "_CoinNumberText").text);
+				}
+				LeagueInvestmentData price = League.getLeagueInvestmentData(2, tier);
+				int before = exp();
+				if (price.useMoney.id == Constants.ItemId.SHOP_COIN)
+				{
+					bag.RemoveItemByItemId(Constants.ItemId.SHOP_COIN, bag.itemEcoin.amount);
+					GameSession.Tap(study, "Window01_0" + tier + "_BtnChat");
+					BuyDiamondWindow shop = null;
+					Assert.True(game.RunUntil(() => (shop = UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>()) != null));
+					shop.OnClose();
+				}
+				GameSession.Give(price.useMoney.id, price.cost);
+				int paid = bag.FindByItemId(price.useMoney.id).amount;
+				GameSession.Tap(study, "Window01_0" + tier + "_BtnChat");
+				Assert.True(game.RunUntil(() => exp() == before + price.gainResearchInvestment && League.IsStudyResearch));
+				Assert.Equal(paid - price.cost, bag.FindByItemId(price.useMoney.id).amount);
+			});
+		}
 	}
 
 	// The feast hour an officer sets (as LeagueFoodTimeWindow sends it), a task handed in on the league view's tasks, and
@@ -293,7 +363,7 @@ public class LeagueTests
 		LeagueView view = Open();
 		int remain = League.getRemainTaskTimes;
 		int foundation = League.Foundation;
-		view.OnMissionClick();
+		GameSession.Tap(view, "LeagueMissionBtn");
 		LeagueMissionView missions = view.GetComponentsInChildren<LeagueMissionView>().Single();
 		Assert.True(game.RunUntil(() => missions.GetComponentsInChildren<UILabel>(true).Any(x => x.name == "ItemText_01" && x.text != string.Empty)));
 		foreach (LeagueMissionData task in TeldatiaModuleManager.dataModule.LoadSourceData<LeagueMissionData>())
@@ -305,7 +375,7 @@ public class LeagueTests
 		Assert.True(League.Foundation > foundation);
 
 		// The event button shows the event log.
-		view.OnLeagueEventClick();
+		GameSession.Tap(view, "LeagueEventBtn");
 		Assert.True(game.RunUntil(() => view.EventGameObject.GetComponentsInChildren<UILabel>().Any(x => x.text.EndsWith("20 點"))));
 	}
 
@@ -333,7 +403,7 @@ public class LeagueTests
 				{
 					// The management pane's upgrade; the level-up pane (LeagueLiveUpView) beside it then shows the new level's gains.
 					int level = League.LeagueLevel;
-					view.OnLeagueManagerClick();
+					GameSession.Tap(view, "LeagueManagerBtn");
 					GameSession.Tap(view.Management.transform, "MU_BtnUpGameObject");
 					UnityEngine.Transform liveUp = view.transform.Find("LiveUp");
 					Assert.True(game.RunUntil(() => liveUp.gameObject.activeSelf && liveUp.GetComponentsInChildren<LevelUpScrollInfo>().Length == 3
@@ -361,7 +431,7 @@ public class LeagueTests
 			&& view.LeagueFeastTimeText_1.text != string.Empty, 900));
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		int ap = bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount;
-		view.OnFeastClick();
+		GameSession.Tap(view, "LeagueFeastBtn");
 		GameSession.Tap(view.LeagueFoodGameObject.transform, "Receive_BtnYes");
 		Assert.True(game.RunUntil(() => League.HadFinishedEating));
 		Assert.True(bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount > ap);
