@@ -459,6 +459,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         }
                         string[] slot = slotNames != null ? slotNames[i].Split('=') : new[] { field.Name + i };
                         array.SetValue(CreateBlank(slot[0], fieldType.GetElementType(), parent, depth, slot.Length > 1 ? new[] { fieldType.GetElementType() == typeof(GameObject) ? slotNames[i] : slot[1] } : null), i);
+                        // A GameObject slot whose script shows what its UISaveData holds (UIGetSaveData: the arena top's names over its team) is shown with the prefab.
+                        if (slot.Length > 1 && array.GetValue(i) is GameObject shown && ScriptTypes(new[] { slot[1] }).Any(x => typeof(UIGetSaveData).IsAssignableFrom(x)))
+                        {
+                            shown.SetActive(true);
+                        }
                     }
                     // A named value slot's value (Name=x,y,z: the kacha showcase's art places and scales).
                     for (int i = 0; values && slotNames != null && i < array.Length; i++)

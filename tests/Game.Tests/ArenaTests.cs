@@ -196,4 +196,60 @@ public class ArenaTests : System.IDisposable
 		ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true).OnHome();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 	}
+
+	// ArenaTop's team slots (PartnerInfos, SetNameAndStar) show each attack team member's name, level and stars; the
+	// team edit of the fight's battle adjust (the top's fight, a rival's fight, the edit button) takes the first member
+	// out and fills the team with others, and back on the top (the battle adjust's and the rival list's back) the slots
+	// show the new team.
+	[Fact]
+	public void ArenaTopShowsItsTeamsNamesAndFollowsATeamChange()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
+		UnityEngine.EngineLoop.RunFrames(30);
+		AssertTeamShown();
+		long[] before = Arena.GetAttackTeamIds();
+
+		ArenaView.Inst.ArenaStartPage.OnFight(null);
+		ArenaRivalList list = null;
+		Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && Arena.GetRivalInfo(0) != null));
+		UnityEngine.EngineLoop.RunFrames(30);
+		list.RivalItems[0].OnFightClick();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		UnityEngine.EngineLoop.RunFrames(60);
+		View adjust = ViewManager.Inst.CurrentView;
+		GameSession.Tap(adjust, "editTeamButton");
+		EditTeamUI edit = adjust.GetComponentInChildren<EditTeamUI>();
+		GameSession.Tap(edit.GetComponentsInChildren<SingleTeamMember>().First(), "teamMemberButton");
+		long[] joined = edit.GetComponentsInChildren<SingleJoinPartner>().Select(x => x.PARTNER.id).Where(x => !before.Contains(x)).Take(3).ToArray();
+		foreach (SingleJoinPartner row in edit.GetComponentsInChildren<SingleJoinPartner>().Where(x => joined.Contains(x.PARTNER.id)))
+		{
+			GameSession.Tap(row, "partnerButton");
+		}
+		GameSession.Tap(edit, "confirmEditButton");
+		Assert.DoesNotContain(-1L, Arena.GetAttackTeamIds());
+		Assert.Contains(joined[0], Arena.GetAttackTeamIds());
+
+		GameSession.Tap(adjust, "backButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
+		UnityEngine.EngineLoop.RunFrames(30);
+		View.Prev();
+		UnityEngine.EngineLoop.RunFrames(30);
+		AssertTeamShown();
+	}
+
+	/// <summary>The name, level and stars over each attack team member on the arena top, blank for an empty place.</summary>
+	private void AssertTeamShown()
+	{
+		long[] team = Arena.GetAttackTeamIds();
+		UnityEngine.GameObject[] infos = ArenaView.Inst.ArenaStartPage.PartnerInfos;
+		for (int i = 0; i < team.Length; i++)
+		{
+			Partner member = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(team[i]);
+			Assert.True(infos[i].activeInHierarchy);
+			UILabel[] labels = infos[i].GetComponentsInChildren<UILabel>();
+			Assert.Equal(member == null ? new[] { "", "" } : new[] { member.detail.name, "Lv." + member.lv }, new[] { "partnerName", "partnerLv" }.Select(x => labels.Single(l => l.name == x).text));
+			Assert.Equal(member == null ? 0 : member.starRank, infos[i].GetComponentsInChildren<UnityEngine.Transform>().Count(x => x.name.StartsWith("starList")));
+		}
+	}
 }

@@ -251,6 +251,44 @@ public class EquipTests
 		Assert.Equal(new[] { before.magicAtk + 192, before.hp + 384 }, new[] { after.magicAtk, after.hp });
 	}
 
+	// Job 8: the partner page (PartnerInformationUIControl) has a slot a part (SinglePartnerEquip); an empty slot's tap
+	// lists the held unworn pieces of its part for the partner's job (SelectEquipForPartnerWindow), a row's tap, once
+	// confirmed, puts that piece on, and back on the page its slot shows it (its stars, no hint of pieces to wear) and
+	// the page's battle power has risen; for parts 4 and 5.
+	[Fact]
+	public void APartnerPagesSlotListsItsPartsPiecesAndShowsThePieceWornFromThere()
+	{
+		Assert.True(game.LoggedIn);
+		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+		Partner partner = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(2102000040);
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerInformation, 0);
+		PartnerInformationUIControl page = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != before && (page = ViewManager.Inst.CurrentView.GetComponentsInChildren<PartnerInformationUIControl>().FirstOrDefault()) != null
+			&& Label(page, "partnerBattlePower").text != "", 1200));
+		foreach (int part in new[] { 4, 5 })
+		{
+			SinglePartnerEquip slot = page.GetComponentsInChildren<SinglePartnerEquip>().Single(x => x.PART_INDEX == part);
+			GameObject hint = slot.GetComponentsInChildren<Transform>(true).First(x => x.name == "haveEquipToWearHint").gameObject;
+			TeldatiaUIStars stars = slot.GetComponentsInChildren<TeldatiaUIStars>(true).First();
+			Assert.True(hint.activeSelf);
+			Assert.Equal(0, stars.value);
+			int power = int.Parse(Label(page, "partnerBattlePower").text);
+			GameSession.Tap(slot, "equipButton");
+			SinglePartnerCanWearEquip[] rows = null;
+			Assert.True(game.RunUntil(() => (rows = Object.FindObjectsOfType<SinglePartnerCanWearEquip>().Where(x => x.gameObject.activeInHierarchy).ToArray()).Any(), 1200));
+			Assert.Equal(equipService.Equipments.Where(x => x.detail.equipPart == part && x.detail.lockType == partner.detail.jobType.id && equipService.GetEquipmentUser(x.sid) == null).Select(x => x.sid).OrderBy(x => x),
+				rows.Select(x => x.EQUIPMENT_SID).OrderBy(x => x));
+			Equipment piece = equipService.GetMyEquipment(rows[0].EQUIPMENT_SID);
+			EngineLoop.RunFrame();
+			Confirm("確定要穿上這件裝備嗎？", () => rows[0].GetComponentsInChildren<LongPressListener>(true).First().SendMessage("OnClick"));
+			Assert.True(game.RunUntil(() => partner.equipmentSids.Contains(piece.sid)));
+			GameSession.Tap(page, "backButton");
+			Assert.True(game.RunUntil(() => stars.value == piece.starRank && !hint.activeSelf));
+			Assert.True(int.Parse(Label(page, "partnerBattlePower").text) > power, Label(page, "partnerBattlePower").text + " with part " + part + ", " + power + " before");
+		}
+	}
+
 	/// <summary>The two ability values a window shows, its labels prefix1 and prefix2.</summary>
 	private static string Values(Component view, string prefix)
 	{
