@@ -79,8 +79,8 @@ public class BuyAP : MonoBehaviour
         // The label shows the remaining buys over the daily limit; for example a limit of 5 with 2
         // used shows 3 and 5.
         GUIModule.SetupText(BuyApCount, dataModule.GetGameText("COMMON_VALUE_DIVIDE_VALUE", 
-            playerService.vipData.buyAPCount - TeldatiaModuleManager
-                .dataModule.buyItemService.BuyApCount, playerService.vipData.buyAPCount));
+            dataModule.playerService.vipData.buyAPCount - TeldatiaModuleManager
+                .dataModule.buyItemService.BuyApCount, dataModule.playerService.vipData.buyAPCount));
     }
 
     /////////////////////////////////////////////////

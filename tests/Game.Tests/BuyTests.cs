@@ -1,10 +1,12 @@
+using System.Linq;
 using Packet;
 using Xunit;
 using static Constants;
 
 /// <summary>
-/// Buying money and action points with diamonds (job 17), through BuyItemService as the buy windows call it,
-/// against the in-process server.
+/// Buying money and action points with diamonds (job 17), by the taps of the buy window as the game opens it
+/// (BuyCoinWindow.OpenByResources: a money row, the AP pane's buy button, their close buttons), and cobattle tickets
+/// through BuyItemService, against the in-process server.
 /// </summary>
 [Collection("Game")]
 public class BuyTests
@@ -19,55 +21,70 @@ public class BuyTests
 		buyItemService = (BuyItemService)TeldatiaModuleManager.dataModule.buyItemService;
 	}
 
+	/// <summary>The window's pane for that kind, once the window has opened it.</summary>
+	private T Open<T>(BuyCoinWindow.BuyType type) where T : UnityEngine.Component
+	{
+		BuyCoinWindow.OpenByResources(type);
+		T pane = null;
+		Assert.True(game.RunUntil(() => (pane = UnityEngine.Object.FindObjectOfType<T>()) != null));
+		UnityEngine.EngineLoop.RunFrames(30);
+		return pane;
+	}
+
+	/// <summary>The row's tap, once the window's click throttle lets it through.</summary>
+	private void TapRow(BuyCoin pane, long rowId)
+	{
+		UnityEngine.EngineLoop.RunFrames(30);
+		pane.GetComponentsInChildren<BuyCoinItem>().First(x => x.name == rowId.ToString("D3")).SendMessage("OnClick");
+	}
+
 	[Fact]
-	public void BuyingMoneyTakesDiamondsAndAddsMoney()
+	public void MoneyIsBoughtFromTheWindowAndRefusedWithoutThePrice()
 	{
 		BuyMoneyData row = buyItemService.GetBuyMoneyDataById(1);
 		int diamonds = Amount(ItemId.SHOP_COIN);
 		int money = Amount(ItemId.MONEY);
-		BuyMoneyPacketRes res = null;
+		BuyCoin pane = Open<BuyCoin>(BuyCoinWindow.BuyType.Money);
 
-		buyItemService.BuyMoneyByIndex(1, x => res = x);
-
-		Assert.True(game.RunUntil(() => res != null));
-		Assert.Equal(0, res.errorCode);
+		TapRow(pane, 1);
+		Assert.True(game.RunUntil(() => Amount(ItemId.MONEY) != money));
 		Assert.Equal(diamonds - row.shopCoin, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(money + row.money + row.plusMoney, Amount(ItemId.MONEY));
-	}
 
-	[Fact]
-	public void BuyingMoneyWithoutEnoughDiamondsGivesTheErrorAndChangesNothing()
-	{
-		long rowId = 2;
-		Assert.True(buyItemService.GetBuyMoneyDataById(rowId).shopCoin > Amount(ItemId.SHOP_COIN));
-		int diamonds = Amount(ItemId.SHOP_COIN);
-		int money = Amount(ItemId.MONEY);
-		BuyMoneyPacketRes res = null;
-
-		buyItemService.BuyMoneyByIndex(rowId, x => res = x);
-
-		Assert.True(game.RunUntil(() => res != null));
-		Assert.Equal(-300202, res.errorCode);
+		// A row the player's diamonds don't pay for offers the diamond store and changes nothing.
+		long dearRow = 2;
+		Assert.True(buyItemService.GetBuyMoneyDataById(dearRow).shopCoin > Amount(ItemId.SHOP_COIN));
+		diamonds = Amount(ItemId.SHOP_COIN);
+		money = Amount(ItemId.MONEY);
+		TapRow(pane, dearRow);
+		BuyDiamondWindow offer = null;
+		Assert.True(game.RunUntil(() => (offer = UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>()) != null));
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(money, Amount(ItemId.MONEY));
+		offer.OnClose();
+
+		GameSession.Tap(pane, "BTN_CLOSE");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<BuyCoinWindow>());
 	}
 
 	[Fact]
-	public void BuyingActionPointsSellsTheNextRowAndCountsIt()
+	public void ActionPointsAreBoughtFromTheWindowAndCounted()
 	{
 		BuyApData row = buyItemService.GetBuyApData();
 		int count = buyItemService.BuyApCount;
 		int diamonds = Amount(ItemId.SHOP_COIN);
 		int ap = Amount(ItemId.ACTION_POINT);
-		BuyApPacketRes res = null;
+		BuyAP pane = Open<BuyAP>(BuyCoinWindow.BuyType.AP);
 
-		buyItemService.BuyApPacket(x => res = x);
-
-		Assert.True(game.RunUntil(() => res != null));
-		Assert.Equal(0, res.errorCode);
+		GameSession.Tap(pane, "BTN_BUY");
+		Assert.True(game.RunUntil(() => buyItemService.BuyApCount != count));
 		Assert.Equal(count + 1, buyItemService.BuyApCount);
 		Assert.Equal(diamonds - row.costShopCoin, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(ap + row.getAp, Amount(ItemId.ACTION_POINT));
+
+		UnityEngine.EngineLoop.RunFrames(30);
+		GameSession.Tap(pane, "BTN_CLOSE");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<BuyCoinWindow>());
 	}
 
 	[Fact]

@@ -4,9 +4,9 @@ using Packet;
 using Xunit;
 
 // Job 25, Infinite battle, through InfiniteView as GUIModule.ChangeViewToInfiniteView opens it: its season info, a
-// run ended by its pause window's quit (a run to its fall: BattleKindsTests), its buttons for the honour list and the
+// run ended by its pause window's quit (a run to its fall: BattleKindsTests), its buttons (tapped) for the honour list and the
 // player's own record (child views opened on the server's answers), the raid on the week's record, the bingo board's
-// purify (its child view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a
+// purify and line rewards (its child view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a
 // day as the VIP level allows, through NetworkModule to VirtualServer.
 [Collection("Game")]
 public class InfiniteTests
@@ -45,6 +45,16 @@ public class InfiniteTests
 		return child;
 	}
 
+	/// <summary>A purify button's tap on the board, once its draw before has played, till its draw came.</summary>
+	private void Purify(InfiniteBingoView board, string button)
+	{
+		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
+		Acquisition before = infinite.newPurifyReward;
+		Assert.True(game.RunUntil(() => !board.Mask.activeSelf, 1200));
+		GameSession.Tap(board, button);
+		Assert.True(game.RunUntil(() => infinite.newPurifyReward != before));
+	}
+
 	/// <summary>The raid button's tap and its cost window's confirm.</summary>
 	private void Raid(InfiniteView view)
 	{
@@ -61,7 +71,7 @@ public class InfiniteTests
 	public static InfiniteBattleInfo WinFirstStage(GameSession game, InfiniteBattleInfoView stageInfo, long[] team)
 	{
 		TeldatiaModuleManager.dataModule.infiniteService.SetupAttackTeam(team);
-		stageInfo.OnGoFightClick();
+		GameSession.Tap(stageInfo, "GoFightButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		UnityEngine.EngineLoop.RunFrames(60);
 		GameSession.Tap(ViewManager.Inst.CurrentView, "battleButton");
@@ -137,10 +147,10 @@ public class InfiniteTests
 
 		// A run, from the fight button's stage info through the battle adjust: on auto the team wins the first stage,
 		// whose points are reported; the next stage's button waits for no reply, so no timeout is left to disconnect.
-		InfiniteBattleInfo next = WinFirstStage(game, Child<InfiniteBattleInfoView>(view.OnFightClick), TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		InfiniteBattleInfo next = WinFirstStage(game, Child<InfiniteBattleInfoView>(() => GameSession.Tap(view, "FightButton")), TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
 		View firstStage = ViewManager.Inst.CurrentView;
 		int checkers = network.timeoutCheckerList.Count;
-		next.OnClickNextButton();
+		GameSession.Tap(next, "GoFightButton");
 		Assert.Equal(checkers, network.timeoutCheckerList.Count);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != firstStage && BattleView.instance != null && BattleView.instance.pauseUI.panel.activeSelf, 1200));
 
@@ -173,14 +183,14 @@ public class InfiniteTests
 		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
 		// The honour list shows the ranking with the player in it, his own record the run's round.
-		InfiniteRankList ranks = Child<InfiniteRankList>(view.OnRankClick);
+		InfiniteRankList ranks = Child<InfiniteRankList>(() => GameSession.Tap(view, "RankButton"));
 		Assert.True(ranks.rankScroll.gameObject.activeSelf);
-		InfiniteRecordView record = Child<InfiniteRecordView>(view.OnSelfRecordClick);
+		InfiniteRecordView record = Child<InfiniteRecordView>(() => GameSession.Tap(view, "SelfRecordButton"));
 		Assert.Equal(round.ToString(), record.roundText.text);
 		Assert.Contains(infinite.SelfRankList, x => x.id == TeldatiaModuleManager.dataModule.playerService.playerId);
 
 		// The fight button shows the stage a run starts from (its button to the battle adjust: BattleKindsTests).
-		InfiniteBattleInfoView stage = Child<InfiniteBattleInfoView>(view.OnFightClick);
+		InfiniteBattleInfoView stage = Child<InfiniteBattleInfoView>(() => GameSession.Tap(view, "FightButton"));
 		Assert.Equal(infinite.GetJumpStageData().stageName, stage.StageName.text);
 		// Its jump button, open to the week's record, starts the run from the jump's round; tapped again, from the first.
 		Assert.True(stage.jumpSelects[0].SelectButton.gameObject.activeSelf);
@@ -209,15 +219,35 @@ public class InfiniteTests
 
 		// The board's purify button clears a cell for a purify item and gives the board's drops; a board that isn't
 		// there is refused.
-		InfiniteBingoView board = Child<InfiniteBingoView>(view.OnClearClick);
+		InfiniteBingoView board = Child<InfiniteBingoView>(() => GameSession.Tap(view, "ClearButton"));
 		int purify = Amount(Constants.ItemId.PURIFY);
-		Acquisition before = infinite.newPurifyReward;
-		UnityEngine.EngineLoop.RunFrames(30);
-		EventDelegate.Execute(board.PurifyOnceButton.onClick);
-		Assert.True(game.RunUntil(() => infinite.newPurifyReward != before));
+		Purify(board, "PurifyOnceButton");
 		Assert.Single(infinite.newPurifyIndex);
 		Assert.Equal(purify - 1, Amount(Constants.ItemId.PURIFY));
 		Assert.NotEmpty(infinite.newPurifyReward.packs);
+
+		// The board shown is board 1, with its line rewards in the order of the lines they need. Its draws go on till
+		// lines are complete: each line reward reached is paid once, the draws' drops beside them.
+		Assert.True(board.BingoBoard[0].gameObject.activeSelf);
+		var lines = board.LinkRewardData.Where(x => x.group == 1).OrderBy(x => x.link).ToList();
+		BingoLinkBonusGroup row = board.BingoLinkBonus.rewardGroups[0];
+		Assert.Equal("完成" + lines[0].link + "條連線", row.titleCount.text);
+		Assert.Equal(lines[0].rewardGroup[0].amount.ToString(), row.itemCount[0].text);
+		GameSession.Give(Constants.ItemId.PURIFY, 30);
+		int money = Amount(Constants.ItemId.MONEY), diamonds = Amount(Constants.ItemId.SHOP_COIN);
+		System.Func<long, int> paid = item => lines.Where(x => x.link <= infinite.GetBingoData(0).linkCount).SelectMany(x => x.rewardGroup).Where(x => x.item.id == item).Sum(x => x.amount);
+		do
+		{
+			Purify(board, "PurifyTenButton");
+		}
+		while (infinite.GetBingoData(0).linkCount == 0);
+		// A draw after them pays no line again.
+		if (infinite.GetBingoData(0).detail != (1 << 25) - 1)
+		{
+			Purify(board, "PurifyOnceButton");
+		}
+		Assert.Equal(money + paid(Constants.ItemId.MONEY), Amount(Constants.ItemId.MONEY));
+		Assert.Equal(diamonds + paid(Constants.ItemId.SHOP_COIN), Amount(Constants.ItemId.SHOP_COIN));
 		Assert.Equal(-180007, game.Call(cb => infinite.GetBingoReward(5, 1, (code, x) => cb(code))));
 	}
 }

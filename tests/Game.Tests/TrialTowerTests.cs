@@ -6,8 +6,9 @@ using Xunit;
 // goes through TrialTowerService as the battle adjust and battle views call it (SendBattleStartPacket, then
 // SendBattleEndPacket with the HP changes the battle view sets, which opens the view again); the view's reward
 // button gives the floor reward (the tower mission's drops and silver) and its window's confirm climbs to the next
-// floor; the search button searches the floors cleared, whose reward is taken once its time is up, and the reset
-// button starts the tower again, through NetworkModule to VirtualServer and back.
+// floor; the search button searches the floors cleared, whose reward is taken once its time is up, the reset
+// button starts the tower again and the store button opens the store (the view's buttons tapped), through
+// NetworkModule to VirtualServer and back.
 [Collection("Battle")]
 public class TrialTowerTests
 {
@@ -68,7 +69,7 @@ public class TrialTowerTests
 		view = TrialTowerView.Inst;
 
 		Wait();
-		view.OnGetSearchRewardClick();
+		GameSession.Tap(view, "RewardButton");
 		PackageWindow reward = Window<PackageWindow>();
 		// The tower mission's drops once for each step of the floor's reward type, and its silver for each floor.
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100);
@@ -80,7 +81,7 @@ public class TrialTowerTests
 
 		// The search of the floor cleared: its reward once its time is up.
 		Wait();
-		view.OnStartSearchClick();
+		GameSession.Tap(view, "StartSerachButton");
 		Assert.Equal("是否探索已通過的第1～1層？", Window<MessageWindow>().shortMessage.text);
 		Window<MessageWindow>().OnConfirmClick();
 		Assert.True(game.RunUntil(() => Tower.IsSearching()));
@@ -89,7 +90,7 @@ public class TrialTowerTests
 		{
 			Assert.True(game.RunUntil(() => Tower.IsSearchFinished()));
 			Wait();
-			view.OnGetSearchRewardClick();
+			GameSession.Tap(view, "RewardButton");
 			Window<ExploreDoubleWindow>().OnConfirmClick();
 			Assert.True(game.RunUntil(() => Tower.IsGetSearchRewardFinished()));
 			Assert.Equal(new[] { "第1層" }, Tower.SearchRewardTitles);
@@ -98,8 +99,13 @@ public class TrialTowerTests
 
 		// The reset starts the tower again at its first floor, once a day.
 		Wait();
-		view.OnResetClick();
+		GameSession.Tap(view, "ResetButton");
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "1"));
 		Assert.False(Tower.IsCanReset());
+
+		// The store button opens the store view (StoreData has no trial tower store yet, so it shows its menu).
+		Wait();
+		GameSession.Tap(view, "StoreButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem, 1200));
 	}
 }
