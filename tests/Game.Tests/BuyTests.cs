@@ -25,9 +25,10 @@ public class BuyTests
 	private T Open<T>(BuyCoinWindow.BuyType type) where T : UnityEngine.Component
 	{
 		BuyCoinWindow.OpenByResources(type);
+		// A pane of another kind that the window held goes at the frame's end.
+		UnityEngine.EngineLoop.RunFrames(30);
 		T pane = null;
 		Assert.True(game.RunUntil(() => (pane = UnityEngine.Object.FindObjectOfType<T>()) != null));
-		UnityEngine.EngineLoop.RunFrames(30);
 		return pane;
 	}
 
