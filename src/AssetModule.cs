@@ -492,8 +492,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         string[] scripts = given;
                         bool placed = scripts != null && scripts[0].Contains('/');
                         bool page = placed && scripts[0].Contains('=');
-                        // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter).
-                        bool states = scripts != null && fieldType == typeof(Animator);
+                        // An animator's states that its code waits for: its controller's transitions (From>To, or From>To:parameter),
+                        // and the events its states' clips send (State@Time=Method, or Method:Word), for an animator field or a GameObject's.
+                        bool states = scripts != null && (fieldType == typeof(Animator) || scripts.Any(x => x.Contains('@')));
                         bool button = scripts != null && fieldType == typeof(UIButton);
                         bool toggled = scripts != null && fieldType == typeof(UIToggle);
                         // A GameObject field placed at a path is the object there (a pane's way back to the one beside it).
@@ -522,9 +523,22 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             changed.parameters[0] = new EventDelegate.Parameter(toggle, "value");
                             EventDelegate.Add(toggle.onChange, changed);
                         }
-                        foreach (string[] transition in (states ? scripts : new string[0]).Select(x => x.Split('>', ':')))
+                        Animator animated = states ? blank as Animator ?? ((GameObject)blank).GetComponent<Animator>() : null;
+                        foreach (string[] transition in (states ? scripts : new string[0]).Where(x => x.Contains('>')).Select(x => x.Split('>', ':')))
                         {
-                            ((Animator)blank).runtimeAnimatorController.AddTransition(transition[0], transition[1], transition.Length > 2 ? transition[2] : null);
+                            animated.runtimeAnimatorController.AddTransition(transition[0], transition[1], transition.Length > 2 ? transition[2] : null);
+                        }
+                        // A state's clip ends at its last event; the events go to the scripts the line names on the animator's object (its
+                        // listener), and the animator starts at its blank state, where a state with no transition goes back.
+                        foreach (IGrouping<string, string[]> clip in (states ? scripts : new string[0]).Where(x => x.Contains('@')).Select(x => x.Split('@', '=', ':')).GroupBy(x => x[0]))
+                        {
+                            AnimationEvent[] events = clip.Select(x => new AnimationEvent { time = float.Parse(x[1], System.Globalization.CultureInfo.InvariantCulture), functionName = x[2], stringParameter = x.Length > 3 ? x[3] : null }).ToArray();
+                            ((AnimatorOverrideController)animated.runtimeAnimatorController)[clip.Key] = new AnimationClip { length = events.Max(x => x.time), events = events };
+                            animated.Play("Blank");
+                        }
+                        foreach (Type script in ScriptTypes((states ? scripts : new string[0]).Where(x => !x.Contains('>') && !x.Contains('@')).ToArray()))
+                        {
+                            FillFields(animated.gameObject.AddComponent(script), depth + 1);
                         }
                         field.SetValue(component, blank);
                     }

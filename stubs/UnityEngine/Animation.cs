@@ -1,11 +1,12 @@
 // Stands in for the Unity engine: Animator and its controller and state machine types. Nothing is drawn: a played
 // state runs for its clip's length (a plain second when the controller has no clip of that name), its normalized
 // time advancing with the animator's speed each frame, and the clip's events are sent to the scripts of the
-// animator's object as that time passes them. Once a state has run its length, the animator goes back to its entry
+// animator's object as that time reaches them (one at the clip's end as its state ends). Once a state has run its length, the animator goes back to its entry
 // state, the first state it played (a controller's default state); the entry state loops. A state that has
 // transitions in its controller (which Unity's controller asset holds; AddTransition gives them) instead stays till
 // one is taken: once it has run its length, to the state that one names, whose int parameter, if it names one, is
-// not 0. An animator whose controller has transitions starts at the first one's state whenever its object is shown.
+// not 0. An animator whose controller has transitions starts at its entry state whenever its object is shown (before it
+// played any, the first transition's state).
 // A blank clip carries no events. The animator keeps its parameters.
 using System.Collections.Generic;
 
@@ -147,12 +148,12 @@ namespace UnityEngine
 		}
 
 		// Its object has just become active: a controller with a state machine (transitions) starts over at its default
-		// state, the one its first transition leaves, as Unity's animator starts at its controller's default state.
+		// state, its entry state (or the one its first transition leaves), as Unity's animator starts at its controller's default state.
 		internal void OnBecameActive()
 		{
 			if (runtimeAnimatorController != null && runtimeAnimatorController.m_Transitions.Count > 0)
 			{
-				Play(runtimeAnimatorController.m_Transitions[0].from, -1, 0f);
+				Play(m_EntryHash != 0 ? m_EntryHash : runtimeAnimatorController.m_Transitions[0].from, -1, 0f);
 			}
 		}
 
@@ -178,7 +179,7 @@ namespace UnityEngine
 			{
 				foreach (AnimationEvent e in m_Clip.events)
 				{
-					if (e.time >= from && e.time < m_StateTime && m_StateHash == state && !m_Destroyed)
+					if ((e.time > from || from == 0f) && e.time <= m_StateTime && m_StateHash == state && !m_Destroyed)
 					{
 						gameObject.SendMessage(e.functionName, string.IsNullOrEmpty(e.stringParameter) ? null : e.stringParameter, SendMessageOptions.DontRequireReceiver);
 					}

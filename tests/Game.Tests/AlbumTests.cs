@@ -23,11 +23,10 @@ public class AlbumTests
 	}
 
 	/// <summary>
-	/// Opens the album and, from its entrance, a book, once the book has synced (synced() true); a book an earlier
-	/// visit left open is closed first by the back button, whose close clip ends in CloseBookEven. The book's drop
-	/// clip ends in InitLeftEven, which lists its left page.
+	/// Opens the album, at its shelf: a book an earlier visit left open is closed by the back button (the camera's
+	/// back clip ends in CloseBookEven).
 	/// </summary>
-	private T OpenBook<T>(System.Action<AlbumEntrance> click, System.Func<bool> synced) where T : AlbumInfo
+	private AlbumView Shelf()
 	{
 		AlbumView left = AlbumView.Inst;
 		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
@@ -38,13 +37,21 @@ public class AlbumTests
 		if (!view.albumEntrance.gameObject.activeSelf)
 		{
 			view.OnClick_BtnBack();
-			view.CloseBookEven();
+			Assert.True(game.RunUntil(() => view.albumEntrance.gameObject.activeSelf));
 		}
-		Assert.True(view.albumEntrance.gameObject.activeSelf);
+		return view;
+	}
+
+	/// <summary>
+	/// From the album's shelf, a book, once it has synced (synced() true) and the camera's drop clip has listed its left
+	/// page (InitLeftEven).
+	/// </summary>
+	private T OpenBook<T>(System.Action<AlbumEntrance> click, System.Func<bool> synced) where T : AlbumInfo
+	{
+		AlbumView view = Shelf();
 		click(view.albumEntrance);
 		T book = view.albumInfo.OfType<T>().Single();
-		Assert.True(game.RunUntil(() => book.gameObject.activeSelf && synced()));
-		book.InitLeftEven();
+		Assert.True(game.RunUntil(() => book.gameObject.activeSelf && synced() && book.leftGrid.GetChildList().Count > 0));
 		return book;
 	}
 
@@ -98,6 +105,8 @@ public class AlbumTests
 		book.OnClick_StoryListCell(open);
 		Assert.Equal(won.missionGroup, Album.stories);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
+		// The album opens again at the book, which closes to the shelf.
+		Shelf();
 	}
 
 	[Fact]
@@ -129,6 +138,7 @@ public class AlbumTests
 		book.OnClick_ReadStory(book.openStory.GetComponent<AlbumStoryBtn>());
 		Assert.Equal(letter.missionList.missionGroup, Album.stories);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
+		Shelf();
 	}
 
 	[Fact]
@@ -155,7 +165,6 @@ public class AlbumTests
 		AlbumView.Inst.OnClick_BtnBack();
 		Assert.True(book.gameObject.activeSelf);
 		AlbumView.Inst.OnClick_BtnBack();
-		AlbumView.Inst.CloseBookEven();
-		Assert.True(AlbumView.Inst.albumEntrance.gameObject.activeSelf);
+		Assert.True(game.RunUntil(() => AlbumView.Inst.albumEntrance.gameObject.activeSelf));
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Packet;
 using UnityEngine;
@@ -53,23 +54,18 @@ public class KachaTests
 
 		GameSession.Give(ItemId.SHOP_COIN, partnerDetail.tenCost);
 		int diamonds = Amount(ItemId.SHOP_COIN);
-		Tap(partnerMachine, Ten);
-		// The ten draw's eggs, one in each of the church's ten orbs, as its start animation shows them (OnShowEgg).
-		KachaChurch church = KachaSystem.Inst.GetChurch();
-		Assert.True(game.RunUntil(() => church.churchAni.GetCurrentAnimatorStateInfo(0).IsName("Camera1_Animation")));
-		KachaSystem.Inst.GetKachaAnim().OnShowEgg();
-		Assert.All(church.eggParent.Take(10), x => Assert.True(x.childCount == 1 && x.GetChild(0).gameObject.activeSelf));
-		KachaSystem.Inst.ChangePage(KachaSystem.KachaSystemPage.Menu);
+		// The ten draw shows its ten results in turn, then their summary.
+		Assert.Equal(11, Draw(partnerMachine, Ten).Count);
 		Assert.Equal(diamonds - partnerDetail.tenCost, Amount(ItemId.SHOP_COIN));
 
 		KachaObject equipMachine = Machine(KachaPlayerPrefs.KachaType.EquipBase, out KachaDetail equipDetail);
 		IEquipService equipment = TeldatiaModuleManager.dataModule.equipService;
 		int pieces = equipment.Equipments.Count;
-		Draw(equipMachine, Single);
+		Assert.Single(Draw(equipMachine, Single));
 		Assert.Equal(pieces + 1, equipment.Equipments.Count);
 		GameSession.Give(ItemId.SHOP_COIN, equipDetail.tenCost);
 		diamonds = Amount(ItemId.SHOP_COIN);
-		Draw(equipMachine, Ten);
+		Assert.Equal(11, Draw(equipMachine, Ten).Count);
 		Assert.Equal(diamonds - equipDetail.tenCost, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(pieces + 11, equipment.Equipments.Count);
 	}
@@ -131,8 +127,11 @@ public class KachaTests
 		PartnerData[] all = TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>();
 		Func<PartnerData, int> held = x => partners.GetMyPartnerByID(x.id) == null ? -1 : Amount(x.sliceItem.id);
 		var before = all.ToDictionary(x => x.id, held);
-		Draw(machine, button);
-		return all.Single(x => held(x) != before[x.id]);
+		string[] shown = Draw(machine, button).ToArray();
+		PartnerData drawn = all.Single(x => held(x) != before[x.id]);
+		// Its result pane names the partner, or its slices when it came again.
+		Assert.Equal(new[] { before[drawn.id] < 0 ? drawn.name : drawn.sliceItem.name }, shown);
+		return drawn;
 	}
 
 	/// <summary>A tap on the machine's button, then on its confirm window (a cost window, or a message one for a free draw).</summary>
@@ -159,14 +158,35 @@ public class KachaTests
 	}
 
 	/// <summary>
-	/// A draw through the button: the result page opens; its end (reached through the art's animation events) leads
-	/// back to the machines.
+	/// A draw through the button: the church's start shows an egg a result, then each result's pane comes with its
+	/// reveal and a tap on the screen goes on, to the ten draws' summary ("") and back to the menu. The panes shown.
 	/// </summary>
-	private void Draw(KachaObject machine, string button)
+	private List<string> Draw(KachaObject machine, string button)
 	{
 		Tap(machine, button);
-		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectsOfType<KachaAnim>().Any(x => x.gameObject.activeInHierarchy)));
-		KachaSystem.Inst.ChangePage(KachaSystem.KachaSystemPage.Menu);
+		KachaAnim anim = KachaSystem.Inst.GetKachaAnim();
+		int eggs = 0;
+		Assert.True(game.RunUntil(() => (eggs = KachaSystem.Inst.GetChurch().eggParent.Count(x => x.childCount == 1 && x.GetChild(0).gameObject.activeSelf)) > 0));
+		List<string> shown = new List<string>();
+		while (anim.gameObject.activeInHierarchy)
+		{
+			string pane = null;
+			Assert.True(game.RunUntil(() => (pane = Shown()) != null));
+			shown.Add(pane);
+			anim.OnFullScreenClick();
+		}
+		Assert.Equal(eggs, shown.Count(x => x != ""));
+		Assert.Equal(shown.Count > 1, shown.Last() == "");
+		return shown;
+	}
+
+	/// <summary>The name on the result pane whose touch tip shows (a partner's, an item's), "" on the summary's, else null.</summary>
+	private static string Shown()
+	{
+		Func<MonoBehaviour, string, UILabel> label = (pane, name) => pane.GetComponentsInChildren<UILabel>(true).First(x => x.name == name);
+		MonoBehaviour shown = UnityEngine.Object.FindObjectsOfType<KachaPartnerResult>().Concat<MonoBehaviour>(UnityEngine.Object.FindObjectsOfType<KachaItemResult>())
+			.Concat(UnityEngine.Object.FindObjectsOfType<KachaResultPane>()).FirstOrDefault(x => label(x, "touchTipText").enabled);
+		return shown == null ? null : shown is KachaResultPane ? "" : label(shown, shown is KachaPartnerResult ? "charNameText" : "itemNameText").text;
 	}
 
 	/// <summary>The machine's object in KachaSystem's grid, where the list's last machine is the first child (_000).</summary>
