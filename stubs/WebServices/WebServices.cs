@@ -1,9 +1,9 @@
 // Stands in for the game's web hosts, which can't be had: one HTTP server in the process, on 127.0.0.1 at a free
 // port, serving every host name of the code (assets.example, cdn.example, update.example, login.example,
-// push-register.example, redeem-portal.example, service.example) under a path of that name: http://127.0.0.1:port/<host>/<path>.
+// push-register.example, redeem-portal.example, service.example, bulletin.example) under a path of that name: http://127.0.0.1:port/<host>/<path>.
 // Start() sets the environment variable EXAMPLE_HOSTS_URL to its address; the WWW and BestHTTP stand-ins then send
 // a request for a *.example host there. It serves the files of the program's WebServices/<host> folder (the CDN's
-// version info, server list, announcement, terms and language buttons, the customer service page, and the soft update's
+// version info, server list, announcement, terms, language buttons and charts banner, the customer service and bulletin pages, and the soft update's
 // packages), the soft update's node list made from those packages, a plain sign-in service (SignIn.cs), the push
 // registration page (it keeps each device's token and service) and a page that accepts redeem-portal calls.
 using System;

@@ -20,12 +20,17 @@ public class HomeTests
 		var dataModule = TeldatiaModuleManager.dataModule;
 		var homepageService = dataModule.homepageService;
 		List<int> closedSystems = null;
-		bool bulletin = false;
+		string bulletin = null;
 		bool ranking = false;
 		homepageService.GetSystemCloseState(ids => closedSystems = ids);
-		homepageService.GetBulletinUrl(url => bulletin = true);
+		homepageService.GetBulletinUrl(url => bulletin = url);
 		homepageService.SendGetRankingListPacket(() => ranking = true);
-		Assert.True(game.RunUntil(() => closedSystems != null && bulletin && ranking));
+		Assert.True(game.RunUntil(() => closedSystems != null && bulletin != null && ranking));
+		// The bulletin's address answers with its page (the web hosts' stand-in).
+		UnityEngine.WWW page = new UnityEngine.WWW(bulletin);
+		Assert.True(game.RunUntil(() => page.isDone));
+		Assert.Null(page.error);
+		Assert.Contains("<h1>公告</h1>", page.text);
 
 		// A new server switches no system off, so every button is open.
 		Assert.True(homepageService.IsGetSystemOpenStateSuccess);
@@ -83,6 +88,40 @@ public class HomeTests
 		// The player plays again (the other tests go on logged in).
 		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is View view && !(view is LoginView) && view.IsCurrentChildView(view), 3000));
+	}
+
+	// The home page's charts banner (BannerPanel, ChartsBanner): a banner with its picture for each running charts activity
+	// of the operators' (Operations.json), turned every 5 seconds and by its next and prev buttons; the banner's tap opens
+	// the charts on its activity.
+	[Fact]
+	public void TheChartsBannerTurnsItsActivitiesAndItsTapOpensTheCharts()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		HomepageView home = null;
+		// The home page's opening windows (a package on offer...) wait for the player's close.
+		Assert.True(game.RunUntil(() =>
+		{
+			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
+				window.OnClose();
+			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
+		}));
+		ChartsBannerTexture[] banners = null;
+		Assert.True(game.RunUntil(() => (banners = home.BannerPanel.GetComponentsInChildren<ChartsBannerTexture>()).Length == 2
+			&& banners.All(x => x.GetComponentInChildren<UITexture>().mainTexture != null)));
+		UICenterOnChild center = home.BannerPanel.GetComponentInChildren<UICenterOnChild>();
+		UnityEngine.GameObject shown = center.centeredObject;
+		Assert.True(game.RunUntil(() => center.centeredObject != shown, 160));
+		GameSession.Tap(home.BannerPanel.transform, "nextButton");
+		Assert.Same(shown, center.centeredObject);
+		GameSession.Tap(home.BannerPanel.transform, "prevButton");
+		Assert.NotSame(shown, center.centeredObject);
+
+		// The banners are made from the later activity's (9422) to the earlier's (9421).
+		long activityId = center.centeredObject == banners[0].gameObject ? 9422 : 9421;
+		center.centeredObject.SendMessage("OnClick");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ChartsSystem && ChartsSystem.IsInitEnd && ChartsSystem.CurrentActivityDetail != null, 1200));
+		Assert.Equal(activityId, ChartsSystem.CurrentActivityDetail.activityId);
 	}
 
 	/// <summary>The player's back key, and the prompt it opens.</summary>

@@ -97,7 +97,7 @@ public class LogoReturnTests
 public class SignInTests
 {
 	/// <summary>A fresh install's own game from the splash to the logo scene's sign-in (GameSession.OpenLogo), then the test's taps.</summary>
-	private static void FromTheSplash(System.Action play)
+	internal static void FromTheSplash(System.Action play)
 	{
 		bool useVirtualServer = Config.useVirtualServer;
 		EngineLoop.Reset();
@@ -179,6 +179,36 @@ public class SignInTests
 			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
 			Assert.True(EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000));
 			Assert.True(WebLoginService.Inst.accounts.IsFirstLogin);
+		});
+	}
+}
+
+// The soft update's complete button (SoftUpdateGameButton) counts down from 20 on its label, and a player who doesn't tap
+// it goes on to the login 20 seconds after it shows.
+[Collection("Start")]
+public class SoftUpdateTests
+{
+	[Fact]
+	public void TheCompleteButtonCountsDownToTheLoginByItself()
+	{
+		SignInTests.FromTheSplash(() =>
+		{
+			LogoView.Inst.OnClick_TouchToStart();
+			Assert.True(EngineLoop.RunUntil(() => SoftUpdateGame.inst != null && SoftUpdateGame.inst.completeButton.activeSelf, 3000));
+			float shown = Time.time;
+			UILabel label = SoftUpdateGame.inst.completeButton.GetComponentInChildren<UILabel>();
+			System.Collections.Generic.List<string> counted = new System.Collections.Generic.List<string>();
+			Assert.True(EngineLoop.RunUntil(() =>
+			{
+				if (SoftUpdateGame.inst == null)
+					return true;
+				if (label.text.Length > 0 && counted.LastOrDefault() != label.text)
+					counted.Add(label.text);
+				return false;
+			}, 700));
+			Assert.Equal(20f, Time.time - shown, 0);
+			Assert.Equal(Enumerable.Range(1, 20).Reverse().Select(x => x.ToString()), counted);
+			Assert.True(EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView, 3000));
 		});
 	}
 }
