@@ -187,6 +187,37 @@ public class ArenaTests : System.IDisposable
 		Assert.False(system.gameObject.activeSelf);
 	}
 
+	// The class rewards (ArenaClassBonusNew) open on the player's own class; each of the seven tabs lists its
+	// class's ArenaClassRewardData of the stage: the fixed reward, then the random ones.
+	[Fact]
+	public void EveryClassTabListsItsRewardsTheOwnFirst()
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
+		UnityEngine.EngineLoop.RunFrames(30);
+		UnityEngine.GameObject bonus = ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true).RewardList;
+		ArenaView.Inst.ArenaStartPage.OnClassTypeInfoClick();
+		UnityEngine.EngineLoop.RunFrames(5);
+		System.Func<long, string[]> rewards = classType =>
+		{
+			var rows = Arena.FindNowStage().rewardGroup.Where(x => x.classType == classType).Reverse().ToList();
+			return rows.Where(x => x.type == 1).Take(1).Concat(rows.Where(x => x.type != 1)).Select(x => x.item.id + "x" + x.amount).ToArray();
+		};
+		System.Func<string[]> shown = () => bonus.GetComponentsInChildren<ItemObject>().Select(x => x.ItemData.id + "x" + x.GetComponentInChildren<UILabel>(true).text).ToArray();
+		long own = Arena.GetNowClassData().classType;
+		Assert.Equal(rewards(own), shown());
+
+		var tabs = new[] { "ClassSpecial", "ClassOne", "ClassTwo", "ClassThree", "ClassFour", "ClassFive", "ClassSix" };
+		var classes = new long[] { 100, 5, 4, 3, 2, 1, 0 };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			GameSession.Tap(bonus.transform, tabs[i]);
+			Assert.NotEmpty(rewards(classes[i]));
+			Assert.Equal(rewards(classes[i]), shown());
+		}
+		View.Prev();
+	}
+
 	private void OpenArenaAndGoHome(int stage)
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();

@@ -207,6 +207,14 @@ public class FriendTests
 		Assert.DoesNotContain(7202, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX));
 		Server.DeletedByFriend(7201);
 		Assert.True(game.RunUntil(() => Friends.Friends.Count == 0));
+
+		// The invite reward panes of the level-up and newcomer buttons list their rewards (FaceBookRewardData 3, 4).
+		FBInviteRewardController rewards = Open<FBInviteRewardController>();
+		System.Func<string[]> amounts = () => rewards.GetComponentsInChildren<FBInviteRewardItem>().Select(x => x.GetComponentsInChildren<UILabel>(true).First(l => l.name == "itemAmount").text).ToArray();
+		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFbInviteLevelRewardClick();
+		Assert.Equal(new[] { "20000" }, amounts());
+		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFbInviteNewRewardClick();
+		Assert.Equal(new[] { "50" }, amounts());
 	}
 
 	// The screen's refusals: a second gift to a friend the same day (the server's), a delete past the day's limit,

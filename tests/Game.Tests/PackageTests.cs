@@ -150,6 +150,8 @@ public class PackageTests
 		}, 3000));
 		PresentView view = null;
 		Assert.True(game.RunUntil(() => (view = UnityEngine.Object.FindObjectOfType<PresentView>()) != null && !packageService.getMaterialPackageIsOver()));
+		// Its talk reads the material kits' tip (SelectiveKitTipData of kit type 1).
+		Assert.True(game.RunUntil(() => view.GetComponentsInChildren<UILabel>(true).First(x => x.name == "TalkText").text == "材料不夠用嗎？材料禮包一次幫你補齊喵！"));
 		SelectiveKitMaterialData kit = material.kitGroup.OrderBy(x => x.price).First();
 		int diamonds = Amount(kit.currencyItem.id);
 		int held = Amount(material.id);

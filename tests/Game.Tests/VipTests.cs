@@ -55,6 +55,14 @@ public class VipTests
 		VipDailyRewardData reward = vip.dailyItem;
 		Assert.True(game.RunUntil(() => VipRow() != null && VipRow().buttonFinish.activeSelf));
 		Assert.Equal(vip.className, VipRow().progressValue.text);
+		// The month and season cards' rows list their daily items (MonthlyCardDailyRewardData).
+		System.Func<string, string[]> cardItems = title =>
+		{
+			VIPScrollItem card = AchievementView.Instance.GetComponentsInChildren<VIPScrollItem>().Single(x => x.titleText.text == title);
+			return card.itemAmount.Where((x, i) => card.itemIcon[i].gameObject.activeSelf).Select(x => x.text).ToArray();
+		};
+		Assert.Equal(new[] { "100", "10000" }, cardItems("月卡"));
+		Assert.Equal(new[] { "120", "20000" }, cardItems("季卡"));
 		int money = Amount(reward.bonus_1.id);
 		int diamonds = Amount(reward.bonus_2.id);
 
