@@ -166,4 +166,24 @@ public class BagTests
 		Assert.Equal(next + 2, bag.FindByItemId(NextGemItemId).amount);
 		Assert.False(window.useButton.gameObject.activeSelf);
 	}
+
+	private const long EvolveCrystalItemId = 1702001001;
+
+	// A material's button in the bag (PackItemContent.ShowWindows) opens its "where to get" window
+	// (GetEquipMaterialHintWindow), whose row lists its source (ItemSourceData): the evolve crystal's item composite,
+	// whose tap opens the smelt system.
+	[Fact]
+	public void AMaterialsWhereToGetWindowListsItsSources()
+	{
+		GameSession.Give(EvolveCrystalItemId, 1);
+		OpenBag().OnMaterialClick();
+		BagWindow.Inst.OnBagListItemClick(Row(EvolveCrystalItemId).gameObject);
+		BagWindow.Inst.ItemContent.ShowWindows();
+		SingleItemSource[] sources = null;
+		Assert.True(game.RunUntil(() => (sources = Object.FindObjectsOfType<SingleItemSource>()).Length > 0));
+		Assert.Equal(new[] { "Smelt item composite", "前往道具合成" }, sources.Single().GetComponentsInChildren<UILabel>().Select(x => x.text));
+		View before = ViewManager.Inst.CurrentView;
+		GameSession.Tap(sources[0], "button");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance smelt && smelt != before, 1200));
+	}
 }

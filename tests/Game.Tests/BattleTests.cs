@@ -166,4 +166,23 @@ public class BattleTests
 		fever.Release();
 		Assert.True(game.RunUntil(() => !hero.IsFever(), 300));
 	}
+
+	// A battle's loading (ViewManager's battle type, LoadingAnimation) shows a battle tip (TipsData, loadingType 2), its
+	// pictures hidden as the tip has none.
+	[Fact]
+	public void ABattlesLoadingShowsABattleTip()
+	{
+		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView && Object.FindObjectOfType<LoadingAnimation>() == null));
+		missions.SaveBattleDetail(BattleType.None, false);
+		Packet.Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
+		TeldatiaModuleManager.dataModule.teamService.team = team;
+		missions.ChangeViewToBattle(TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9487), team.Select(x => x.id).ToList(), 0);
+		LoadingCgController loading = null;
+		Assert.True(game.RunUntil(() => (loading = Object.FindObjectOfType<LoadingCgController>()) != null));
+		Assert.Contains(loading.GetComponentInChildren<UILabel>().text, new[] { "戰鬥中點擊模式按鈕可切換為自動戰鬥。", "必殺技按鈕亮起時點擊，即可施放夥伴的必殺技。" });
+		Assert.Empty(loading.GetComponentsInChildren<UITexture>());
+		Assert.True(game.RunUntil(() => BattleView.instance != null && Object.FindObjectOfType<LoadingAnimation>() == null, 1200));
+	}
 }

@@ -171,6 +171,39 @@ public class EquipTests
 		Assert.Equal(hammers, Amount(HammerItemId));
 	}
 
+	// Past the equipment tutorial (progress above 649), the equipment system's piece page identifies a piece (sid 5) for
+	// an advanced ticket, which finds a gem in its holes: the teacher gives the gem hint (Live2dActData group 3001), whose
+	// tap closes her.
+	[Fact]
+	public void IdentifyingAPieceThatFindsAGemGivesTheTeachersGemHint()
+	{
+		ITutorialService tutorial = TeldatiaModuleManager.dataModule.tutorialService;
+		int progress = tutorial.progress;
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
+		HomepageEquipSystemVer5 system = null;
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system != before && system.GetDBTexture() != null, 1200));
+		system.OnMyEquipsButtonClickedToDo();
+		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
+		list.EquipSelected(TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(5));
+		GameSession.Give(AdvancedTicketItemId, 1);
+		tutorial.progress = 650;
+		try
+		{
+			GameSession.Tap(list.homepageEquipInfo, "identifyButton");
+			GameSession.Tap(Shown<PartnerEquipIdentifyWindow>(), "advancedIdentifyButton");
+			TutorialTeacher teacher = null;
+			Assert.True(game.RunUntil(() => (teacher = Shown<TutorialTeacher>()) != null));
+			Assert.Equal("鑑定完成！裝備的孔裡找到了寶石，到鑲嵌介面看看它的能力吧。", teacher.GetComponentInChildren<UILabel>().text);
+			teacher.OnNextClick();
+			Assert.Null(Shown<TutorialTeacher>());
+		}
+		finally
+		{
+			tutorial.progress = progress;
+		}
+	}
+
 	private const long ForgeMaterialItemId = 1703001001;
 	private const long EvolveCrystalItemId = 1702001001;
 

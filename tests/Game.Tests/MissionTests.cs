@@ -349,6 +349,33 @@ public class MissionTests
 		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
 		Assert.True(SweepOnce(stage));
 	}
+
+	// The activity view's character (StoryCharLive2D, its touch mode): a tap plays its expression (Live2dActData 1100001;
+	// its motion is blank art, so it settles on the default one) and its silence, and throws nothing.
+	[Fact]
+	public void TappingTheActivityViewsCharacterChangesItsExpression()
+	{
+		List<string> thrown = new List<string>();
+		Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) thrown.Add(condition); };
+		TeldatiaModuleManager.guiModule.ChangeViewToActivityMission();
+		MissionActivityView view = null;
+		Assert.True(game.RunUntil(() => (view = ViewManager.Inst.CurrentView as MissionActivityView) != null && view.IsCurrentChildView(view)));
+		StoryCharLive2D character = view.GetComponentInChildren<StoryCharLive2D>();
+		System.Reflection.FieldInfo expression = typeof(StoryCharLive2D).GetField("currentExpression", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Assert.Null(expression.GetValue(character));
+		Application.logMessageReceived += onLog;
+		try
+		{
+			character.SendMessage("OnClick");
+			EngineLoop.RunFrames(30);
+		}
+		finally
+		{
+			Application.logMessageReceived -= onLog;
+		}
+		Assert.Empty(thrown);
+		Assert.Equal(StoryEnum.Expression.Default, expression.GetValue(character));
+	}
 }
 
 // Job 4's battle helpers: a story stage's battle adjust lists the other players the server keeps (the operators' file

@@ -144,7 +144,7 @@ public class TutorialTests
 }
 
 // Jobs 2 and 35, the new player's path after the first story: its taps lead into the tutorial battle
-// (BattleTutorialViewTop), whose teaching pages close on the player's taps; the joystick moves, the roll button rolls,
+// (BattleTutorialViewTop), whose teacher's lines and teaching pages close on the player's taps; the joystick moves, the roll button rolls,
 // the slime falls and the Slime King comes; the ult button, then auto on the mode button, win it (the pause button
 // pauses it on the way). The victory sends CompleteBattleTutorial, sets progress 10 and plays the second story
 // (MissionData 1300000001). The player quits in it; back at progress 10, the login sends him to the advanced tutorial
@@ -187,12 +187,14 @@ public class TutorialPathTests
 		};
 		int level = dataModule.playerService.Level;
 		bool paused = false;
+		List<string> heard = new List<string>();
 		bool won = game.RunUntil(() =>
 		{
 			if (ViewManager.Inst.CurrentView is StorySystem)
 			{
 				return true;
 			}
+			Listen(heard);
 			process = (StageManager.instance as BattleTutorialStageManager)?.tutorialEvent;
 			if (process == null || BattleTutorialTeach.Instance == null)
 			{
@@ -229,6 +231,7 @@ public class TutorialPathTests
 			return false;
 		}, 20000);
 		Assert.True(won, "the tutorial battle stopped at " + (process == null ? "its start" : process.Now.ToString()));
+		Assert.Equal(new[] { "歡迎來到戰鬥教學！我是負責指導你的導師。", "跟著畫面的提示移動、翻滾，再用必殺技打倒敵人吧！" }, heard);
 		Assert.True(TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true));
 		Assert.Equal(10, tutorial.progress);
 
@@ -324,13 +327,24 @@ public class TutorialPathTests
 		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
 		((AccountInfoView)ViewManager.Inst.CurrentView).OnBattleTutorialPhysicClick();
-		Assert.True(game.RunUntil(() => (StageManager.instance as BattleTutorialStageManager)?.canAutoPause == true, 3000));
+		Assert.True(game.RunUntil(() => { Listen(heard); return (StageManager.instance as BattleTutorialStageManager)?.canAutoPause == true; }, 3000));
 		battle = (BattleTutorialView)BattleView.instance;
 		Pause(battle);
 		EventDelegate.Execute(battle.battleTutorialViewTop.SkipTeachingWindowQuitBtn.onClick);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView, 1200));
 		Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused);
 		Assert.Equal(20, tutorial.progress);
+	}
+
+	/// <summary>The teacher's line, while she speaks (TutorialTeacher, group 1000 in the tutorial battle): kept, and her tap.</summary>
+	private static void Listen(List<string> heard)
+	{
+		TutorialTeacher teacher = Object.FindObjectsOfType<TutorialTeacher>().FirstOrDefault(x => x.gameObject.activeInHierarchy);
+		if (teacher != null)
+		{
+			heard.Add(teacher.GetComponentInChildren<UILabel>().text);
+			teacher.OnNextClick();
+		}
 	}
 
 	/// <summary>A button's press in a frame, as the touch screen raises it (what it throws, the frame logs).</summary>
