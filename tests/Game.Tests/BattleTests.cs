@@ -174,7 +174,9 @@ public class BattleTests
 	{
 		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView && Object.FindObjectOfType<LoadingAnimation>() == null));
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map), 3000));
+		// The map's start may run again as its country's data come, opening and closing the loading: it settles first.
+		EngineLoop.RunFrames(60);
 		missions.SaveBattleDetail(BattleType.None, false);
 		Packet.Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
 		TeldatiaModuleManager.dataModule.teamService.team = team;
@@ -183,6 +185,6 @@ public class BattleTests
 		Assert.True(game.RunUntil(() => (loading = Object.FindObjectOfType<LoadingCgController>()) != null));
 		Assert.Contains(loading.GetComponentInChildren<UILabel>().text, new[] { "戰鬥中點擊模式按鈕可切換為自動戰鬥。", "必殺技按鈕亮起時點擊，即可施放夥伴的必殺技。" });
 		Assert.Empty(loading.GetComponentsInChildren<UITexture>());
-		Assert.True(game.RunUntil(() => BattleView.instance != null && Object.FindObjectOfType<LoadingAnimation>() == null, 1200));
+		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
 	}
 }
