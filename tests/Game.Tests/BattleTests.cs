@@ -166,4 +166,25 @@ public class BattleTests
 		fever.Release();
 		Assert.True(game.RunUntil(() => !hero.IsFever(), 300));
 	}
+
+	// A battle's loading (ViewManager's battle type, LoadingAnimation) shows a battle tip (TipsData, loadingType 2), its
+	// pictures hidden as the tip has none.
+	[Fact]
+	public void ABattlesLoadingShowsABattleTip()
+	{
+		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map), 3000));
+		// The map's start may run again as its country's data come, opening and closing the loading: it settles first.
+		EngineLoop.RunFrames(60);
+		missions.SaveBattleDetail(BattleType.None, false);
+		Packet.Partner[] team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
+		TeldatiaModuleManager.dataModule.teamService.team = team;
+		missions.ChangeViewToBattle(TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9487), team.Select(x => x.id).ToList(), 0);
+		LoadingCgController loading = null;
+		Assert.True(game.RunUntil(() => (loading = Object.FindObjectOfType<LoadingCgController>()) != null));
+		Assert.Contains(loading.GetComponentInChildren<UILabel>().text, new[] { "戰鬥中點擊模式按鈕可切換為自動戰鬥。", "必殺技按鈕亮起時點擊，即可施放夥伴的必殺技。" });
+		Assert.Empty(loading.GetComponentsInChildren<UITexture>());
+		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
+	}
 }
