@@ -181,7 +181,7 @@ public class BagTests
 		BagWindow.Inst.ItemContent.ShowWindows();
 		SingleItemSource[] sources = null;
 		Assert.True(game.RunUntil(() => (sources = Object.FindObjectsOfType<SingleItemSource>()).Length > 0));
-		Assert.Equal(new[] { "Smelt item composite", "前往道具合成" }, sources.Single().GetComponentsInChildren<UILabel>().Select(x => x.text));
+		Assert.Equal(new[] { "道具合成", "前往道具合成" }, sources.Single().GetComponentsInChildren<UILabel>().Select(x => x.text));
 		View before = ViewManager.Inst.CurrentView;
 		GameSession.Tap(sources[0], "button");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance smelt && smelt != before, 1200));
