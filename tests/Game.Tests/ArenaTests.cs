@@ -152,7 +152,8 @@ public class ArenaTests : System.IDisposable
 
 	// ArenaTop's four buttons show the System view's pages, each its content, and back (View.Prev) returns to the top:
 	// the hall of fame (the server's top ten), the player's own record, the class rewards (ArenaClassRewardData of the
-	// class a button picks, ClassFour's: the second) and the ranking rewards (a row each ArenaRankRewardData of the stage).
+	// class a button picks, ClassFour's: the second) and the ranking rewards (a row each ArenaRankRewardData of the stage);
+	// and its store button, the arena's store.
 	[Fact]
 	public void ArenaTopsButtonsShowTheirPages()
 	{
@@ -185,6 +186,13 @@ public class ArenaTests : System.IDisposable
 		Assert.Equal(new[] { "1", "2～10", "11～999999" }, system.RankingInfoList.GetComponentsInChildren<ArenaRankBonusItem>().Select(x => x.rankRange.text));
 		View.Prev();
 		Assert.False(system.gameObject.activeSelf);
+
+		// The store opens the arena's store, whose goods sell for honor coins.
+		top.OnStoreClick();
+		Store store = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem && (store = TeldatiaModuleManager.dataModule.storeService.GetStore(Store.StoreType.Arena)) != null
+			&& ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length == 2, 1200));
+		Assert.All(TeldatiaModuleManager.dataModule.storeService.GetGoodsPacket(store).storeGoodsList, x => Assert.Equal(Constants.ItemId.HONOR_COIN, x.useMoney));
 	}
 
 	// The class rewards (ArenaClassBonusNew) open on the player's own class; each of the seven tabs lists its

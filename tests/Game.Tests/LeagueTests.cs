@@ -85,6 +85,7 @@ public class LeagueTests
 
 	// The league view's panes stay hidden till their buttons show them. The member button shows the members' pane
 	// (LeagueMemberWindow): the president's own row offers to disband, neither to leave nor to manage; its close button hides it.
+	// The store button opens the league's store.
 	[Fact]
 	public void TheMembersPaneListsTheLeaguesMembers()
 	{
@@ -97,6 +98,13 @@ public class LeagueTests
 		Assert.False(self.BtnLeave.gameObject.activeSelf || self.BtnInfo.gameObject.activeSelf || self.BtnChat.gameObject.activeSelf);
 		GameSession.Tap(view.Members.transform, "BtnClose");
 		Assert.False(view.Members.activeSelf);
+
+		// The store button opens the league's store, whose goods sell for league coins.
+		GameSession.Tap(view, "LeagueStoreBtn");
+		Packet.Store store = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem && (store = TeldatiaModuleManager.dataModule.storeService.GetStore(Packet.Store.StoreType.Guild)) != null
+			&& ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length == 2, 1200));
+		Assert.All(TeldatiaModuleManager.dataModule.storeService.GetGoodsPacket(store).storeGoodsList, x => Assert.Equal(Constants.ItemId.LEAGUE, x.useMoney));
 	}
 
 	// The applicants button shows the join-apply pane, which lists the server's other players asking to join: a declined one

@@ -7,7 +7,7 @@ using Xunit;
 // SendBattleEndPacket with the HP changes the battle view sets, which opens the view again); the view's reward
 // button gives the floor reward (the tower mission's drops and silver) and its window's confirm climbs to the next
 // floor; the search button searches the floors cleared, whose reward is taken once its time is up, the reset
-// button starts the tower again and the store button opens the store (the view's buttons tapped), through
+// button starts the tower again and the store button opens the tower's store, which sells for trial coins (the view's buttons tapped), through
 // NetworkModule to VirtualServer and back.
 [Collection("Battle")]
 public class TrialTowerTests
@@ -103,9 +103,22 @@ public class TrialTowerTests
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "1"));
 		Assert.False(Tower.IsCanReset());
 
-		// The store button opens the store view (StoreData has no trial tower store yet, so it shows its menu).
+		// The store button opens the trial tower's store, whose goods sell for trial coins: refused without them, bought with them.
 		Wait();
 		GameSession.Tap(view, "StoreButton");
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem, 1200));
+		Store store = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem && (store = TeldatiaModuleManager.dataModule.storeService.GetStore(Store.StoreType.TrialTower)) != null
+			&& ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length == 2, 1200));
+		StoreGoods goods = TeldatiaModuleManager.dataModule.storeService.GetGoodsPacket(store).storeGoodsList[0];
+		Assert.Equal(Constants.ItemId.TRIAL_COIN, goods.useMoney);
+		int held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount;
+		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[0], "buyButton");
+		Assert.Equal("貨幣不足。", Window<MessageWindow>().shortMessage.text);
+		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Give(Constants.ItemId.TRIAL_COIN, goods.sellPrice);
+		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[0], "buyButton");
+		Window<CostWindow>().OnConfirmClick();
+		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount == held + goods.amount));
+		Assert.Equal(0, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount);
 	}
 }
