@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle field, onChange=Method); for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle field, onChange=Method); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -516,8 +516,9 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         UnityEngine.Object blank = placed && !page && fieldType == typeof(GameObject) ? component.transform.Find(scripts[0]).gameObject
                             : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button || toggled ? null : scripts);
                         // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script,
-                        // or onClick=Script.Method of a script above it, given the blank's script that the method takes, or the blank itself for a GameObject (a cell's tap: its view's handler, given the cell).
-                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
+                        // or onClick=Script.Method of a script above it, given the blank's script that the method takes, or the blank itself for a GameObject (a cell's tap: its view's handler, given the cell),
+                        // or onClick=Script.Method(Script.field), given that field of a script of the blank or above it (a row's value: the star gather row's claim, StarGatherListItem.thisIndex).
+                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=', '(', ')')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
                         {
                             string[] method = tap[1].Split('.');
                             MonoBehaviour target = method.Length > 1 ? component.GetComponentsInParent<MonoBehaviour>(true).First(x => x.GetType().Name == method[0]) : (MonoBehaviour)component;
@@ -525,7 +526,8 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             foreach (System.Reflection.ParameterInfo parameter in method.Length > 1 ? target.GetType().GetMethod(method[1]).GetParameters() : new System.Reflection.ParameterInfo[0])
                             {
                                 GameObject tappedObject = button ? ((UIButton)blank).gameObject : (GameObject)blank;
-                                tapped.parameters[parameter.Position] = new EventDelegate.Parameter(parameter.ParameterType == typeof(GameObject) ? tappedObject : (UnityEngine.Object)tappedObject.GetComponent(parameter.ParameterType), null);
+                                tapped.parameters[parameter.Position] = tap.Length > 2 ? new EventDelegate.Parameter(tappedObject.GetComponentInParent(ScriptTypes(new[] { tap[2].Split('.')[0] })[0], true), tap[2].Split('.')[1])
+                                    : new EventDelegate.Parameter(parameter.ParameterType == typeof(GameObject) ? tappedObject : (UnityEngine.Object)tappedObject.GetComponent(parameter.ParameterType), null);
                             }
                             EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
@@ -551,9 +553,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             ((AnimatorOverrideController)animated.runtimeAnimatorController)[clip.Key] = new AnimationClip { length = events.Max(x => x.time), events = events };
                             animated.Play("Blank");
                         }
-                        foreach (Type script in ScriptTypes((states ? scripts : new string[0]).Where(x => !x.Contains('>') && !x.Contains('@')).ToArray()))
+                        // The scripts on the animator's object, or on a button field's (LeagueView.HomeBtn TeldatiaUIHomeButton, whose tap is the message its script takes).
+                        foreach (Type script in ScriptTypes((states || button ? scripts : new string[0]).Where(x => !x.Contains('>') && !x.Contains('@')).ToArray()))
                         {
-                            FillFields(animated.gameObject.AddComponent(script), depth + 1);
+                            FillFields((animated ?? (Component)blank).gameObject.AddComponent(script), depth + 1);
                         }
                         field.SetValue(component, blank);
                     }

@@ -95,14 +95,14 @@ public class AlbumTests
 		Assert.Equal(chapter.storyName, cell.open_nameText.text);
 
 		// The chapter's page lists its lists: an unwon one is closed and reads nothing; the won one plays its stories.
-		book.OnClick_LeftListCell(cell);
+		GameSession.Tap(cell, cell.name);
 		AlbumMasterStory_ListCell closed = Cell<AlbumMasterStory_ListCell>(book.storyGrid, 0);
 		AlbumMasterStory_ListCell open = Cell<AlbumMasterStory_ListCell>(book.storyGrid, chapter.missionListGroup.Length - 1);
 		Assert.True(closed.close.activeSelf && open.open.activeSelf);
 		Album.stories = null;
-		book.OnClick_StoryListCell(closed);
+		GameSession.Tap(closed, closed.name);
 		Assert.Null(Album.stories);
-		book.OnClick_StoryListCell(open);
+		GameSession.Tap(open, open.name);
 		Assert.Equal(won.missionGroup, Album.stories);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
 		// The album opens again at the book, which closes to the shelf.
@@ -123,19 +123,19 @@ public class AlbumTests
 
 		// A letter's page shows the partners it needs, the player's own open. The second letter's mission is not won
 		// (nor can be: its list is on no node): its story stays closed and reads nothing.
-		book.OnClick_LeftListCell(cells[1]);
+		GameSession.Tap(cells[1], cells[1].name);
 		AlbumFettersChar_ListCell partner = Cell<AlbumFettersChar_ListCell>(book.charGrid, 0);
 		Assert.True(partner.open.activeSelf);
 		Assert.Equal(Album.fettersData[1].missionList.precondition.Single().partner.name, partner.open_nameText.text);
 		Assert.True(book.closeStory.activeSelf && book.closeStoryText.activeSelf && !book.openStory.activeSelf);
 		Album.stories = null;
-		book.OnClick_ReadStory(book.openStory.GetComponent<AlbumStoryBtn>());
+		GameSession.Tap(book, "openStory");
 		Assert.Null(Album.stories);
 
 		// The first letter's story opens and plays.
-		book.OnClick_LeftListCell(cells[0]);
+		GameSession.Tap(cells[0], cells[0].name);
 		Assert.True(book.openStory.activeSelf);
-		book.OnClick_ReadStory(book.openStory.GetComponent<AlbumStoryBtn>());
+		GameSession.Tap(book, "openStory");
 		Assert.Equal(letter.missionList.missionGroup, Album.stories);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
 		Shelf();
@@ -153,7 +153,7 @@ public class AlbumTests
 		Assert.Equal(character.partner.name, cell.open_nameText.text);
 
 		// The character's page: its story waits for its mission, its partner's details open, every entry unlocked.
-		book.OnClick_LeftListCell(cell);
+		GameSession.Tap(cell, cell.name);
 		Assert.True(book.closeStory.activeSelf && book.partnerDetailButton.activeSelf);
 		character.hasDetailData = null;
 		book.OnClick_PartnerDetail();

@@ -97,7 +97,7 @@ public class ChatTests
 
 		// The player's card from the search row, its blacklist button and the confirmation.
 		GameSession.Tap(rows()[0], rows()[0].name);
-		window.playerInfoWindow.GetComponent<HeroInfoUIControl>().OnClick_BtnAddBlack();
+		GameSession.Tap(window.playerInfoWindow.transform, "BtnAddBlack");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null));
 		Assert.Equal("加入黑名單後將刪除此玩家的所有訊息，確定嗎？", UnityEngine.Object.FindObjectOfType<MessageWindow>().shortMessage.text);
 		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();

@@ -235,9 +235,9 @@ public class KachaTests
 		int at = Array.IndexOf(cgs, shown());
 		Assert.True(cgs.Length == 3 && at >= 0, shown());
 		// The next arrow moves on once the other partners' models and CGs are loaded; the page turns by itself 6 s on.
-		Assert.True(game.RunUntil(() => { showcase.OnNextButtonClick(); return shown() == cgs[(at + 1) % 3]; }, 3000));
+		Assert.True(game.RunUntil(() => { GameSession.Tap(showcase, "nextButton"); return shown() == cgs[(at + 1) % 3]; }, 3000));
 		Assert.True(game.RunUntil(() => shown() == cgs[(at + 2) % 3], 240));
-		showcase.OnPrevButtonClick();
+		GameSession.Tap(showcase, "prevButton");
 		Assert.Equal(cgs[(at + 1) % 3], shown());
 
 		KachaObjectShopCoinType equipment = Machine(KachaPlayerPrefs.KachaType.EquipBase, out _).GetComponentInChildren<KachaObjectShopCoinType>(true);

@@ -85,6 +85,7 @@ public class LeagueTests
 
 	// The league view's panes stay hidden till their buttons show them. The member button shows the members' pane
 	// (LeagueMemberWindow): the president's own row offers to disband, neither to leave nor to manage; its close button hides it.
+	// The home button (its TeldatiaUIHomeButton) goes back to the home page.
 	[Fact]
 	public void TheMembersPaneListsTheLeaguesMembers()
 	{
@@ -97,6 +98,8 @@ public class LeagueTests
 		Assert.False(self.BtnLeave.gameObject.activeSelf || self.BtnInfo.gameObject.activeSelf || self.BtnChat.gameObject.activeSelf);
 		GameSession.Tap(view.Members.transform, "BtnClose");
 		Assert.False(view.Members.activeSelf);
+		view.HomeBtn.SendMessage("OnClick");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 	}
 
 	// The applicants button shows the join-apply pane, which lists the server's other players asking to join: a declined one

@@ -204,13 +204,10 @@ public class MissionTests
 		int diamonds = player.ECoin;
 		button.OnButtonClick();
 		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Length == 2));
-		StarGatherWindow window = Object.FindObjectOfType<StarGatherWindow>();
-		window.OnReceiveClick(3);
-		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Single(x => x.thisIndex == 3).transform.Find("haveReceivedSeal").gameObject.activeSelf));
+		StarGatherListItem row = Object.FindObjectsOfType<StarGatherListItem>().Single(x => x.thisIndex == 3);
+		GameSession.Tap(row, "receiveButton");
+		Assert.True(game.RunUntil(() => row.transform.Find("haveReceivedSeal").gameObject.activeSelf));
 		Assert.Equal(diamonds + 50, player.ECoin);
-		window.OnReceiveClick(3);
-		window.OnReceiveClick(99);
-		EngineLoop.RunFrames(30);
 		Assert.Equal(-130009, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = missions.LastCountryID, startCount = 3 }).errorCode);
 		Assert.Equal(-130008, Send<GetStarGatherRewardPacketRes>(new GetStarGatherRewardPacket { countryId = missions.LastCountryID, startCount = 99 }).errorCode);
 		Assert.Equal(diamonds + 50, player.ECoin);

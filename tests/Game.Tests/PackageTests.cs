@@ -91,10 +91,10 @@ public class PackageTests
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 
 		SelectiveKitGrowingUpData reached = levels.First(x => x.level <= TeldatiaModuleManager.dataModule.playerService.Level);
-		view.OnCliskReceiveButton(reached.level);
+		GameSession.Tap(view.GetComponentsInChildren<GrowingUpListItem>().Single(x => x.index == reached.level), "receiveButton");
 		Assert.True(game.RunUntil(() => Amount(ItemId.SHOP_COIN) == diamonds + reached.amount));
 
-		view.OnCliskReceiveButton(reached.level);
+		packageService.SendGrowUpPackageReceivePacket(reached.level, null);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310303"));
 		Assert.Equal("已經領取過了。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		SelectiveKitGrowingUpData notReached = levels.First(x => x.level > TeldatiaModuleManager.dataModule.playerService.Level);
