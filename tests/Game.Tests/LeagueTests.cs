@@ -85,7 +85,7 @@ public class LeagueTests
 
 	// The league view's panes stay hidden till their buttons show them. The member button shows the members' pane
 	// (LeagueMemberWindow): the president's own row offers to disband, neither to leave nor to manage; its close button hides it.
-	// The store button opens the league's store.
+	// The home button (its TeldatiaUIHomeButton) goes back to the home page; the store button opens the league's store.
 	[Fact]
 	public void TheMembersPaneListsTheLeaguesMembers()
 	{
@@ -98,8 +98,11 @@ public class LeagueTests
 		Assert.False(self.BtnLeave.gameObject.activeSelf || self.BtnInfo.gameObject.activeSelf || self.BtnChat.gameObject.activeSelf);
 		GameSession.Tap(view.Members.transform, "BtnClose");
 		Assert.False(view.Members.activeSelf);
+		view.HomeBtn.SendMessage("OnClick");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 
 		// The store button opens the league's store, whose goods sell for league coins.
+		view = Open();
 		GameSession.Tap(view, "LeagueStoreBtn");
 		Packet.Store store = null;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem && (store = TeldatiaModuleManager.dataModule.storeService.GetStore(Packet.Store.StoreType.Guild)) != null
