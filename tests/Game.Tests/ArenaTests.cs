@@ -121,7 +121,7 @@ public class ArenaTests : System.IDisposable
 
 	// ArenaView (opened as the home page opens it) shows the open stage (ArenaData): the season's, then at the day's
 	// end the no-fight stage; once it changed, the home button claims the ended season's ranking reward, whose items
-	// (ArenaRankRewardData of the player's ranking) come by mail, once.
+	// (ArenaRankRewardData of the player's ranking, honor coins among them) come by mail, once.
 	[Fact]
 	public void AnEndedSeasonsRankingRewardComesByMailOnce()
 	{
@@ -140,6 +140,12 @@ public class ArenaTests : System.IDisposable
 			mail.SendAskNewMailListPacket();
 			Assert.True(game.RunUntil(() => mail.MailList != null && mail.MailList.Any(x => x.title == "競技場排名獎勵")));
 			Assert.Equal(row.itemGroup.Select(x => x.item.id + "x" + x.amount), mail.MailList.Single(x => x.title == "競技場排名獎勵").attachments.Select(x => x.itemId + "x" + x.amount));
+			// Honor coins among them, which the mail's receipt puts in the bag.
+			int honor = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.HONOR_COIN).amount;
+			ReceiveMailAttachmentPacketRes received = null;
+			mail.SendReceiveAttachmentPacket(mail.MailList.Single(x => x.title == "競技場排名獎勵"), x => received = x);
+			Assert.True(game.RunUntil(() => received != null));
+			Assert.Equal(honor + row.itemGroup.Single(x => x.item.id == Constants.ItemId.HONOR_COIN).amount, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.HONOR_COIN).amount);
 
 			game.Send<ArenaGetRankingRewardPacketRes>(new ArenaGetRankingRewardPacket { activityId = 150001 });
 			Assert.DoesNotContain(game.Send<MailListPacketRes>(new MailListPacket { systemState = 1 }).mails, x => x.title == "競技場排名獎勵");

@@ -5,7 +5,7 @@ using Xunit;
 // Job 24, Trial tower: TrialTowerView (opened by GUIModule.ChangeViewToTrialTower) shows the floor; the battle on it
 // goes through TrialTowerService as the battle adjust and battle views call it (SendBattleStartPacket, then
 // SendBattleEndPacket with the HP changes the battle view sets, which opens the view again); the view's reward
-// button gives the floor reward (the tower mission's drops and silver) and its window's confirm climbs to the next
+// button gives the floor reward (the tower mission's drops, trial coins among them, and silver) and its window's confirm climbs to the next
 // floor; the search button searches the floors cleared, whose reward is taken once its time is up, the reset
 // button starts the tower again and the store button opens the tower's store, which sells for trial coins (the view's buttons tapped), through
 // NetworkModule to VirtualServer and back.
@@ -74,6 +74,7 @@ public class TrialTowerTests
 		// The tower mission's drops once for each step of the floor's reward type, and its silver for each floor.
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.MONEY && x.amount == 100);
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == 1700000003 && x.amount == 10);
+		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.TRIAL_COIN && x.amount == 10);
 		Assert.Equal(-170003, game.Call(cb => Tower.GetBattleReward(cb)));
 		reward.OnConfirmClick();
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "2"));
@@ -103,22 +104,25 @@ public class TrialTowerTests
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "1"));
 		Assert.False(Tower.IsCanReset());
 
-		// The store button opens the trial tower's store, whose goods sell for trial coins: refused without them, bought with them.
+		// The store button opens the trial tower's store, whose goods sell for trial coins, which the floor's and the search's
+		// rewards gave: the dearer goods are refused with too few, the cheaper bought with them.
 		Wait();
 		GameSession.Tap(view, "StoreButton");
 		Store store = null;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem && (store = TeldatiaModuleManager.dataModule.storeService.GetStore(Store.StoreType.TrialTower)) != null
 			&& ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length == 2, 1200));
-		StoreGoods goods = TeldatiaModuleManager.dataModule.storeService.GetGoodsPacket(store).storeGoodsList[0];
+		var list = TeldatiaModuleManager.dataModule.storeService.GetGoodsPacket(store).storeGoodsList;
+		StoreGoods goods = list[0];
 		Assert.Equal(Constants.ItemId.TRIAL_COIN, goods.useMoney);
+		int coins = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount;
+		Assert.InRange(coins, goods.sellPrice, list[1].sellPrice - 1);
 		int held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount;
-		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[0], "buyButton");
+		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[1], "buyButton");
 		Assert.Equal("貨幣不足。", Window<MessageWindow>().shortMessage.text);
 		Window<MessageWindow>().OnConfirmClick();
-		GameSession.Give(Constants.ItemId.TRIAL_COIN, goods.sellPrice);
 		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[0], "buyButton");
 		Window<CostWindow>().OnConfirmClick();
 		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount == held + goods.amount));
-		Assert.Equal(0, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount);
+		Assert.Equal(coins - goods.sellPrice, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount);
 	}
 }
