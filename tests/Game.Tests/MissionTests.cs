@@ -364,12 +364,12 @@ public class MissionTests
 		try
 		{
 			character.SendMessage("OnClick");
-			EngineLoop.RunFrames(30);
 		}
 		finally
 		{
 			Application.logMessageReceived -= onLog;
 		}
+		EngineLoop.RunFrames(30);
 		Assert.Empty(thrown);
 		Assert.Equal(StoryEnum.Expression.Default, expression.GetValue(character));
 	}
