@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle field, onChange=Method); for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each, or Name=onClick=Script.Method for a button whose tap runs that method of a script above it); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle field, onChange=Method); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -316,6 +316,12 @@ public class AssetModule : TeldatiaModule, IAssetModule
             foreach (Type type in ScriptTypes(new[] { part[1] }))
             {
                 FillFields(child.AddComponent(type), 1);
+            }
+            // A part that is a button (Name=onClick=Script.Method, Name may be Path/Name): its tap runs that method of a script above it (the arena top's buttons).
+            if (part[1] == "onClick")
+            {
+                string[] method = part[2].Split('.');
+                EventDelegate.Add(child.AddComponent<UIButton>().onClick, new EventDelegate(child.GetComponentsInParent<MonoBehaviour>(true).First(x => x.GetType().Name == method[0]), method[1]));
             }
         }
         Debug.Log(string.Format("AssetModule: asset '{0}' is a blank placeholder ({1} objects)", assetId, go.GetComponentsInChildren<Transform>(true).Length));

@@ -163,32 +163,32 @@ public class ArenaTests : System.IDisposable
 		ArenaTop top = ArenaView.Inst.ArenaStartPage;
 		ArenaSystem system = ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true);
 
-		top.OnRankingListClick();
+		GameSession.Tap(top, "RankingListButton");
 		var topTen = game.Send<ArenaGetRankingListPacketRes>(new ArenaGetRankingListPacket()).playerBasicInfo.Select(x => x.nickname);
 		Assert.True(game.RunUntil(() => system.TopTenList.GetComponentsInChildren<RivalItem>().Select(x => x.PlayerName.text).SequenceEqual(topTen)));
 		View.Prev();
 		Assert.False(system.gameObject.activeSelf);
 
-		top.OnMyRankInfoClick();
+		GameSession.Tap(top, "MyRankInfoButton");
 		string name = TeldatiaModuleManager.dataModule.playerService.Nickname;
 		Assert.True(game.RunUntil(() => system.ViewMyRecordPage.GetComponentsInChildren<UILabel>().Any(x => x.text == name)));
 		View.Prev();
 
-		top.OnClassTypeInfoClick();
+		GameSession.Tap(top, "ClassTypeInfoButton");
 		UnityEngine.EngineLoop.RunFrames(5);
 		GameSession.Tap(system.RewardList.transform, "ClassFour");
 		Assert.Equal(new[] { 1700000002L, 1700000001L }, system.RewardList.GetComponentsInChildren<ItemObject>().Select(x => x.ItemData.id));
 		Assert.Subset(system.RewardList.GetComponentsInChildren<UILabel>().Select(x => x.text).ToHashSet(), new System.Collections.Generic.HashSet<string> { "30", "200" });
 		View.Prev();
 
-		top.OnRankingInfoClick();
+		GameSession.Tap(top, "RankingInfoButton");
 		UnityEngine.EngineLoop.RunFrames(5);
 		Assert.Equal(new[] { "1", "2～10", "11～999999" }, system.RankingInfoList.GetComponentsInChildren<ArenaRankBonusItem>().Select(x => x.rankRange.text));
 		View.Prev();
 		Assert.False(system.gameObject.activeSelf);
 
 		// The store opens the arena's store, whose goods sell for honor coins.
-		top.OnStoreClick();
+		GameSession.Tap(top, "StoreButton");
 		Store store = null;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StoreSystem && (store = TeldatiaModuleManager.dataModule.storeService.GetStore(Store.StoreType.Arena)) != null
 			&& ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>().Length == 2, 1200));
@@ -204,7 +204,7 @@ public class ArenaTests : System.IDisposable
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
 		UnityEngine.EngineLoop.RunFrames(30);
 		UnityEngine.GameObject bonus = ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true).RewardList;
-		ArenaView.Inst.ArenaStartPage.OnClassTypeInfoClick();
+		GameSession.Tap(ArenaView.Inst.ArenaStartPage, "ClassTypeInfoButton");
 		UnityEngine.EngineLoop.RunFrames(5);
 		System.Func<long, string[]> rewards = classType =>
 		{
@@ -249,7 +249,8 @@ public class ArenaTests : System.IDisposable
 		AssertTeamShown();
 		long[] before = Arena.GetAttackTeamIds();
 
-		ArenaView.Inst.ArenaStartPage.OnFight(null);
+		// The player's tap on the arena scene's door (ArenaTopSceneRoot.EnterCollider, whose tap ArenaTop.CreateFightEvent makes its fight).
+		TeldatiaModuleManager.fingerGesturesModule.tapRecognizer1.Raise(new TapGesture { Selection = ArenaTopSceneRoot.Inst.EnterCollider });
 		ArenaRivalList list = null;
 		Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && Arena.GetRivalInfo(0) != null));
 		UnityEngine.EngineLoop.RunFrames(30);

@@ -194,7 +194,7 @@ public class BattleKindsTests
 	}
 }
 
-// The arena's battle, as the arena top's fight button (ArenaTop.OnFight: ArenaView's System page on its rival list), a
+// The arena's battle, as the arena scene's door (ArenaTop.OnFight: ArenaView's System page on its rival list), a
 // rival's fight button (RivalItem.OnFightClick: the rival, then the battle adjust) and the battle adjust's battle
 // button start it: the fight's answer opens ArenaView's battle child (ArenaBattleResult), whose
 // ArenaBattleView fights the rival's team under the heroes' AI: the player's team, one of whom wears a weapon that the
@@ -225,8 +225,8 @@ public class ArenaBattleTests(GameSession game)
 				Assert.Equal(0, game.Send<ChangeEquipmentPacketRes>(new ChangeEquipmentPacket { partnerId = member.id, equipmentSid = 1 }).errorCode);
 				member.equipmentSids.Add(1);
 			}
-			// The arena top's fight button opens its System page on the rival list, which asks for the rivals as it shows.
-			ArenaView.Inst.ArenaStartPage.OnFight(null);
+			// The tap on the arena scene's door (its EnterCollider, the arena top's fight) opens its System page on the rival list, which asks for the rivals as it shows.
+			TeldatiaModuleManager.fingerGesturesModule.tapRecognizer1.Raise(new TapGesture { Selection = ArenaTopSceneRoot.Inst.EnterCollider });
 			ArenaRivalList list = null;
 			Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && arena.GetRivalInfo(0) != null));
 			UnityEngine.EngineLoop.RunFrames(30);
