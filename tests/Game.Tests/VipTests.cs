@@ -99,7 +99,7 @@ public class VipTests
 		int diamonds = Amount(Constants.ItemId.SHOP_COIN);
 		int money = Amount(pack.item_1.id);
 
-		UnityEngine.Object.FindObjectOfType<IAPStoreVIPWindow>().OnBuyClick();
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<IAPStoreVIPWindow>(), "buyButton");
 
 		Assert.True(game.RunUntil(() => Amount(pack.item_1.id) == money + pack.itemAmount_1));
 		Assert.Equal(diamonds - pack.sellPrice, Amount(Constants.ItemId.SHOP_COIN));
