@@ -65,12 +65,12 @@ public class PackageTests
 		Assert.Equal(0, day.day);
 		int money = Amount(ItemId.MONEY);
 
-		view.ReceiveAward();
+		GameSession.Tap(view, "receiveButton");
 		Assert.True(game.RunUntil(() => Amount(ItemId.MONEY) == money + day.amount));
 		Assert.Equal(day.id + 1, packageService.GetWeeklyPackageData().id);
 
 		// The next day has not come.
-		view.ReceiveAward();
+		GameSession.Tap(view, "receiveButton");
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
 		Assert.Equal("尚未到領取時間。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(money + day.amount, Amount(ItemId.MONEY));
@@ -85,7 +85,7 @@ public class PackageTests
 		SelectiveKitGrowingUpData[] levels = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitGrowingUpData>();
 		int diamonds = Amount(ItemId.SHOP_COIN);
 
-		view.OnCliskBuyActivation();
+		GameSession.Tap(view, "buyButton");
 		Assert.True(game.RunUntil(() => packageService.GetGrowUpPackaeg().Count == levels.Length + 1));
 		diamonds -= (int)ParameterData.Find(ParameterEnum.GROWING_UP_DIAMOND_PRICE);
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
@@ -123,7 +123,7 @@ public class PackageTests
 		Assert.True(payBack >= 30);
 		int diamonds = Amount(ItemId.SHOP_COIN);
 
-		UnityEngine.Object.FindObjectOfType<ConsumptionReturnFrontView>().ReceiveAward();
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<ConsumptionReturnFrontView>(), "lastDayButton");
 		Assert.True(game.RunUntil(() => Amount(ItemId.SHOP_COIN) == diamonds + payBack));
 
 		// Nothing is left: the claim ends the return.
