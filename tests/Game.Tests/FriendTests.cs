@@ -171,7 +171,7 @@ public class FriendTests
 
 		Server.friendPlayers.Add(new Friend { id = 7202, name = "Asked", partnerId = 2102000044 });
 		SearchFriendController search = Open<SearchFriendController>();
-		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnSearchFriendClick();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "SearchFriendTag");
 		search.GetComponentsInChildren<UIInput>(true).First(x => x.name == "inputArea").value = "Aske";
 		GameSession.Tap(search, "keyWordSearchButton");
 		Assert.True(game.RunUntil(() => search.GetComponentsInChildren<SingleSendFriendInvitationUIControl>(true).Any(x => x.FRIEND.id == 7202)));
@@ -180,7 +180,7 @@ public class FriendTests
 		Assert.True(Server.AnswerFriendInvite(7202, true));
 		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(7202) != null));
 		FriendListController list = Open<FriendListController>();
-		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFriendListClick();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "FriendListTag");
 		Assert.Equal(new[] { 7201, 7202 }, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX).OrderBy(x => x));
 
 		int sent = Player.SendGiftCount;
@@ -211,9 +211,9 @@ public class FriendTests
 		// The invite reward panes of the level-up and newcomer buttons list their rewards (FaceBookRewardData 3, 4).
 		FBInviteRewardController rewards = Open<FBInviteRewardController>();
 		System.Func<string[]> amounts = () => rewards.GetComponentsInChildren<FBInviteRewardItem>().Select(x => x.GetComponentsInChildren<UILabel>(true).First(l => l.name == "itemAmount").text).ToArray();
-		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFbInviteLevelRewardClick();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "FbInviteLevelRewardButton");
 		Assert.Equal(new[] { "20000" }, amounts());
-		((FriendSystemUIControl)ViewManager.Inst.CurrentView).OnFbInviteNewRewardClick();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "FbInviteNewRewardButton");
 		Assert.Equal(new[] { "50" }, amounts());
 	}
 
