@@ -154,7 +154,7 @@ public class MailTests
 			.SelectMany(x => x.attachments).Where(x => x.itemId == GiftItemId).Sum(x => x.amount);
 		Assert.True(untaken >= 5);
 
-		MailWindow.Inst.OnGetAllSystemttTachment();
+		GameSession.Tap(MailWindow.Inst, "GetAllButton");
 
 		Assert.True(game.RunUntil(() => BagAmount() == before + untaken));
 		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == player.id);
