@@ -115,7 +115,7 @@ public class StoreTests
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() == null));
 		GameSession.Tap(row, "buyButton");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() != null));
-		UnityEngine.Object.FindObjectOfType<CostWindow>().OnConfirmClick();
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<CostWindow>(), "ConfirmButton");
 	}
 
 	private Store OpenActiveStore()
