@@ -33,15 +33,16 @@ public class RookieTests
 		return code.Value;
 	}
 
-	// The banner as the home page makes it: the activityBanner prefab's placeholder, on the home page (a new one: the
-	// home page is loaded anew, which ends the one shown before).
+	// The banner as the home page makes it (its call for the activityBanner prefab, which carries the banner's script),
+	// on the home page (a new one: the home page is loaded anew, which ends the one shown before).
 	internal static BeginnerMissionHomeView HomeBanner(GameSession game)
 	{
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView && ViewManager.Inst.CurrentView != before));
-		BeginnerMissionHomeView banner = UnityEngine.Placeholder.Create("activityBanner").GetComponent<BeginnerMissionHomeView>();
-		banner.transform.parent = ViewManager.Inst.CurrentView.transform;
+		BeginnerMissionHomeView banner = null;
+		ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject("activityBanner", ViewManager.Inst.CurrentView.transform, x => banner = x.GetComponent<BeginnerMissionHomeView>()));
+		Assert.True(game.RunUntil(() => banner != null));
 		return banner;
 	}
 
@@ -75,7 +76,7 @@ public class RookieTests
 		{
 			MissionTests.Win(game, before, 1);
 		}
-		banner.OnGoToMissionButtonClicked();
+		GameSession.Tap(banner, "GoToMissionButton");
 		Assert.Equal(missions.MasterCountryID, missions.LastCountryID);
 		MissionCountryView map = null;
 		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null));
