@@ -3,7 +3,7 @@ using Packet;
 using UnityEngine;
 using Xunit;
 
-// Job 33, daily sign-in: the daily reward window's manager lists the month, takes today's reward once, back-signs
+// Job 33, daily sign-in: the daily reward window lists the month, takes today's reward once by its row's tap, back-signs
 // a missed day for a ticket, and takes the serial-login reward once enough days are taken, through
 // DailyRewardService and VirtualServer.DailyReward.
 [Collection("Game")]
@@ -62,8 +62,13 @@ public class DailyRewardTests
 		Assert.Equal(DailyRewardService.enumDailyRewardState.ReceiveYet, manager.GetDailyRewardData(today).state);
 		int before = Amount(GiftItemId);
 
-		Assert.Equal(0, Take(today, DailyRewardManager.RewardTypeNormal).errorCode);
-		Assert.Equal(before + 1, Amount(GiftItemId));
+		// Today's row of the window's list (its GiftItem rows), tapped.
+		DailyRewardWindow.OpenByResources();
+		DailyGiftController row = null;
+		Assert.True(game.RunUntil(() => DailyRewardWindow.Inst != null && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null
+			&& (row = System.Linq.Enumerable.FirstOrDefault(DailyRewardWindow.Inst.dailyGiftGrid.GetComponentsInChildren<DailyGiftController>(), x => x.name.StartsWith(today.ToString("000")))) != null, 1200));
+		row.SendMessage("OnClick");
+		Assert.True(game.RunUntil(() => Amount(GiftItemId) == before + 1));
 		Assert.Equal(DailyRewardService.enumDailyRewardState.Received, manager.GetDailyRewardData(today).state);
 		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, Take(today, DailyRewardManager.RewardTypeNormal).errorCode);
 		Assert.Equal(before + 1, Amount(GiftItemId));
