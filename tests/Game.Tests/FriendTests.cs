@@ -184,7 +184,7 @@ public class FriendTests
 		Assert.Equal(new[] { 7201, 7202 }, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX).OrderBy(x => x));
 
 		int sent = Player.SendGiftCount;
-		list.SendGiftToFriendPacket(7201);
+		GameSession.Tap(list.GetComponentsInChildren<SingleFriendUIControl>(true).First(x => x.FRIEND_IDX == 7201), "friendInteractButton");
 		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(7201).isSend == 1));
 		Assert.Equal(sent + 1, Player.SendGiftCount);
 
