@@ -62,7 +62,8 @@ public class BuyTests
 		Assert.True(game.RunUntil(() => (offer = UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>()) != null));
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(money, Amount(ItemId.MONEY));
-		offer.OnClose();
+		GameSession.Tap(offer, "CloseButton");
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>() == null));
 
 		GameSession.Tap(pane, "BTN_CLOSE");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<BuyCoinWindow>());
