@@ -62,11 +62,13 @@ public class StoreTests
 		int refreshCount = storeService.GetGoodsPacket(store).refreshCount;
 		int diamonds = Amount(ItemId.SHOP_COIN);
 
-		Run(storeService.RefreshGoodsData(store));
+		// The pane's refresh button, its cost confirmed.
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<StorePane>(), "refreshButton");
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<CostWindow>() != null));
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<CostWindow>(), "ConfirmButton");
 
-		Assert.True(storeService.GetResponse());
+		Assert.True(game.RunUntil(() => storeService.GetGoodsPacket(store).refreshCount == refreshCount + 1));
 		Assert.Equal(diamonds - cost, Amount(ItemId.SHOP_COIN));
-		Assert.Equal(refreshCount + 1, storeService.GetGoodsPacket(store).refreshCount);
 	}
 
 	[Fact]
