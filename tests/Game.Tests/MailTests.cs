@@ -113,6 +113,9 @@ public class MailTests
 		// Opened again, the mailbox doesn't bring it back.
 		SendAndOpen(MailSenderType.System, 0);
 		Assert.DoesNotContain(MailManager.Instance.MailList, x => x.id == mails[3].id);
+		// The back button closes the window.
+		GameSession.Tap(MailWindow.Inst, "BackButton");
+		Assert.True(game.RunUntil(() => MailWindow.Inst == null || !MailWindow.Inst.gameObject.activeSelf));
 	}
 
 	[Fact]
