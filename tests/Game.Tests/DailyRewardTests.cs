@@ -81,6 +81,8 @@ public class DailyRewardTests
 		Assert.True(manager.GetSerialRewardData(0).isReceived);
 		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, takeSerial().errorCode);
 		Assert.Equal(before + 6, Amount(GiftItemId));
+		GameSession.Tap(DailyRewardWindow.Inst, "CloseButton");
+		Assert.True(game.RunUntil(() => !DailyRewardWindow.IsShowing));
 	}
 
 	[Fact]

@@ -74,6 +74,9 @@ public class PackageTests
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-310304"));
 		Assert.Equal("尚未到領取時間。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		Assert.Equal(money + day.amount, Amount(ItemId.MONEY));
+		// Closed, the home page's pop-ups go on.
+		GameSession.Tap(view, "CloseButton");
+		Assert.True(game.RunUntil(() => !WeeklyPackageFrontView.IsShowing));
 	}
 
 	[Fact]
