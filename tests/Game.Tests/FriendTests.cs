@@ -191,7 +191,10 @@ public class FriendTests
 		int points = Player.FriendPoint;
 		Server.ReceiveGiftFromFriend(7201);
 		Assert.True(game.RunUntil(() => Friends.GiftFriendIDXs.Contains(7201)));
-		Open<ReceiveFriendGiftController>().SendReceiveFriendGiftPacket(7201);
+		ReceiveFriendGiftController gifts = Open<ReceiveFriendGiftController>();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "ReceiveGiftTag");
+		Assert.True(game.RunUntil(() => gifts.GetComponentsInChildren<SingleFriendGiftUIControl>().Length == 1));
+		GameSession.Tap(gifts.GetComponentsInChildren<SingleFriendGiftUIControl>()[0], "bgButton");
 		Assert.True(game.RunUntil(() => !Friends.GiftFriendIDXs.Contains(7201)));
 		Assert.Equal(points + 10, Player.FriendPoint);
 
