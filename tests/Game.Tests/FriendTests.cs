@@ -143,12 +143,16 @@ public class FriendTests
 		get { return TeldatiaModuleManager.dataModule.playerService; }
 	}
 
-	/// <summary>Another player's invitation, accepted on the invitation pane.</summary>
+	/// <summary>Another player's invitation, accepted by its row's button on the invitation pane.</summary>
 	private void Befriend(int id)
 	{
 		Server.ReceiveFriendInvitation(new Friend { id = id, name = "F" + id, partnerId = 2102000044 });
 		Assert.True(game.RunUntil(() => Friends.InviteMeFriends.Any(x => x.id == id)));
-		Open<FriendInvitationController>().SendConfirmInvitePacket(id, true);
+		FriendInvitationController invitations = Open<FriendInvitationController>();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "InvitationTag");
+		SingleConfirmFriendInvitationUIControl row = null;
+		Assert.True(game.RunUntil(() => (row = invitations.GetComponentsInChildren<SingleConfirmFriendInvitationUIControl>().FirstOrDefault(x => x.FRIEND.id == id)) != null));
+		GameSession.Tap(row, "acceptButton");
 		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(id) != null));
 	}
 
