@@ -3,7 +3,7 @@ using Packet;
 using UnityEngine;
 using Xunit;
 
-// Job 33, daily sign-in: the daily reward window lists the month, takes today's reward once by its row's tap, back-signs
+// Job 33, daily sign-in: the daily reward window lists the month, takes today's reward once by its row's tap and the serial-login reward by its slot's, back-signs
 // a missed day for a ticket, and takes the serial-login reward once enough days are taken, through
 // DailyRewardService and VirtualServer.DailyReward.
 [Collection("Game")]
@@ -76,8 +76,8 @@ public class DailyRewardTests
 		// One taken day is what the serial reward asks, and the count the window shows.
 		Assert.True(manager.GetSerialLogingCount() >= manager.GetSerialRewardData(0).count);
 		Func<SerialLoginRewardPacketRes> takeSerial = () => Send<SerialLoginRewardPacketRes>(cb => manager.GetSerialLoginReward(0, cb));
-		Assert.Equal(0, takeSerial().errorCode);
-		Assert.Equal(before + 6, Amount(GiftItemId));
+		DailyRewardWindow.Inst.serialRewardController[0].SendMessage("OnClick");
+		Assert.True(game.RunUntil(() => Amount(GiftItemId) == before + 6));
 		Assert.True(manager.GetSerialRewardData(0).isReceived);
 		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, takeSerial().errorCode);
 		Assert.Equal(before + 6, Amount(GiftItemId));
