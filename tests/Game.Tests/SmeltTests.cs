@@ -69,7 +69,7 @@ public class SmeltTests
 	private const long BIG_EXP_BOOK = 1701000011;
 	private const long EQUIPMENT_SLICE = 1709001001;
 
-	// Job 11: CompositeItemWindow makes an EXP item from its recipe (three books and 100 money) and adds what the answer
+	// Job 11: the item tab's EXP list opens a book's CompositeItemWindow, whose button makes it from its recipe (three books and 100 money) and adds what the answer
 	// gives; EquipDecompositeController breaks an unworn piece into its slices; a piece the player does not have is
 	// refused.
 	[Fact]
@@ -79,13 +79,14 @@ public class SmeltTests
 		int books = Amount(EXP_BOOK);
 		int big = Amount(BIG_EXP_BOOK);
 		long money = TeldatiaModuleManager.dataModule.playerService.Money;
-		CompositeItemWindow window = GameSession.Placeholder<CompositeItemWindow>();
-		bool done = false;
+		ItemCompositeController items = OpenItems();
+		GameSession.Tap(items, "openSmeltExpItemControllerButton");
+		SingleSmeltExpItemUI row = null;
+		Assert.True(game.RunUntil(() => (row = items.GetComponentsInChildren<SingleSmeltExpItemUI>().FirstOrDefault(x => x.ITEM_DATA.id == BIG_EXP_BOOK)) != null));
+		GameSession.Tap(row, "button");
+		GameSession.Tap(items.GetComponentInChildren<SmeltExpItemController>(), "compositeButton");
 
-		window.OpenByScene(bag.GetItemDataById(BIG_EXP_BOOK), ids => done = true);
-		window.OnCompositeClick();
-
-		Assert.True(game.RunUntil(() => done));
+		Assert.True(game.RunUntil(() => Amount(BIG_EXP_BOOK) == big + 1));
 		Assert.Equal(books - 3, Amount(EXP_BOOK));
 		Assert.Equal(big + 1, Amount(BIG_EXP_BOOK));
 		Assert.Equal(money - 100, TeldatiaModuleManager.dataModule.playerService.Money);
@@ -107,6 +108,15 @@ public class SmeltTests
 		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 	}
 
+	private ItemCompositeController OpenItems()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem();
+		ItemCompositeController items = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance && ViewManager.Inst.CurrentView != before && (items = ViewManager.Inst.CurrentView.GetComponentInChildren<ItemCompositeController>(true)) != null, 1200));
+		return items;
+	}
+
 	// Job 11: the forge workshop's item tab (ItemCompositeController) opens its gem list (SmeltGemController); a gem's
 	// row opens its composite window (CompositeItemWindow), whose button makes the gem from its recipe: three of the gem
 	// below, as the gem's forging recipe takes them.
@@ -116,15 +126,13 @@ public class SmeltTests
 		GameSession.Give(GEM, 3);
 		int gems = Amount(GEM);
 		int next = Amount(NEXT_GEM);
-		TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem();
-		ItemCompositeController items = null;
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance && (items = ViewManager.Inst.CurrentView.GetComponentInChildren<ItemCompositeController>(true)) != null, 1200));
+		ItemCompositeController items = OpenItems();
 		GameSession.Tap(items, "openSmeltGemControllerButton");
 		SmeltGemController gemList = items.GetComponentInChildren<SmeltGemController>();
 		GemListItem row = null;
 		Assert.True(game.RunUntil(() => (row = gemList.grid.GetComponentsInChildren<GemListItem>().FirstOrDefault()) != null));
 		row.SendMessage("OnClick");
-		gemList.compositeItemWindow.OnCompositeClick();
+		GameSession.Tap(gemList.compositeItemWindow, "compositeButton");
 		Assert.True(game.RunUntil(() => Amount(NEXT_GEM) == next + 1));
 		Assert.Equal(gems - 3, Amount(GEM));
 	}
