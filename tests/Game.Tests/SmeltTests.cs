@@ -70,7 +70,7 @@ public class SmeltTests
 	private const long EQUIPMENT_SLICE = 1709001001;
 
 	// Job 11: the item tab's EXP list opens a book's CompositeItemWindow, whose button makes it from its recipe (three books and 100 money) and adds what the answer
-	// gives; EquipDecompositeController breaks an unworn piece into its slices; a piece the player does not have is
+	// gives; the equipment view's decompose tab (EquipDecompositeController) breaks an unworn piece, its row tapped, into its slices; a piece the player does not have is
 	// refused.
 	[Fact]
 	public void MixingAnExpItemAndDecomposingEquipmentAreAnsweredAndAnUnknownPieceIsRefused()
@@ -93,9 +93,15 @@ public class SmeltTests
 
 		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
 		int slices = Amount(EQUIPMENT_SLICE);
-		EquipDecompositeController decompose = GameSession.Placeholder<EquipDecompositeController>();
-		decompose.SelectEquipToDecomposite(equipService.GetMyEquipment(6));
-		GameSession.Tap(decompose, "sendDecompositePacketButton");
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
+		HomepageEquipSystemVer5 system = null;
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system != before && system.GetDBTexture() != null, 1200));
+		GameSession.Tap(system, "decompositeButton");
+		SingleCanDecompositeEquipUI piece = null;
+		Assert.True(game.RunUntil(() => (piece = system.GetComponentsInChildren<SingleCanDecompositeEquipUI>().FirstOrDefault(x => x.EQUIPMENT.sid == 6)) != null));
+		piece.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
+		GameSession.Tap(system, "sendDecompositePacketButton");
 		Assert.True(game.RunUntil(() => equipService.GetMyEquipment(6) == null));
 		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 
