@@ -239,6 +239,25 @@ public class PartnerTests
 		}
 	}
 
+	// Job 6: the partner list's star collection button opens its window (StarCollectionInfoWindow): a row a milestone
+	// (StarsData), the next one's stars and its abilities shown; a row's tap shows that milestone.
+	[Fact]
+	public void TheStarCollectionWindowShowsTheNextMilestoneAndARowsTapItsOwn()
+	{
+		Assert.True(game.LoggedIn);
+		PartnerSystem system = OpenPartnerSystem();
+		GameSession.Tap(system.GetComponentInChildren<PartnerListUIControl>(true), "openStarCollectionInfoWindowButton");
+		SingleStarCollectionUI[] rows = null;
+		Assert.True(game.RunUntil(() => (rows = system.GetComponentsInChildren<SingleStarCollectionUI>()).Length == 3));
+		StarCollectionInfoWindow window = rows[0].GetComponentInParent<StarCollectionInfoWindow>();
+		Assert.Equal("100", Label(window, "nextStarCollectionReq").text);
+		Assert.Equal(new[] { "物理攻擊 10", "魔法攻擊 10" }, new[] { 1, 2 }.Select(i => Label(window, "Name" + i).text + " " + Label(window, "Value" + i).text));
+		GameSession.Tap(rows.First(x => x.STAR_COLLECTION_DATA.allStars == 300), "button");
+		Assert.Equal("300", Label(window, "nextStarCollectionReq").text);
+		Assert.Equal("200", Label(window, "Value1").text);
+		Assert.False(Label(window, "Name2").gameObject.activeSelf);
+	}
+
 	// Job 6: the partner list's cell (NewSinglePartnerUIControl) summons a partner the player lacks from the slices of
 	// each star rank up to its first one; a stack of its first rank's slices alone opens the hint to them, and the server
 	// refuses it; the talent tree opens a talent for crystals, and a node's windows raise its level for crystals (none
