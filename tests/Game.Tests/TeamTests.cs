@@ -1,3 +1,4 @@
+using System.Linq;
 using Packet;
 using Xunit;
 
@@ -33,5 +34,26 @@ public class TeamTests
 		playerService.playerIconID = next.id;
 		Assert.Equal(-221801, ChangeLeader(-1));
 		Assert.Equal(next.id, playerService.playerIconID);
+	}
+
+	// Job 7: the home page's team view (TeamUpView) edits the player's own team (EditTeamUI): the partner rows tapped
+	// till it is full, its confirm saves it on the server and goes back to the home page.
+	[Fact]
+	public void TheTeamViewSavesThePickedTeamAndGoesBack()
+	{
+		Assert.True(game.LoggedIn);
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+		TeldatiaModuleManager.guiModule.ChangeViewToTeamUpSystem();
+		EditTeamUI edit = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TeamUpView && (edit = ViewManager.Inst.CurrentView.GetComponentInChildren<EditTeamUI>()) != null
+			&& edit.GetComponentsInChildren<SingleJoinPartner>().Length > 0, 1200));
+		foreach (SingleTeamMember member in edit.GetComponentsInChildren<SingleTeamMember>().Where(x => x.PARTNER_ID != -1))
+		{
+			GameSession.Tap(member, "teamMemberButton");
+		}
+		long[] team = MissionTests.PickTeam(edit);
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+		Assert.Equal(team, TeldatiaModuleManager.dataModule.arenaService.GetDefendTeamSelf());
 	}
 }
