@@ -29,8 +29,8 @@ public class PartnerTests
 		return res;
 	}
 
-	// Job 6: the level-up page (UpPartnerLvUIControl) feeds a held book to a partner (the book cell's tap, then its
-	// confirm button): the book and its money are taken, and the partner gains its exp times the multiple the server
+	// Job 6: the level-up page (UpPartnerLvUIControl) feeds a held book to a partner (the book cell's tap, which its reset
+	// button takes back, then its confirm button): the book and its money are taken, and the partner gains its exp times the multiple the server
 	// drew (its success's animation plays), past its level once the player's level allows it (exp raises the player to
 	// level 4); three more books take it to level 4, where the page's battle power is higher than at level 2. The server
 	// draws each of the three multiples by its rates.
@@ -69,6 +69,9 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => (page = Object.FindObjectOfType<UpPartnerLvUIControl>()) != null && page.gameObject.activeInHierarchy, 1200));
 		System.Func<int> used = () => Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT);
 		System.Func<int, bool> use = n => { if (used() < n) page.UseItem(ExpBookItemId); return used() == n; };
+		Assert.True(game.RunUntil(() => use(1)));
+		GameSession.Tap(page, "ResetButton");
+		Assert.Equal(0, used());
 		Assert.True(game.RunUntil(() => use(1)));
 		GameSession.Tap(page, "confirmButton");
 
