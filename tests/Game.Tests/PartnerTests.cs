@@ -29,8 +29,8 @@ public class PartnerTests
 		return res;
 	}
 
-	// Job 6: the level-up page (UpPartnerLvUIControl) feeds a held book to a partner (the book cell's tap, then its
-	// confirm button): the book and its money are taken, and the partner gains its exp times the multiple the server
+	// Job 6: the level-up page (UpPartnerLvUIControl) feeds a held book to a partner (the book cell's tap, which its reset
+	// button takes back, then its confirm button): the book and its money are taken, and the partner gains its exp times the multiple the server
 	// drew (its success's animation plays), past its level once the player's level allows it (exp raises the player to
 	// level 4); three more books take it to level 4, where the page's battle power is higher than at level 2. The server
 	// draws each of the three multiples by its rates.
@@ -69,6 +69,9 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => (page = Object.FindObjectOfType<UpPartnerLvUIControl>()) != null && page.gameObject.activeInHierarchy, 1200));
 		System.Func<int> used = () => Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT);
 		System.Func<int, bool> use = n => { if (used() < n) page.UseItem(ExpBookItemId); return used() == n; };
+		Assert.True(game.RunUntil(() => use(1)));
+		GameSession.Tap(page, "ResetButton");
+		Assert.Equal(0, used());
 		Assert.True(game.RunUntil(() => use(1)));
 		GameSession.Tap(page, "confirmButton");
 
@@ -237,6 +240,25 @@ public class PartnerTests
 			system.OpenPartnerInformationUI(data.id);
 			Assert.True(game.RunUntil(() => starRank.text != ""), "the page of " + data.id);
 		}
+	}
+
+	// Job 6: the partner list's star collection button opens its window (StarCollectionInfoWindow): a row a milestone
+	// (StarsData), the next one's stars and its abilities shown; a row's tap shows that milestone.
+	[Fact]
+	public void TheStarCollectionWindowShowsTheNextMilestoneAndARowsTapItsOwn()
+	{
+		Assert.True(game.LoggedIn);
+		PartnerSystem system = OpenPartnerSystem();
+		GameSession.Tap(system.GetComponentInChildren<PartnerListUIControl>(true), "openStarCollectionInfoWindowButton");
+		SingleStarCollectionUI[] rows = null;
+		Assert.True(game.RunUntil(() => (rows = system.GetComponentsInChildren<SingleStarCollectionUI>()).Length == 3));
+		StarCollectionInfoWindow window = rows[0].GetComponentInParent<StarCollectionInfoWindow>();
+		Assert.Equal("100", Label(window, "nextStarCollectionReq").text);
+		Assert.Equal(new[] { "物理攻擊 10", "魔法攻擊 10" }, new[] { 1, 2 }.Select(i => Label(window, "Name" + i).text + " " + Label(window, "Value" + i).text));
+		GameSession.Tap(rows.First(x => x.STAR_COLLECTION_DATA.allStars == 300), "button");
+		Assert.Equal("300", Label(window, "nextStarCollectionReq").text);
+		Assert.Equal("200", Label(window, "Value1").text);
+		Assert.False(Label(window, "Name2").gameObject.activeSelf);
 	}
 
 	// Job 6: the partner list's cell (NewSinglePartnerUIControl) summons a partner the player lacks from the slices of
