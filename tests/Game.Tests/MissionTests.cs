@@ -267,6 +267,15 @@ public class MissionTests
 		Assert.Equal(0, Report(game, mission, 7).errorCode);
 	}
 
+	/// <summary>The country map's button of that name, tapped once the map shows it.</summary>
+	private void TapOnMap(string button)
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		MissionCountryView map = null;
+		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && map.GetComponentsInChildren<UIButton>().Any(x => x.name == button)));
+		GameSession.Tap(map, button);
+	}
+
 	/// <summary>The stage's sweep-once button: true once the reward came into the bag (a raid ticket spent).</summary>
 	private bool SweepOnce(MissionStage stage)
 	{
@@ -323,7 +332,8 @@ public class MissionTests
 		TeldatiaModuleManager.dataModule.playerService.AP = 100;
 		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
 
-		MissionStage stage = OpenStage<MissionDailyView>(() => TeldatiaModuleManager.guiModule.ChangeViewToDailyMission(), dailyMission);
+		// The country map's daily button opens the daily view, its activity button the activity view.
+		MissionStage stage = OpenStage<MissionDailyView>(() => TapOnMap("dailyButton"), dailyMission);
 		MainMissionObject row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().Single();
 		Assert.Equal(dailyMission.name, row.missionName.text);
 		row.SendMessage("OnClick");
@@ -334,7 +344,7 @@ public class MissionTests
 		Assert.True(SweepOnce(stage));
 		Assert.Equal(money + dailyMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 
-		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
+		stage = OpenStage<MissionActivityView>(() => TapOnMap("activityButton"), activityMission);
 		ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Single().SendMessage("OnClick");
 		Assert.Equal(activity, MissionActivityView.LastActivityData);
 		// The activity's mission list (MissionActivityListView) shows its missions in rows like the daily view's.
