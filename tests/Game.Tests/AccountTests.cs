@@ -26,8 +26,12 @@ public class AccountTests
 	{
 		// The logo scene loads the language buttons the view lists; without its page the first language is on.
 		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
+		// The home page's player info button.
 		View before = ViewManager.Inst.CurrentView;
-		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
+		before = ViewManager.Inst.CurrentView;
+		GameSession.Tap(before, "AccountInfoButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
 		return (AccountInfoView)ViewManager.Inst.CurrentView;
 	}

@@ -52,7 +52,7 @@ public class AchievementTests
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
-		AchievementSystemWindow.OpenByResources();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "AchievementButton");
 		Assert.True(game.RunUntil(() => AchievementView.Instance != null && Rows().Any(x => x.progress.text != string.Empty)));
 		return AchievementView.Instance;
 	}
@@ -202,7 +202,7 @@ public class AchievementTests
 		// The home page keeps the player's taps till its opening windows are done (ShowWindowsRoutine_End): a window
 		// opened earlier is recorded on it and opened again (ViewManager.OpenRecordWindow).
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
-		AchievementSystemWindow.OpenByResources();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "AchievementButton");
 		// It opens on the daily tasks' tab.
 		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
 		AchievementView.Instance.SendAskHeadsPacket();

@@ -57,8 +57,8 @@ public class ActivityTests
 		Assert.True(activityService.ActivityHint);
 
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
-		ActivityViewWindow.OpenByResources();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView && HomepageManager.manager.CanClick()));
+		GameSession.Tap(ViewManager.Inst.CurrentView, "ActivityButton");
 		Assert.True(game.RunUntil(() => Finished().Length == 1));
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		long had = bag.FindByItemId(1703000085).amount;

@@ -29,7 +29,11 @@ public class AlbumTests
 	private AlbumView Shelf()
 	{
 		AlbumView left = AlbumView.Inst;
-		((GUIModule)TeldatiaModuleManager.guiModule).ChangeViewToAlbum();
+		// The home page's collection button.
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
+		GameSession.Tap(ViewManager.Inst.CurrentView, "CollectButton");
 		// Its start takes its typed books from its book slots once the scene is in, then shows the entrance or
 		// rebuilds the saved history (and clears it).
 		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumView.Inst != left && AlbumView.Inst.albumCharacterInfo == AlbumView.Inst.albumInfo[2] && Album.historyCached == null));
