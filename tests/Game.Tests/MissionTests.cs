@@ -272,8 +272,23 @@ public class MissionTests
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		MissionCountryView map = null;
-		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && map.GetComponentsInChildren<UIButton>().Any(x => x.name == button)));
+		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
+			&& map.GetComponentsInChildren<UIButton>().Any(x => x.name == button)));
 		GameSession.Tap(map, button);
+	}
+
+	/// <summary>The shown list's row of the mission, tapped; the stage its Stage child shows.</summary>
+	private MissionStage TapRow<T>(MissionData mission) where T : View
+	{
+		MainMissionObject row = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T && Object.FindObjectOfType<LoadingAnimation>() == null && (row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().FirstOrDefault(x => x.missionName.text == mission.name)) != null));
+		// A mission just won slides its row to the next one first (MainMissionObject.LastMissionMoveOut, 1.5 s), which holds taps.
+		EngineLoop.RunFrames(60);
+		row.SendMessage("OnClick");
+		MissionStage stage = null;
+		Assert.True(game.RunUntil(() => (stage = ViewManager.Inst.CurrentView.GetComponentsInChildren<MissionStage>().FirstOrDefault()) != null));
+		EngineLoop.RunFrames(30);
+		return stage;
 	}
 
 	/// <summary>The stage's sweep-once button: true once the reward came into the bag (a raid ticket spent).</summary>
@@ -332,27 +347,26 @@ public class MissionTests
 		TeldatiaModuleManager.dataModule.playerService.AP = 100;
 		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
 
-		// The country map's daily button opens the daily view, its activity button the activity view.
-		MissionStage stage = OpenStage<MissionDailyView>(() => TapOnMap("dailyButton"), dailyMission);
-		MainMissionObject row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().Single();
-		Assert.Equal(dailyMission.name, row.missionName.text);
-		row.SendMessage("OnClick");
+		// The country map's daily button opens the daily view, its activity button the activity view; a mission row's tap
+		// opens its Stage child (MissionStageView), which shows the stage.
+		TapOnMap("dailyButton");
+		MissionStage stage = TapRow<MissionDailyView>(dailyMission);
 		Assert.Equal(MissionType.Daily, missions.BattleMissionType);
 		WinFromStage(stage, dailyMission);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
-		stage = OpenStage<MissionDailyView>(() => TeldatiaModuleManager.guiModule.ChangeViewToDailyMission(), dailyMission);
-		Assert.True(SweepOnce(stage));
+		TapOnMap("dailyButton");
+		Assert.True(SweepOnce(TapRow<MissionDailyView>(dailyMission)));
 		Assert.Equal(money + dailyMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 
-		stage = OpenStage<MissionActivityView>(() => TapOnMap("activityButton"), activityMission);
+		TapOnMap("activityButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionActivityView && ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Length == 1));
 		ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Single().SendMessage("OnClick");
 		Assert.Equal(activity, MissionActivityView.LastActivityData);
 		// The activity's mission list (MissionActivityListView) shows its missions in rows like the daily view's.
-		row = GameSession.Placeholder<MainMissionObject>();
-		row.ShowMission(activityMission);
-		row.SendMessage("OnClick");
+		stage = TapRow<MissionActivityView>(activityMission);
 		Assert.Equal(MissionType.Activity, missions.BattleMissionType);
 		WinFromStage(stage, activityMission);
+		// Its list (MissionListData 9386, of the master type) hides once won, so its row opens no stage again: the stage's placeholder sweeps it.
 		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
 		Assert.True(SweepOnce(stage));
 	}
