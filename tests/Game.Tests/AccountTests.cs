@@ -60,6 +60,11 @@ public class AccountTests
 		Assert.Equal(TeldatiaModuleManager.dataModule.playerService.Nickname, view.Label_NickName.text);
 		Assert.False(string.IsNullOrEmpty(view.Label_Honor.text));
 		Assert.False(string.IsNullOrEmpty(view.Label_Trial.text));
+		// The system tab's button shows the system options, the player info tab's the player's info again.
+		GameSession.Tap(view, "Btn_System");
+		Assert.True(view.SystemWindow.gameObject.activeSelf && !view.PlayInfoWindow.activeSelf);
+		GameSession.Tap(view, "Btn_PlayerInfo");
+		Assert.True(view.PlayInfoWindow.activeSelf && !view.SystemWindow.gameObject.activeSelf);
 
 		GameSession.Tap(view, "Btn_CloseBounceWindow");
 		Assert.False(view.NickNameWindow.activeSelf);
