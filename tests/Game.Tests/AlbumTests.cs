@@ -160,10 +160,16 @@ public class AlbumTests
 		GameSession.Tap(cell, cell.name);
 		Assert.True(book.closeStory.activeSelf && book.partnerDetailButton.activeSelf);
 		character.hasDetailData = null;
-		book.OnClick_PartnerDetail();
+		GameSession.Tap(book, "partnerDetailButton");
 		Assert.True(game.RunUntil(() => character.hasDetailData != null));
-		Assert.True(AlbumView.Inst.albumPartnerDetail.gameObject.activeSelf);
+		AlbumPartnerDetail detail = AlbumView.Inst.albumPartnerDetail;
+		Assert.True(detail.gameObject.activeSelf);
 		Assert.Equal(new[] { 1, 1 }, character.hasDetailData);
+		// Its switch button turns the portrait to the 3D model (its rotate button shown) and back.
+		GameSession.Tap(detail, "switch3D_L2DButton");
+		Assert.True(detail.rotatePartnerModelButton.gameObject.activeSelf && !detail.live2DExpressionButton.gameObject.activeSelf);
+		GameSession.Tap(detail, "switch3D_L2DButton");
+		Assert.True(detail.live2DExpressionButton.gameObject.activeSelf && !detail.rotatePartnerModelButton.gameObject.activeSelf);
 
 		// Back to the book, then the book closed.
 		AlbumView.Inst.OnClick_BtnBack();
