@@ -26,12 +26,12 @@ public class AccountTests
 	{
 		// The logo scene loads the language buttons the view lists; without its page the first language is on.
 		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
-		// The home page's player info button.
+		// The tap on the home page's player info pane.
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
 		before = ViewManager.Inst.CurrentView;
-		GameSession.Tap(before, "AccountInfoButton");
+		((HomepageView)before).HomepagePlayerInfoPane.SendMessage("OnClick");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
 		return (AccountInfoView)ViewManager.Inst.CurrentView;
 	}
