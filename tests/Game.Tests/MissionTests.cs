@@ -172,7 +172,7 @@ public class MissionTests
 		missions.BattleType = BattleType.None;
 		Win(Mission, 1);
 		MissionStage stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
-		stage.OnClick_Raid_Once();
+		GameSession.Tap(stage, "RaidOnceButton");
 		EngineLoop.RunFrames(30);
 		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
 		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 1 }).errorCode);
@@ -182,7 +182,7 @@ public class MissionTests
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP, level = player.Level, exp = player.Exp;
 		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
-		stage.OnClick_Raid_Multiple();
+		GameSession.Tap(stage, "raidMultipleButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(money + 200, bag.FindByItemId(Constants.ItemId.MONEY).amount);
@@ -214,17 +214,18 @@ public class MissionTests
 	}
 
 	/// <summary>
-	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (the view's
-	/// placeholder has no Stage child to open; the story's country view doesn't open yet, so its stage goes on the
-	/// home page): the MissionStage prefab's placeholder, shown for the mission.
+	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (a won activity
+	/// list's row opens no stage again; the story's stage goes on the home page): the MissionStage prefab as the asset
+	/// module gives it, shown for the mission.
 	/// </summary>
 	private MissionStage OpenStage<T>(System.Action open, MissionData mission) where T : View
 	{
 		open();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T));
 		EngineLoop.RunFrames(30);
-		MissionStage stage = GameSession.Placeholder<MissionStage>();
-		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
+		MissionStage stage = null;
+		ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(typeof(MissionStage).Name, prefab => stage = CreateUtils.CreateByPrefab<MissionStage>(prefab, ViewManager.Inst.CurrentView.transform, true)));
+		Assert.True(game.RunUntil(() => stage != null));
 		stage.Show(mission, -1);
 		return stage;
 	}
@@ -249,7 +250,7 @@ public class MissionTests
 
 	private void WinFromStage(MissionStage stage, MissionData mission)
 	{
-		stage.OnNextButtonClick();
+		GameSession.Tap(stage, "BattleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		EngineLoop.RunFrames(60);
 		View adjust = ViewManager.Inst.CurrentView;
@@ -295,7 +296,7 @@ public class MissionTests
 	private bool SweepOnce(MissionStage stage)
 	{
 		int tickets = bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount;
-		stage.OnClick_Raid_Once();
+		GameSession.Tap(stage, "RaidOnceButton");
 		bool swept = game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 1, 120);
 		// The stage shows the list's progress again once it came.
 		EngineLoop.RunFrames(30);
