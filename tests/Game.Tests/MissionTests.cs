@@ -197,10 +197,10 @@ public class MissionTests
 		ITutorialService tutorial = TeldatiaModuleManager.dataModule.tutorialService;
 		tutorial.progress = System.Math.Max(tutorial.progress, TutorialManager.Inst.activityProgress + 1);
 		missions.LastCountryID = explore.belong.belong.belong.id;
-		StarGatherButton button = GameSession.Placeholder<StarGatherButton>();
-		button.transform.parent = ViewManager.Inst.CurrentView.transform;
-		button.StartCoroutine(button.SetButton(false));
-		Assert.True(game.RunUntil(() => button.transform.Find("progressText").GetComponent<UILabel>().text == "3/3"));
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		StarGatherButton button = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && (button = map.GetComponentsInChildren<StarGatherButton>().SingleOrDefault()) != null
+			&& button.transform.Find("progressText").GetComponent<UILabel>().text == "3/3"));
 		int diamonds = player.ECoin;
 		button.OnButtonClick();
 		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Length == 2));
