@@ -135,7 +135,7 @@ public class AchievementTests
 			OpenDaily();
 			GameSession.Tap(Row("每日任務"), "buttenGoto");
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
-			OpenDaily().SendAskLifelongPacket();
+			GameSession.Tap(OpenDaily(), "lifelongButton");
 			string desc = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementLifelongData>().First(x => x.id == Unreached).desc;
 			AchievementScrollItem row = null;
 			Assert.True(game.RunUntil(() => (row = Rows().FirstOrDefault(x => x.contents.text == desc && x.buttenGoto.activeSelf)) != null));
@@ -205,7 +205,7 @@ public class AchievementTests
 		GameSession.Tap(ViewManager.Inst.CurrentView, "AchievementButton");
 		// It opens on the daily tasks' tab.
 		Assert.True(game.RunUntil(() => AchievementView.Instance != null && AchievementView.Instance.GetComponentsInChildren<AchievementScrollItem>().Any(x => x.progress.text != string.Empty)));
-		AchievementView.Instance.SendAskHeadsPacket();
+		GameSession.Tap(AchievementView.Instance, "HeadsButten");
 		Assert.True(game.RunUntil(() => Reached() != null));
 		AchievementScrollItem row = Reached();
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
@@ -219,6 +219,9 @@ public class AchievementTests
 		EngineLoop.RunFrames(30);
 		Assert.Equal(had + 1000, bag.FindByItemId(bonus).amount);
 		Assert.NotEqual(0, Claim(Commander).errorCode);
+		// The daily tab's button goes back to the daily tasks.
+		GameSession.Tap(AchievementView.Instance, "everyDayButton");
+		Assert.True(game.RunUntil(() => AchievementView.Instance.AchievementType == (int)AchievementList.AchievementTypeEnum.EVERY_DAY));
 
 		GetAchievementRewardPacketRes refused = Claim(Unreached);
 		Assert.NotEqual(0, refused.errorCode);
