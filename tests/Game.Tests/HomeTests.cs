@@ -117,6 +117,14 @@ public class HomeTests
 		GameSession.Tap(home.BannerPanel.transform, "prevButton");
 		Assert.NotSame(shown, center.centeredObject);
 
+		// The banner's show/hide button folds it away, and again shows it.
+		foreach (bool shownNow in new[] { false, true })
+		{
+			GameSession.Tap(home, "BannerShowButton");
+			Assert.Equal(shownNow, TeldatiaModuleManager.dataModule.homepageService.IsBannerShowNow);
+			Assert.True(game.RunUntil(() => HomepageManager.manager.CanClick()));
+		}
+
 		// The banners are made from the later activity's (9422) to the earlier's (9421).
 		long activityId = center.centeredObject == banners[0].gameObject ? 9422 : 9421;
 		center.centeredObject.SendMessage("OnClick");
