@@ -26,8 +26,12 @@ public class AccountTests
 	{
 		// The logo scene loads the language buttons the view lists; without its page the first language is on.
 		LoginData.i18nBtns = LoginData.i18nBtns ?? new[] { true };
+		// The tap on the home page's player info pane.
 		View before = ViewManager.Inst.CurrentView;
-		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before && HomepageManager.manager.CanClick()));
+		before = ViewManager.Inst.CurrentView;
+		((HomepageView)before).HomepagePlayerInfoPane.SendMessage("OnClick");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
 		return (AccountInfoView)ViewManager.Inst.CurrentView;
 	}
@@ -56,6 +60,11 @@ public class AccountTests
 		Assert.Equal(TeldatiaModuleManager.dataModule.playerService.Nickname, view.Label_NickName.text);
 		Assert.False(string.IsNullOrEmpty(view.Label_Honor.text));
 		Assert.False(string.IsNullOrEmpty(view.Label_Trial.text));
+		// The system tab's button shows the system options, the player info tab's the player's info again.
+		GameSession.Tap(view, "Btn_System");
+		Assert.True(view.SystemWindow.gameObject.activeSelf && !view.PlayInfoWindow.activeSelf);
+		GameSession.Tap(view, "Btn_PlayerInfo");
+		Assert.True(view.PlayInfoWindow.activeSelf && !view.SystemWindow.gameObject.activeSelf);
 
 		GameSession.Tap(view, "Btn_CloseBounceWindow");
 		Assert.False(view.NickNameWindow.activeSelf);

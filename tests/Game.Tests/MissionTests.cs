@@ -172,7 +172,7 @@ public class MissionTests
 		missions.BattleType = BattleType.None;
 		Win(Mission, 1);
 		MissionStage stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
-		stage.OnClick_Raid_Once();
+		GameSession.Tap(stage, "RaidOnceButton");
 		EngineLoop.RunFrames(30);
 		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
 		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 1 }).errorCode);
@@ -182,7 +182,7 @@ public class MissionTests
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP, level = player.Level, exp = player.Exp;
 		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
-		stage.OnClick_Raid_Multiple();
+		GameSession.Tap(stage, "raidMultipleButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
 		EngineLoop.RunFrames(30);
 		Assert.Equal(money + 200, bag.FindByItemId(Constants.ItemId.MONEY).amount);
@@ -197,10 +197,10 @@ public class MissionTests
 		ITutorialService tutorial = TeldatiaModuleManager.dataModule.tutorialService;
 		tutorial.progress = System.Math.Max(tutorial.progress, TutorialManager.Inst.activityProgress + 1);
 		missions.LastCountryID = explore.belong.belong.belong.id;
-		StarGatherButton button = GameSession.Placeholder<StarGatherButton>();
-		button.transform.parent = ViewManager.Inst.CurrentView.transform;
-		button.StartCoroutine(button.SetButton(false));
-		Assert.True(game.RunUntil(() => button.transform.Find("progressText").GetComponent<UILabel>().text == "3/3"));
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		StarGatherButton button = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && (button = map.GetComponentsInChildren<StarGatherButton>().SingleOrDefault()) != null
+			&& button.transform.Find("progressText").GetComponent<UILabel>().text == "3/3"));
 		int diamonds = player.ECoin;
 		button.OnButtonClick();
 		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Length == 2));
@@ -214,17 +214,18 @@ public class MissionTests
 	}
 
 	/// <summary>
-	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (the view's
-	/// placeholder has no Stage child to open; the story's country view doesn't open yet, so its stage goes on the
-	/// home page): the MissionStage prefab's placeholder, shown for the mission.
+	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (a won activity
+	/// list's row opens no stage again; the story's stage goes on the home page): the MissionStage prefab as the asset
+	/// module gives it, shown for the mission.
 	/// </summary>
 	private MissionStage OpenStage<T>(System.Action open, MissionData mission) where T : View
 	{
 		open();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T));
 		EngineLoop.RunFrames(30);
-		MissionStage stage = GameSession.Placeholder<MissionStage>();
-		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
+		MissionStage stage = null;
+		ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(typeof(MissionStage).Name, prefab => stage = CreateUtils.CreateByPrefab<MissionStage>(prefab, ViewManager.Inst.CurrentView.transform, true)));
+		Assert.True(game.RunUntil(() => stage != null));
 		stage.Show(mission, -1);
 		return stage;
 	}
@@ -249,7 +250,7 @@ public class MissionTests
 
 	private void WinFromStage(MissionStage stage, MissionData mission)
 	{
-		stage.OnNextButtonClick();
+		GameSession.Tap(stage, "BattleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		EngineLoop.RunFrames(60);
 		View adjust = ViewManager.Inst.CurrentView;
@@ -267,11 +268,35 @@ public class MissionTests
 		Assert.Equal(0, Report(game, mission, 7).errorCode);
 	}
 
+	/// <summary>The country map's button of that name, tapped once the map shows it.</summary>
+	private void TapOnMap(string button)
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		MissionCountryView map = null;
+		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
+			&& map.GetComponentsInChildren<UIButton>().Any(x => x.name == button)));
+		GameSession.Tap(map, button);
+	}
+
+	/// <summary>The shown list's row of the mission, tapped; the stage its Stage child shows.</summary>
+	private MissionStage TapRow<T>(MissionData mission) where T : View
+	{
+		MainMissionObject row = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T && Object.FindObjectOfType<LoadingAnimation>() == null && (row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().FirstOrDefault(x => x.missionName.text == mission.name)) != null));
+		// A mission just won slides its row to the next one first (MainMissionObject.LastMissionMoveOut, 1.5 s), which holds taps.
+		EngineLoop.RunFrames(60);
+		row.SendMessage("OnClick");
+		MissionStage stage = null;
+		Assert.True(game.RunUntil(() => (stage = ViewManager.Inst.CurrentView.GetComponentsInChildren<MissionStage>().FirstOrDefault()) != null));
+		EngineLoop.RunFrames(30);
+		return stage;
+	}
+
 	/// <summary>The stage's sweep-once button: true once the reward came into the bag (a raid ticket spent).</summary>
 	private bool SweepOnce(MissionStage stage)
 	{
 		int tickets = bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount;
-		stage.OnClick_Raid_Once();
+		GameSession.Tap(stage, "RaidOnceButton");
 		bool swept = game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 1, 120);
 		// The stage shows the list's progress again once it came.
 		EngineLoop.RunFrames(30);
@@ -323,26 +348,26 @@ public class MissionTests
 		TeldatiaModuleManager.dataModule.playerService.AP = 100;
 		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
 
-		MissionStage stage = OpenStage<MissionDailyView>(() => TeldatiaModuleManager.guiModule.ChangeViewToDailyMission(), dailyMission);
-		MainMissionObject row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().Single();
-		Assert.Equal(dailyMission.name, row.missionName.text);
-		row.SendMessage("OnClick");
+		// The country map's daily button opens the daily view, its activity button the activity view; a mission row's tap
+		// opens its Stage child (MissionStageView), which shows the stage.
+		TapOnMap("dailyButton");
+		MissionStage stage = TapRow<MissionDailyView>(dailyMission);
 		Assert.Equal(MissionType.Daily, missions.BattleMissionType);
 		WinFromStage(stage, dailyMission);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
-		stage = OpenStage<MissionDailyView>(() => TeldatiaModuleManager.guiModule.ChangeViewToDailyMission(), dailyMission);
-		Assert.True(SweepOnce(stage));
+		TapOnMap("dailyButton");
+		Assert.True(SweepOnce(TapRow<MissionDailyView>(dailyMission)));
 		Assert.Equal(money + dailyMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 
-		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
+		TapOnMap("activityButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionActivityView && ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Length == 1));
 		ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Single().SendMessage("OnClick");
 		Assert.Equal(activity, MissionActivityView.LastActivityData);
 		// The activity's mission list (MissionActivityListView) shows its missions in rows like the daily view's.
-		row = GameSession.Placeholder<MainMissionObject>();
-		row.ShowMission(activityMission);
-		row.SendMessage("OnClick");
+		stage = TapRow<MissionActivityView>(activityMission);
 		Assert.Equal(MissionType.Activity, missions.BattleMissionType);
 		WinFromStage(stage, activityMission);
+		// Its list (MissionListData 9386, of the master type) hides once won, so its row opens no stage again: the stage's placeholder sweeps it.
 		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
 		Assert.True(SweepOnce(stage));
 	}
