@@ -111,7 +111,7 @@ public class AngelEyeTests
 		// Another tile's window: its one-touch button sends idle partners to every free tile.
 		GameSession.Tap(tiles[1], "gridButton");
 		partners = Window<AngelEyeSelectCleansingPartnerWindow>();
-		partners.OnClick_OneTouchCleansing();
+		GameSession.Tap(partners, "oneTouchSetButton");
 		Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Cleansing)));
 		Assert.Equal(before - 3 * cost, Purify());
 
@@ -122,13 +122,13 @@ public class AngelEyeTests
 			GameSession.Tap(tiles[0], "cleansingFinishButton");
 			// A gift or an empty tile found claims its reward at once (OnGetCleansingResult), and is then no longer due.
 			Assert.True(game.RunUntil(() => new[] { AngelEyeService.AngelEyeGridType.Cleansing, AngelEyeService.AngelEyeGridType.Gift, AngelEyeService.AngelEyeGridType.None_Event }.All(x => Type(0) != (int)x)));
-			map.OnClick_OneTouchReceive();
+			GameSession.Tap(map, "oneTouchReceiveButton");
 			AngelEyeConfirmOneTouchReceiveWindow window = Window<AngelEyeConfirmOneTouchReceiveWindow>();
 			Assert.Equal("2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
 			// What a tile hides is drawn at random as the server takes the receive; a seed set right before it makes
 			// the draws the same every run (the server loops' timing draws from the same generator between frames).
 			UnityEngine.Random.InitState(26);
-			window.OnClick_ConfirmButton();
+			GameSession.Tap(window, "ConfirmButton");
 			Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
 		});
 		int monster = Enumerable.Range(0, 3).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
