@@ -58,7 +58,7 @@ public class InfiniteTests
 	/// <summary>The raid button's tap and its cost window's confirm.</summary>
 	private void Raid(InfiniteView view)
 	{
-		view.OnInfiniteRaidsClick();
+		GameSession.Tap(view, "RaidsButton");
 		CostWindow cost = null;
 		Assert.True(game.RunUntil(() => (cost = UnityEngine.Object.FindObjectOfType<CostWindow>()) != null));
 		cost.OnConfirmClick();
