@@ -423,6 +423,14 @@ public class LeagueTests
 					GameSession.Tap(view.Management.transform, "Management_BtnCloseGameObject");
 				}
 			}
+			// The feast button shows an officer the feast's time window: its setup button the hour picker, whose yes sets the
+			// hour it centres (the first, the opening hour); its close button closes the feast pane.
+			GameSession.Tap(view, "LeagueFeastBtn");
+			GameSession.Tap(view.LeagueFoodGameObject.transform, "SetupButton");
+			GameSession.Tap(view.LeagueFoodGameObject.transform, "OKButton");
+			Assert.True(game.RunUntil(() => League.FeastStartTimeSetting == ParameterData.Find(ParameterEnum.LEAGUE_FEAST_OPENING_HOURS_ON)));
+			GameSession.Tap(view.LeagueFoodGameObject.transform, "CloseButton");
+			Assert.False(view.LeagueFoodGameObject.activeSelf);
 			Assert.Equal(0, game.Call(c => League.SendFeastOpenToServer(13, c)));
 			// The server's watch sees the feast not yet open, then open at its hour.
 			game.RunUntil(() => false, 310);
