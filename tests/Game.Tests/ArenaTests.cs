@@ -260,7 +260,7 @@ public class ArenaTests : System.IDisposable
 		ArenaRivalList list = null;
 		Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && Arena.GetRivalInfo(0) != null));
 		UnityEngine.EngineLoop.RunFrames(30);
-		list.RivalItems[0].OnFightClick();
+		GameSession.Tap(list.RivalItems[0], "FightButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		UnityEngine.EngineLoop.RunFrames(60);
 		View adjust = ViewManager.Inst.CurrentView;
