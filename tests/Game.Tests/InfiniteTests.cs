@@ -136,6 +136,12 @@ public class InfiniteTests
 		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
+		// Its tutorial button shows the tutorial, whose close button hides it.
+		GameSession.Tap(view, "TutorialCloseButton");
+		Assert.False(view.TutorialWindow.activeSelf);
+		GameSession.Tap(view, "TutorialButton");
+		Assert.True(view.TutorialWindow.activeSelf);
+		GameSession.Tap(view, "TutorialCloseButton");
 
 		// With no week's record yet the raid is refused: the refusal's text shows and no clearing opens.
 		Raid(view);

@@ -48,6 +48,13 @@ public class TrialTowerTests
 		TeldatiaModuleManager.guiModule.ChangeViewToTrialTower();
 		Assert.True(game.RunUntil(() => TrialTowerView.Inst != null && TrialTowerView.Inst.FloorNumber.text == "1"));
 		Assert.True(Tower.IsCanFightClick());
+		// The tutorial button shows the tutorial, whose close button hides it.
+		GameSession.Tap(TrialTowerView.Inst, "TutorialCloseButton");
+		Assert.False(TrialTowerView.Inst.TutorialWindow.activeSelf);
+		Wait();
+		GameSession.Tap(TrialTowerView.Inst, "TuturialButton");
+		Assert.True(TrialTowerView.Inst.TutorialWindow.activeSelf);
+		GameSession.Tap(TrialTowerView.Inst, "TutorialCloseButton");
 
 		TrialTowerService.FloorEnemyInfo enemy = null;
 		Tower.GetLevelEnemyInfo(1, x => enemy = x);
