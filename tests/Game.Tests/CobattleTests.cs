@@ -72,7 +72,17 @@ public class CobattleTests
 		Exit(system);
 
 		// The same room by its id, and by a quick join; a room id that no room has is refused.
-		Join(system, () => system.SendSearchRoomPacket(room), room);
+		// By its id, typed on the search window's number buttons (the search button's), one a digit.
+		Join(system, () =>
+		{
+			GameSession.Tap(system, "searchRoomButton");
+			CobattleSearchRoomWindow search = system.GetComponentInChildren<CobattleSearchRoomWindow>(true);
+			foreach (char digit in room.ToString())
+			{
+				search.GetComponentsInChildren<UIButton>(true).First(x => x.name == "Num" + digit).SendMessage("OnClick");
+			}
+			GameSession.Tap(search, "confirmButton");
+		}, room);
 		Exit(system);
 		Join(system, system.SendQuickJoinPacket, room);
 		Exit(system);
