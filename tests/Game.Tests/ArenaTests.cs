@@ -172,6 +172,10 @@ public class ArenaTests : System.IDisposable
 		GameSession.Tap(top, "RankingListButton");
 		var topTen = game.Send<ArenaGetRankingListPacketRes>(new ArenaGetRankingListPacket()).playerBasicInfo.Select(x => x.nickname);
 		Assert.True(game.RunUntil(() => system.TopTenList.GetComponentsInChildren<RivalItem>().Select(x => x.PlayerName.text).SequenceEqual(topTen)));
+		// Its class button shows the class rewards in its place.
+		GameSession.Tap(system.TopTenList.transform, "ClassTypeInfoButton");
+		Assert.True(system.RewardList.activeSelf && !system.TopTenList.activeSelf);
+		View.Prev();
 		View.Prev();
 		Assert.False(system.gameObject.activeSelf);
 
