@@ -247,6 +247,13 @@ public class InfiniteTests
 			Purify(board, "PurifyTenButton");
 		}
 		while (infinite.GetBingoData(0).linkCount == 0);
+		// The line's reward window confirmed, the board shows the lines reached (LinkWindow), whose tap closes it.
+		Assert.True(game.RunUntil(() => !board.Mask.activeSelf, 1200));
+		Assert.False(board.LinkWindow.activeSelf);
+		UnityEngine.Object.FindObjectOfType<RewardWindow>().OnConfirmClick();
+		Assert.True(board.LinkWindow.activeSelf);
+		GameSession.Tap(board, "LinkWindow");
+		Assert.False(board.LinkWindow.activeSelf);
 		// A draw after them pays no line again.
 		if (infinite.GetBingoData(0).detail != (1 << 25) - 1)
 		{
