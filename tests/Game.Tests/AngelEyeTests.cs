@@ -127,8 +127,9 @@ public class AngelEyeTests
 			Assert.Equal("2", window.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "finishCount").text);
 			// What a tile hides is drawn at random as the server takes the receive; a seed set right before it makes
 			// the draws the same every run (the server loops' timing draws from the same generator between frames).
+			// (The tap with no frame before it.)
 			UnityEngine.Random.InitState(26);
-			GameSession.Tap(window, "ConfirmButton");
+			window.GetComponentsInChildren<UIButton>(true).Single(x => x.name == "ConfirmButton").SendMessage("OnClick");
 			Assert.True(game.RunUntil(() => Enumerable.Range(0, 3).All(x => Type(x) != (int)AngelEyeService.AngelEyeGridType.Cleansing)));
 		});
 		int monster = Enumerable.Range(0, 3).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
