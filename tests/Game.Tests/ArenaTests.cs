@@ -172,6 +172,10 @@ public class ArenaTests : System.IDisposable
 		GameSession.Tap(top, "RankingListButton");
 		var topTen = game.Send<ArenaGetRankingListPacketRes>(new ArenaGetRankingListPacket()).playerBasicInfo.Select(x => x.nickname);
 		Assert.True(game.RunUntil(() => system.TopTenList.GetComponentsInChildren<RivalItem>().Select(x => x.PlayerName.text).SequenceEqual(topTen)));
+		// Its class button shows the class rewards in its place.
+		GameSession.Tap(system.TopTenList.transform, "ClassTypeInfoButton");
+		Assert.True(system.RewardList.activeSelf && !system.TopTenList.activeSelf);
+		View.Prev();
 		View.Prev();
 		Assert.False(system.gameObject.activeSelf);
 
@@ -260,7 +264,7 @@ public class ArenaTests : System.IDisposable
 		ArenaRivalList list = null;
 		Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && Arena.GetRivalInfo(0) != null));
 		UnityEngine.EngineLoop.RunFrames(30);
-		list.RivalItems[0].OnFightClick();
+		GameSession.Tap(list.RivalItems[0], "FightButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		UnityEngine.EngineLoop.RunFrames(60);
 		View adjust = ViewManager.Inst.CurrentView;

@@ -58,7 +58,7 @@ public class InfiniteTests
 	/// <summary>The raid button's tap and its cost window's confirm.</summary>
 	private void Raid(InfiniteView view)
 	{
-		view.OnInfiniteRaidsClick();
+		GameSession.Tap(view, "RaidsButton");
 		CostWindow cost = null;
 		Assert.True(game.RunUntil(() => (cost = UnityEngine.Object.FindObjectOfType<CostWindow>()) != null));
 		cost.OnConfirmClick();
@@ -136,6 +136,12 @@ public class InfiniteTests
 		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
+		// Its tutorial button shows the tutorial, whose close button hides it.
+		GameSession.Tap(view, "TutorialCloseButton");
+		Assert.False(view.TutorialWindow.activeSelf);
+		GameSession.Tap(view, "TutorialButton");
+		Assert.True(view.TutorialWindow.activeSelf);
+		GameSession.Tap(view, "TutorialCloseButton");
 
 		// With no week's record yet the raid is refused: the refusal's text shows and no clearing opens.
 		Raid(view);
@@ -241,6 +247,13 @@ public class InfiniteTests
 			Purify(board, "PurifyTenButton");
 		}
 		while (infinite.GetBingoData(0).linkCount == 0);
+		// The line's reward window confirmed, the board shows the lines reached (LinkWindow), whose tap closes it.
+		Assert.True(game.RunUntil(() => !board.Mask.activeSelf, 1200));
+		Assert.False(board.LinkWindow.activeSelf);
+		UnityEngine.Object.FindObjectOfType<RewardWindow>().OnConfirmClick();
+		Assert.True(board.LinkWindow.activeSelf);
+		GameSession.Tap(board, "LinkWindow");
+		Assert.False(board.LinkWindow.activeSelf);
 		// A draw after them pays no line again.
 		if (infinite.GetBingoData(0).detail != (1 << 25) - 1)
 		{
