@@ -254,6 +254,11 @@ public class InfiniteTests
 		Assert.True(board.LinkWindow.activeSelf);
 		GameSession.Tap(board, "LinkWindow");
 		Assert.False(board.LinkWindow.activeSelf);
+		// The draws played, its 25 cells show clear marks on the cells the server keeps cleared.
+		InfinitePurifyInitPacketRes kept = null;
+		View.SendPacketToServer<InfinitePurifyInitPacketRes>(new InfinitePurifyInitPacket(), x => kept = x);
+		Assert.True(game.RunUntil(() => kept != null));
+		Assert.Equal(Enumerable.Range(0, 25).Select(i => (kept.bingos[0].detail & (1 << i)) != 0), board.BingoBoard[0].clearMarks.Select(x => x.activeSelf));
 		// A draw after them pays no line again.
 		if (infinite.GetBingoData(0).detail != (1 << 25) - 1)
 		{
