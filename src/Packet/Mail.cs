@@ -82,10 +82,10 @@ namespace Packet
         [global::ProtoBuf.ProtoContract(Name = @"EMailState")]
         public enum EMailState
         {
-            [global::ProtoBuf.ProtoEnum(Name = @"MAIL_READED", Value = 1)]
-            MAIL_READED = 1,
-            [global::ProtoBuf.ProtoEnum(Name = @"MAIL_ATTACHED", Value = 2)]
-            MAIL_ATTACHED = 2
+            [global::ProtoBuf.ProtoEnum(Name = @"MAIL_READED", Value = 4)]
+            MAIL_READED = 4,
+            [global::ProtoBuf.ProtoEnum(Name = @"MAIL_ATTACHED", Value = 3)]
+            MAIL_ATTACHED = 3
         }
 
         global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)

@@ -67,8 +67,8 @@ public class MailTests
 		return res;
 	}
 
-	// The player taps the mails' rows in turn: the open mail shows each one's attachments and marks it read; its
-	// receive button pays them once and shows the mail again, and its remove button deletes it.
+	// The player taps the mails' rows in turn: the open mail shows each one's attachments and marks it read; opened
+	// again, its receive button pays them once and shows the mail taken, and its remove button deletes it.
 	[Fact]
 	public void ListReadReceiveAndDeleteMails()
 	{
@@ -84,28 +84,37 @@ public class MailTests
 		Transform open = MailWindow.Inst.MailNormalWindow.transform;
 		MailInfo info = open.GetComponent<MailInfo>();
 		int before = BagAmount();
-		foreach (Mail mail in mails)
+		System.Action<Mail> tapRow = mail =>
 		{
 			MailScrollItem row = null;
 			Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
-			Assert.Equal((int)MailState.haveNotReceived, mail.state);
 			GameSession.Tap(row, row.name);
 			Assert.True(open.gameObject.activeSelf);
 			Assert.Equal(mail.title, info.titleLabel.text);
+		};
+		foreach (Mail mail in mails)
+		{
+			Assert.Equal((int)MailState.haveNotReceived, mail.state);
+			tapRow(mail);
 			string[] attachments = mail.attachments.OrderBy(x => x.itemId == diamonds.itemId ? 0 : x.itemId == money.itemId ? 1 : 2)
 				.Select(x => "ImgIcon_" + x.itemId + " " + x.amount).ToArray();
 			Assert.True(game.RunUntil(() => Shown(info).SequenceEqual(attachments)), string.Join(", ", Shown(info)));
 			int read = mail.attachments.Count > 0 ? (int)MailState.haveReceived : (int)MailState.alreadyReceived;
 			Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == read));
-			if (mail.attachments.Count > 0)
-			{
-				GameSession.Tap(open, "receiveButton");
-				Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.alreadyReceived));
-				Assert.False(info.receiveButton.activeSelf);
-				Assert.True(game.RunUntil(() => Shown(info).SequenceEqual(attachments)));
-			}
+		}
+		// Left for the next row, a read mail opened again by its row offers its attachments; once taken it shows the mark.
+		foreach (Mail mail in mails.Where(x => x.attachments.Count > 0))
+		{
+			tapRow(mail);
+			Assert.True(info.receiveButton.activeSelf);
+			Assert.False(info.receivedSprite.activeSelf);
+			GameSession.Tap(open, "receiveButton");
+			Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.alreadyReceived));
+			Assert.False(info.receiveButton.activeSelf);
+			Assert.True(info.receivedSprite.activeSelf);
 		}
 		Assert.Equal(before + 5, BagAmount());
+		tapRow(mails[3]);
 
 		GameSession.Tap(open, "removeButton");
 		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.All(x => x.id != mails[3].id)));
