@@ -20,24 +20,26 @@ public class CashTests
 		iap = (IapSdkModule)TeldatiaModuleManager.iapSdkModule;
 	}
 
-	// A month card is on sale like the diamonds, and stays unpaid like them.
+	// The store, opened as the home page opens it, lists a row for each good (CashGoodsData); a month card's row's tap asks
+	// the IAP module to buy it, which stays unpaid like the diamonds: the store shows the refusal.
 	[Fact]
 	public void AnUnpaidPurchaseGrantsNothingAndTheBuyerGetsTheFailure()
 	{
 		OpenStore();
 		TeldatiaModuleManager.guiModule.ChangeViewToIapStore();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is IAPStoreSystem));
+		IAPStoreItem[] rows = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is IAPStoreSystem && (rows = ViewManager.Inst.CurrentView.GetComponentsInChildren<IAPStoreItem>()).Length > 0));
 		IAPStoreSystem page = (IAPStoreSystem)ViewManager.Inst.CurrentView;
-		Assert.Contains(page.Goods, x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_season);
+		Assert.Equal(new[] { "60鑽石 TWD.30", "月卡 TWD.150", "季卡 TWD.400" }, rows.Select(x => x.nameLabel.text + " " + x.moneyLabel.text));
 		IapSdkModule.sellItemDetail goods = page.Goods.First(x => x.itemType == IapSdkModule.sellItemDetail.enumItemType.month_month);
 		int diamonds = Amount(ItemId.SHOP_COIN);
 		int vipExp = TeldatiaModuleManager.dataModule.playerService.vipExp;
-		long? result = null;
 
-		iap.BuyOneProduct(goods.product_Id, x => result = x);
+		GameSession.Tap(rows.Single(x => x.productId == goods.product_Id), "buyButton");
 
-		Assert.True(game.RunUntil(() => result != null));
-		Assert.Equal(-1L, result);
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<FloatingMessage>() != null
+			&& UnityEngine.Object.FindObjectOfType<FloatingMessage>().transform.Find("floatingMessageText").GetComponent<UILabel>().text == "目前無法購買，請確認商店狀態。"));
+		FloatingMessage.FastClose();
 		Assert.Equal(diamonds, Amount(ItemId.SHOP_COIN));
 		Assert.Equal(vipExp, TeldatiaModuleManager.dataModule.playerService.vipExp);
 		Assert.Equal(System.DateTime.MinValue, iap.GetLeftTime((int)goods.itemType));
