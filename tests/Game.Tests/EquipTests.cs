@@ -322,6 +322,52 @@ public class EquipTests
 		}
 	}
 
+	// Issue 90: with every part 2 piece worn, the partner page's empty part 2 slot opens the guide (GuideWindow), which
+	// shows its systems' buttons only (GuideObject: mission, arena, kacha), the arena's disabled while the server has
+	// closed it; the mission's button opens the country map.
+	[Fact]
+	public void AnEmptySlotWithNoPieceToWearOpensTheGuideWhoseButtonOpensItsSystem()
+	{
+		Assert.True(game.LoggedIn);
+		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+		Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
+		System.Func<Partner, bool> bare = p => !p.equipmentSids.Any(x => equipService.GetMyEquipment(x)?.detail.equipPart == 2);
+		Partner partner = partners.Last(bare);
+		foreach (Equipment piece in equipService.Equipments.Where(x => x.detail.equipPart == 2 && equipService.GetEquipmentUser(x.sid) == null).ToList())
+		{
+			Partner wearer = partners.First(x => x != partner && bare(x));
+			Wear(wearer, Change(wearer, piece.sid));
+		}
+		VirtualServer server = (VirtualServer)((NetworkModule)TeldatiaModuleManager.networkModule).network;
+		ISystemIdService systems = TeldatiaModuleManager.dataModule.systemIdService;
+		server.closedSystemIds.Add((int)SystemIdEnum.PVP);
+		server.AddPacket(new RefreshSystemSwitchPacketBc());
+		GuideWindow guide = null;
+		try
+		{
+			Assert.True(game.RunUntil(() => systems.IsServerClosed(SystemIdEnum.PVP)));
+			View before = ViewManager.Inst.CurrentView;
+			TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerInformation, 0);
+			PartnerInformationUIControl page = null;
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != before && (page = ViewManager.Inst.CurrentView.GetComponentsInChildren<PartnerInformationUIControl>().FirstOrDefault()) != null, 1200));
+			GameSession.Tap(page.GetComponentsInChildren<SinglePartnerEquip>().Single(x => x.PART_INDEX == 2), "equipButton");
+			Assert.True(game.RunUntil(() => (guide = Shown<GuideWindow>()) != null && guide.GetComponentsInChildren<GuideObject>().Length > 0));
+			GuideObject[] buttons = guide.GetComponentsInChildren<GuideObject>().OrderBy(x => x.systemIdEnum).ToArray();
+			Assert.Equal(new[] { SystemIdEnum.MISSION, SystemIdEnum.KACHA, SystemIdEnum.PVP }, buttons.Select(x => x.systemIdEnum));
+			Assert.Equal(new[] { true, true, false }, buttons.Select(x => x.GetComponentInChildren<UIButton>().isEnabled));
+
+			GameSession.Tap(buttons[0], "Button");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView, 1200));
+		}
+		finally
+		{
+			if (guide != null) guide.OnClose();
+			server.closedSystemIds.Remove((int)SystemIdEnum.PVP);
+			server.AddPacket(new RefreshSystemSwitchPacketBc());
+			game.RunUntil(() => !systems.IsServerClosed(SystemIdEnum.PVP));
+		}
+	}
+
 	/// <summary>The two ability values a window shows, its labels prefix1 and prefix2.</summary>
 	private static string Values(Component view, string prefix)
 	{
