@@ -1,5 +1,6 @@
 using System.Linq;
 using Packet;
+using UnityEngine;
 using Xunit;
 using static Constants;
 
@@ -20,13 +21,25 @@ public class CashTests
 		iap = (IapSdkModule)TeldatiaModuleManager.iapSdkModule;
 	}
 
-	// The store, opened as the home page opens it, lists a row for each good (CashGoodsData); a month card's row's tap asks
+	// The store, opened by the home page's store box, lists a row for each good (CashGoodsData); a month card's row's tap asks
 	// the IAP module to buy it, which stays unpaid like the diamonds: the store shows the refusal.
 	[Fact]
 	public void AnUnpaidPurchaseGrantsNothingAndTheBuyerGetsTheFailure()
 	{
 		OpenStore();
-		TeldatiaModuleManager.guiModule.ChangeViewToIapStore();
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		HomepageView home = null;
+		Assert.True(game.RunUntil(() =>
+		{
+			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
+				window.OnClose();
+			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
+		}));
+		// The home page offers the store by the box its answer shows: first top-up, event or store.
+		GameObject box = null;
+		Assert.True(game.RunUntil(() => (box = new[] { home.firstTimeTopUpBox, home.actionBox, home.iapBox }.FirstOrDefault(x => x.activeSelf)) != null));
+		GameSession.Tap(home, box.name);
 		IAPStoreItem[] rows = null;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is IAPStoreSystem && (rows = ViewManager.Inst.CurrentView.GetComponentsInChildren<IAPStoreItem>()).Length > 0));
 		IAPStoreSystem page = (IAPStoreSystem)ViewManager.Inst.CurrentView;
