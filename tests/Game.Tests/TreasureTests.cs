@@ -139,4 +139,44 @@ public class TreasureTests
 
 		Assert.Equal(-270901, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = partner.id, holyTreasureSid = 999999 }).errorCode);
 	}
+
+	private const long HolyTreasureId = 1712001001;
+
+	/// <summary>A long press on a row, till the item detail window's setter of its kind shows the item.</summary>
+	private T LongPress<T>(Component row, string item) where T : ItemDetailWinSetter
+	{
+		T shown = null;
+		GameObject press = row.GetComponentInChildren<LongPressListener>(true).gameObject;
+		press.SendMessage("OnPress", true);
+		Assert.True(game.RunUntil(() => (shown = Object.FindObjectsOfType<T>().FirstOrDefault(x => x.ItemName.text == item)) != null));
+		press.SendMessage("OnPress", false);
+		return shown;
+	}
+
+	// Issue 90: a reward of a treasure and a holy treasure, granted and shown as a reply's handler does (the bag's
+	// AddAcquisition, RewardWindow), shows each one's detail on a long press of its row (ItemObjectBase): the item detail
+	// window's setter of its kind, whose ItemData.value names its TreasureData or HallowsData, with the count owned and
+	// the exclusive buff's text.
+	[Fact]
+	public void ARewardsTreasureAndHolyTreasureShowTheirCountAndBuffOnALongPress()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		Acquisition reward = new Acquisition();
+		reward.treasures.Add(new Treasure { id = dataModule.treasureService.Treasures.Select(x => x.id).DefaultIfEmpty().Max() + 1, treasureId = TreasureId, starRank = 1 });
+		reward.holyTreasures.Add(new HolyTreasure { id = dataModule.holyTreasureService.HolyTreasures.Select(x => x.id).DefaultIfEmpty().Max() + 1, holyTreasureId = HolyTreasureId });
+		dataModule.bagService.AddAcquisition(reward);
+		RewardWindow.OpenByResources(reward);
+		RewardItemObject[] rows = null;
+		Assert.True(game.RunUntil(() => (rows = Object.FindObjectsOfType<RewardItemObject>().Where(x => x.ItemData != null).ToArray()).Length == 2));
+
+		TreasureAndSliceSetter treasure = LongPress<TreasureAndSliceSetter>(rows.First(x => x.ItemData.id == TreasureId), "寶物");
+		Assert.Equal(new[] { dataModule.treasureService.Treasures.Count(x => x.treasureId == TreasureId).ToString(), "寶物專屬：專屬效果" },
+			new[] { treasure.itemAmount.text, treasure.contentText.text });
+		HolySetter holy = LongPress<HolySetter>(rows.First(x => x.ItemData.id == HolyTreasureId), "聖物");
+		Assert.Equal(new[] { dataModule.holyTreasureService.HolyTreasures.Count(x => x.holyTreasureId == HolyTreasureId).ToString(), "聖物專屬：專屬效果" },
+			new[] { holy.itemAmount.text, holy.ItemContent.text });
+		TeldatiaModuleManager.guiModule.HideItemTooltipOnTop();
+		Object.FindObjectOfType<RewardWindow>().OnClose();
+	}
 }
