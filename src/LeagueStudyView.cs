@@ -830,7 +830,8 @@ public class LeagueStudyView : View
         //  取得聯盟研究列表
         dataModule.leagueService.SendLeagueGetResearchListPacket(delegate(int i, List<LeagueResearch> ResearchList)
         {
-            setLeagueStudyStatic(ResearchList);
+            // Rebuilds as a study does, so that a second opening drops the rows of the first.
+            StartCoroutine(setDeleteGameObject(ResearchList));
         });
         // The coroutine ends at once; the list is built later in the packet callback.
         yield break;

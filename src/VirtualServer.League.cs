@@ -354,7 +354,8 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Reaching the level that opens the feast gives the feast its default opening hour, as the
-    /// client's league service sets it on that level-up.
+    /// client's league service sets it on that level-up; a research whose investment filled at
+    /// the old level rises, as a study would raise it.
     /// </summary>
     private static void OnLeagueLevelReached(LeagueRecord league)
     {
@@ -362,6 +363,7 @@ public partial class VirtualServer : INetwork
         {
             league.feastOpenHour = (int)ParameterData.Find(ParameterEnum.LEAGUE_FEAST_OPENING_HOURS_OFF);
         }
+        league.researchs.ForEach(x => RaiseLeagueResearch(league, x));
     }
 
     /// <summary>

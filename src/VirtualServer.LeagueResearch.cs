@@ -132,11 +132,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             state.studied = true;
             research.exp += investment.gainResearchInvestment;
-            if (research.exp >= researchData.requireInvestment && research.lv < league.lv && GetLeagueResearchData(research.researchType, research.lv + 1) != null)
-            {
-                research.exp -= researchData.requireInvestment;
-                research.lv += 1;
-            }
+            RaiseLeagueResearch(league, research);
             AddLeagueGains(league, GetMyMemberInfo(league), investment.gainLeagueExp, investment.gainLeagueFund);
             resPacket.leagueCoin = NewPack(Constants.ItemId.LEAGUE, investment.gainLeagueCoin, new Dictionary<long, int>());
             SaveLeagueState();
@@ -144,6 +140,20 @@ public partial class VirtualServer : INetwork
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
+    }
+
+    /// <summary>
+    /// A research whose investment has reached its level's requireInvestment rises a level, below
+    /// the league's level and while a next level's row exists; the investment over it carries over.
+    /// </summary>
+    private static void RaiseLeagueResearch(LeagueRecord league, LeagueResearch research)
+    {
+        LeagueResearchData researchData = GetLeagueResearchData(research.researchType, research.lv);
+        if (researchData != null && research.exp >= researchData.requireInvestment && research.lv < league.lv && GetLeagueResearchData(research.researchType, research.lv + 1) != null)
+        {
+            research.exp -= researchData.requireInvestment;
+            research.lv += 1;
+        }
     }
 
     private static LeagueInvestmentData GetLeagueInvestmentData(int investmentType, int investmentNumber)

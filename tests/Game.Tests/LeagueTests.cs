@@ -322,15 +322,16 @@ public class LeagueTests
 		var bag = TeldatiaModuleManager.dataModule.bagService;
 		Func<string, UILabel> label = labelName => study.GetComponentsInChildren<UILabel>(true).First(x => x.name == labelName);
 		Func<int> exp = () => League.getLeagueResearchList().First(x => x.researchType == row.researchType).exp;
-		for (int tier = 1; tier <= 3; tier++)
+		Func<LeagueStudyDetail> bought = () => study.GetComponentsInChildren<LeagueStudyDetail>().FirstOrDefault(x => x.transform.Find("ListOpen").gameObject.activeSelf
+			&& x.GetComponentsInChildren<UILabel>().First(y => y.name == "ListOpenTitleText").text == name);
+		for (int day = 0; day < 4; day++)
 		{
-			game.Later((tier - 1) * 1440, () =>
+			int tier = day % 3 + 1;
+			game.Later(day * 1440, () =>
 			{
 				GetInfo();
-				LeagueStudyDetail bought = null;
-				Assert.True(game.RunUntil(() => (bought = study.GetComponentsInChildren<LeagueStudyDetail>().FirstOrDefault(x => x.transform.Find("ListOpen").gameObject.activeSelf
-					&& x.GetComponentsInChildren<UILabel>().First(y => y.name == "ListOpenTitleText").text == name)) != null));
-				GameSession.Tap(bought, "ListOpen");
+				Assert.True(game.RunUntil(() => bought() != null));
+				GameSession.Tap(bought(), "ListOpen");
 				for (int i = 1; i <= 3; i++)
 				{
 					Assert.Equal(League.getLeagueInvestmentData(2, i).cost.ToString(), label("Window01_0" + i + "_CoinNumberText").text);
@@ -352,6 +353,31 @@ public class LeagueTests
 				Assert.Equal(paid - price.cost, bag.FindByItemId(price.useMoney.id).amount);
 			});
 		}
+
+		// Full at the league's level, its bar shows full; the league's level-up (the management pane's upgrade) raises it to its
+		// next level, which its row shows, and its tap opens the study window again, whose tier studies.
+		Func<string, UILabel> rowLabel = labelName => bought().GetComponentsInChildren<UILabel>(true).First(x => x.name == labelName);
+		Assert.True(game.RunUntil(() => bought() != null && rowLabel("ListOpenBarExTopText").gameObject.activeSelf));
+		GameSession.Tap(view, "BackBtn");
+		GameSession.Tap(view, "LeagueManagerBtn");
+		GameSession.Tap(view.Management.transform, "MU_BtnUpGameObject");
+		UnityEngine.Transform liveUp = view.transform.Find("LiveUp");
+		Assert.True(game.RunUntil(() => liveUp.gameObject.activeSelf && League.LeagueLevel == 2));
+		GameSession.Tap(liveUp, "LevelUp_BtnClose");
+		GameSession.Tap(view.Management.transform, "Management_BtnCloseGameObject");
+		game.Later(4 * 1440, () =>
+		{
+			GetInfo();
+			GameSession.Tap(view, "LeagueResearchBtn");
+			Assert.True(game.RunUntil(() => bought() != null && rowLabel("ListOpenLvText").text == string.Format(TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_LEVEL_FORMAT"), 2)));
+			GameSession.Tap(bought(), "ListOpen");
+			Assert.True(study.GetComponentsInChildren<UnityEngine.Transform>(true).First(x => x.name == "Window01_GameObject").gameObject.activeSelf);
+			LeagueInvestmentData price = League.getLeagueInvestmentData(2, 1);
+			int before = exp();
+			GameSession.Give(price.useMoney.id, price.cost);
+			GameSession.Tap(study, "Window01_01_BtnChat");
+			Assert.True(game.RunUntil(() => exp() == before + price.gainResearchInvestment && League.IsStudyResearch));
+		});
 	}
 
 	// The feast hour an officer sets (as LeagueFoodTimeWindow sends it), a task handed in on the league view's tasks, and
