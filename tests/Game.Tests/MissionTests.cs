@@ -214,8 +214,8 @@ public class MissionTests
 	}
 
 	/// <summary>
-	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (a won activity
-	/// list's row opens no stage again; the story's stage goes on the home page): the MissionStage prefab as the asset
+	/// Opens a view by the game's own call and shows a mission's stage on it as MissionStageView does (the story's
+	/// stage goes on the home page): the MissionStage prefab as the asset
 	/// module gives it, shown for the mission.
 	/// </summary>
 	private MissionStage OpenStage<T>(System.Action open, MissionData mission) where T : View
@@ -337,16 +337,18 @@ public class MissionTests
 	}
 
 	// Job 5: the daily mission view lists the open daily missions; a row's tap sets the daily battle, whose stage
-	// (MissionStage) starts it through the team adjustment (DailyBattlePacket) and, once won with three stars, sweeps
-	// it (DailyRaidPacket); the activity view's missions likewise (ActivityBattlePacket, ActivityRaidPacket).
+	// (MissionStage) starts it through the team adjustment (DailyBattlePacket); the activity view's missions likewise
+	// (ActivityBattlePacket). A daily explore list's stage (MissionListData 9388, type 101) and the activity's explore
+	// list's (9389, type 203), once won with three stars, show their sweep buttons, whose tap sweeps (DailyRaidPacket,
+	// ActivityRaidPacket) for a raid ticket; without one the tap sends nothing and the server refuses.
 	[Fact]
 	public void DailyAndActivityMissionsArePlayedAndSweptFromTheirViews()
 	{
 		ActivityData activity = missions.GetActivityDataList().Single();
-		MissionData dailyMission = missions.GetShowDailyMissionDatas().Single();
-		MissionData activityMission = ExtActivityData.GetMissionDatas(activity, true).First();
+		MissionData dailyMission = missions.GetShowDailyMissionDatas().Single(x => x.belong.IsType_DailyExploreNormal());
+		MissionData activityMission = ExtActivityData.GetMissionDatas(activity, true).Single(x => x.belong.IsOpenRaid());
 		TeldatiaModuleManager.dataModule.playerService.AP = 100;
-		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
+		GameSession.Give(Constants.ItemId.RAID_TICKET, 3);
 
 		// The country map's daily button opens the daily view, its activity button the activity view; a mission row's tap
 		// opens its Stage child (MissionStageView), which shows the stage.
@@ -356,20 +358,46 @@ public class MissionTests
 		WinFromStage(stage, dailyMission);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		TapOnMap("dailyButton");
-		Assert.True(SweepOnce(TapRow<MissionDailyView>(dailyMission)));
+		stage = TapRow<MissionDailyView>(dailyMission);
+		Assert.True(Shown(stage, "RaidOnceButton") && Shown(stage, "raidMultipleButton"));
+		Assert.True(SweepOnce(stage));
 		Assert.Equal(money + dailyMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 
+		stage = TapActivityRow(activity, activityMission);
+		Assert.Equal(MissionType.Activity, missions.BattleMissionType);
+		WinFromStage(stage, activityMission);
+		money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
+		stage = TapActivityRow(activity, activityMission);
+		Assert.True(Shown(stage, "RaidOnceButton") && Shown(stage, "raidMultipleButton"));
+		Assert.True(SweepOnce(stage));
+		Assert.Equal(money + activityMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
+
+		bag.RemoveItemByItemId(Constants.ItemId.RAID_TICKET, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
+		Assert.False(SweepOnce(stage));
+		Assert.Equal(money + activityMission.battle.dropSliverCoin, bag.FindByItemId(Constants.ItemId.MONEY).amount);
+		Assert.Equal(-130002, Send<RaidPacketRes>(new ActivityRaidPacket { activityDataId = activity.id, raidPacket = new RaidPacket { missionId = activityMission.id, count = 1 } }).errorCode);
+		// The rewards' window closed, the player's level is kept as the other classes find it.
+		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
+		int level = player.Level, exp = player.Exp;
+		Object.FindObjectOfType<ExploreWindow>().OnConfirmClick();
+		player.Level = level;
+		player.Exp = exp;
+	}
+
+	/// <summary>The country map's activity button, the activity's row (ActivityObject) and the mission's row tapped; the stage shown.</summary>
+	private MissionStage TapActivityRow(ActivityData activity, MissionData mission)
+	{
 		TapOnMap("activityButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionActivityView && ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Length == 1));
 		ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().Single().SendMessage("OnClick");
 		Assert.Equal(activity, MissionActivityView.LastActivityData);
 		// The activity's mission list (MissionActivityListView) shows its missions in rows like the daily view's.
-		stage = TapRow<MissionActivityView>(activityMission);
-		Assert.Equal(MissionType.Activity, missions.BattleMissionType);
-		WinFromStage(stage, activityMission);
-		// Its list (MissionListData 9386, of the master type) hides once won, so its row opens no stage again: the stage's placeholder sweeps it.
-		stage = OpenStage<MissionActivityView>(() => TeldatiaModuleManager.guiModule.ChangeViewToActivityMission(), activityMission);
-		Assert.True(SweepOnce(stage));
+		return TapRow<MissionActivityView>(mission);
+	}
+
+	private static bool Shown(MissionStage stage, string button)
+	{
+		return stage.GetComponentsInChildren<UIButton>(true).First(x => x.name == button).gameObject.activeInHierarchy;
 	}
 
 	// The activity view's character (StoryCharLive2D, its touch mode): a tap plays its expression (Live2dActData 1100001;
