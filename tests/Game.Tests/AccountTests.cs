@@ -65,6 +65,17 @@ public class AccountTests
 		Assert.True(view.SystemWindow.gameObject.activeSelf && !view.PlayInfoWindow.activeSelf);
 		GameSession.Tap(view, "Btn_PlayerInfo");
 		Assert.True(view.PlayInfoWindow.activeSelf && !view.SystemWindow.gameObject.activeSelf);
+		// The system settings' toggles switch the music and the sound effects off and on again.
+		GameSession.Tap(view, "Btn_SystemSetting");
+		EngineLoop.RunFrame();
+		foreach (bool off in new[] { true, false })
+		{
+			view.Btn_Music.SendMessage("OnClick");
+			view.Btn_Sound.SendMessage("OnClick");
+			Assert.Equal(off, TeldatiaModuleManager.audioMoule.IsBGMMute());
+			Assert.Equal(off, TeldatiaModuleManager.audioMoule.IsSEMute());
+		}
+		GameSession.Tap(view, "Btn_SystemSettingClose");
 
 		GameSession.Tap(view, "Btn_CloseBounceWindow");
 		Assert.False(view.NickNameWindow.activeSelf);
@@ -75,6 +86,8 @@ public class AccountTests
 		RandomNameData[] names = TeldatiaModuleManager.dataModule.LoadSourceData<RandomNameData>();
 		Assert.Contains(names, x => name.StartsWith(x.surname));
 		Assert.Contains(names, x => name.EndsWith(x.name));
+		// The player may type over the drawn name.
+		view.ChangeNicknameInput.value = name = name.Substring(1);
 		GameSession.Tap(view, "Btn_SendChangeNickname");
 		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.playerService.Nickname == name));
 		Assert.Equal(name, view.Label_NickName.text);
@@ -187,7 +200,6 @@ public class AccountTests
 		GameSession.Tap(view, "Btn_ExchangeCode");
 		Assert.True(view.ExchangeCodeWindow.activeSelf);
 		view.ExchangeCodeInput.value = "WELCOME2016";
-		view.OnExchangeCodeInputChange();
 		GameSession.Tap(view, "Btn_SendExchangeCode");
 		Assert.True(game.RunUntil(() => !view.ExchangeCodeWindow.activeSelf));
 
