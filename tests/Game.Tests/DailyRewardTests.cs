@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 33, daily sign-in: the daily reward window lists the month, takes today's reward once by its row's tap and the serial-login reward by its slot's, back-signs
-// a missed day for a ticket, and takes the serial-login reward once enough days are taken, through
+// a missed day for a ticket by its row's back-sign pane, and takes the serial-login reward once enough days are taken, through
 // DailyRewardService and VirtualServer.DailyReward.
 [Collection("Game")]
 public class DailyRewardTests
@@ -55,6 +55,15 @@ public class DailyRewardTests
 		return Send<DailyRewardPacketRes>(cb => manager.GetDailyReward(index, type, cb));
 	}
 
+	private DailyGiftController OpenRow(int index)
+	{
+		DailyRewardWindow.OpenByResources();
+		DailyGiftController row = null;
+		Assert.True(game.RunUntil(() => DailyRewardWindow.Inst != null && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null
+			&& (row = System.Linq.Enumerable.FirstOrDefault(DailyRewardWindow.Inst.dailyGiftGrid.GetComponentsInChildren<DailyGiftController>(), x => x.name.StartsWith(index.ToString("000")))) != null, 1200));
+		return row;
+	}
+
 	[Fact]
 	public void TodaysRewardAndThenTheSerialRewardAreTakenOnce()
 	{
@@ -63,11 +72,7 @@ public class DailyRewardTests
 		int before = Amount(GiftItemId);
 
 		// Today's row of the window's list (its GiftItem rows), tapped.
-		DailyRewardWindow.OpenByResources();
-		DailyGiftController row = null;
-		Assert.True(game.RunUntil(() => DailyRewardWindow.Inst != null && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null
-			&& (row = System.Linq.Enumerable.FirstOrDefault(DailyRewardWindow.Inst.dailyGiftGrid.GetComponentsInChildren<DailyGiftController>(), x => x.name.StartsWith(today.ToString("000")))) != null, 1200));
-		row.SendMessage("OnClick");
+		OpenRow(today).SendMessage("OnClick");
 		Assert.True(game.RunUntil(() => Amount(GiftItemId) == before + 1));
 		Assert.Equal(DailyRewardService.enumDailyRewardState.Received, manager.GetDailyRewardData(today).state);
 		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, Take(today, DailyRewardManager.RewardTypeNormal).errorCode);
@@ -109,8 +114,20 @@ public class DailyRewardTests
 
 		TeldatiaModuleManager.dataModule.bagService.AddItem(TicketItemId, 1);
 		int tickets = Amount(TicketItemId);
-		Assert.Equal(0, Take(missed, DailyRewardManager.RewardTypeBackSign).errorCode);
-		Assert.Equal(gifts + 1, Amount(GiftItemId));
+		// The missed day's row shows the back-sign pane with its cost: its cancel closes it, its button back-signs.
+		DailyGiftController row = OpenRow(missed);
+		GameObject pane = DailyRewardWindow.Inst.FillWindow;
+		row.SendMessage("OnClick");
+		Assert.True(pane.activeSelf);
+		Assert.Equal("1", pane.GetComponent<DailyBackSignController>().costAmountText.text);
+		GameSession.Tap(DailyRewardWindow.Inst, "CancelButton");
+		Assert.False(pane.activeSelf);
+		row.SendMessage("OnClick");
+		GameSession.Tap(DailyRewardWindow.Inst, "BackSignButton");
+		Assert.True(game.RunUntil(() => Amount(GiftItemId) == gifts + 1 && UnityEngine.Object.FindObjectOfType<RewardWindow>() != null));
+		UnityEngine.Object.FindObjectOfType<RewardWindow>().OnClose();
+		GameSession.Tap(DailyRewardWindow.Inst, "CloseButton");
+		Assert.True(game.RunUntil(() => !DailyRewardWindow.IsShowing));
 		Assert.Equal(tickets - 1, Amount(TicketItemId));
 		Assert.Equal(DailyRewardService.enumDailyRewardState.Received, manager.GetDailyRewardData(missed).state);
 	}
