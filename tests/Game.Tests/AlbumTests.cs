@@ -40,20 +40,20 @@ public class AlbumTests
 		AlbumView view = AlbumView.Inst;
 		if (!view.albumEntrance.gameObject.activeSelf)
 		{
-			view.OnClick_BtnBack();
+			GameSession.Tap(view, "btn_Back");
 			Assert.True(game.RunUntil(() => view.albumEntrance.gameObject.activeSelf));
 		}
 		return view;
 	}
 
 	/// <summary>
-	/// From the album's shelf, a book, once it has synced (synced() true) and the camera's drop clip has listed its left
+	/// From the album's shelf, a book tapped, once it has synced (synced() true) and the camera's drop clip has listed its left
 	/// page (InitLeftEven).
 	/// </summary>
-	private T OpenBook<T>(System.Action<AlbumEntrance> click, System.Func<bool> synced) where T : AlbumInfo
+	private T OpenBook<T>(string button, System.Func<bool> synced) where T : AlbumInfo
 	{
 		AlbumView view = Shelf();
-		click(view.albumEntrance);
+		GameSession.Tap(view.albumEntrance, button);
 		T book = view.albumInfo.OfType<T>().Single();
 		Assert.True(game.RunUntil(() => book.gameObject.activeSelf && synced() && book.leftGrid.GetChildList().Count > 0));
 		return book;
@@ -92,7 +92,7 @@ public class AlbumTests
 		MissionListData won = chapter.missionListGroup.Last();
 		Won(won);
 		chapter.hasReadable = false;
-		AlbumMasterInfo book = OpenBook<AlbumMasterInfo>(x => x.OnClick_MasterBook(), () => chapter.hasReadable);
+		AlbumMasterInfo book = OpenBook<AlbumMasterInfo>("MasterBook", () => chapter.hasReadable);
 		Assert.Same(AlbumView.Inst.albumMasterInfo, book);
 		AlbumMasterChapter_ListCell cell = Cell<AlbumMasterChapter_ListCell>(book.leftGrid, 0);
 		Assert.True(cell.open.activeSelf);
@@ -119,7 +119,7 @@ public class AlbumTests
 		FettersData letter = Album.fettersData.First();
 		Won(letter.missionList);
 		letter.hasReadable = false;
-		AlbumFettersInfo book = OpenBook<AlbumFettersInfo>(x => x.OnClick_FettersBook(), () => letter.hasReadable);
+		AlbumFettersInfo book = OpenBook<AlbumFettersInfo>("FettersBook", () => letter.hasReadable);
 		Assert.Same(AlbumView.Inst.albumFettersInfo, book);
 		List<AlbumMasterChapter_ListCell> cells = book.leftGrid.GetChildList().Select(x => x.GetComponent<AlbumMasterChapter_ListCell>()).ToList();
 		Assert.Equal(Album.fettersData.Length, cells.Count);
@@ -150,7 +150,7 @@ public class AlbumTests
 	{
 		CharacterData character = Album.characterData.Single();
 		character.hasPartner = false;
-		AlbumCharacterInfo book = OpenBook<AlbumCharacterInfo>(x => x.OnClick_CharacterBook(), () => character.hasPartner);
+		AlbumCharacterInfo book = OpenBook<AlbumCharacterInfo>("CharacterBook", () => character.hasPartner);
 		Assert.Same(AlbumView.Inst.albumCharacterInfo, book);
 		AlbumMasterChapter_ListCell cell = Cell<AlbumMasterChapter_ListCell>(book.leftGrid, 0);
 		Assert.True(cell.open.activeSelf);
@@ -172,9 +172,9 @@ public class AlbumTests
 		Assert.True(detail.live2DExpressionButton.gameObject.activeSelf && !detail.rotatePartnerModelButton.gameObject.activeSelf);
 
 		// Back to the book, then the book closed.
-		AlbumView.Inst.OnClick_BtnBack();
+		GameSession.Tap(AlbumView.Inst, "btn_Back");
 		Assert.True(book.gameObject.activeSelf);
-		AlbumView.Inst.OnClick_BtnBack();
+		GameSession.Tap(AlbumView.Inst, "btn_Back");
 		Assert.True(game.RunUntil(() => AlbumView.Inst.albumEntrance.gameObject.activeSelf));
 	}
 }

@@ -124,12 +124,12 @@ public class SmeltTests
 	}
 
 	// Job 11: the forge workshop's item tab (ItemCompositeController) opens its gem list (SmeltGemController); a gem's
-	// row opens its composite window (CompositeItemWindow), whose button makes the gem from its recipe: three of the gem
-	// below, as the gem's forging recipe takes them.
+	// row opens its composite window (CompositeItemWindow), whose count buttons count up to what the bag makes and down, and whose
+	// button makes the gem from its recipe: three of the gem below, as the gem's forging recipe takes them.
 	[Fact]
 	public void TheItemTabsGemListMakesAGemFromItsRecipe()
 	{
-		GameSession.Give(GEM, 3);
+		GameSession.Give(GEM, 6);
 		int gems = Amount(GEM);
 		int next = Amount(NEXT_GEM);
 		ItemCompositeController items = OpenItems();
@@ -138,6 +138,11 @@ public class SmeltTests
 		GemListItem row = null;
 		Assert.True(game.RunUntil(() => (row = gemList.grid.GetComponentsInChildren<GemListItem>().FirstOrDefault()) != null));
 		row.SendMessage("OnClick");
+		UILabel count = gemList.compositeItemWindow.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "countText");
+		GameSession.Tap(gemList.compositeItemWindow, "AddCountButton");
+		Assert.Equal("2", count.text);
+		GameSession.Tap(gemList.compositeItemWindow, "ReduceCountButton");
+		Assert.Equal("1", count.text);
 		GameSession.Tap(gemList.compositeItemWindow, "compositeButton");
 		Assert.True(game.RunUntil(() => Amount(NEXT_GEM) == next + 1));
 		Assert.Equal(gems - 3, Amount(GEM));
