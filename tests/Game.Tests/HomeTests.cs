@@ -150,7 +150,7 @@ public class HomeTests
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
-		((AccountInfoView)ViewManager.Inst.CurrentView).OnBulletinClick();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "Btn_Bulletin");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<placard>() != null && UnityEngine.Object.FindObjectOfType<placard>().gameObject.activeInHierarchy));
 
 		var marqueeModule = (MarqueeModule)TeldatiaModuleManager.marqueeModule;
