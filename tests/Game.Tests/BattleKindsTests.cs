@@ -240,6 +240,14 @@ public class ArenaBattleTests(GameSession game)
 			// The arena's heroes fight under their AI: its battle view hides the mode button.
 			Assert.True(game.RunUntil(() => BattleView.instance is ArenaBattleView, 1200));
 			var battle = (ArenaBattleView)BattleView.instance;
+			// The speed-up button's tap runs the fight at 1.5 times; its taps come round to the plain speed again.
+			Assert.True(game.RunUntil(() => battle.stageManager != null && battle.stageManager.canAutoPause, 1200));
+			GameSession.Tap(ArenaView.Inst.ArenaBattlePage, "SpeedUpButton");
+			Assert.Equal(1.5f, UnityEngine.Time.timeScale);
+			while (UnityEngine.Time.timeScale != 1f)
+			{
+				GameSession.Tap(ArenaView.Inst.ArenaBattlePage, "SpeedUpButton");
+			}
 			Assert.True(game.RunUntil(() => battle.stageManager != null && battle.stageManager.isEndGame, 7200));
 			// The result's taps (the next step, then home) once it shows them.
 			ArenaBattleEndController end = ArenaView.Inst.ArenaBattlePage.BattleEndController;

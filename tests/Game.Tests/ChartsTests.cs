@@ -62,27 +62,27 @@ public class ChartsTests
 		activity.globalContribution = 1000;
 		ChartsActivityObject row = OpenCharts(50);
 
-		row.OnPersonalExchangeButtonClick();
+		GameSession.Tap(row, "PersonalExchangeButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsPersonalExchangeObject>().Length == 1));
 		ChartsSystem.ChangeToMainView();
-		row.OnGlobalExchangeButtonClick();
+		GameSession.Tap(row, "GlobalExchangeButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalExchangeObject>().Length == 1));
 		// The global contribution reached the reward's 1000: its button takes it.
 		GameSession.Tap(Shown<ChartsGlobalExchangeObject>().Single(), "getRewardButton");
 		Assert.True(game.RunUntil(() => activity.globalExchanges[0].alreadyExchangeTimes == 1 && Object.FindObjectOfType<RewardWindow>() != null));
 		Object.FindObjectOfType<RewardWindow>().OnClose();
 		ChartsSystem.ChangeToMainView();
-		row.OnChartsButtonClick();
+		GameSession.Tap(row, "ChartsButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalPlayerInfoObject>().Length == 1));
 
-		Shown<ChartsGlobalPlayerInfoView>().Single().OnChartsActivityRankingBonus();
+		GameSession.Tap(Shown<ChartsGlobalPlayerInfoView>().Single(), "RankingBonusButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsRewardInfo>().Length == 2));
 	}
 
 	[Fact]
 	public void AnExchangeSpendsContributionAndOneBeyondWhatIsLeftIsRefused()
 	{
-		OpenCharts(150).OnPersonalExchangeButtonClick();
+		GameSession.Tap(OpenCharts(150), "PersonalExchangeButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsPersonalExchangeObject>().Length == 1));
 		ChartsPersonalExchangeObject exchange = Shown<ChartsPersonalExchangeObject>().Single();
 		Pack held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(1701000002);
