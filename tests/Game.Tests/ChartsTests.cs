@@ -74,6 +74,12 @@ public class ChartsTests
 		ChartsSystem.ChangeToMainView();
 		GameSession.Tap(row, "ChartsButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalPlayerInfoObject>().Length == 1));
+		// A ranking row's leader icon shows that player's card: here the player's own.
+		GameSession.Tap(Shown<ChartsGlobalPlayerInfoObject>().Single(), "LeaderIconButton");
+		string name = TeldatiaModuleManager.dataModule.playerService.Nickname;
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<FriendInfoWindow>() is FriendInfoWindow card && card.GetComponentsInChildren<UILabel>().Any(x => x.text == name)));
+		Assert.NotEmpty(name);
+		FriendInfoWindow.Close();
 
 		GameSession.Tap(Shown<ChartsGlobalPlayerInfoView>().Single(), "RankingBonusButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsRewardInfo>().Length == 2));
