@@ -106,7 +106,7 @@ public class BattleKindsTests
 		InfiniteView.infiniteView = null;
 		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
-		InfiniteView.infiniteView.OnFightClick();
+		GameSession.Tap(InfiniteView.infiniteView, "FightButton");
 		InfiniteBattleInfoView stageInfo = null;
 		Assert.True(game.RunUntil(() => (stageInfo = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfoView>()) != null));
 		InfiniteBattleInfo next = InfiniteTests.WinFirstStage(game, stageInfo, new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
@@ -230,7 +230,7 @@ public class ArenaBattleTests(GameSession game)
 			ArenaRivalList list = null;
 			Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && arena.GetRivalInfo(0) != null));
 			UnityEngine.EngineLoop.RunFrames(30);
-			list.RivalItems[0].OnFightClick();
+			GameSession.Tap(list.RivalItems[0], "FightButton");
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 			UnityEngine.EngineLoop.RunFrames(60);
 			// The team as the team edit keeps it.
