@@ -107,7 +107,10 @@ public class LeagueJoinWindow : MonoBehaviour
     {
         if (errorCode == 0)
         {
-            // A new search replaces the list rather than adding to it.
+            // A new search replaces the list rather than adding to it. A default-list page answered
+            // after the search was sent has set isDefaulting again; it is cleared so that page's
+            // paging does not add default leagues to the search's list.
+            this.isDefaulting = false;
             this.leagueList.Clear();
             if (infoList.Count > 0)
             {

@@ -171,6 +171,8 @@ public class LeagueService : ServiceBase, ILeagueService
     private Action<int> getInfoCallback;
     private Action<int, List<LeagueInfo>, List<LeagueInfo>> getDefaultJoinListCallback;
     private Action<int, List<LeagueInfo>> getSearchJoinListCallback;
+    // Searches sent whose answer has not come; answers come in the order sent.
+    private int searchJoinListWaiting;
     private Action<int> askForJoinCallback;
     private Action<int> cancelForJoinCallback;
 
@@ -382,6 +384,7 @@ public class LeagueService : ServiceBase, ILeagueService
         getInfoCallback = null;
         getDefaultJoinListCallback = null;
         getSearchJoinListCallback = null;
+        searchJoinListWaiting = 0;
         askForJoinCallback = null;
         cancelForJoinCallback = null;
 
@@ -739,6 +742,7 @@ public class LeagueService : ServiceBase, ILeagueService
     public void GetSearchJoinList(string searchMsg, int index, Action<int, List<Packet.LeagueInfo>> result)
     {
         getSearchJoinListCallback = result;
+        searchJoinListWaiting++;
         var packet = new Packet.LeagueSearchPacket
         {
             keyword = searchMsg,
@@ -750,6 +754,10 @@ public class LeagueService : ServiceBase, ILeagueService
 
     private void OnSearchPacketRes(Packet.LeagueSearchPacketRes resPacket)
     {
+        // An earlier search's answer (a page still on its way when a new search was sent) is not
+        // the callback's: the callback waits for the last search's.
+        if (--searchJoinListWaiting > 0)
+            return;
         if (getSearchJoinListCallback != null)
         {
             getSearchJoinListCallback(resPacket.errorCode, resPacket.leagues);

@@ -199,8 +199,7 @@ public class LeagueTests
 		Assert.True(game.RunUntil(() => found() != null));
 		foreach (string keyword in new[] { string.Empty, left })
 		{
-			// The player types for a second, meanwhile the list asks for its next page.
-			game.RunUntil(() => false, 30);
+			// Each search is sent while the list's next page is still on its way.
 			LeagueInfoScrollItem before = found();
 			join.SearchInput.value = keyword;
 			GameSession.Tap(join, "BtnSearch");
