@@ -171,7 +171,8 @@ public class AlbumTests
 		GameSession.Tap(detail, "switch3D_L2DButton");
 		Assert.True(detail.live2DExpressionButton.gameObject.activeSelf && !detail.rotatePartnerModelButton.gameObject.activeSelf);
 
-		// Back to the book, then the book closed.
+		// Back to the book (the back button shown with the view), then the book closed.
+		Assert.True(AlbumView.Inst.btn_Back.activeInHierarchy);
 		GameSession.Tap(AlbumView.Inst, "btn_Back");
 		Assert.True(book.gameObject.activeSelf);
 		GameSession.Tap(AlbumView.Inst, "btn_Back");
