@@ -248,6 +248,11 @@ public class ArenaBattleTests(GameSession game)
 			{
 				GameSession.Tap(ArenaView.Inst.ArenaBattlePage, "SpeedUpButton");
 			}
+			// The pause button's tap stops the fight under its pause window, whose back button goes on with it.
+			GameSession.Tap(ArenaView.Inst.ArenaBattlePage, "PauseBtn");
+			Assert.True(TeldatiaModuleManager.timeModule.IsGlobalPaused && ArenaView.Inst.ArenaBattlePage.PauseWindow.activeInHierarchy);
+			GameSession.Tap(ArenaView.Inst.ArenaBattlePage, "BtnBack");
+			Assert.False(TeldatiaModuleManager.timeModule.IsGlobalPaused || ArenaView.Inst.ArenaBattlePage.PauseWindow.activeSelf);
 			Assert.True(game.RunUntil(() => battle.stageManager != null && battle.stageManager.isEndGame, 7200));
 			// The result's taps (the next step, then home) once it shows them.
 			ArenaBattleEndController end = ArenaView.Inst.ArenaBattlePage.BattleEndController;
