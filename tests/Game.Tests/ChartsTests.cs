@@ -64,14 +64,16 @@ public class ChartsTests
 
 		GameSession.Tap(row, "PersonalExchangeButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsPersonalExchangeObject>().Length == 1));
-		ChartsSystem.ChangeToMainView();
+		// The back button returns to the activity list.
+		GameSession.Tap(ViewManager.Inst.CurrentView, "BackButton");
+		Assert.Empty(Shown<ChartsPersonalExchangeObject>());
 		GameSession.Tap(row, "GlobalExchangeButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalExchangeObject>().Length == 1));
 		// The global contribution reached the reward's 1000: its button takes it.
 		GameSession.Tap(Shown<ChartsGlobalExchangeObject>().Single(), "getRewardButton");
 		Assert.True(game.RunUntil(() => activity.globalExchanges[0].alreadyExchangeTimes == 1 && Object.FindObjectOfType<RewardWindow>() != null));
 		Object.FindObjectOfType<RewardWindow>().OnClose();
-		ChartsSystem.ChangeToMainView();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "BackButton");
 		GameSession.Tap(row, "ChartsButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsGlobalPlayerInfoObject>().Length == 1));
 		// A ranking row's leader icon shows that player's card: here the player's own.
