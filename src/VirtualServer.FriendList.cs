@@ -303,9 +303,9 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// A player's card: the player himself, a friend, an invitation or a player the server lists;
-    /// status 2 a friend, 1 invited this player, 0 invited by him, -1 none. The server keeps no
-    /// other player's team.
+    /// A player's card: the player himself, a friend, an invitation, a player the server lists, an
+    /// arena rival, a league's member or applicant or a tower floor's owner; status 2 a friend, 1
+    /// invited this player, 0 invited by him, -1 none. The card shows no other player's team.
     /// </summary>
     private IEnumerator OnGetPlayerTeamInfoPacket(GetPlayerTeamInfoPacket packet)
     {
@@ -321,6 +321,11 @@ public partial class VirtualServer : INetwork
             info = CopyOf(friends.FirstOrDefault(x => x.id == packet.playerId)
                 ?? friendInvitations.FirstOrDefault(x => x.id == packet.playerId)
                 ?? friendPlayers.FirstOrDefault(x => x.id == packet.playerId))
+                ?? (arenaRivals ?? new List<ServerRival>()).Select(x => new Friend { id = x.info.id, name = x.info.nickname, playerLv = x.info.playerLv, partnerId = (int)x.info.leaderId })
+                    .Concat((leagueState ?? new LeagueServerRecord()).leagues.SelectMany(x => x.members).Select(x => new Friend { id = x.playerId, name = x.nickname, playerLv = x.lv, partnerId = x.partnerId }))
+                    .Concat((leagueState ?? new LeagueServerRecord()).leagues.SelectMany(x => x.applicants).Select(x => new Friend { id = x.playerId, name = x.nickname, playerLv = x.lv, partnerId = x.partnerId }))
+                    .Concat(trialTowerInfo.floorInfoList.Select(x => new Friend { id = x.playerId, name = x.nickName, partnerId = (int)x.leaderId }))
+                    .FirstOrDefault(x => x.id == packet.playerId)
                 ?? new Friend { id = packet.playerId, name = string.Empty, partnerId = -1 };
             info.status = IsFriend(info.id) ? 2 : friendInvitations.Any(x => x.id == info.id) ? 1 : friendInvitesSent.Contains(info.id) ? 0 : -1;
         }

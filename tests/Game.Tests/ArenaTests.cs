@@ -264,6 +264,12 @@ public class ArenaTests : System.IDisposable
 		ArenaRivalList list = null;
 		Assert.True(game.RunUntil(() => (list = UnityEngine.Object.FindObjectOfType<ArenaRivalList>()) != null && Arena.GetRivalInfo(0) != null));
 		UnityEngine.EngineLoop.RunFrames(30);
+		// A rival's leader icon shows his card.
+		GameSession.Tap(list.RivalItems[0], "LeaderIconButton");
+		string rival = list.RivalItems[0].PlayerName.text;
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<FriendInfoWindow>() is FriendInfoWindow card && card.GetComponentsInChildren<UILabel>().Any(x => x.text == rival)));
+		Assert.NotEmpty(rival);
+		FriendInfoWindow.Close();
 		GameSession.Tap(list.RivalItems[0], "FightButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		UnityEngine.EngineLoop.RunFrames(60);

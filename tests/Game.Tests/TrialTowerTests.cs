@@ -55,6 +55,13 @@ public class TrialTowerTests
 		GameSession.Tap(TrialTowerView.Inst, "TuturialButton");
 		Assert.True(TrialTowerView.Inst.TutorialWindow.activeSelf);
 		GameSession.Tap(TrialTowerView.Inst, "TutorialCloseButton");
+		// The floor owner's icon shows his card.
+		Wait();
+		GameSession.Tap(TrialTowerView.Inst, "EnemyIconButton");
+		string owner = Tower.FloorInfo.nickName;
+		Assert.True(game.RunUntil(() => Window<FriendInfoWindow>().GetComponentsInChildren<UILabel>().Any(x => x.text == owner)));
+		Assert.NotEmpty(owner);
+		FriendInfoWindow.Close();
 
 		TrialTowerService.FloorEnemyInfo enemy = null;
 		Tower.GetLevelEnemyInfo(1, x => enemy = x);
