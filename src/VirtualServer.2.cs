@@ -447,35 +447,9 @@ public partial class VirtualServer : INetwork
                 return null;
             }
         }
-        int holySid = dataModule.holyTreasureService.HolyTreasures.Count == 0 ? 0 : dataModule.holyTreasureService.HolyTreasures.Max(x => x.id);
-        int treasureSid = dataModule.treasureService.Treasures.Count == 0 ? 0 : dataModule.treasureService.Treasures.Max(x => x.id);
         foreach (var content in contents)
         {
-            int amount = content.amount * useAmount;
-            switch (content.item.type)
-            {
-                case (int)Constants.ItemType.EQUIPMENT:
-                    for (int i = 0; i < amount; i++)
-                    {
-                        acquisition.equipments.Add(NewEquipment(content.item.id, acquisition.equipments));
-                    }
-                    break;
-                case (int)Constants.ItemType.TREASURE:
-                    for (int i = 0; i < amount; i++)
-                    {
-                        acquisition.treasures.Add(new Treasure { id = ++treasureSid, treasureId = content.item.id, starRank = Math.Max(1, content.item.rank) });
-                    }
-                    break;
-                case (int)Constants.ItemType.HOLY_TREASURE:
-                    for (int i = 0; i < amount; i++)
-                    {
-                        acquisition.holyTreasures.Add(new HolyTreasure { id = ++holySid, holyTreasureId = content.item.id });
-                    }
-                    break;
-                default:
-                    acquisition.packs.Add(NewPack(content.item.id, amount, packIds));
-                    break;
-            }
+            AddToAcquisition(acquisition, content.item.id, content.amount * useAmount, packIds);
         }
         if (detail.effect != USE_ITEM_EFFECT_DEMAND_BOX)
         {

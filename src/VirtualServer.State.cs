@@ -168,7 +168,7 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// An acquisition of the given items and amounts, with pack ids as NewPack gives them.
+    /// An acquisition of the given items and amounts, each as AddToAcquisition puts it.
     /// </summary>
     private Acquisition NewAcquisition(IEnumerable<KeyValuePair<long, int>> items, Dictionary<long, int> packIds)
     {
@@ -177,10 +177,46 @@ public partial class VirtualServer : INetwork
         {
             if (item.Key > 0 && item.Value > 0)
             {
-                acquisition.packs.Add(NewPack(item.Key, item.Value, packIds));
+                AddToAcquisition(acquisition, item.Key, item.Value, packIds);
             }
         }
         return acquisition;
+    }
+
+    /// <summary>
+    /// Adds an item as the client holds it: equipment, treasures and holy treasures one by one with
+    /// ids after the player's and the acquisition's, the rest as a pack with ids as NewPack gives them.
+    /// </summary>
+    private void AddToAcquisition(Acquisition acquisition, long itemId, int amount, Dictionary<long, int> packIds)
+    {
+        var dataModule = TeldatiaModuleManager.dataModule;
+        ItemData item = dataModule.bagService.GetItemDataById(itemId);
+        switch (item == null ? 0 : item.type)
+        {
+            case (int)Constants.ItemType.EQUIPMENT:
+                for (int i = 0; i < amount; i++)
+                {
+                    acquisition.equipments.Add(NewEquipment(itemId, acquisition.equipments));
+                }
+                break;
+            case (int)Constants.ItemType.TREASURE:
+                int treasureSid = dataModule.treasureService.Treasures.Concat(acquisition.treasures).Select(x => x.id).DefaultIfEmpty().Max();
+                for (int i = 0; i < amount; i++)
+                {
+                    acquisition.treasures.Add(new Treasure { id = ++treasureSid, treasureId = itemId, starRank = Math.Max(1, item.rank) });
+                }
+                break;
+            case (int)Constants.ItemType.HOLY_TREASURE:
+                int holySid = dataModule.holyTreasureService.HolyTreasures.Concat(acquisition.holyTreasures).Select(x => x.id).DefaultIfEmpty().Max();
+                for (int i = 0; i < amount; i++)
+                {
+                    acquisition.holyTreasures.Add(new HolyTreasure { id = ++holySid, holyTreasureId = itemId });
+                }
+                break;
+            default:
+                acquisition.packs.Add(NewPack(itemId, amount, packIds));
+                break;
+        }
     }
 
     private Acquisition NewAcquisition(long itemId, int amount)

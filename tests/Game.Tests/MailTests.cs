@@ -59,6 +59,18 @@ public class MailTests
 			.Select(x => x.IconSprite.spriteName + " " + x.AmountLabel.text).ToArray();
 	}
 
+	// The mail's row in the list, tapped: the open mail shows it.
+	private MailInfo TapRow(Mail mail)
+	{
+		MailScrollItem row = null;
+		Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
+		GameSession.Tap(row, row.name);
+		MailInfo info = MailWindow.Inst.MailNormalWindow.GetComponent<MailInfo>();
+		Assert.True(info.gameObject.activeSelf);
+		Assert.Equal(mail.title, info.titleLabel.text);
+		return info;
+	}
+
 	private ReceiveMailAttachmentPacketRes Receive(Mail mail)
 	{
 		ReceiveMailAttachmentPacketRes res = null;
@@ -84,18 +96,10 @@ public class MailTests
 		Transform open = MailWindow.Inst.MailNormalWindow.transform;
 		MailInfo info = open.GetComponent<MailInfo>();
 		int before = BagAmount();
-		System.Action<Mail> tapRow = mail =>
-		{
-			MailScrollItem row = null;
-			Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
-			GameSession.Tap(row, row.name);
-			Assert.True(open.gameObject.activeSelf);
-			Assert.Equal(mail.title, info.titleLabel.text);
-		};
 		foreach (Mail mail in mails)
 		{
 			Assert.Equal((int)MailState.haveNotReceived, mail.state);
-			tapRow(mail);
+			TapRow(mail);
 			string[] attachments = mail.attachments.OrderBy(x => x.itemId == diamonds.itemId ? 0 : x.itemId == money.itemId ? 1 : 2)
 				.Select(x => "ImgIcon_" + x.itemId + " " + x.amount).ToArray();
 			Assert.True(game.RunUntil(() => Shown(info).SequenceEqual(attachments)), string.Join(", ", Shown(info)));
@@ -105,7 +109,7 @@ public class MailTests
 		// Left for the next row, a read mail opened again by its row offers its attachments; once taken it shows the mark.
 		foreach (Mail mail in mails.Where(x => x.attachments.Count > 0))
 		{
-			tapRow(mail);
+			TapRow(mail);
 			Assert.True(info.receiveButton.activeSelf);
 			Assert.False(info.receivedSprite.activeSelf);
 			GameSession.Tap(open, "receiveButton");
@@ -114,7 +118,7 @@ public class MailTests
 			Assert.True(info.receivedSprite.activeSelf);
 		}
 		Assert.Equal(before + 5, BagAmount());
-		tapRow(mails[3]);
+		TapRow(mails[3]);
 
 		GameSession.Tap(open, "removeButton");
 		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.All(x => x.id != mails[3].id)));
@@ -125,6 +129,42 @@ public class MailTests
 		// The back button closes the window.
 		GameSession.Tap(MailWindow.Inst, "BackButton");
 		Assert.True(game.RunUntil(() => MailWindow.Inst == null || !MailWindow.Inst.gameObject.activeSelf));
+	}
+
+	// A treasure and a holy treasure attached, taken by the open mail's receive button, are held as such (the reply's
+	// treasures and holyTreasures, which the bag's AddAcquisition adds); a long press on the open mail's row of each
+	// shows its detail with the count held.
+	[Fact]
+	public void AttachedTreasuresArriveHeld()
+	{
+		const long treasureId = 1710001001, holyId = 1712001001;
+		var dataModule = TeldatiaModuleManager.dataModule;
+		int treasures = dataModule.treasureService.Treasures.Count(x => x.treasureId == treasureId);
+		int holies = dataModule.holyTreasureService.HolyTreasures.Count(x => x.holyTreasureId == holyId);
+		Mail mail = SendAndOpen(MailSenderType.System, new MailAttachment { itemId = treasureId, amount = 1 }, new MailAttachment { itemId = holyId, amount = 1 });
+		TapRow(mail);
+		Assert.True(game.RunUntil(() => MailManager.Instance.MailList.First(x => x.id == mail.id).state == (int)MailState.haveReceived));
+		MailInfo info = TapRow(mail);
+		GameSession.Tap(info, "receiveButton");
+		Assert.True(game.RunUntil(() => info.receivedSprite.activeSelf));
+		Assert.Equal(treasures + 1, dataModule.treasureService.Treasures.Count(x => x.treasureId == treasureId));
+		Assert.Equal(holies + 1, dataModule.holyTreasureService.HolyTreasures.Count(x => x.holyTreasureId == holyId));
+
+		IconAmount[] rows = info.itemGrid.GetComponentsInChildren<IconAmount>();
+		Assert.Equal((treasures + 1).ToString(), LongPress<TreasureAndSliceSetter>(rows[0], "寶物").itemAmount.text);
+		Assert.Equal((holies + 1).ToString(), LongPress<HolySetter>(rows[1], "聖物").itemAmount.text);
+		TeldatiaModuleManager.guiModule.HideItemTooltipOnTop();
+		GameSession.Tap(MailWindow.Inst, "BackButton");
+	}
+
+	/// <summary>A long press on a row, till the item detail window's setter of its kind shows the item.</summary>
+	private T LongPress<T>(Component row, string item) where T : ItemDetailWinSetter
+	{
+		T shown = null;
+		row.SendMessage("OnPress", true);
+		Assert.True(game.RunUntil(() => (shown = Object.FindObjectsOfType<T>().FirstOrDefault(x => x.ItemName.text == item)) != null));
+		row.SendMessage("OnPress", false);
+		return shown;
 	}
 
 	[Fact]
