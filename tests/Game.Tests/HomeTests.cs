@@ -41,30 +41,38 @@ public class HomeTests
 			x => Assert.Equal(dataModule.playerService.playerIconID, x.leaderId[0]));
 	}
 
+	// What the player holds: the bag's items, and the equipment, treasures and holy treasures a reward may give.
+	private static int Held()
+	{
+		var dataModule = TeldatiaModuleManager.dataModule;
+		return dataModule.bagService.items.Sum(x => x.amount) + dataModule.equipService.Equipments.Count + dataModule.treasureService.Treasures.Count
+			+ dataModule.holyTreasureService.HolyTreasures.Count;
+	}
+
 	[Fact]
 	public void TheBonusMonstersRewardIsGivenOnceADay()
 	{
 		var dataModule = TeldatiaModuleManager.dataModule;
 		var homepageService = dataModule.homepageService;
-		int bagAmount = dataModule.bagService.items.Sum(x => x.amount);
+		int bagAmount = Held();
 		GetMonsterTreasurePacketRes taken = null;
 		homepageService.GetRewardItem(res => taken = res);
 		Assert.True(game.RunUntil(() => taken != null));
 		Assert.Equal(0, taken.errorCode);
-		Assert.True(dataModule.bagService.items.Sum(x => x.amount) > bagAmount);
+		Assert.True(Held() > bagAmount);
 
 		GetTreasureMonsterConditionPacketRes condition = null;
 		homepageService.SendGetTreasureMonsterConditionPacket(res => condition = res);
 		Assert.True(game.RunUntil(() => condition != null));
 		Assert.False(homepageService.ShouldShowReward());
 
-		bagAmount = dataModule.bagService.items.Sum(x => x.amount);
+		bagAmount = Held();
 		GetMonsterTreasurePacketRes again = null;
 		homepageService.GetRewardItem(res => again = res);
 		Assert.True(game.RunUntil(() => again != null));
 		Assert.NotEqual(0, again.errorCode);
 		Assert.Null(again.rewardItem);
-		Assert.Equal(bagAmount, dataModule.bagService.items.Sum(x => x.amount));
+		Assert.Equal(bagAmount, Held());
 	}
 
 	// The back key (HomepageBackCheck, which the home page carries) asks to log out: its continue button keeps the home

@@ -67,7 +67,7 @@ public class MailTests
 		GameSession.Tap(row, row.name);
 		MailInfo info = MailWindow.Inst.MailNormalWindow.GetComponent<MailInfo>();
 		Assert.True(info.gameObject.activeSelf);
-		Assert.Equal(mail.title, info.titleLabel.text);
+		Assert.True(game.RunUntil(() => info.titleLabel.text == mail.title), info.titleLabel.text);
 		return info;
 	}
 
