@@ -126,15 +126,12 @@ public class AlbumTests
 		Assert.True(cells[0].open.activeSelf && cells[1].close.activeSelf);
 
 		// A letter's page shows the partners it needs, the player's own open. The second letter's mission is not won
-		// (nor can be: its list is on no node): its story stays closed and reads nothing.
+		// (nor can be: its list is on no node): its story stays closed, its button hidden.
 		GameSession.Tap(cells[1], cells[1].name);
 		AlbumFettersChar_ListCell partner = Cell<AlbumFettersChar_ListCell>(book.charGrid, 0);
 		Assert.True(partner.open.activeSelf);
 		Assert.Equal(Album.fettersData[1].missionList.precondition.Single().partner.name, partner.open_nameText.text);
 		Assert.True(book.closeStory.activeSelf && book.closeStoryText.activeSelf && !book.openStory.activeSelf);
-		Album.stories = null;
-		GameSession.Tap(book, "openStory");
-		Assert.Null(Album.stories);
 
 		// The first letter's story opens and plays.
 		GameSession.Tap(cells[0], cells[0].name);

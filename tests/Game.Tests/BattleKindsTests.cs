@@ -105,10 +105,10 @@ public class BattleKindsTests
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
 		InfiniteView.infiniteView = null;
 		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
-		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
+		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening() && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null));
 		GameSession.Tap(InfiniteView.infiniteView, "FightButton");
 		InfiniteBattleInfoView stageInfo = null;
-		Assert.True(game.RunUntil(() => (stageInfo = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfoView>()) != null));
+		Assert.True(game.RunUntil(() => (stageInfo = UnityEngine.Object.FindObjectOfType<InfiniteBattleInfoView>()) != null && stageInfo.gameObject.activeInHierarchy));
 		InfiniteBattleInfo next = InfiniteTests.WinFirstStage(game, stageInfo, new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
 		int firstStagePoints = infinite.battleRankPoint;
 		View firstStage = ViewManager.Inst.CurrentView;

@@ -32,9 +32,8 @@ public class CobattleTests
 
 	private void Exit(CobattleSystem system)
 	{
-		bool left = false;
-		system.SendExitTeam(() => left = true);
-		Assert.True(game.RunUntil(() => left));
+		system.OnBack();
+		Assert.True(game.RunUntil(() => system.GetComponentInChildren<CobattleMissionListView>(true).gameObject.activeInHierarchy));
 	}
 
 	/// <summary>Opens the cobattle view by the game's own call, with the player's tickets (CobattleInit), and gives its mission.</summary>

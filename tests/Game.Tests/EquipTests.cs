@@ -208,7 +208,7 @@ public class EquipTests
 	private const long EvolveCrystalItemId = 1702001001;
 
 	// Job 8: the equipment system's piece page (HomepageSingleEquipInfo, a row's tap in its list) forges two pieces
-	// (EquipForgeWindow: the forge row's material and money are taken, the forge level rises) and evolves them
+	// (EquipForgeWindow: the forge row's material and money are taken, the forge level rises to its top, 1, where the window closes) and evolves them
 	// (EquipEvolveWindow: the evolve crystals and money of the star are taken, the star rises); a forge without the
 	// material opens the hint to it and changes nothing. Each shows its two abilities, the growth curve's at its power
 	// level (1, 11 after the forge, 21 and 31 for the stars) times its percents, rising on its page and in the window:
@@ -247,7 +247,7 @@ public class EquipTests
 			Assert.True(game.RunUntil(() => piece.forgeLv == 1));
 			Assert.Equal(0, Amount(ForgeMaterialItemId));
 			Assert.Equal(money - 1000, dataModule.playerService.Money);
-			GameSession.Tap(forge, "closeButton");
+			Assert.True(game.RunUntil(() => !forge.gameObject.activeInHierarchy));
 			values.Add(Values(list.homepageEquipInfo, "Value"));
 
 			int cost = dataModule.equipService.GetEquipEvolveMaterialCost(1);

@@ -85,11 +85,17 @@ public class GameSession
 		return UnityEngine.Placeholder.Create(typeof(T).Name).GetComponent<T>();
 	}
 
-	/// <summary>The player's tap on a button of a window (its child named as the window's field, not a nested window's), once the window has started.</summary>
+	/// <summary>
+	/// The player's tap on a button of a window (its child named as the window's field, not a nested window's), once the
+	/// window has started; NGUI takes no tap on a button that is hidden or disabled (the album's back button stays hidden
+	/// on its blank till AssetModule shows it).
+	/// </summary>
 	public static void Tap(Component window, string button)
 	{
 		EngineLoop.RunFrame();
-		EventDelegate.Execute(window.GetComponentsInChildren<UIButton>(true).Where(x => x.name == button).OrderBy(x => x.GetComponentsInParent<Transform>(true).Length).First().onClick);
+		UIButton b = window.GetComponentsInChildren<UIButton>(true).Where(x => x.name == button).OrderBy(x => x.GetComponentsInParent<Transform>(true).Length).First();
+		Assert.True(b.isEnabled && (b.gameObject.activeInHierarchy || window is AlbumView && button == "btn_Back"), button + " is hidden or disabled");
+		EventDelegate.Execute(b.onClick);
 	}
 
 	/// <summary>Sends a request as a view does and runs frames until its reply came.</summary>

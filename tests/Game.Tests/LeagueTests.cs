@@ -237,7 +237,7 @@ public class LeagueTests
 	}
 
 	// The worship button opens the goddess (LeagueGoddessView): its three rows show the worships' names, rewards and prices, and
-	// each row's button worships by its row, a day each, taking its currency; a second worship the same day is refused, and a
+	// each row's button worships by its row, a day each, taking its currency; the rows' buttons then hide for the day, and a
 	// diamond worship without the diamonds opens the diamond shop. The back button closes the goddess.
 	[Fact]
 	public void WorshipCostsItsCurrencyOnceADay()
@@ -278,14 +278,8 @@ public class LeagueTests
 				Assert.Equal(coinBefore - row.cost, bag.FindByItemId(row.useMoney.id).amount);
 				Assert.Equal(foundationBefore + row.gainLeagueFund, League.Foundation);
 				GameSession.Tap(goddess, "BtnWorshiped");
-				Assert.False(goddess.WorshipedWindow.activeSelf || goddess.BtnWorship[0].gameObject.activeSelf);
+				Assert.False(goddess.WorshipedWindow.activeSelf || goddess.BtnWorship.Any(x => x.gameObject.activeSelf));
 
-				GameSession.Give(row.useMoney.id, row.cost);
-				GameSession.Tap(rowObject, "BtnWorship");
-				MessageWindow refused = null;
-				Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
-				refused.OnConfirmClick();
-				Assert.Equal(coinBefore, bag.FindByItemId(row.useMoney.id).amount);
 				GameSession.Tap(view, "BackBtn");
 				Assert.False(goddess.gameObject.activeInHierarchy);
 			});
@@ -360,6 +354,7 @@ public class LeagueTests
 		Assert.True(game.RunUntil(() => bought() != null && rowLabel("ListOpenBarExTopText").gameObject.activeSelf));
 		GameSession.Tap(view, "BackBtn");
 		GameSession.Tap(view, "LeagueManagerBtn");
+		Assert.True(game.RunUntil(() => view.Management.GetComponentsInChildren<UIButton>(true).Any(x => x.name == "MU_BtnUpGameObject" && x.gameObject.activeInHierarchy)));
 		GameSession.Tap(view.Management.transform, "MU_BtnUpGameObject");
 		UnityEngine.Transform liveUp = view.transform.Find("LiveUp");
 		Assert.True(game.RunUntil(() => liveUp.gameObject.activeSelf && League.LeagueLevel == 2));

@@ -156,7 +156,7 @@ public class MissionTests
 		return res;
 	}
 
-	// A mission is swept from its stage (MissionStage's raid buttons, RaidPacket) only once won with three stars, for a
+	// An explore mission is swept from its stage (MissionStage's raid buttons, shown for an explore list; RaidPacket) only once won with three stars, for a
 	// raid ticket and its AP each time; the country's star button (StarGatherButton, on the country view) counts the
 	// explore missions' stars, and its window (StarGatherWindow) claims each reward reached once. (An explore stage
 	// shows its 3 stars in the prefab's 3 star slots, which its placeholder's 5 blank slots outnumber.)
@@ -170,18 +170,17 @@ public class MissionTests
 		int tickets = bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount;
 		missions.BattleMissionType = MissionType.Normal;
 		missions.BattleType = BattleType.None;
-		Win(Mission, 1);
-		MissionStage stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
+		Win(explore, 1);
+		MissionStage stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
 		GameSession.Tap(stage, "RaidOnceButton");
 		EngineLoop.RunFrames(30);
 		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
-		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = MissionId, count = 1 }).errorCode);
+		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = ExploreMissionId, count = 1 }).errorCode);
 
-		Win(Mission, 7);
 		Win(explore, 7);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP, level = player.Level, exp = player.Exp;
-		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
+		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
 		GameSession.Tap(stage, "raidMultipleButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
 		EngineLoop.RunFrames(30);

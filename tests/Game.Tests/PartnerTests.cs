@@ -248,7 +248,11 @@ public class PartnerTests
 	public void TheStarCollectionWindowShowsTheNextMilestoneAndARowsTapItsOwn()
 	{
 		Assert.True(game.LoggedIn);
-		PartnerSystem system = OpenPartnerSystem();
+		// The view anew, on its list (a partner system left on a partner's page shows no list).
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is PartnerSystem && ViewManager.Inst.CurrentView != before, 1200));
+		PartnerSystem system = (PartnerSystem)ViewManager.Inst.CurrentView;
 		GameSession.Tap(system.GetComponentInChildren<PartnerListUIControl>(true), "openStarCollectionInfoWindowButton");
 		SingleStarCollectionUI[] rows = null;
 		Assert.True(game.RunUntil(() => (rows = system.GetComponentsInChildren<SingleStarCollectionUI>()).Length == 3));

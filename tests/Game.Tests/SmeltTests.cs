@@ -70,7 +70,7 @@ public class SmeltTests
 	private const long EQUIPMENT_SLICE = 1709001001;
 
 	// Job 11: the item tab's EXP list opens a book's CompositeItemWindow, whose button makes it from its recipe (three books and 100 money) and adds what the answer
-	// gives; the equipment view's decompose tab (EquipDecompositeController) breaks an unworn piece, its row tapped, into its slices; a piece the player does not have is
+	// gives; the equipment view's decompose tab (EquipDecompositeController) breaks an unworn piece (one of its own, given as a drop gives it), its row tapped, into its slices; a piece the player does not have is
 	// refused.
 	[Fact]
 	public void MixingAnExpItemAndDecomposingEquipmentAreAnsweredAndAnUnknownPieceIsRefused()
@@ -93,16 +93,18 @@ public class SmeltTests
 
 		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
 		int slices = Amount(EQUIPMENT_SLICE);
+		Equipment own = new Equipment { sid = equipService.Equipments.Max(x => x.sid) + 1, equipId = 1720001626, starRank = 1 };
+		equipService.AddNewEquipment(own);
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
 		HomepageEquipSystemVer5 system = null;
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system != before && system.GetDBTexture() != null, 1200));
 		GameSession.Tap(system, "decompositeButton");
 		SingleCanDecompositeEquipUI piece = null;
-		Assert.True(game.RunUntil(() => (piece = system.GetComponentsInChildren<SingleCanDecompositeEquipUI>().FirstOrDefault(x => x.EQUIPMENT.sid == 6)) != null));
+		Assert.True(game.RunUntil(() => (piece = system.GetComponentsInChildren<SingleCanDecompositeEquipUI>().FirstOrDefault(x => x.EQUIPMENT.sid == own.sid)) != null));
 		piece.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
 		GameSession.Tap(system, "sendDecompositePacketButton");
-		Assert.True(game.RunUntil(() => equipService.GetMyEquipment(6) == null));
+		Assert.True(game.RunUntil(() => equipService.GetMyEquipment(own.sid) == null));
 		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 
 		DecomposeEquipmentPacket unknown = new DecomposeEquipmentPacket();
