@@ -94,7 +94,7 @@ public class GameSession
 	{
 		EngineLoop.RunFrame();
 		UIButton b = window.GetComponentsInChildren<UIButton>(true).Where(x => x.name == button).OrderBy(x => x.GetComponentsInParent<Transform>(true).Length).First();
-		Assert.True(b.isEnabled && (b.gameObject.activeInHierarchy || window is AlbumView && button == "btn_Back"), button + " is hidden or disabled");
+		Assert.True(b.isEnabled && b.gameObject.activeInHierarchy, button + " is hidden or disabled");
 		EventDelegate.Execute(b.onClick);
 	}
 

@@ -63,6 +63,8 @@ public class MailTests
 	private MailInfo TapRow(Mail mail)
 	{
 		MailScrollItem row = null;
+		// The list is rebuilt when the last read's answer came (its loading closes), which may move the mails among the rows.
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<LoadingAnimation>() == null));
 		Assert.True(game.RunUntil(() => (row = MailWindow.Inst.Grid.GetComponentsInChildren<MailScrollItem>().FirstOrDefault(x => x.SelectMail != null && x.SelectMail.id == mail.id)) != null));
 		GameSession.Tap(row, row.name);
 		MailInfo info = MailWindow.Inst.MailNormalWindow.GetComponent<MailInfo>();
