@@ -201,16 +201,7 @@ public partial class VirtualServer : INetwork
             {
                 int amount = row != null ? row.bonusAmount : task.bonusAmount;
                 resPacket.item = NewAcquisition(bonus.id, amount);
-                if (bonus.type == (int)Constants.ItemType.EQUIPMENT)
-                {
-                    // A piece of equipment comes as pieces, which the client adds to its equipment.
-                    resPacket.item = new Acquisition();
-                    for (int i = 0; i < amount; i++)
-                    {
-                        resPacket.item.equipments.Add(NewEquipment(bonus.id, resPacket.item.equipments));
-                    }
-                }
-                else if (bonus.id == Constants.ItemId.ACTION_POINT)
+                if (bonus.id == Constants.ItemId.ACTION_POINT)
                 {
                     // The client keeps AP out of its bag (AchievementManager), so the server puts it there.
                     GrantToBag(NewAcquisition(bonus.id, amount));

@@ -252,7 +252,7 @@ public partial class VirtualServer : INetwork
             {
                 activity.myRemainContribution -= reward.requiredContribution;
             }
-            resPacket.item = NewGoodsAcquisition(reward.reward.itemId, reward.reward.amount);
+            resPacket.item = NewAcquisition(reward.reward.itemId, reward.reward.amount);
         }
         resPacket.errorCode = errorCode;
 

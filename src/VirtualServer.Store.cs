@@ -234,32 +234,13 @@ public partial class VirtualServer : INetwork
                     same.SetSoldOut();
                 }
             }
-            resPacket.item = NewGoodsAcquisition(goods.itemId, goods.amount);
+            resPacket.item = NewAcquisition(goods.itemId, goods.amount);
             AddConsumption(goods.useMoney, GetGoodsPrice(goods));
         }
         resPacket.errorCode = errorCode;
 
         yield return new WaitForSeconds(0.1f);
         AddPacket(resPacket);
-    }
-
-    /// <summary>
-    /// An acquisition of bought or exchanged goods: equipment comes as new pieces (as the client
-    /// adds equipment), any other item as a pack.
-    /// </summary>
-    private Acquisition NewGoodsAcquisition(long itemId, int amount)
-    {
-        ItemData detail = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(itemId);
-        if (detail == null || detail.type != (int)ItemType.PartnerEquip)
-        {
-            return NewAcquisition(itemId, amount);
-        }
-        Acquisition acquisition = new Acquisition();
-        for (int i = 0; i < amount; i++)
-        {
-            acquisition.equipments.Add(NewEquipment(itemId, acquisition.equipments));
-        }
-        return acquisition;
     }
 
     /// <summary>
