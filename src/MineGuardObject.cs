@@ -59,7 +59,7 @@ public class MineGuardObject : MineBaseObject
         }
         
         var leftGuarder = mine.guarders.FirstOrDefault(x => x.locate == (int)Constants.MINE_GUARDER_LOCATE.Left);
-        if (leftGuarder == null)
+        if (leftGuarder != null)
         {
             return;
         }
@@ -78,7 +78,7 @@ public class MineGuardObject : MineBaseObject
         }
         
         var rightGuarder = mine.guarders.FirstOrDefault(x => x.locate == (int)Constants.MINE_GUARDER_LOCATE.Right);
-        if (rightGuarder == null)
+        if (rightGuarder != null)
         {
             return;
         }

@@ -49,7 +49,7 @@ public class ChatTests
 	private void Say(ChatroomUIControl window, string message)
 	{
 		window.chatMessageInput.value = message;
-		window.OnClick_BtnSendMessage();
+		GameSession.Tap(window, "BtnSendMessage");
 	}
 
 	[Fact]
@@ -66,16 +66,22 @@ public class ChatTests
 		}
 		Assert.Contains(chat.globalChatMessage.chatMessages, x => x.message == "hello 1" && x.speaker.playerId == TeldatiaModuleManager.dataModule.playerService.playerId);
 
-		// No ticket: the window's check opens its no-ticket pane and sends nothing; the server refuses too.
+		// No ticket: the window's check opens its no-ticket pane and sends nothing; the server refuses too. Holding no
+		// loudspeaker either, the pane offers tickets to buy.
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		int speakers = bag.FindByItemId(Constants.ItemId.CHATROOM_LOUDSPEAKER).amount;
+		bag.RemoveItemByItemId(Constants.ItemId.CHATROOM_LOUDSPEAKER, speakers);
 		Say(window, "no ticket");
 		game.RunUntil(() => false, 30);
 		Assert.False(Shown(window, "no ticket"));
+		Assert.True(window.noTicket.gameObject.activeSelf);
 		Assert.Equal(-350302, game.Send<ChatSendMessagePacketRes>(new ChatSendMessagePacket { chatChannelType = ChatChannelType.GLOBAL, message = "no ticket" }).errorCode);
 
 		int coins = TeldatiaModuleManager.dataModule.playerService.ECoin;
-		bool bought = false;
-		chat.SendBuyLoudSpeakerPacket(() => bought = true);
-		Assert.True(game.RunUntil(() => bought));
+		// The pane's buy button buys tickets and closes it.
+		GameSession.Tap(window.noTicket, "BtnBuyLoudspeaker");
+		Assert.True(game.RunUntil(() => !window.noTicket.gameObject.activeSelf));
+		GameSession.Give(Constants.ItemId.CHATROOM_LOUDSPEAKER, speakers);
 		Assert.Equal(5, Tickets);
 		Assert.Equal(coins - 50, TeldatiaModuleManager.dataModule.playerService.ECoin);
 		Say(window, "bought");
@@ -88,9 +94,9 @@ public class ChatTests
 		Server.friendPlayers.Add(new Friend { id = 7311, name = "Chatty", partnerId = 2102000044 });
 		Server.friendPlayers.Add(new Friend { id = 7312, name = "Quiet", partnerId = 2102000044 });
 		ChatroomUIControl window = Open();
-		window.OnClick_BtnSearch();
+		GameSession.Tap(window, "BtnSearch");
 		window.searchPlayerInput.value = "Chat";
-		window.OnClick_BtnSearchPlayerEnter();
+		GameSession.Tap(window, "BtnSearchPlayerEnter");
 		Func<ChatSearchPlayersList_ListCell[]> rows = () => window.searchPlayersListGrid.GetComponentsInChildren<ChatSearchPlayersList_ListCell>(true).Where(x => x.gameObject.activeSelf && x.chatMember != null).ToArray();
 		Assert.True(game.RunUntil(() => rows().Length == 1));
 		Assert.Equal(7311, rows()[0].chatMember.playerId);
@@ -105,7 +111,7 @@ public class ChatTests
 		Assert.Equal(-350903, game.Send<ChatAddBlacklistPacketRes>(new ChatAddBlacklistPacket { playerId = 7319 }).errorCode);
 
 		// The settings tab lists the blacklist; its row's button takes the player off it.
-		window.OnClick_BtnSetting();
+		GameSession.Tap(window, "BtnSetting");
 		Assert.True(game.RunUntil(() => rows().Length == 1 && rows()[0].chatMember.playerId == 7311 && rows()[0].cellType == ChatroomUIControl.PlayerListType.Black));
 		GameSession.Tap(rows()[0], "BtnLock");
 		Assert.True(game.RunUntil(() => chat.chatBlacklist.Count == 0 && rows().Length == 0));
@@ -136,14 +142,17 @@ public class ChatTests
 		Assert.Equal(7313, window.playerInfoWindow.GetComponent<HeroInfoUIControl>().chatMember.playerId);
 	}
 
-	// The face button shows the emotion symbol pane (EmotionSymbolUIControl); its close button hides it.
+	// The face button shows the emotion symbol pane (EmotionSymbolUIControl); its close button hides it, and the
+	// window's close button closes the chat.
 	[Fact]
 	public void TheEmotionSymbolPaneOpensAndCloses()
 	{
 		ChatroomUIControl window = Open();
-		window.OnClick_BtnShowEmotionSymbol();
+		GameSession.Tap(window, "BtnShowEmotionSymbol");
 		Assert.True(window.faceInfoWindow.activeSelf);
 		GameSession.Tap(window.faceInfoWindow.transform, "BtnClose");
 		Assert.False(window.faceInfoWindow.activeSelf);
+		GameSession.Tap(window, "BtnClose");
+		Assert.False(window.IsShow);
 	}
 }

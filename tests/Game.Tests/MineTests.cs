@@ -5,8 +5,8 @@ using Packet;
 using UnityEngine;
 using Xunit;
 
-// Job 27, Mine: no call of the game opens MineSystem (no view id, window or button names it), so the test puts it
-// on a blank placeholder of its prefab, as AssetModule gives one, and taps its handlers: the guard pane's mine row
+// Job 27, Mine: no call of the game opens MineSystem (no view id, window or button names it), so the test loads
+// its prefab's placeholder, as AssetModule gives one, and taps its buttons (PrefabScripts): the guard pane's mine row
 // starts a dig and takes its reward once its time is up, a friend chosen in MineGuarderInfoWindow guards the mine;
 // the explore pane finds a rival's guarded mine, whose rob button opens the guarder's team pane; its robbing battle
 // (which no button starts yet: MineExploreTeamPane.OnClick_RobButton) goes through MineService, then the mine is
@@ -54,7 +54,7 @@ public class MineTests
 	/// <summary>The guard pane's new row of the player's first mine, once the pane has loaded the mines.</summary>
 	private MineGuardObject GuardRow(MineSystem system, MineGuardObject previous)
 	{
-		system.OnClick_GuardButton();
+		GameSession.Tap(system, "GuardButton");
 		TeldatiaWrapContent scroll = system.GetComponentInChildren<MineGuardPane>(true).GetComponentInChildren<TeldatiaWrapContent>(true);
 		Assert.True(game.RunUntil(() => scroll.GetItemList().Count == 1 && scroll.GetItemList()[0] != previous));
 		game.RunUntil(() => false, 2);
@@ -71,29 +71,31 @@ public class MineTests
 	[Fact]
 	public void AMineIsDugGuardedAndARivalsMineRobbedFromTheMineScreen()
 	{
-		MineSystem system = GameSession.Placeholder<MineSystem>();
+		MineSystem system = null;
+		ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(typeof(MineSystem).Name, prefab => system = CreateUtils.CreateByPrefab<MineSystem>(prefab, ViewManager.Inst.CurrentView.transform, true)));
+		Assert.True(game.RunUntil(() => system != null));
 		MineGuardObject row = GuardRow(system, null);
 		Assert.Equal(MineSystem.MinePage.MineGuardPane, MineSystem.GetMinePage());
 		Mine mine = Shown(row);
 		long paid = mine.type == (int)AngelEyeService.AngelEyeGridType.Mine_Money ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
 
-		row.OnClick_StartButton();
+		GameSession.Tap(row, "startButton");
 		Assert.True(game.RunUntil(() => Service.GetMine(mine.mineId).finishTime > 0));
 		int output = Service.GetMine(mine.mineId).output;
 		Assert.True(output > 0);
-		// A digging mine can't be started again, nor its reward taken before its time.
+		// A digging mine can't be started again, nor its reward taken before its time (its finish button shows then).
 		int before = Amount(paid);
 		Run(Service.StartMining(mine.mineId));
 		Assert.False(Service.GetResponse());
-		row.OnClick_FinishButton();
-		game.RunUntil(() => false, 30);
+		Assert.False(row.GetComponentsInChildren<UIButton>(true).Any(x => x.name == "finishButton" && x.gameObject.activeSelf));
+		Run(Service.GetMineReward(mine.mineId, null));
 		Assert.False(Service.GetResponse());
 		Assert.Equal(before, Amount(paid));
 
 		int minutes = (int)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) + 1;
 		game.Later(minutes, () =>
 		{
-			row.OnClick_FinishButton();
+			GameSession.Tap(row, "finishButton");
 			Assert.True(game.RunUntil(() => Amount(paid) == before + output));
 			// Taken once: a second claim pays nothing.
 			Run(Service.GetMineReward(mine.mineId, null));
@@ -106,7 +108,7 @@ public class MineTests
 		Assert.Equal(0, game.Send<ConfirmInvitePacketRes>(new ConfirmInvitePacket { id = 7301, type = 1 }).errorCode);
 		row = GuardRow(system, row);
 		mine = Shown(row);
-		row.OnClick_LeftGuarderSelector();
+		GameSession.Tap(row, "LeftGuarderSelector");
 		MineGuarderInfoWindow window = null;
 		MineGuarderInfoObject guard = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<MineGuarderInfoWindow>()) != null
@@ -114,13 +116,16 @@ public class MineTests
 		guard.OnToggle(true);
 		window.OnClick_ConfirmButton();
 		Assert.True(game.RunUntil(() => Service.GetMine(mine.mineId).guarders.Any(x => x.locate == (int)Constants.MINE_GUARDER_LOCATE.Left && x.name == "Guard")));
+		// The guarder's leader shows in the row; its tap shows the guard team pane.
+		GameSession.Tap(row, "LeftGuarder");
+		Assert.Equal(MineSystem.MinePage.MineGuardTeamPane, MineSystem.GetMinePage());
 		// Only a friend guards.
 		Run(Service.SelectGuarder(mine.mineId, (int)Constants.MINE_GUARDER_LOCATE.Right, 9999));
 		Assert.False(Service.GetResponse());
 
 		// The explore finds a rival's mine, guarded, for its tickets: its rob button opens the guarder's team pane, and
 		// no battle result is taken before a battle.
-		system.OnClick_ExploreButton();
+		GameSession.Tap(system, "ExploreButton");
 		MineExploreObject explore = system.GetComponentInChildren<MineExploreObject>(true);
 		Assert.True(game.RunUntil(() => Label(explore, "mineNameText") == "尚未發現寶藏坑"));
 		long ticket = Constants.ItemId.EXPAND_TICKET;
@@ -158,7 +163,7 @@ public class MineTests
 		Assert.True(Service.GetResponse());
 
 		// The guarder beaten, the mine is robbed freely, once.
-		system.OnClick_ExploreButton();
+		GameSession.Tap(system, "ExploreButton");
 		Assert.True(game.RunUntil(() => Service.IsRobFree()));
 		long loot = rival.type == (int)AngelEyeService.AngelEyeGridType.Mine_Money ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
 		before = Amount(loot);
@@ -168,7 +173,7 @@ public class MineTests
 		Assert.Null(Service.GetRobMine());
 
 		// The diary button's window lists the two robberies of the rival's mine: the robbing battle and the free one.
-		system.OnClick_DiaryButton();
+		GameSession.Tap(system, "mineDiaryButton");
 		MineDiaryWindow diary = null;
 		Assert.True(game.RunUntil(() => (diary = Object.FindObjectOfType<MineDiaryWindow>()) != null
 			&& diary.GetComponentsInChildren<MineDiaryObject>().Count(x => Label(x, "messageText").Contains(rival.exploerMineOwnerName)) == 2));
