@@ -98,27 +98,31 @@ public class KachaTests
 		GameSession.Give(ItemId.FRIEND_POINT, detail.singleCost);
 		Draw(machine, Single);
 
-		KachaSystem.Inst.OnClick_KachaCourseButton();
+		GameSession.Tap(KachaSystem.Inst, "KachaCourseButton");
 
 		KachaCourseWindow window = UnityEngine.Object.FindObjectOfType<KachaCourseWindow>();
 		Assert.True(game.RunUntil(() => window.GetComponentsInChildren<SingleKachaCourseUI>().Length > 0));
 	}
 
 	/// <summary>A draw of one partner: the partner the player gained, or whose slices came.</summary>
-	// The partner machine's showcase: its detail button opens KachaPartnerDetailWindow on the partner shown, with its
-	// first skill's name and text (level 1, 150% times its first talent's 100%), and its own talent's buff.
+	// The partner machine's detail button lists its partners (KachaDetailWindow); its showcase's detail button opens
+	// KachaPartnerDetailWindow on the partner shown, with its first skill's name and text (level 1, 150% times its
+	// first talent's 100%), and its own talent's buff.
 	[Fact]
-	public void TheShowcasesDetailWindowShowsThePartnersFirstSkill()
+	public void TheDetailButtonsListTheMachinesPartnersAndShowThePartnersFirstSkill()
 	{
 		OpenKacha();
 		KachaObjectShopCoinType showcase = Machine(KachaPlayerPrefs.KachaType.ShopCoinBase, out KachaDetail machine).GetComponentInChildren<KachaObjectShopCoinType>(true);
-		showcase.OnClick_PartnerDetailButton();
+		GameSession.Tap(showcase, "KachaDetailButton");
+		Assert.True(game.RunUntil(() => KachaSystem.Inst.KachaDetailWindow.GetComponentsInChildren<KachaDetailItemObject>().Length == machine.AllPartnerDatas().Count));
+		KachaSystem.Inst.KachaDetailWindow.OnClose();
+		GameSession.Tap(showcase, "PartnerDetailButton");
 		KachaPartnerDetailWindow window = null;
 		Assert.True(game.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<KachaPartnerDetailWindow>()) != null));
 		Func<string, string> text = name => window.GetComponentsInChildren<UILabel>(true).First(x => x.name == name).text;
 		Assert.Equal(new[] { "烈風斬 Lv.1", "對敵人造成150%傷害" }, new[] { text("skillTitleText"), text("skillDescText") });
 		Assert.Equal(new[] { "堅毅", "生命低於30%時，防禦力提升" }, new[] { text("buffNameText"), text("buffDescText") });
-		window.OnClose();
+		window.OnClick_CloseButton();
 	}
 
 	private PartnerData DrawPartner(KachaObject machine, string button)
@@ -248,7 +252,7 @@ public class KachaTests
 		Transform front = art().Single(x => x.localScale == Vector3.one);
 		Assert.All(front.GetComponentsInChildren<UIWidget>(), x => Assert.Equal(Color.white, x.color));
 		Assert.True(game.RunUntil(() => front.localScale.x < 1f, 240));
-		equipment.OnClick_EquipmentDetailButton();
+		GameSession.Tap(equipment, "equipmentSuitButton");
 		Func<int, string> effect = n => UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>()?.GetComponentsInChildren<UILabel>(true).First(x => x.name == "suitEffect_" + n + "parts").text;
 		Assert.True(game.RunUntil(() => effect(3) == "[280000]物理防禦 +10"));
 		Assert.Equal(new[] { "[280000]魔法防禦 +10", "[280000]爆擊 +5", "[280000]物理攻擊 +20" }, new[] { effect(4), effect(5), effect(6) });

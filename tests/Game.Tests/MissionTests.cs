@@ -267,14 +267,29 @@ public class MissionTests
 		Assert.Equal(0, Report(game, mission, 7).errorCode);
 	}
 
-	/// <summary>The country map's button of that name, tapped once the map shows it.</summary>
-	private void TapOnMap(string button)
+	/// <summary>The country map's button of that name, tapped once the map shows it; the map.</summary>
+	private MissionCountryView TapOnMap(string button)
 	{
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		MissionCountryView map = null;
 		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
 			&& map.GetComponentsInChildren<UIButton>().Any(x => x.name == button)));
 		GameSession.Tap(map, button);
+		return map;
+	}
+
+	// The tabs of the country map's list (MissionCountryView's mainMissionListGroup) list the country's lists of their
+	// kind: the branch's four, the explore list (normal), no hard one (the data has none), and the main story's two.
+	[Fact]
+	public void TheListTabsListTheCountrysListsOfTheirKind()
+	{
+		missions.LastCountryID = 9101;
+		MissionCountryView map = TapOnMap("MainStoryButton");
+		foreach ((string tab, int rows) in new[] { ("Branch", 4), ("Normal", 1), ("Difficult", 0), ("MainStory", 2) })
+		{
+			GameSession.Tap(map, tab + "Button");
+			Assert.True(game.RunUntil(() => map.thisMainMissionType.ToString() == tab && map.mainMissionListGrid.GetComponentsInChildren<MainMissionObject>(true).Length == rows), tab);
+		}
 	}
 
 	/// <summary>The shown list's row of the mission, tapped; the stage its Stage child shows.</summary>
