@@ -104,16 +104,7 @@ public class HomeTests
 	[Fact]
 	public void TheChartsBannerTurnsItsActivitiesAndItsTapOpensTheCharts()
 	{
-		View before = ViewManager.Inst.CurrentView;
-		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		HomepageView home = null;
-		// The home page's opening windows (a package on offer...) wait for the player's close.
-		Assert.True(game.RunUntil(() =>
-		{
-			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
-				window.OnClose();
-			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
-		}));
+		HomepageView home = Home();
 		ChartsBannerTexture[] banners = null;
 		Assert.True(game.RunUntil(() => (banners = home.BannerPanel.GetComponentsInChildren<ChartsBannerTexture>()).Length == 2
 			&& banners.All(x => x.GetComponentInChildren<UITexture>().mainTexture != null)));
@@ -138,6 +129,42 @@ public class HomeTests
 		center.centeredObject.SendMessage("OnClick");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ChartsSystem && ChartsSystem.IsInitEnd && ChartsSystem.CurrentActivityDetail != null, 1200));
 		Assert.Equal(activityId, ChartsSystem.CurrentActivityDetail.activityId);
+	}
+
+	// The menu's button (ShowMenuButton) opens the home page's menu (MenuTop), whose buttons open their systems: the forge
+	// workshop, the equipment, the treasures and the bag.
+	[Fact]
+	public void TheMenusButtonsOpenTheirSystems()
+	{
+		GameSession.Tap(Home(), "ShowMenuButton");
+		Assert.True(TeldatiaModuleManager.playerPrefsModule.GetBool("HOME_MENU_KEY", false));
+		foreach (var (button, opened) in new (string, System.Func<bool>)[] {
+			("SmeltButton", () => ViewManager.Inst.CurrentView is SmeltSystemEntrance),
+			("EquipButton", () => ViewManager.Inst.CurrentView is HomepageEquipSystemVer5),
+			("TreasureButton", () => ViewManager.Inst.CurrentView is TreasureSystemEntrance),
+			("BagButton", () => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy) })
+		{
+			GameSession.Tap(Home().MenuTop.transform, button);
+			Assert.True(game.RunUntil(opened, 1200), button);
+			// The view sets itself up a while (its Initialize) before the player goes home.
+			game.RunUntil(() => false, 30);
+		}
+		GameSession.Tap(Home(), "HideMenuButton");
+	}
+
+	/// <summary>The home page, as ChangeViewToHomepage opens it, once its opening windows (a package on offer...) are closed by the player.</summary>
+	private HomepageView Home()
+	{
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		HomepageView home = null;
+		Assert.True(game.RunUntil(() =>
+		{
+			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
+				window.OnClose();
+			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
+		}));
+		return home;
 	}
 
 	/// <summary>The player's back key, and the prompt it opens.</summary>
