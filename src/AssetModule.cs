@@ -339,7 +339,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// a member of the team it fills (BattleAdjustSystem.teamMemberUIs), a stage's stars, one a star condition
     /// (MissionStage.missionStars), and an arena rival's member icons, one a star row (RivalItem.MemberIcon); arrays of plain objects or widgets among them get their slots at any depth.
     /// </summary>
-    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 }, { "teamMemberUIs", 3 }, { "missionStars", 3 }, { "MemberIcon", 3 } };
+    private static readonly Dictionary<string, int> FixedSlots = new Dictionary<string, int> { { "skillButton", 3 }, { "barNode", 3 }, { "bar", 3 }, { "barLight", 3 }, { "barButton", 3 }, { "BattleIcons", 3 }, { "teamMemberUIs", 3 }, { "missionStars", 3 }, { "MemberIcon", 3 }, { "GameObjectList", 0 } };
 
     /// <summary>How many blank slots a serialized array or list of that field holds.</summary>
     private static int SlotCount(string field)

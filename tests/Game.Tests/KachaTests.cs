@@ -97,6 +97,12 @@ public class KachaTests
 		KachaObject machine = Machine(KachaPlayerPrefs.KachaType.FriendBase, out KachaDetail detail);
 		GameSession.Give(ItemId.FRIEND_POINT, detail.singleCost);
 		Draw(machine, Single);
+		// The machines' scroll buttons centre their machine.
+		foreach (var (button, type) in new[] { ("equipKachaScrollButton", KachaPlayerPrefs.KachaType.EquipBase), ("normalKachaScrollButton", KachaPlayerPrefs.KachaType.ShopCoinBase), ("friendlyKachaScrollButton", KachaPlayerPrefs.KachaType.FriendBase) })
+		{
+			GameSession.Tap(KachaSystem.Inst, button);
+			Assert.Same(Machine(type, out _).gameObject, KachaSystem.Inst.kachaListController.uiCenterOnChild.centeredObject);
+		}
 
 		GameSession.Tap(KachaSystem.Inst, "KachaCourseButton");
 
