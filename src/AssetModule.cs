@@ -518,25 +518,27 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         // and the events its states' clips send (State@Time=Method, or Method:Word), for an animator field or a GameObject's.
                         bool states = scripts != null && (fieldType == typeof(Animator) || scripts.Any(x => x.Contains('@')));
                         bool button = scripts != null && fieldType == typeof(UIButton);
+                        // Another component field's tap (Script.field onClick=Method: a row's leader icon, a UITexture) is a button added on its object.
+                        bool pressed = scripts != null && !button && fieldType != typeof(GameObject) && scripts.Any(x => x.StartsWith("onClick="));
                         bool toggled = scripts != null && (fieldType == typeof(UIToggle) || fieldType == typeof(UIInput));
                         // A GameObject field placed at a path is the object there (a pane's way back to the one beside it).
                         UnityEngine.Object blank = placed && !page && fieldType == typeof(GameObject) ? component.transform.Find(scripts[0]).gameObject
-                            : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button || toggled ? null : scripts);
+                            : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button || pressed || toggled ? null : scripts);
                         // A blank that carries the prefab's button (Script.field onClick=Method, hidden till shown; a button field's blank is that button, shown with its window): its tap runs that method of the script,
                         // or onClick=Script.Method of a script above it, given the blank's script that the method takes, or the blank itself for a GameObject (a cell's tap: its view's handler, given the cell),
                         // or onClick=Script.Method(Script.field), given that field of a script of the blank or above it (a row's value: the star gather row's claim, StarGatherListItem.thisIndex).
-                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=', '(', ')')).Where(x => x[0] == "onClick" && (blank is GameObject || button)))
+                        foreach (string[] tap in (scripts ?? new string[0]).Select(x => x.Split('=', '(', ')')).Where(x => x[0] == "onClick" && (blank is GameObject || button || pressed)))
                         {
                             string[] method = tap[1].Split('.');
                             MonoBehaviour target = method.Length > 1 ? component.GetComponentsInParent<MonoBehaviour>(true).First(x => x.GetType().Name == method[0]) : (MonoBehaviour)component;
                             EventDelegate tapped = new EventDelegate(target, method.Last());
                             foreach (System.Reflection.ParameterInfo parameter in method.Length > 1 ? target.GetType().GetMethod(method[1]).GetParameters() : new System.Reflection.ParameterInfo[0])
                             {
-                                GameObject tappedObject = button ? ((UIButton)blank).gameObject : (GameObject)blank;
+                                GameObject tappedObject = button || pressed ? ((Component)blank).gameObject : (GameObject)blank;
                                 tapped.parameters[parameter.Position] = tap.Length > 2 ? new EventDelegate.Parameter(tappedObject.GetComponentInParent(ScriptTypes(new[] { tap[2].Split('.')[0] })[0], true), tap[2].Split('.')[1])
                                     : new EventDelegate.Parameter(parameter.ParameterType == typeof(GameObject) ? tappedObject : (UnityEngine.Object)tappedObject.GetComponent(parameter.ParameterType), null);
                             }
-                            EventDelegate.Add((button ? (UIButton)blank : ((GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
+                            EventDelegate.Add((button ? (UIButton)blank : (pressed ? ((Component)blank).gameObject : (GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
                         // A row's toggle (Script.field onChange=Script.Method): its change runs that method of the blank's script, given the toggle's value;
                         // a toggle or input field's blank is that toggle or input (Script.field onChange=Method: a method of the script, given the value if it takes one).

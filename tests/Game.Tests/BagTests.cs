@@ -129,11 +129,20 @@ public class BagTests
 		Assert.Equal(slices + 10, bag.FindByItemId(1711001001).amount);
 
 		DemandBoxData pick = dataModule.LoadSourceData<DemandBoxData>().First(x => x.itemId.id == Constants.ItemId.SHOP_COIN);
-		UseItemPacketRes picked = null;
-		manager.UseItem(bag.FindByItemId(DemandBoxItemId), r => picked = r, 1, pick);
-		Assert.True(game.RunUntil(() => picked != null));
-		Assert.Equal(0, picked.errorCode);
-		Assert.Equal(boxes - 1, bag.FindByItemId(DemandBoxItemId).amount);
+		// The box picked in the props tab opens its choice window (DemandBoxFrontView), whose row's tap opens the use window for that pick.
+		OpenBag().OnPropsClick();
+		BagWindow.Inst.OnBagListItemClick(Row(DemandBoxItemId).gameObject);
+		BagWindow.Inst.ItemContent.ShowWindows();
+		DemandBoxRewardItem choice = null;
+		Assert.True(game.RunUntil(() => (choice = Object.FindObjectsOfType<DemandBoxRewardItem>().FirstOrDefault(x => x.demandData == pick)) != null));
+		EventDelegate.Execute(choice.GetComponent<UIButton>().onClick);
+		UseItemWindow window = null;
+		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<UseItemWindow>()) != null && window.gameObject.activeInHierarchy));
+		window.OnUseItemClick();
+		Assert.True(game.RunUntil(() => bag.FindByItemId(DemandBoxItemId).amount == boxes - 1));
+		// Its home button leaves the bag, which the next open lists afresh.
+		BagWindow.Inst.OnHomeClick();
+		Assert.True(game.RunUntil(() => BagWindow.Inst == null, 1200));
 		Assert.Equal(diamonds + pick.amount, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
 	}
 

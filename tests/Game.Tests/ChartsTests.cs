@@ -85,6 +85,9 @@ public class ChartsTests
 
 		GameSession.Tap(Shown<ChartsGlobalPlayerInfoView>().Single(), "RankingBonusButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsRewardInfo>().Length == 2));
+		// The home button goes back to the home page.
+		GameSession.Tap(ViewManager.Inst.CurrentView, "HomeButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 	}
 
 	[Fact]

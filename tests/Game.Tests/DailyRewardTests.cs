@@ -86,6 +86,11 @@ public class DailyRewardTests
 		Assert.True(manager.GetSerialRewardData(0).isReceived);
 		Assert.Equal((int)DailyRewardErrorTypeEnum.Received, takeSerial().errorCode);
 		Assert.Equal(before + 6, Amount(GiftItemId));
+		// Its explain button shows the rules, whose close hides them.
+		GameSession.Tap(DailyRewardWindow.Inst, "ExplainButton");
+		Assert.True(DailyRewardWindow.Inst.InfoWindow.activeSelf);
+		GameSession.Tap(DailyRewardWindow.Inst, "ExplainCloseButton");
+		Assert.False(DailyRewardWindow.Inst.InfoWindow.activeSelf);
 		GameSession.Tap(DailyRewardWindow.Inst, "CloseButton");
 		Assert.True(game.RunUntil(() => !DailyRewardWindow.IsShowing));
 	}

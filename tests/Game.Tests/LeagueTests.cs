@@ -111,7 +111,7 @@ public class LeagueTests
 	}
 
 	// The applicants button shows the join-apply pane, which lists the server's other players asking to join: a declined one
-	// leaves the list, those accepted are in the members' pane, where a row's manage button opens the member's window: its
+	// leaves the list, those accepted are in the members' pane, where a row's leader icon shows his card and its manage button opens the member's window: its
 	// appoint makes him vice president and the same button then dismisses him, an appoint past the vice presidents' limit
 	// is refused with its text, the next row's manage still opens, its remove takes him out, its chat opens the private chat
 	// with him, its close closes it, and its hand-over makes him president: then the player's own row offers to leave, the
@@ -142,6 +142,10 @@ public class LeagueTests
 		Func<string, LeagueMemberScrollItem> row = name => view.Members.GetComponentsInChildren<LeagueMemberScrollItem>().FirstOrDefault(x => x.MemberName.text == name);
 		Func<string, bool> vice = name => row(name) != null && row(name).TitleIcon.gameObject.activeSelf && row(name).TitleIcon.spriteName == "ImgCrown_002";
 		Assert.True(game.RunUntil(() => names.All(x => row(x) != null)));
+		// A row's leader icon shows the member's card.
+		GameSession.Tap(row(names[1]), "MemberIcon");
+		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<FriendInfoWindow>() is FriendInfoWindow card && card.GetComponentsInChildren<UILabel>().Any(x => x.text == names[1])));
+		FriendInfoWindow.Close();
 		LeagueInfoWindow info = LeagueMemberWindow.Inst.InfoWindow;
 		GameSession.Tap(row(names[0]), "BtnInfo");
 		Assert.Equal(names[0], info.NameText.text);
