@@ -510,7 +510,8 @@ public class Constants
 
 	/// <summary>
 	/// ItemData.effect: what using an item does. ApRecover and AddAp are one effect, as are
-	/// Megaphone and AddLP (chat tickets) and LeagueUse and AddLeaguePoint.
+	/// Megaphone and AddLP (chat tickets) and LeagueUse and AddLeaguePoint; the values 6, 18, 22
+	/// and 23 are those BagService.UseItemSuccess and PackItemContent take.
 	/// </summary>
 	public enum ItemEffect
 	{
@@ -520,13 +521,13 @@ public class Constants
 		AddCoin = 2,
 		AddHonor = 3,
 		AddRenown = 4,
-		AddLP = 5,
-		Megaphone = 5,
-		AddLeaguePoint = 6,
-		LeagueUse = 6,
-		Chest = 7,
+		AddLP = 6,
+		Megaphone = 6,
+		AddLeaguePoint = 22,
+		LeagueUse = 22,
+		Chest = 18,
 		Reward = 8,
-		DemandBox = 9,
+		DemandBox = 23,
 		Mission = 10,
 		AchievementMission = 11,
 	}
