@@ -150,8 +150,10 @@ public static class Scenes
 		LogoLoadingWindow loading = Blank<LogoLoadingWindow>("LogoLoadingWindow");
 		loading.pane.SetActive(false);
 
-		// The language panel, hidden until the first start asks: one button a language.
+		// The language panel, hidden until the first start asks: one button a language (the shipped one's, btn0, taps; the
+		// others stay hidden, as LoginData.i18nBtns shows only it).
 		LogoLocalization localization = Blank<LogoLocalization>("LogoLocalization", null, x => x.btns = Children(x, "btn", Config.I18n_Text.Length));
+		Button(localization.btns[0], null, localization.OnClick_ZhtwButton);
 		((UIPanel)Field(localization, "panel")).gameObject.SetActive(false);
 
 		GameObject prefabs = Placeholder.Create("Prefabs");
@@ -164,13 +166,20 @@ public static class Scenes
 			// The web login view's pages: sign in, register, change and forget the password, bind a guest.
 			x.webLogin = Blank<WebLoginView>("WebLoginView", x.gameObject, y =>
 			{
-				Set(y, "login", Blank<LoginPane>("LoginPane", y.gameObject).gameObject);
+				Set(y, "login", Blank<LoginPane>("LoginPane", y.gameObject, z => Button(z.gameObject, "LoginButton", z.OnClickRegisterLoginButton)).gameObject);
 				Set(y, "register", Blank<RegisterPane>("RegisterPane", y.gameObject).gameObject);
 				Set(y, "changePassword", Blank<ChangePasswordPane>("ChangePasswordPane", y.gameObject).gameObject);
 				Set(y, "forgetPassword", Blank<ForgetPane>("ForgetPane", y.gameObject).gameObject);
-				Set(y, "binding", Blank<BindingPane>("BindingPane", y.gameObject).gameObject);
+				Set(y, "binding", Blank<BindingPane>("BindingPane", y.gameObject, z => Button(z.gameObject, "BindingButton", z.OnClick_BindingButton)).gameObject);
 			});
 			AssetModule.FillFields(x, 0);
+			// The platform list's buttons run the web login view's: the guest's, the sign-in's (a guest's binding) and Facebook's.
+			Button(x.tryLoginButton, null, x.webLogin.OnClick_Top_TryPlayButton);
+			Button(x.loginPlatform.gameObject, "RegisterButton", x.webLogin.OnClick_Top_RegisterButton);
+			Button(x.loginPlatform.gameObject, "FbButton", x.webLogin.OnClick_Top_FbButton);
+			// The terms' page buttons.
+			Button((GameObject)Field(x.menderProvision, "innerPane"), "LeftButton", x.menderProvision.OnClick_LeftButton);
+			Button((GameObject)Field(x.menderProvision, "innerPane"), "RightButton", x.menderProvision.OnClick_RightButton);
 			// What opens when the code shows it.
 			((GameObject)Field(x, "logoNodeSetting")).SetActive(false);
 			x.webLogin.gameObject.SetActive(false);
@@ -178,6 +187,22 @@ public static class Scenes
 			((GameObject)Field(x.menderProvision, "innerPane")).SetActive(false);
 			x.announcementWindow.gameObject.SetActive(false);
 		});
+	}
+
+	/// <summary>
+	/// A button of the scene on the object (or on a new child of it of that name), whose tap runs the handler: a scene's
+	/// button may run a script that is not above it, and a pane's button that no field names is its part.
+	/// </summary>
+	private static GameObject Button(GameObject go, string name, EventDelegate.Callback tap)
+	{
+		if (name != null)
+		{
+			GameObject child = new GameObject(name);
+			child.transform.parent = go.transform;
+			go = child;
+		}
+		EventDelegate.Add(go.AddComponent<UIButton>().onClick, tap);
+		return go;
 	}
 
 	/// <summary>The NGUI "UI Root" with its camera, on the UI's layer, under which the scene's windows open.</summary>

@@ -48,7 +48,7 @@ public class GameSession
 		EngineLoop.RunUntil(() => LogoView.Inst != null && (LogoLocalization.IsShowing || LogoView.Inst.menderProvision.gameObject.activeSelf), 3000);
 		if (LogoLocalization.IsShowing)
 		{
-			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
+			Tap(Object.FindObjectOfType<LogoLocalization>(), "btn0");
 			EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000);
 		}
 		MenderProvisionPane terms = LogoView.Inst.menderProvision;
@@ -57,13 +57,12 @@ public class GameSession
 		if (terms.gameObject.activeSelf)
 		{
 			terms.GetComponentInChildren<UIToggle>().value = true;
-			terms.OnClick_AgreeToggle();
-			terms.OnClick_NextButton();
+			Tap(terms, "agreeButton");
 		}
 		// A first start lists the sign-in platforms: the guest's.
 		if (LogoView.Inst.loginPlatform.gameObject.activeSelf && LogoView.Inst.tryLoginButton.activeSelf)
 		{
-			LogoView.Inst.webLogin.OnClick_Top_TryPlayButton();
+			Tap(LogoView.Inst, "tryLoginButton");
 		}
 		EngineLoop.RunUntil(() => !WebLoginService.Inst.accounts.IsFirstLogin && LogoView.Inst.touchStartButton.activeSelf, 3000);
 	}

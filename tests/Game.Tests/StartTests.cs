@@ -5,7 +5,7 @@ using Xunit;
 
 // Jobs 1 and 2, the start: from the splash, the logo scene's guest button signs in a new guest at the sign-in stand-in,
 // touch to start runs the soft update, and LoginView's Play logs in against VirtualServer and opens a first-time player's first story
-// (GameSession plays it so); the logo scene registers the device for push. A named account's wrong password is refused with the logo's alert, and the sign-in
+// (GameSession plays it so); the logo scene registers the device for push. A guest binds a named account, whose wrong password is refused with the logo's alert, and the sign-in
 // list's clear button wipes the install; those tests start their own game from the splash (their own collection: the "Game" collection's session is past the logo scene).
 [Collection("Game")]
 public class StartTests
@@ -115,43 +115,53 @@ public class SignInTests
 		}
 	}
 
+	// The guest's binding button lists the platforms, whose sign-in button (asked first) opens the binding page: the guest
+	// becomes a named account, signed in at once; the change button's list then opens the sign-in page; Facebook's refuses.
 	[Fact]
-	public void ANamedAccountSignsInWithItsPasswordAndAWrongOneGetsTheAlert()
+	public void AGuestBindsANamedAccountThatSignsInWithItsPasswordAndAWrongOneGetsTheAlert()
 	{
 		FromTheSplash(() =>
 		{
 			string guestSid = LoginData.sid;
 			Assert.False(string.IsNullOrEmpty(guestSid));
-
-			// Register a named account on the web login view's register page: it signs in at once.
+			LogoView logo = LogoView.Inst;
 			string account = "p" + System.DateTime.Now.Ticks + "@mail.example";
-			WebLoginView webLogin = LogoView.Inst.webLogin;
-			webLogin.Open(WebLoginView.WebLoginPage.Register);
-			RegisterPane register = webLogin.GetComponentInChildren<RegisterPane>();
-			UIInput[] inputs = register.GetComponentsInChildren<UIInput>();
+			GameSession.Tap(logo, "bindingAccountButton");
+			GameSession.Tap(logo, "RegisterButton");
+			GameSession.Tap(Object.FindObjectOfType<LogoMessageWindow_Subtitle>(), "confirmButton");
+			BindingPane binding = logo.webLogin.GetComponentInChildren<BindingPane>();
+			UIInput[] inputs = binding.GetComponentsInChildren<UIInput>();
 			inputs[0].value = account;
 			inputs[1].value = inputs[2].value = "secret1";
-			register.OnClick_RegisterButton();
-			Assert.True(EngineLoop.RunUntil(() => LoginData.sid != guestSid, 600));
-			string sid = LoginData.sid;
+			GameSession.Tap(binding, "BindingButton");
+			Assert.True(EngineLoop.RunUntil(() => logo.changeAccountButton.activeSelf, 600));
 			Assert.Equal(LoginType.Register, WebLoginService.Inst.accounts.LoginType);
+			Assert.Equal(guestSid, LoginData.sid);
 
 			// The sign-in page with a wrong password: the logo's alert, and no sign-in.
 			LoginData.sid = null;
-			webLogin.Open(WebLoginView.WebLoginPage.Login);
-			LoginPane login = webLogin.GetComponentInChildren<LoginPane>();
+			GameSession.Tap(logo, "changeAccountButton");
+			GameSession.Tap(logo, "RegisterButton");
+			GameSession.Tap(Object.FindObjectOfType<LogoMessageWindow_TwoButton>(), "confirmButton");
+			LoginPane login = logo.webLogin.GetComponentInChildren<LoginPane>();
 			inputs = login.GetComponentsInChildren<UIInput>();
 			inputs[0].value = account;
 			inputs[1].value = "wrong12";
-			login.OnClickRegisterLoginButton();
+			GameSession.Tap(login, "LoginButton");
 			Assert.True(EngineLoop.RunUntil(() => LogoMessageWindow_Basic.IsShowing(), 600));
 			Assert.Contains(Object.FindObjectOfType<LogoMessageWindow_Basic>().GetComponentsInChildren<UILabel>(), x => x.text == "帳號或密碼錯誤。");
 			Assert.Null(LoginData.sid);
 
 			inputs[1].value = "secret1";
-			login.OnClickRegisterLoginButton();
+			GameSession.Tap(login, "LoginButton");
 			Assert.True(EngineLoop.RunUntil(() => LoginData.sid != null, 600));
-			Assert.Equal(sid, LoginData.sid);
+			Assert.Equal(guestSid, LoginData.sid);
+
+			// Facebook's sign-in is not to be had: its button (asked first) gets the refusal.
+			GameSession.Tap(logo, "changeAccountButton");
+			GameSession.Tap(logo, "FbButton");
+			GameSession.Tap(Object.FindObjectOfType<LogoMessageWindow_TwoButton>(), "confirmButton");
+			Assert.True(EngineLoop.RunUntil(() => System.Array.Exists(Object.FindObjectsOfType<UILabel>(), x => x.text == "Facebook登入失敗。" && x.gameObject.activeInHierarchy), 600));
 		});
 	}
 
@@ -162,21 +172,21 @@ public class SignInTests
 	{
 		FromTheSplash(() =>
 		{
-			LogoView.Inst.OnClick_BindingAccountButton();
+			GameSession.Tap(LogoView.Inst, "bindingAccountButton");
 			Assert.True(LogoView.Inst.clearButton.activeInHierarchy);
 			LogoView.Inst.clearButton.SendMessage("OnClick");
 			Assert.True(LogoMessageWindow_TwoButton.IsShowing());
-			Object.FindObjectOfType<LogoMessageWindow_TwoButton>().OnClick_Cancel();
+			GameSession.Tap(Object.FindObjectOfType<LogoMessageWindow_TwoButton>(), "cancelButton");
 			Assert.False(LogoMessageWindow_TwoButton.IsShowing());
 			Assert.False(WebLoginService.Inst.accounts.IsFirstLogin);
 			Assert.True(PlayerPrefs.HasKey("i18n"));
 
 			LogoView view = LogoView.Inst;
 			LogoView.Inst.clearButton.SendMessage("OnClick");
-			Object.FindObjectOfType<LogoMessageWindow_TwoButton>().OnClick_Confirm();
+			GameSession.Tap(Object.FindObjectOfType<LogoMessageWindow_TwoButton>(), "confirmButton");
 			Assert.False(PlayerPrefs.HasKey("i18n"));
 			Assert.True(EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst != view && LogoLocalization.IsShowing, 3000));
-			Object.FindObjectOfType<LogoLocalization>().OnClick_ZhtwButton();
+			GameSession.Tap(Object.FindObjectOfType<LogoLocalization>(), "btn0");
 			Assert.True(EngineLoop.RunUntil(() => LogoView.Inst != null && LogoView.Inst.menderProvision.gameObject.activeSelf, 3000));
 			Assert.True(WebLoginService.Inst.accounts.IsFirstLogin);
 		});
