@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each, or Name=onClick=Script.Method for a button whose tap runs that method of a script above it); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle or input field, onChange=Method); for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each, or Name=onClick=Script.Method for a button whose tap runs that method of a script above it); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each; onClick=Script.Method: a button on each slot running its script's method); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle or input field, onChange=Method); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -402,10 +402,10 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 }
                 bool isList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
                 // A serialized list that its declaration makes empty is the prefab's list, holding its slots (at any depth
-                // where PrefabScripts names them).
+                // where PrefabScripts names them); so is an array whose declaration's slots are empty, where PrefabScripts names its slots.
                 string[] slotScripts = isList ? given : null;
                 bool slots = isList && (depth < 2 || slotScripts != null) && IsBlankable(fieldType.GetGenericArguments()[0]) && !fieldType.GetGenericArguments()[0].IsInstanceOfType(component);
-                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0)))
+                if ((!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || (t.Assembly == typeof(UIWidget).Assembly && !typeof(UIWidget).IsAssignableFrom(fieldType)) || field.IsNotSerialized || field.IsInitOnly || (field.GetValue(component) != null && !(slots && ((System.Collections.IList)field.GetValue(component)).Count == 0) && !(given != null && field.GetValue(component) is object[] initial && initial.All(x => x == null))))
                 {
                     continue;
                 }
@@ -490,6 +490,14 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             EventDelegate tapped = new EventDelegate((MonoBehaviour)component, tap[0]);
                             tapped.parameters[0] = new EventDelegate.Parameter(slot.GetComponent(ScriptTypes(new[] { tap[1] })[0]), tap[2]);
                             EventDelegate.Add(slot.onClick, tapped);
+                        }
+                    }
+                    // A script slot's tap (onClick=Script.Method): a button added on its object runs that method of its script (the home page's offer buttons).
+                    foreach (string[] tap in (given ?? new string[0]).Where(x => x.StartsWith("onClick=") && !x.Contains('(')).Select(x => x.Substring(8).Split('.')))
+                    {
+                        foreach (Component slot in array.OfType<Component>())
+                        {
+                            EventDelegate.Add(slot.gameObject.AddComponent<UIButton>().onClick, new EventDelegate(slot.GetComponents<MonoBehaviour>().First(x => x.GetType().Name == tap[0]), tap[1]));
                         }
                     }
                     field.SetValue(component, array);

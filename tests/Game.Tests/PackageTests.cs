@@ -3,6 +3,7 @@ using System.Linq;
 using Packet;
 using Xunit;
 using static Constants;
+using static PackageSystemEnum;
 
 // Value packages: when the money-god package's time is over and its goods are still on offer, PresentView asks for a
 // new time window through PackageSystemService.SendPackageOpenTimePacket, which takes the finish time from the answer;
@@ -55,10 +56,26 @@ public class PackageTests
 		Assert.Equal("目前沒有此禮包。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 	}
 
+	// The home page's row of offers (PackageSystemBtnLogic, its opening windows closed) shows the live ones; the weekly pack's button opens it.
 	[Fact]
 	public void TheWeeklyPackGivesTodaysDayOnce()
 	{
-		WeeklyPackageFrontView.OpenByResources();
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		HomepageView home = null;
+		Assert.True(game.RunUntil(() =>
+		{
+			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
+				window.OnClose();
+			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
+		}));
+		var live = new (ePackageSystemType type, bool live)[] { (ePackageSystemType.WeeklyPackage_Type, true),
+			(ePackageSystemType.SmallMoneyGodPackage_Type, !packageService.getSmallMoneyGodPackageIsOver() && packageService.getSmallMoneyGodGoodsPackageList() != 0),
+			(ePackageSystemType.ConsumptionReturn_Type, packageService.GetConsumptionReturnStatus() != PackageSystemService.ConsumptionReturnStatus.isOver),
+			(ePackageSystemType.LevelUpdatePackage_Type, !packageService.getLevelUpdatePackageIsOver()),
+			(ePackageSystemType.GrowingUpPackage_Type, packageService.GrowUpPackageIsActivition()), (ePackageSystemType.Material_TypePackage_Type, !packageService.getMaterialPackageIsOver()) };
+		Assert.Equal(live.Where(x => x.live).Select(x => x.type).OrderBy(x => x), home.GetComponentsInChildren<PackageSystemBtnInfo>().Select(x => x.PackageSystemType).OrderBy(x => x));
+		GameSession.Tap(home, "WeeklyPackage");
 		Assert.True(game.RunUntil(() => WeeklyPackageFrontView.IsShowing && UnityEngine.Object.FindObjectOfType<WeeklyPackageFrontView>() != null));
 		WeeklyPackageFrontView view = UnityEngine.Object.FindObjectOfType<WeeklyPackageFrontView>();
 		SelectiveKitWeeklyData day = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitWeeklyData>().First(x => x.id == packageService.GetWeeklyPackageData().id);
