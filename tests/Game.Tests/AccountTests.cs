@@ -156,16 +156,16 @@ public class AccountTests
 		System.Func<string, bool> asks = key => (ask = Object.FindObjectOfType<MessageWindow>()) != null && ask.shortMessage.text == TeldatiaModuleManager.dataModule.GetGameText(key);
 		GameSession.Tap(cell, cell.name);
 		Assert.True(game.RunUntil(() => asks(StoreText.CHANGE_HERO_ICON_MESSAGE)));
-		ask.OnCancelClick();
+		GameSession.Tap(ask, "shortCloseButton");
 		Assert.Equal(before, player.playerIconID);
 
 		GameSession.Tap(cell, cell.name);
 		Assert.True(game.RunUntil(() => asks(StoreText.CHANGE_HERO_ICON_MESSAGE)));
-		ask.OnConfirmClick();
+		GameSession.Confirm(ask);
 		Assert.True(game.RunUntil(() => asks(StoreText.CHANGE_PASSWORD_RES_SUCCESS_WINDOW_TITLE)));
 		Assert.Equal(cell.heroID, player.playerIconID);
 		Assert.Equal(cell.heroLv.text, view.Label_PlayerLv.text);
-		ask.OnConfirmClick();
+		GameSession.Confirm(ask);
 		Assert.False(view.HeroIconWindow.activeSelf);
 	}
 

@@ -77,10 +77,10 @@ public class AngelEyeTests
 		GameSession.Tap(countries, "confirmButton");
 		// The choice is asked once more, and then the switch to its country.
 		Assert.Equal("確定要淨化" + open[1].name + "嗎？", Window<MessageWindow>().shortMessage.text);
-		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(Window<MessageWindow>());
 		Assert.True(game.RunUntil(() => Service.GetSelectCountry() == open[1].id));
 		Assert.Equal("正在淨化" + open[1].name + "，是否前往？", Window<MessageWindow>().shortMessage.text);
-		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(Window<MessageWindow>());
 		AngelEyeMap map = MissionCountryView.Inst.AngelEyeMap;
 		Assert.True(game.RunUntil(() => map.gameObject.activeSelf && map.MapGrids != null && map.MapGrids.Count(x => x != null) == 3));
 		AngelEyeGridItem[] tiles = map.MapGrids.Cast<AngelEyeGridItem>().ToArray();

@@ -101,7 +101,7 @@ public class ChartsTests
 
 		GameSession.Tap(exchange, "exchangeButton");
 		Assert.True(game.RunUntil(() => Object.FindObjectOfType<CostWindow>() != null));
-		Object.FindObjectOfType<CostWindow>().OnConfirmClick();
+		GameSession.Tap(Object.FindObjectOfType<CostWindow>(), "ConfirmButton");
 
 		Assert.True(game.RunUntil(() => chartsService.GetRemainContribution(ActivityId) == 50 && Object.FindObjectOfType<RewardWindow>() != null));
 		Assert.Equal(amount + 1, TeldatiaModuleManager.dataModule.bagService.FindByItemId(1701000002).amount);

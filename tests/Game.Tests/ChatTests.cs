@@ -106,7 +106,7 @@ public class ChatTests
 		GameSession.Tap(window.playerInfoWindow.transform, "BtnAddBlack");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<MessageWindow>() != null));
 		Assert.Equal("加入黑名單後將刪除此玩家的所有訊息，確定嗎？", UnityEngine.Object.FindObjectOfType<MessageWindow>().shortMessage.text);
-		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(UnityEngine.Object.FindObjectOfType<MessageWindow>());
 		Assert.True(game.RunUntil(() => chat.chatBlacklist.Any(x => x.playerId == 7311)));
 		Assert.Equal(-350903, game.Send<ChatAddBlacklistPacketRes>(new ChatAddBlacklistPacket { playerId = 7319 }).errorCode);
 

@@ -240,7 +240,7 @@ public class EquipTests
 			long money = dataModule.playerService.Money;
 			GameSession.Tap(forge, "forgeButton");
 			Assert.True(game.RunUntil(() => Shown<GetEquipMaterialHintWindow>() != null));
-			Shown<GetEquipMaterialHintWindow>().OnClose();
+			GameSession.Tap(Shown<GetEquipMaterialHintWindow>(), "closeButton");
 			Assert.Equal(0, piece.forgeLv);
 			GameSession.Give(ForgeMaterialItemId, 2);
 			GameSession.Tap(forge, "forgeButton");
@@ -388,6 +388,6 @@ public class EquipTests
 		MessageWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Shown<MessageWindow>()) != null));
 		Assert.Contains(window.GetComponentsInChildren<UILabel>(), x => x.text == message);
-		window.OnConfirmClick();
+		GameSession.Confirm(window);
 	}
 }

@@ -97,6 +97,18 @@ public class GameSession
 		EventDelegate.Execute(b.onClick);
 	}
 
+	/// <summary>The player's tap on a message window's confirm button, or its yes button where it asks, of the layout shown.</summary>
+	public static void Confirm(MessageWindow window)
+	{
+		Tap(window, new[] { window.shortConfirmButton, window.shortYesButton, window.longConfirmButton, window.longYesButton }.First(x => x.gameObject.activeInHierarchy).name);
+	}
+
+	/// <summary>The player's tap on a message window's no button, of the layout shown.</summary>
+	public static void Cancel(MessageWindow window)
+	{
+		Tap(window, new[] { window.shortNoButton, window.longNoButton }.First(x => x.gameObject.activeInHierarchy).name);
+	}
+
 	/// <summary>Sends a request as a view does and runs frames until its reply came.</summary>
 	public T Send<T>(object packet) where T : class
 	{

@@ -86,11 +86,11 @@ public class HomeTests
 		Assert.True(game.RunUntil(() => (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && home.IsCurrentChildView(home) && UnityEngine.Object.FindObjectOfType<LoadingAnimation>() == null));
 		MessageWindow ask = BackKey();
 		Assert.Equal(new[] { "登出", "繼續遊戲", "返回登入" }, new[] { ask.shortTitle.text, ask.shortYesButtonName.text, ask.shortNoButtonName.text });
-		ask.OnConfirmClick();
+		GameSession.Confirm(ask);
 		game.RunUntil(() => false, 30);
 		Assert.Same(home, ViewManager.Inst.CurrentView);
 
-		BackKey().OnCancelClick();
+		GameSession.Cancel(BackKey());
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
 
 		// The player plays again (the other tests go on logged in).

@@ -61,7 +61,7 @@ public class InfiniteTests
 		GameSession.Tap(view, "RaidsButton");
 		CostWindow cost = null;
 		Assert.True(game.RunUntil(() => (cost = UnityEngine.Object.FindObjectOfType<CostWindow>()) != null));
-		cost.OnConfirmClick();
+		GameSession.Tap(cost, "ConfirmButton");
 	}
 
 	/// <summary>
@@ -149,7 +149,7 @@ public class InfiniteTests
 		Assert.Equal("沒有本週的紀錄。", UnityEngine.Object.FindObjectOfType<MessageWindow>().longMessage.text);
 		UnityEngine.EngineLoop.RunFrames(30);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<InfiniteBattleClearing>());
-		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(UnityEngine.Object.FindObjectOfType<MessageWindow>());
 
 		// A run, from the fight button's stage info through the battle adjust: on auto the team wins the first stage,
 		// whose points are reported; the next stage's button waits for no reply, so no timeout is left to disconnect.
@@ -220,7 +220,7 @@ public class InfiniteTests
 		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(ticket, Amount(ticket));
 		infinite.StartInfiniteRaids(null);
 		Assert.True(game.RunUntil(() => ShownErrorCode() == "-180004"));
-		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(UnityEngine.Object.FindObjectOfType<MessageWindow>());
 		Assert.Equal(0, Amount(ticket));
 
 		// The board's purify button clears a cell for a purify item and gives the board's drops; a board that isn't

@@ -158,12 +158,12 @@ public class KachaTests
 		CostWindow cost = UnityEngine.Object.FindObjectOfType<CostWindow>();
 		if (cost != null)
 		{
-			cost.OnConfirmClick();
+			GameSession.Tap(cost, "ConfirmButton");
 		}
 		else
 		{
 			Assert.Equal("確定要使用免費召喚嗎？", UnityEngine.Object.FindObjectOfType<MessageWindow>().shortMessage.text);
-			UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+			GameSession.Confirm(UnityEngine.Object.FindObjectOfType<MessageWindow>());
 		}
 	}
 

@@ -167,7 +167,7 @@ public class LeagueTests
 		MessageWindow refused = null;
 		Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
 		Assert.Equal(TeldatiaModuleManager.dataModule.LoadSourceData<ErrorCodeData>().First(x => x.id == (int)LeagueService.ErrorCodeNumber.AppointViceMax).errorText, refused.longMessage.text);
-		refused.OnConfirmClick();
+		GameSession.Confirm(refused);
 		Assert.False(vice(names[3]));
 
 		GameSession.Tap(row(names[3]), "BtnInfo");
@@ -191,7 +191,7 @@ public class LeagueTests
 		Assert.True(row(names[0]).BtnChat.gameObject.activeSelf);
 		string left = League.LeagueName;
 		GameSession.Tap(self, "BtnLeave");
-		UnityEngine.Object.FindObjectOfType<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(UnityEngine.Object.FindObjectOfType<MessageWindow>());
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 
 		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
@@ -222,7 +222,7 @@ public class LeagueTests
 		GameSession.Give(Constants.ItemId.SHOP_COIN, (int)ParameterData.Find(ParameterEnum.LEAGUE_CREAT_COST));
 		GameSession.Tap(create, "BtnYes");
 		Assert.True(game.RunUntil(() => (refused = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null && refused.shortMessage.text == TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_CREATE_EMPTY")));
-		refused.OnConfirmClick();
+		GameSession.Confirm(refused);
 		GameSession.Tap(create, "BtnNo");
 		Assert.True(view.JoinYetWindow.activeSelf && !create.gameObject.activeSelf);
 		GameSession.Tap(view.JoinYetWindow.transform, "BtnCreate");
@@ -270,7 +270,7 @@ public class LeagueTests
 					GameSession.Tap(rowObject, "BtnWorship");
 					BuyDiamondWindow shop = null;
 					Assert.True(game.RunUntil(() => (shop = UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>()) != null));
-					shop.OnClose();
+					GameSession.Tap(shop, "CloseButton");
 					Assert.True(League.CanWorship());
 				}
 				GameSession.Give(row.useMoney.id, row.cost);
@@ -341,7 +341,7 @@ public class LeagueTests
 					GameSession.Tap(study, "Window01_0" + tier + "_BtnChat");
 					BuyDiamondWindow shop = null;
 					Assert.True(game.RunUntil(() => (shop = UnityEngine.Object.FindObjectOfType<BuyDiamondWindow>()) != null));
-					shop.OnClose();
+					GameSession.Tap(shop, "CloseButton");
 				}
 				GameSession.Give(price.useMoney.id, price.cost);
 				int paid = bag.FindByItemId(price.useMoney.id).amount;

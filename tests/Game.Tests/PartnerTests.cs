@@ -291,7 +291,7 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => (cell = summonCell()) != null && Label(cell, "partnerClipAmount").text == firstRank + "/30", 1200));
 		GameSession.Tap(cell, "partnerButton");
 		Assert.True(game.RunUntil(() => Object.FindObjectOfType<GetEquipMaterialHintWindow>() != null));
-		Object.FindObjectOfType<GetEquipMaterialHintWindow>().OnClose();
+		GameSession.Tap(Object.FindObjectOfType<GetEquipMaterialHintWindow>(), "closeButton");
 		Assert.Equal(firstRank, Amount(SummonSliceItemId));
 
 		GameSession.Give(SummonSliceItemId, 30 - firstRank);
@@ -325,7 +325,7 @@ public class PartnerTests
 		GameSession.Tap(info, "openUpTalentLvWindowButton");
 		GameSession.Tap(Object.FindObjectOfType<UpTalentLvWindow>(), "upTalentLvButton");
 		Assert.True(game.RunUntil(() => Object.FindObjectOfType<GetEquipMaterialHintWindow>() != null));
-		Object.FindObjectOfType<GetEquipMaterialHintWindow>().OnClose();
+		GameSession.Tap(Object.FindObjectOfType<GetEquipMaterialHintWindow>(), "closeButton");
 		Assert.Equal(1, node.lv);
 		GameSession.Give(summoned.detail.partnerCrystal.id, 10);
 		GameSession.Tap(info, "openUpTalentLvWindowButton");

@@ -134,7 +134,7 @@ public class TreasureTests
 		listed.OnTreasureButtonClickedToDo(listed.gameObject);
 		MessageWindow confirm = null;
 		Assert.True(game.RunUntil(() => (confirm = Object.FindObjectsOfType<MessageWindow>().FirstOrDefault(x => x.gameObject.activeInHierarchy)) != null));
-		confirm.OnConfirmClick();
+		GameSession.Confirm(confirm);
 		Assert.True(game.RunUntil(() => partner.holyTreasureSid == 900002));
 
 		Assert.Equal(-270901, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = partner.id, holyTreasureSid = 999999 }).errorCode);

@@ -98,7 +98,7 @@ public class TrialTowerTests
 		Wait();
 		GameSession.Tap(view, "StartSerachButton");
 		Assert.Equal("是否探索已通過的第1～1層？", Window<MessageWindow>().shortMessage.text);
-		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(Window<MessageWindow>());
 		Assert.True(game.RunUntil(() => Tower.IsSearching()));
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
 		game.Later(2, () =>
@@ -133,9 +133,9 @@ public class TrialTowerTests
 		int held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount;
 		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[1], "buyButton");
 		Assert.Equal("貨幣不足。", Window<MessageWindow>().shortMessage.text);
-		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(Window<MessageWindow>());
 		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[0], "buyButton");
-		Window<CostWindow>().OnConfirmClick();
+		GameSession.Tap(Window<CostWindow>(), "ConfirmButton");
 		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount == held + goods.amount));
 		Assert.Equal(coins - goods.sellPrice, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount);
 	}

@@ -152,7 +152,7 @@ public class VipTests
 		stage.OnNextButtonClick();
 		MessageWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<MessageWindow>()) != null && window.shortMessage.text == popup));
-		window.OnConfirmClick();
+		GameSession.Confirm(window);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		EngineLoop.RunFrames(60);
 		View adjust = ViewManager.Inst.CurrentView;
