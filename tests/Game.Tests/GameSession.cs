@@ -109,6 +109,18 @@ public class GameSession
 		Tap(window, new[] { window.shortNoButton, window.longNoButton }.First(x => x.gameObject.activeInHierarchy).name);
 	}
 
+	/// <summary>The player's taps on a reward window's mask till it closes (a tap while its rewards still come shows them all at once).</summary>
+	public static void TapMask(RewardWindow window)
+	{
+		UIEventListener mask = window.GetComponentsInChildren<UIEventListener>(true).First(x => x.name == "maskEventListener");
+		Assert.True(EngineLoop.RunUntil(() =>
+		{
+			Assert.True(mask.gameObject.activeInHierarchy, "the mask is hidden");
+			mask.SendMessage("OnClick");
+			return !window.gameObject.activeSelf;
+		}, 600));
+	}
+
 	/// <summary>Sends a request as a view does and runs frames until its reply came.</summary>
 	public T Send<T>(object packet) where T : class
 	{

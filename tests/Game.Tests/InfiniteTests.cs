@@ -250,7 +250,7 @@ public class InfiniteTests
 		// The line's reward window confirmed, the board shows the lines reached (LinkWindow), whose tap closes it.
 		Assert.True(game.RunUntil(() => !board.Mask.activeSelf, 1200));
 		Assert.False(board.LinkWindow.activeSelf);
-		UnityEngine.Object.FindObjectOfType<RewardWindow>().OnConfirmClick();
+		GameSession.TapMask(UnityEngine.Object.FindObjectOfType<RewardWindow>());
 		Assert.True(board.LinkWindow.activeSelf);
 		GameSession.Tap(board, "LinkWindow");
 		Assert.False(board.LinkWindow.activeSelf);

@@ -186,7 +186,7 @@ public class MissionTests
 		EngineLoop.RunFrames(30);
 		Assert.Equal(money + 200, bag.FindByItemId(Constants.ItemId.MONEY).amount);
 		// The rewards' window closed, the raids' exp comes, with the AP of each level it reached.
-		Object.FindObjectOfType<ExploreWindow>().OnConfirmClick();
+		GameSession.Tap(Object.FindObjectOfType<ExploreWindow>(), "confirmButton");
 		int reached = player.Level;
 		player.Level = level;
 		player.Exp = exp;
@@ -393,7 +393,7 @@ public class MissionTests
 		// The rewards' window closed, the player's level is kept as the other classes find it.
 		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
 		int level = player.Level, exp = player.Exp;
-		Object.FindObjectOfType<ExploreWindow>().OnConfirmClick();
+		GameSession.Tap(Object.FindObjectOfType<ExploreWindow>(), "confirmButton");
 		player.Level = level;
 		player.Exp = exp;
 	}
@@ -505,7 +505,7 @@ public class MissionHelperTests
 			|| ((rewards = Object.FindObjectOfType<PackageWindow>()) != null && rewards.gameObject.activeInHierarchy), 1200));
 		if (invite == null)
 		{
-			rewards.OnConfirmClick();
+			GameSession.TapMask(rewards);
 			Assert.True(game.RunUntil(() => (invite = Object.FindObjectOfType<BattleReportInviteFriendWindow>()) != null));
 		}
 		Assert.Equal(points + ParameterData.Find(ParameterEnum.ADD_FRIEND_POINT_STRANGER), player.FriendPoint);

@@ -163,7 +163,7 @@ public class PackageTests
 		GameSession.Tap(view, "Windows_BtnYes");
 		RewardWindow reward = null;
 		Assert.True(game.RunUntil(() => Amount(material.id) == held + kit.itemAmount && (reward = UnityEngine.Object.FindObjectOfType<RewardWindow>()) != null));
-		reward.OnConfirmClick();
+		GameSession.TapMask(reward);
 		Assert.True(game.RunUntil(() => Amount(kit.currencyItem.id) == diamonds - kit.price));
 
 		packageService.SendPackageBuyTypePacket(new ValuePackage { type = ValuePackage.ValuePackageType.Material, id = kit.id }, null);

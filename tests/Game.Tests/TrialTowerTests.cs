@@ -90,7 +90,8 @@ public class TrialTowerTests
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == 1700000003 && x.amount == 10);
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.TRIAL_COIN && x.amount == 10);
 		Assert.Equal(-170003, game.Call(cb => Tower.GetBattleReward(cb)));
-		reward.OnConfirmClick();
+		Assert.True(game.RunUntil(() => reward.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+		GameSession.Tap(reward, "confirmButton");
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "2"));
 		Assert.True(Tower.IsCanFightClick());
 
@@ -106,7 +107,9 @@ public class TrialTowerTests
 			Assert.True(game.RunUntil(() => Tower.IsSearchFinished()));
 			Wait();
 			GameSession.Tap(view, "RewardButton");
-			Window<ExploreDoubleWindow>().OnConfirmClick();
+			ExploreDoubleWindow explore = Window<ExploreDoubleWindow>();
+			Assert.True(game.RunUntil(() => explore.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+			GameSession.Tap(explore, "confirmButton");
 			Assert.True(game.RunUntil(() => Tower.IsGetSearchRewardFinished()));
 			Assert.Equal(new[] { "第1層" }, Tower.SearchRewardTitles);
 		});
