@@ -90,7 +90,8 @@ public class TrialTowerTests
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == 1700000003 && x.amount == 10);
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.TRIAL_COIN && x.amount == 10);
 		Assert.Equal(-170003, game.Call(cb => Tower.GetBattleReward(cb)));
-		reward.OnConfirmClick();
+		Assert.True(game.RunUntil(() => reward.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+		GameSession.Tap(reward, "confirmButton");
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "2"));
 		Assert.True(Tower.IsCanFightClick());
 
@@ -98,7 +99,7 @@ public class TrialTowerTests
 		Wait();
 		GameSession.Tap(view, "StartSerachButton");
 		Assert.Equal("是否探索已通過的第1～1層？", Window<MessageWindow>().shortMessage.text);
-		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(Window<MessageWindow>());
 		Assert.True(game.RunUntil(() => Tower.IsSearching()));
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
 		game.Later(2, () =>
@@ -106,7 +107,9 @@ public class TrialTowerTests
 			Assert.True(game.RunUntil(() => Tower.IsSearchFinished()));
 			Wait();
 			GameSession.Tap(view, "RewardButton");
-			Window<ExploreDoubleWindow>().OnConfirmClick();
+			ExploreDoubleWindow explore = Window<ExploreDoubleWindow>();
+			Assert.True(game.RunUntil(() => explore.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+			GameSession.Tap(explore, "confirmButton");
 			Assert.True(game.RunUntil(() => Tower.IsGetSearchRewardFinished()));
 			Assert.Equal(new[] { "第1層" }, Tower.SearchRewardTitles);
 		});
@@ -133,9 +136,9 @@ public class TrialTowerTests
 		int held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount;
 		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[1], "buyButton");
 		Assert.Equal("貨幣不足。", Window<MessageWindow>().shortMessage.text);
-		Window<MessageWindow>().OnConfirmClick();
+		GameSession.Confirm(Window<MessageWindow>());
 		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentsInChildren<StoreGoodsObject>()[0], "buyButton");
-		Window<CostWindow>().OnConfirmClick();
+		GameSession.Tap(Window<CostWindow>(), "ConfirmButton");
 		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.bagService.FindByItemId(goods.itemId).amount == held + goods.amount));
 		Assert.Equal(coins - goods.sellPrice, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount);
 	}
