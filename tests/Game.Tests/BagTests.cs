@@ -51,13 +51,13 @@ public class BagTests
 		int potions = bag.FindByItemId(PotionItemId).amount;
 		player.AP = 100;
 
-		OpenBag().OnPropsClick();
+		GameSession.Tap(OpenBag(), "PropsButton");
 		BagWindow.Inst.OnBagListItemClick(Row(PotionItemId).gameObject);
 		BagWindow.Inst.ItemContent.ShowWindows();
 		UseItemWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<UseItemWindow>()) != null && window.gameObject.activeInHierarchy));
 		window.sliderBar(3);
-		window.OnUseItemClick();
+		GameSession.Tap(window, "UseButton");
 
 		Assert.True(game.RunUntil(() => bag.FindByItemId(PotionItemId).amount == potions - 3));
 		Assert.Equal(130, player.AP);
@@ -72,13 +72,13 @@ public class BagTests
 		{
 			GameSession.Give(itemId, 1);
 		}
-		OpenBag().OnPartnerClick();
+		GameSession.Tap(OpenBag(), "PartnerButton");
 		Row(1708001001);
 		Row(1708000001);
 		Row(1708000073);
-		BagWindow.Inst.OnMaterialClick();
+		GameSession.Tap(BagWindow.Inst, "MaterialButton");
 		Row(1701000011);
-		BagWindow.Inst.OnPropsClick();
+		GameSession.Tap(BagWindow.Inst, "PropsButton");
 		Row(1703000009);
 		Row(ChestItemId);
 	}
@@ -130,7 +130,7 @@ public class BagTests
 
 		DemandBoxData pick = dataModule.LoadSourceData<DemandBoxData>().First(x => x.itemId.id == Constants.ItemId.SHOP_COIN);
 		// The box picked in the props tab opens its choice window (DemandBoxFrontView), whose row's tap opens the use window for that pick.
-		OpenBag().OnPropsClick();
+		GameSession.Tap(OpenBag(), "PropsButton");
 		BagWindow.Inst.OnBagListItemClick(Row(DemandBoxItemId).gameObject);
 		BagWindow.Inst.ItemContent.ShowWindows();
 		DemandBoxRewardItem choice = null;
@@ -138,7 +138,7 @@ public class BagTests
 		EventDelegate.Execute(choice.GetComponent<UIButton>().onClick);
 		UseItemWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<UseItemWindow>()) != null && window.gameObject.activeInHierarchy));
-		window.OnUseItemClick();
+		GameSession.Tap(window, "UseButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(DemandBoxItemId).amount == boxes - 1));
 		// Its home button leaves the bag, which the next open lists afresh.
 		BagWindow.Inst.OnHomeClick();
@@ -160,7 +160,7 @@ public class BagTests
 		if (stray > 0) bag.RemoveItemByItemId(GemItemId, stray);
 		GameSession.Give(GemItemId, 6);
 		int next = bag.FindByItemId(NextGemItemId).amount;
-		OpenBag().OnGemClick();
+		GameSession.Tap(OpenBag(), "GemButton");
 		BagWindow.Inst.OnBagListItemClick(Row(GemItemId).gameObject);
 		BagWindow.Inst.ItemContent.ShowWindows();
 		GemUpWindow window = BagWindow.Inst.ItemContent.UsedWindow[3].GetComponent<GemUpWindow>();
@@ -168,7 +168,7 @@ public class BagTests
 		for (int i = 1; i <= 2; i++)
 		{
 			Assert.True(window.useButton.gameObject.activeSelf);
-			BagWindow.Inst.OnUseGemClick();
+			GameSession.Tap(window, "useButton");
 			Assert.True(game.RunUntil(() => window.AfterAmount.text == (next + i).ToString()));
 		}
 		Assert.Equal(0, bag.FindByItemId(GemItemId).amount);
@@ -185,7 +185,7 @@ public class BagTests
 	public void AMaterialsWhereToGetWindowListsItsSources()
 	{
 		GameSession.Give(EvolveCrystalItemId, 1);
-		OpenBag().OnMaterialClick();
+		GameSession.Tap(OpenBag(), "MaterialButton");
 		BagWindow.Inst.OnBagListItemClick(Row(EvolveCrystalItemId).gameObject);
 		BagWindow.Inst.ItemContent.ShowWindows();
 		SingleItemSource[] sources = null;

@@ -118,7 +118,7 @@ public class EquipTests
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
 		HomepageEquipSystemVer5 system = null;
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
-		system.OnEquipSlicesButtonClickedToDo();
+		GameSession.Tap(system, "equipSlicesButton");
 		system.GetComponentInChildren<EquipSliceListController>(true).EquipSliceSelected(dataModule.bagService.FindByItemId(SliceItemId));
 		CompositeEquipInfo composite = system.GetComponentInChildren<CompositeEquipInfo>(true);
 		Assert.Equal(-200702, game.Send<MixEquipmentPacketRes>(new MixEquipmentPacket { equipmentId = 1720001621 }).errorCode);
@@ -146,13 +146,13 @@ public class EquipTests
 		// takes hole 0's gem out and inlays one from the bag there.
 		PartnerSingleEquipInfo info = page.GetComponentsInChildren<PartnerSingleEquipInfo>().Single();
 		GameSession.Give(AdvancedTicketItemId, 1);
-		info.OnIdentifyButtonClicked();
+		GameSession.Tap(info, "identifyButton");
 		GameSession.Tap(Shown<PartnerEquipIdentifyWindow>(), "advancedIdentifyButton");
 		Assert.True(game.RunUntil(() => piece.isIdentify == 1));
 		Assert.Equal(new[] { 0, 1 }, piece.holes.Select(x => x.holeIndex));
 		GameSession.Give(GemItemId, 1);
 		int gems = Amount(GemItemId);
-		info.OnInlaidButtonClickedToDo();
+		GameSession.Tap(info, "inlaidButton");
 		InlaidGemWindow inlaid = Shown<InlaidGemWindow>();
 		SingleEquipHoleController hole = inlaid.GetComponentsInChildren<SingleEquipHoleController>(true).Single(x => x.HOLE_INDEX == 0);
 		Confirm("確定要卸下" + equipService.GetGemItemDataByAbilityDataId(piece.holes[0].gemAbilityId).name + "嗎？", () => GameSession.Tap(hole, "removeGemButton"));
@@ -183,7 +183,7 @@ public class EquipTests
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
 		HomepageEquipSystemVer5 system = null;
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system != before && system.GetDBTexture() != null, 1200));
-		system.OnMyEquipsButtonClickedToDo();
+		GameSession.Tap(system, "myEquipsButton");
 		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
 		list.EquipSelected(TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(5));
 		GameSession.Give(AdvancedTicketItemId, 1);
@@ -225,7 +225,7 @@ public class EquipTests
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
 		HomepageEquipSystemVer5 system = null;
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
-		system.OnMyEquipsButtonClickedToDo();
+		GameSession.Tap(system, "myEquipsButton");
 		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
 		Dictionary<int, List<string>> shown = new Dictionary<int, List<string>>();
 		foreach (int sid in new[] { 6, 1 })
@@ -235,7 +235,7 @@ public class EquipTests
 			list.EquipSelected(piece);
 			Assert.True(game.RunUntil(() => Label(list.homepageEquipInfo, "powerLevel").text == piece.detail.powerLevel.ToString()));
 			values.Add(Values(list.homepageEquipInfo, "Value"));
-			list.homepageEquipInfo.OnForgeButtonClickedToDo();
+			GameSession.Tap(list.homepageEquipInfo, "forgeButton");
 			EquipForgeWindow forge = Shown<EquipForgeWindow>();
 			long money = dataModule.playerService.Money;
 			GameSession.Tap(forge, "forgeButton");
@@ -254,7 +254,7 @@ public class EquipTests
 			GameSession.Give(EvolveCrystalItemId, cost);
 			int crystals = Amount(EvolveCrystalItemId);
 			money = dataModule.playerService.Money;
-			list.homepageEquipInfo.OnEvolveButtonClickedToDo();
+			GameSession.Tap(list.homepageEquipInfo, "evolveButton");
 			EquipEvolveWindow evolve = Shown<EquipEvolveWindow>();
 			values.AddRange(new[] { Values(evolve, "Value"), Values(evolve, "NextValue") });
 			GameSession.Tap(evolve, "evolveButton");

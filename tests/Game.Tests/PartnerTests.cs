@@ -319,7 +319,7 @@ public class PartnerTests
 		TalentTree node = summoned.talentTrees.Single(x => x.sequence == 1);
 		long commonCrystal = ParameterData.Find(ParameterEnum.TICKET_ID_GENERIC_CRYSTAL);
 		if (Amount(commonCrystal) > 0) dataModule.bagService.RemoveItemByItemId(commonCrystal, Amount(commonCrystal));
-		System.Action<string> tapNode = name => talents.GetComponentsInChildren<SingleTalentController>(true).Single(x => x.name == name).OnTalentButtonClickedToDo();
+		System.Action<string> tapNode = name => GameSession.Tap(talents.GetComponentsInChildren<SingleTalentController>(true).Single(x => x.name == name), "talentButton");
 		tapNode("Talent1");
 		TalentInfoWindow info = Object.FindObjectOfType<TalentInfoWindow>();
 		GameSession.Tap(info, "openUpTalentLvWindowButton");

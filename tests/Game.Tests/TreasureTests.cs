@@ -94,7 +94,7 @@ public class TreasureTests
 			GameSession.Tap(page.GetComponentInChildren<SinglePartnerTreasureButton>(true), "button");
 			SingleTreasure listed = null;
 			Assert.True(game.RunUntil(() => (listed = page.GetComponentsInChildren<SingleTreasure>().FirstOrDefault(x => x.TREASURE_SID == treasure.id)) != null));
-			listed.OnTreasureButtonClickedToDo(listed.gameObject);
+			Click(listed);
 			info = page.GetComponentInChildren<TreasureFunctionWindow>(true);
 			Assert.True(game.RunUntil(() => partner.treasureSid == treasure.id && info.gameObject.activeInHierarchy));
 			Assert.Equal(new[] { 1, 2 }, treasure.treasureAbilities.Select(x => x.index));
@@ -131,7 +131,7 @@ public class TreasureTests
 		SingleHolyTreasure listed = null;
 		Assert.True(game.RunUntil(() => (listed = page.GetComponentsInChildren<SingleHolyTreasure>().FirstOrDefault(x => x.HOLY_TREASURE_SID == 900002)) != null));
 		foreach (MessageWindow open in Object.FindObjectsOfType<MessageWindow>()) open.OnClose();
-		listed.OnTreasureButtonClickedToDo(listed.gameObject);
+		Click(listed);
 		MessageWindow confirm = null;
 		Assert.True(game.RunUntil(() => (confirm = Object.FindObjectsOfType<MessageWindow>().FirstOrDefault(x => x.gameObject.activeInHierarchy)) != null));
 		confirm.OnConfirmClick();
@@ -141,6 +141,13 @@ public class TreasureTests
 	}
 
 	private const long HolyTreasureId = 1712001001;
+
+	/// <summary>A tap on a row, once it has started: its long press listener's click.</summary>
+	private static void Click(Component row)
+	{
+		EngineLoop.RunFrame();
+		row.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
+	}
 
 	/// <summary>A long press on a row, till the item detail window's setter of its kind shows the item.</summary>
 	private T LongPress<T>(Component row, string item) where T : ItemDetailWinSetter
