@@ -52,8 +52,8 @@ public class BagTests
 		player.AP = 100;
 
 		GameSession.Tap(OpenBag(), "PropsButton");
-		BagWindow.Inst.OnBagListItemClick(Row(PotionItemId).gameObject);
-		BagWindow.Inst.ItemContent.ShowWindows();
+		EventDelegate.Execute(Row(PotionItemId).GetComponent<UIButton>().onClick);
+		GameSession.Tap(BagWindow.Inst.ItemContent, "UseButton");
 		UseItemWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<UseItemWindow>()) != null && window.gameObject.activeInHierarchy));
 		window.sliderBar(3);
@@ -131,8 +131,8 @@ public class BagTests
 		DemandBoxData pick = dataModule.LoadSourceData<DemandBoxData>().First(x => x.itemId.id == Constants.ItemId.SHOP_COIN);
 		// The box picked in the props tab opens its choice window (DemandBoxFrontView), whose row's tap opens the use window for that pick.
 		GameSession.Tap(OpenBag(), "PropsButton");
-		BagWindow.Inst.OnBagListItemClick(Row(DemandBoxItemId).gameObject);
-		BagWindow.Inst.ItemContent.ShowWindows();
+		EventDelegate.Execute(Row(DemandBoxItemId).GetComponent<UIButton>().onClick);
+		GameSession.Tap(BagWindow.Inst.ItemContent, "UseButton");
 		DemandBoxRewardItem choice = null;
 		Assert.True(game.RunUntil(() => (choice = Object.FindObjectsOfType<DemandBoxRewardItem>().FirstOrDefault(x => x.demandData == pick)) != null));
 		EventDelegate.Execute(choice.GetComponent<UIButton>().onClick);
@@ -141,7 +141,7 @@ public class BagTests
 		GameSession.Tap(window, "UseButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(DemandBoxItemId).amount == boxes - 1));
 		// Its home button leaves the bag, which the next open lists afresh.
-		BagWindow.Inst.OnHomeClick();
+		GameSession.Tap(BagWindow.Inst, "HomeButton");
 		Assert.True(game.RunUntil(() => BagWindow.Inst == null, 1200));
 		Assert.Equal(diamonds + pick.amount, bag.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
 	}
@@ -161,8 +161,8 @@ public class BagTests
 		GameSession.Give(GemItemId, 6);
 		int next = bag.FindByItemId(NextGemItemId).amount;
 		GameSession.Tap(OpenBag(), "GemButton");
-		BagWindow.Inst.OnBagListItemClick(Row(GemItemId).gameObject);
-		BagWindow.Inst.ItemContent.ShowWindows();
+		EventDelegate.Execute(Row(GemItemId).GetComponent<UIButton>().onClick);
+		GameSession.Tap(BagWindow.Inst.ItemContent, "UseButton");
 		GemUpWindow window = BagWindow.Inst.ItemContent.UsedWindow[3].GetComponent<GemUpWindow>();
 		Assert.True(window.gameObject.activeInHierarchy);
 		for (int i = 1; i <= 2; i++)
@@ -186,8 +186,8 @@ public class BagTests
 	{
 		GameSession.Give(EvolveCrystalItemId, 1);
 		GameSession.Tap(OpenBag(), "MaterialButton");
-		BagWindow.Inst.OnBagListItemClick(Row(EvolveCrystalItemId).gameObject);
-		BagWindow.Inst.ItemContent.ShowWindows();
+		EventDelegate.Execute(Row(EvolveCrystalItemId).GetComponent<UIButton>().onClick);
+		GameSession.Tap(BagWindow.Inst.ItemContent, "UseButton");
 		SingleItemSource[] sources = null;
 		Assert.True(game.RunUntil(() => (sources = Object.FindObjectsOfType<SingleItemSource>()).Length > 0));
 		Assert.Equal(new[] { "道具合成", "前往道具合成" }, sources.Single().GetComponentsInChildren<UILabel>().Select(x => x.text));

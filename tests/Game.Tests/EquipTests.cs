@@ -119,7 +119,9 @@ public class EquipTests
 		HomepageEquipSystemVer5 system = null;
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.GetDBTexture() != null, 1200));
 		GameSession.Tap(system, "equipSlicesButton");
-		system.GetComponentInChildren<EquipSliceListController>(true).EquipSliceSelected(dataModule.bagService.FindByItemId(SliceItemId));
+		SingleEquipSliceUI sliceRow = null;
+		Assert.True(game.RunUntil(() => (sliceRow = system.GetComponentsInChildren<SingleEquipSliceUI>().FirstOrDefault(x => Label(x, "equipSliceName").text == dataModule.bagService.GetItemDataById(SliceItemId).name)) != null));
+		GameSession.Tap(sliceRow, "button");
 		CompositeEquipInfo composite = system.GetComponentInChildren<CompositeEquipInfo>(true);
 		Assert.Equal(-200702, game.Send<MixEquipmentPacketRes>(new MixEquipmentPacket { equipmentId = 1720001621 }).errorCode);
 		GameSession.Tap(composite, "compositeButton");
@@ -136,10 +138,10 @@ public class EquipTests
 		TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.PartnerInformation, 0);
 		PartnerInformationUIControl page = null;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != before && (page = ViewManager.Inst.CurrentView.GetComponentInChildren<PartnerInformationUIControl>()) != null, 1200));
-		page.OpenEquipSystemByPartIdx(piece.detail.equipPart);
+		GameSession.Tap(page.GetComponentsInChildren<SinglePartnerEquip>().Single(x => x.PART_INDEX == piece.detail.equipPart), "equipButton");
 		SelectEquipForPartnerWindow select = null;
 		Assert.True(game.RunUntil(() => (select = Object.FindObjectsOfType<SelectEquipForPartnerWindow>().FirstOrDefault(x => x.GetComponentsInChildren<SinglePartnerCanWearEquip>().Any())) != null, 1200));
-		Confirm("確定要穿上這件裝備嗎？", () => select.CheckOpenCompareEquipWindow(piece));
+		Confirm("確定要穿上這件裝備嗎？", () => Click(select.GetComponentsInChildren<SinglePartnerCanWearEquip>().Single(x => x.EQUIPMENT_SID == piece.sid)));
 		Assert.True(game.RunUntil(() => partner.equipmentSids.Contains(piece.sid)));
 
 		// The worn piece's page identifies it for an advanced ticket, which finds a gem in each hole; its inlay window
@@ -159,8 +161,9 @@ public class EquipTests
 		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 0));
 		GameSession.Tap(hole, "inlaidGemButton");
 		SelectInlaidGemWindow gemList = inlaid.GetComponentInChildren<SelectInlaidGemWindow>();
-		Assert.True(game.RunUntil(() => gemList.gameObject.activeInHierarchy));
-		Confirm("確定要將" + dataModule.bagService.GetItemDataById(GemItemId).name + "鑲嵌到" + dataModule.bagService.GetItemDataById(piece.equipId).name + "上嗎？", () => gemList.GemSelected(GemItemId));
+		SingleSelectedGemUI gemRow = null;
+		Assert.True(game.RunUntil(() => gemList.gameObject.activeInHierarchy && (gemRow = gemList.GetComponentsInChildren<SingleSelectedGemUI>().FirstOrDefault(x => x.GEM_ITEM_ID == GemItemId)) != null));
+		Confirm("確定要將" + dataModule.bagService.GetItemDataById(GemItemId).name + "鑲嵌到" + dataModule.bagService.GetItemDataById(piece.equipId).name + "上嗎？", () => GameSession.Tap(gemRow, "button"));
 		Assert.True(game.RunUntil(() => piece.holes[0].gemAbilityId == 1));
 		Assert.Equal(gems - 1, Amount(GemItemId));
 
@@ -185,7 +188,7 @@ public class EquipTests
 		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system != before && system.GetDBTexture() != null, 1200));
 		GameSession.Tap(system, "myEquipsButton");
 		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
-		list.EquipSelected(TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(5));
+		Pick(list, TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(5));
 		GameSession.Give(AdvancedTicketItemId, 1);
 		tutorial.progress = 650;
 		try
@@ -195,7 +198,7 @@ public class EquipTests
 			TutorialTeacher teacher = null;
 			Assert.True(game.RunUntil(() => (teacher = Shown<TutorialTeacher>()) != null));
 			Assert.Equal("鑑定完成！裝備的孔裡找到了寶石，到鑲嵌介面看看它的能力吧。", teacher.GetComponentInChildren<UILabel>().text);
-			teacher.OnNextClick();
+			GameSession.Tap(teacher, "NextButton");
 			Assert.Null(Shown<TutorialTeacher>());
 		}
 		finally
@@ -232,7 +235,7 @@ public class EquipTests
 		{
 			List<string> values = shown[sid] = new List<string>();
 			Equipment piece = dataModule.equipService.GetMyEquipment(sid);
-			list.EquipSelected(piece);
+			Pick(list, piece);
 			Assert.True(game.RunUntil(() => Label(list.homepageEquipInfo, "powerLevel").text == piece.detail.powerLevel.ToString()));
 			values.Add(Values(list.homepageEquipInfo, "Value"));
 			GameSession.Tap(list.homepageEquipInfo, "forgeButton");
@@ -272,7 +275,7 @@ public class EquipTests
 		GameSession.Give(ForgeMaterialItemId, stray);
 
 		Equipment worn = dataModule.equipService.GetMyEquipment(6);
-		list.EquipSelected(worn);
+		Pick(list, worn);
 		GameSession.Tap(list.homepageEquipInfo, "changeEquipButton");
 		SingleCanWearEquipPartner row = null;
 		Assert.True(game.RunUntil(() => (row = Object.FindObjectsOfType<SingleCanWearEquipPartner>().FirstOrDefault(x => x.gameObject.activeInHierarchy)) != null, 1200));
@@ -366,6 +369,21 @@ public class EquipTests
 			server.AddPacket(new RefreshSystemSwitchPacketBc());
 			game.RunUntil(() => !systems.IsServerClosed(SystemIdEnum.PVP));
 		}
+	}
+
+	/// <summary>A tap on the equipment list's row of the piece.</summary>
+	private void Pick(HomepageEquipListController list, Equipment piece)
+	{
+		SingleHomepageEquipUI row = null;
+		Assert.True(game.RunUntil(() => (row = list.GetComponentsInChildren<SingleHomepageEquipUI>().FirstOrDefault(x => x.EQUIPMENT_SID == piece.sid)) != null));
+		GameSession.Tap(row, "equipButton");
+	}
+
+	/// <summary>A tap on a row, once it has started: its long press listener's click.</summary>
+	private static void Click(Component row)
+	{
+		EngineLoop.RunFrame();
+		row.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
 	}
 
 	/// <summary>The two ability values a window shows, its labels prefix1 and prefix2.</summary>
