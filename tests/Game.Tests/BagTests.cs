@@ -31,7 +31,7 @@ public class BagTests
 	private BagWindow OpenBag()
 	{
 		BagWindow.OpenByResources();
-		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy && !BagWindow.Inst.ItemPrefab.activeSelf));
+		Assert.True(game.RunUntil(() => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy && !BagWindow.Inst.ListGrid.activeSelf));
 		return BagWindow.Inst;
 	}
 

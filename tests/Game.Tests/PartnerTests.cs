@@ -68,7 +68,7 @@ public class PartnerTests
 		UpPartnerLvUIControl page = null;
 		Assert.True(game.RunUntil(() => (page = Object.FindObjectOfType<UpPartnerLvUIControl>()) != null && page.gameObject.activeInHierarchy, 1200));
 		System.Func<int> used = () => Object.FindObjectsOfType<SingleExpItemUIControl>().Sum(x => x.USED_AMOUNT);
-		System.Func<int, bool> use = n => { if (used() < n) page.UseItem(ExpBookItemId); return used() == n; };
+		System.Func<int, bool> use = n => { SingleExpItemUIControl book = Object.FindObjectsOfType<SingleExpItemUIControl>().FirstOrDefault(x => x.ITEM.itemId == ExpBookItemId); if (book != null && used() < n) book.GetComponentsInChildren<LongPressListener>(true).First(x => x.name == "longPressListener").SendMessage("OnClick"); return used() == n; };
 		Assert.True(game.RunUntil(() => use(1)));
 		GameSession.Tap(page, "ResetButton");
 		Assert.Equal(0, used());
@@ -153,7 +153,7 @@ public class PartnerTests
 		GameObject mask = page.GetComponentsInChildren<Transform>(true).First(x => x.name == "animationMask").gameObject;
 		UILabel power = Label(page, "partnerBattlePower");
 		power.text = "";
-		system.OpenPartnerInformationUI(partner.id);
+		OpenPage(system, partner.id);
 		Assert.True(game.RunUntil(() => power.text != ""));
 		int before = 0;
 		while (partner.starRank < 5)
@@ -188,6 +188,16 @@ public class PartnerTests
 		return (PartnerSystem)ViewManager.Inst.CurrentView;
 	}
 
+	/// <summary>A partner's page as the player opens it: back to the partner list (from a page's pane, its page), then the partner's cell.</summary>
+	private void OpenPage(PartnerSystem system, long partnerId)
+	{
+		PartnerListUIControl list = system.GetComponentInChildren<PartnerListUIControl>(true);
+		for (int i = 0; i < 3 && !list.gameObject.activeInHierarchy; i++) GameSession.Tap(system.GetComponentInChildren<PartnerInformationUIControl>(true), "backButton");
+		NewSinglePartnerUIControl cell = null;
+		Assert.True(game.RunUntil(() => (cell = list.GetComponentsInChildren<NewSinglePartnerUIControl>().FirstOrDefault(x => x.PARTNER_ID == partnerId)) != null, 1200), "no cell of " + partnerId);
+		GameSession.Tap(cell, "partnerButton");
+	}
+
 	/// <summary>
 	/// The three skill rows of a partner's page, opened by the page's detail button: each one's name, and the text its
 	/// long press shows (SkillInformationWindow).
@@ -195,7 +205,7 @@ public class PartnerTests
 	private string[] SkillRows(long partnerId)
 	{
 		PartnerSystem system = OpenPartnerSystem();
-		system.OpenPartnerInformationUI(partnerId);
+		OpenPage(system, partnerId);
 		System.Func<SinglePartnerInfoSkill[]> rows = () => Object.FindObjectsOfType<SinglePartnerInfoSkill>();
 		foreach (SinglePartnerInfoSkill row in rows())
 		{
@@ -220,7 +230,7 @@ public class PartnerTests
 	}
 
 	// Job 6: the partner list shows each owned partner's crystals (NewSinglePartnerUIControl; one the tutorial locks has
-	// no cell), and every owned partner's page (PartnerInformationUIControl) opens on its slices against the next star.
+	// no cell), and every listed partner's page (PartnerInformationUIControl), its cell's tap, opens on its slices against the next star.
 	[Fact]
 	public void EveryPartnersCellShowsItsCrystalsAndEveryPageOpens()
 	{
@@ -233,11 +243,11 @@ public class PartnerTests
 		Assert.Equal(partnerService.partners.Count(x => !LockedPartnerIDManager.LockedPartnerIDs.Contains(x.id)), cells.Count(x => x.PARTNER != null));
 
 		PartnerInformationUIControl page = system.GetComponentInChildren<PartnerInformationUIControl>(true);
-		foreach (PartnerData data in TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>().Where(x => partnerService.GetMyPartnerByID(x.id) != null))
+		foreach (PartnerData data in TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>().Where(x => partnerService.GetMyPartnerByID(x.id) != null && !LockedPartnerIDManager.LockedPartnerIDs.Contains(x.id)))
 		{
 			UILabel starRank = Label(page, "upStarRankButtonText");
 			starRank.text = "";
-			system.OpenPartnerInformationUI(data.id);
+			OpenPage(system, data.id);
 			Assert.True(game.RunUntil(() => starRank.text != ""), "the page of " + data.id);
 		}
 	}
@@ -285,8 +295,8 @@ public class PartnerTests
 		System.Func<NewSinglePartnerUIControl> summonCell = () => system.GetComponentsInChildren<NewSinglePartnerUIControl>(true).FirstOrDefault(x => x.PARTNER_ID == SummonedPartnerId);
 		// An owned partner's page, and back to the list, which shows the stack against the summon's slices.
 		Assert.True(game.RunUntil(() => !list.gameObject.activeInHierarchy || summonCell() != null, 1200));
-		list.OpenPartnerSelected(2101000001);
-		system.OpenPartnerListUI();
+		OpenPage(system, 2101000001);
+		GameSession.Tap(system.GetComponentInChildren<PartnerInformationUIControl>(true), "backButton");
 		NewSinglePartnerUIControl cell = null;
 		Assert.True(game.RunUntil(() => (cell = summonCell()) != null && Label(cell, "partnerClipAmount").text == firstRank + "/30", 1200));
 		GameSession.Tap(cell, "partnerButton");

@@ -38,8 +38,9 @@ public class TreasureTests
 
 	private const long TreasureId = 1710001001;
 	private const long TreasureSliceId = 1710001001 + 1000000;
-	// Partners of the job the treasure is exclusive to (TreasureData.exclusivePartner).
-	private static readonly long[] TreasureOwnerIds = { 2101000001, 2101000002 };
+	// Partners of the job the treasure is exclusive to (TreasureData.exclusivePartner), with a cell in the partner list
+	// (2101000002 has none while the tutorial locks it).
+	private static readonly long[] TreasureOwnerIds = { 2101000001, 2101000006 };
 
 	/// <summary>A partner's page, as the partner list opens it.</summary>
 	private PartnerInformationUIControl Page(long partnerId)
@@ -47,8 +48,14 @@ public class TreasureTests
 		if (!(ViewManager.Inst.CurrentView is PartnerSystem)) TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystem();
 		PartnerSystem partners = null;
 		Assert.True(game.RunUntil(() => (partners = ViewManager.Inst.CurrentView as PartnerSystem) != null && partners.IsCurrentChildView(partners), 1200));
-		partners.OpenPartnerInformationUI(partnerId);
-		return partners.GetComponentInChildren<PartnerInformationUIControl>(true);
+		// Back to the list (from a page's pane, its page), then the partner's cell.
+		PartnerListUIControl list = partners.GetComponentInChildren<PartnerListUIControl>(true);
+		PartnerInformationUIControl page = partners.GetComponentInChildren<PartnerInformationUIControl>(true);
+		for (int i = 0; i < 3 && !list.gameObject.activeInHierarchy; i++) GameSession.Tap(page, "backButton");
+		NewSinglePartnerUIControl cell = null;
+		Assert.True(game.RunUntil(() => (cell = list.GetComponentsInChildren<NewSinglePartnerUIControl>().FirstOrDefault(x => x.PARTNER_ID == partnerId)) != null, 1200), "no cell of " + partnerId);
+		GameSession.Tap(cell, "partnerButton");
+		return page;
 	}
 
 	// Job 10: the forge workshop's slice tab (SliceCompositeController) lists the treasure slices; a row opens the
