@@ -43,7 +43,7 @@ public static class Scenes
 				break;
 			case "SoftupdateScene":
 				// The update's view, with the patch downloader it finds on its own object, and the card game played
-				// meanwhile (its 16 cards, eight pairs; the complete button shows when the update is done, counting down
+				// meanwhile (its 16 cards, eight pairs; the complete button, whose tap goes on, shows when the update is done, counting down
 				// from 20 on its label to the complete by itself: SoftUpdateGameButton).
 				GameObject softUpdate = Blank<SoftUpdateView>("SoftUpdateView").gameObject;
 				softUpdate.AddComponent<PatchDownloader>();
@@ -54,7 +54,7 @@ public static class Scenes
 					{
 						x.gameCards[i] = Blank<SoftUpdateGameCard>("SoftUpdateGameCard" + i, x.gameObject);
 					}
-					x.completeButton = Blank<SoftUpdateGameButton>("completeButton", x.gameObject).gameObject;
+					x.completeButton = Button(Blank<SoftUpdateGameButton>("completeButton", x.gameObject).gameObject, null, x.OnClickCompleteButton);
 				});
 				game.completeButton.SetActive(false);
 				UiRoot();

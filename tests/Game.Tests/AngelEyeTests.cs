@@ -145,7 +145,7 @@ public class AngelEyeTests
 		MissionStage stage = Window<MissionStage>();
 		Assert.Equal("100.00%", stage.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "bossHpPercentText").text);
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
-		stage.OnNextButtonClick();
+		GameSession.Tap(stage, "BattleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		View adjust = ViewManager.Inst.CurrentView;
 		SingleBattleHelper helper = null;

@@ -241,8 +241,9 @@ public class ArenaTests : System.IDisposable
 		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView && Arena.FindNowStage()?.id == stage, 1200));
 		UnityEngine.EngineLoop.RunFrames(30);
-		// The arena's home button, which drops the arena's data.
-		ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true).OnHome();
+		// The arena's home button (on its system pages, as the ranking list shows them), which drops the arena's data.
+		GameSession.Tap(ArenaView.Inst.ArenaStartPage, "RankingListButton");
+		GameSession.Tap(ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true), "HomeButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
 	}
 

@@ -112,7 +112,7 @@ public class BattleKindsTests
 		InfiniteBattleInfo next = InfiniteTests.WinFirstStage(game, stageInfo, new[] { TeldatiaModuleManager.dataModule.partnerService.partners[0].id });
 		int firstStagePoints = infinite.battleRankPoint;
 		View firstStage = ViewManager.Inst.CurrentView;
-		next.OnClickNextButton();
+		GameSession.Tap(next, "GoFightButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView != firstStage && ViewManager.Inst.CurrentView is InfiniteBattleViewTop, 1200));
 		Assert.Equal(2, infinite.infiniteStageData.stage);
 		game.Auto();
@@ -124,7 +124,7 @@ public class BattleKindsTests
 		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
 		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
 		Assert.Equal(infinite.currentMaxRound, infinite.WeekRound);
-		clearing.cards[0].OnClick();
+		clearing.cards[0].SendMessage("OnClick");
 		Assert.True(infinite.battleRankPoint >= firstStagePoints);
 		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
 		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);
@@ -173,7 +173,7 @@ public class BattleKindsTests
 		{
 			if (Assets.Scripts.Battle.Model.OutSideData.ControlType != 0 && BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null)
 			{
-				BattleView.instance.modeUI.OnClickChangeMode();
+				EventDelegate.Execute(BattleView.instance.modeUI.buttons[Assets.Scripts.Battle.Model.OutSideData.ControlType].onClick);
 			}
 			return Assets.Scripts.Battle.Model.OutSideData.ControlType == 0;
 		}, 1200));

@@ -43,7 +43,7 @@ public class BattleTests
 		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
 		while (OutSideData.ControlType != (int)mode)
 		{
-			BattleView.instance.modeUI.OnClickChangeMode();
+			EventDelegate.Execute(BattleView.instance.modeUI.buttons[OutSideData.ControlType].onClick);
 		}
 	}
 
@@ -81,10 +81,10 @@ public class BattleTests
 		string[] rules = { "全員存活", "全員生命50%以上", "不使用必殺技" };
 		Assets.Scripts.Battle.View.BattleUI.PauseUIView pause = BattleView.instance.pauseUI;
 		Assert.True(game.RunUntil(() => pause.starPauseWindowTexts.All(x => x.text != "")));
-		pause.OnClickPauseButton();
+		EventDelegate.Execute(pause.pauseButton.GetComponent<UIButton>().onClick);
 		Assert.True(pause.starPauseWindow.activeSelf);
 		Assert.Equal(rules, pause.starPauseWindowTexts.Select(x => x.text));
-		pause.OnClickPauseButton();
+		EventDelegate.Execute(pause.starPauseWindowBackBtn.onClick);
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 6000));
 		BattleReportView report = (BattleReportView)ViewManager.Inst.CurrentView;

@@ -56,7 +56,7 @@ public class ChatTests
 	public void AWorldMessageTakesATicketAndShowsInItsChannel()
 	{
 		ChatroomUIControl window = Open();
-		window.OnClick_BtnGlobal();
+		GameSession.Tap(window, "BtnGlobal");
 		while (Tickets > 0)
 		{
 			int before = Tickets;
@@ -130,7 +130,7 @@ public class ChatTests
 				speaker = new ChatMember { playerId = id, nickname = "Whisper", leaderPartnerId = 2102000044, lv = 1 }, speakTime = TeldatiaModuleManager.timeModule.ConvertToServerTime(TeldatiaModuleManager.timeModule.Now) + id } });
 		}
 		Assert.True(game.RunUntil(() => chat.privateChatMessageCollect.ContainsKey(7314)));
-		window.OnClick_BtnPrivate();
+		GameSession.Tap(window, "BtnPrivate");
 		ChatMessageHereIcon_ListCell icon = null;
 		Assert.True(game.RunUntil(() => (icon = window.chatWithFriendsListGrid.GetComponentsInChildren<ChatMessageHereIcon_ListCell>(true).FirstOrDefault(x => x.chatMemberStructure.chatMember.playerId == 7313)) != null));
 		GameSession.Tap(icon, icon.name);

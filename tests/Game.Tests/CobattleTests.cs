@@ -32,7 +32,7 @@ public class CobattleTests
 
 	private void Exit(CobattleSystem system)
 	{
-		system.OnBack();
+		GameSession.Tap(system, "BackButton");
 		Assert.True(game.RunUntil(() => system.GetComponentInChildren<CobattleMissionListView>(true).gameObject.activeInHierarchy));
 	}
 

@@ -94,7 +94,7 @@ public class HomeTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
 
 		// The player plays again (the other tests go on logged in).
-		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "PlayButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is View view && !(view is LoginView) && view.IsCurrentChildView(view), 3000));
 	}
 

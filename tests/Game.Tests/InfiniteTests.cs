@@ -181,7 +181,7 @@ public class InfiniteTests
 		Assert.Equal(round, infinite.WeekRound);
 		Assert.Equal(infinite.battleRankPoint, infinite.WeekPoint);
 		Assert.True(game.RunUntil(() => clearing.cardTop.activeSelf));
-		clearing.cards[0].OnClick();
+		clearing.cards[0].SendMessage("OnClick");
 		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
 		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && ViewManager.Inst.CurrentView == InfiniteView.infiniteView && infinite.WeekRank > 0, 1200));

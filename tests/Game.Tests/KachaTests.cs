@@ -128,7 +128,7 @@ public class KachaTests
 		Func<string, string> text = name => window.GetComponentsInChildren<UILabel>(true).First(x => x.name == name).text;
 		Assert.Equal(new[] { "烈風斬 Lv.1", "對敵人造成150%傷害" }, new[] { text("skillTitleText"), text("skillDescText") });
 		Assert.Equal(new[] { "堅毅", "生命低於30%時，防禦力提升" }, new[] { text("buffNameText"), text("buffDescText") });
-		window.OnClick_CloseButton();
+		GameSession.Tap(window, "CloseButton");
 	}
 
 	private PartnerData DrawPartner(KachaObject machine, string button)
@@ -183,7 +183,7 @@ public class KachaTests
 			string pane = null;
 			Assert.True(game.RunUntil(() => (pane = Shown()) != null));
 			shown.Add(pane);
-			anim.OnFullScreenClick();
+			GameSession.Tap(anim, "FullScreenButton");
 		}
 		Assert.Equal(eggs, shown.Count(x => x != ""));
 		Assert.Equal(shown.Count > 1, shown.Last() == "");
@@ -262,6 +262,6 @@ public class KachaTests
 		Func<int, string> effect = n => UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>()?.GetComponentsInChildren<UILabel>(true).First(x => x.name == "suitEffect_" + n + "parts").text;
 		Assert.True(game.RunUntil(() => effect(3) == "[280000]物理防禦 +10"));
 		Assert.Equal(new[] { "[280000]魔法防禦 +10", "[280000]爆擊 +5", "[280000]物理攻擊 +20" }, new[] { effect(4), effect(5), effect(6) });
-		UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>().OnClick_CloseButton();
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<KachaEquipmentSuitWindow>(), "CloseButton");
 	}
 }

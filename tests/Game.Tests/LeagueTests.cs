@@ -467,7 +467,7 @@ public class LeagueTests
 		TutorialTests.Logout(game);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
 		game.RunUntil(() => false, 310);
-		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "PlayButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is View v && !(v is LoginView) && v.IsCurrentChildView(v), 3000));
 		view = Open();
 		Assert.True(game.RunUntil(() => League.FeastStartTime.Hour == 15 && view.LeagueFeastTimeText_1.gameObject.activeSelf

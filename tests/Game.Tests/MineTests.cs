@@ -113,8 +113,8 @@ public class MineTests
 		MineGuarderInfoObject guard = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<MineGuarderInfoWindow>()) != null
 			&& (guard = window.GetComponentsInChildren<MineGuarderInfoObject>().FirstOrDefault(x => x.GetComponentsInChildren<UILabel>(true).Any(l => l.name == "guarderNameText" && l.text == "Guard"))) != null));
-		guard.OnToggle(true);
-		window.OnClick_ConfirmButton();
+		guard.GetComponent<UIToggle>().SendMessage("OnClick");
+		GameSession.Tap(window, "confirmButton");
 		Assert.True(game.RunUntil(() => Service.GetMine(mine.mineId).guarders.Any(x => x.locate == (int)Constants.MINE_GUARDER_LOCATE.Left && x.name == "Guard")));
 		// The guarder's leader shows in the row; its tap shows the guard team pane.
 		GameSession.Tap(row, "LeftGuarder");
@@ -131,7 +131,7 @@ public class MineTests
 		long ticket = Constants.ItemId.EXPAND_TICKET;
 		int tickets = Amount(ticket), cost = Service.GetExploreCost();
 		Assert.True(cost > 0);
-		explore.OnClick_ExploreButton();
+		GameSession.Tap(explore, "exploreButton");
 		Assert.True(game.RunUntil(() => Service.GetRobMine() != null && Label(explore, "mineNameText").Contains(Service.GetRobMine().exploerMineOwnerName)));
 		Assert.Equal(tickets - cost, Amount(ticket));
 		Mine rival = Service.GetRobMine();
@@ -139,7 +139,7 @@ public class MineTests
 		Assert.True(explore.GetComponentsInChildren<Transform>(true).Where(x => x.name == "robButton" || x.name == "exploreAgainButton").All(x => x.gameObject.activeSelf));
 		Assert.Equal(string.Format("剩餘搶奪次數 ({0}/2)", Service.GetRobbedTimes()), Label(explore, "remainRobCountText"));
 		Assert.Contains(explore.GetComponentsInChildren<MineGuarderLeaderObject>(), x => Label(x, "guarderNameText") == rival.guarders.First().name);
-		explore.OnClick_RobButton();
+		GameSession.Tap(explore, "robButton");
 		Assert.Equal(MineSystem.MinePage.MineExploreTeamPane, MineSystem.GetMinePage());
 		Run(Service.RobBattleFinish(new List<PartnerHP>(), new List<PartnerHP>()));
 		Assert.False(Service.GetResponse());
@@ -167,7 +167,7 @@ public class MineTests
 		Assert.True(game.RunUntil(() => Service.IsRobFree()));
 		long loot = rival.type == (int)AngelEyeService.AngelEyeGridType.Mine_Money ? Constants.ItemId.MONEY : Constants.ItemId.SHOP_COIN;
 		before = Amount(loot);
-		explore.OnClick_RobButton();
+		GameSession.Tap(explore, "robButton");
 		Assert.True(game.RunUntil(() => Amount(loot) > before));
 		Run(Service.GetRobMineData());
 		Assert.Null(Service.GetRobMine());

@@ -88,10 +88,9 @@ public class MissionTests
 		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		player.AP = 4;
+		MissionStage stage = OpenStage<HomepageView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), Mission);
 		View view = ViewManager.Inst.CurrentView;
-		MissionStage stage = GameSession.Placeholder<MissionStage>();
-		stage.Show(Mission, -1);
-		stage.OnNextButtonClick();
+		GameSession.Tap(stage, "BattleButton");
 		EngineLoop.RunFrames(30);
 		Assert.Same(view, ViewManager.Inst.CurrentView);
 		Assert.Equal(-130002, Send<BattlePacketRes>(new BattlePacket { missionId = MissionId }).battleId);
@@ -171,7 +170,7 @@ public class MissionTests
 		missions.BattleMissionType = MissionType.Normal;
 		missions.BattleType = BattleType.None;
 		Win(explore, 1);
-		MissionStage stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
+		MissionStage stage = OpenStage<HomepageView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
 		GameSession.Tap(stage, "RaidOnceButton");
 		EngineLoop.RunFrames(30);
 		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
@@ -180,7 +179,7 @@ public class MissionTests
 		Win(explore, 7);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP, level = player.Level, exp = player.Exp;
-		stage = OpenStage<HomepageView>(() => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
+		stage = OpenStage<HomepageView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
 		GameSession.Tap(stage, "raidMultipleButton");
 		Assert.True(game.RunUntil(() => bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount == tickets - 2));
 		EngineLoop.RunFrames(30);
@@ -201,7 +200,7 @@ public class MissionTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && (button = map.GetComponentsInChildren<StarGatherButton>().SingleOrDefault()) != null
 			&& button.transform.Find("progressText").GetComponent<UILabel>().text == "3/3"));
 		int diamonds = player.ECoin;
-		button.OnButtonClick();
+		GameSession.Tap(button, "Button");
 		Assert.True(game.RunUntil(() => Object.FindObjectsOfType<StarGatherListItem>().Length == 2));
 		StarGatherListItem row = Object.FindObjectsOfType<StarGatherListItem>().Single(x => x.thisIndex == 3);
 		GameSession.Tap(row, "receiveButton");
@@ -217,7 +216,7 @@ public class MissionTests
 	/// stage goes on the home page): the MissionStage prefab as the asset
 	/// module gives it, shown for the mission.
 	/// </summary>
-	private MissionStage OpenStage<T>(System.Action open, MissionData mission) where T : View
+	internal static MissionStage OpenStage<T>(GameSession game, System.Action open, MissionData mission) where T : View
 	{
 		open();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is T));
@@ -465,12 +464,8 @@ public class MissionHelperTests
 		IPlayerService player = TeldatiaModuleManager.dataModule.playerService;
 		MissionData mission = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9701);
 		player.AP = 100;
-		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView));
-		MissionStage stage = GameSession.Placeholder<MissionStage>();
-		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
-		stage.Show(mission, -1);
-		stage.OnNextButtonClick();
+		MissionStage stage = MissionTests.OpenStage<MissionCountryView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem(), mission);
+		GameSession.Tap(stage, "BattleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
 		View adjust = ViewManager.Inst.CurrentView;
 		SingleBattleHelper row = null;
@@ -512,7 +507,14 @@ public class MissionHelperTests
 		GameSession.Tap(invite, "inviteButton");
 		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.friendService.CheckIsThisFriendInviting(helper.playerId)));
 
-		report.OnClickNextButton();
+		// The level the win reached shows its window first, whose tap shows the report's buttons.
+		LevelUpEffectWindow levelUp = null;
+		Assert.True(game.RunUntil(() => report.NextButton.gameObject.activeInHierarchy || (levelUp = Object.FindObjectOfType<LevelUpEffectWindow>()) != null));
+		if (levelUp != null)
+		{
+			GameSession.Tap(levelUp, "TouchAnywhere");
+		}
+		GameSession.Tap(report, "NextButton");
 		Assert.True(game.RunUntil(() => battles.UsedBattleHelper == null && battles.BattleHelpers.Any(x => x.playerId == helper.playerId && x != helper)));
 	}
 }

@@ -80,7 +80,7 @@ public class LogoReturnTests
 			TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
 			// Once loaded: its loading overlay keeps the taps till its load ends with OpenHome.
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView view && view.IsCurrentChildView(view)));
-			((AccountInfoView)ViewManager.Inst.CurrentView).OnLoginClick();
+			GameSession.Tap(ViewManager.Inst.CurrentView, "LoginButton");
 			Assert.True(game.RunUntil(() => LogoView.Inst != null, 1200));
 			game.RunUntil(() => false, 450);
 		}
@@ -203,7 +203,7 @@ public class SoftUpdateTests
 	{
 		SignInTests.FromTheSplash(() =>
 		{
-			LogoView.Inst.OnClick_TouchToStart();
+			GameSession.Tap(LogoView.Inst, "touchToStartButton");
 			Assert.True(EngineLoop.RunUntil(() => SoftUpdateGame.inst != null && SoftUpdateGame.inst.completeButton.activeSelf, 3000));
 			float shown = Time.time;
 			UILabel label = SoftUpdateGame.inst.completeButton.GetComponentInChildren<UILabel>();

@@ -63,7 +63,7 @@ public class TutorialTests
 		// login routes to the home page.
 		Logout(game);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
-		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "PlayButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 3000));
 	}
 
@@ -85,11 +85,11 @@ public class TutorialTests
 			LevelUpEffectWindow levelUp = null;
 			Assert.True(game.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpEffectWindow>()) != null));
 			EngineLoop.RunFrame();
-			levelUp.OnTouchAnywhere();
+			GameSession.Tap(levelUp, "TouchAnywhere");
 			SystemOpenWindow open = null;
 			Assert.True(game.RunUntil(() => (open = Object.FindObjectOfType<SystemOpenWindow>()) != null && open.GetComponentInChildren<UILabel>().text == "夥伴強化已開放，快去提升夥伴的等級吧！"));
 
-			open.OnClick();
+			open.SendMessage("OnClick");
 			Assert.Equal(150, tutorialService.progress);
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is PartnerSystem && PlayerPrefs.GetInt("tutorial_progress", 0) == 150, 1200));
 			Packet.Partner partner = dataModule.partnerService.partners.First(x => x.lv < 3);
@@ -112,16 +112,16 @@ public class TutorialTests
 			TeldatiaThread.Start(LevelUpEffectLauncher.LaunchRoutine(11, 12, null));
 			Assert.True(game.RunUntil(() => (levelUp = Object.FindObjectOfType<LevelUpEffectWindow>()) != null));
 			EngineLoop.RunFrame();
-			levelUp.OnTouchAnywhere();
+			GameSession.Tap(levelUp, "TouchAnywhere");
 			Assert.True(game.RunUntil(() => (open = Object.FindObjectOfType<SystemOpenWindow>()) != null && open.GetComponentInChildren<UILabel>().text == "寶物系統已開放，快去看看吧！"));
-			open.OnClick();
+			open.SendMessage("OnClick");
 			Assert.Equal(1000, tutorialService.progress);
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TreasureSystemEntrance, 1200));
 
 			TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 			TutorialSystemOpenWindow smelt = null;
 			Assert.True(game.RunUntil(() => (smelt = Object.FindObjectOfType<TutorialSystemOpenWindow>()) != null && smelt.GetComponentInChildren<UILabel>().text == "碎片合成已開放，快去熔煉看看吧！", 1200));
-			smelt.OnClick();
+			smelt.SendMessage("OnClick");
 			Assert.Equal(1002, tutorialService.progress);
 			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is SmeltSystemEntrance && PlayerPrefs.GetInt("tutorial_progress", 0) == 1002, 1200));
 		}
@@ -172,7 +172,7 @@ public class TutorialPathTests
 		{
 			if (tutorial.progress < 1)
 			{
-				story.OnFullScreenClick();
+				story.GetComponentInChildren<StoryFullScreenManager>(true).SendMessage("OnClick");
 			}
 			return BattleView.instance is BattleTutorialView;
 		}, 1200));
@@ -220,13 +220,13 @@ public class TutorialPathTests
 			{
 				Assets.Scripts.Battle.View.Gesture.JoysticView.instance.transform.Find("Roll").GetComponent<ETCButton>().onPressed.Invoke();
 			}
-			else if (now == BattleTutorialProcess.tutorialStage.Ult)
+			else if (now == BattleTutorialProcess.tutorialStage.Ult && battle.skillUI.skillButton[0].UltActive.activeInHierarchy)
 			{
-				battle.skillUI.skillButton[0].OnClickUltButton();
+				EventDelegate.Execute(battle.skillUI.skillButton[0].UltActive.GetComponent<UIButton>().onClick);
 			}
 			else if (now == BattleTutorialProcess.tutorialStage.Boss && !Assets.Scripts.Battle.Model.OutSideData.IsAuto())
 			{
-				battle.modeUI.OnClickChangeMode();
+				EventDelegate.Execute(battle.modeUI.buttons[Assets.Scripts.Battle.Model.OutSideData.ControlType].onClick);
 			}
 			return false;
 		}, 20000);
@@ -240,7 +240,7 @@ public class TutorialPathTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem s && s.IsCurrentChildView(s), 3000));
 		TutorialTests.Logout(game);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LoginView login && !string.IsNullOrEmpty(login.serverLoginText.text), 3000));
-		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "PlayButton");
 		Assert.True(game.RunUntil(() => BattleView.instance is BattleAdvancedView, 3000));
 		BattleAdvancedView advanced = (BattleAdvancedView)BattleView.instance;
 		BattleAdvancedProcess steps = null;
@@ -297,7 +297,7 @@ public class TutorialPathTests
 				case BattleAdvancedProcess.battleAdvancedStage.Boss_BattleStar:
 					if (!Assets.Scripts.Battle.Model.OutSideData.IsAuto())
 					{
-						advanced.modeUI.OnClickChangeMode();
+						EventDelegate.Execute(advanced.modeUI.buttons[Assets.Scripts.Battle.Model.OutSideData.ControlType].onClick);
 					}
 					break;
 			}
@@ -316,7 +316,7 @@ public class TutorialPathTests
 			// A tap a half second, while the story is on.
 			if (++frames % 30 == 0 && ViewManager.Inst.CurrentView == story)
 			{
-				story.OnFullScreenClick();
+				story.GetComponentInChildren<StoryFullScreenManager>(true).SendMessage("OnClick");
 			}
 			return ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map);
 		}, 3000));
@@ -326,7 +326,8 @@ public class TutorialPathTests
 		// The account page's tutorial battle, quit from its pause, goes back to the account page.
 		TeldatiaModuleManager.guiModule.ChangeViewToAccountInfo();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView));
-		((AccountInfoView)ViewManager.Inst.CurrentView).OnBattleTutorialPhysicClick();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "Btn_BattleTutorial");
+		GameSession.Tap(ViewManager.Inst.CurrentView, "Btn_Battle_Start");
 		Assert.True(game.RunUntil(() => { Listen(heard); return (StageManager.instance as BattleTutorialStageManager)?.canAutoPause == true; }, 3000));
 		battle = (BattleTutorialView)BattleView.instance;
 		Pause(battle);
@@ -343,7 +344,7 @@ public class TutorialPathTests
 		if (teacher != null)
 		{
 			heard.Add(teacher.GetComponentInChildren<UILabel>().text);
-			teacher.OnNextClick();
+			EventDelegate.Execute(teacher.transform.Find("NextButton").GetComponent<UIButton>().onClick);
 		}
 	}
 

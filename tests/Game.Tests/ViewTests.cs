@@ -138,15 +138,22 @@ public class ViewTests
 		List<string> failures = new List<string>
 		{
 			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
-			OpenChild<InfiniteBingoView>(() => ((InfiniteView)ViewManager.Inst.CurrentView).OnClearClick()),
+			OpenChild<InfiniteBingoView>(() => GameSession.Tap(ViewManager.Inst.CurrentView, "ClearButton")),
 			OpenView("InfiniteView", () => Gui.ChangeViewToInfiniteView()),
-			OpenChild<InfiniteRankList>(() => ((InfiniteView)ViewManager.Inst.CurrentView).OnRankClick()),
+			OpenChild<InfiniteRankList>(() => GameSession.Tap(ViewManager.Inst.CurrentView, "RankButton")),
 			OpenView("LeagueView", () => Gui.ChangeViewToLeagueSystem()),
-			OpenChild<LeagueGoddessView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnWorshipClick()),
-			OpenChild<LeagueStudyView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnResearchClick()),
-			OpenChild<LeagueMissionView>(() => ((LeagueView)ViewManager.Inst.CurrentView).OnMissionClick()),
+			OpenChild<LeagueGoddessView>(() => GameSession.Tap(ViewManager.Inst.CurrentView, "LeagueWorshipBtn")),
+			OpenChild<LeagueStudyView>(() => GameSession.Tap(ViewManager.Inst.CurrentView, "LeagueResearchBtn")),
+			OpenChild<LeagueMissionView>(() => GameSession.Tap(ViewManager.Inst.CurrentView, "LeagueMissionBtn")),
 			OpenView("MissionCountryView", () => Gui.ChangeViewToMissionSystem()),
-			OpenChild<MissionStageView>(() => ((MissionCountryView)ViewManager.Inst.CurrentView).OnClick_MonsterNode(9250, Mission(1300001050))),
+			// Its node's tap zooms in to the node's list, whose battle row opens the stage.
+			OpenChild<MissionStageView>(() =>
+			{
+				UnityEngine.Object.FindObjectsOfType<MissionMapItem>().Single(x => x.nodeData.id == 9250).SendMessage("OnClick");
+				game.RunUntil(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().Length > 0);
+				game.RunUntil(() => false, 120);
+				ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().First(x => x.missionName.text == Mission(1300001050).name).SendMessage("OnClick");
+			}),
 			// An activity's row opens its mission list, whose battle row opens the stage (their taps: UI messages).
 			OpenView("MissionActivityView", () => Gui.ChangeViewToActivityMission()),
 			OpenChild<MissionActivityListView>(() => ViewManager.Inst.CurrentView.GetComponentsInChildren<ActivityObject>().First().SendMessage("OnClick")),

@@ -134,7 +134,7 @@ public class VipTests
 	}
 
 	/// <summary>
-	/// The daily view's row and stage of the mission (placeholders, as MissionStageView shows them), its battle button,
+	/// The daily view's row of the mission (a placeholder) and its stage (the prefab, as MissionStageView shows it), its battle button,
 	/// the popup's confirm, then BattleAdjustSystem's team edit and battle button; the battle started, the player leaves it.
 	/// </summary>
 	private void PlayAndLeave(MissionData mission, string popup)
@@ -145,11 +145,9 @@ public class VipTests
 		MainMissionObject row = GameSession.Placeholder<MainMissionObject>();
 		row.ShowMission(mission);
 		row.SendMessage("OnClick");
-		MissionStage stage = GameSession.Placeholder<MissionStage>();
-		stage.transform.parent = ViewManager.Inst.CurrentView.transform;
-		stage.Show(mission, -1);
+		MissionStage stage = MissionTests.OpenStage<MissionDailyView>(game, () => { }, mission);
 
-		stage.OnNextButtonClick();
+		GameSession.Tap(stage, "BattleButton");
 		MessageWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<MessageWindow>()) != null && window.shortMessage.text == popup));
 		window.OnConfirmClick();
