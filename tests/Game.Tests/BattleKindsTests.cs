@@ -124,7 +124,10 @@ public class BattleKindsTests
 		Assert.Equal(0, infinite.infiniteBattleResultPacketRes.errorCode);
 		Assert.Equal(4, infinite.infiniteBattleResultPacketRes.cards.Count);
 		Assert.Equal(infinite.currentMaxRound, infinite.WeekRound);
-		clearing.cards[0].SendMessage("OnClick");
+		// The player picks the third card: it turns to the server's reward, and the others take no more taps.
+		clearing.cards[2].SendMessage("OnClick");
+		Assert.Equal(infinite.infiniteBattleResultPacketRes.reward.detail.name, clearing.cards[2].itemNameText.text);
+		Assert.False(clearing.cards[0].GetComponent<UnityEngine.BoxCollider>().enabled);
 		Assert.True(infinite.battleRankPoint >= firstStagePoints);
 		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
 		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);

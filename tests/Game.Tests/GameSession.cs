@@ -29,12 +29,12 @@ public class GameSession
 		LoginData.token = null;
 		Program.Start();
 		OpenLogo();
-		LogoView.Inst.OnClick_TouchToStart();
+		Tap(LogoView.Inst, "touchToStartButton");
 		// The soft update scene's card game shows its complete button once the update is done.
 		EngineLoop.RunUntil(() => SoftUpdateGame.inst != null && SoftUpdateGame.inst.completeButton.activeSelf, 3000);
-		SoftUpdateGame.inst.OnClickCompleteButton();
+		EventDelegate.Execute(SoftUpdateGame.inst.completeButton.GetComponent<UIButton>().onClick);
 		EngineLoop.RunUntil(() => ViewManager.Inst != null && ViewManager.Inst.CurrentView is LoginView && !string.IsNullOrEmpty(((LoginView)ViewManager.Inst.CurrentView).serverLoginText.text), 3000);
-		((LoginView)ViewManager.Inst.CurrentView).OnClick_PlayGame();
+		Tap(ViewManager.Inst.CurrentView, "PlayButton");
 		// Till the story has opened (its load ends with OpenHome), as the loading overlay keeps the player's taps till then.
 		LoggedIn = EngineLoop.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem story && story.IsCurrentChildView(story), 3000);
 	}
@@ -138,7 +138,7 @@ public class GameSession
 		{
 			if (!Assets.Scripts.Battle.Model.OutSideData.IsAuto())
 			{
-				BattleView.instance.modeUI.OnClickChangeMode();
+				EventDelegate.Execute(BattleView.instance.modeUI.buttons[Assets.Scripts.Battle.Model.OutSideData.ControlType].onClick);
 			}
 			return Assets.Scripts.Battle.Model.OutSideData.IsAuto();
 		}, 1200));
