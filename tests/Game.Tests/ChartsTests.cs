@@ -93,7 +93,8 @@ public class ChartsTests
 	[Fact]
 	public void AnExchangeSpendsContributionAndOneBeyondWhatIsLeftIsRefused()
 	{
-		GameSession.Tap(OpenCharts(150), "PersonalExchangeButton");
+		ChartsActivityObject row = OpenCharts(150);
+		GameSession.Tap(row, "PersonalExchangeButton");
 		Assert.True(game.RunUntil(() => Shown<ChartsPersonalExchangeObject>().Length == 1));
 		ChartsPersonalExchangeObject exchange = Shown<ChartsPersonalExchangeObject>().Single();
 		Pack held = TeldatiaModuleManager.dataModule.bagService.FindByItemId(1701000002);
@@ -115,6 +116,12 @@ public class ChartsTests
 		Assert.Null(Object.FindObjectOfType<CostWindow>());
 		Assert.Equal(50, chartsService.GetRemainContribution(ActivityId));
 		Assert.Equal(50, Server.chartsActivities.First(x => x.detail.activityId == ActivityId).myRemainContribution);
+
+		// Back on the list, the row's system button goes to the system the activity counts (the kacha's).
+		foreach (MessageWindow message in Object.FindObjectsOfType<MessageWindow>()) GameSession.Confirm(message);
+		GameSession.Tap(ViewManager.Inst.CurrentView, "BackButton");
+		GameSession.Tap(row, "ChangeSystemButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is KachaSystem, 1200));
 	}
 
 	// An ended activity's rank reward comes by mail once, as the home page's ChartsGetRankRewardCounterManager claims it
