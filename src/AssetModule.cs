@@ -232,7 +232,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
     /// <summary>Inactive holder of the placeholders, so that they stay unawakened like prefabs.</summary>
     private static GameObject placeholderRoot;
 
-    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each, or Name=onClick=Script.Method for a button whose tap runs that method of a script above it); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each; onClick=Script.Method: a button on each slot running its script's method); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle or input field, onChange=Method); for a number, word or enum field, its value.</summary>
+    /// <summary>Resources/PrefabScripts.txt: the prefab ids that name no class, and the fields (Script.field) holding a row prefab or a hidden pane, each with the scripts its root carries (and for a prefab, the parts that no field names, Name=Script each, or Name=onClick=Script.Method for a button whose tap runs that method of a script above it); for a list field, its slots (Name=Script each; a slot that two lists name alike is one object); for an array field, its slots' names (or Name=Script each; onClick=Script.Method: a button on each slot running its script's method); for a component field, the path its blank sits at (Path/Name; a GameObject field's is the object there, or Path/Name=Script a page there); for an object field, onClick=Method for a button on its blank whose tap runs that method (onClick=Script.Method(Script.field): given that field of a script of the blank or above it; a button field's line may add scripts to it; onChange=Script.Method: a toggle on it whose change runs that method of its script, given its value; for a toggle, input or slider field, onChange=Method); for a number, word or enum field, its value.</summary>
     public const string PrefabScriptsFileName = "PrefabScripts";
 
     private static Dictionary<string, string[]> prefabScripts;
@@ -528,7 +528,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         bool button = scripts != null && fieldType == typeof(UIButton);
                         // Another component field's tap (Script.field onClick=Method: a row's leader icon, a UITexture) is a button added on its object.
                         bool pressed = scripts != null && !button && fieldType != typeof(GameObject) && scripts.Any(x => x.StartsWith("onClick="));
-                        bool toggled = scripts != null && (fieldType == typeof(UIToggle) || fieldType == typeof(UIInput));
+                        bool toggled = scripts != null && (fieldType == typeof(UIToggle) || fieldType == typeof(UIInput) || fieldType == typeof(UISlider));
                         // A GameObject field placed at a path is the object there (a pane's way back to the one beside it).
                         UnityEngine.Object blank = placed && !page && fieldType == typeof(GameObject) ? component.transform.Find(scripts[0]).gameObject
                             : CreateBlank(placed ? scripts[0].Split('=')[0] : field.Name, fieldType, component.transform, depth, placed && !page || states || button || pressed || toggled ? null : scripts);
@@ -549,13 +549,13 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             EventDelegate.Add((button ? (UIButton)blank : (pressed ? ((Component)blank).gameObject : (GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
                         // A row's toggle (Script.field onChange=Script.Method): its change runs that method of the blank's script, given the toggle's value;
-                        // a toggle or input field's blank is that toggle or input (Script.field onChange=Method: a method of the script, given the value if it takes one).
+                        // a toggle, input or slider field's blank is that toggle, input or slider (Script.field onChange=Method: a method of the script, given the value if it takes one).
                         foreach (string[] change in (scripts ?? new string[0]).Select(x => x.Split('=', '.')).Where(x => x[0] == "onChange" && (blank is GameObject || toggled)))
                         {
-                            UIToggle toggle = blank is UIInput ? null : toggled ? (UIToggle)blank : ((GameObject)blank).AddComponent<UIToggle>();
+                            UnityEngine.Object changing = toggled ? (UnityEngine.Object)blank : ((GameObject)blank).AddComponent<UIToggle>();
                             EventDelegate changed = new EventDelegate(toggled ? (MonoBehaviour)component : ((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change.Last());
-                            if (changed.parameters.Length > 0) changed.parameters[0] = new EventDelegate.Parameter(toggle, "value");
-                            EventDelegate.Add(toggle != null ? toggle.onChange : ((UIInput)blank).onChange, changed);
+                            if (changed.parameters.Length > 0) changed.parameters[0] = new EventDelegate.Parameter(changing, "value");
+                            EventDelegate.Add(changing is UIToggle toggle ? toggle.onChange : changing is UISlider slider ? slider.onChange : ((UIInput)changing).onChange, changed);
                         }
                         Animator animated = states ? blank as Animator ?? ((GameObject)blank).GetComponent<Animator>() : null;
                         foreach (string[] transition in (states ? scripts : new string[0]).Where(x => x.Contains('>')).Select(x => x.Split('>', ':')))

@@ -56,7 +56,9 @@ public class BagTests
 		GameSession.Tap(BagWindow.Inst.ItemContent, "UseButton");
 		UseItemWindow window = null;
 		Assert.True(game.RunUntil(() => (window = Object.FindObjectOfType<UseItemWindow>()) != null && window.gameObject.activeInHierarchy));
-		window.sliderBar(3);
+		// The player drags the slider to three of the potions.
+		window.SliderBar.value = 2.5f / potions;
+		Assert.Equal("3", window.ThurmText.text);
 		GameSession.Tap(window, "UseButton");
 
 		Assert.True(game.RunUntil(() => bag.FindByItemId(PotionItemId).amount == potions - 3));
