@@ -64,24 +64,29 @@ public class AlbumTests
 		return grid.GetChildList()[index].GetComponent<T>();
 	}
 
-	/// <summary>A mission list won, as its stage plays its missions (MissionTests.Win), unless it is already.</summary>
+	/// <summary>
+	/// A mission list of story missions (no battle) won, unless it is already: each story plays as the mission node
+	/// opens it on the mission map (ChangeViewToStory; a battle view would find no battle to load).
+	/// </summary>
 	private void Won(MissionListData list)
 	{
 		var missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
 		missions.MissionProgressInit();
 		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
-		if (!list.IsMissionComplete())
+		foreach (MissionData mission in list.IsMissionComplete() ? new MissionData[0] : list.missionGroup)
 		{
-			// As a normal mission's stage starts it, with the team the team view sets.
-			TeldatiaModuleManager.dataModule.teamService.team = TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).ToArray();
-			missions.BattleMissionType = MissionType.Normal;
-			missions.BattleType = BattleType.None;
-			TeldatiaModuleManager.dataModule.battleService.mBattlePacketRes = null;
-			foreach (MissionData mission in list.missionGroup)
-			{
-				MissionTests.Win(game, mission, 1);
-			}
+			Assert.True(mission.IsStoryType() && !mission.IsBattleType());
+			TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map), 3000));
+			TeldatiaModuleManager.guiModule.ChangeViewToStory(mission);
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem story && story.IsCurrentChildView(story)));
+			// Its skip button ends the story; the end reports the mission won and goes back to the map.
+			GameSession.Tap(ViewManager.Inst.CurrentView, "skipButton");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map), 3000));
+			// The map's start may run again as its country's data come: it settles first.
+			EngineLoop.RunFrames(60);
 		}
+		Assert.True(list.IsMissionComplete());
 	}
 
 	[Fact]
