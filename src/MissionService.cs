@@ -542,7 +542,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		//如果任務階段成功破關時，跳出獎勵視窗
 
-		if (ExtMissionListData.IsMissionComplete(missionData.belong) && battleResultPacketRes.bouns != null && (battleResultPacketRes.bouns.IsEmpty() == false))
+		if (missionData != null && ExtMissionListData.IsMissionComplete(missionData.belong) && battleResultPacketRes.bouns != null && (battleResultPacketRes.bouns.IsEmpty() == false))
 		{
 			RewardWindow.OpenByResources(battleResultPacketRes.bouns, endFunc);
 		}
