@@ -186,5 +186,7 @@ public class BattleTests
 		Assert.Contains(loading.GetComponentInChildren<UILabel>().text, new[] { "戰鬥中點擊模式按鈕可切換為自動戰鬥。", "必殺技按鈕亮起時點擊，即可施放夥伴的必殺技。" });
 		Assert.Empty(loading.GetComponentsInChildren<UITexture>());
 		Assert.True(game.RunUntil(() => BattleView.instance != null && ActorManager.instance != null && ActorManager.instance.GetUseHero() != null, 1200));
+		// The loading ends with the battle's view shown (the next class's view change waits for it, as the player's taps do).
+		game.RunUntil(() => ViewManager.Inst.CurrentView is View view && view.IsCurrentChildView(view));
 	}
 }

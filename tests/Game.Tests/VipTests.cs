@@ -160,6 +160,8 @@ public class VipTests
 		IBattleService battles = TeldatiaModuleManager.dataModule.battleService;
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
 		Assert.Equal(mission.id, battles.mMissionData.id);
+		// The battle's loading overlay keeps the player's taps till the battle has loaded.
+		game.RunUntil(() => ViewManager.Inst.CurrentView is View view && view.IsCurrentChildView(view));
 		new GameObject("StageManager").AddComponent<StageManager>().SendLosePacket();
 	}
 
