@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal IEnumerator m_Routine;
 		internal string m_MethodName;
 		internal bool m_Done;
+		internal bool m_Stopped;
 		internal object m_Wait;
 		internal int m_WaitFrame;
 		internal int m_WaitPhase;
@@ -26,6 +27,7 @@ namespace UnityEngine
 
 		internal void Stop()
 		{
+			m_Stopped |= !m_Done;
 			m_Done = true;
 			if (m_NestedChild != null)
 			{

@@ -290,7 +290,8 @@ namespace UnityEngine
 			Coroutine other = wait as Coroutine;
 			if (other != null)
 			{
-				return other.m_Done;
+				// As in Unity, a coroutine waiting on one that was stopped (its script destroyed or deactivated) never goes on.
+				return other.m_Done && !other.m_Stopped;
 			}
 			if (wait is WaitForEndOfFrame)
 			{
