@@ -77,7 +77,7 @@ public class AchievementTests
 	}
 
 	/// <summary>A long press on an icon, till the item detail window's setter of its kind shows the item.</summary>
-	private T LongPress<T>(Component icon, string item) where T : ItemDetailWinSetter
+	public static T LongPress<T>(GameSession game, Component icon, string item) where T : ItemDetailWinSetter
 	{
 		T shown = null;
 		icon.gameObject.SendMessage("OnPress", true);
@@ -156,11 +156,11 @@ public class AchievementTests
 		game.Later(Until(3, 12.5), () =>
 		{
 			OpenDaily();
-			Assert.Equal("進行任務戰鬥所需的體力", LongPress<ItemSetter>(Row("午休點名").itemIcon, "體力").ItemContent.text);
-			ItemSetter slice = LongPress<ItemSetter>(Row("每日任務").itemIcon, "夥伴碎片");
+			Assert.Equal("進行任務戰鬥所需的體力", LongPress<ItemSetter>(game, Row("午休點名").itemIcon, "體力").ItemContent.text);
+			ItemSetter slice = LongPress<ItemSetter>(game, Row("每日任務").itemIcon, "夥伴碎片");
 			Assert.Contains("/", slice.itemAmount.text);
 			Assert.NotEqual(string.Empty, slice.AmountTitle.text);
-			EquipmentAndSliceSetter piece = LongPress<EquipmentAndSliceSetter>(Card().itemIcon, "裝備");
+			EquipmentAndSliceSetter piece = LongPress<EquipmentAndSliceSetter>(game, Card().itemIcon, "裝備");
 			Assert.Equal(TeldatiaModuleManager.dataModule.bagService.GetItemDataById(1720001621).powerLevel.ToString(), piece.powerValue.text);
 			Assert.NotEqual(string.Empty, piece.equipAbilityName[0].text);
 

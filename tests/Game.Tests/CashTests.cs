@@ -27,15 +27,7 @@ public class CashTests
 	public void AnUnpaidPurchaseGrantsNothingAndTheBuyerGetsTheFailure()
 	{
 		OpenStore();
-		View before = ViewManager.Inst.CurrentView;
-		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		HomepageView home = null;
-		Assert.True(game.RunUntil(() =>
-		{
-			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
-				window.OnClose();
-			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
-		}));
+		HomepageView home = HomeTests.Home(game);
 		// The home page offers the store by the box its answer shows: first top-up, event or store.
 		GameObject box = null;
 		Assert.True(game.RunUntil(() => (box = new[] { home.firstTimeTopUpBox, home.actionBox, home.iapBox }.FirstOrDefault(x => x.activeSelf)) != null));

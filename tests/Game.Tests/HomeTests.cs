@@ -104,7 +104,7 @@ public class HomeTests
 	[Fact]
 	public void TheChartsBannerTurnsItsActivitiesAndItsTapOpensTheCharts()
 	{
-		HomepageView home = Home();
+		HomepageView home = Home(game);
 		ChartsBannerTexture[] banners = null;
 		Assert.True(game.RunUntil(() => (banners = home.BannerPanel.GetComponentsInChildren<ChartsBannerTexture>()).Length == 2
 			&& banners.All(x => x.GetComponentInChildren<UITexture>().mainTexture != null)));
@@ -136,7 +136,7 @@ public class HomeTests
 	[Fact]
 	public void TheMenusButtonsOpenTheirSystems()
 	{
-		GameSession.Tap(Home(), "ShowMenuButton");
+		GameSession.Tap(Home(game), "ShowMenuButton");
 		Assert.True(TeldatiaModuleManager.playerPrefsModule.GetBool("HOME_MENU_KEY", false));
 		foreach (var (button, opened) in new (string, System.Func<bool>)[] {
 			("SmeltButton", () => ViewManager.Inst.CurrentView is SmeltSystemEntrance),
@@ -144,16 +144,16 @@ public class HomeTests
 			("TreasureButton", () => ViewManager.Inst.CurrentView is TreasureSystemEntrance),
 			("BagButton", () => BagWindow.Inst != null && BagWindow.Inst.gameObject.activeInHierarchy) })
 		{
-			GameSession.Tap(Home().MenuTop.transform, button);
+			GameSession.Tap(Home(game).MenuTop.transform, button);
 			Assert.True(game.RunUntil(opened, 1200), button);
 			// The view sets itself up a while (its Initialize) before the player goes home.
 			game.RunUntil(() => false, 30);
 		}
-		GameSession.Tap(Home(), "HideMenuButton");
+		GameSession.Tap(Home(game), "HideMenuButton");
 	}
 
 	/// <summary>The home page, as ChangeViewToHomepage opens it, once its opening windows (a package on offer...) are closed by the player.</summary>
-	private HomepageView Home()
+	public static HomepageView Home(GameSession game)
 	{
 		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();

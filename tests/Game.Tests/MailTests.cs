@@ -153,20 +153,10 @@ public class MailTests
 		Assert.Equal(holies + 1, dataModule.holyTreasureService.HolyTreasures.Count(x => x.holyTreasureId == holyId));
 
 		IconAmount[] rows = info.itemGrid.GetComponentsInChildren<IconAmount>();
-		Assert.Equal((treasures + 1).ToString(), LongPress<TreasureAndSliceSetter>(rows[0], "寶物").itemAmount.text);
-		Assert.Equal((holies + 1).ToString(), LongPress<HolySetter>(rows[1], "聖物").itemAmount.text);
+		Assert.Equal((treasures + 1).ToString(), AchievementTests.LongPress<TreasureAndSliceSetter>(game, rows[0], "寶物").itemAmount.text);
+		Assert.Equal((holies + 1).ToString(), AchievementTests.LongPress<HolySetter>(game, rows[1], "聖物").itemAmount.text);
 		TeldatiaModuleManager.guiModule.HideItemTooltipOnTop();
 		GameSession.Tap(MailWindow.Inst, "BackButton");
-	}
-
-	/// <summary>A long press on a row, till the item detail window's setter of its kind shows the item.</summary>
-	private T LongPress<T>(Component row, string item) where T : ItemDetailWinSetter
-	{
-		T shown = null;
-		row.SendMessage("OnPress", true);
-		Assert.True(game.RunUntil(() => (shown = Object.FindObjectsOfType<T>().FirstOrDefault(x => x.ItemName.text == item)) != null));
-		row.SendMessage("OnPress", false);
-		return shown;
 	}
 
 	[Fact]

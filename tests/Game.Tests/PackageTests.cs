@@ -60,15 +60,7 @@ public class PackageTests
 	[Fact]
 	public void TheWeeklyPackGivesTodaysDayOnce()
 	{
-		View before = ViewManager.Inst.CurrentView;
-		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
-		HomepageView home = null;
-		Assert.True(game.RunUntil(() =>
-		{
-			foreach (FrontView window in UnityEngine.Object.FindObjectsOfType<FrontView>().Where(x => !(x is LoadingAnimation)))
-				window.OnClose();
-			return (home = ViewManager.Inst.CurrentView as HomepageView) != null && home != before && HomepageManager.manager.CanClick();
-		}));
+		HomepageView home = HomeTests.Home(game);
 		var live = new (ePackageSystemType type, bool live)[] { (ePackageSystemType.WeeklyPackage_Type, true),
 			(ePackageSystemType.SmallMoneyGodPackage_Type, !packageService.getSmallMoneyGodPackageIsOver() && packageService.getSmallMoneyGodGoodsPackageList() != 0),
 			(ePackageSystemType.ConsumptionReturn_Type, packageService.GetConsumptionReturnStatus() != PackageSystemService.ConsumptionReturnStatus.isOver),

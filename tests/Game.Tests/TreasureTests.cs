@@ -156,17 +156,6 @@ public class TreasureTests
 		row.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
 	}
 
-	/// <summary>A long press on a row, till the item detail window's setter of its kind shows the item.</summary>
-	private T LongPress<T>(Component row, string item) where T : ItemDetailWinSetter
-	{
-		T shown = null;
-		GameObject press = row.GetComponentInChildren<LongPressListener>(true).gameObject;
-		press.SendMessage("OnPress", true);
-		Assert.True(game.RunUntil(() => (shown = Object.FindObjectsOfType<T>().FirstOrDefault(x => x.ItemName.text == item)) != null));
-		press.SendMessage("OnPress", false);
-		return shown;
-	}
-
 	// Issue 90: a reward of a treasure and a holy treasure, granted and shown as a reply's handler does (the bag's
 	// AddAcquisition, RewardWindow), shows each one's detail on a long press of its row (ItemObjectBase): the item detail
 	// window's setter of its kind, whose ItemData.value names its TreasureData or HallowsData, with the count owned and
@@ -184,10 +173,10 @@ public class TreasureTests
 		RewardItemObject[] rows = null;
 		Assert.True(game.RunUntil(() => (rows = Object.FindObjectsOfType<RewardItemObject>().Where(x => x.ItemData != null).ToArray()).Length == 2));
 
-		TreasureAndSliceSetter treasure = LongPress<TreasureAndSliceSetter>(rows.First(x => x.ItemData.id == TreasureId), "寶物");
+		TreasureAndSliceSetter treasure = AchievementTests.LongPress<TreasureAndSliceSetter>(game, rows.First(x => x.ItemData.id == TreasureId).GetComponentInChildren<LongPressListener>(true), "寶物");
 		Assert.Equal(new[] { dataModule.treasureService.Treasures.Count(x => x.treasureId == TreasureId).ToString(), "寶物專屬：專屬效果" },
 			new[] { treasure.itemAmount.text, treasure.contentText.text });
-		HolySetter holy = LongPress<HolySetter>(rows.First(x => x.ItemData.id == HolyTreasureId), "聖物");
+		HolySetter holy = AchievementTests.LongPress<HolySetter>(game, rows.First(x => x.ItemData.id == HolyTreasureId).GetComponentInChildren<LongPressListener>(true), "聖物");
 		Assert.Equal(new[] { dataModule.holyTreasureService.HolyTreasures.Count(x => x.holyTreasureId == HolyTreasureId).ToString(), "聖物專屬：專屬效果" },
 			new[] { holy.itemAmount.text, holy.ItemContent.text });
 		TeldatiaModuleManager.guiModule.HideItemTooltipOnTop();
