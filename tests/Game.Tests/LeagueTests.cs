@@ -117,7 +117,8 @@ public class LeagueTests
 	// with him, its close closes it, and its hand-over makes him president: then the player's own row offers to leave, the
 	// others only chat. In no league, the view shows its first pane: its join pane lists the leagues, a search (an empty one finds
 	// them all) finds the old league, he applies to it and cancels; its create pane refuses an empty name, its cancel is back to
-	// the first pane, and the view opens on the league it makes, which lists none of the old league's members among its
+	// the first pane, and the view opens on the league it makes; its own row's disband takes him out of it
+	// (to the home page), and the league made anew lists none of the old league's members among its
 	// applicants. Each applicant shows his power.
 	[Fact]
 	public void AnApplicantAcceptedIsManagedFromHisRow()
@@ -230,6 +231,20 @@ public class LeagueTests
 		input.value = made;
 		GameSession.Tap(create, "BtnYes");
 		Assert.True(game.RunUntil(() => view.LeagueName.text == made && !create.gameObject.activeSelf && !view.JoinYetWindow.activeSelf));
+		GameSession.Tap(view, "LeagueMemberBtn");
+		Assert.True(game.RunUntil(() => (self = row(TeldatiaModuleManager.dataModule.playerService.Nickname)) != null && self.BtnDisband.gameObject.activeSelf));
+		GameSession.Tap(self, "BtnDisband");
+		GameSession.Confirm(UnityEngine.Object.FindObjectOfType<MessageWindow>());
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView && !League.IsAlreadyJoin(), 1200));
+		TeldatiaModuleManager.guiModule.ChangeViewToLeagueSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is LeagueView v && v.JoinYetWindow.activeInHierarchy, 1200));
+		view = (LeagueView)ViewManager.Inst.CurrentView;
+		GameSession.Tap(view.JoinYetWindow.transform, "BtnCreate");
+		create = view.transform.Find("Create");
+		create.GetComponentsInChildren<UIInput>().Single().value = made;
+		GameSession.Give(Constants.ItemId.SHOP_COIN, (int)ParameterData.Find(ParameterEnum.LEAGUE_CREAT_COST));
+		GameSession.Tap(create, "BtnYes");
+		Assert.True(game.RunUntil(() => view.LeagueName.text == made && !create.gameObject.activeSelf));
 		GameSession.Tap(view, "LeagueAskJoinBtn");
 		Assert.True(game.RunUntil(() => applicants().Length > 0));
 		// names[3] was removed from the old league; the others are still in it.
