@@ -6,10 +6,10 @@ using Xunit;
 // Job 26, Angel Eye: GUIModule.ChangeViewToAngelEye opens MissionCountryView, whose Angel Eye button asks for a
 // country (AngelEyeSelectCountryWindow) and then for the switch to it, and opens its map (AngelEyeMap). A tile's tap
 // opens the partner window, where a partner starts its cleansing for the purify item (a busy tile is refused and costs
-// nothing; its cleansing partner's tap offers a speed-up) and the one-touch button sends idle partners to every other
+// nothing; its cleansing partner's tap offers a speed-up, for clear tickets) and the one-touch button sends idle partners to every other
 // free tile; once their time is up, the tile's
-// finish and the map's one-touch receive window (AngelEyeConfirmOneTouchReceiveWindow) reveal the tiles, against
-// VirtualServer.AngelEye. A monster tile's tap opens its boss's stage (MissionStageView, with the boss's HP), whose
+// finish and the map's one-touch receive window (AngelEyeConfirmOneTouchReceiveWindow) reveal the tiles, and a dug
+// mine's tap pays, against VirtualServer.AngelEye. A monster tile's tap opens its boss's stage (MissionStageView, with the boss's HP), whose
 // battle button opens the battle adjust; its battle button starts the boss battle with the team and the helper picked,
 // fought on auto (the boss hurts the team; the battle reports the boss's HP through BossBattleFinish and opens its
 // report), and a beaten boss pays and clears its tile.
@@ -67,6 +67,9 @@ public class AngelEyeTests
 	public void ACountryIsChosenItsTilesCleansedFromItsMapAndAMonstersBossBeaten()
 	{
 		CountryData[] open = Service.GetOpenCountryrList().ToArray();
+		// The clear tickets a cleansing's speed-up takes (one a SPEED_UP_TIME_UNIT minutes left), held before the tiles read them.
+		GameSession.Give(Constants.ItemId.CD_CLEAR_TICKET, 6);
+		int tickets = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.CD_CLEAR_TICKET).amount;
 		TeldatiaModuleManager.guiModule.ChangeViewToAngelEye();
 		AngelEyeSelectCountryWindow countries = Window<AngelEyeSelectCountryWindow>();
 		AngelEyeSelectCountryItem[] items = null;
@@ -99,10 +102,13 @@ public class AngelEyeTests
 		Assert.Equal(before - cost, Purify());
 		long cleanser = Service.GetAngelEyeGrid(0).id;
 		Assert.True(Service.GetCleansingPartnerStatus(cleanser));
-		// The cleansing partner's tap offers its speed-up.
+		// The cleansing partner's tap offers its speed-up, whose confirm ends its time for the clear tickets.
 		GameSession.Tap(tiles[0], "cleansingUI");
-		Assert.Equal("加速淨化", Window<AngelEyeTreasureUnlockWindow>().GetComponentsInChildren<UILabel>(true).Single(x => x.name == "title").text);
-		AngelEyeTreasureUnlockWindow.Inst.OnClose();
+		AngelEyeTreasureUnlockWindow speedUp = Window<AngelEyeTreasureUnlockWindow>();
+		Assert.Equal("加速淨化", speedUp.GetComponentsInChildren<UILabel>(true).Single(x => x.name == "title").text);
+		GameSession.Tap(speedUp, "ConfirmButton");
+		Assert.True(game.RunUntil(() => tiles[0].GetComponentsInChildren<UIButton>().Any(x => x.name == "cleansingFinishButton")));
+		Assert.Equal(tickets - 6, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.CD_CLEAR_TICKET).amount);
 		// The same tile again (which its grid item no longer offers) is busy and costs nothing.
 		Run(Service.StartCleansing(0, TeldatiaModuleManager.dataModule.partnerService.partners.Last().id));
 		Assert.False(Service.GetResponse());
@@ -134,6 +140,17 @@ public class AngelEyeTests
 		});
 		int monster = Enumerable.Range(0, 3).FirstOrDefault(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Monster, -1);
 		Assert.True(monster >= 0);
+
+		// The diamond mine found, tapped once its dig is done, pays its diamond and clears its tile.
+		game.Later(2 * minutes, () =>
+		{
+			int mine = Enumerable.Range(0, 3).Last(x => Type(x) == (int)AngelEyeService.AngelEyeGridType.Mine_ShopCoin);
+			int coins = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
+			GameSession.Tap(tiles[mine], "gridButton");
+			Assert.True(game.RunUntil(() => Type(mine) == (int)AngelEyeService.AngelEyeGridType.Clear));
+			GameSession.TapMask(Window<PackageWindow>());
+			Assert.Equal(coins + 1, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
+		});
 
 		// The monster tile's tap (once the reveal's result on the tiles is gone, 1.5 s) asks for the boss's HP and opens
 		// its stage with it; the stage's battle button opens the battle adjust, whose helper rows list the server's
