@@ -370,6 +370,18 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 4).starRank == 2));
 		Assert.Equal(new[] { "烈風斬 Lv.2", "[280000]對敵人造成198%傷害", "旋風劍 Lv.2", "[280000]消耗2點SP，對周圍敵人造成傷害", "戰吼 Lv.1", "[280000]攻擊力提升，持續12秒" }, SkillRows(SummonedPartnerId));
 
+		// All talents open, the tree's one-touch upgrade (SelectTalentOneTouchUpgradeTypeWindow) raises the lowest talents
+		// a level (OneTouchUpTalentLvWindow) for crystals and a star (OneTouchUpTalentStarRankWindow) for money.
+		GameSession.Give(summoned.detail.partnerCrystal.id, 100);
+		GameSession.Tap(talents, "oneTouchUpgradeButton");
+		SelectTalentOneTouchUpgradeTypeWindow select = Object.FindObjectOfType<SelectTalentOneTouchUpgradeTypeWindow>();
+		GameSession.Tap(select, "upTalentLvButton");
+		GameSession.Tap(Object.FindObjectOfType<OneTouchUpTalentLvWindow>(), "oneTouchUpLvButton");
+		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 2).lv == 2));
+		GameSession.Tap(select, "upTalentStarRankButton");
+		GameSession.Tap(Object.FindObjectOfType<OneTouchUpTalentStarRankWindow>(), "oneTouchUpStarRankButton");
+		Assert.True(game.RunUntil(() => summoned.talentTrees.Single(x => x.sequence == 2).starRank == 2));
+
 		// The partner page's bonding window (SinglePartnerBondingInfoUI) raises a bonding whose partners the player has
 		// and takes its money.
 		money = dataModule.playerService.Money;
