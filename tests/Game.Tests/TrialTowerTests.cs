@@ -91,7 +91,17 @@ public class TrialTowerTests
 		Assert.Contains(Tower.RewardPackage.acquisition.packs, x => x.itemId == Constants.ItemId.TRIAL_COIN && x.amount == 10);
 		Assert.Equal(-170003, game.Call(cb => Tower.GetBattleReward(cb)));
 		Assert.True(game.RunUntil(() => reward.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+		// Its double toggle, then the confirm's question, gives its trial coins again for diamonds (GetDoubleRewardPacket).
+		GameSession.Give(Constants.ItemId.SHOP_COIN, 50);
+		int diamonds = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
+		int drops = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount;
+		reward.GetComponentsInChildren<UIToggle>().Single().SendMessage("OnClick");
 		GameSession.Tap(reward, "confirmButton");
+		GameSession.Confirm(Window<MessageWindow>());
+		Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount == drops + 10));
+		Assert.Equal(diamonds - 50, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount);
+		// The store below counts the coins without the doubled ones.
+		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(Constants.ItemId.TRIAL_COIN, 10);
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "2"));
 		Assert.True(Tower.IsCanFightClick());
 
