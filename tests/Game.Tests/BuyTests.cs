@@ -5,7 +5,7 @@ using static Constants;
 
 /// <summary>
 /// Buying money and action points with diamonds (job 17), by the taps of the buy window as the game opens it
-/// (BuyCoinWindow.OpenByResources: a money row, the AP pane's buy button, their close buttons), and cobattle tickets
+/// (BuyCoinWindow.OpenByResources: a money row, an arena point row, the AP pane's buy button, their close buttons), and cobattle tickets
 /// through BuyItemService, against the in-process server.
 /// </summary>
 [Collection("Game")]
@@ -85,6 +85,25 @@ public class BuyTests
 		Assert.Equal(ap + row.getAp, Amount(ItemId.ACTION_POINT));
 
 		UnityEngine.EngineLoop.RunFrames(30);
+		GameSession.Tap(pane, "BTN_CLOSE");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<BuyCoinWindow>());
+	}
+
+	[Fact]
+	public void ArenaPointsAreBoughtFromTheWindowAndCounted()
+	{
+		BuyBpData row = buyItemService.GetBuyBpDataById(1);
+		int count = buyItemService.BuyArenaPointCount;
+		int diamonds = Amount(ItemId.SHOP_COIN);
+		int points = Amount(ItemId.PVP_COIN);
+		BuyCoin pane = Open<BuyCoin>(BuyCoinWindow.BuyType.ArenaPoint);
+
+		TapRow(pane, 1);
+		Assert.True(game.RunUntil(() => buyItemService.BuyArenaPointCount != count));
+		Assert.Equal(count + 1, buyItemService.BuyArenaPointCount);
+		Assert.Equal(diamonds - row.shopCoin, Amount(ItemId.SHOP_COIN));
+		Assert.Equal(points + row.bp + row.plusBp, Amount(ItemId.PVP_COIN));
+
 		GameSession.Tap(pane, "BTN_CLOSE");
 		Assert.Null(UnityEngine.Object.FindObjectOfType<BuyCoinWindow>());
 	}
