@@ -70,6 +70,25 @@ public class BattleTests
 		Assert.Equal(0, battles.mBattleResultPacketRes.errorCode);
 	}
 
+	// The win that completes the master story's first list (3000011050, stage 1300001050) has the report's progress
+	// update fetch the list, then the node of its next list (3000011650, in the same node 9250: FindNode), whose
+	// answer replaces the node's lists before the report shows its clear.
+	[Fact]
+	public void AWonStoryListsReportUpdatesItsNextListsNode()
+	{
+		MissionService missions = (MissionService)TeldatiaModuleManager.dataModule.missionService;
+		IPartnerService partnerService = TeldatiaModuleManager.dataModule.partnerService;
+		Fight(1300001050, new long[] { 2101000004, 2101000005, 2102000001 }.Select(partnerService.GetMyPartnerByID).ToArray());
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 6000));
+		BattleReportView report = (BattleReportView)ViewManager.Inst.CurrentView;
+		Packet.MissionList fetched = null;
+		Assert.True(game.RunUntil(() => (fetched = missions.GetMissionListProgress(3000011050)) != null, 1200));
+		Assert.True(game.RunUntil(() => report.ClearSprite.activeSelf, 1200));
+		Assert.NotSame(fetched, missions.GetMissionListProgress(3000011050));
+		Assert.Equal(1, missions.GetMissionListProgress(3000011050).progress);
+		Assert.Null(Object.FindObjectOfType<MessageWindow>());
+	}
+
 	// An explore stage (MissionData 9487) has star rules: the battle's pause button shows them in the star pause window,
 	// and the report of the win shows them with the stars held; a second win's report, with no three-star bonus to give,
 	// goes through its three-star step too.
