@@ -391,6 +391,7 @@ public class ChatroomUIControl : MonoBehaviour
 
 	IEnumerator SetPlayersListBySearch(string iKeyWord)
 	{
+		yield return StartCoroutine(DestroyUIGrid(searchPlayersListGrid));
 		yield return StartCoroutine(chatroomModule.SyncChatSearchPlayer(iKeyWord));
 		SetPlayersList(PlayerListType.Search, chatroomModule.chatMemberSearchByKeyWord);
 	}

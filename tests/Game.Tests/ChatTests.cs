@@ -100,6 +100,13 @@ public class ChatTests
 		Func<ChatSearchPlayersList_ListCell[]> rows = () => window.searchPlayersListGrid.GetComponentsInChildren<ChatSearchPlayersList_ListCell>(true).Where(x => x.gameObject.activeSelf && x.chatMember != null).ToArray();
 		Assert.True(game.RunUntil(() => rows().Length == 1));
 		Assert.Equal(7311, rows()[0].chatMember.playerId);
+		// A search that finds none clears the list; the next one lists him once.
+		window.searchPlayerInput.value = "zzz";
+		GameSession.Tap(window, "BtnSearchPlayerEnter");
+		Assert.True(game.RunUntil(() => chat.chatMemberSearchByKeyWord.Count == 0 && rows().Length == 0));
+		window.searchPlayerInput.value = "Chat";
+		GameSession.Tap(window, "BtnSearchPlayerEnter");
+		Assert.True(game.RunUntil(() => rows().Length == 1 && rows()[0].chatMember.playerId == 7311));
 
 		// The player's card from the search row, its blacklist button and the confirmation.
 		GameSession.Tap(rows()[0], rows()[0].name);
