@@ -277,18 +277,24 @@ public class MissionTests
 		return map;
 	}
 
-	// The tabs of the country map's list (MissionCountryView's mainMissionListGroup) list the country's lists of their
-	// kind: the branch's four, the explore list (normal), no hard one (the data has none), and the main story's two.
+	// The country map's list (MissionCountryView's mainMissionListGroup) opens by its arrow's tap (its sprite turns); its
+	// tabs list the country's lists of their kind: the branch's four, the explore list (normal), no hard one (the data
+	// has none), and the main story's two, whose battle row's tap opens its stage. A second arrow tap closes the list.
 	[Fact]
 	public void TheListTabsListTheCountrysListsOfTheirKind()
 	{
 		missions.LastCountryID = 9101;
-		MissionCountryView map = TapOnMap("MainStoryButton");
+		MissionCountryView map = TapOnMap("ArrowButton");
+		UISprite arrow = map.GetComponentsInChildren<UISprite>(true).First(x => x.name == "mainMissionListArrow");
+		Assert.True(game.RunUntil(() => map.isShowMainList && arrow.spriteName == Constants.MissionPlayerPrefs.IMG_ARROW_DOWN));
 		foreach ((string tab, int rows) in new[] { ("Branch", 4), ("Normal", 1), ("Difficult", 0), ("MainStory", 2) })
 		{
 			GameSession.Tap(map, tab + "Button");
-			Assert.True(game.RunUntil(() => map.thisMainMissionType.ToString() == tab && map.mainMissionListGrid.GetComponentsInChildren<MainMissionObject>(true).Length == rows), tab);
+			Assert.True(game.RunUntil(() => map.thisMainMissionType.ToString() == tab && map.mainMissionListGrid.GetComponentsInChildren<MainMissionObject>().Length == rows), tab);
 		}
+		TapRow<MissionCountryView>(TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 1300001050));
+		GameSession.Tap(map, "ArrowButton");
+		Assert.True(game.RunUntil(() => !map.isShowMainList && !map.mainMissionListGrid.gameObject.activeSelf && arrow.spriteName == Constants.MissionPlayerPrefs.IMG_ARROW_UP));
 	}
 
 	/// <summary>The shown list's row of the mission, tapped; the stage its Stage child shows.</summary>
