@@ -501,8 +501,8 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// A card: an item of the season's reward for the furthest stage reached (the last reward row
-    /// at or below it), and a point ratio in percent drawn from the season's ratio table (100
-    /// when it gives none).
+    /// at or below it; INFINITE_ROUND_COUNT rounds a stage, as the client counts), and a point
+    /// ratio in percent drawn from the season's ratio table (100 when it gives none).
     /// </summary>
     private static InfiniteCard NewInfiniteCard(InfiniteInfoData season, int round)
     {
@@ -516,7 +516,7 @@ public partial class VirtualServer : INetwork
             }
         }
         InfiniteBattleRewardData[] rows = (season != null && season.battleRewardGroup != null) ? season.battleRewardGroup.Where(x => x != null).ToArray() : new InfiniteBattleRewardData[0];
-        InfiniteBattleRewardData row = rows.Where(x => x.stage <= round).OrderByDescending(x => x.stage).FirstOrDefault()
+        InfiniteBattleRewardData row = rows.Where(x => x.stage <= round / InfiniteBattle.BattleRound + 1).OrderByDescending(x => x.stage).FirstOrDefault()
             ?? rows.OrderBy(x => x.stage).FirstOrDefault();
         List<KeyValuePair<long, int>> drops = new List<KeyValuePair<long, int>>();
         for (int i = 0; i < 5 && drops.Count == 0 && row != null; i++)

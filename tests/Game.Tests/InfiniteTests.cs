@@ -181,10 +181,24 @@ public class InfiniteTests
 		Assert.Equal(round, infinite.WeekRound);
 		Assert.Equal(infinite.battleRankPoint, infinite.WeekPoint);
 		Assert.True(game.RunUntil(() => clearing.cardTop.activeSelf));
+		// Its cards show rewards of the season's battle reward row of the stage reached (2, where the run fell) and ratios
+		// of its point ratio table.
+		var data = TeldatiaModuleManager.dataModule;
+		InfiniteInfoData season = data.LoadSourceData<InfiniteInfoData>()[0];
+		var rewards = season.battleRewardGroup.Single(x => x.stage == 2).reward.dropGroup.Select(x => x.normalDropID.name + " x" + x.normalDropAmount);
+		var ratios = season.rankPointRatio.dropGroup.Select(x => data.GetGameText("INFINITE_CLEAR_CARD_RANKPOINT", x.normalDropAmount - 100));
+		Assert.All(clearing.cards, x => Assert.Contains(x.itemNameText.text + " x" + x.itemNumberText.text, rewards));
+		Assert.All(clearing.cards, x => Assert.Contains(x.rankPointText.text, ratios));
+		// A card's tap shows the card the server drew, whose ratio scales the run's points, as the server records them.
+		int points = infinite.battleRankPoint;
+		InfiniteBattleResultPacketRes drawn = infinite.infiniteBattleResultPacketRes;
 		clearing.cards[0].SendMessage("OnClick");
+		Assert.Equal(data.GetGameText("INFINITE_CLEAR_CARD_RANKPOINT", drawn.ratio - 100), clearing.cards[0].rankPointText.text);
+		Assert.Equal((int)(points * drawn.ratio / 100f), infinite.battleRankPoint);
 		Assert.True(game.RunUntil(() => clearing.finishBtn.activeSelf, 600));
 		EventDelegate.Execute(clearing.finishBtn.GetComponent<UIButton>().onClick);
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && ViewManager.Inst.CurrentView == InfiniteView.infiniteView && infinite.WeekRank > 0, 1200));
+		Assert.Equal((int)(points * drawn.ratio / 100f), game.Send<InfiniteInitPacketRes>(new InfiniteInitPacket()).playerInfo.rankPoint);
 		view = InfiniteView.infiniteView;
 		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
