@@ -287,12 +287,12 @@ public class MissionTests
 		MissionCountryView map = TapOnMap("ArrowButton");
 		UISprite arrow = map.GetComponentsInChildren<UISprite>(true).First(x => x.name == "mainMissionListArrow");
 		Assert.True(game.RunUntil(() => map.isShowMainList && arrow.spriteName == Constants.MissionPlayerPrefs.IMG_ARROW_DOWN));
-		foreach ((string tab, int rows) in new[] { ("Branch", 4), ("Normal", 1), ("Difficult", 0), ("MainStory", 2) })
+		foreach ((string tab, int rows) in new[] { ("Branch", 4), ("Difficult", 0), ("MainStory", 2), ("Normal", 1) })
 		{
 			GameSession.Tap(map, tab + "Button");
 			Assert.True(game.RunUntil(() => map.thisMainMissionType.ToString() == tab && map.mainMissionListGrid.GetComponentsInChildren<MainMissionObject>().Length == rows), tab);
 		}
-		TapRow<MissionCountryView>(TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 1300001050));
+		TapRow<MissionCountryView>(TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == ExploreMissionId));
 		GameSession.Tap(map, "ArrowButton");
 		Assert.True(game.RunUntil(() => !map.isShowMainList && !map.mainMissionListGrid.gameObject.activeSelf && arrow.spriteName == Constants.MissionPlayerPrefs.IMG_ARROW_UP));
 	}
