@@ -549,11 +549,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             EventDelegate.Add((button ? (UIButton)blank : (pressed ? ((Component)blank).gameObject : (GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
                         // A row's toggle (Script.field onChange=Script.Method): its change runs that method of the blank's script, given the toggle's value;
-                        // a toggle, input or slider field's blank is that toggle, input or slider (Script.field onChange=Method: a method of the script, given the value if it takes one).
+                        // a toggle, input or slider field's blank is that toggle, input or slider (Script.field onChange=Method: a method of the script, given the value if it takes one; onChange=Script.Method: of a script above it, a row's window: PackageObject.doubleToggle).
                         foreach (string[] change in (scripts ?? new string[0]).Select(x => x.Split('=', '.')).Where(x => x[0] == "onChange" && (blank is GameObject || toggled)))
                         {
                             UnityEngine.Object changing = toggled ? (UnityEngine.Object)blank : ((GameObject)blank).AddComponent<UIToggle>();
-                            EventDelegate changed = new EventDelegate(toggled ? (MonoBehaviour)component : ((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change.Last());
+                            EventDelegate changed = new EventDelegate(toggled ? (change.Length > 2 ? component.GetComponentsInParent<MonoBehaviour>(true).First(x => x.GetType().Name == change[1]) : (MonoBehaviour)component) : ((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change.Last());
                             if (changed.parameters.Length > 0) changed.parameters[0] = new EventDelegate.Parameter(changing, "value");
                             EventDelegate.Add(changing is UIToggle toggle ? toggle.onChange : changing is UISlider slider ? slider.onChange : ((UIInput)changing).onChange, changed);
                         }

@@ -39,6 +39,28 @@ public class TrialTowerTests
 		game.RunUntil(() => false, 20);
 	}
 
+	/// <summary>Wins the floor as the battle adjust and battle views do; the view opened again after it.</summary>
+	private TrialTowerView Win(int floor)
+	{
+		TrialTowerService.FloorEnemyInfo enemy = null;
+		Tower.GetLevelEnemyInfo(floor, x => enemy = x);
+		Assert.True(game.RunUntil(() => enemy != null));
+		// The floor stays as the battle adjust reads it.
+		Assert.NotNull(Tower.EnemyEquips);
+		Tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		Assert.Equal(0, game.Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
+		// The battle's loading overlay keeps the player's taps till the battle view has loaded (its load ends with OpenHome),
+		// unless its load stopped on the way.
+		game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView battle && battle.IsCurrentChildView(battle));
+		// The battle view reports the fight as HP changes: every guard of the floor loses all of its HP.
+		Tower.SetupBattleEndAttackHp(new PartnerHP[0]);
+		Tower.SetupBattleEndDefendHp(enemy.defenders.Select((x, i) => new PartnerHP { partnerId = x.id, HP = -enemy.hps[i] }).ToArray());
+		TrialTowerView view = TrialTowerView.Inst;
+		Tower.SendBattleEndPacket(true);
+		Assert.True(game.RunUntil(() => TrialTowerView.Inst != null && TrialTowerView.Inst != view && Tower.IsCanGetReward()));
+		return TrialTowerView.Inst;
+	}
+
 	[Fact]
 	public void AFloorWonGivesItsRewardOnceThenTheTowerIsSearchedAndReset()
 	{
@@ -63,24 +85,9 @@ public class TrialTowerTests
 		Assert.NotEmpty(owner);
 		FriendInfoWindow.Close();
 
-		TrialTowerService.FloorEnemyInfo enemy = null;
-		Tower.GetLevelEnemyInfo(1, x => enemy = x);
-		Assert.True(game.RunUntil(() => enemy != null));
-		// A reward asked for before the floor is passed is refused, and the floor stays as the battle adjust reads it.
+		// A reward asked for before the floor is passed is refused.
 		Assert.Equal(-170002, game.Call(cb => Tower.GetBattleReward(cb)));
-		Assert.NotNull(Tower.EnemyEquips);
-		Tower.SetupAttackTeam(TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
-		Assert.Equal(0, game.Call(cb => Tower.SendBattleStartPacket(new System.Collections.Generic.List<long>(), cb)));
-		// The battle's loading overlay keeps the player's taps till the battle view has loaded (its load ends with OpenHome),
-		// unless its load stopped on the way.
-		game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView battle && battle.IsCurrentChildView(battle));
-		// The battle view reports the fight as HP changes: every guard of the floor loses all of its HP.
-		Tower.SetupBattleEndAttackHp(new PartnerHP[0]);
-		Tower.SetupBattleEndDefendHp(enemy.defenders.Select((x, i) => new PartnerHP { partnerId = x.id, HP = -enemy.hps[i] }).ToArray());
-		TrialTowerView view = TrialTowerView.Inst;
-		Tower.SendBattleEndPacket(true);
-		Assert.True(game.RunUntil(() => TrialTowerView.Inst != null && TrialTowerView.Inst != view && Tower.IsCanGetReward()));
-		view = TrialTowerView.Inst;
+		TrialTowerView view = Win(1);
 
 		Wait();
 		GameSession.Tap(view, "RewardButton");
@@ -104,24 +111,45 @@ public class TrialTowerTests
 		TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(Constants.ItemId.TRIAL_COIN, 10);
 		Assert.True(game.RunUntil(() => view.FloorNumber.text == "2"));
 		Assert.True(Tower.IsCanFightClick());
+		view = Win(2);
+		Wait();
+		GameSession.Tap(view, "RewardButton");
+		Assert.True(game.RunUntil(() => (reward = Window<PackageWindow>()).GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+		GameSession.Tap(reward, "confirmButton");
+		Assert.True(game.RunUntil(() => view.FloorNumber.text == "3"));
 
-		// The search of the floor cleared: its reward once its time is up.
+		// The search of the floors cleared: their rewards once its time is up.
 		Wait();
 		GameSession.Tap(view, "StartSerachButton");
-		Assert.Equal("是否探索已通過的第1～1層？", Window<MessageWindow>().shortMessage.text);
+		Assert.Equal("是否探索已通過的第1～2層？", Window<MessageWindow>().shortMessage.text);
 		GameSession.Confirm(Window<MessageWindow>());
 		Assert.True(game.RunUntil(() => Tower.IsSearching()));
 		int money = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount;
-		game.Later(2, () =>
+		game.Later(3, () =>
 		{
 			Assert.True(game.RunUntil(() => Tower.IsSearchFinished()));
 			Wait();
 			GameSession.Tap(view, "RewardButton");
 			ExploreDoubleWindow explore = Window<ExploreDoubleWindow>();
 			Assert.True(game.RunUntil(() => explore.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+			// A floor's double toggle turns the doubles left (1 of 1 to 0), the next floor's tick past them is undone, and the
+			// confirm's question gives the first floor's trial coins again for diamonds (GetDoubleRewardPacket).
+			GameSession.Give(Constants.ItemId.SHOP_COIN, 50);
+			diamonds = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
+			drops = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount;
+			UIToggle[] doubles = explore.GetComponentsInChildren<UIToggle>().Where(x => x.name == "doubleToggle").ToArray();
+			doubles[0].SendMessage("OnClick");
+			Assert.Equal(2, explore.GetComponentsInChildren<UILabel>().Count(x => x.text == "([FF0000]0[-]/1)"));
+			doubles[1].SendMessage("OnClick");
+			Assert.False(doubles[1].value);
 			GameSession.Tap(explore, "confirmButton");
+			GameSession.Confirm(Window<MessageWindow>());
+			Assert.True(game.RunUntil(() => TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount == diamonds - 50));
+			Assert.Equal(drops + 10, TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount);
+			// The store below counts the coins without the doubled ones and the second floor's.
+			TeldatiaModuleManager.dataModule.bagService.RemoveItemByItemId(Constants.ItemId.TRIAL_COIN, 30);
 			Assert.True(game.RunUntil(() => Tower.IsGetSearchRewardFinished()));
-			Assert.Equal(new[] { "第1層" }, Tower.SearchRewardTitles);
+			Assert.Equal(new[] { "第1層", "第2層" }, Tower.SearchRewardTitles);
 		});
 		Assert.True(TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.MONEY).amount > money);
 
