@@ -284,6 +284,10 @@ public class MissionTests
 	public void TheListTabsListTheCountrysListsOfTheirKind()
 	{
 		missions.LastCountryID = 9101;
+		MissionData explore = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == ExploreMissionId);
+		missions.BattleMissionType = MissionType.Normal;
+		missions.BattleType = BattleType.None;
+		Win(explore, 1);
 		MissionCountryView map = TapOnMap("ArrowButton");
 		UISprite arrow = map.GetComponentsInChildren<UISprite>(true).First(x => x.name == "mainMissionListArrow");
 		Assert.True(game.RunUntil(() => map.isShowMainList && arrow.spriteName == Constants.MissionPlayerPrefs.IMG_ARROW_DOWN));
@@ -292,7 +296,7 @@ public class MissionTests
 			GameSession.Tap(map, tab + "Button");
 			Assert.True(game.RunUntil(() => map.thisMainMissionType.ToString() == tab && map.mainMissionListGrid.GetComponentsInChildren<MainMissionObject>().Length == rows), tab);
 		}
-		TapRow<MissionCountryView>(TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == ExploreMissionId));
+		TapRow<MissionCountryView>(explore);
 		GameSession.Tap(map, "ArrowButton");
 		Assert.True(game.RunUntil(() => !map.isShowMainList && !map.mainMissionListGrid.gameObject.activeSelf && arrow.spriteName == Constants.MissionPlayerPrefs.IMG_ARROW_UP));
 	}
