@@ -760,6 +760,7 @@ public partial class VirtualServer : INetwork
 
     IEnumerator OnGetDoubleRewardPacket(GetDoubleRewardPacket packet)
     {
+        CountTrialDoubles(packet.packageIds.Count);
         var resPacket = new GetDoubleRewardPacketRes()
         {
             errorCode = 0

@@ -53,6 +53,10 @@ public partial class VirtualServer : INetwork
     private int trialTowerState = TRIAL_STATE_BATTLE;
     private int trialResetCount;
     private int trialSearchCount;
+    /// <summary>
+    /// The rewards doubled today (GetDoubleRewardPacket), which every reward package carries as its doubleCount.
+    /// </summary>
+    private int trialDoubleCount;
     private DateTime trialCountDay = DateTime.MinValue;
     private long trialSearchEndTime;
     private int trialSearchFloors;
@@ -101,6 +105,7 @@ public partial class VirtualServer : INetwork
         trialTowerState = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "state", TRIAL_STATE_BATTLE);
         trialResetCount = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "reset_count", 0);
         trialSearchCount = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "search_count", 0);
+        trialDoubleCount = PlayerPrefs.GetInt(TRIAL_TOWER_KEY + "double_count", 0);
         long day;
         trialCountDay = long.TryParse(PlayerPrefs.GetString(TRIAL_TOWER_KEY + "count_day", string.Empty), out day) ? new DateTime(day) : DateTime.MinValue;
         long.TryParse(PlayerPrefs.GetString(TRIAL_TOWER_KEY + "search_end", "0"), out trialSearchEndTime);
@@ -131,6 +136,7 @@ public partial class VirtualServer : INetwork
         PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "state", trialTowerState);
         PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "reset_count", trialResetCount);
         PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "search_count", trialSearchCount);
+        PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "double_count", trialDoubleCount);
         PlayerPrefs.SetString(TRIAL_TOWER_KEY + "count_day", trialCountDay.Ticks.ToString());
         PlayerPrefs.SetString(TRIAL_TOWER_KEY + "search_end", trialSearchEndTime.ToString());
         PlayerPrefs.SetInt(TRIAL_TOWER_KEY + "search_floors", trialSearchFloors);
@@ -145,6 +151,7 @@ public partial class VirtualServer : INetwork
         {
             trialResetCount = 0;
             trialSearchCount = 0;
+            trialDoubleCount = 0;
             trialCountDay = today;
         }
     }
@@ -251,8 +258,20 @@ public partial class VirtualServer : INetwork
         return new Package
         {
             packageId = floorId,
+            doubleCount = trialDoubleCount,
             acquisition = NewAcquisition(merged, packIds)
         };
+    }
+
+    /// <summary>
+    /// The tower's rewards doubled (GetDoubleRewardPacket, whose only senders are its reward windows) count toward the day's doubles.
+    /// </summary>
+    private void CountTrialDoubles(int count)
+    {
+        SyncTrialTower();
+        StartTrialTowerDay();
+        trialDoubleCount += count;
+        SaveTrialTower();
     }
 
     private IEnumerator OnTrialTowerGetInfoPacket(TrialTowerGetInfoPacket packet)
@@ -356,6 +375,7 @@ public partial class VirtualServer : INetwork
     private IEnumerator OnTrialTowerGetFloorRewardPacket(TrialTowerGetFloorRewardPacket packet)
     {
         SyncTrialTower();
+        StartTrialTowerDay();
         TrialTowerGetFloorRewardPacketRes resPacket = new TrialTowerGetFloorRewardPacketRes();
         TrialTowerFloorInfo floor = trialTowerInfo.GetFloorInfo(packet.floorIndex);
         if (floor == null || packet.floorIndex != trialTowerInfo.floorId)
@@ -451,6 +471,7 @@ public partial class VirtualServer : INetwork
     private IEnumerator OnTrialTowerGetSearchRewardPacket(TrialTowerSearchRewardPacket packet)
     {
         SyncTrialTower();
+        StartTrialTowerDay();
         TrialTowerSearchRewardPacketRes resPacket = new TrialTowerSearchRewardPacketRes();
         if (trialTowerState != TRIAL_STATE_SEARCH || trialSearchEndTime <= 0)
         {

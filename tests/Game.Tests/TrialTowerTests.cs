@@ -132,14 +132,16 @@ public class TrialTowerTests
 			GameSession.Tap(view, "RewardButton");
 			ExploreDoubleWindow explore = Window<ExploreDoubleWindow>();
 			Assert.True(game.RunUntil(() => explore.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
-			// A floor's double toggle turns the doubles left (1 of 1 to 0), the next floor's tick past them is undone, and the
-			// confirm's question gives the first floor's trial coins again for diamonds (GetDoubleRewardPacket).
+			// The day's doubles (VIP 10: 2) less the floor reward's (1 of 2 left): a floor's double toggle turns them to 0, the
+			// next floor's tick past them is undone, and the confirm's question gives the first floor's trial coins again for
+			// diamonds (GetDoubleRewardPacket).
 			GameSession.Give(Constants.ItemId.SHOP_COIN, 50);
 			diamonds = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount;
 			drops = TeldatiaModuleManager.dataModule.bagService.FindByItemId(Constants.ItemId.TRIAL_COIN).amount;
 			UIToggle[] doubles = explore.GetComponentsInChildren<UIToggle>().Where(x => x.name == "doubleToggle").ToArray();
+			Assert.Equal(2, explore.GetComponentsInChildren<UILabel>().Count(x => x.text == "([FFFB62]1[-]/2)"));
 			doubles[0].SendMessage("OnClick");
-			Assert.Equal(2, explore.GetComponentsInChildren<UILabel>().Count(x => x.text == "([FF0000]0[-]/1)"));
+			Assert.Equal(2, explore.GetComponentsInChildren<UILabel>().Count(x => x.text == "([FF0000]0[-]/2)"));
 			doubles[1].SendMessage("OnClick");
 			Assert.False(doubles[1].value);
 			GameSession.Tap(explore, "confirmButton");
