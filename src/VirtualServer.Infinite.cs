@@ -501,7 +501,7 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// A card: an item of the season's reward for the furthest stage reached (the last reward row
-    /// at or below it; INFINITE_ROUND_COUNT rounds a stage, as the client counts), and a point
+    /// at or below it; InfiniteBattle.BattleRound rounds a stage, as the client counts), and a point
     /// ratio in percent drawn from the season's ratio table (100 when it gives none).
     /// </summary>
     private static InfiniteCard NewInfiniteCard(InfiniteInfoData season, int round)
