@@ -225,12 +225,13 @@ public partial class VirtualServer : INetwork
     }
 
     /// <summary>
-    /// The floors passed so far, which a sweep goes over.
+    /// The floors a sweep goes over, as the client's question counts them: those below the current
+    /// floor, and the top floor too once cleared and claimed.
     /// </summary>
     private int GetTrialPassedFloors()
     {
         TrialTowerFloorInfo floor = GetTrialFloor(trialTowerInfo.floorId);
-        return IsTrialFloorPassed(floor) ? trialTowerInfo.floorId : trialTowerInfo.floorId - 1;
+        return CopyOfTrialFloor(floor).hasReward == TRIAL_FLOOR_ALL_CLEAR ? trialTowerInfo.floorId : trialTowerInfo.floorId - 1;
     }
 
     /// <summary>
