@@ -132,6 +132,8 @@ public class TrialTowerTests
 			GameSession.Tap(view, "RewardButton");
 			ExploreDoubleWindow explore = Window<ExploreDoubleWindow>();
 			Assert.True(game.RunUntil(() => explore.GetComponentsInChildren<UIButton>().Any(x => x.name == "confirmButton" && x.isEnabled)));
+			// No experience is won: its row, the exp count among it, is hidden.
+			Assert.DoesNotContain(explore.GetComponentsInChildren<UILabel>(), x => x.text == "x-1");
 			// The day's doubles (VIP 10: 2) less the floor reward's (1 of 2 left): a floor's double toggle turns them to 0, the
 			// next floor's tick past them is undone, and the confirm's question gives the first floor's trial coins again for
 			// diamonds (GetDoubleRewardPacket).
