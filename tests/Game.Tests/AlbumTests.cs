@@ -101,10 +101,11 @@ public class AlbumTests
 		Assert.Same(AlbumView.Inst.albumMasterInfo, book);
 		AlbumMasterChapter_ListCell cell = Cell<AlbumMasterChapter_ListCell>(book.leftGrid, 0);
 		Assert.True(cell.open.activeSelf);
-		Assert.Equal(chapter.storyName, cell.open_nameText.text);
+		Assert.Equal("旅程的開始", cell.open_nameText.text);
 
 		// The chapter's page lists its lists: an unwon one is closed and reads nothing; the won one plays its stories.
 		GameSession.Tap(cell, cell.name);
+		Assert.Equal("旅程的開始", book.storyNameText.text);
 		AlbumMasterStory_ListCell closed = Cell<AlbumMasterStory_ListCell>(book.storyGrid, 0);
 		AlbumMasterStory_ListCell open = Cell<AlbumMasterStory_ListCell>(book.storyGrid, chapter.missionListGroup.Length - 1);
 		Assert.True(closed.close.activeSelf && open.open.activeSelf);
