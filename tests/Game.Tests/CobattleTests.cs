@@ -4,7 +4,7 @@ using Packet;
 using Xunit;
 
 // Job 28, Cobattle: CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView) joins the public room of another
-// player by its mission, by its id and by a quick join, changes its partner there (but can't make it private), leaves
+// player by its mission, by its id and by a quick join, changes its partner there by its change-partner pane (but can't make it private), leaves
 // it; an unknown room id is refused; it creates a room of its own, which the server's players join and get ready in,
 // gets ready there, makes it private and posts an invitation to the chat, through VirtualServer.Cobattle. The battle that starts a ready room is the
 // battle tests' part.
@@ -61,9 +61,25 @@ public class CobattleTests
 		// Another player's room of the mission: the player joins it second and changes his partner there.
 		Join(system, () => system.SendJoinRoomPacket(mission), -1);
 		int room = system.ROOM_ID;
-		long partnerId = TeldatiaModuleManager.dataModule.partnerService.partners.Last().id;
-		system.SendChangePartnerPacket(partnerId);
+		// The change-partner pane shows his partner in its slot; a tap on it takes it out, a tap on another's row puts
+		// that one in, and the confirm sends it: the room shows the new partner.
+		CobattleBattleAdjustView adjust = system.GetComponentInChildren<CobattleBattleAdjustView>(true);
+		GameSession.Tap(adjust, "changePartnerButton");
+		CobattleEditTeamView pane = adjust.GetComponentInChildren<CobattleEditTeamView>();
+		SingleTeamMember slot = pane.GetComponentsInChildren<SingleTeamMember>().Single();
+		long oldId = system.MEMBERS.Single(x => x.index == 1).partnerInfo.partnerDatas[0].id;
+		Assert.Equal(oldId, slot.PARTNER_ID);
+		GameSession.Tap(slot, "teamMemberButton");
+		SingleJoinPartner row = pane.GetComponentsInChildren<SingleJoinPartner>().First(x => x.PARTNER.id != oldId);
+		GameSession.Tap(row, "partnerButton");
+		long partnerId = row.PARTNER.id;
+		Assert.Equal(partnerId, slot.PARTNER_ID);
+		GameSession.Tap(pane, "confirmEditButton");
+		Assert.False(pane.gameObject.activeSelf);
 		Assert.True(game.RunUntil(() => system.MEMBERS.Single(x => x.index == 1).partnerInfo.partnerDatas[0].id == partnerId));
+		string model = row.PARTNER.detail.model;
+		Assert.True(game.RunUntil(() => adjust.GetComponentsInChildren<SingleCobattleRoomMember>().Single(x => x.name == "roomMemberUIs1")
+			.GetComponentsInChildren<UnityEngine.Transform>().Any(x => x.name.StartsWith(model))));
 		// Only the host makes a room private.
 		system.SendChangeRoomTypePacket();
 		game.RunUntil(() => false, 30);
