@@ -771,12 +771,12 @@ public class ArenaService : ServiceBase, IArenaService
 			return intervalData.GetNextOpening();
 		}
 		DateTime endTimeWithoutDaysCheck = NowStage.time.GetEndTimeWithoutDaysCheck();
-		// MaxValue from GetEndTimeWithoutDaysCheck means no end was found; the first interval's
-		// end is used instead.
+		// MaxValue from GetEndTimeWithoutDaysCheck means no end date was found; the first interval's
+		// daily end is used instead.
 		if (endTimeWithoutDaysCheck == DateTime.MaxValue)
 		{
 			IntervalData intervalData2 = NowStage.time[0];
-			return intervalData2.GetEndDateTime();
+			return intervalData2.GetNowEnding(TeldatiaModuleManager.timeModule.Now);
 		}
 		return endTimeWithoutDaysCheck;
 	}

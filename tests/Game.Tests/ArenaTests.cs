@@ -15,9 +15,11 @@ public class ArenaTests : System.IDisposable
 	{
 		this.game = game;
 		Assert.True(game.LoggedIn);
-		// The day's no-fight hours (ArenaData 150000, from 23:55) refuse fights: then the tests play a while before.
+		// The day's no-fight hours (ArenaData 150000, 23:55-23:59, outside the season's 150001) refuse fights: then the
+		// tests play a while before.
 		var time = TeldatiaModuleManager.timeModule;
-		if (TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>().First(x => x.id == 150000).time.IsOpening())
+		ArenaData[] stages = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>();
+		if (stages.First(x => x.id == 150000).time.IsOpening() || !stages.First(x => x.id == 150001).time.IsOpening())
 		{
 			clockMoved = 10 * 60000L;
 			time.SetServerTime(time.ConvertToServerTime(time.Now) - clockMoved);
@@ -159,14 +161,18 @@ public class ArenaTests : System.IDisposable
 	// ArenaTop's four buttons show the System view's pages, each its content, and back (View.Prev) returns to the top:
 	// the hall of fame (the server's top ten), the player's own record, the class rewards (ArenaClassRewardData of the
 	// class a button picks, ClassFour's: the second) and the ranking rewards (a row each ArenaRankRewardData of the stage);
-	// and its store button, the arena's store.
+	// and its store button, the arena's store. Its countdown shows the time left to the day's settlement (23:55).
 	[Fact]
 	public void ArenaTopsButtonsShowTheirPages()
 	{
+		var time = TeldatiaModuleManager.timeModule;
+		System.Func<string> left = () => { System.TimeSpan t = time.Now.Date.AddHours(23).AddMinutes(55) - time.Now; return t.Hours + "小時" + t.Minutes + "分"; };
+		string early = left();
 		TeldatiaModuleManager.guiModule.ChangeViewToArenaSystem();
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is ArenaView, 1200));
 		UnityEngine.EngineLoop.RunFrames(30);
 		ArenaTop top = ArenaView.Inst.ArenaStartPage;
+		Assert.Contains(top.CountDownDay.text + top.CountDownHour.text, new[] { early, left() });
 		ArenaSystem system = ViewManager.Inst.CurrentView.GetComponentInChildren<ArenaSystem>(true);
 
 		GameSession.Tap(top, "RankingListButton");
