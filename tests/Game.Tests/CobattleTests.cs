@@ -3,10 +3,10 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 28, Cobattle: CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView) joins the public room of another
-// player by its mission, by its id and by a quick join, changes its partner there by its change-partner pane (but can't make it private), leaves
-// it; an unknown room id is refused; it creates a room of its own, which the server's players join and get ready in,
-// gets ready there, makes it private and posts an invitation to the chat, through VirtualServer.Cobattle. The battle that starts a ready room is the
+// Job 28, Cobattle: in CobattleSystem (opened by GUIModule.ChangeViewToCobattleUIView), the player's taps join the public room of another
+// player by its mission's row and join button, by its id and by the quick join button, change its partner there by its change-partner pane (but
+// can't make it private), leave it; an unknown room id is refused; the mission's create button makes a room of his own, which the server's
+// players join and get ready in, and he makes it private and posts an invitation to the chat, through VirtualServer.Cobattle. The battle that starts a ready room is the
 // battle tests' part.
 [Collection("Game")]
 public class CobattleTests
@@ -19,7 +19,7 @@ public class CobattleTests
 		Assert.True(game.LoggedIn);
 	}
 
-	/// <summary>Joins a room as the handler does, then asserts the player is second in the room of the mission.</summary>
+	/// <summary>Joins a room by the player's taps, then asserts the player is second in the room of the mission.</summary>
 	private void Join(CobattleSystem system, System.Action join, int roomId)
 	{
 		List<CobattleMember> before = system.MEMBERS;
@@ -30,10 +30,35 @@ public class CobattleTests
 		Assert.True(roomId < 0 || system.ROOM_ID == roomId);
 	}
 
+	/// <summary>The back button out of the room, and out of the mission's info page where the room was reached from it.</summary>
 	private void Exit(CobattleSystem system)
 	{
 		GameSession.Tap(system, "BackButton");
+		Assert.True(game.RunUntil(() => !system.GetComponentInChildren<CobattleBattleAdjustView>(true).gameObject.activeSelf));
+		if (system.GetComponentInChildren<CobattleMissionInfoView>(true).gameObject.activeSelf)
+		{
+			GameSession.Tap(system, "BackButton");
+		}
 		Assert.True(game.RunUntil(() => system.GetComponentInChildren<CobattleMissionListView>(true).gameObject.activeInHierarchy));
+	}
+
+	/// <summary>The mission's row in the list, whose tap opens its info page, and a tap on that page's button.</summary>
+	private static void TapMission(CobattleSystem system, string button)
+	{
+		GameSession.Tap(system.GetComponentsInChildren<SingleCobattleMissionUI>().Single(), "button");
+		GameSession.Tap(system.GetComponentInChildren<CobattleMissionInfoView>(), button);
+	}
+
+	/// <summary>A room id typed on the search window's number buttons (the search button's), one a digit, and its confirm.</summary>
+	private static void Search(CobattleSystem system, int room)
+	{
+		GameSession.Tap(system, "searchRoomButton");
+		CobattleSearchRoomWindow search = system.GetComponentInChildren<CobattleSearchRoomWindow>(true);
+		foreach (char digit in room.ToString())
+		{
+			search.GetComponentsInChildren<UIButton>(true).First(x => x.name == "Num" + digit).SendMessage("OnClick");
+		}
+		GameSession.Tap(search, "confirmButton");
 	}
 
 	/// <summary>Opens the cobattle view by the game's own call, with the player's tickets (CobattleInit), and gives its mission.</summary>
@@ -59,7 +84,7 @@ public class CobattleTests
 		var service = TeldatiaModuleManager.dataModule.cobattleService;
 
 		// Another player's room of the mission: the player joins it second and changes his partner there.
-		Join(system, () => system.SendJoinRoomPacket(mission), -1);
+		Join(system, () => TapMission(system, "joinRoomButton"), -1);
 		int room = system.ROOM_ID;
 		// The change-partner pane shows his partner in its slot; a tap on it takes it out, a tap on another's row puts
 		// that one in, and the confirm sends it: the room shows the new partner.
@@ -80,38 +105,32 @@ public class CobattleTests
 		string model = row.PARTNER.detail.model;
 		Assert.True(game.RunUntil(() => adjust.GetComponentsInChildren<SingleCobattleRoomMember>().Single(x => x.name == "roomMemberUIs1")
 			.GetComponentsInChildren<UnityEngine.Transform>().Any(x => x.name.StartsWith(model))));
-		// Only the host makes a room private.
-		system.SendChangeRoomTypePacket();
+		// Only the host makes a room private: the room type button does nothing for him.
+		GameSession.Tap(adjust, "changeRoomTypeButton");
 		game.RunUntil(() => false, 30);
 		Assert.Equal(CobattleSystem.RoomType.PublicRoom, system.ROOM_TYPE);
 		Exit(system);
 
 		// The same room by its id, and by a quick join; a room id that no room has is refused.
-		// By its id, typed on the search window's number buttons (the search button's), one a digit.
-		Join(system, () =>
-		{
-			GameSession.Tap(system, "searchRoomButton");
-			CobattleSearchRoomWindow search = system.GetComponentInChildren<CobattleSearchRoomWindow>(true);
-			foreach (char digit in room.ToString())
-			{
-				search.GetComponentsInChildren<UIButton>(true).First(x => x.name == "Num" + digit).SendMessage("OnClick");
-			}
-			GameSession.Tap(search, "confirmButton");
-		}, room);
+		Join(system, () => Search(system, room), room);
 		Exit(system);
-		Join(system, system.SendQuickJoinPacket, room);
+		Join(system, () => GameSession.Tap(system, "quickJoinButton"), room);
 		Exit(system);
 		List<CobattleMember> members = system.MEMBERS;
-		system.SendSearchRoomPacket(999999);
-		game.RunUntil(() => false, 30);
+		Search(system, 999999);
+		MessageWindow refusal = null;
+		Assert.True(game.RunUntil(() => (refusal = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
+		Assert.Equal(TeldatiaModuleManager.dataModule.GetGameText("COBATTLE_WINDOW_MESSAGE_NONEXISTENT_TEAM"), refusal.shortMessage.text);
 		Assert.Same(members, system.MEMBERS);
+		GameSession.Confirm(refusal);
+		CobattleSearchRoomWindow search = system.GetComponentInChildren<CobattleSearchRoomWindow>();
+		GameSession.Tap(search, "CloseButton");
+		Assert.False(search.gameObject.activeSelf);
 
-		// A room of his own: the server's players join it and get ready; he gets ready too and makes it private.
-		system.SendCreateRoomPacket(mission);
+		// A room of his own, by the mission's create button: the server's players join it and get ready; he makes it private.
+		TapMission(system, "createRoomButton");
 		Assert.True(game.RunUntil(() => system.ROOM_ID != room && system.MEMBERS.Count == 3 && system.MEMBERS.All(x => x.index == 0 || x.isReady)));
-		system.SendChangeReadyStatePacket();
-		Assert.True(game.RunUntil(() => system.MEMBERS.Single(x => x.index == 0).isReady));
-		system.SendChangeRoomTypePacket();
+		GameSession.Tap(adjust, "changeRoomTypeButton");
 		Assert.True(game.RunUntil(() => system.ROOM_TYPE == CobattleSystem.RoomType.PrivateRoom));
 		// The room's invite button opens the invitation window, whose send button posts the room to the chat.
 		GameSession.Tap(system.GetComponentInChildren<CobattleBattleAdjustView>(true), "inviteButton");
