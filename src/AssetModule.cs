@@ -409,6 +409,11 @@ public class AssetModule : TeldatiaModule, IAssetModule
                 {
                     continue;
                 }
+                // A GameObject field the inspector hides is set by the code, never by the prefab (InfiniteView.backgroundScene: the scene it loads).
+                if (fieldType == typeof(GameObject) && given == null && field.IsDefined(typeof(HideInInspector), false))
+                {
+                    continue;
+                }
                 // The battle view is a prefab of its own (BattleView) that a battle's top loads and swaps its view in:
                 // a field for it is set by that code, never in another prefab; so is the stage manager, which the
                 // battle makes (a teaching page's BattleAdvancedStageManager).

@@ -27,6 +27,11 @@ public class InfiniteSceneModelMove : MonoBehaviour
         {
             ResetPosition();
         }
+        // The names over the team and the boss follow their models as they run.
+        if (InfiniteView.infiniteView != null)
+        {
+            InfiniteView.infiniteView.UpdateUITracking();
+        }
     }
 
     private void ResetPosition()

@@ -3,7 +3,7 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 25, Infinite battle, through InfiniteView as GUIModule.ChangeViewToInfiniteView opens it: its season info, a
+// Job 25, Infinite battle, through InfiniteView as GUIModule.ChangeViewToInfiniteView opens it: its season info, its name panes (the boss and partners of the stage reached), a
 // run ended by its pause window's quit (a run to its fall: BattleKindsTests), its buttons (tapped) for the honour list and the
 // player's own record (child views opened on the server's answers), the raid on the week's record, the bingo board's
 // purify and line rewards (its child view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a
@@ -85,6 +85,23 @@ public class InfiniteTests
 		return next;
 	}
 
+	/// <summary>
+	/// The lobby's name panes once its models are made: the boss of that stage, the one after the week's record (LV,
+	/// name, lit stars), and the names of the stage's recommended partners over their places.
+	/// </summary>
+	private void LobbyShowsStage(InfiniteView view, int stage)
+	{
+		InfiniteStageData data = TeldatiaModuleManager.dataModule.infiniteService.lastInfiniteStageData;
+		Assert.Equal(stage, data.stage);
+		InfiniteMonsterNameUI boss = view.MonsterNameUI.GetComponents<InfiniteMonsterNameUI>().Single();
+		// Its stars' sprites are set as their atlas loads.
+		Assert.True(game.RunUntil(() => view.MonsterNameUI.activeInHierarchy && boss.MosterName.text == data.bossInfo.name
+			&& boss.Star.Count(x => x.spriteName == "ImgClearingStarActive") == data.bossInfo.rank));
+		Assert.Equal("LV:" + data.bossInfo.level, boss.LV.text);
+		Assert.Equal(data.recommendChar.Select(x => TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(long.Parse(x)).name),
+			view.CharNameUI.Where(x => x.activeInHierarchy).Select(x => x.GetComponentsInChildren<UILabel>().Single().text));
+	}
+
 	private static string ShownErrorCode()
 	{
 		MessageWindow window = UnityEngine.Object.FindObjectOfType<MessageWindow>();
@@ -136,6 +153,8 @@ public class InfiniteTests
 		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
+		// With no week's record, its name panes show the first stage's boss and partners.
+		LobbyShowsStage(view, 1);
 		// Its tutorial button shows the tutorial, whose close button hides it.
 		GameSession.Tap(view, "TutorialCloseButton");
 		Assert.False(view.TutorialWindow.activeSelf);
@@ -200,6 +219,8 @@ public class InfiniteTests
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && ViewManager.Inst.CurrentView == InfiniteView.infiniteView && infinite.WeekRank > 0, 1200));
 		Assert.Equal((int)(points * drawn.ratio / 100f), game.Send<InfiniteInitPacketRes>(new InfiniteInitPacket()).playerInfo.rankPoint);
 		view = InfiniteView.infiniteView;
+		// The first stage won, its name panes show the second stage's boss (the Slime King) and partners.
+		LobbyShowsStage(view, 2);
 		Assert.Equal(-180005, game.Call(cb => infinite.SendBattleEndPacket(() => cb(infinite.infiniteBattleResultPacketRes.errorCode))));
 
 		// The honour list shows the ranking with the player in it, his own record the run's round.
