@@ -413,7 +413,8 @@ public partial class VirtualServer : INetwork
     /// <summary>
     /// Ends the running battle. Its cost is paid either way (useItem, which the client takes out of
     /// the bag); a won one records progress, stars, plays and the cooldown, and pays the drops,
-    /// silver, experience, the three-star bonus and, when it completes its list, the list's bonus.
+    /// silver, experience, the three-star bonus and, when it completes its list, the list's bonus (and
+    /// opens the nodes of the lists it names next).
     /// </summary>
     private IEnumerator OnBattleResultPacket(BattleResultPacket packet)
     {
@@ -490,6 +491,18 @@ public partial class VirtualServer : INetwork
                 {
                     record.bonusReceive = 1;
                     resPacket.bouns = NewAcquisition(new[] { new KeyValuePair<long, int>(missionListData.bonus.id, missionListData.bonusAmount) }, packIds);
+                }
+                if (!wasComplete && record.progress >= length && missionListData.nextMissionList != null)
+                {
+                    // A completed list opens the nodes of its next lists, which the client then asks for (FindNodePacket).
+                    foreach (string nextId in missionListData.nextMissionList)
+                    {
+                        MissionListData next = FindData<MissionListData>(x => x.id.ToString() == nextId);
+                        if (next != null && next.belong != null)
+                        {
+                            GetNodeRecord(next.belong, true);
+                        }
+                    }
                 }
                 SaveMissionProgress();
                 SetTravelMerchant(resPacket);

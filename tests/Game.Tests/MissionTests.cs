@@ -155,6 +155,7 @@ public class MissionTests
 		return res;
 	}
 
+	// The explore stage (9487), reached by a new player's taps (TapExplore), is won from its battle button.
 	// An explore mission is swept from its stage (MissionStage's raid buttons, shown for an explore list; RaidPacket) only once won with three stars, for a
 	// raid ticket and its AP each time; the country's star button (StarGatherButton, on the country view) counts the
 	// explore missions' stars, and its window (StarGatherWindow) claims each reward reached once. (An explore stage
@@ -167,16 +168,14 @@ public class MissionTests
 		player.AP = 100;
 		GameSession.Give(Constants.ItemId.RAID_TICKET, 2);
 		int tickets = bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount;
-		missions.BattleMissionType = MissionType.Normal;
-		missions.BattleType = BattleType.None;
-		Win(explore, 1);
+		WinFromStage(TapExplore(explore), explore, 1);
 		MissionStage stage = OpenStage<HomepageView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
 		GameSession.Tap(stage, "RaidOnceButton");
 		EngineLoop.RunFrames(30);
 		Assert.Equal(tickets, bag.FindByItemId(Constants.ItemId.RAID_TICKET).amount);
 		Assert.Equal(-130008, Send<RaidPacketRes>(new RaidPacket { missionId = ExploreMissionId, count = 1 }).errorCode);
 
-		Win(explore, 7);
+		WinFromStage(TapExplore(explore), explore);
 		long money = bag.FindByItemId(Constants.ItemId.MONEY).amount;
 		int ap = player.AP, level = player.Level, exp = player.Exp;
 		stage = OpenStage<HomepageView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToHomepage(), explore);
@@ -246,7 +245,7 @@ public class MissionTests
 		return team;
 	}
 
-	private void WinFromStage(MissionStage stage, MissionData mission)
+	private void WinFromStage(MissionStage stage, MissionData mission, int rank = 7)
 	{
 		GameSession.Tap(stage, "BattleButton");
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
@@ -263,7 +262,47 @@ public class MissionTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleView && battles.battleId > 0, 1200));
 		Assert.Equal(team, TeldatiaModuleManager.dataModule.teamService.team.Take(3).Select(x => x.id));
 		Assert.Equal(mission.id, battles.mMissionData.id);
-		Assert.Equal(0, Report(game, mission, 7).errorCode);
+		Assert.Equal(0, Report(game, mission, rank).errorCode);
+	}
+
+	/// <summary>The country map's node tapped once the map shows it (MissionMapItem): a large node zooms in to its list.</summary>
+	private void TapNode(long nodeId)
+	{
+		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
+		MissionMapItem node = null;
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
+			&& (node = map.GetComponentsInChildren<MissionMapItem>().FirstOrDefault(x => x.nodeData != null && x.nodeData.id == nodeId)) != null));
+		EngineLoop.RunFrames(30);
+		node.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// The explore stage reached as a new player reaches it: the master story's last list (3000011650) played on node
+	/// 9250 by taps (its story row, the story read to its end by the skip button) leads to the explore list
+	/// (nextMissionList), so the server opens its node 9287; the node's and the explore row's taps show the stage.
+	/// </summary>
+	private MissionStage TapExplore(MissionData explore)
+	{
+		MissionData story = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 1300001650);
+		missions.MissionProgressInit();
+		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+		if (!story.belong.IsMissionComplete())
+		{
+			TapNode(9250);
+			MainMissionObject row = null;
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<LoadingAnimation>() == null && (row = ViewManager.Inst.CurrentView.GetComponentsInChildren<MainMissionObject>().FirstOrDefault(x => x.missionName.text == story.name)) != null));
+			EngineLoop.RunFrames(60);
+			row.SendMessage("OnClick");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is StorySystem s && s.IsCurrentChildView(s)));
+			GameSession.Tap(ViewManager.Inst.CurrentView, "skipButton");
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map), 3000));
+		}
+		// The server keeps the node open: the progress asked again (as a login does) lists it.
+		missions.MissionProgressInit();
+		Assert.True(game.RunUntil(() => missions.IsMissionProgressInit));
+		Assert.False(explore.belong.belong.IsLock());
+		TapNode(9287);
+		return TapRow<MissionCountryView>(explore);
 	}
 
 	/// <summary>The country map's button of that name, tapped once the map shows it; the map.</summary>
@@ -526,5 +565,23 @@ public class MissionHelperTests
 		}
 		GameSession.Tap(report, "NextButton");
 		Assert.True(game.RunUntil(() => battles.UsedBattleHelper == null && battles.BattleHelpers.Any(x => x.playerId == helper.playerId && x != helper)));
+	}
+
+	// The report of a stage fought from its battle button names it by its title and name (MissionData 9487: 第1章, 探索).
+	[Fact]
+	public void TheReportNamesTheStageByItsTitleAndName()
+	{
+		MissionData explore = TeldatiaModuleManager.dataModule.LoadSourceData<MissionData>().First(x => x.id == 9487);
+		TeldatiaModuleManager.dataModule.playerService.AP = 100;
+		MissionStage stage = MissionTests.OpenStage<MissionCountryView>(game, () => TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem(), explore);
+		GameSession.Tap(stage, "BattleButton");
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleAdjustSystem));
+		View adjust = ViewManager.Inst.CurrentView;
+		GameSession.Tap(adjust, "editTeamButton");
+		MissionTests.PickTeam(adjust.GetComponentInChildren<EditTeamUI>());
+		GameSession.Tap(adjust, "battleButton");
+		game.Auto();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView report && report.NodeNameText.text != "", 6000));
+		Assert.Equal("第1章探索", ((BattleReportView)ViewManager.Inst.CurrentView).NodeNameText.text);
 	}
 }
