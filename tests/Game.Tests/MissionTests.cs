@@ -268,9 +268,11 @@ public class MissionTests
 	/// <summary>The country map's node tapped once the map shows it (MissionMapItem): a large node zooms in to its list.</summary>
 	private void TapNode(long nodeId)
 	{
+		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		MissionMapItem node = null;
-		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
+		// The new map (a map shown before is destroyed as the new one opens).
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is MissionCountryView map && map != before && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
 			&& (node = map.GetComponentsInChildren<MissionMapItem>().FirstOrDefault(x => x.nodeData != null && x.nodeData.id == nodeId)) != null));
 		EngineLoop.RunFrames(30);
 		node.SendMessage("OnClick");
@@ -308,9 +310,10 @@ public class MissionTests
 	/// <summary>The country map's button of that name, tapped once the map shows it; the map.</summary>
 	private MissionCountryView TapOnMap(string button)
 	{
+		View before = ViewManager.Inst.CurrentView;
 		TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem();
 		MissionCountryView map = null;
-		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
+		Assert.True(game.RunUntil(() => (map = ViewManager.Inst.CurrentView as MissionCountryView) != null && map != before && map.IsCurrentChildView(map) && Object.FindObjectOfType<LoadingAnimation>() == null
 			&& map.GetComponentsInChildren<UIButton>().Any(x => x.name == button)));
 		GameSession.Tap(map, button);
 		return map;
