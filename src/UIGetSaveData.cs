@@ -22,7 +22,9 @@ public class UIGetSaveData : MonoBehaviour
         {
             if (cachedSaveDataCom == null)
             {
-                cachedSaveDataCom = GetComponent<UISaveData>();
+                // Only one the object carries: a view given its object by SetData carries none.
+                UISaveData[] found = GetComponents<UISaveData>();
+                cachedSaveDataCom = found.Length > 0 ? found[0] : null;
             }
             return cachedSaveDataCom;
         }

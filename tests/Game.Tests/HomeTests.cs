@@ -187,6 +187,9 @@ public class HomeTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AccountInfoView && ViewManager.Inst.CurrentView != before));
 		GameSession.Tap(ViewManager.Inst.CurrentView, "Btn_Bulletin");
 		Assert.True(game.RunUntil(() => UnityEngine.Object.FindObjectOfType<placard>() != null && UnityEngine.Object.FindObjectOfType<placard>().gameObject.activeInHierarchy));
+		// Its close button closes it.
+		GameSession.Tap(UnityEngine.Object.FindObjectOfType<placard>(), "CloseButton");
+		Assert.False(placard.IsOpen());
 
 		var marqueeModule = (MarqueeModule)TeldatiaModuleManager.marqueeModule;
 		string welcome = TeldatiaModuleManager.dataModule.LoadSourceData<MarqueeContextData>().First(x => x.key == 1).value;

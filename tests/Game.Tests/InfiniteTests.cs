@@ -3,7 +3,7 @@ using System.Linq;
 using Packet;
 using Xunit;
 
-// Job 25, Infinite battle, through InfiniteView as GUIModule.ChangeViewToInfiniteView opens it: its season info, its name panes (the boss and partners of the stage reached), a
+// Job 25, Infinite battle, through InfiniteView as the home page's infinite building opens it: its season info, its name panes (the boss and partners of the stage reached, the partners' models), its stage infos' monster and partner lists, a
 // run ended by its pause window's quit (a run to its fall: BattleKindsTests), its buttons (tapped) for the honour list and the
 // player's own record (child views opened on the server's answers), the raid on the week's record, the bingo board's
 // purify and line rewards (its child view ClearSystemNew), and the tickets that BuyCoinWindow's rows buy for diamonds, as many times a
@@ -100,6 +100,52 @@ public class InfiniteTests
 		Assert.Equal("LV:" + data.bossInfo.level, boss.LV.text);
 		Assert.Equal(data.recommendChar.Select(x => TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(long.Parse(x)).name),
 			view.CharNameUI.Where(x => x.activeInHierarchy).Select(x => x.GetComponentsInChildren<UILabel>().Single().text));
+		// Under the names the partners' models stand, running.
+		Assert.True(game.RunUntil(() => view.CharactorPosition.Take(data.recommendChar.Length).All(x => x.transform.childCount > 0)));
+		Assert.Equal(data.recommendChar.Select(x => TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(long.Parse(x)).model + "(Clone)"),
+			view.CharactorPosition.Take(data.recommendChar.Length).Select(x => x.transform.GetChild(0).name));
+		Assert.All(view.CharactorPosition.Take(data.recommendChar.Length), x => Assert.True(x.GetComponentInChildren<UnityEngine.Animator>().GetCurrentAnimatorStateInfo(0).IsName("Run")));
+	}
+
+	/// <summary>
+	/// A stage info's lists: the stage's monsters (name, LV, race) and, shown by its recommend button, its recommended
+	/// partners (name, stars).
+	/// </summary>
+	private void StageInfoLists(InfiniteBattleInfoView info, int stage)
+	{
+		Assert.True(game.RunUntil(() => info.monsterList.GetItemList() != null && info.heroList.GetItemList() != null));
+		var dataModule = TeldatiaModuleManager.dataModule;
+		InfiniteStageData data = dataModule.LoadSourceData<InfiniteStageData>().Single(x => x.stage == stage);
+		var monsters = data.monsterInfo.Select(x => dataModule.LoadSourceData<MonsterData>().Single(m => m.id == long.Parse(x))).ToList();
+		Assert.NotEmpty(monsters);
+		Assert.Equal(monsters.Select(x => x.name + " LV." + x.level + " " + x.race.raceName + " " + x.rank),
+			info.monsterList.GetItemList().Where(x => x.gameObject.activeSelf).Cast<InfiniteMonsterInfo>()
+				.Select(x => x.MonsterName.text + " " + x.MonsterLevel.text + " " + x.MonsterType.text + " " + x.MonsterStars.Count(star => star.activeSelf)));
+		bool shown = info.recommendPane.activeSelf;
+		GameSession.Tap(info, "recommendButton");
+		Assert.NotEqual(shown, info.recommendPane.activeSelf);
+		var partners = info.heroList.GetItemList().Where(x => x.gameObject.activeSelf).Cast<InfiniteHeroInfo>().ToList();
+		Assert.Equal(data.recommendChar.Select(x => dataModule.partnerService.GetPartnerDataByID(long.Parse(x))).Select(x => x.name + " " + x.initialRank),
+			partners.Select(x => x.HeroName.text + " " + x.HeroStars.Count(star => star.activeSelf)));
+	}
+
+	/// <summary>
+	/// The player's taps on the close buttons of the windows that the home page shows one by one as it opens (the bulletin,
+	/// the daily reward, the packs on offer: the close of the pack shown, not its buy window's), till it takes taps.
+	/// </summary>
+	private void CloseHomeWindows()
+	{
+		int frame = 0;
+		Assert.True(game.RunUntil(() =>
+		{
+			UIButton close = UnityEngine.Object.FindObjectsOfType<FrontView>().SelectMany(x => x.GetComponentsInChildren<UIButton>())
+				.FirstOrDefault(x => x.name == "CloseButton" || x.name.EndsWith("_BtnClose") && x.name != "Windows_BtnClose" && x.onClick.Count > 0);
+			if (!HomepageManager.manager.CanClick() && close != null && ++frame % 30 == 0)
+			{
+				EventDelegate.Execute(close.onClick);
+			}
+			return HomepageManager.manager.CanClick();
+		}, 1200));
 	}
 
 	private static string ShownErrorCode()
@@ -148,9 +194,15 @@ public class InfiniteTests
 	{
 		var infinite = (InfiniteBattleService)TeldatiaModuleManager.dataModule.infiniteService;
 		var network = (NetworkModule)TeldatiaModuleManager.networkModule;
-		// The view asks for the season's info as it opens.
+		// The home page's infinite building opens the view, which asks for the season's info as it opens.
 		InfiniteView.infiniteView = null;
-		TeldatiaModuleManager.guiModule.ChangeViewToInfiniteView();
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView home && home != before));
+		CloseHomeWindows();
+		Assert.True(game.RunUntil(() => HomepageManager.manager.homepageScene != null
+			&& HomepageManager.manager.homepageScene.InfiniteBattleCollider.GetComponents<HomepageBuildingTapEvent>().Any(x => x.onClick != null), 1200));
+		TeldatiaModuleManager.fingerGesturesModule.tapRecognizer1.Raise(new TapGesture { Selection = HomepageManager.manager.homepageScene.InfiniteBattleCollider });
 		Assert.True(game.RunUntil(() => InfiniteView.infiniteView != null && infinite.IsOpening()));
 		InfiniteView view = InfiniteView.infiniteView;
 		// With no week's record, its name panes show the first stage's boss and partners.
@@ -172,7 +224,11 @@ public class InfiniteTests
 
 		// A run, from the fight button's stage info through the battle adjust: on auto the team wins the first stage,
 		// whose points are reported; the next stage's button waits for no reply, so no timeout is left to disconnect.
-		InfiniteBattleInfo next = WinFirstStage(game, Child<InfiniteBattleInfoView>(() => GameSession.Tap(view, "FightButton")), TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		// Each stage info lists its stage's monsters and recommended partners.
+		InfiniteBattleInfoView first = Child<InfiniteBattleInfoView>(() => GameSession.Tap(view, "FightButton"));
+		StageInfoLists(first, 1);
+		InfiniteBattleInfo next = WinFirstStage(game, first, TeldatiaModuleManager.dataModule.partnerService.partners.Take(3).Select(x => x.id).ToArray());
+		StageInfoLists(next, 2);
 		View firstStage = ViewManager.Inst.CurrentView;
 		int checkers = network.timeoutCheckerList.Count;
 		GameSession.Tap(next, "GoFightButton");
