@@ -83,6 +83,12 @@ public class AbilityUpgradeAnimationController
 
         if (abilityTypeToIncreaseValue_.Count <= 0)
         {
+            if (animationEndFunc != null)
+            {
+                Action endFunc_ = animationEndFunc;
+                animationEndFunc = null;
+                endFunc_();
+            }
             return;
         }
 
@@ -148,8 +154,7 @@ public class AbilityUpgradeAnimationController
         if (isShowBattlePowerAnimation)
         {
             isShowBattlePowerAnimation = false;
-            // When battle power did not change, the end callback is not called and stays stored
-            // for the next run.
+            // When battle power did not change, the end callback is called directly.
             if (newBattlePower != prevBattlePower)
             {
                 yield return new WaitForSeconds(0.5f);
@@ -169,6 +174,20 @@ public class AbilityUpgradeAnimationController
                 else
                 {
                     BattlePowerAnimation.OpenBattlePowerAnimation(prevBattlePower, newBattlePower);
+                }
+            }
+            else
+            {
+                if (stopImmediate)
+                {
+                    Reset();
+                    yield break;
+                }
+
+                if (animationEndFunc != null)
+                {
+                    animationEndFunc();
+                    animationEndFunc = null;
                 }
             }
         }
