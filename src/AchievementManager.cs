@@ -319,14 +319,14 @@ public class AchievementManager : MonoBehaviour {
 	int AchievementSort(AchievementData xAchievement, AchievementData yAchievement)
 	{
 		// The challenge is pinned to the top only on the daily tab and only while it is unfinished
-		// (type 2 means finished). This check dereferences challengeItem.
-		if (AchievementView.Instance.AchievementType == 0 && challengeItem.type!=2)
+		// (type 2 means finished).
+		if (AchievementView.Instance.AchievementType == 0 && challengeItem != null && challengeItem.type!=2)
 		{ //挑戰任務尚未完成(挑戰任務要一直置頂)
 			if(xAchievement.id > 5500000 && yAchievement.id < 5500000)
 			{ 
 				return (int)SortingValue.Up;
 			}
-			else if(xAchievement.id <55000000 && yAchievement.id > 5500000)
+			else if(xAchievement.id < 5500000 && yAchievement.id > 5500000)
 			{
 				return (int)SortingValue.Down;
 			}
