@@ -46,15 +46,16 @@ public class AchievementScrollItem : MonoBehaviour {
 
     // Use this for initialization
     public void SetItem(AchievementData data) {
-        // achievementNow is stored before the Show methods run because they read it. The bonus
-        // lookup afterwards calls .bonus on FirstOrDefault, so an id missing from the table throws
-        // here.
+        // achievementNow is stored before the Show methods run because they read it. The daily
+        // bonus lookup afterwards allows a missing row; the lifelong one calls .bonus on
+        // FirstOrDefault, so an id missing from that table throws here.
         achievementNow = data;
 
         if (AchievementView.Instance.AchievementType == 0)
         {
             ShowEveryDay();
-                myItem = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementEveryDayData>().FirstOrDefault(x => x.id == achievementNow.id).bonus; 
+                AchievementEveryDayData everyDayData = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementEveryDayData>().FirstOrDefault(x => x.id == achievementNow.id);
+                myItem = everyDayData != null ? everyDayData.bonus : null;
         }
         else {
             ShowLifelong();
