@@ -237,8 +237,8 @@ public class AchievementView : MonoBehaviour
 		//  空資料時走提示保留窗
 		if (VIPDataList.Count == 0 && monthCardList.Count == 0)
 		{
-			// Returns without LoadingAnimation.Close, so any loading overlay opened by the request
-			// stays up on an empty result.
+			// Closes any loading overlay opened by the request before showing the placeholder.
+			LoadingAnimation.Close();
 			ShowEnptyList(true);
 			return;
 		}
@@ -286,6 +286,7 @@ public class AchievementView : MonoBehaviour
 		if (achievementManager.AchievementList == null || achievementManager.AchievementList.Count <= 0)
 		{
 			//  空資料時走提示保留窗
+			LoadingAnimation.Close();
 			ShowEnptyList(true);
 
 			return;
