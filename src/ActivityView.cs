@@ -72,6 +72,7 @@ public class ActivityView : MonoBehaviour {
     private IEnumerator Initialize() {
         Instance = this;
         ActivityDynamicTexture = new DynamicBatchingTexture();
+        Create = false;
         if (activityManager == null) {
             activityManager = gameObject.AddComponent<ActivityManager>();
         }
@@ -92,24 +93,27 @@ public class ActivityView : MonoBehaviour {
 
     public IEnumerator UpdateShowList() {
         // Empty state. It returns before the atlas, the left list or the details are built, so it
-        // has to close the loading animation itself. Each call instantiates another "Notactivity"
-        // object under nullActivityTip.
+        // has to close the loading animation itself.
         if (activityManager.PlayerActivityList.Count <= 0 || activityManager.ActivityDataList.Count <= 0) {
             hasActivity.SetActive(false);
             //沒有活動
             TeldatiaDebug.Log("目前沒有活動喔!!");
             //---動態讀取---  
             ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", delegate (GameObject obj_) {
-                GameObject obj = UnityEngine.Object.Instantiate(obj_);
-                obj.transform.parent = nullActivityTip.transform;
-                obj.transform.localScale = Vector3.one;
+                if (nullActivityTip.transform.childCount == 0) {
+                    GameObject obj = UnityEngine.Object.Instantiate(obj_);
+                    obj.transform.parent = nullActivityTip.transform;
+                    obj.transform.localScale = Vector3.one;
+                }
                 nullActivityTip.SetActive(true);
             }));
             LoadingAnimation.Close();
             yield break;
         }
-        else
+        else {
             hasActivity.SetActive(true);
+            nullActivityTip.SetActive(false);
+        }
 
         // The atlas is built once, before any item calls SetIcon. Create becomes true only in the
         // CreateAtlas callback.
@@ -126,12 +130,16 @@ public class ActivityView : MonoBehaviour {
         activityContents.text = activityManager.ActivityDataList.Where(x => x.id == mainActivity.id).FirstOrDefault().context;
 
         //讓它跑一次
-        if (activityLeftScroll) {
+        if (activityLeftScroll && activityItemList.Count == activityManager.PlayerActivityList.Count) {
             foreach (var _activityItem in activityItemList) {
                 _activityItem.UpdateShow();
             }
         }
         else {
+            foreach (var _activityItem in activityItemList) {
+                NGUITools.Destroy(_activityItem.gameObject);
+            }
+            activityItemList.Clear();
             CreateActivityLeftScrollItem();
             activityLeftScroll = true;
         }
