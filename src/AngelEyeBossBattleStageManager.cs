@@ -178,9 +178,6 @@ public class AngelEyeBossBattleStageManager : StageManager
 
             while (isEndGame == false)
             {
-                // The loop stops on a round with no next, so that round's monsters are never
-                // spawned by this loop.
-                if (roundData.next == null) break;
 
                 // A Boss reference converts to bool by Unity's object check, so this is false when
                 // there is no boss or it has been destroyed.
@@ -201,6 +198,9 @@ public class AngelEyeBossBattleStageManager : StageManager
 
                 yield return StartCoroutine(WaitForPassingRound(roundData));
 
+                // The loop stops once the round with no next has been fought.
+                if (roundData.next == null) break;
+
                 roundData = roundData.next;
                 // oldRound receives the round just advanced to, not the one that finished.
                 oldRound = roundData;
@@ -210,9 +210,9 @@ public class AngelEyeBossBattleStageManager : StageManager
             //清空場景上掉落的戰利品
             yield return StartCoroutine(WaitClearLoot());
 
-            // The victory report is started for every round group entry. Repeat calls end at once
-            // because isEndGame is already set.
-            StartCoroutine(ReportRoutine(false));
+            // The victory report is started after the last round group entry only.
+            if (r == roundGroup.Length - 1)
+                StartCoroutine(ReportRoutine(false));
         }
     }
 
