@@ -945,9 +945,8 @@ public class AngelEyeService : ServiceBase , IAngelEyeService{
     void removeAngelEyeTimer(int gridIndex){
         List<AngelEyeTimer> _a = TeldatiaModuleManager.counterModule.GetCounters<AngelEyeTimer>()
                     .Select( x => (AngelEyeTimer)x).Where( x => x.index == gridIndex ).ToList();
-        // Timers are only removed when there are zero or more than one for this index; a single
-        // matching timer is left running.
-        if ( _a.Count != 1 ){
+        // Every timer matching this index is removed.
+        if ( _a.Count > 0 ){
                 foreach( AngelEyeTimer _angelEyeConterFinish in _a ){
                     TeldatiaModuleManager.counterModule.RemoveCounter(_angelEyeConterFinish);
                 }
