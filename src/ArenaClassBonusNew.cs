@@ -188,13 +188,14 @@ public class ArenaClassBonusNew : MonoBehaviour
             ArenaClassRewardData defaultBonus = classRewards.FirstOrDefault(x => x.type == 1);
             if (defaultBonus != null)
             {
+                DefaultBonus.gameObject.SetActive(true);
                 DefaultBonus.SetItem(defaultBonus.item, defaultBonus.amount);
                 classRewards.Remove(defaultBonus);
             }
             else
             {
-                // Never set active again on this path, so a class without a guaranteed reward
-                // hides the slot until the screen is reopened.
+                // A class without a guaranteed reward hides the slot until a class with one
+                // is selected.
                 DefaultBonus.gameObject.SetActive(false);
             }
         }
