@@ -61,9 +61,17 @@ public class ArenaRankBonusWindow : FrontView
 			// more than 999 rows would break the order.
 			rankListGrid.sorting = UIGrid.Sorting.Alphabetic;
 			
+			foreach(GameObject oldItem in rankList)
+			{
+				if(oldItem != null)
+					NGUITools.Destroy(oldItem);
+			}
+			rankList.Clear();
+			
 			for(int i = 0; i < arenaRewards.Length; i++)
 			{
 				GameObject rankItem = NGUITools.AddChild(rankListGrid.gameObject, rankPrefab);
+				rankItem.SetActive(true);
 				
 				//get rank bonus item component, and set Index (for special icon idx)
 				ArenaRankBonusItem result = rankItem.GetComponent<ArenaRankBonusItem>();
@@ -94,7 +102,7 @@ public class ArenaRankBonusWindow : FrontView
             EventDelegate.Add(SelfButton.onClick, OnSelfClick);
         }
 
-        // Rows are added on every call without clearing earlier ones.
+        // Rows from an earlier call are removed before the new ones are added.
         StartCoroutine(DelayCloseLoading());
         
         isListReady = true;
