@@ -146,6 +146,9 @@ public class ArenaSystem : View {
 	/// </summary>
 	public void OnDisable() {
 		ReleaseScene();
+		while (PageStack.Count > 0) {
+			CloseOldPage();
+		}
 		PageStack.Clear();
 	}
 
