@@ -339,9 +339,9 @@ public class ArenaTop : MonoBehaviour {
 				if (EnterEffect != null && EnterEffect.activeInHierarchy == true) {
 					EnterEffect.SetActive(false);
 				}
-				// Next refresh is Minutes*60+1 seconds away; with 3h 20m left that is 1201 s.
-				// Under a minute left gives 1 s, so it polls every second near the end.
-				Invoke("UpdateFinishedTime", counter.Minutes * 60 + 1);
+				// Next refresh is Seconds+1 seconds away, just after the minute label changes.
+				// Once the time has passed it gives 1 s, so it polls every second.
+				Invoke("UpdateFinishedTime", Mathf.Max(counter.Seconds, 0) + 1);
 				return;
 			} else {
 				SetupText(CountDownDay, string.Empty);
@@ -369,7 +369,7 @@ public class ArenaTop : MonoBehaviour {
 			if (EnterEffect != null && EnterEffect.activeInHierarchy == false) {
 				EnterEffect.SetActive(true);
 			}
-			Invoke("UpdateFinishedTime", counter.Minutes * 60 + 1);
+			Invoke("UpdateFinishedTime", Mathf.Max(counter.Seconds, 0) + 1);
 		}
 	}
 
