@@ -90,6 +90,7 @@ public class AssetBundleManager
         // Throws if the bundle is not in the cache.
         WWWRef.cache[bundleName].Unload(false);
         WWWRef.cache.Remove(bundleName);
+        threads.Remove(bundleName);
     }
 
     private string[] GetAllDependencies(string assetBundleName)
