@@ -88,7 +88,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 						this.StopMove();
 					}
 				}
-				else if (Vector3.Distance(base.transform.position, this.moveTarget.Value) < 0.5f)
+				else if (Vector2.Distance(new Vector2(base.transform.position.x, base.transform.position.z), new Vector2(this.moveTarget.Value.x, this.moveTarget.Value.z)) < 0.5f)
 				{
 					this.StopMove();
 				}
