@@ -25,6 +25,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
         public void DoBuffHurt(int buffDamage)
         {
             Formula.Result hurtValue = new Formula.Result();
+            hurtValue.value = buffDamage;
             // Invincibility blocks only non-zero buff amounts.
             if (actor.IsInvincible() && buffDamage != 0)
             {
