@@ -33,15 +33,16 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             float dis = actorMove.GetDistance(actor.GetAttackTarget().gameObject);
             needDistance = Math.Abs(toDistance - dis);
             runDistance = 0;
-            // If the gap equals the current distance exactly, no movement starts and the state
+            // If the wanted range equals the current distance exactly, no movement starts and the state
             // never reaches idle through RunAction.
-            if (needDistance < dis)
+            if (toDistance < dis)
             {
                 actorMove.SetMoveTarget(actor.GetAttackTarget().transform.position, direction, RunAction);
                 actorView.AnimatorPlay(AnimStateName.Run);
             }
-            else if (needDistance > dis)
+            else if (toDistance > dis)
             {
+                runDirection = (actor.transform.position - actor.GetAttackTarget().transform.position).normalized;
                 actorMove.SetMoveTarget(actor.transform.position + runDirection * needDistance, -direction, RunAction);
                 actorView.AnimatorPlay(AnimStateName.Run);
             }
