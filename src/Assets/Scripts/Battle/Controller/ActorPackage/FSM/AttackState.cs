@@ -50,7 +50,6 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         {
             if (IsOver())
             {
-                ToIdle();
                 return;
             }
             UpdateRaycast();
