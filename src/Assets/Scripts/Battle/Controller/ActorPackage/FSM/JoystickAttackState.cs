@@ -92,7 +92,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             }
             // next decays by one each frame, so a press (+2) survives about two frames; a press
             // must land close to Wait1 or the combo ends in idle.
-            next--;
+            if (next > 0) next--;
         }
 
         public override void OnNotification(object sender, EventArgs e)
