@@ -12,6 +12,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         private Transition toIdle;
         private Animator ani;
         private Hero hero;
+        private bool leftIdle;
 
         public UltFriendState(Actor lbc, int state)
             : base(lbc, state)
@@ -26,6 +27,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             TeldatiaModuleManager.dataModule.battleService.playerPlayUlt = true;
             hero.PlayUltSkill(0);
             hero.GetModel().ResetFriendUltTime();
+            this.leftIdle = false;
         }
 
         public override void OnExit()
@@ -41,9 +43,13 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
 
         public override void Update()
         {
-            // The state ends on the first frame the animator is in Idle, including a frame before
-            // the skill animation starts.
-            if (actorView.IsAnimatorName("Idle"))
+            // The state ends on the first frame the animator is back in Idle after the skill
+            // animation has started.
+            if (!actorView.IsAnimatorName("Idle"))
+            {
+                this.leftIdle = true;
+            }
+            else if (this.leftIdle)
             {
                 this.actor.PerformTransition(this.toIdle);
             }
