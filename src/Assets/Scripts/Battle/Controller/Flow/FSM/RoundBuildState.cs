@@ -73,7 +73,10 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
             // 當前波次是否為該關卡最後一波
             if (stageModel.GetCurrentRoundData().next == null)
             {
-                controller.fsm.PerformTransition(toRoundOver);
+                if (!boss)
+                {
+                    controller.fsm.PerformTransition(toRoundOver);
+                }
             }
             else
             {
