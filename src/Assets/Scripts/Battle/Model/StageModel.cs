@@ -149,6 +149,7 @@ namespace Assets.Scripts.Battle.Model
             if (data.triggerEvent == 0)
             { 
                 waitSecond = Random.Range(data.delayTime[0], data.delayTime[1]);
+                tempSecond = 0f;
                 amount = -1;
             }
             else if (data.triggerEvent == 1)
@@ -175,7 +176,7 @@ namespace Assets.Scripts.Battle.Model
             RoundData data = GetCurrentRoundData();
             if (data.triggerEvent == 0)
             {
-                // The timer is never reset here, so time carries over between rounds.
+                // The timer is not reset here; InitPassRound resets it for each timed round.
                 tempSecond += Time.deltaTime;
                 if (tempSecond > waitSecond)
                 {
