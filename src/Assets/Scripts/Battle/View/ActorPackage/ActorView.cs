@@ -300,9 +300,8 @@ namespace Assets.Scripts.Battle.View.ActorPackage
             if (result.value < 0)
             {
                 int value = Mathf.Abs(result.value); //防止負負得正
-                // Uses headTrans directly instead of GetBuffRootHead, so it stays null until some
-                // GetBuffRoot call has run InitBuffRoot.
-                HurtTextManager.Instance.Play(headTrans, value,
+                // Uses GetBuffRootHead, which runs InitBuffRoot on first use.
+                HurtTextManager.Instance.Play(GetBuffRootHead(), value,
                     result.elementHurtAdd,
                     result.isCrit(),
                     result.isHit);
@@ -310,7 +309,7 @@ namespace Assets.Scripts.Battle.View.ActorPackage
             else
             {
 
-                HurtTextManager.Instance.Play(headTrans, result.value, HurtText.Type.Green);
+                HurtTextManager.Instance.Play(GetBuffRootHead(), result.value, HurtText.Type.Green);
             }
 
         }
