@@ -28,6 +28,7 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
         public override void ThrowStart(Vector3 point, bool isZoom)
         {
             base.ThrowStart(point, isZoom);
+            oldSize = ballTarget.localScale;
             
             // The ball's ShootItemRandomRange fires from the effect root toward the current attack
             // target and fills flyItemList.
@@ -48,8 +49,7 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
             // Fever is spent only after the base end has closed the throw effect and fever light.
             hero.GetModel().SubBaseFeverCost();
             
-            // oldSize is never assigned in this class, so this writes whatever value the field
-            // already holds.
+            // oldSize holds the ball scale captured at throw start.
             ballTarget.localScale = oldSize;
             ballTarget.gameObject.SetActive(false);
 
