@@ -58,11 +58,11 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
         }
 
         /// <summary>
-        /// Base ThrowEnd is not called, so the end sound, fever light and CloseThrow are skipped
-        /// here.
+        /// Base ThrowEnd runs first, then the charge-specific release handling follows.
         /// </summary>
         public override void ThrowEnd()
         {
+            base.ThrowEnd();
             StartCoroutine(CameraFieldOfViewRoutine(CameraManager.instance.FovOriginal, 1f));
             // Charge fever is fully spent on release whatever level was reached.
             hero.GetModel().SetFever(0);
