@@ -56,6 +56,8 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
 
         public override void ThrowEnd()
         {
+            base.ThrowEnd();
+
             // Stop before restoring speed so the slowed walk does not carry on after release.
             actorMove.StopMove();
             actorMove.SetRunSpeed(hero.GetRunSpeed());
