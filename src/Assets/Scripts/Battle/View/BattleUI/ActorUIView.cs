@@ -163,12 +163,16 @@ namespace Assets.Scripts.Battle.View.BattleUI
         }
 
         /// <summary>
-        /// FirstOrDefault returns null when no icon holds this model, and the next line would then
-        /// throw.
+        /// FirstOrDefault returns null when no icon holds this model, and the update is then
+        /// skipped.
         /// </summary>
         void UpdateHeroChangeCD(HeroModel hero, float value)
         {
-            HeroIcon icon = icons.FirstOrDefault(x => hero == x.hero.model);
+            HeroIcon icon = icons.FirstOrDefault(x => x.hero != null && hero == x.hero.model);
+            if (icon == null)
+            {
+                return;
+            }
             // A dead hero shows an empty cooldown mask (0) whatever the reported value.
             if (icon.hero.IsDie())
             {
