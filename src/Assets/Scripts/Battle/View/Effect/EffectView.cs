@@ -217,7 +217,7 @@ namespace Assets.Scripts.Battle.View.Effect
                 return;
             }
 
-            if (actor.model.skillDatas[0] != null)
+            if (actor.model.skillDatas[0] != null && gbSkill1 != null)
             {
                 InitWeaponSkillData(actor, gbSkill1, actor.model.skillDatas[0], actor.currentAttValue);
             }
