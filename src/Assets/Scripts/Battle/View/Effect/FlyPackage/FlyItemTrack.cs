@@ -48,8 +48,8 @@ namespace Assets.Scripts.Battle.View.Effect.FlyPackage
             // degrees, a target straight behind is not chased.
             if (Vector3.Angle(transform.forward, importForward) < maxTrackAngle)
             {
-                // setAngle is in radians here, and the turn each step is limited by distance f.
-                Vector3 v = Vector3.RotateTowards(transform.forward, importForward, setAngle, f);
+                // setAngle is in degrees per second here, and the turn each step is scaled by the frame time.
+                Vector3 v = Vector3.RotateTowards(transform.forward, importForward, setAngle * Mathf.Deg2Rad * Time.deltaTime, f);
                 transform.rotation = Quaternion.LookRotation(v);
             }
             
