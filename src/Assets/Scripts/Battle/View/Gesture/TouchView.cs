@@ -27,7 +27,7 @@ namespace Assets.Scripts.Battle.View.Gesture
 				~(
 				1 << LayerMask.NameToLayer ("MapWall") |
 				1 << LayerMask.NameToLayer ("TransparentFX") |
-				1 << LayerMask.NameToLayer ("Ignore RayCast") |
+				1 << LayerMask.NameToLayer ("Ignore Raycast") |
 				1 << LayerMask.NameToLayer ("Default"));
 			
 			
