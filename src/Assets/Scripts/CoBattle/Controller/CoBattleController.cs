@@ -69,8 +69,8 @@ namespace Assets.Scripts.CoBattle.Controller
         {
             string eventName = e.ToString();
             
-            // Every NormalEventArgs2 event goes to the local hero; only the roll path checks for
-            // null.
+            // Every NormalEventArgs2 event goes to the local hero; it is ignored when no hero is
+            // set.
             if (e is NormalEventArgs2)
             {
                 Hero hero = ActorManager.instance.GetUseHero();
@@ -83,7 +83,7 @@ namespace Assets.Scripts.CoBattle.Controller
                     else
                         hero.OnNotification(sender, NormalEventArgs.GetInstance(NormalEventArgs.Action.Roll));
                 }
-				else
+				else if (hero != null)
 				{
 					hero.OnNotification(sender, e);
 				}
