@@ -39,18 +39,20 @@ namespace Assets.Scripts.CoBattle.Controller.Net
 
         public void CmdGameStart()
         {
-            // Sends the table as it stands, without clearing it, so any keys left from the last
-            // command go along.
+            // Clears the table first, so no keys left from the last command go along.
+            table.Clear();
             SendCommand(table, cmdTarget, (int)Command.GameStart);
         }
 
         public void CmdGameOver()
         {
+            table.Clear();
             SendCommand(table, cmdTarget, (int)Command.GameOver);
         }
 
         public void CmdVictory()
         {
+            table.Clear();
             SendCommand(table, cmdTarget, (int)Command.Victory);
         }
 
