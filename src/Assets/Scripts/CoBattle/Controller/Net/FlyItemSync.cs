@@ -35,6 +35,7 @@ namespace Assets.Scripts.CoBattle.Controller.Net
 		/// </summary>
 		void Awake()
 		{
+			table=new Hashtable();
 			flyItem=GetComponent<FlyItem>();
 			flyItem.flyItemFire=FlyItemFire;
 			flyItem.flyItemOver=CmdOver;
