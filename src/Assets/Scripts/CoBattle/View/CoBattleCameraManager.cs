@@ -46,7 +46,7 @@ namespace Assets.Scripts.CoBattle.View
 			// each frame covers about 5% of the remaining gap.
 			mainCamera.transform.position = Vector3.Slerp(mainCamera.transform.position, defaultCameraPos, Time.deltaTime * posSpeed);
 			
-			if(lookTarget != null && lookAttTarget)
+			if(actor != null && lookTarget != null && lookAttTarget)
 			{	
 				Vector3 forward = actor.transform.position - lookTarget.transform.position ;
 				Quaternion lookRotation = Quaternion.LookRotation(lookTarget.transform.position - mainCamera.transform.position);
@@ -75,7 +75,7 @@ namespace Assets.Scripts.CoBattle.View
 			// because cameraPos stays at this transform.
 			Vector3 forward = Vector3.one;
 			
-			if(lookTarget != null && lookAttTarget)
+			if(actor != null && lookTarget != null && lookAttTarget)
 			{
 				forward = actor.transform.position - lookTarget.transform.position ;
 			}else if(actor != null)
