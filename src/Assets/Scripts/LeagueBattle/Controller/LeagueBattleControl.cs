@@ -102,7 +102,7 @@ namespace Assets.Scripts.LeagueBattle.Controller
         /// </summary>
         public void initFSM()
         {
-            BaseApp.GetModel().addNotify(base.OnNotification);
+            BaseApp.GetModel().addNotify(this.OnNotification);
             Assembly assembly = Assembly.GetExecutingAssembly();
             // Every StateID name must match a class in this namespace with a (LeagueBattleControl,
             // StateID) constructor. Otherwise GetType returns null and creating the state fails.
