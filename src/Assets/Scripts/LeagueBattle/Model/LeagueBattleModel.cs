@@ -131,9 +131,9 @@ namespace Assets.Scripts.LeagueBattle.Model
 
             lock (TempData.packetList)
             {
-                // Walks the queue from the end so RemoveAt(i) never shifts an entry that has not
-                // been read yet; packets are therefore handled newest first.
-                for (int i = TempData.packetList.Count() - 1; i >= 0; i--)
+                // Walks the queue from the start; each handled packet is removed at i, so the next
+                // one moves into i. Packets are therefore handled oldest first.
+                for (int i = 0; i < TempData.packetList.Count(); )
                 {
                     ProtoBuf.IExtensible packet = TempData.packetList[i];
                     if (packet == null)
@@ -164,16 +164,18 @@ namespace Assets.Scripts.LeagueBattle.Model
                     {
                         // Grid updates need the init snapshot to merge into; without it the method
                         // returns with the packet still queued, so it is retried every frame until
-                        // the snapshot arrives, and anything queued before it also waits.
+                        // the snapshot arrives, and anything queued after it also waits.
                         if (gridInitData == null)
                             return;
                         Packet.LeagueBattleGridUpdatePacketBc gridData = (Packet.LeagueBattleGridUpdatePacketBc)packet;
                         this.gridUpdatePacketBc = gridData;
-                        // Updates whose actionIndex is not newer than the snapshot's are skipped
-                        // by returning without removing them, so they stay queued and block older
-                        // packets on every later frame.
+                        // Updates whose actionIndex is not newer than the snapshot's are removed
+                        // from the queue without being applied.
                         if (this.gridUpdatePacketBc.actionIndex <= gridInitData.actionIndex)
-                            return;
+                        {
+                            TempData.packetList.RemoveAt(i);
+                            continue;
+                        }
                         int myLeagueId = TeldatiaModuleManager.dataModule.leagueService.LeagueId;
                         Packet.LeagueBattleGridLeague myLeague = gridInitData.leagueInfo.FirstOrDefault(x => x.leagueSid == myLeagueId);
                         Packet.LeagueBattleGridLeague pkLeague = gridInitData.leagueInfo.FirstOrDefault(x => x.leagueSid != myLeagueId);
@@ -182,6 +184,7 @@ namespace Assets.Scripts.LeagueBattle.Model
                         // would compare the new list with itself.
                         List<int> oldFlagGrids = new List<int>();
                         oldFlagGrids.AddRange(myLeague.flagGridIndex);
+                        int oldPkScore = pkLeague.leagueScore;
 
                         // Must run before the fightStateData reads below, because it rebuilds
                         // fightStateData from the merged snapshot.
@@ -247,14 +250,14 @@ namespace Assets.Scripts.LeagueBattle.Model
                                         res.actionId = 4;
                                     }
                                     // Score is the other league's score after the update minus its
-                                    // score before (pkLeague was read before the merge). For
+                                    // score before (saved before the merge). For
                                     // example, 120 - 100 gives 20.
                                     Packet.LeagueBattleGridLeague updateLeague = gridData.leagueInfo.FirstOrDefault(x => x.leagueSid != myLeagueId);
                                     int score = 0;
                                     // updateLeague is null when the update carries no entry for
                                     // the other league, so the subtraction needs that entry to be
                                     // present.
-                                    score = updateLeague.leagueScore - pkLeague.leagueScore;
+                                    score = updateLeague.leagueScore - oldPkScore;
                                     Packet.LeagueBattleGridPlayer loser = this.GetGridPlayer(data.actionPlayerId);
                                     res.argument.Add(loser.playerName);
                                     res.argument.Add(tData.type.ToString());
@@ -676,8 +679,8 @@ namespace Assets.Scripts.LeagueBattle.Model
             Packet.LeagueBattleGridLeague pkLeague = gridInitData.leagueInfo.FirstOrDefault(x => x.leagueSid != myLeagueId);
             Packet.LeagueBattleGridInfo gridInfo = gridInitData.gridInfo.FirstOrDefault(x => x.gridId == data.gridIndex);
             Packet.LeagueBattleGridData gridData = fightStateData.gridDatas.FirstOrDefault(x => x.gridIndex == data.gridIndex);
-            // After the wait, ownership is read from the snapshot. A neutral grid keeps its old
-            // state, which may still be 6.
+            // After the wait, ownership is read from the snapshot. Any other grid takes its
+            // state from CheckGridState.
             if (gridInfo.occupyLeagueSid == myLeagueId)
             {
                 gridData.state = 4;
@@ -685,6 +688,10 @@ namespace Assets.Scripts.LeagueBattle.Model
             else if (gridInfo.occupyLeagueSid == pkLeague.leagueSid)
             {
                 gridData.state = 3;
+            }
+            else
+            {
+                gridData.state = this.CheckGridState(gridInfo);
             }
             Packet.LeagueBattleRefreshGridStatePacketRes packetRes = CreateLeagueBattleRefreshGridStatePacketRes(data.gridIndex);
             this.SetGridState(packetRes.gridData);
