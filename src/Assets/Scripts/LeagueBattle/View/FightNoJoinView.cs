@@ -37,15 +37,15 @@ namespace Assets.Scripts.LeagueBattle.View
                 if (model.gameOverTime != null)
                 {
                     var time = model.gameOverTime.GetDurationTime();
-                    // Day is 1 when under a day remains, so days are left out; otherwise the day
-                    // number is shown as well.
+                    // Day is 1 when under a day remains, so days are left out; otherwise the
+                    // remaining days (day number minus one) are shown as well.
                     if (time.Day == 1)
                     {
                         labelOpenOver.text = time.ToString("H:mm:ss");
                     }
                     else
                     {
-                        labelOpenOver.text = time.ToString("d hh:mm:ss");
+                        labelOpenOver.text = (time.Day - 1) + time.ToString(" hh:mm:ss");
                     }
                 }
             }
