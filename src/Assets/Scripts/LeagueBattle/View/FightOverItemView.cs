@@ -40,7 +40,7 @@ namespace Assets.Scripts.LeagueBattle.View
             }
             else
             {
-                labelTime.text = dt.ToString("d hh:mm:ss");
+                labelTime.text = (dt.Day - 1) + " " + dt.ToString("HH:mm:ss");
             }
         }
         public override void OnNotification(System.Object sender, System.EventArgs e)
