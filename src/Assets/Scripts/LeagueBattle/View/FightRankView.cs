@@ -81,17 +81,17 @@ namespace Assets.Scripts.LeagueBattle.View
         }
 
         /// <summary>
-        /// Destroys the grid children whenever the view is disabled. playerResultList still holds
-        /// references to them, so the next UpdateView indexes destroyed items instead of creating
-        /// new ones.
+        /// Destroys the grid children whenever the view is disabled and empties playerResultList,
+        /// so the next UpdateView creates new rows.
         /// </summary>
         void OnDisable()
         {
             var objs = gridView.GetChildList();
             foreach (var o in objs)
             {
-                Object.DestroyImmediate(o);
+                Object.DestroyImmediate(o.gameObject);
             }
+            playerResultList.Clear();
         }
 
         /// <summary>
