@@ -107,9 +107,8 @@ namespace Assets.Scripts.LeagueBattle.View
 
                     int teamCount = 0;
 
-                    // This guard still allows Length 2, where model[2] would be out of range. It
-                    // only protects arrays shorter than 2.
-                    if ((e as MVEventArgs).model.Length > 1)
+                    // The team count is read only when model[2] is present.
+                    if ((e as MVEventArgs).model.Length > 2)
                     {
                         teamCount = (int)(e as MVEventArgs).model[2];
                     }
