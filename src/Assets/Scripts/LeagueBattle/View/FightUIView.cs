@@ -112,7 +112,7 @@ namespace Assets.Scripts.LeagueBattle.View
         }
 
         /// <summary>
-        /// Rolls the score label to targetResource; Ceiling makes each step at least 1 upward, and
+        /// Rolls the score label to targetResource; each step is at least 1 toward the target, and
         /// the overshoot clamps below end the loop on the target.
         /// </summary>
         IEnumerator ScoreAnimation(int targetResource)
@@ -124,7 +124,7 @@ namespace Assets.Scripts.LeagueBattle.View
             double addValue = targetResource - oldResource;
             while (targetResource != oldResource)
             {
-                oldResource += Math.Ceiling(Time.deltaTime * addValue);
+                oldResource += Math.Sign(addValue) * Math.Ceiling(Math.Abs(Time.deltaTime * addValue));
                 if (addValue > 0 && oldResource > targetResource)
                 {
                     oldResource = targetResource;
@@ -150,7 +150,7 @@ namespace Assets.Scripts.LeagueBattle.View
             double addEnemyValue = targetEnemyResource - oldEnemyResource;
             while (targetResource != oldResource || targetEnemyResource != oldEnemyResource)
             {
-                oldResource += Math.Ceiling(Time.deltaTime * addValue);
+                oldResource += Math.Sign(addValue) * Math.Ceiling(Math.Abs(Time.deltaTime * addValue));
                 if (addValue > 0 && oldResource > targetResource)
                 {
                     oldResource = targetResource;
@@ -160,7 +160,7 @@ namespace Assets.Scripts.LeagueBattle.View
                     oldResource = targetResource;
                 }
 
-                oldEnemyResource += Math.Ceiling(Time.deltaTime * addEnemyValue);
+                oldEnemyResource += Math.Sign(addEnemyValue) * Math.Ceiling(Math.Abs(Time.deltaTime * addEnemyValue));
                 if (addEnemyValue > 0 && oldEnemyResource > targetEnemyResource)
                 {
                     oldEnemyResource = targetEnemyResource;
