@@ -88,6 +88,7 @@ namespace Assets.Scripts.LeagueBattle.View
                 {
                     Over(gesture);
                     isMove = false;
+                    isDown = false;
                 }
                 else if (isDown)
                 {
