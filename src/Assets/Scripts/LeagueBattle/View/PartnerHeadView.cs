@@ -52,6 +52,7 @@ namespace Assets.Scripts.LeagueBattle.View
             this.stars.gameObject.SetActive(false);
             this.yoyoTypeIcon.gameObject.SetActive(false);
             this.starGrid.Reposition();
+            this.SetUsingStatus(false);
         }
 
         public void UpdateView()
@@ -105,8 +106,8 @@ namespace Assets.Scripts.LeagueBattle.View
         }
 
         /// <summary>
-        /// Only the in-use path changes the button. Passing false restores the colours but does not
-        /// enable the button again.
+        /// The in-use path disables the button. Passing false restores the colours and enables the
+        /// button again.
         /// </summary>
         private void SetUsingStatus(bool isUsing)
         {
@@ -116,8 +117,8 @@ namespace Assets.Scripts.LeagueBattle.View
             if (isUsing)
             {
                 c = this.usingColor;
-                this.buttonPartner.GetComponent<UIButton>().enabled = false;
             }
+            this.buttonPartner.GetComponent<UIButton>().enabled = !isUsing;
             this.partnerIcon.color = this.partnerLv.color = this.yoyoTypeIcon.color = c;
             this.stars.SetStarColor(c);
         }
