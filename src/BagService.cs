@@ -21,8 +21,8 @@ public class BagService : ServiceBase, IBagService
 				_newItemIds = new List<long>();
 				// The list is loaded lazily from player prefs once, dropping duplicates; later
 				// changes live in memory and are written back on each edit.
-				int[] intArray = TeldatiaModuleManager.playerPrefsModule.GetIntArray("NEW_ITEM_LIST", 0, 0, true);
-				foreach (int num in intArray)
+				long[] intArray = TeldatiaModuleManager.playerPrefsModule.GetLongArray("NEW_ITEM_LIST", 0L, 0, true);
+				foreach (long num in intArray)
 				{
 					if (!_newItemIds.Contains(num))
 					{
