@@ -368,8 +368,7 @@ public class BagView : View
         }
 
 
-        // OnUseItemRes is the callback. The loading animation opened above is only closed there,
-        // and only on ErrorCode.Ok.
+        // OnUseItemRes is the callback. The loading animation opened above is only closed there.
         Manager.UseItem(item, OnUseItemRes, useAmount);//送出請求使用道具
     }
 
@@ -413,6 +412,10 @@ public class BagView : View
             UpdateContentData(null);
             LoadingAnimation.Close();
         }
+        else
+        {
+            LoadingAnimation.Close();
+        }
     }
 
     /// <summary>寶石道具合成送出封包</summary>
@@ -432,11 +435,16 @@ public class BagView : View
         itemAmount.itemId = item.detail.id;//鍛造者的ID
         itemAmount.amount = 1;
 
-        // forgingId is only logged when present. It is dereferenced in the loop below either way.
+        // forgingId is only logged when present. Without it no request is sent.
         ForgingData forgingId = item.detail.forgingId;
         if (forgingId != null)
         {
             TeldatiaDebug.Log("forgingListHave");
+        }
+        else
+        {
+            LoadingAnimation.Close();
+            return;
         }
 
         for (int i = 0; i < 3; i++)//材料要幾個
@@ -450,13 +458,12 @@ public class BagView : View
                     break;
                 case 1:
                     materialItem.itemId = forgingId.forgingMaterials2.id;
-                    // Slots 1 and 2 also take forgingAmount1, so all three materials are sent with
-                    // the first amount.
-                    materialItem.amount = forgingId.forgingAmount1;
+                    // Slots 1 and 2 take their own amounts.
+                    materialItem.amount = forgingId.forgingAmount2;
                     break;
                 case 2:
                     materialItem.itemId = forgingId.forgingMaterials3.id;
-                    materialItem.amount = forgingId.forgingAmount1;
+                    materialItem.amount = forgingId.forgingAmount3;
                     break;
                 default:
                     break;
@@ -480,6 +487,14 @@ public class BagView : View
             if (window != null)
             {
                 window.SynthesisResult(true);
+            }
+        }
+        else
+        {
+            LoadingAnimation.Close();
+            if (window != null)
+            {
+                window.SynthesisResult(false);
             }
         }
     }
