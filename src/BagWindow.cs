@@ -570,11 +570,11 @@ public class BagWindow : FrontView
 					break;
 				case 1:
 					itemAmount.itemId = ItemforgingData.forgingMaterials2.id;
-					itemAmount.amount = ItemforgingData.forgingAmount1;
+					itemAmount.amount = ItemforgingData.forgingAmount2;
 					break;
 				case 2:
 					itemAmount.itemId = ItemforgingData.forgingMaterials3.id;
-					itemAmount.amount = ItemforgingData.forgingAmount1;
+					itemAmount.amount = ItemforgingData.forgingAmount3;
 					break;
 			}
 			materials[i] = itemAmount;
