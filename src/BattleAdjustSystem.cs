@@ -764,11 +764,19 @@ public class BattleAdjustSystem : View
 		}
 
 		// Slot i takes the i-th strongest eligible partner. When there are fewer eligible partners
-		// than slots, the remaining slots keep their stored ids. For example, with 3 slots and 2
-		// eligible partners, slot 2 is left as it was.
+		// than slots, the remaining slots keep their stored ids, unless that id was just placed in
+		// an earlier slot, in which case the slot is emptied with -1. For example, with 3 slots and
+		// 2 eligible partners, slot 2 is left as it was unless it holds one of those 2 partners.
 		for (int i = 0; i < this.teamMemberUIs.Count; i++)
 		{
-			if (i >= myPartners.Count) break;
+			if (i >= myPartners.Count)
+			{
+				if (i < autoTeamMemberIds.Count && myPartners.Any(x => x.id == autoTeamMemberIds[i]))
+				{
+					autoTeamMemberIds[i] = -1;
+				}
+				continue;
+			}
 			// A slot whose partner already matches the ranked partner is left untouched. Every
 			// other slot is overwritten by position.
 			if (this.teamMemberUIs[i].PARTNER_ID != myPartners[i].id)
