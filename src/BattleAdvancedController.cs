@@ -90,8 +90,10 @@ public class BattleAdvancedController : BattleController
             }
             else
             {
-                // Other NormalEventArgs2 actions go to the hero without a null check, so a missing
-                // hero would throw here.
+                // Other NormalEventArgs2 actions go to the hero; they are dropped when no hero is in use.
+                if (hero == null)
+                    return;
+
                 hero.OnNotification(sender, e);
             }
            
