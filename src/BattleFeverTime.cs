@@ -84,6 +84,8 @@ public class BattleFeverTime : BaseComponet
             }
         }
 
+        if (tempType == -1) return;
+
         // Only mode 0 fills the main sprite with progress; the charge modes keep it full and use
         // their own bar.
         if (tempType == 0)
