@@ -153,8 +153,9 @@ public class BattlePowerAnimation : MonoBehaviour
         
         if(animationEndFunc != null)
         {
-            animationEndFunc();
+            System.Action endFunc_ = animationEndFunc;
             animationEndFunc = null;
+            endFunc_();
         }
         
     }
