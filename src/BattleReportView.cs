@@ -909,9 +909,10 @@ public class BattleReportView : View
 
     /// <summary>
     /// This guards against a second tap starting two sync and helper-list rounds. The Next button
-    /// has no such guard.
+    /// has its own flag.
     /// </summary>
     private bool isClickAgain = false;
+    private bool isClickNext = false;
     public virtual void OnClickAgainButton()
     {
         if (isClickAgain)
@@ -929,6 +930,10 @@ public class BattleReportView : View
 
     public virtual void OnClickNextButton()
     {
+        if (isClickNext)
+            return;
+        isClickNext = true;
+
         TeldatiaModuleManager.dataModule.partnerService.SendPartnerSyncPacket();
         Action onDoneAction = () =>
         {
