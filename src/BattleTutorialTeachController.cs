@@ -76,7 +76,7 @@ public class BattleTutorialTeachController : MonoBehaviour {
         };
 
         // FirstPage, SecondPage and ThirdPage are set only for the tutorial battle type; for any
-        // other type they stay null and the SetActive calls below fail.
+        // other type they stay null and are skipped below.
         if (commonBattleInfo.commonBattleType == CommonBattleType.BattleTutorial)
         {
             findPage(SoldierPage);
@@ -84,9 +84,9 @@ public class BattleTutorialTeachController : MonoBehaviour {
 
         UIPage.SetActive(false);
         MovePage.SetActive(false);
-        FirstPage.SetActive(false);
-        SecondPage.SetActive(false);
-        ThirdPage.SetActive(false);
+        if (FirstPage != null) FirstPage.SetActive(false);
+        if (SecondPage != null) SecondPage.SetActive(false);
+        if (ThirdPage != null) ThirdPage.SetActive(false);
     }
 
     /// <summary>
