@@ -376,6 +376,8 @@ public class BeginnerMissionHomeView : MonoBehaviour
 		// loading request.
 		yield return new WaitForSeconds (0.5f);
 
+		LoadingAnimation.Close();
+
 		setBeginnerMissionStatic ();
 
 		yield return null;
