@@ -248,7 +248,7 @@ using Packet;
 			beginMissionIdList = new List<long> (); 
 			var missionBelong = dataModule.LoadSourceData<MissionData>();
 			var missionGroup = missionBelong.Where (x => x.group == EndMission.group).ToArray ();
-			beginMissionIdList.Add(EndMission.group);
+			beginMissionIdList.Add(EndMission.belong.id);
 
 			if (EndMission.belong.IsMissionComplete()) {
 				beginMissionIdCompleteList.Add(EndMission.belong.id);
