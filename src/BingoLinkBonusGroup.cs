@@ -66,8 +66,9 @@ public class BingoLinkBonusGroup : MonoBehaviour {
 		if(titleCount != null)
 			titleCount.text = string.Empty;
 		
-		// Unlike titleCount, complete is not null-checked here.
-		complete.gameObject.SetActive(false);
+		// Like titleCount, complete is optional.
+		if(complete != null)
+			complete.gameObject.SetActive(false);
         foreach (var i in itemIcon) {
             i.gameObject.SetActive (false);
         }
