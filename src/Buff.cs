@@ -86,7 +86,7 @@ public class Buff
 		// Set before the coroutine so a late-loading effect callback sees the buff is gone and
 		// recycles its object.
 		isDestory = true;
-		if (buffData.continuity == BuffContinuity.Timeliness && effect != null)
+		if ((buffData.continuity == BuffContinuity.Timeliness || buffData.continuity == BuffContinuity.SingleBattle) && effect != null)
 		{
 			BuffManager.instance.StartCoroutine(ShowBuffEnd());
 		}
@@ -163,14 +163,14 @@ public class Buff
 		if (buffData.continuity == BuffContinuity.OnceTime)
 		{
 			// OnceTime effects are not stored on the buff; the manager recycles them itself.
-			BuffManager.instance.PlayEffectWithRecycle(buffData.assetId, null, root, null, (GameObject gb) =>
+			BuffManager.instance.PlayEffectWithRecycle(fileId, null, root, null, (GameObject gb) =>
 			{
 				gb.transform.localPosition = Vector3.zero;
 			});
 		}
 		else if (buffData.continuity == BuffContinuity.SingleBattle)
 		{
-			BuffManager.instance.PlayEffect(buffData.assetId, null, root, null, (GameObject gb) =>
+			BuffManager.instance.PlayEffect(fileId, null, root, null, (GameObject gb) =>
 			{
 				effect = gb;
 				gb.transform.localPosition = Vector3.zero;
@@ -182,7 +182,7 @@ public class Buff
 		}
 		else if (buffData.continuity == BuffContinuity.Timeliness)
 		{
-			BuffManager.instance.PlayEffect(buffData.assetId, null, root, null, (GameObject gb) =>
+			BuffManager.instance.PlayEffect(fileId, null, root, null, (GameObject gb) =>
 			{
 				// The effect loads asynchronously and may arrive after the buff ended; without
 				// this check it would be left orphaned.
