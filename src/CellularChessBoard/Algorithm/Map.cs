@@ -29,8 +29,8 @@ namespace CellularChessBoard.Algorithm
 
         public bool IsRight(int index)
         {
-            // The last rows indices count as the right column.
-            return index >= total - rows;
+            // Cells of the last column count as the right column.
+            return ParseColumnIndex(index) >= cols - 1;
         }
 
         public bool IsTop(int index)
