@@ -145,10 +145,11 @@ namespace CellularChessBoard.Algorithm
 
         protected virtual int ScoreEstimatedMovementCost(Node node, Node target)
         {
-            // From column 2 row 3 to a target at column 5 row 1 this scores (3 + 2) * 10 = 50.
+            // From column 2 row 3 to a target at column 5 row 1 this scores max(3, 2) = 3. A step
+            // moves one column and one row at most, so the estimate never exceeds the steps left.
             int x = map.ParseColumnIndex(target.index) - map.ParseColumnIndex(node.index);
             int y = map.ParseRowIndex(target.index) - map.ParseRowIndex(node.index);
-            return (Math.Abs(x) + Math.Abs(y)) * 10;
+            return Math.Max(Math.Abs(x), Math.Abs(y));
         }
 
         protected virtual Node[] FindAdjacentNodes(Node node)
