@@ -37,10 +37,11 @@ public class ChallengeItem : MonoBehaviour
     {
         achievementNow = AchievementManager.Instance.challengeItem;
         TeldatiaDebug.Log(achievementNow.id.ToString());
-        // FirstOrDefault returns null when no AchievementEveryDayData row matches the id, so
-        // reading .bonus throws before Show runs; a missing row stops the card here rather than in
-        // Show's null check.
-        myItem = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementEveryDayData>().FirstOrDefault(x => x.id == achievementNow.id).bonus;
+        // FirstOrDefault returns null when no AchievementEveryDayData row matches the id; myItem
+        // is then left unset and Show's null check handles the missing row.
+        AchievementEveryDayData bonusRow = TeldatiaModuleManager.dataModule.LoadSourceData<AchievementEveryDayData>().FirstOrDefault(x => x.id == achievementNow.id);
+        if (bonusRow != null)
+            myItem = bonusRow.bonus;
 
         Show();
 
