@@ -218,7 +218,7 @@ public class ChartsActivityObject : ScrollItem {
         Vector3 pos = descText.transform.localPosition;
 
         // Moves the text below the partner grid; e.g. a 200-high grid gives 40 - 200 - 50 = -110.
-        if (ChartsActivityDetail.partnerIds.Count > 0) {
+        if (ChartsActivityDetail.partnerIds != null && ChartsActivityDetail.partnerIds.Count > 0) {
             Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(chartsActivityPartnerInfoGrid.transform);
             pos.y = DESC_START_Y - bounds.size.y - Edge_Y;
         } else {
