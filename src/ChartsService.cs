@@ -306,7 +306,7 @@ public class ChartsService : ServiceBase, IChartsService
             {
                 MessageWindow.OpenServerError(getChartsPacketRes.errorCode);
                 // On error resFunc still runs. For an activity never fetched, its callback then
-                // looks up a key that is not in playerInfo.
+                // passes an empty list to the caller.
                 resFunc();
                 return;
             }
@@ -770,7 +770,7 @@ public class ChartsService : ServiceBase, IChartsService
 
         Action sendGetChartsPacket = () =>
         {
-            endFunc(playerInfo[activityId]);
+            endFunc(playerInfo.ContainsKey(activityId) ? playerInfo[activityId] : new List<ChartsPlayerInfo>());
         };
 
         if (playerInfoUpdateTime.ContainsKey(activityId))
@@ -1141,7 +1141,7 @@ public class ChartsService : ServiceBase, IChartsService
         }
         else
         {
-            return 0 < chartsActivityDetail.Where(
+            return null != chartsActivityDetail && 0 < chartsActivityDetail.Where(
                 (x) =>
                 {
                     return HasGlobalReward(x.activityId);

@@ -124,6 +124,28 @@ public class ChartsTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is KachaSystem, 1200));
 	}
 
+	// The operators close the second activity while the screen lists it: the ranking its row's button asks for is
+	// refused, which the screen tells, and the ranking shows no rows.
+	[Fact]
+	public void ARankingTheServerRefusesShowsNoRows()
+	{
+		VirtualServer.ChartsActivity closed = Server.chartsActivities.First(x => x.detail.activityId == 9422);
+		OpenCharts(0);
+		ChartsActivityObject row = Shown<ChartsActivityObject>().Single(x => x.ChartsActivityDetail != null && x.ChartsActivityDetail.activityId == 9422);
+		Server.chartsActivities.Remove(closed);
+		try
+		{
+			GameSession.Tap(row, "ChartsButton");
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MessageWindow>() != null
+				&& !Shown<ChartsGlobalPlayerInfoView>().Single().GetComponentInChildren<TeldatiaWrapContent>(true).gameObject.activeSelf));
+		}
+		finally
+		{
+			Server.chartsActivities.Add(closed);
+		}
+		foreach (MessageWindow message in Object.FindObjectsOfType<MessageWindow>()) GameSession.Confirm(message);
+	}
+
 	// An ended activity's rank reward comes by mail once, as the home page's ChartsGetRankRewardCounterManager claims it
 	// when the home page opens after the activity's time is up, and is refused when asked again.
 	[Fact]
