@@ -368,7 +368,8 @@ public class ChartsSystem : View
 		if (currentActivityDetail == null || string.IsNullOrEmpty(currentActivityDetail.cg)) return;
 		// Skips reloading when the requested cg is already shown.
 		if (CGNowId == currentActivityDetail.cg) return;
-		StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject(currentActivityDetail.cg, cgParent.transform, (cgObj) => {
+		string cgId = currentActivityDetail.cg;
+		StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject(cgId, cgParent.transform, (cgObj) => {
 			if (cgObj == null) return;
 			if (CGNow != null) {
 				CGNow.SetActive(false);
@@ -376,7 +377,7 @@ public class ChartsSystem : View
 			} 
 			// The old cg is destroyed only when a new one arrived, so a failed load keeps the
 			// previous one.
-			CGNowId = currentActivityDetail.cg;
+			CGNowId = cgId;
 			CGNow = cgObj;
 			var widget = CGNow.GetComponent<UIWidget>();
 			var d = widget == null ? 1 : widget.depth;
