@@ -13,7 +13,8 @@ public class ChatMessage_ListCell : MonoBehaviour {
 		// The portrait comes from the leader partner's icon; an unknown partner id leaves no data
 		// to read.
 		PartnerData partnerData = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(chatMember.leaderPartnerId);
-		GUIModule.SetTexture(heroIcon, partnerData.icon);
+		if (partnerData != null)
+			GUIModule.SetTexture(heroIcon, partnerData.icon);
 		nameText.text = chatMember.nickname;                
         
     }
