@@ -388,6 +388,9 @@ public class ChatroomModule : TeldatiaModule
                         //將訊息按照時間重新排列(後聊天訊息放最前)
                         allChatMessages.Sort((x, y) => -x.speakTime.CompareTo(y.speakTime));
 
+                        //本次新建立的聊天對象
+                        var newTargetIds = new HashSet<int>();
+
                         foreach (var message in allChatMessages)
                         {
                             //此封包為自已說話 但TargetID竟然是自已 改寫
@@ -406,17 +409,20 @@ public class ChatroomModule : TeldatiaModule
                             {
                                 privateChatMessageCollect.Add(message.targetId, new ChatMessageListStructure());
                                 privateChatMessageCollect[message.targetId].chatMessages.Add(message);
+                                newTargetIds.Add(message.targetId);
+                            }
 
-                                //聊天室左邊最後說話清單增加
-                                if (message.speaker.playerId != TeldatiaModuleManager.dataModule.playerService.playerId)
+                            //聊天室左邊最後說話清單增加
+                            if (newTargetIds.Contains(message.targetId)
+                                && message.speaker.playerId != TeldatiaModuleManager.dataModule.playerService.playerId
+                                && !privateChatMessagePlayers.Exists(x => x.chatMember.playerId == message.targetId))
+                            {
+                                privateChatMessagePlayers.Add(new ChatMemberListStructure
                                 {
-                                    privateChatMessagePlayers.Add(new ChatMemberListStructure
-                                    {
-                                        chatMember = message.speaker,
-                                        speakTime = message.speakTime,
-                                        hasNewMessage = false
-                                    });
-                                }
+                                    chatMember = message.speaker,
+                                    speakTime = message.speakTime,
+                                    hasNewMessage = false
+                                });
                             }
                         }
 
