@@ -24,8 +24,8 @@ public class CoBattleView : View
 	public void Awake()
 	{
 		instance = this;
-		// Reference UI resolution; ShowOutSide subtracts half of it to turn screen pixels into
-		// centred NGUI local coordinates.
+		// Reference UI resolution; ShowOutSide scales screen pixels onto it and subtracts half of it
+		// to get centred NGUI local coordinates.
 		width = 1136;
 		height = 640;
 	}
@@ -183,8 +183,8 @@ public class CoBattleView : View
 			{
 				outside = LineIntersect(a1, v, Vector2.zero, new Vector2(Screen.width, 0));
 			}
-			outside.x -= width / 2;
-			outside.y -= height / 2;
+			outside.x = outside.x * width / Screen.width - width / 2;
+			outside.y = outside.y * height / Screen.height - height / 2;
 			labelName[index].gameObject.SetActive(true);
 			labelName[index].transform.localPosition = outside;
 			labelName[index].text = otherHero.playerName;
