@@ -98,6 +98,7 @@ public class CobattleMissionListView : MonoBehaviour
     {
       cobattleMissionUIs[i].SetMission(cobattleMissionDatas[i], this);
     }
+    grid.Reposition();
   }
 
   /// <summary>
