@@ -26,6 +26,7 @@ public class CobattleRewardWindow : FrontView
   public void OpenByScene(List<CobattleMember> members, Action closeFunc)
   {
     Open();
+    maskButton.onClick.Clear();
 
     foreach (var member in members)
     {
