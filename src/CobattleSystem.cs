@@ -194,9 +194,9 @@ public class CobattleSystem : View
 	
 	public void SendCreateRoomPacket(CobattleMissionData cobattleMissionData)
     {
-		// Only a negative ticket count opens the buy prompt; a count of zero still sends the
-		// create request.
-		if (TeldatiaModuleManager.dataModule.playerService.CobattleTicket < 0)
+		// A ticket count of zero or less opens the buy prompt instead of sending the create
+		// request.
+		if (TeldatiaModuleManager.dataModule.playerService.CobattleTicket <= 0)
 		{
 			var messageTitle = dataModule.GetGameText("COBATTLE_WINDOW_TITLE_BUY_TICKET");
 			var messageDescription = dataModule.GetGameText("COBATTLE_WINDOW_MESSAGE_BUY_TICKET");
