@@ -199,29 +199,28 @@ public class CompositeEquipInfo : FrontView
             return;
         }
 
-        // Buttons and title bar colliders are locked while the request and animation run, to
-        // prevent double crafting or leaving; they are unlocked only on success after the
-        // animation.
-        for( int i = 0; i < needSwitchButtons.Count; i++ )
-        {
-            if( needSwitchButtons[i] != null )
-            {
-                needSwitchButtons[i].isEnabled = false;
-            }
-        }
-        for( int i = 0; i < titleBarColliders.Count; i++ )
-        {
-            if( titleBarColliders[i] != null )
-            {
-                titleBarColliders[i].enabled = false;
-            }
-        }
-
         Packet.MixEquipmentPacket packet = new Packet.MixEquipmentPacket();
         ItemData equipData = TeldatiaModuleManager.dataModule.equipService.GetEquipDataBySliceID( sliceItem.itemId );
         packet.equipmentId = equipData.id;
 
         Action sendPacket = () => {
+            // Buttons and title bar colliders are locked while the request and animation run, to
+            // prevent double crafting or leaving; they are unlocked after the animation on
+            // success, or when the server reports an error.
+            for( int i = 0; i < needSwitchButtons.Count; i++ )
+            {
+                if( needSwitchButtons[i] != null )
+                {
+                    needSwitchButtons[i].isEnabled = false;
+                }
+            }
+            for( int i = 0; i < titleBarColliders.Count; i++ )
+            {
+                if( titleBarColliders[i] != null )
+                {
+                    titleBarColliders[i].enabled = false;
+                }
+            }
             View.SendPacketToServer<Packet.MixEquipmentPacketRes>( packet, OnReceiveMixEquipmentPacketToDo, true );
         };
         // The send is deferred to the bag-space check for one item, which calls it only if
@@ -242,7 +241,7 @@ public class CompositeEquipInfo : FrontView
     }
     private void OnReceiveMixEquipmentPacketToDo( Packet.MixEquipmentPacketRes packetRes_ )
     {
-        // Error codes leave the locked buttons disabled, since only the success path unlocks them.
+        // Error codes show a message and unlock the buttons locked before sending.
         switch( packetRes_.errorCode )
         {
         case 0:
@@ -261,8 +260,27 @@ public class CompositeEquipInfo : FrontView
             break;
         case -200702:
         case -200701:
+        default:
             NewMessageWindow.ErrorCode( TeldatiaModuleManager.dataModule.GetGameText( "ERROR_WINDOW_TITLE" ), packetRes_.errorCode );
+            UnlockControls();
             break;
+        }
+    }
+    private void UnlockControls()
+    {
+        for( int i = 0; i < needSwitchButtons.Count; i++ )
+        {
+            if( needSwitchButtons[i] != null )
+            {
+                needSwitchButtons[i].isEnabled = true;
+            }
+        }
+        for( int i = 0; i < titleBarColliders.Count; i++ )
+        {
+            if( titleBarColliders[i] != null )
+            {
+                titleBarColliders[i].enabled = true;
+            }
         }
     }
     private IEnumerator WaitCompositeAnimation( int equipmentSid_ )
