@@ -371,7 +371,8 @@ public class CostDetailWindow : MonoBehaviour
                     exclusiveBuffEffectContent = exclusiveBuffGroupData.buffId.battleUI;
 
                 // The buff text is the group description followed by the buff's own description.
-                exclusiveBuffEffectText.text = exclusiveBuffGroupData.description + exclusiveBuffGroupData.buffId.description;
+                if (exclusiveBuffGroupData != null && exclusiveBuffGroupData.buffId != null)
+                    exclusiveBuffEffectText.text = exclusiveBuffGroupData.description + exclusiveBuffGroupData.buffId.description;
             }
         }
         else if (itemData.type == (int) ItemType.HolyTreasure) {
@@ -574,10 +575,13 @@ public class CostDetailWindow : MonoBehaviour
     /// <param name="_itemData"> 商品的ItemData </param>
     private void SetTypeTitle(ItemData _itemData)
     {
+        itemTypeEquip.SetActive(false);
+        itemTypeWholeEquip.SetActive(false);
+        itemTypeTreasures.SetActive(false);
+        itemTypeWholeTreasures.SetActive(false);
         if (_itemData.type.Equals((int)ItemType.EquipWhole))
         {
-            // Each equip branch sets both equip headers, so only one of them is visible. The
-            // treasure branches only turn their own header on.
+            // Every header was turned off above, so only the matching branch's one is visible.
             itemTypeWholeEquip.SetActive(true);
             itemTypeEquip.SetActive(false);
         }
@@ -607,6 +611,7 @@ public class CostDetailWindow : MonoBehaviour
         if (_itemData.type.Equals((int)ItemType.TreasureWhole) || _itemData.type.Equals((int)ItemType.Treasure))
         {
             var treasureData = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID(_itemData.id);
+            if (treasureData == null || treasureData.exclusivePartner == null) return;
             ViewManager.Inst.StartCoroutine(
                 TeldatiaModuleManager.assetModule.LoadAsset<Texture2D>(treasureData.exclusivePartner.icon,
             tex =>
