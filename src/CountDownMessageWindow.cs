@@ -67,6 +67,7 @@ public class CountDownMessageWindow : FrontView
         , string _confirmButtonName = "確  定")
     {
         confirmEndFunc = _confirmEndFunc;
+        message.text = _message;
         yesButtonName.text = _confirmButtonName;
         // The countdown label is shown only when a finish time was given.
         countDownText.enabled = isCoolDown = _coolFinishTime.HasValue;
@@ -74,6 +75,7 @@ public class CountDownMessageWindow : FrontView
         {
             coolFinishTime = _coolFinishTime.Value;
         }
+        Open();
     }
 
     private void Update()
