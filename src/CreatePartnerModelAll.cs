@@ -64,7 +64,10 @@ public class CreatePartnerModelAll : CreatePartnerModel
                     }
                 }
             ));
-            yield return StartCoroutine(CreatPartnerTreasure(singlePartner.partner,model, singlePartner.enemyTreasures, singlePartner.enemyHolyTreasures));
+            if (model != null)
+            {
+                yield return StartCoroutine(CreatPartnerTreasure(singlePartner.partner,model, singlePartner.enemyTreasures, singlePartner.enemyHolyTreasures));
+            }
         
             isCreating = false;
             if (onCreateFinished != null)
