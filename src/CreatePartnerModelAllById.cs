@@ -77,8 +77,11 @@ public class CreatePartnerModelAllById : CreatePartnerModel
                                 }
                                 )
                                 );
-            // Runs even if the callback never assigned a model, in which case model is null here.
-            yield return StartCoroutine(CreatPartnerTreasure(model, singlePartner.partnerId, singlePartner.treasuresId, singlePartner.holyTreasuresId));
+            // Skipped when the callback never assigned a model.
+            if (model != null)
+            {
+                yield return StartCoroutine(CreatPartnerTreasure(model, singlePartner.partnerId, singlePartner.treasuresId, singlePartner.holyTreasuresId));
+            }
 
             isCreating = false;
             // The finish callback fires once and is then dropped, so each caller has to register
