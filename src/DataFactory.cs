@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 					
 
 
@@ -515,10 +516,9 @@ public class DataFactory
 					string[] saArray_6 = saArray[i].Split(new[]{','});
 					value.conditionValue = new float[saArray_6.Length];
 					for( int j = 0; j < value.conditionValue.Length; j++ ) {
-						// float.Parse with no format provider follows the thread's current
-						// culture. Under a culture whose decimal separator is a comma, "0.5" does
-						// not parse as one half.
-						value.conditionValue[j] = float.Parse(saArray_6[j]); }
+						// float.Parse is given the invariant culture, so "0.5" parses as one
+						// half whatever the thread's current culture is.
+						value.conditionValue[j] = float.Parse(saArray_6[j], CultureInfo.InvariantCulture); }
 					} break;
 				case  7: value.orderJump = int.Parse(saArray[i]);break;
 				case  8: value.triggerAction = int.Parse(saArray[i]);break;
@@ -527,21 +527,21 @@ public class DataFactory
 					string[] saArray_9 = saArray[i].Split(new[]{','});
 					value.value = new float[saArray_9.Length];
 					for( int j = 0; j < value.value.Length; j++ ) {
-						value.value[j] = float.Parse(saArray_9[j]); }
+						value.value[j] = float.Parse(saArray_9[j], CultureInfo.InvariantCulture); }
 					} break;
 				case  10: value.continueAction1 = int.Parse(saArray[i]);break;
 				case  11:{
 					string[] saArray_11 = saArray[i].Split(new[]{','});
 					value.value1 = new float[saArray_11.Length];
 					for( int j = 0; j < value.value1.Length; j++ ) {
-						value.value1[j] = float.Parse(saArray_11[j]); }
+						value.value1[j] = float.Parse(saArray_11[j], CultureInfo.InvariantCulture); }
 					} break;
 				case  12: value.continueAction2 = int.Parse(saArray[i]);break;
 				case  13:{
 					string[] saArray_13 = saArray[i].Split(new[]{','});
 					value.value2 = new float[saArray_13.Length];
 					for( int j = 0; j < value.value2.Length; j++ ) {
-						value.value2[j] = float.Parse(saArray_13[j]); }
+						value.value2[j] = float.Parse(saArray_13[j], CultureInfo.InvariantCulture); }
 					} break;
 			} // switch
 		} // for
