@@ -212,6 +212,7 @@ public class DataModule : TeldatiaModule, IDataModule
         // Progress is then set to exactly 1, so rounding and unfinished chunks do not leave the
         // bar short.
         OptimizationForms();
+        InitService();
         progress = 1.0f;
         yield return null;
         // isDone is set after the final yield so that the progress of 1 is displayed before
