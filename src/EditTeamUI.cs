@@ -266,12 +266,10 @@ public class EditTeamUI : MonoBehaviour
 				this.recommendKillUI.UpdateRecommentKillerUI(list);
 				break;
 		}
-		// myPartners is filled only on the first open; later opens reuse the cached list, so
-		// partners gained after that are not added here.
-		if (this.myPartners.Count <= 0)
-		{
-			this.myPartners.AddRange(TeldatiaModuleManager.dataModule.partnerService.partners);
-		}
+		// myPartners is refilled on every open, so partners gained or lost since the last open
+		// are reflected here.
+		this.myPartners.Clear();
+		this.myPartners.AddRange(TeldatiaModuleManager.dataModule.partnerService.partners);
 		// Grows the roster pool only: one SingleJoinPartner row is instantiated per partner beyond
 		// the rows already built, and rows are never destroyed. With 12 partners and 8 existing
 		// rows, 4 new rows are added; if the pool is already larger, the loop runs zero times.
@@ -283,10 +281,15 @@ public class EditTeamUI : MonoBehaviour
 			this.partnerListGrid.AddChild(gameObject.transform);
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
+		for (int r = 0; r < this.joinPartnerUIs.Count; r++)
+		{
+			this.joinPartnerUIs[r].gameObject.SetActive(r < this.myPartners.Count);
+		}
 		this.partnerListGrid.Reposition();
 		// Sorting by battle power also rebinds every roster row to a partner through
-		// UpdateJoinPartnerList, so this call must come after the rows exist. When the same sort
-		// keys are already set, the list keeps its order and is only rebound.
+		// UpdateJoinPartnerList, so this call must come after the rows exist. The stored primary
+		// key is reset first so the refilled list is always sorted again.
+		this.primarySortType = PartnerService.PartnerListSortType.None;
 		this.SortPartnerList(PartnerService.PartnerListSortType.BattlePower, PartnerService.PartnerListSortType.None, PartnerService.PartnerListSortType.None);
 		this.UpdateTeamBattlePower();
 	}
@@ -424,7 +427,7 @@ public class EditTeamUI : MonoBehaviour
 						SingleHpMask[] componentsInChildren3 = this.teamMemberUIs[j].GetComponentsInChildren<SingleHpMask>(true);
 						if (componentsInChildren3.Length <= 0)
 						{
-							this.CreateHpShow(this.teamMemberUIs[i].transform, this.teamMemberUIs[j].PARTNER_ID, singleJoinPartner.PARTNER_ICON_SPRITE);
+							this.CreateHpShow(this.teamMemberUIs[j].transform, this.teamMemberUIs[j].PARTNER_ID, singleJoinPartner.PARTNER_ICON_SPRITE);
 						}
 						else
 						{
@@ -784,7 +787,10 @@ public class EditTeamUI : MonoBehaviour
 						int hp = dataModule_.trialService.GetPlayerPartnerHP(this.teamMemberUIs[idx_].PARTNER_ID);
 						Partner teamPartner_ = dataModule_.partnerService.GetMyPartnerByID(this.teamMemberUIs[idx_].PARTNER_ID);
 						int hpMax = (int)dataModule_.partnerService.GetMyPartnerTotalAbility(teamPartner_).hp;
-						hpMask[0].SetupValue(hp, hpMax, this.teamMemberUIs[idx_].PARTNER_ID, this.teamMemberUIs[idx_].PARTNER_ICON_SPRITE);
+						if (hpMask.Length > 0)
+						{
+							hpMask[0].SetupValue(hp, hpMax, this.teamMemberUIs[idx_].PARTNER_ID, this.teamMemberUIs[idx_].PARTNER_ICON_SPRITE);
+						}
 					}
 					yield return new WaitForSeconds(0.15f);
 				}
@@ -847,8 +853,7 @@ public class EditTeamUI : MonoBehaviour
 	/// </summary>
 	public void SortPartnerList(PartnerService.PartnerListSortType primarySortType_, PartnerService.PartnerListSortType secondarySortType_, PartnerService.PartnerListSortType thirdSordType_)
 	{
-		// When the sort keys are unchanged, the rows are only rebound. This is also how opening
-		// the screen again refreshes the rows without re-sorting.
+		// When the sort keys are unchanged, the rows are only rebound.
 		if (this.primarySortType == primarySortType_ && this.secondarySortType == secondarySortType_ && this.thirdSortType == thirdSordType_)
 		{
 			this.UpdateJoinPartnerList();
