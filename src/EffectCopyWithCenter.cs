@@ -64,10 +64,9 @@ public class EffectCopyWithCenter : MonoBehaviour
         {
             effect[i] = Instantiate(effectObj) as GameObject;
             effect[i].transform.parent = effect[0].transform.parent;
-            // Integer division: with count 7 each step is 360/7 = 51 degrees, so the ring leaves a
-            // 6-degree gap.
-            effect[i].transform.localPosition = (Quaternion.AngleAxis(360 / effect.Length * i, Vector3.up) * centerVector);
-            effect[i].transform.eulerAngles = new Vector3(0, 360 / effect.Length * i, 0);
+            // Float division: each step is 360/count degrees, so the ring closes evenly.
+            effect[i].transform.localPosition = (Quaternion.AngleAxis(360f / effect.Length * i, Vector3.up) * centerVector);
+            effect[i].transform.eulerAngles = new Vector3(0, 360f / effect.Length * i, 0);
         }
     }
 }
