@@ -27,9 +27,9 @@ public class EffectMonsterManager : MonoBehaviour {
 	IEnumerator Start()
 	{
 		gbActor = topView.MonsterObject;
-		// Only the asset table is polled; dataModule is used later without a wait, so it has to
-		// exist by the time this loop ends.
-		while(TeldatiaModuleManager.assetModule.AssetTable == null)
+		// Waits until the asset module, its asset table and dataModule all exist, since dataModule
+		// is used later without a wait.
+		while(TeldatiaModuleManager.assetModule == null || TeldatiaModuleManager.assetModule.AssetTable == null || TeldatiaModuleManager.dataModule == null)
 			yield return null;
 		// Every spawn overwrites thisActor, so the debug buttons drive only the last monster
 		// created.
