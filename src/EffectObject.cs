@@ -73,6 +73,7 @@ public class EffectObject : MonoBehaviour
             TeldatiaThread.Start(LoadAsset(root, name, pargs));
         else
         {
+            ori.root = root;
             ori.args = pargs;
             ori.Play();
         }
