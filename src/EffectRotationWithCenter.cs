@@ -49,9 +49,8 @@ public class EffectRotationWithCenter : MonoBehaviour
     {
         //設定一開始在display圓心套出距離
         Vector3 centerVector = centerPoint.forward * distance;
-        // A world position is set from a direction vector, so the start point is
-        // centerPoint.forward times distance from the world origin, not from centerPoint.
-        effectObj.transform.position = centerVector;
+        // The start point is centerPoint.forward times distance from centerPoint.
+        effectObj.transform.position = centerPoint.position + centerVector;
         isRotation = true;
     }
 }
