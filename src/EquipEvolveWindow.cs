@@ -144,6 +144,12 @@ public class EquipEvolveWindow : FrontView
         Dictionary<int, int> t_currentEquipAbilityDic = TeldatiaModuleManager.dataModule.equipService.GetEquipAvailableAbilityDic(t_equipData, equipment.forgeLv, equipment.starRank);
         int t_currentLabelCount = 0;
 
+        for (int i = 0; i < currentAbilityName.Count; i++)
+            currentAbilityName[i].text = string.Empty;
+
+        for (int i = 0; i < currentAbilityValue.Count; i++)
+            currentAbilityValue[i].text = string.Empty;
+
         foreach (int _type in t_currentEquipAbilityDic.Keys)
         {
             // There are only two label slots. Any abilities past the second are logged and left
@@ -437,11 +443,11 @@ public class EquipEvolveWindow : FrontView
                             TeldatiaModuleManager.dataModule.bagService.DecreaseItemAmount(t_evolveMaterial.id, TeldatiaModuleManager.dataModule.equipService.GetEquipEvolveMaterialCost(equipment.starRank));
                         }
                         TeldatiaModuleManager.dataModule.playerService.Money -= TeldatiaModuleManager.dataModule.equipService.GetEquipEvolveMoneyCost(equipment.starRank);
-                        // The rank is raised locally only after both costs are deducted, because
-                        // the two cost lookups above are keyed by the rank being upgraded from.
-                        // Raising it first would charge the price of the next step.
-                        equipment.starRank++;
                     }
+                    // The rank is raised locally only after both costs are deducted, because
+                    // the two cost lookups above are keyed by the rank being upgraded from.
+                    // Raising it first would charge the price of the next step.
+                    equipment.starRank++;
 
 
                     StartCoroutine(WaitStarAnimation());
