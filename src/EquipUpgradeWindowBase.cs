@@ -9,9 +9,9 @@ public class EquipUpgradeWindowBase : FrontView {
 	public static EquipUpgradeWindowBase 						inst	{get; private set;}
 	public static void OpenByResource(Transform parent_ , Vector3 pos_){
 		
-		// Created with new instead of added as a component, unlike a scene-loaded window.
+		// Added as a component on a new game object, unlike a scene-loaded window.
 		if(inst == null)
-			inst = new EquipUpgradeWindowBase();
+			inst = new GameObject("EquipUpgradeWindowBase").AddComponent<EquipUpgradeWindowBase>();
 		inst.OpenByScene(parent_ , pos_);
 	}
 	
