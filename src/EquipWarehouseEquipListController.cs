@@ -298,7 +298,8 @@ public class EquipWarehouseEquipListController : MonoBehaviour
                 {
                     // EquipSelected returns early when the sid already equals
                     // selectSpecificEquipmentSID, so the sid is first read into selectEquipment
-                    // and the call happens before the reset below.
+                    // and reset before the call.
+                    selectSpecificEquipmentSID = -1;
                     EquipSelected(selectEquipment);
                 }
                 else
