@@ -195,7 +195,7 @@ public class EquipWarehouseSystem : View
                     break;
                 default:
                     // Unknown tags reset the stored view parameter to the system select state.
-                    ViewManager.ChangeCurrentParameter(new List<object> { 0, -1 });
+                    ViewManager.ChangeCurrentParameter(new List<int> { 0, -1 });
                     break;
             }
         }
