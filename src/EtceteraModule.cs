@@ -79,9 +79,11 @@ public class EtceteraModule: TeldatiaModule,IEtceteraModule {
 
         if( useCamera == null )
         {
-            // The found camera is stored only in the local; the corner conversion below always
-            // uses MainCamera.
+            // The found camera fills MainCamera only when none is assigned; the corner conversion
+            // below always uses MainCamera.
             useCamera = GameObject.FindObjectOfType<Camera>() as Camera ;
+            if( MainCamera == null )
+                MainCamera = useCamera ;
         }
 
         else
@@ -157,7 +159,7 @@ public class EtceteraModule: TeldatiaModule,IEtceteraModule {
     #endregion
 
 
-    private int GetAndroidDPI()
+    private float GetAndroidDPI()
     {
         if( Application.platform != RuntimePlatform.Android ) return 1;
 
@@ -174,8 +176,7 @@ public class EtceteraModule: TeldatiaModule,IEtceteraModule {
                         defaultDisplay.Call("getMetrics",DM);
                         float value = DM.Get<float>("scaledDensity");
 
-                        // Truncated to an int, so a density of 1.5 becomes 1 and 2.75 becomes 2.
-                        return (int)value ;
+                        return value ;
                     }
                 }
             }
