@@ -90,9 +90,13 @@ public static class ExtMailData
                     // A key that does not parse becomes 0, not -1, so the lookup searches for key
                     // 0.
                     int.TryParse(firstContentKey, out firstContentInt);
-                    // FirstOrDefault returns null for an unknown key, so reading .value then
-                    // throws.
-                    string formatString = mailContextList.FirstOrDefault(x => x.key == firstContentInt).value;
+                    // FirstOrDefault returns null for an unknown key, which compiles to "-1".
+                    MailContextData formatData = mailContextList.FirstOrDefault(x => x.key == firstContentInt);
+                    if (formatData == null)
+                    {
+                        return MailCompileErrorContent;
+                    }
+                    string formatString = formatData.value;
                     return string.Format(formatString, mixContent);
 
 
@@ -114,7 +118,12 @@ public static class ExtMailData
                 {
                     int firstContentInt = -1;
                     int.TryParse(contentArray[0], out firstContentInt);
-                    string firstContent = mailContextList.FirstOrDefault(x => x.key == firstContentInt).value;
+                    MailContextData firstData = mailContextList.FirstOrDefault(x => x.key == firstContentInt);
+                    if (firstData == null)
+                    {
+                        return MailCompileErrorContent;
+                    }
+                    string firstContent = firstData.value;
                     return firstContent;
                 }
                 else
