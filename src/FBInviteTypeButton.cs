@@ -96,8 +96,11 @@ public class FBInviteTypeButton : MonoBehaviour
 		}
 		else
 		{
-			// Unlike the not-logged-in path, this uses UnRegister without a null check.
-			UnRegister.SetActive(true);
+			// Like the not-logged-in path, UnRegister is optional here.
+			if (UnRegister != null)
+			{
+				UnRegister.SetActive(true);
+			}
 			BarParent.SetActive(false);
 		}
 	}
