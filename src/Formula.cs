@@ -307,6 +307,7 @@ public class Formula
         float atkRate = hero.GetParacleteData().atkRate / 100;
         atkRate *= weapon.GetAtkRate();
         float damageRate = weapon.GetDamageRate();
+        damageRate *= 1 + raceKillerRate;
 
         if (defActor is Hero)
         {
