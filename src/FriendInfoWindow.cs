@@ -311,7 +311,7 @@ public class FriendInfoWindow : FrontView
 				// are stopped.
 				ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(currentWingAssetID, delegate(GameObject wing)
 				{
-					if (!(wing == null))
+					if (!(wing == null) && wingRoot_ != null)
 					{
 						wingModel = CreateUtils.CreateByPrefab(wing, wingRoot_.transform);
 					}
