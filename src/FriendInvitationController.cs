@@ -149,8 +149,9 @@ public class FriendInvitationController : MonoBehaviour {
                 {
                     // This lookup must run before the removal on the next line; otherwise the name
                     // is no longer in the list.
-                    string userName = TeldatiaModuleManager.dataModule.friendService.InviteMeFriends.
-                        FirstOrDefault(x => x.id == this.thisTimeFriendIdx).name;
+                    Friend rejectedFriend = TeldatiaModuleManager.dataModule.friendService.InviteMeFriends.
+                        FirstOrDefault(x => x.id == this.thisTimeFriendIdx);
+                    string userName = (rejectedFriend != null) ? rejectedFriend.name : string.Empty;
                     TeldatiaModuleManager.dataModule.friendService.RemoveFriendFromInviteMeList(this.thisTimeFriendIdx);
                     string title = TeldatiaModuleManager.dataModule.GetGameText("FRIEND_REJECT_TITLE");
                     string content = TeldatiaModuleManager.dataModule.GetGameText("FRIEND_REJECT_MESSAGE", new object[] { userName});
