@@ -433,8 +433,8 @@ public class FriendService : ServiceBase, IFriendService
         }
 
         // A fresh copy with status 2 is added instead of the pending object. This means the
-        // reference-based Contains/Remove calls below never match that copy, and the id-based
-        // removal does the real cleanup.
+        // reference-based Contains/Remove call below never matches that copy, and the id-based
+        // removals do the real cleanup.
         Friend theNewFriend = new Friend();
         theNewFriend.id = friend.id;
         theNewFriend.inviteCode = friend.inviteCode;
@@ -449,7 +449,7 @@ public class FriendService : ServiceBase, IFriendService
 
         AddNewFriendToList(theNewFriend); //added
         RemoveFriendFromInviteMeList(theNewFriend.id); //remove
-        if (invitingFriends.Contains(theNewFriend)) invitingFriends.Remove(theNewFriend);
+        RemoveInvitingFriend(theNewFriend.id);
         if (inviteMeFriends.Contains(theNewFriend)) inviteMeFriends.Remove(theNewFriend);
 
         // Both accepting and deleting a friend refresh helper state for that id, so battle-helper
