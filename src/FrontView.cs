@@ -147,7 +147,7 @@ public class FrontView : MonoBehaviour
         // 處理超出邊界
         if (frontView == null)
             return;
-        var cam = Camera.main;
+        var cam = NGUITools.FindCameraForLayer(frontView.layer);
         Bounds bounds = NGUIMath.CalculateAbsoluteWidgetBounds(frontView.transform);
         // bounds.min maps to the lower-left screen corner and bounds.max to the upper-right, since
         // screen y grows upward.
