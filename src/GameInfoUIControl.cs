@@ -53,8 +53,11 @@ public class GameInfoUIControl : MonoBehaviour
             cell.titleText.text = gameInfoData[i].title;
         }
         infoGrid.Reposition();
-        // Opens the first article by default, which requires at least one article.
-        InitGameInfoContents(0);
+        // Opens the first article by default, when there is one.
+        if (gameInfoData.Length > 0)
+        {
+            InitGameInfoContents(0);
+        }
     }
 
     private void InitGameInfoContents(int index)
