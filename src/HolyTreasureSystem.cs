@@ -182,8 +182,8 @@ public class HolyTreasureSystem : MonoBehaviour
     }
 
     /// <summary>
-    /// Sends the currently equipped sid. The response then finds this partner as its user, clears
-    /// it, and sets the same sid back.
+    /// Sends the currently equipped sid. The response then finds this partner as its user and
+    /// clears it.
     /// </summary>
     public void SendUnloadTreasure()
     {
@@ -247,8 +247,8 @@ public class HolyTreasureSystem : MonoBehaviour
     public void OnChangeHolyTreasurePacketToDo(ChangeHolyTreasurePacketRes packetRes_)
     {
         int errorCode = packetRes_.errorCode;
-        // On any nonzero error code, local state is left untouched.
-        if (errorCode != 0)
+        // On any nonzero error code, or once the pending sid was cleared, local state is left untouched.
+        if (errorCode != 0 || currentSelectedHolyTreasureSId == -1)
         {
             return;
         }
@@ -256,6 +256,7 @@ public class HolyTreasureSystem : MonoBehaviour
         // The previous holder of the chosen treasure loses it and is marked for sync before this
         // partner takes it.
         Packet.Partner usedTreasurePartner_ = TeldatiaModuleManager.dataModule.holyTreasureService.GetHolyTreasureUser(currentSelectedHolyTreasureSId);
+        bool unload_ = usedTreasurePartner_ != null && usedTreasurePartner_.id == partner.id;
         if(usedTreasurePartner_ != null)
         {
             TeldatiaModuleManager.dataModule.partnerService.AddNeedSyncPartnerID(usedTreasurePartner_.id);
@@ -263,10 +264,15 @@ public class HolyTreasureSystem : MonoBehaviour
         }
 
         TeldatiaModuleManager.dataModule.partnerService.AddNeedSyncPartnerID(partner.id);
-        partner.holyTreasureSid = currentSelectedHolyTreasureSId;
+        partner.holyTreasureSid = unload_ ? -1 : currentSelectedHolyTreasureSId;
         holyTreasureListObject.SetActive(false);
         this.compareHolyTreasureWindow.CloseCompareTreasure();
         this.partnerInformationUI.CheckCreateHolyTreasure();
+        if (unload_)
+        {
+            OpenHolyTreasureList();
+            return;
+        }
 
         // Assumes the new sid resolves to an owned treasure.
         Packet.HolyTreasure usedHolyTreasure_ = TeldatiaModuleManager.dataModule.holyTreasureService.GetMyHolyTreasureByID(partner.holyTreasureSid);
