@@ -24,6 +24,7 @@ public class HomepageChangeWindowClick : MonoBehaviour
         Kacha,
         TravelStore,
     }
+    [SerializeField]
     [Tooltip("選擇點擊後顯示的內容")]
     private enumHomepageButton homepageSelect;
 
