@@ -240,7 +240,7 @@ public class HomepageEquipListController : MonoBehaviour
         {
             // Parameter pair: {1, ...} for the list screen, {3, sid} for a specific item's
             // details.
-            ViewManager.ChangeCurrentParameterInIndex<int>(0, 1);
+            ViewManager.ChangeCurrentParameter(new List<int>() { 1, -1 });
         }
         else
         {
