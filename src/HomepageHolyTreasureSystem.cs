@@ -109,6 +109,7 @@ public class HomepageHolyTreasureSystem : MonoBehaviour {
 
     public void CloseHomepageHolyTreasureSystem()
     {
+        currentSelectedHolyTreasureSID = -1;
         this.holyTreasureFunctionWindow.CloseHolyTreasureInfo();
         List<Packet.HolyTreasure> myHolyTreasures_ = TeldatiaModuleManager.dataModule.holyTreasureService.HolyTreasures;
         for (int i = 0; i < myHolyTreasures_.Count; i++)
