@@ -621,6 +621,9 @@ public class HomepageView : View
             return;
         }
 
+        if (!OnClickCheck())
+            return;
+
         System.Action<int> callBack = (int errorCode) =>
         {
             if (errorCode == 0)
@@ -712,6 +715,13 @@ public class HomepageView : View
             default:
                 NewMessageWindow.ErrorCode(dataModule.GetGameText("ERROR_MESSAGE_TITLE"), resPacket.errorCode);
                 break;
+        }
+
+        if (resPacket.errorCode != 0)
+        {
+            IsBonusPacketResponced = true;
+            LoadingAnimation.Close();
+            manager.SetCanClicked = true;
         }
     }
 
