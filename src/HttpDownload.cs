@@ -52,7 +52,10 @@ public class HttpDownload
 		long size = 0L;
 		HTTPRequest request = new HTTPRequest(new Uri(inURL), HTTPMethods.Head, delegate(HTTPRequest req, HTTPResponse resp)
 		{
-			long.TryParse(resp.GetFirstHeaderValue("content-length"), out size);
+			if (resp != null)
+			{
+				long.TryParse(resp.GetFirstHeaderValue("content-length"), out size);
+			}
 			if (callback != null)
 			{
 				callback(size);
@@ -66,8 +69,22 @@ public class HttpDownload
 		if (FileBytesReceived < FileTotalBytes)
 		{
 			fs.Seek(FileBytesReceived, SeekOrigin.Begin);
+			bool restarted = false;
 			request = new HTTPRequest(new Uri(Url), delegate(HTTPRequest req, HTTPResponse resp)
 			{
+				if (resp == null)
+				{
+					fs.Close();
+					return;
+				}
+				if (resp.StatusCode == 200 && !restarted)
+				{
+					restarted = true;
+					string path = fs.Name;
+					fs.Close();
+					fs = new FileStream(path, FileMode.Create, FileAccess.Write);
+					FileBytesReceived = 0L;
+				}
 				List<byte[]> streamedFragments = resp.GetStreamedFragments();
 				foreach (byte[] item in streamedFragments)
 				{
@@ -95,6 +112,8 @@ public class HttpDownload
 		else
 		{
 			Progress = 1f;
+			fs.Close();
+			IsDone = true;
 		}
 	}
 

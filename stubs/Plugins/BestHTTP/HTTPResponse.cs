@@ -9,7 +9,7 @@ namespace BestHTTP
 		private readonly Dictionary<string, List<string>> headers = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<byte[]> streamedFragments = new List<byte[]>();
 
-		internal int StatusCode { get; set; }
+		public int StatusCode { get; internal set; }
 
 		internal byte[] Data { get; set; }
 
