@@ -130,6 +130,7 @@ public class InfiniteBingoView : View
 
 
         bingoIdNow = 0;
+        canClick = true;
         UpdateButtonState();
         OnBingoChangeClick(bingoIdNow);
 
@@ -366,9 +367,10 @@ public class InfiniteBingoView : View
     /// </summary>
     private void OnPurifyClick(Int32 PurifyCount)
     {
-        // The result is ignored. This only starts the 8-second lock, and the purify still runs
-        // even when canClick was already false.
-        CanClickCheck();
+        // This starts the 8-second lock, and the purify does not run when canClick was already
+        // false.
+        if (!CanClickCheck())
+            return;
         if (infiniteService.CanPurifyClick(PurifyCount) && PurifyCount > 0)
         {
             canClick = false;
@@ -438,6 +440,8 @@ public class InfiniteBingoView : View
         }
         yield return new WaitForSeconds(0.5f);
 
+        StopCoroutine("DelayClick");
+        canClick = true;
         Mask.SetActive(false);
         if (infiniteService.newLink)
         {
@@ -472,8 +476,9 @@ public class InfiniteBingoView : View
             BingoBoard[bingoIdNow].ShowActive(index, true);
         }
         yield return new WaitForSeconds(0.7f);
-        // Stopping DelayClick here ends the 8-second lock without resetting canClick.
+        // The draw played, the 8-second lock ends here.
         StopCoroutine("DelayClick");
+        canClick = true;
         Mask.SetActive(false);
         if (infiniteService.newLink)
         {
@@ -619,7 +624,7 @@ public class InfiniteBingoView : View
 
     #region 點擊防洪
     /// <summary>
-    /// Clicks are re-enabled only after 8 seconds, or never if the coroutine is stopped first.
+    /// Clicks are re-enabled after 8 seconds, or once the draw has played.
     /// </summary>
     IEnumerator DelayClick()
     {

@@ -319,6 +319,9 @@ public class InfiniteTests
 		InfiniteBingoView board = Child<InfiniteBingoView>(() => GameSession.Tap(view, "ClearButton"));
 		int purify = Amount(Constants.ItemId.PURIFY);
 		Purify(board, "PurifyOnceButton");
+		// A second tap while its draw plays draws nothing more.
+		GameSession.Tap(board, "PurifyOnceButton");
+		Assert.True(game.RunUntil(() => !board.Mask.activeSelf, 1200));
 		Assert.Single(infinite.newPurifyIndex);
 		Assert.Equal(purify - 1, Amount(Constants.ItemId.PURIFY));
 		Assert.NotEmpty(infinite.newPurifyReward.packs);
