@@ -110,10 +110,8 @@ public class InfiniteRankBonusView : View
 	/// </summary>
 	private int FindRankingIndex(int nowRanking)
 	{
-		// Ranges are matched against the arena service's ranking table rather than the rewards
-		// list used to build the rows. The result only lines up when both have the same order and
-		// length.
-		ArenaRankRewardData[] RewardList = dataModule.arenaService.GetRankingDatas();
+		// Ranges are matched against the same rewards list used to build the rows.
+		var RewardList = dataModule.infiniteService.GetRankDataList();
 		for (int i = 0; i < RewardList.Count(); i++)
 		{
 			if (RewardList[i].rankStart <= nowRanking &&
