@@ -39,14 +39,19 @@ public class InventoryWindow : FrontView {
             yield break;
         }
 
-        int nowCount = grid.gameObject.transform.childCount;
+        int tpl = ListObject.transform.parent == grid.transform ? 1 : 0;
+        if(tpl == 1)
+        {
+            ListObject.transform.SetAsFirstSibling();
+        }
+        int nowCount = grid.gameObject.transform.childCount - tpl;
         List<ComplexItem> itemInfo = OnfoldAcquisition(itemList);
 
         if(nowCount > itemInfo.Count)
         {
             for (int i = nowCount; i > itemInfo.Count; i--)
             {
-                Transform more = grid.gameObject.transform.GetChild(i - 1);
+                Transform more = grid.gameObject.transform.GetChild(i - 1 + tpl);
                 NGUITools.Destroy(more.gameObject);
             }
         }
@@ -61,14 +66,16 @@ public class InventoryWindow : FrontView {
 
         // NGUITools.Destroy removes objects at the end of the frame, so the count may still differ
         // here; waiting one frame lets the destroyed rows leave before indexing.
-        if(grid.gameObject.transform.childCount!=itemInfo.Count)
+        if(grid.gameObject.transform.childCount - tpl != itemInfo.Count)
         {
             yield return null;
         }
 
+        var rows = grid.GetChildList();
+        rows.Remove(ListObject.transform);
         for(int i=0;i< itemInfo.Count;i++)
         {
-            InventoryItem obj = grid.GetChild(i).GetComponent<InventoryItem>();
+            InventoryItem obj = rows[i].GetComponent<InventoryItem>();
             obj.SetItem(itemInfo[i].ItemName, itemInfo[i].amount);
         }
 
