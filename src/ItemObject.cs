@@ -73,7 +73,7 @@ public class ItemObject : ItemObjectBase
         base.SetItem(_itemData, _itemAmount);
 
         //判定 道具是否已經超出上限值，超出提示"超出上限"
-        if (itemAmountFull != null)
+        if (itemAmountFull != null && _itemData != null)
         {
             // Compares the amount already in the bag with the item's limit; reaching the limit
             // counts as full.
