@@ -49,6 +49,7 @@ public class ItemObjectDoubleDynamic : ItemObjectBase {
 
     public IEnumerator StartDynamicDouble(bool isDouble, bool isPlaySE = false, bool isLucky = false) {
         StopDynamicDouble();
+        StopDynamicAdd();
         dynamicDoubleCoroutine = StartCoroutine(DynamicDouble(isDouble, isPlaySE, isLucky));
         yield return dynamicDoubleCoroutine;
     }
@@ -68,7 +69,7 @@ public class ItemObjectDoubleDynamic : ItemObjectBase {
         //開啟 2 倍 icon
         itemDoubleObject.SetActive(isDouble && !isLucky);
         //加倍
-        multiple = isDouble ? multiple * 2 : multiple / 2;
+        multiple = isDouble ? multiple * 2 : Mathf.Max(1, multiple / 2);
         if (multiple <= 1) {
             currentDoubleAmount = itemAmount;
             if (ItemData != null) {
