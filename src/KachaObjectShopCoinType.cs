@@ -122,12 +122,13 @@ public class KachaObjectShopCoinType : KachaObjectBase
 
     public override void SetKachaObject(Packet.KachaDetail newKachaDetail, KachaObject _kachaObject)
     {
+        Packet.KachaDetail oldKachaDetail = base.kachaDetail;
         base.SetKachaObject(newKachaDetail, _kachaObject);
 
-        // The base call above has already replaced kachaDetail, so this comparison is made after
-        // the swap. When it holds, the equipment-partner CGs shown for the previous detail are
+        // The detail held before the base call is compared with the new one. When they differ,
+        // the equipment-partner CGs shown for the previous detail are
         // returned to KachaSystem before the new models are built.
-        if (base.kachaDetail != null && base.kachaDetail != newKachaDetail)
+        if (oldKachaDetail != null && oldKachaDetail != newKachaDetail)
         {
             RecycleEquipmentPartnerCG();
         }
@@ -538,6 +539,7 @@ public class KachaObjectShopCoinType : KachaObjectBase
         if (equipmentPartnerCgs != null)
         {
             KachaSystem.Inst.RecycleEquipmentCG(currentEquipJob, equipmentPartnerCgs);
+            equipmentPartnerCgs = null;
             equipmentPartnerCgParent.StopRotate();
             // -1 forces the lockType comparison in ShowModel to fail on the next equipment page,
             // so CGs are fetched again after a recycle.
