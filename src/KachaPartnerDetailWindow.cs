@@ -118,9 +118,16 @@ public class KachaPartnerDetailWindow : FrontView
             return;
         }
 
-        // The talent with sequence 1 scales the skill value; this lookup has no null check, unlike
-        // the one in SetBuff.
+        // The talent with sequence 1 scales the skill value; without it the skill is cleared as
+        // above.
         TalentData talentData = TeldatiaModuleManager.dataModule.talentService.GetTalentDataByPartnerIDAndSequence(_partnerData.id, 1);
+        if (talentData == null)
+        {
+            skillTitleText.text = skillDescText.text = string.Empty;
+            skillIcon.enabled = false;
+            TeldatiaDebug.LogWarning("KachaPartnerDetailWindow.SetSkill()：PartnerData「" + _partnerData.id + "」找不到 sequence == 1 的 TalentData！");
+            return;
+        }
         float num = 0;
 
         if (talentData.rateEffectTarget == 1)
