@@ -89,6 +89,10 @@ public class KachaResultItemObject : ItemObjectBase
             GUIModule.SetSprite(kachaBackgroundImg, GetPartnerBackground(_partner));
         }
 
+        if (JobIcon != null)
+        {
+            JobIcon.gameObject.SetActive(true);
+        }
         GUIModule.SetSprite(JobIcon, _partner.detail.jobType.iconAtlas, _partner.detail.jobIconSprite);
 
         StartCoroutine(DelayShow());
