@@ -333,8 +333,9 @@ public class KachaSystem : View
 					}
 					List<PartnerData> list2 = new List<PartnerData>();
 					// This draws random partners of the job until three distinct ones with a CG
-					// asset (cgAssetId not "-1") are found.
-					while (list2.Count < 3)
+					// asset (cgAssetId not "-1") are found, or as many as the job has.
+					int need = Math.Min(3, list.Where((PartnerData x) => x.cgAssetId != "-1").Distinct().Count());
+					while (list2.Count < need)
 					{
 						PartnerData t = list[UnityEngine.Random.Range(0, list.Count)];
 						if (t.cgAssetId != "-1" && !list2.Contains(t))
