@@ -52,6 +52,7 @@ public class LeagueFoodView : MonoBehaviour {
     public GameObject OpenTimeWindow;
     [Tooltip("設定饗宴時間視窗")]
     public GameObject SetupTimeWindow;
+    private List<LeagueFoodScrollInfo> m_CreatedFoodRows = new List<LeagueFoodScrollInfo>();    //已建立之資源列
     #endregion
 
     #region 設定物件值
@@ -74,6 +75,12 @@ public class LeagueFoodView : MonoBehaviour {
         // Each row's list index must match the resource index used by setNowUserNumberData and by
         // the icon array.
         List<LeagueFoodScrollInfo> m_FeastInfoList = new List<LeagueFoodScrollInfo>();
+        foreach (LeagueFoodScrollInfo m_OldRow in m_CreatedFoodRows) {
+            if (m_OldRow == null) continue;
+            m_OldRow.transform.parent = null;
+            Destroy(m_OldRow.gameObject);
+        }
+        m_CreatedFoodRows.Clear();
         for (int i = 0; i < i_LeagueFoodData.Length; i++) {
             // One row is cloned from the Receive_InfoGameObject template per resource entry under
             // the grid.
@@ -82,7 +89,9 @@ public class LeagueFoodView : MonoBehaviour {
             // Shows the current amount and the amount after the feast; e.g. AP 30 with apRecover
             // 20 shows "30" and "50".
             foodScrollObject.setFoodChangeInfo(m_UserNumber.ToString(), (i_LeagueFoodData[i] + m_UserNumber).ToString());
+            foodScrollObject.gameObject.SetActive(true);
             m_FeastInfoList.Add(foodScrollObject);
+            m_CreatedFoodRows.Add(foodScrollObject);
         }
         StartCoroutine(setFeastIcon(m_FeastInfoList, i_LeaguFoodIconData));
         Receive_Grid.Reposition();
