@@ -189,7 +189,7 @@ public class LeagueGoddessView : View {
     //更新膜拜完成後的資訊
     private void UpdateWorshipedWindow()
     {
-        var selectData = dataModule.leagueService.GetWorshipList().FirstOrDefault(x => x.id == selectWorshipType);
+        var selectData = dataModule.leagueService.GetWorshipList().FirstOrDefault(x => x.investmentNumber == selectWorshipType);
         // Shows the fund, guild coin and contribution (gainLeagueExp) of the selected entry.
         GUIModule.SetupText(FoundationNumberText, selectData.gainLeagueFund.ToString());
         GUIModule.SetupText(LeagueCoinNumberText, selectData.gainLeagueCoin.ToString());
