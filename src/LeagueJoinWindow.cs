@@ -55,6 +55,8 @@ public class LeagueJoinWindow : MonoBehaviour
 
     private int defaultListCount;
 
+    private int listRequestVersion;
+
     private void Awake()
     {
         LeagueJoinWindow.Inst = this;
@@ -97,6 +99,7 @@ public class LeagueJoinWindow : MonoBehaviour
         // is in flight.
         this.isSearching = false;
         this.isDefaulting = false;
+        this.listRequestVersion++;
         LoadingAnimation.Open(LoadingAnimationType.NoMask);
         // Offset 0 starts the search from its first page. The flags are set again only by a
         // successful reply.
@@ -107,9 +110,8 @@ public class LeagueJoinWindow : MonoBehaviour
     {
         if (errorCode == 0)
         {
-            // A new search replaces the list rather than adding to it. A default-list page answered
-            // after the search was sent has set isDefaulting again; it is cleared so that page's
-            // paging does not add default leagues to the search's list.
+            // A new search replaces the list rather than adding to it, and the default list's
+            // paging stays off.
             this.isDefaulting = false;
             this.leagueList.Clear();
             if (infoList.Count > 0)
@@ -250,7 +252,14 @@ public class LeagueJoinWindow : MonoBehaviour
         // isDefaulting also stays false here.
         if (!this.isAllList)
         {
-            TeldatiaModuleManager.dataModule.leagueService.GetDefaultJoinList(this.leagueList.Count, new Action<int, List<LeagueInfo>, List<LeagueInfo>>(this.OnAutoDefaultListReturn));
+            int version = this.listRequestVersion;
+            TeldatiaModuleManager.dataModule.leagueService.GetDefaultJoinList(this.leagueList.Count, new Action<int, List<LeagueInfo>, List<LeagueInfo>>(delegate (int errorCode, List<LeagueInfo> infoList, List<LeagueInfo> alreadyAsks)
+            {
+                if (version == this.listRequestVersion)
+                {
+                    this.OnAutoDefaultListReturn(errorCode, infoList, alreadyAsks);
+                }
+            }));
         }
     }
 
