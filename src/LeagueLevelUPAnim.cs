@@ -12,6 +12,8 @@ public class LeagueLevelUPAnim : FrontView
 
     private Action showNextAction;
 
+    private Coroutine waitCoroutine;
+
     private void Awake()
     {
         LeagueLevelUPAnim.inst = this;
@@ -42,9 +44,18 @@ public class LeagueLevelUPAnim : FrontView
 
     protected void OpenByScene(GameObject parent, Action nextAction)
     {
+        if (this.waitCoroutine != null)
+        {
+            base.StopCoroutine(this.waitCoroutine);
+        }
+        Action pendingAction = this.showNextAction;
         this.showNextAction = nextAction;
+        if (pendingAction != null)
+        {
+            pendingAction();
+        }
         base.Open(parent.transform, new Vector3?(Vector3.zero));
-        base.StartCoroutine(this.WaitNextActionAndClose());
+        this.waitCoroutine = base.StartCoroutine(this.WaitNextActionAndClose());
     }
 
     private IEnumerator WaitNextActionAndClose()
