@@ -66,11 +66,11 @@ public class LeagueLiveUpView : MonoBehaviour
 	private void setLevelUpScrollView()
 	{
 		DataModule data = TeldatiaModuleManager.dataModule;
-		// Despite its name, PreLevelData is the current level's entry, whose values are shown as
-		// the "after" side, with level-1 as the "before". A null entry means there is no further
+		// Despite its name, PreLevelData is the next level's entry, whose values are shown as
+		// the "after" side, with the current level as the "before". A null entry means there is no further
 		// level and the max state is shown.
-		LeagueLevelData PreLevelData = data.leagueService.getLeagueLevelData(data.leagueService.LeagueLevel);
-		LeagueLevelData levelData = data.leagueService.getLeagueLevelData(data.leagueService.LeagueLevel - 1);
+		LeagueLevelData PreLevelData = data.leagueService.getLeagueLevelData(data.leagueService.LeagueLevel + 1);
+		LeagueLevelData levelData = data.leagueService.getLeagueLevelData(data.leagueService.LeagueLevel);
 		if (PreLevelData != null)
 		{
 			string[] data2 = new string[]
