@@ -2304,11 +2304,11 @@ public class LeagueService : ServiceBase, ILeagueService
     {
         IHomepageService homepageService = TeldatiaModuleManager.dataModule.homepageService;
 
-        // This branch fires after the feast end time has passed while the player has not eaten,
+        // This branch fires before the feast end time while the player has not eaten,
         // with a real positive end time.
         if (!IsFeastTimeOpenYet
             && !HadFinishedEating
-            && DateTime.Compare(TeldatiaModuleManager.timeModule.Now, TeldatiaModuleManager.dataModule.leagueService.FeastEndedTime) > 0
+            && DateTime.Compare(TeldatiaModuleManager.timeModule.Now, TeldatiaModuleManager.dataModule.leagueService.FeastEndedTime) < 0
             )
         {
             homepageService.SetupHints(SystemIdEnum.LEAGUE, true);
