@@ -172,16 +172,21 @@ public partial class LoginService : ServiceBase, ILoginService
         networkModule.AddPacketHandler<AskReorganizeDataPacketBc>(AskReorganizeData, -1);
 
         dataModule.chartsService.ChartsRefreshActivityPacketBc();
-        // These friend broadcast handlers are added without a prior remove, unlike the handlers
+        // These friend broadcast handlers are removed before they are added, like the handlers
         // around them.
+        networkModule.RemovePacketHandler<FriendGiftBroadcastPacket>();
         networkModule.AddPacketHandler<FriendGiftBroadcastPacket>
             (TeldatiaModuleManager.dataModule.friendService.ReceiveAddNewGiftBroadcastToDo,-1);
+        networkModule.RemovePacketHandler<AddFriendPacket>();
         networkModule.AddPacketHandler<AddFriendPacket>
             (TeldatiaModuleManager.dataModule.friendService.ReceiveAddNewInvitationBroadcastToDo,-1);
+        networkModule.RemovePacketHandler<FriendAgreeBroadcastPacket>();
         networkModule.AddPacketHandler<FriendAgreeBroadcastPacket>
             (TeldatiaModuleManager.dataModule.friendService.ReceiveAddNewFriendBroadcastToDo,-1);
+        networkModule.RemovePacketHandler<DeleteFriendBroadcastPacket>();
         networkModule.AddPacketHandler<DeleteFriendBroadcastPacket>
             (TeldatiaModuleManager.dataModule.friendService.ReceiveDeleteFriendBroadcastToDo,-1);
+        networkModule.RemovePacketHandler<DeleteInvitePacket>();
         networkModule.AddPacketHandler<DeleteInvitePacket>
             (TeldatiaModuleManager.dataModule.friendService.ReceiveDeleteFriendInvitationBroadcastToDo,-1);
         networkModule.RemovePacketHandler<HintPacketBc>();
