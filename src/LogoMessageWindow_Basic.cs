@@ -77,11 +77,12 @@ public class LogoMessageWindow_Basic : MonoBehaviour
     /// </summary>
     public void OnClick_Confirm()
     {
-        if (confirmEndFunc != null)
-            confirmEndFunc();
-
+        var func = confirmEndFunc;
         confirmEndFunc = null;
         Close();
+
+        if (func != null)
+            func();
     }
     
     /// <summary>
