@@ -342,7 +342,7 @@ public class LogoView : MonoBehaviour
 	#endregion
 	
 	#region Member Variables.
-	private bool canTouchToStart;
+	private bool canTouchToStart = true;
 	#endregion
 
 	#region MonoBehaviour
@@ -692,10 +692,11 @@ public class LogoView : MonoBehaviour
 	public virtual void OnClick_TouchToStart()
 	{
 		// The flag is cleared on entry. Only the failure paths below set it back to true.
-		if (canTouchToStart)
+		if (!canTouchToStart)
 		{
-			canTouchToStart = false;
+			return;
 		}
+		canTouchToStart = false;
 
 		// An existing sid and token skip the login routine and go straight to the version check.
 		if (!string.IsNullOrEmpty(LoginData.sid) && !string.IsNullOrEmpty(LoginData.token))
