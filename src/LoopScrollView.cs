@@ -209,6 +209,8 @@ public class LoopScrollView : MonoBehaviour
 	{
 		if (this.data != null) {
 			this.data.Clear ();
+		} else {
+			this.data = new List<object> ();
 		}
 
 		foreach (T item in data_) {
@@ -348,7 +350,7 @@ public class LoopScrollView : MonoBehaviour
 			dir = isHorizontal ? -1 : 1;
 			firstDataIndex--;
 		} else if (isVisible2) {
-			if (firstDataIndex >= data.Count) {
+			if (firstDataIndex + itemList.Count >= data.Count) {
 				return;
 			}
 			i = 0;
