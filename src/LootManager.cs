@@ -47,7 +47,7 @@ public class LootManager : BaseView
     public GameObject DropLoot(MonsterModel monsterModel, Vector3 pos)
     {
         var dataModule = TeldatiaModuleManager.dataModule;
-        var items = GetRandomItems(monsterModel.monsterData);
+        var items = GetRandomItems(monsterModel.monsterData) ?? new ItemAmount[0];
 
         foreach (var item in items)
         {
