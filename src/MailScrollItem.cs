@@ -107,6 +107,11 @@ public class MailScrollItem : NodeBehaviour {
                 sliceIcon.gameObject.SetActive(false);
             }
 
+            if (newIcon != null)
+            {
+                newIcon.gameObject.SetActive(false);
+            }
+
         }
         else
         {
