@@ -666,7 +666,9 @@ public class MailWindow : FrontView
         var mailList = mailManager.MailList.Where(x => x.attachments.Count > 0).ToList();
         foreach (var _m in mailList)
         {
-            mailItemNames.Add(TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_m.attachments[0].itemId).spriteName);
+            ItemData firstItem = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_m.attachments[0].itemId);
+            if (firstItem != null)
+                mailItemNames.Add(firstItem.spriteName);
             List<string> name = new List<string>();
             foreach (var _i in _m.attachments)
             {
