@@ -447,16 +447,14 @@ public class MainMissionObject : MonoBehaviour
         if (ExtMissionListData.IsHiddenMission(listData))
             return;
 
+        // A call while a slide is running (including the redraws inside the sequence) is ignored,
+        // so the running sequence finishes on its own.
+        if (missionObjectLock || isMissionMoveOut)
+            return;
+
         MissionData lastData = MissionUnlockManager.GetMoveOutMission(data);
 
-        // A second call while a slide is running only clears the flag. StopCoroutine with a new
-        // enumerator instance does not stop the running coroutine, so the sequence keeps going.
-        if (isMissionMoveOut)
-        {
-            StopCoroutine(LastMissionMoveOut(null));
-            isMissionMoveOut = false;
-        }
-        else if (lastData != null)
+        if (lastData != null)
         {
             StartCoroutine(LastMissionMoveOut(lastData));
         }
@@ -548,6 +546,9 @@ public class MainMissionObject : MonoBehaviour
 
     void OnDisable()
     {
+        HOTween.Kill(transform);
+        ResetX();
+        isMissionMoveOut = false;
         missionObjectLock = false;
     }
 }

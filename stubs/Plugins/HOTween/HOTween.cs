@@ -1,5 +1,5 @@
 // Stand-in for HOTween (Holoville.HOTween): HOTween.To moves a target's fields or properties to their end values over the duration as frames run
-// (driven by HOTweenRunner); HOTween.Kill stops every tween.
+// (driven by HOTweenRunner); HOTween.Kill stops every tween, or those of one target.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -28,6 +28,12 @@ namespace Holoville.HOTween
 			int count = tweens.Count;
 			tweens.Clear();
 			return count;
+		}
+
+		/// <summary>Kills the running tweens of one target; it stays where it is.</summary>
+		public static int Kill(object p_target)
+		{
+			return tweens.RemoveAll(t => t.Target == p_target);
 		}
 
 		private static void EnsureRunner()

@@ -14,6 +14,8 @@ namespace Holoville.HOTween
 		private readonly List<PropTween> props = new List<PropTween>();
 		private float elapsed;
 
+		internal object Target { get { return target; } }
+
 		internal Tweener(object target, float duration, TweenParms parms)
 		{
 			this.target = target;
