@@ -594,15 +594,15 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
     private void CheckOnTimeRule()
     {
         DateTime maxTime = DateTime.MaxValue;
+        DateTime skipBefore = TeldatiaModuleManager.timeModule.Now.AddMinutes(2.0f);
         foreach (var l in this.defaultSystemOnTimeList)
         {
             foreach (var dt in l.SpecificTime)
             {
-                // maxTime is set to dt plus three minutes, yet the next comparison is still
-                // against that shifted value. The wake-up therefore lands three minutes after a
-                // slot, which is outside the two-minute match window used by AddOnTimeMarquee.
-                if (dt < maxTime)
-                    maxTime = dt.AddMinutes(3.0f);
+                // Slots already past or inside the match window of AddOnTimeMarquee are skipped.
+                // The wake-up lands on the earliest remaining slot, inside that window.
+                if (dt >= skipBefore && dt < maxTime)
+                    maxTime = dt;
             }
         }
 
