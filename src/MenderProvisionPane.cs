@@ -135,7 +135,17 @@ public class MenderProvisionPane : MonoBehaviour
             using (WWW www = new WWW(Config.TermsURL))
             {
                 yield return www;
-                JObject wwwdict = JsonConvert.DeserializeObject<JObject>(www.text);
+                JObject wwwdict = null;
+                if (www.error == null)
+                {
+                    try { wwwdict = JsonConvert.DeserializeObject<JObject>(www.text); }
+                    catch (Exception) { wwwdict = null; }
+                }
+                if (wwwdict == null)
+                {
+                    OnGetProvisionError();
+                    yield break;
+                }
                 pages = wwwdict["pages"];
                 // The hash is held here until the player agrees. It is written to PlayerPrefs only
                 // by ClosePane(true).
