@@ -300,10 +300,9 @@ public class MessageWindow : FrontView
             //設定按鈕事件
             if (windowType == MessageWindowTypeEnum.ErrorCode)
             {
-                // ErrorCode ignores the caller's action as given and wraps it by the code's
-                // process type; for code 0, -1 or an unknown code the result is null and the
-                // caller's action never runs.
-                confirmEndFunc = getErroeCodeAction(error, confirmAction);
+                // ErrorCode wraps the caller's action by the code's process type; for code 0, -1
+                // or an unknown code the caller's action is used as given.
+                confirmEndFunc = getErroeCodeAction(error, confirmAction) ?? confirmAction;
             }
             else
             {
@@ -434,7 +433,7 @@ public class MessageWindow : FrontView
 
     /// <summary>
     /// Returns an action that always runs confirmAction first and then the follow-up chosen by the
-    /// row's process; null means the button runs nothing.
+    /// row's process; null means the caller's action runs as given.
     /// </summary>
     private Action getErroeCodeAction(long code, Action confirmAction)
     {
@@ -526,8 +525,8 @@ public class MessageWindow : FrontView
             }
         }
 
-        // An unknown code, or a process value not in ProcessType, reaches here and the caller's
-        // confirm action is dropped.
+        // An unknown code, or a process value not in ProcessType, reaches here and no wrapped
+        // action is returned.
         return null;
     }
 
