@@ -67,11 +67,15 @@ public class MineBaseTeamPane : MonoBehaviour
         mine = _mine;
         locate = _locate;
 
-        // An out-of-range slot leaves guarder as it was, so a pane reused for a mine with fewer
-        // teams keeps the previous team.
+        // An out-of-range slot clears guarder, so a pane reused for a mine with fewer
+        // teams shows no team.
         if (_locate < mine.guarders.Count)
         {
             guarder = mine.guarders[_locate];
+        }
+        else
+        {
+            guarder = null;
         }
         
         // Reset each time so the countdown can run again after an earlier OnTimeUp on this pane.
@@ -165,13 +169,12 @@ public class MineBaseTeamPane : MonoBehaviour
     
     protected virtual void SetGuarders()
     {
-        if (mine == null)
+        if (mine == null || guarder == null)
         {
             return;
         }
 
-        // This reads guarder.partners without a null check, so it depends on Init having found a
-        // team for this slot.
+        // guarder.partners is only read when Init found a team for this slot.
         for (var i = 0; i < guarder.partners.Count; i++)
         {
             // Partners beyond the number of slots in the scene are skipped rather than indexed out
