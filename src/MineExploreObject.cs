@@ -64,8 +64,8 @@ public class MineExploreObject : MineBaseObject
     private void SetRemainRobCount()
     {
         var mineService = TeldatiaModuleManager.dataModule.mineService;
-        // Shows the robbed count against a fixed cap of 2, e.g. "(1/2)".
-        remainRobCountText.text = string.Format("剩餘搶奪次數 ({0}/{1})", mineService.GetRobbedTimes(), 2);
+        // Shows the remaining count against a fixed cap of 2, e.g. "(1/2)".
+        remainRobCountText.text = string.Format("剩餘搶奪次數 ({0}/{1})", 2 - mineService.GetRobbedTimes(), 2);
     }
     
     

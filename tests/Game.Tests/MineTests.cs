@@ -137,7 +137,7 @@ public class MineTests
 		Mine rival = Service.GetRobMine();
 		// The row of the mine found shows its rob and explore-again buttons, the robs left and its guarder's leader.
 		Assert.True(explore.GetComponentsInChildren<Transform>(true).Where(x => x.name == "robButton" || x.name == "exploreAgainButton").All(x => x.gameObject.activeSelf));
-		Assert.Equal(string.Format("剩餘搶奪次數 ({0}/2)", Service.GetRobbedTimes()), Label(explore, "remainRobCountText"));
+		Assert.Equal(string.Format("剩餘搶奪次數 ({0}/2)", 2 - Service.GetRobbedTimes()), Label(explore, "remainRobCountText"));
 		Assert.Contains(explore.GetComponentsInChildren<MineGuarderLeaderObject>(), x => Label(x, "guarderNameText") == rival.guarders.First().name);
 		GameSession.Tap(explore, "robButton");
 		Assert.Equal(MineSystem.MinePage.MineExploreTeamPane, MineSystem.GetMinePage());
