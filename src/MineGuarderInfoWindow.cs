@@ -109,11 +109,12 @@ public class MineGuarderInfoWindow : FrontView
             yield break;
         }
 
+        var requestedPage = guarderPage;
         yield return StartCoroutine(TeldatiaModuleManager.dataModule.mineService.GetGuarderInfoList(
-            (int)guarderPage,
+            (int)requestedPage,
             guarderInfoList =>
             {
-                guarderInfoDict.Add(guarderPage, guarderInfoList);
+                guarderInfoDict[requestedPage] = guarderInfoList;
             }));
     }
     
@@ -125,11 +126,18 @@ public class MineGuarderInfoWindow : FrontView
             guarderInfoObjectList = new List<MineGuarderInfoObject>();
         }
 
-        // A page with an empty list returns before the rows are cleared, so rows from the page
-        // shown before stay visible.
-        if (guarderInfoDict[guarderPage] == null ||
+        // A page with an empty list hides the rows from the page shown before and clears the
+        // selection.
+        if (!guarderInfoDict.ContainsKey(guarderPage) ||
+            guarderInfoDict[guarderPage] == null ||
             guarderInfoDict[guarderPage].Count <= 0)
         {
+            for (var i = 0; i < guarderInfoObjectList.Count; i++)
+            {
+                guarderInfoObjectList[i].Close();
+            }
+            guarderInfo = null;
+            SetConfirmButton(false);
             yield break;
         }
 
