@@ -46,9 +46,12 @@ public class MineGuarderLeaderObject : UnityEngine.MonoBehaviour
 	{
 		PartnerData partnerData = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(_leaderPartnerDisplay.leaderId);
 		// With no partner data, only an existing model is removed and nothing new is loaded.
-		if (partnerData == null && this.model != null)
+		if (partnerData == null)
 		{
-			UnityEngine.Object.DestroyImmediate(this.model);
+			if (this.model != null)
+			{
+				UnityEngine.Object.DestroyImmediate(this.model);
+			}
 		}
 		else
 		{
