@@ -127,9 +127,12 @@ public class MineGuarderObject : MonoBehaviour
     {
         IPartnerService partnerService = TeldatiaModuleManager.dataModule.partnerService;
         PartnerData partnerData = partnerService.GetPartnerDataByID(this.partner.detail.id);
-        if (partnerData == null && this.model != null)
+        if (partnerData == null)
         {
-            global::UnityEngine.Object.DestroyImmediate(this.model);
+            if (this.model != null)
+            {
+                global::UnityEngine.Object.DestroyImmediate(this.model);
+            }
         }
         else
         {
