@@ -19,7 +19,7 @@ public class MineService : ServiceBase, IMineService
     private bool response;
 
     /// <summary>
-    /// Returns null, not an empty list, until GetAllMineData or GetMineData has filled mineList, so
+    /// Returns null, not an empty list, until GetAllMineData, GetMineData or StartMining has filled mineList, so
     /// callers can tell whether data was ever loaded.
     /// </summary>
     public List<Mine> GetMineListData()
@@ -387,6 +387,10 @@ public class MineService : ServiceBase, IMineService
         // The old entry is removed before the server's copy is added, so the list never holds two
         // mines with the same id.
         ClearMine(_mindId);
+        if (mineList == null)
+        {
+            mineList = new List<Mine>();
+        }
         mineList.Add(angelEyeMiningPacketRes.mine);
     }
 
