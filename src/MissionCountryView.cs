@@ -878,6 +878,10 @@ public class MissionCountryView : View {
             //新手任務
             StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject("activityBanner", TeldatiaModuleManager.guiModule.UI_ROOT.transform, (obj) =>
             {
+                if (CtrlBeginnerMissionGameObject != null)
+                {
+                    Destroy(CtrlBeginnerMissionGameObject);
+                }
                 CtrlBeginnerMissionGameObject = obj;
                 UIPanel panel = obj.GetComponent<UIPanel>();
                 // The banner panel depth is set to 14 before it is placed under the main list
