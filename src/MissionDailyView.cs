@@ -26,7 +26,7 @@ public class MissionDailyView : MissionListView
 
         yield return StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(Constants.MissionPlayerPrefs.GetDailyLive2dAsset(), prefab =>
         {
-            // A missing prefab leaves dailyLive2d unset, which OnStart then dereferences.
+            // A missing prefab leaves dailyLive2d unset, which OnStart then skips.
             if (prefab == null)
             {
                 return;
@@ -41,12 +41,15 @@ public class MissionDailyView : MissionListView
     {
         TeldatiaModuleManager.audioMoule.PlayBGM("bgm_map_01", false);
             
-        dailyLive2d.ShowLive2D(CameraBack.Inst.GetComponent<UnityEngine.Camera>());
-        // Touching the character plays a random expression.
-        dailyLive2d.OpenTouchMode(() =>
+        if (dailyLive2d != null)
         {
-            dailyLive2d.RandomShowLive2DExpression();
-        });
+            dailyLive2d.ShowLive2D(CameraBack.Inst.GetComponent<UnityEngine.Camera>());
+            // Touching the character plays a random expression.
+            dailyLive2d.OpenTouchMode(() =>
+            {
+                dailyLive2d.RandomShowLive2DExpression();
+            });
+        }
 
         yield return ViewManager.Inst.StartCoroutine(base.OnStart(TeldatiaModuleManager.dataModule.missionService.GetShowDailyMissionDatas()));
         
