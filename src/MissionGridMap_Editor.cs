@@ -158,10 +158,10 @@ public class MissionGridMap_Editor : MissionGridMapAbstract
     {
         //建構Json
         Hashtable json = new Hashtable();
-        // Rows and Cols are written as the input field strings; import parses them back with
-        // int.Parse.
-        json.Add("Rows", rowsInputter.value);
-        json.Add("Cols", colsInputter.value);
+        // Rows and Cols are written as strings of the current grid size; import parses them back
+        // with int.Parse.
+        json.Add("Rows", Rows.ToString());
+        json.Add("Cols", Cols.ToString());
         string data = string.Empty;
 
         foreach (MissionGridObject_Editor missionGrid in MapGrids)
