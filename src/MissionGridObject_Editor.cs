@@ -29,6 +29,8 @@ public class MissionGridObject_Editor : MissionGridObjectAbstract
     //---// MissionGridObjectAbstract Method //---//
     public override void Initialize(int index)
     {
+        Index = index;
+
         if (gridSprite == null)
         {
             gridSprite = GetComponent<UISprite>();
