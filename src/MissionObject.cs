@@ -112,6 +112,7 @@ public class MissionObject : TeldatiaWrapItem
         if (isMissionMoveOut)
         {
             StopCoroutine("LastMissionMoveOut");
+            HOTween.Kill(transform);
             isMissionMoveOut = false;
         }
 
