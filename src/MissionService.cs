@@ -2147,8 +2147,13 @@ public class MissionService : ServiceBase, IMissionService
 
 		foreach (MissionListData i in missionListDatas)
 		{
-			// Uses the non-hidden view. Hidden lists return null here and would throw.
-			count += GetShowMissionData(i).MissionRankCount();
+			// Uses the non-hidden view. Hidden lists return null here and are skipped.
+			MissionData showMissionData = GetShowMissionData(i);
+			if (showMissionData == null)
+			{
+				continue;
+			}
+			count += showMissionData.MissionRankCount();
 		}
 		return count;
 	}
