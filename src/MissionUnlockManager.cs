@@ -16,10 +16,8 @@ public class MissionUnlockManager
     /// </summary>
     public static void ShowCountryMessage(long countryId, System.Action endFunc = null)
     {
-        // Both checks run with the same callback, so endFunc can be invoked twice (once from each
-        // method) or started by two banners at once.
-        ShowMasterMessage(countryId, endFunc);
-        ShowRoadOpenMessage(countryId, endFunc);
+        // The road check runs only after the master check has finished, so endFunc is invoked once.
+        ShowMasterMessage(countryId, () => ShowRoadOpenMessage(countryId, endFunc));
     }
 
     /// <summary>
@@ -27,8 +25,7 @@ public class MissionUnlockManager
     /// </summary>
     private static void ShowMasterMessage(long countryId, System.Action endFunc = null)
     {
-        // The early exit runs endFunc even though ShowRoadOpenMessage will run it again from its
-        // own empty check.
+        // The early exit runs endFunc, which then starts the road check.
         List<NodeData> unlockNodeList = TeldatiaModuleManager.dataModule.missionService.GetUnlockLargeNodeList(countryId);
         if (unlockNodeList == null || unlockNodeList.Count <= 0)
         {
@@ -36,7 +33,7 @@ public class MissionUnlockManager
             {
                 endFunc.Invoke();
                 // Clearing endFunc only affects this method's local copy; the caller's reference
-                // and the later ShowRoadOpenMessage call are unaffected.
+                // is unaffected.
                 endFunc = null;
             }
             return;
@@ -100,6 +97,10 @@ public class MissionUnlockManager
                         // here instead of looking at other masters.
                         if (HasRecord("IsOpeningChapterFinish", data.id))
                         {
+                            if (endFunc != null)
+                            {
+                                endFunc.Invoke();
+                            }
                             return;
                         }
                         else
@@ -138,6 +139,10 @@ public class MissionUnlockManager
                     }
                 }
             }
+        }
+        if (endFunc != null)
+        {
+            endFunc.Invoke();
         }
     }
 
