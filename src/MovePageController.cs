@@ -43,15 +43,16 @@ public class MovePageController :MonoBehaviour
 		if (GameObjectList.Count <= 0) {
 			return false;
 		}
-		// Calls canClickEvent(true), so checking alone can have the same side effect as clicking.
+		// Calls canClickEvent(true) and then releases it, so checking alone leaves the click state unlocked.
 		if (canClickEvent != null && !canClickEvent(true)) {
 			return false;
 		}
+		ReleaseClickState ();
 		int centerIndex = GetCurrentIndex ();
 		if (centerIndex == -1) {
 			return false;
 		}
-		if (centerIndex <= 0) {
+		if (centerIndex <= 0 && !CanMoveLoop) {
 			return false ;
 		}
 		return true;
@@ -94,11 +95,12 @@ public class MovePageController :MonoBehaviour
 		if (canClickEvent != null && !canClickEvent(true)) {
 			return false;
 		}
+		ReleaseClickState ();
 		int centerIndex = GetCurrentIndex ();
 		if (centerIndex == -1) {
 			return false;
 		}
-		if (centerIndex + 1 >= GameObjectList.Count) {
+		if (centerIndex + 1 >= GameObjectList.Count && !CanMoveLoop) {
 			return false ;
 		}
 		return true;
