@@ -143,6 +143,13 @@ public class NetworkModule : TeldatiaModule, INetworkModule
         Clean();
 
         network.Disconnect();
+        if (network_temp != null)
+        {
+            network = network_temp;
+            network_temp = null;
+            Clean();
+            network.Disconnect();
+        }
         Disconnect_temp();
         Disconnect_battle();
     }
@@ -506,6 +513,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
         if (result == false)
         {
             network = network_temp;
+            network_temp = null;
             network_battle = null;
         }
         if (SwitchFinishedCallback != null)
