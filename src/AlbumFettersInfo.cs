@@ -138,7 +138,8 @@ public class AlbumFettersInfo : AlbumInfo
         {
             this.storyEmpty.SetActive(false);
             this.info.SetActive(false);
-            this.InitStoryList(int.Parse(table[1]));
+            this.leftIndex = int.Parse(table[1]);
+            this.InitStoryList(this.leftIndex);
 		}
 	}
 	

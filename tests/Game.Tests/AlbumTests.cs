@@ -24,9 +24,9 @@ public class AlbumTests
 
 	/// <summary>
 	/// Opens the album, at its shelf: a book an earlier visit left open is closed by the back button (the camera's
-	/// back clip ends in CloseBookEven).
+	/// back clip ends in CloseBookEven), unless shelf is false.
 	/// </summary>
-	private AlbumView Shelf()
+	private AlbumView Shelf(bool shelf = true)
 	{
 		AlbumView left = AlbumView.Inst;
 		// The home page's collection button.
@@ -38,7 +38,7 @@ public class AlbumTests
 		// rebuilds the saved history (and clears it).
 		Assert.True(game.RunUntil(() => AlbumView.Inst != null && AlbumView.Inst != left && AlbumView.Inst.albumCharacterInfo == AlbumView.Inst.albumInfo[2] && Album.historyCached == null));
 		AlbumView view = AlbumView.Inst;
-		if (!view.albumEntrance.gameObject.activeSelf)
+		if (shelf && !view.albumEntrance.gameObject.activeSelf)
 		{
 			GameSession.Tap(view, "btn_Back");
 			Assert.True(game.RunUntil(() => view.albumEntrance.gameObject.activeSelf));
@@ -145,6 +145,25 @@ public class AlbumTests
 		GameSession.Tap(book, "openStory");
 		Assert.Equal(letter.missionList.missionGroup, Album.stories);
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is AlbumStorySystem));
+		Shelf();
+	}
+
+	// The album opens again at the letter it was left at, each time (the page restored keeps its index).
+	[Fact]
+	public void TheLettersBookOpensAgainAtTheLetterLeft()
+	{
+		FettersData letter = Album.fettersData.First();
+		Won(letter.missionList);
+		letter.hasReadable = false;
+		AlbumFettersInfo book = OpenBook<AlbumFettersInfo>("FettersBook", () => letter.hasReadable);
+		AlbumMasterChapter_ListCell second = Cell<AlbumMasterChapter_ListCell>(book.leftGrid, 1);
+		GameSession.Tap(second, second.name);
+		Assert.True(book.closeStory.activeSelf && !book.openStory.activeSelf);
+		for (int i = 0; i < 2; i++)
+		{
+			book = Shelf(false).albumFettersInfo;
+			Assert.True(book.gameObject.activeSelf && book.closeStory.activeSelf && !book.openStory.activeSelf);
+		}
 		Shelf();
 	}
 
