@@ -85,7 +85,8 @@ public class AlbumInfo : AlbumPanel
 		{
 			this.storyEmpty.SetActive(false);
 			this.info.SetActive(false);
-			this.InitStoryList(int.Parse(table[1]));
+			this.leftIndex = int.Parse(table[1]);
+			this.InitStoryList(this.leftIndex);
 		}
 	}
 
