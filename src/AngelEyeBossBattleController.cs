@@ -42,7 +42,7 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
                 else
                     useHero.OnNotification(sender, NormalEventArgs.GetInstance(NormalEventArgs.Action.Roll));
             }
-            else
+            else if (useHero != null)
                 useHero.OnNotification(sender, e);
         }
         else if (temp == NormalEventArgs.Action.ChangeHero.ToString())
