@@ -49,7 +49,7 @@ public class TrialTowerController : Assets.Scripts.Battle.Controller.BattleContr
                 else//或者是不帶入
                     useHero.OnNotification(sender, NormalEventArgs.GetInstance(NormalEventArgs.Action.Roll));
             }
-            else
+            else if (useHero != null)
                 useHero.OnNotification(sender, e);
         }
         else if (eventName == NormalEventArgs.Action.ChangeHero.ToString())
