@@ -174,8 +174,13 @@ public class AngelEyeBossBattleReportView : BattleReportView
         
     }
 
+    private bool isClickNext = false;
     public override void OnClickNextButton()
     {
+        if (isClickNext)
+            return;
+        isClickNext = true;
+
         //更改繼續擊殺天眼BOSS的流程
 
         TeldatiaModuleManager.dataModule.partnerService.SendPartnerSyncPacket();
