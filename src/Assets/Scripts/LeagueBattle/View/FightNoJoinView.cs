@@ -45,7 +45,7 @@ namespace Assets.Scripts.LeagueBattle.View
                     }
                     else
                     {
-                        labelOpenOver.text = (time.Day - 1) + time.ToString(" hh:mm:ss");
+                        labelOpenOver.text = (time.Day - 1) + time.ToString(" HH:mm:ss");
                     }
                 }
             }
