@@ -74,12 +74,13 @@ namespace Assets.Scripts.CoBattle.Controller.Net
 			SendCommand(table,cmdTarget,(int)Command.Transform);
 		}
 		/// <summary>
-		/// This sends whatever the table still holds from the last command, along with Over.
+		/// Clears the table first, so no keys left from the last command go along with Over.
 		/// </summary>
 		void CmdOver()
 		{
 			if(!IsLocal())
 				return;
+			table.Clear();
 			SendCommand(table,cmdTarget,(int)Command.Over);
 		}
 
