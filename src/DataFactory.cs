@@ -929,32 +929,32 @@ public class DataFactory
 				case  12: value.continuity = int.Parse(saArray[i]);break;
 				// time and interval are parsed as float, while most other numbers in this record
 				// are int. Fractional text is valid only in the float columns.
-				case  13: value.time = float.Parse(saArray[i]);break;
-				case  14: value.interval = float.Parse(saArray[i]);break;
+				case  13: value.time = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
+				case  14: value.interval = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  15: value.triggerCD = int.Parse(saArray[i]);break;
 				case  16: value.buffPhysicalAtk = int.Parse(saArray[i]);break;
 				case  17: value.buffMagicAtk = int.Parse(saArray[i]);break;
 				case  18: value.buffPhysicalDef = int.Parse(saArray[i]);break;
 				case  19: value.buffMagicDef = int.Parse(saArray[i]);break;
 				case  20: value.buffCri = int.Parse(saArray[i]);break;
-				case  21: value.buffAtkSpeed = float.Parse(saArray[i]);break;
+				case  21: value.buffAtkSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  22: value.buffHit = int.Parse(saArray[i]);break;
 				case  23: value.buffDodge = int.Parse(saArray[i]);break;
 				case  24: value.buffHp = int.Parse(saArray[i]);break;
 				case  25: value.buffSp = int.Parse(saArray[i]);break;
-				case  26: value.buffMoveSpeed = float.Parse(saArray[i]);break;
+				case  26: value.buffMoveSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  27: value.buffResistant = int.Parse(saArray[i]);break;
 				case  28: value.hpChange = int.Parse(saArray[i]);break;
 				case  29: value.spChange = int.Parse(saArray[i]);break;
-				case  30: value.bloodSucking = float.Parse(saArray[i]);break;
+				case  30: value.bloodSucking = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  31: value.reboundInjuryType = int.Parse(saArray[i]);break;
-				case  32: value.reboundInjury = float.Parse(saArray[i]);break;
+				case  32: value.reboundInjury = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  33: value.mitigateDamageType = int.Parse(saArray[i]);break;
-				case  34: value.mitigateDamage = float.Parse(saArray[i]);break;
+				case  34: value.mitigateDamage = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  35: value.repel = int.Parse(saArray[i]);break;
-				case  36: value.repelExtraDistance = float.Parse(saArray[i]);break;
+				case  36: value.repelExtraDistance = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  37: value.forcedAction = int.Parse(saArray[i]);break;
-				case  38: value.triggerBuffPr = float.Parse(saArray[i]);break;
+				case  38: value.triggerBuffPr = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 			} // switch
 		} // for
 		return value;
@@ -2365,8 +2365,8 @@ public class DataFactory
 				case  17: value.buffSize = int.Parse(saArray[i]);break;
 				// physicalDps, magicDps, moveSpeed and shieldRecoverSpeed are floats in this
 				// table. The other stat columns are int.
-				case  18: value.physicalDps = float.Parse(saArray[i]);break;
-				case  19: value.magicDps = float.Parse(saArray[i]);break;
+				case  18: value.physicalDps = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
+				case  19: value.magicDps = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  20: value.physicalAtk = int.Parse(saArray[i]);break;
 				case  21: value.magicAtk = int.Parse(saArray[i]);break;
 				case  22: value.physicalDef = int.Parse(saArray[i]);break;
@@ -2376,7 +2376,7 @@ public class DataFactory
 				case  26: value.hit = int.Parse(saArray[i]);break;
 				case  27: value.dodge = int.Parse(saArray[i]);break;
 				case  28: value.hp = int.Parse(saArray[i]);break;
-				case  29: value.moveSpeed = float.Parse(saArray[i]);break;
+				case  29: value.moveSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  30: value.resistant = int.Parse(saArray[i]);break;
 				// Positions 36 to 43 between the buff lists and ai have no case.
 				case  31:{
@@ -2399,7 +2399,7 @@ public class DataFactory
 					} break;
 				case  45: value.shieldValue = int.Parse(saArray[i]);break;
 				case  46: value.shieldRecoverValue = int.Parse(saArray[i]);break;
-				case  47: value.shieldRecoverSpeed = float.Parse(saArray[i]);break;
+				case  47: value.shieldRecoverSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 			} // switch
 		} // for
 		return value;
@@ -2509,9 +2509,9 @@ public class DataFactory
 				case  4: value.assetId = saArray[i];break;
 				case  5: value.baseTreasure = saArray[i];break;
 				case  6: value.attackType = int.Parse(saArray[i]);break;
-				case  7: value.atkRate = float.Parse(saArray[i]);break;
+				case  7: value.atkRate = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  8: value.thrownAttackType = int.Parse(saArray[i]);break;
-				case  9: value.thrownAtkRate = float.Parse(saArray[i]);break;
+				case  9: value.thrownAtkRate = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 			} // switch
 		} // for
 		return value;
@@ -2623,7 +2623,7 @@ public class DataFactory
 				case  48: value.infoDetail = saArray[i];break;
 				case  49: value.shieldValue = int.Parse(saArray[i]);break;
 				case  50: value.shieldRecoverValue = int.Parse(saArray[i]);break;
-				case  51: value.shieldRecoverSpeed = float.Parse(saArray[i]);break;
+				case  51: value.shieldRecoverSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 			} // switch
 		} // for
 		return value;
@@ -2800,11 +2800,10 @@ public class DataFactory
 				case  3: value.triggerEvent = int.Parse(saArray[i]);break;
 				case  4:{
 					string[] saArray_4 = saArray[i].Split(new[]{','});
-					// delayTime is a float list, so its entries follow the culture-dependent float
-					// rule.
+					// delayTime is a float list; its entries are parsed with the invariant culture.
 					value.delayTime = new float[saArray_4.Length];
 					for( int j = 0; j < value.delayTime.Length; j++ ) {
-						value.delayTime[j] = float.Parse(saArray_4[j]); }
+						value.delayTime[j] = float.Parse(saArray_4[j], CultureInfo.InvariantCulture); }
 					} break;
 				case  5: value.isRandom = int.Parse(saArray[i]);break;
 				case  6:{
@@ -2892,7 +2891,7 @@ public class DataFactory
 				case  14: value.amount5 = int.Parse(saArray[i]);break;
 				// price is the one float column in this record. amount1 to amount5 sit at every
 				// second position, so the fields between them are skipped.
-				case  15: value.price = float.Parse(saArray[i]);break;
+				case  15: value.price = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  16: value.vipExp = int.Parse(saArray[i]);break;
 				case  17: value.goodIdAndroid = saArray[i];break;
 				case  18: value.goodIdIos = saArray[i];break;
@@ -3261,12 +3260,12 @@ public class DataFactory
 				case  20: value.cri = int.Parse(saArray[i]);break;
 				// atkSpeed and moveSpeed are floats here, unlike the int columns of the same name
 				// in GrowthCurveData and ItemData.
-				case  21: value.atkSpeed = float.Parse(saArray[i]);break;
+				case  21: value.atkSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  22: value.hit = int.Parse(saArray[i]);break;
 				case  23: value.dodge = int.Parse(saArray[i]);break;
 				case  24: value.hp = int.Parse(saArray[i]);break;
 				case  25: value.sp = int.Parse(saArray[i]);break;
-				case  26: value.moveSpeed = float.Parse(saArray[i]);break;
+				case  26: value.moveSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  27: value.resistant = int.Parse(saArray[i]);break;
 				case  28: value.skillGroupOn = int.Parse(saArray[i]);break;
 				case  29: value.skillGroupSetting = int.Parse(saArray[i]);break;
@@ -3588,10 +3587,10 @@ public class DataFactory
 				case  6: value.specailName = saArray[i];break;
 				case  7: value.admissions = saArray[i];break;
 				case  8: value.admissionDirection = int.Parse(saArray[i]);break;
-				case  9: value.admissionSpeed = float.Parse(saArray[i]);break;
+				case  9: value.admissionSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  10: value.exits = saArray[i];break;
 				case  11: value.exitDirection = int.Parse(saArray[i]);break;
-				case  12: value.exitSpeed = float.Parse(saArray[i]);break;
+				case  12: value.exitSpeed = float.Parse(saArray[i], CultureInfo.InvariantCulture);break;
 				case  13: value.textBg = int.Parse(saArray[i]);break;
 				case  14: value.text = saArray[i];break;
 				case  15: value.expression = int.Parse(saArray[i]);break;
