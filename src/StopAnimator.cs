@@ -19,12 +19,12 @@ public class StopAnimator
     public void Stop(string value)
     {
         var args = value.Split(',');
-        float frame = float.Parse(args[0]);
+        float frame = float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture);
 
         oldSpeed = ani.speed;
         ani.speed = frame;
 
-        stopTime = float.Parse(args[1]);
+        stopTime = float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public void Update()
