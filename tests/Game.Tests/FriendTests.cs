@@ -183,6 +183,7 @@ public class FriendTests
 		Assert.True(game.RunUntil(() => Friends.CheckIsThisFriendInviting(7202)));
 		Assert.True(Server.AnswerFriendInvite(7202, true));
 		Assert.True(game.RunUntil(() => Friends.GetMyFriendDataByIDX(7202) != null));
+		Assert.False(Friends.CheckIsThisFriendInviting(7202));
 		FriendListController list = Open<FriendListController>();
 		GameSession.Tap(ViewManager.Inst.CurrentView, "FriendListTag");
 		Assert.Equal(new[] { 7201, 7202 }, list.GetComponentsInChildren<SingleFriendUIControl>(true).Select(x => x.FRIEND_IDX).OrderBy(x => x));
