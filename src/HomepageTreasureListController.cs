@@ -66,8 +66,8 @@ public class HomepageTreasureListController : MonoBehaviour
 
     private IEnumerator LoadDBTexture()
     {
-        // The icon atlas is built only once per controller; treasures gained later are not in it.
-        if (dbTexture == null)
+        // The icon atlas is rebuilt only when an owned treasure's sprite is not yet in it.
+        if (dbTexture == null || TeldatiaModuleManager.dataModule.treasureService.Treasures.Any(x => !dbTexture.spriteTextureDictionary.ContainsKey(x.detail.spriteName)))
         {
             LoadingAnimation.Open(LoadingAnimationType.NoMask);
 
