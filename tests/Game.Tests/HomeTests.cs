@@ -73,6 +73,15 @@ public class HomeTests
 		Assert.NotEqual(0, again.errorCode);
 		Assert.Null(again.rewardItem);
 		Assert.Equal(bagAmount, Held());
+
+		// The bonus monster's tap then is refused too, and the home page's buttons answer again.
+		HomepageView home = Home(game);
+		home.OnBonusClick(null);
+		MessageWindow refusal = null;
+		Assert.True(game.RunUntil(() => (refusal = UnityEngine.Object.FindObjectOfType<MessageWindow>()) != null));
+		GameSession.Confirm(refusal);
+		Assert.True(game.RunUntil(() => HomepageManager.manager.CanClick()));
+		Assert.Equal(bagAmount, Held());
 	}
 
 	// The back key (HomepageBackCheck, which the home page carries) asks to log out: its continue button keeps the home
