@@ -119,7 +119,7 @@ public class PackageMoney : MonoBehaviour
 	private IEnumerator DynamicDouble(bool[] isDoubleAndPlaySE)
 	{
 		// Each tick doubles the multiplier and each untick halves it: 1→2 on tick, 2→1 on untick.
-		multiple = isDoubleAndPlaySE[0] ? multiple * 2 : multiple / 2;
+		multiple = isDoubleAndPlaySE[0] ? multiple * 2 : Mathf.Max(1, multiple / 2);
 		//multiple >= 2 的時候，進行雙倍顯示，否則直接全額寫入
 		if (multiple <= 1)
 		{
