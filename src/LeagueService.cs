@@ -2072,7 +2072,7 @@ public class LeagueService : ServiceBase, ILeagueService
 
         worshipType = type;
         // Assumes the type matches a worship row. invD is dereferenced without a null check.
-        LeagueInvestmentData invD = GetWorshipList().FirstOrDefault(x => x.id == worshipType);
+        LeagueInvestmentData invD = GetWorshipList().FirstOrDefault(x => x.investmentNumber == worshipType);
 
         //確認消除的貨幣是否有足夠
         int commitAmount = dataModule.bagService.FindByItemId(invD.useMoney.id).amount;
@@ -2104,7 +2104,7 @@ public class LeagueService : ServiceBase, ILeagueService
 
             // The row is looked up again by the stored type, because the response does not say
             // which worship was made.
-            LeagueInvestmentData invD = GetWorshipList().FirstOrDefault(x => x.id == worshipType);
+            LeagueInvestmentData invD = GetWorshipList().FirstOrDefault(x => x.investmentNumber == worshipType);
             Foundation += invD.gainLeagueFund;
             Experience += invD.gainLeagueExp;
             // Adds the reward pack and takes the cost locally, mirroring what the server applied.
