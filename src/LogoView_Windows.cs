@@ -94,27 +94,29 @@ public class LogoMessageWindow_Subtitle : MonoBehaviour
 
 	public void OnClick_Confirm()
 	{
-		if (confirmEndFunc != null)
-		{
-			confirmEndFunc();
-		}
-		// The callback is cleared after running, so a later click cannot fire a stale action. It
-		// runs before Close, so it may reopen this window.
+		Action func = confirmEndFunc;
+		// The callback is cleared before running, so a later click cannot fire a stale action. It
+		// runs after Close, so it may reopen this window.
 		confirmEndFunc = null;
 
 		LogoMessageWindow_Subtitle.Close();
+		if (func != null)
+		{
+			func();
+		}
 	}
 
 	public void OnClick_Cancel()
 	{
-		if (cancelEndFunc != null)
-		{
-			cancelEndFunc();
-		}
-		// The same order as confirm applies here: run, clear, then hide.
+		Action func = cancelEndFunc;
+		// The same order as confirm applies here: clear, hide, then run.
 		cancelEndFunc = null;
 
 		LogoMessageWindow_Subtitle.Close();
+		if (func != null)
+		{
+			func();
+		}
 	}
 
 	public static bool IsShowing()
@@ -215,26 +217,29 @@ public class LogoMessageWindow_TwoButton : MonoBehaviour
 
 	public void OnClick_Confirm()
 	{
-		if (confirmEndFunc != null)
-		{
-			confirmEndFunc();
-		}
-		// The callback runs once, then is cleared before hiding.
+		Action func = confirmEndFunc;
+		// The callback is cleared and the window hidden before it runs once, so it may reopen
+		// this window.
 		confirmEndFunc = null;
 
 		LogoMessageWindow_TwoButton.Close();
+		if (func != null)
+		{
+			func();
+		}
 	}
 
 	public void OnClick_Cancel()
 	{
-		if (cancelEndFunc != null)
-		{
-			cancelEndFunc();
-		}
-		// The cancel callback is likewise run once and cleared.
+		Action func = cancelEndFunc;
+		// The cancel callback is likewise cleared and run once after hiding.
 		cancelEndFunc = null;
 
 		LogoMessageWindow_TwoButton.Close();
+		if (func != null)
+		{
+			func();
+		}
 	}
 
 	public static bool IsShowing()
