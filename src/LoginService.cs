@@ -214,6 +214,7 @@ public partial class LoginService : ServiceBase, ILoginService
         networkModule.AddPacketHandler<CashRefreshVerPacket>
             (TeldatiaModuleManager.iapSdkModule.OnCashRefreshVerPacket,-1);
         TeldatiaModuleManager.dataModule.leagueService.RegisterPacketBc();
+        networkModule.RemovePacketHandler<Packet.ActionPointSyncPacket>();
         networkModule.AddPacketHandler<Packet.ActionPointSyncPacket>(OnActionPointSyncPacket, -1);
     }
 
