@@ -489,7 +489,14 @@ public class LeagueTests
 			&& view.LeagueFeastTimeText_1.text != string.Empty, 900));
 		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
 		int ap = bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount;
+		// The receive window, closed and opened again, lists the feast's four resources once, with the amounts held now.
 		GameSession.Tap(view, "LeagueFeastBtn");
+		GameSession.Tap(view.LeagueFoodGameObject.transform, "Receive_BtnClose");
+		GameSession.Give(Constants.ItemId.ACTION_POINT, 1);
+		GameSession.Tap(view, "LeagueFeastBtn");
+		LeagueFoodScrollInfo[] rows = view.LeagueFoodGameObject.GetComponentsInChildren<LeagueFoodScrollInfo>();
+		Assert.Equal(4, rows.Length);
+		Assert.Equal((ap + 1).ToString(), rows[0].GetComponentsInChildren<UILabel>().First(x => x.name == "BeforeNumberText").text);
 		GameSession.Tap(view.LeagueFoodGameObject.transform, "Receive_BtnYes");
 		Assert.True(game.RunUntil(() => League.HadFinishedEating));
 		Assert.True(bag.FindByItemId(Constants.ItemId.ACTION_POINT).amount > ap);
