@@ -158,13 +158,16 @@ public class MailScrollItem : NodeBehaviour {
 
                 icon.gameObject.SetActive(true);
 
-                // Only the first attachment decides the icon and slice. GetItemDataById must find
-                // the item, or ItemData is used as null.
+                // Only the first attachment decides the icon and slice. An item that
+                // GetItemDataById does not find leaves them as they are.
                 var ItemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(mailNow.attachments[0].itemId);
 
-                view.SetIcon(ItemData.spriteName, icon);
+                if (ItemData != null)
+                {
+                    view.SetIcon(ItemData.spriteName, icon);
 
-                TeldatiaNGUITools.SetSliceIcon(sliceIcon, ItemData);                    
+                    TeldatiaNGUITools.SetSliceIcon(sliceIcon, ItemData);                    
+                }
                
             }
 
