@@ -35,7 +35,7 @@ public class MineExploreTeamPane : MineBaseTeamPane
     
     protected override void SetGuarders()
     {
-        if (mine == null)
+        if (mine == null || guarder == null)
         {
             return;
         }
