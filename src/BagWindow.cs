@@ -495,8 +495,6 @@ public class BagWindow : FrontView
 	 */
 	public void OnUseItemRes(Packet.UseItemPacketRes resPacket)
 	{
-		// A nonzero errorCode leaves the loading animation open, because this method does not
-		// close it in that case.
 		if (resPacket.errorCode == 0)
 		{
 			DataModule dataModule = TeldatiaModuleManager.dataModule;
@@ -535,8 +533,8 @@ public class BagWindow : FrontView
 			// Clears the details panel after use, because the item's amount may have changed or
 			// the item may be gone.
 			UpdateContentData(null);
-			LoadingAnimation.Close();
 		}
+		LoadingAnimation.Close();
 	}
 	/// <summary>
 	/// Raises the use gem click event.
@@ -558,6 +556,9 @@ public class BagWindow : FrontView
 		ForgingData ItemforgingData = (ForgingData)item.detail.forgingId;
 		if (ItemforgingData != null) {
 			TeldatiaDebug.Log("forgingListHave");
+		} else {
+			LoadingAnimation.Close();
+			return;
 		}
 
 		for (int i = 0; i < 3; i++) {
@@ -592,17 +593,16 @@ public class BagWindow : FrontView
 	 */
 	public void OnUseGemRes(Packet.SynthesisGemPacketRes resPacket)
 	{
-		// UsedWindow slot 3 is expected to hold the GemUpWindow. A nonzero errorCode leaves the
-		// loading animation open.
+		// UsedWindow slot 3 is expected to hold the GemUpWindow.
 		GemUpWindow gemUp = ItemContent.UsedWindow[3].GetComponent<GemUpWindow>();
 		if (resPacket.errorCode == 0)
 		{
 			StartCoroutine(UpdateBagList());
-			LoadingAnimation.Close();
-			if (gemUp != null)
-			{
-				gemUp.SynthesisResult(true);
-			}
+		}
+		LoadingAnimation.Close();
+		if (gemUp != null)
+		{
+			gemUp.SynthesisResult(resPacket.errorCode == 0);
 		}
 	}
 	#endregion

@@ -178,6 +178,23 @@ public class BagTests
 		Assert.False(window.useButton.gameObject.activeSelf);
 	}
 
+	// Two gems fill the gem window's two gem slots, but the server wants the gem itself besides them: its refusal closes the
+	// loading animation and shows the failure, and the gems stay.
+	[Fact]
+	public void TheGemWindowsRefusedSynthesisClosesTheLoading()
+	{
+		int stray = bag.FindByItemId(GemItemId).amount;
+		if (stray > 0) bag.RemoveItemByItemId(GemItemId, stray);
+		GameSession.Give(GemItemId, 2);
+		GameSession.Tap(OpenBag(), "GemButton");
+		EventDelegate.Execute(Row(GemItemId).GetComponent<UIButton>().onClick);
+		GameSession.Tap(BagWindow.Inst.ItemContent, "UseButton");
+		GemUpWindow window = BagWindow.Inst.ItemContent.UsedWindow[3].GetComponent<GemUpWindow>();
+		GameSession.Tap(window, "useButton");
+		Assert.True(game.RunUntil(() => !window.useButton.gameObject.activeSelf && Object.FindObjectOfType<LoadingAnimation>() == null));
+		Assert.Equal(2, bag.FindByItemId(GemItemId).amount);
+	}
+
 	private const long EvolveCrystalItemId = 1702001001;
 
 	// A material's button in the bag (PackItemContent.ShowWindows) opens its "where to get" window
