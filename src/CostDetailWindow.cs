@@ -357,6 +357,7 @@ public class CostDetailWindow : MonoBehaviour
         } else if (isTreasureSlice)
         {
             var treasureData = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID(itemData.id);
+            if (treasureData == null) return;
             var exclusivePartnerName = string.Empty;
             if (treasureData.exclusivePartner != null)
                 exclusivePartnerName = treasureData.exclusivePartner.name;
@@ -364,7 +365,6 @@ public class CostDetailWindow : MonoBehaviour
             var exclusiveBuffEffectContent = string.Empty;
             if (treasureData.exclusiveBuffGroup != null)
             {
-                exclusivePartnerName = treasureData.exclusivePartner.name;
                 // Only the rank 1 entry of the exclusive buff group is used.
                 var exclusiveBuffGroupData = treasureData.exclusiveBuffGroup.FirstOrDefault(x => x.rank == 1);
                 if (exclusiveBuffGroupData != null && exclusiveBuffGroupData.buffId != null)
