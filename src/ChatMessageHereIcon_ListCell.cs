@@ -13,10 +13,11 @@ public class ChatMessageHereIcon_ListCell : MonoBehaviour {
 
 	public void Init ()
 	{
-		// The portrait is the icon of the member's leader partner; the partner must exist in
-		// settings.
+		// The portrait is the icon of the member's leader partner; a partner missing from the
+		// settings leaves none.
 		PartnerData partnerData = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(chatMemberStructure.chatMember.leaderPartnerId);
-		GUIModule.SetTexture(heroIcon, partnerData.icon);
+		if (partnerData != null)
+			GUIModule.SetTexture(heroIcon, partnerData.icon);
 
 		// The new-message marker follows the member's unread flag.
 		targetChatNewTeg.SetActive( chatMemberStructure.hasNewMessage );
