@@ -32,7 +32,8 @@ public class ChatSearchPlayersList_ListCell : MonoBehaviour {
         var dataModule = TeldatiaModuleManager.dataModule;
 
 		PartnerData partnerData = dataModule.partnerService.GetPartnerDataByID(chatMember.leaderPartnerId);
-		GUIModule.SetTexture(heroIcon, partnerData.icon);
+		if (partnerData != null)
+			GUIModule.SetTexture(heroIcon, partnerData.icon);
 		nickname.text = chatMember.nickname;
         vipLv.text = "Rank." + chatMember.lv.ToString();
 		// isOnline is an integer flag where 1 means online and any other value offline.
