@@ -38,7 +38,8 @@ public class HeroInfoUIControl : MonoBehaviour
 	public void Init()
 	{
 		PartnerData leaderPartner = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(chatMember.leaderPartnerId);
-		GUIModule.SetTexture(heroIcon, leaderPartner.icon);
+		if (leaderPartner != null)
+			GUIModule.SetTexture(heroIcon, leaderPartner.icon);
 		inviteCode.text = chatMember.inviteCode;
 		nickname.text = chatMember.nickname;
 		vipLv.text = "Rank." + chatMember.lv;
