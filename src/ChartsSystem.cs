@@ -191,14 +191,16 @@ public class ChartsSystem : View
 	protected override IEnumerator OnStart(object param)
 	{
 		// With no activity, the tip prefab loads asynchronously, and its callback hides every page
-		// once it arrives.
+		// once it arrives; the tip is made once, however often the screen starts.
 		bool haveActivity = chartsActivityDetailList.Count > 0;
 
 		if (!haveActivity) {
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", (obj_) => { 
-				GameObject obj = (GameObject)GameObject.Instantiate(obj_);
-				obj.transform.parent = nullActivityTip.transform;
-				obj.transform.localScale = Vector3.one;
+				if (nullActivityTip.transform.childCount == 0) {
+					GameObject obj = (GameObject)GameObject.Instantiate(obj_);
+					obj.transform.parent = nullActivityTip.transform;
+					obj.transform.localScale = Vector3.one;
+				}
 
 				nullActivityTip.SetActive(true);
 				ShowView(false, false, false, false, false);                
