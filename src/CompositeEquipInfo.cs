@@ -292,20 +292,7 @@ public class CompositeEquipInfo : FrontView
         // Waits for the length of the controller's first clip, so the craft clip must be first.
         yield return new WaitForSeconds( compositeAnimator.runtimeAnimatorController.animationClips[0].length );
         compositeAnimator.gameObject.SetActive( false );
-        for( int i = 0; i < needSwitchButtons.Count; i++ )
-        {
-            if( needSwitchButtons[i] != null )
-            {
-                needSwitchButtons[i].isEnabled = true;
-            }
-        }
-        for( int i = 0; i < titleBarColliders.Count; i++ )
-        {
-            if( titleBarColliders[i] != null )
-            {
-                titleBarColliders[i].enabled = true;
-            }
-        }
+        UnlockControls();
         AnimationEndFunc();
     }
     /// <summary>
