@@ -207,20 +207,7 @@ public class CompositeEquipInfo : FrontView
             // Buttons and title bar colliders are locked while the request and animation run, to
             // prevent double crafting or leaving; they are unlocked after the animation on
             // success, or when the server reports an error.
-            for( int i = 0; i < needSwitchButtons.Count; i++ )
-            {
-                if( needSwitchButtons[i] != null )
-                {
-                    needSwitchButtons[i].isEnabled = false;
-                }
-            }
-            for( int i = 0; i < titleBarColliders.Count; i++ )
-            {
-                if( titleBarColliders[i] != null )
-                {
-                    titleBarColliders[i].enabled = false;
-                }
-            }
+            SetControlsEnabled( false );
             View.SendPacketToServer<Packet.MixEquipmentPacketRes>( packet, OnReceiveMixEquipmentPacketToDo, true );
         };
         // The send is deferred to the bag-space check for one item, which calls it only if
@@ -262,24 +249,24 @@ public class CompositeEquipInfo : FrontView
         case -200701:
         default:
             NewMessageWindow.ErrorCode( TeldatiaModuleManager.dataModule.GetGameText( "ERROR_WINDOW_TITLE" ), packetRes_.errorCode );
-            UnlockControls();
+            SetControlsEnabled( true );
             break;
         }
     }
-    private void UnlockControls()
+    private void SetControlsEnabled( bool enabled_ )
     {
         for( int i = 0; i < needSwitchButtons.Count; i++ )
         {
             if( needSwitchButtons[i] != null )
             {
-                needSwitchButtons[i].isEnabled = true;
+                needSwitchButtons[i].isEnabled = enabled_;
             }
         }
         for( int i = 0; i < titleBarColliders.Count; i++ )
         {
             if( titleBarColliders[i] != null )
             {
-                titleBarColliders[i].enabled = true;
+                titleBarColliders[i].enabled = enabled_;
             }
         }
     }
@@ -292,7 +279,7 @@ public class CompositeEquipInfo : FrontView
         // Waits for the length of the controller's first clip, so the craft clip must be first.
         yield return new WaitForSeconds( compositeAnimator.runtimeAnimatorController.animationClips[0].length );
         compositeAnimator.gameObject.SetActive( false );
-        UnlockControls();
+        SetControlsEnabled( true );
         AnimationEndFunc();
     }
     /// <summary>
