@@ -7,11 +7,11 @@ public class NodeBehaviour : MonoBehaviour
     public int index;
 
     /// <summary>
-    /// Falls back to the shared materials. ProjectManager.instance is set in its Awake.
+    /// Falls back to the shared materials of the ProjectManager, if one has woken (it sets instance in Awake).
     /// </summary>
     void Start()
     {
-        if (this.materials == null)
+        if ((this.materials == null || this.materials.Length == 0) && ProjectManager.instance != null)
         {
             this.materials = ProjectManager.instance.materials;
         }
