@@ -121,18 +121,18 @@ namespace Packet
         }
 
         /// <summary>
-        /// Serial 6 names the money item and serial 7 the shop coin; any other serial gives an
+        /// Pit type 6 names the money item and pit type 7 the shop coin; any other type gives an
         /// empty name.
         /// </summary>
         private string GetMoneyName()
         {
             IBagService service = TeldatiaModuleManager.dataModule.bagService;
             string str = string.Empty;
-            if (mineSerial == 6)
+            if (mineType == 6)
             {
                 return service.GetItemDataById(Constants.ItemId.MONEY).name;
             }
-            if (mineSerial == 7)
+            if (mineType == 7)
             {
                 return service.GetItemDataById(Constants.ItemId.SHOP_COIN).name;
             }
