@@ -217,9 +217,13 @@ namespace Packet
                         int firstContentKey = -1;
                         int.TryParse(firstProtocalString, out firstContentKey);
                         var marqueeContextStr = this.marqueeContextList.FirstOrDefault(x => x.key == firstContentKey);
+                        if (marqueeContextStr == null)
+                        {
+                            return "-1";
+                        }
                         var desString = marqueeContextStr.value;
                         // Example: template "{0} got {1}" with ["Ann","Sword"] gives "Ann got
-                        // Sword". A key missing from the table leaves marqueeContextStr null.
+                        // Sword".
                         return string.Format(desString, strings);
                     }
                     else
@@ -241,6 +245,10 @@ namespace Packet
                         int firstContentKey = -1;
                         int.TryParse(contentArray[0], out firstContentKey);
                         var marqueeContextStr = this.marqueeContextList.FirstOrDefault(x => x.key == firstContentKey);
+                        if (marqueeContextStr == null)
+                        {
+                            return "-1";
+                        }
                         var desString = marqueeContextStr.value;
                         return desString;//原字符返回
                     }
