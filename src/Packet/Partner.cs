@@ -152,6 +152,8 @@ namespace Packet
                 for (int i = 0; i < equipmentSids.Count; i++)
                 {
                     Equipment equipped = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(equipmentSids[i]);
+                    if (equipped == null)
+                        continue;
                     freePartEquipments = freePartEquipments
                         .Where(x => !(x.detail.equipPart == equipped.detail.equipPart))
                         .ToList();
