@@ -33,7 +33,10 @@
             item = TeldatiaModuleManager.dataModule.bagService.FindByItemId(itemID_);
 
             if (item.id < 0)
+            {
                 DestroyImmediate(this.gameObject);
+                return;
+            }
 
             upPartnerLvUI = upPartnerLvUI_;
             isBonus = isBonus_;
