@@ -455,6 +455,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
 
             isPartnerModelCreating = false;
         }));
+        isPartnerModelCreating = false;
     }
 
     /// <summary>
@@ -497,9 +498,10 @@ public class PartnerInformationUIControl : MonoBehaviour {
                 this.partnerL2D.ShowLive2DExpression(StoryEnum.Expression.Default);
             }
 
-            // This flag stays true on the CG fallback paths.
+            // The CG fallback paths clear this flag once the load finishes.
             isPartnerL2DCreating = false;
         }));
+        isPartnerL2DCreating = false;
     }
 
     /// <summary>
@@ -1313,7 +1315,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
         {
             // When no treasure is equipped, the candidates are treasures exclusive to a partner of
             // the same job type.
-            List<Packet.Treasure> treasures = TeldatiaModuleManager.dataModule.treasureService.Treasures.Where(x => x.detail.exclusivePartner.jobType.id == this.partner.detail.jobType.id).ToList();
+            List<Packet.Treasure> treasures = TeldatiaModuleManager.dataModule.treasureService.Treasures.Where(x => x.detail.exclusivePartner != null && x.detail.exclusivePartner.jobType.id == this.partner.detail.jobType.id).ToList();
 
             //清除已被佔用過的寶具
             for (int i = 0; i < treasures.Count; i++)
