@@ -350,9 +350,9 @@ public class PartnerListUIControl : MonoBehaviour {
 
 	//==== 파트너 소환 ====//
 	private void SendSummonPartnerPacket(long partnerId_) {
-        // Leaving is blocked until the reveal is dismissed. Only
-        // OnSummonPartnerEffectButtonClickedToDo turns these back on. On errors 0, -100501 and
-        // -100502 nothing re-enables them.
+        // Leaving is blocked until the reveal is dismissed. On success
+        // OnSummonPartnerEffectButtonClickedToDo turns these back on. On any nonzero error code
+        // the response handler re-enables them.
         backButton.isEnabled = false;
         homeButton.isEnabled = false;
 		thisTimeSummonedPartnerID = partnerId_;
@@ -388,6 +388,12 @@ public class PartnerListUIControl : MonoBehaviour {
 			case -100502:
 			case -100501:
 				NewMessageWindow.ErrorCode(TeldatiaModuleManager.dataModule.GetGameText("ERROR_WINDOW_TITLE"), packetRes_.errorCode);
+				backButton.isEnabled = true;
+				homeButton.isEnabled = true;
+				break;
+			default:
+				backButton.isEnabled = true;
+				homeButton.isEnabled = true;
 				break;
 		}
 	}
