@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -188,12 +189,12 @@ public static class PlayerPrefsX
 	    StringBuilder sb = new StringBuilder();
 	    for (int i = 0; i < floatArray.Length - 1; i++)
 	    {
-		    // Formatting and Convert.ToSingle both use the current culture, so text written under
-		    // one decimal style may not parse under another.
-		    sb.Append(floatArray[i]).Append("|");
+		    // Values are written with the invariant culture, so the text does not depend on the
+		    // device's decimal style.
+		    sb.Append(floatArray[i].ToString(CultureInfo.InvariantCulture)).Append("|");
 	    }
 
-	    sb.Append(floatArray[floatArray.Length - 1]);
+	    sb.Append(floatArray[floatArray.Length - 1].ToString(CultureInfo.InvariantCulture));
 
 	    try
 	    {
@@ -217,7 +218,10 @@ public static class PlayerPrefsX
 		    {
 			    try
 			    {
-				    floatArray[i] = Convert.ToSingle(stringArray[i]);
+				    float parsed;
+				    floatArray[i] = float.TryParse(stringArray[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parsed)
+					    ? parsed
+					    : Convert.ToSingle(stringArray[i]);
 			    }
 			    catch
 			    {
