@@ -956,9 +956,9 @@ public class PlayerService : ServiceBase, IPlayerService
 		{
 			if (!isAppraisalAlready.HasValue)
 			{
-				// The rating counts as done only when the stored marker differs from the current
+				// The rating counts as done only when the stored marker matches the current
 				// comment_reset. An unset key reads 0.
-				isAppraisalAlready = (TeldatiaModuleManager.playerPrefsModule.GetInt("Key_appraisal_already", 0) != LoginData.versionInfo.comment_reset);
+				isAppraisalAlready = (TeldatiaModuleManager.playerPrefsModule.GetInt("Key_appraisal_already", 0) == LoginData.versionInfo.comment_reset);
 			}
 			return isAppraisalAlready.Value;
 		}
