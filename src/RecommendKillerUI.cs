@@ -230,6 +230,9 @@ public class RecommendKillerUI : MonoBehaviour
 	/// </summary>
 	public void Clear()
 	{
+		this.usedElementDatas.Clear();
+		this.usedRivalStyleDatas.Clear();
+		this.usedRaceDatas.Clear();
 		for (int i = 0; i < this.elementIcons.Count; i++)
 		{
 			this.elementIcons[i].color = Color.gray;
