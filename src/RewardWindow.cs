@@ -152,6 +152,8 @@ public class RewardWindow : FrontView
         // This is read before Init so that the mailbox notice is still shown on the empty path,
         // where OnConfirmClick runs at once.
         isShowSendToMail = _acquisition.sendToMailBox == 1;
+        // 停止前一次的獎勵顯示
+        StopAllCoroutines();
         // 初始化
         Init();
         // 取得獎勵內容
@@ -165,13 +167,13 @@ public class RewardWindow : FrontView
             // 修正獎勵Grid位置
             SetRewardAnchor();
 
-            confirmEndFunc = _confirmEndFunc;
+            confirmEndFunc += _confirmEndFunc;
             // 開始創建獎勵項目
             StartCoroutine(this.StartCreateAcquisition());
         }
         else // 無獎勵
         {
-            confirmEndFunc = _confirmEndFunc;
+            confirmEndFunc += _confirmEndFunc;
             // With nothing to show, the window never opens. The callback and the mailbox notice
             // still fire, so callers always get their end callback.
             OnConfirmClick();
