@@ -233,9 +233,9 @@ public class RivalItem : MonoBehaviour
 
         if (LeaderIcon != null)
         {
-            // The leader data is used without a null check; an unknown leaderId would throw.
+            // An unknown leaderId blanks the leader icon.
             var leader_data = dataModule.partnerService.GetPartnerDataByID(info.leaderId);
-            GUIModule.SetTexture(LeaderIcon, leader_data.icon);
+            GUIModule.SetTexture(LeaderIcon, leader_data != null ? leader_data.icon : string.Empty);
         }
 
         if ( CurrentHint != null )
