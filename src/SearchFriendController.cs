@@ -40,7 +40,7 @@ public class SearchFriendController : MonoBehaviour
     private List<SingleSendFriendInvitationUIControl> sendInvitationUIs = new List<SingleSendFriendInvitationUIControl>();
 
     /// <summary>
-    /// Guards recommend and social searches from being re-sent; cleared after a non-keyword search
+    /// Guards the recommend or social search shown from being re-sent; cleared after a non-keyword search
     /// returns, set again by a keyword search or a successful invite from recommend or social.
     /// </summary>
     public bool isRecommendNeedToSearchAgain = true;
@@ -105,7 +105,7 @@ public class SearchFriendController : MonoBehaviour
     private void OnRecommendButtonClickedToDo()
     {
         // 偵測再次搜尋推薦好友(避免多次點擊)
-        if (!isRecommendNeedToSearchAgain)
+        if (!isRecommendNeedToSearchAgain && eCurrentSearchType == FriendService.eSearchFriendType.eCommend)
         {
             return;
         }
@@ -118,7 +118,7 @@ public class SearchFriendController : MonoBehaviour
     private void OnSocialButtonClickedToDo()
     {
         // 偵測再次搜尋推薦好友(避免多次點擊)
-        if (!isRecommendNeedToSearchAgain)
+        if (!isRecommendNeedToSearchAgain && eCurrentSearchType == FriendService.eSearchFriendType.eSocial)
         {
             return;
         }
