@@ -66,6 +66,7 @@ public class ShowNumberBySprite : MonoBehaviour
 	{
 		warningType = setWarning;
 		charArray = enterNumbers.ToString().ToCharArray();
+		IsChanged = true;
 
 		if (_uiGrid != null)
 		{
@@ -80,6 +81,7 @@ public class ShowNumberBySprite : MonoBehaviour
 	{
 		warningType = setWarning;
 		charArray = enterNumbers.ToCharArray();
+		IsChanged = true;
 
 		if (_uiGrid != null)
 		{
