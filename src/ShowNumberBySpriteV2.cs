@@ -38,7 +38,7 @@ public class ShowNumberBySpriteV2 : MonoBehaviour
 
 	public void SetupValue(long enterNumbers, bool setWarning = false)
 	{
-		charArray = enterNumbers.ToString().ToCharArray();
+		charArray = enterNumbers.ToString().TrimStart('-').ToCharArray();
 
 		UpdateNumbersValue(charArray);
 	}
