@@ -48,7 +48,7 @@ public class SingleBattleAujustBuff : MonoBehaviour
 
 	private void Start()
 	{
-		this.button.isEnabled = false;
+		this.button.isEnabled = this.buffID > 0L;
 	}
 
 	public void SetContent(BattleAdjustBuffData battleAdjustBuffData_)
@@ -60,6 +60,7 @@ public class SingleBattleAujustBuff : MonoBehaviour
 			return;
 		}
 		this.buffID = battleAdjustBuffData_.id;
+		this.button.isEnabled = true;
 		// The description is a format string with the effect value filled into its placeholder.
 		this.buffEffect.text = string.Format(battleAdjustBuffData_.description, battleAdjustBuffData_.effect);
 	}
