@@ -81,10 +81,10 @@ public class SingleCobattleMemberRewardUI : MonoBehaviour
             {
                 // Indices line up because rewardItemUIs was filled in the same order as
                 // rewardItems; calling this before ShowReward finishes covers only the items made
-                // so far. The added half is also rounded down, so 5 becomes 2 plus 2.
+                // so far. The added part is the remainder, so 5 becomes 2 plus 3.
                 if (rewardItems[idx].amount >= 2)
                 {
-                    StartCoroutine(rewardItemUIs[idx].StartDynamicAdd(rewardItems[idx].amount / 2, true));
+                    StartCoroutine(rewardItemUIs[idx].StartDynamicAdd(rewardItems[idx].amount - rewardItems[idx].amount / 2, true));
                 }
             }
         }
