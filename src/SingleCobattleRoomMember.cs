@@ -19,6 +19,7 @@ public class SingleCobattleRoomMember : MonoBehaviour
     [SerializeField] TeldatiaUIStars stars;
 
     bool isPartnerLoading = false;
+    bool isPartnerRebuildPending = false;
 
     /// <summary>
     /// Reads the member, so it throws after ClearMember until SetMember runs again.
@@ -76,9 +77,9 @@ public class SingleCobattleRoomMember : MonoBehaviour
 
     void CreatePartner()
     {
-        // Only one model load runs at a time; a request made while one is loading is dropped, not
-        // queued, so a partner change during loading can leave the old model.
-        if (isPartnerLoading == true) return;
+        // Only one model load runs at a time; a request made while one is loading is remembered and
+        // run once the current load finishes.
+        if (isPartnerLoading == true) { isPartnerRebuildPending = true; return; }
         isPartnerLoading = true;
         if (partnerModel != null)
         {
@@ -89,11 +90,12 @@ public class SingleCobattleRoomMember : MonoBehaviour
         loadingHintObject.SetActive(true);
         ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(cobattleMember.partnerInfo.partnerDatas[0].detail.model, (obj) =>
         {
-            // The slot may be gone by the time the asset arrives; the flag and hint still reset so
-            // later loads are not blocked.
-            if (partnerModelParent == null)
+            // The slot may be gone or emptied by the time the asset arrives; the flag and hint still
+            // reset so later loads are not blocked.
+            if (partnerModelParent == null || cobattleMember == null)
             {
                 isPartnerLoading = false;
+                isPartnerRebuildPending = false;
                 loadingHintObject.SetActive(false);
                 return;
             }
@@ -108,6 +110,11 @@ public class SingleCobattleRoomMember : MonoBehaviour
             
             isPartnerLoading = false;
             loadingHintObject.SetActive(false);
+            if (isPartnerRebuildPending)
+            {
+                isPartnerRebuildPending = false;
+                CreatePartner();
+            }
         }));
     }
 
@@ -181,6 +188,7 @@ public class SingleCobattleRoomMember : MonoBehaviour
         // Replaces the shown partner with one of the local player's own partners, then rebuilds
         // the model.
         cobattleMember.partnerInfo.partnerDatas[0] = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(partnerInfo);
+        SetUI();
         CreatePartner();
     }
 
