@@ -109,7 +109,7 @@ public class SingleItemSource : MonoBehaviour
 	{
 		// Either widget may be left unassigned in a prefab, in which case no icon or subtitle is
 		// set.
-		if (!(mainIcon == null) && !(subtitleText == null))
+		if (!(mainIcon == null) && !(subtitleText == null) && id != null)
 		{
 			// Each check is a separate if rather than else-if, so every comparison runs; at most
 			// one can match because the names differ.
