@@ -35,7 +35,7 @@ public class SinglePartnerCanWearEquip : MonoBehaviour
     /// </summary>
     private void OnEquipButtonClickedToDo(GameObject obj_)
     {
-        Packet.Partner partner = TeldatiaModuleManager.dataModule.equipService.GetEquipmentUser(this.equipment.sid);
+        Packet.Partner partner = TeldatiaModuleManager.dataModule.equipService.GetEquipmentUser(this.EQUIPMENT_SID);
         Action action = delegate {
             this.selectWindow.CheckOpenCompareEquipWindow(this.equipment);
         };
@@ -88,6 +88,10 @@ public class SinglePartnerCanWearEquip : MonoBehaviour
 
     private void UpdateContent()
     {
+        if (this.equipment == null)
+        {
+            return;
+        }
         ItemData data = TeldatiaModuleManager.dataModule.equipService.GetEquipData(this.equipment.equipId);
         if (data != null)
         {
