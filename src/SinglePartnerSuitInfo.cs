@@ -32,11 +32,13 @@ public class SinglePartnerSuitInfo : MonoBehaviour
         this.gameObject.SetActive(true);
 
         int suitCount = 0;
-        // Counts worn pieces whose first suit entry belongs to this group. GetMyEquipment is not
-        // null-checked, so every sid in the list must resolve to owned equipment.
+        // Counts worn pieces whose first suit entry belongs to this group. Sids that resolve to no
+        // owned equipment, such as empty slots, are skipped.
         for (int i = 0; i < partner_.equipmentSids.Count; i++)
         {
             var myEquip = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(partner_.equipmentSids[i]);
+            if (myEquip == null)
+                continue;
             var data = TeldatiaModuleManager.dataModule.equipService.GetEquipData(myEquip.equipId);
             if (data == null)
                 continue;
