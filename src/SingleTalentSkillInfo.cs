@@ -10,6 +10,6 @@ public class SingleTalentSkillInfo : MonoBehaviour {
 		skillName.text = skillName_;
 		skillIntro.text = skillIntro_;
 		// Opened skills use a dark brown name colour; closed ones are grey.
-		skillName.color = isOpen_? new Color32(128, 40, 0, 255) : Color.gray;
+		skillName.color = isOpen_? (Color)new Color32(128, 40, 0, 255) : Color.gray;
 	}
 }
