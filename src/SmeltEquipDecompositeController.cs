@@ -34,6 +34,7 @@ public class SmeltEquipDecompositeController : MonoBehaviour
     private GameObject nothingHintobject;
 
     private List<int> selectedDecompositeEquipmentSIDs = new List<int>();
+    private List<int> pendingDecompositeEquipmentSIDs = null;
     private List<SingleSmeltDecompositeEquipUI> canDecompositeUIs = new List<SingleSmeltDecompositeEquipUI>();
     private Dictionary<string, Texture2D> piecemealTexture = new Dictionary<string, Texture2D>();
     private DynamicBatchingTexture dbTexture = null;
@@ -500,20 +501,29 @@ public class SmeltEquipDecompositeController : MonoBehaviour
 
     private void SendDecompositePacket()
     {
-        var _packet = new Packet.DecomposeEquipmentPacket();
-
-        for (var i = 0; i < selectedDecompositeEquipmentSIDs.Count; i++)
+        if (pendingDecompositeEquipmentSIDs != null)
         {
-            _packet.equipmentSid.Add(selectedDecompositeEquipmentSIDs[i]);
+            return;
         }
 
-        // The selection is not locked while the request is pending. The response handler reads
-        // selectedDecompositeEquipmentSIDs when it arrives.
+        var _packet = new Packet.DecomposeEquipmentPacket();
+        pendingDecompositeEquipmentSIDs = new List<int>(selectedDecompositeEquipmentSIDs);
+
+        for (var i = 0; i < pendingDecompositeEquipmentSIDs.Count; i++)
+        {
+            _packet.equipmentSid.Add(pendingDecompositeEquipmentSIDs[i]);
+        }
+
+        // The ids sent are kept apart from the selection while the request is pending. The
+        // response handler reads that copy when it arrives.
         View.SendPacketToServer<Packet.DecomposeEquipmentPacketRes>(_packet, OnReceiveDecompositeEquipmentPacketToDo);
     }
 
     private void OnReceiveDecompositeEquipmentPacketToDo(Packet.DecomposeEquipmentPacketRes packetRes_)
     {
+        var _sentSIDs = pendingDecompositeEquipmentSIDs ?? new List<int>();
+        pendingDecompositeEquipmentSIDs = null;
+
         // When the server returns an error, nothing changes locally and the selection is kept.
         if (packetRes_.errorCode != 0)
         {
@@ -522,9 +532,9 @@ public class SmeltEquipDecompositeController : MonoBehaviour
 
         TeldatiaModuleManager.audioMoule.PlaySE("se_wing_03");
 
-        for(var i = 0; i < selectedDecompositeEquipmentSIDs.Count; i++)
+        for(var i = 0; i < _sentSIDs.Count; i++)
         {
-            var _removeEquipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(selectedDecompositeEquipmentSIDs[i]);
+            var _removeEquipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(_sentSIDs[i]);
             var _removeEquipmentData = TeldatiaModuleManager.dataModule.equipService.GetEquipData(_removeEquipment.equipId);
 
             TeldatiaModuleManager.dataModule.equipService.RemoveEquipment(_removeEquipment);
