@@ -83,17 +83,18 @@ public class SmeltGemController : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes rows in place after a synthesis. It only works when the row count still equals the
-    /// gem count, otherwise it returns and leaves the list as it was.
+    /// Refreshes rows in place after a synthesis. When the row count no longer equals the gem
+    /// count, the list is rebuilt instead.
     /// </summary>
     public void ResetList()
     {
         gemDataList = manager.GetGemInBagByGemType(nowType);
 
-        // A count mismatch would make GetChild(i) pair rows with the wrong gems, so the refresh is
-        // skipped.
+        // A count mismatch would make GetChild(i) pair rows with the wrong gems, so the list is
+        // rebuilt instead.
         if (gemDataList.Count != grid.gameObject.transform.childCount)
         {
+            CreateList();
             return;
         }
 
@@ -124,7 +125,7 @@ public class SmeltGemController : MonoBehaviour
     #region Private
     void CreateList()
     {
-        // On the early returns below the loading animation is opened but never closed.
+        // On the early returns below the loading animation is closed before returning.
         LoadingAnimation.Open(LoadingAnimationType.NoMask);
 
         // Hides every row first, so rows left over from the previous tab never stay visible.
@@ -132,6 +133,7 @@ public class SmeltGemController : MonoBehaviour
 
         if (grid == null || scrollView == null || gemListObject == null)
         {
+            LoadingAnimation.Close();
             return;
         }
 
@@ -139,6 +141,7 @@ public class SmeltGemController : MonoBehaviour
 
         if (gemDataList.Count <= 0)
         {
+            LoadingAnimation.Close();
             return;
         }
 
@@ -315,8 +318,8 @@ public class SmeltGemController : MonoBehaviour
                 ResetList();
             };
 
-        // After the composite window reports back, rows are refreshed in place rather than
-        // rebuilt.
+        // After the composite window reports back, rows are refreshed in place, or rebuilt when
+        // the gem count changed.
         compositeItemWindow.OpenByScene(gemData, _callBack);
     }
 
