@@ -156,14 +156,14 @@ public class SmeltGemWindows : FrontView
     IEnumerator resultAnimation()
     {
         ResultObject.SetActive(true);
+        // The flag is set before the effect starts, so closing the window during the 1.5 s
+        // effect still refreshes the list.
+        isSmeltGem = true;
         TeldatiaModuleManager.audioMoule.PlaySE("se_get_02");
         SetUI();
 
         yield return new WaitForSeconds(1.5f);
         ResultObject.SetActive(false);
-        // The flag is set only after the effect ends, so closing the window during the 1.5 s
-        // effect skips refreshing the list.
-        isSmeltGem = true;
     }
 
     void CleanUI()
