@@ -433,11 +433,14 @@ public class SocialModule : TeldatiaModule, ISocialModule
 	{
 		if (GetFBFriendListCallback != null)
 		{	
-			// On error the callback gets an empty list but is not cleared, so it is still attached
-			// for the next call.
+			// Every pending callback is detached before it is called, so each one fires once.
+			Action<string, List<string>> callback = GetFBFriendListCallback;
+			GetFBFriendListCallback = null;
+
+			// On error the callback gets an empty list.
 			if (error != null && error != string.Empty)
 			{
-				GetFBFriendListCallback(error, new List<string>());
+				callback(error, new List<string>());
 			}
 			else
 			{
@@ -450,8 +453,7 @@ public class SocialModule : TeldatiaModule, ISocialModule
 					}
 				}
 				
-				GetFBFriendListCallback(error, friends);
-				GetFBFriendListCallback = null;
+				callback(error, friends);
 			}
 		}
 	}
