@@ -150,9 +150,8 @@ public class SoundManager : MonoBehaviour {
         }
         if (SEPlayer != null) {
             SEPlayer.volume = volume;
-            // Also overrides the NGUI volume that SwitchSEMute set to 0, even while effects stay
-            // muted.
-            NGUITools.soundVolume = volume;
+            // The NGUI volume follows the new volume unless effects are muted, where it stays 0.
+            NGUITools.soundVolume = SEPlayer.mute ? 0.0f : volume;
         }
     }
 
