@@ -312,22 +312,21 @@ public class StageManager : MonoBehaviour
 
             var cameraAssetId = thisHero.GetModel().GetPartner().detail.cameraAssetId;
 
-            if (cameraAssetId != "-1")
             {
                 AssetWork assetWork = TeldatiaModuleManager.assetModule.CreateWork();
-                // This repeats the outer check, so the camera asset is always added here.
+                // The camera asset is only loaded when one is configured.
                 if (cameraAssetId != "-1")
                 {
                     assetWork.list.Add(cameraAssetId);
+                    yield return StartCoroutine(assetWork.Wait());
                 }
-                yield return StartCoroutine(assetWork.Wait());
 
                 thisHero.gameObject.transform.position = SceneRoot.Inst.victoryPoint.position;
                 thisHero.GetActorMove().StopMove();
 
                 GameObject vicCamera = null;
                 RaycastCutOff cutOff = null;
-                var assetCamera = (GameObject)(TeldatiaModuleManager.assetModule[cameraAssetId]);
+                var assetCamera = cameraAssetId != "-1" ? (GameObject)(TeldatiaModuleManager.assetModule[cameraAssetId]) : null;
                 if (assetCamera != null)
                 {
                     vicCamera = NGUITools.AddChild(thisHero.gameObject, assetCamera);
