@@ -139,9 +139,9 @@ public class StarCollectionInfoWindow : FrontView
         preSetEvenNumberStarCollectionObject.SetActive(false);
         grid.Reposition();
         int starRankSum = TeldatiaModuleManager.dataModule.partnerService.GetPartnerStarRankSum();
-        int num = 0;
+        int num = Math.Max(0, starCollectionDatas.Count - 1);
         // num becomes the index of the last reached milestone, one before the first unreached one.
-        // It stays 0 when every milestone is reached.
+        // It stays at the final milestone when every milestone is reached.
         for (int j = 0; j < starCollectionDatas.Count; j++)
         {
             if (starRankSum < starCollectionDatas[j].allStars)
