@@ -196,6 +196,10 @@ public class StarGatherWindow : FrontView
                     LoadingAnimation.Close();
                 });
             }
+            else
+            {
+                LoadingAnimation.Close();
+            }
         }
         else
         {
