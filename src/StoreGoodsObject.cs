@@ -68,8 +68,7 @@ public class StoreGoodsObject : MonoBehaviour
         storeGoods = _storeGoods;
         onClickBuy = _onClickBuy;
 
-        // buyItem can be null here; SetTitle copes with that, but SetSlice and SetItemInfoText
-        // read it without a check.
+        // buyItem can be null here; SetTitle, SetSlice and SetItemInfoText cope with that.
         var buying = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(storeGoods.itemId);
         buyItem = buying;
         buyItemAmount = storeGoods.amount;
@@ -133,6 +132,11 @@ public class StoreGoodsObject : MonoBehaviour
     /// </summary>
     private void SetSlice()
     {
+        if (buyItem == null)
+        {
+            sliceText.enabled = false;
+            return;
+        }
         var isPartnerSlice = buyItem.type.Equals(6);
         if (isPartnerSlice == true)
         {
@@ -265,7 +269,7 @@ public class StoreGoodsObject : MonoBehaviour
             return;
         }
 
-        itemInfoText.text = buyItem.shopDescription;
+        itemInfoText.text = buyItem == null ? string.Empty : buyItem.shopDescription;
         itemInfoText.enabled = true;
     }
 
