@@ -112,8 +112,9 @@ public class StoreService : ServiceBase, IStoreService {
 
             Store fromTravelStore = JsonConvert.DeserializeObject<Store>(jsonBusinessStore);
             // The travel store's open and close times come from the cached travel entry, not from
-            // the server list. This expects the travel id to be in the cached list.
+            // the server list. If the travel id is not in the cached list, no travel store is added.
             Store sameStore = storeResList.FirstOrDefault(x => x.id.Equals(fromTravelStore.id));
+            if(sameStore == null) return resultList;
             sameStore.openTime = fromTravelStore.openTime;
             sameStore.closeTime = fromTravelStore.closeTime;
 
