@@ -61,10 +61,9 @@ public class StoreSystem : View
             isJump = false;
         }
 
-        // A jump or a stored store type opens that store directly; a locked store only shows its
-        // lock text and stays on the menu.
-        if (isJump ||
-            (paramList != null && paramList.Count >= 2 && ((List<object>)param)[1] != null))
+        // A jump or a return with a stored store type opens that store directly; a locked store only
+        // shows its lock text and stays on the menu.
+        if (paramList != null && paramList.Count >= 2 && ((List<object>)param)[1] != null)
         {
             // Index 1 is stored as Store.StoreType by ChangePage and cast back through int here.
             var storeType = (Store.StoreType)(int)((List<object>)param)[1];
