@@ -126,6 +126,7 @@ public abstract class StoryCharAbstract : MonoBehaviour
     #region 心情
     private StoryEnum.Mood currentMood;
     private GameObject moodObject;
+    private int moodLoadId;
 
     protected void SetMood(StoryEnum.Mood mood)
     {
@@ -134,9 +135,10 @@ public abstract class StoryCharAbstract : MonoBehaviour
             return;
 
         currentMood = mood;
+        int loadId = ++moodLoadId;
 
         // The previous icon is destroyed before loading; a load that completes after a later
-        // SetMood still assigns its object, replacing the reference.
+        // SetMood is discarded.
         if (moodObject != null)
             Destroy(moodObject);
 
@@ -147,7 +149,7 @@ public abstract class StoryCharAbstract : MonoBehaviour
         // "Emotional_007".
         StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(string.Format(moodPrefix, ((int)mood).ToString().PadLeft(3, '0')), (GameObject prefab) =>
         {
-            if (prefab == null)
+            if (prefab == null || loadId != moodLoadId)
                 return;
 
             moodObject = CreateUtils.CreateByPrefab(prefab, moodParent, true);
