@@ -570,18 +570,24 @@ public class StoryCharLive2D : StoryCharAbstract
     {
         int randomExpression = -1;
         TextAsset motion = null;
-        // Retries until it hits a non-null motion file other than the current expression; loops
-        // forever if no such slot exists.
+        bool hasCandidate = false;
+        for (int i = 0; i < mtnFiles.Count; i++)
+            if (mtnFiles[i] != null && i + 2 != (int?)currentExpression)
+                hasCandidate = true;
+        if (!hasCandidate)
+            return;
+        // Retries until it hits a non-null motion file other than the current expression; returns
+        // early above if no such slot exists.
         while (motion == null)
         {
             randomExpression = UnityEngine.Random.Range(0, mtnFiles.Count);
-            if (randomExpression == (int?)currentExpression)
+            if (randomExpression + 2 == (int?)currentExpression)
                 continue;
             motion = mtnFiles[randomExpression];
         }
-        // The random index is cast straight to an expression without the minus-two offset used in
+        // The random index is offset by two to match the minus-two slot indexing used in
         // StartMotion.
-        SetExpression((StoryEnum.Expression)randomExpression);
+        SetExpression((StoryEnum.Expression)(randomExpression + 2));
     }
 
     public void Close()
