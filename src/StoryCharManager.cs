@@ -98,7 +98,7 @@ public class StoryCharManager : MonoBehaviour
 		}
 
 		// 透過 PartnerData 轉換成 「AssetId – CharID」的對照表
-		Dictionary<string, long> ids = new Dictionary<string, long>();
+		Dictionary<string, List<long>> ids = new Dictionary<string, List<long>>();
 		// Ids with no PartnerData get no asset and therefore no pool, so SetChar later logs an
 		// error for them and skips their entrance.
 		foreach (var id in createCount.Keys)
@@ -112,8 +112,9 @@ public class StoryCharManager : MonoBehaviour
 
 			// 優先使用 Live2D 美術資源，若沒有資源再使用 CG 資源
 			string assetId = StorySystem.IsFieldNull(partnerData.live2dAssetId) ? partnerData.cgAssetId : partnerData.live2dAssetId;
-			// Add throws if two partner ids share the same asset id.
-			ids.Add(assetId, id);
+			// Partner ids that share the same asset id are listed together under it.
+			if (!ids.ContainsKey(assetId)) ids.Add(assetId, new List<long>());
+			ids[assetId].Add(id);
 		}
 
 		// 載入角色美術資源
@@ -128,39 +129,42 @@ public class StoryCharManager : MonoBehaviour
 		{
 			GameObject prefab = work.Load<GameObject>(id);
 
-			// 確認 live2dID 是否有對應的prefab
-			if (prefab == null)
+			foreach (var charId in ids[id])
 			{
-				TeldatiaDebug.LogError("StoryCharManager.Preload()：欲產生的角色『" + ids[id] + "』的資源「" + id + "」不在專案內，請找 UI 視覺協助處理！");
-				continue;
-			}
-
-			// 創建物件池
-			storyCharPool.Add(ids[id], new Stack<StoryCharAbstract>());
-
-			// 產生角色
-			for (int i=0; i<createCount[ids[id]]; ++i)
-			{
-				StoryCharAbstract storyChar = CreateUtils.CreateByPrefab<StoryCharAbstract>(prefab, transform, stayPos, true);
-
-				// 確認是否有空物件有掛 StoryChar 腳本
-				if (storyChar == null)
+				// 確認 live2dID 是否有對應的prefab
+				if (prefab == null)
 				{
-					TeldatiaDebug.LogError("StoryCharManager.Preload()：欲產生的角色『" + ids[id] + "』的資源「" + id + "」沒有<StoryChar>腳本，請找前端技術協助處理！");
-					// A prefab without the script fails every time, so the remaining copies are
-					// not attempted.
-					break;
+					TeldatiaDebug.LogError("StoryCharManager.Preload()：欲產生的角色『" + charId + "』的資源「" + id + "」不在專案內，請找 UI 視覺協助處理！");
+					continue;
 				}
 
-				// 【有】設定相機
-				StoryCharLive2D storyCharLive2D = storyChar as StoryCharLive2D;
-				// Live2D characters render through the back camera, which CG characters do not
-				// need.
-				if (storyCharLive2D != null) storyCharLive2D.SetRenderCamera(CameraBack.Inst.GetComponent<Camera>());
-
 				// 創建物件池
-				storyCharPool[ids[id]].Push(storyChar);
-				yield return null;
+				storyCharPool.Add(charId, new Stack<StoryCharAbstract>());
+
+				// 產生角色
+				for (int i=0; i<createCount[charId]; ++i)
+				{
+					StoryCharAbstract storyChar = CreateUtils.CreateByPrefab<StoryCharAbstract>(prefab, transform, stayPos, true);
+
+					// 確認是否有空物件有掛 StoryChar 腳本
+					if (storyChar == null)
+					{
+						TeldatiaDebug.LogError("StoryCharManager.Preload()：欲產生的角色『" + charId + "』的資源「" + id + "」沒有<StoryChar>腳本，請找前端技術協助處理！");
+						// A prefab without the script fails every time, so the remaining copies are
+						// not attempted.
+						break;
+					}
+
+					// 【有】設定相機
+					StoryCharLive2D storyCharLive2D = storyChar as StoryCharLive2D;
+					// Live2D characters render through the back camera, which CG characters do not
+					// need.
+					if (storyCharLive2D != null) storyCharLive2D.SetRenderCamera(CameraBack.Inst.GetComponent<Camera>());
+
+					// 創建物件池
+					storyCharPool[charId].Push(storyChar);
+					yield return null;
+				}
 			}
 		}
 
