@@ -64,7 +64,8 @@ public class StoryDialog : StoryTextAbstract
 		else
 		{
 			TeldatiaDebug.LogWarning("StoryDialog.ShowText()：使用「對話」樣式的文字框，speaker 必須是左邊角色或者右邊角色，不可以填第三者！");
-			// This path returns without calling textEndFunc.
+			// This path reports completion through textEndFunc and returns.
+			_textEndFunc();
 			return;
 		}
 
