@@ -120,7 +120,7 @@ public class StorySceneManager : MonoBehaviour
     {
         // A missing texture returns before the material is touched, so the scene keeps showing the
         // previous background.
-        if (!bgTextures.ContainsKey(storyData.bg))
+        if (storyData.bg == null || !bgTextures.ContainsKey(storyData.bg))
         {
             TeldatiaDebug.LogWarning("StorySceneManager.SetBg()：程式並未預載Texture「" + storyData.bg + "」！");
             return;
@@ -145,9 +145,9 @@ public class StorySceneManager : MonoBehaviour
     /// <param name="storyData">場景的資料</param>
     private void PlayAnim(StoryData storyData)
     {
-        // Split never returns null, so the End branch below is not reached for an empty
-        // sceneEffect; an empty string yields one empty entry.
-        string[] blgEffectList = storyData.sceneEffect.Split(',');
+        // A null or empty sceneEffect gives no list, so the End branch below reports SceneEnd at
+        // once.
+        string[] blgEffectList = string.IsNullOrEmpty(storyData.sceneEffect) ? null : storyData.sceneEffect.Split(',');
         if (blgEffectList == null)
         {
             End();
