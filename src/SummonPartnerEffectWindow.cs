@@ -19,6 +19,7 @@ public class SummonPartnerEffectWindow : FrontView
 
     //屬性
     GameObject partnerModel;
+    GameObject summonEffect;
 
     //參考物件
     PartnerData partnerData;
@@ -68,6 +69,11 @@ public class SummonPartnerEffectWindow : FrontView
         this.partnerData = partnerData;
         this.onStartCallback = onStartCallback;
         this.onEndCallback = onEndCallback;
+        hint.SetActive(false);
+        if (partnerModel != null)
+            Destroy(partnerModel);
+        if (summonEffect != null)
+            Destroy(summonEffect);
         base.Open();
         StartCoroutine(DoRoutine());
     }
@@ -81,15 +87,15 @@ public class SummonPartnerEffectWindow : FrontView
 
         base.OnClose();
 
+        // Any routine still running is stopped before the end callback, so a later step can't show
+        // the hint on a closed window.
+        StopAllCoroutines();
+
         //呼叫callback
         if (onEndCallback != null)
         {
             onEndCallback();
         }
-
-        // Any routine still running is stopped after the end callback, so a later step can't show
-        // the hint on a closed window.
-        StopAllCoroutines();
     }
 
     IEnumerator DoRoutine()
@@ -118,6 +124,7 @@ public class SummonPartnerEffectWindow : FrontView
                 GameObject instObj = Instantiate(prefab);
                 instObj.transform.parent = SceneRoot.transform;
                 instObj.transform.localPosition = Vector3.zero;
+                summonEffect = instObj;
 
             }));
 
