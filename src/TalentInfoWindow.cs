@@ -311,7 +311,9 @@ public class TalentInfoWindow : FrontView {
 		talentTreeSystem.SetGesture();
 
 		//將技能樹有可能產生的動畫先顯示完
-		talentTreeSystem.CheckTalentPointPlayAnimAfterCloseWindow(talentTree.sequence);
+		if (talentTree != null) {
+			talentTreeSystem.CheckTalentPointPlayAnimAfterCloseWindow(talentTree.sequence);
+		}
 		talentTreeSystem.UpdateCrystalCount();
 		ClearContent();
 		OnClose();
