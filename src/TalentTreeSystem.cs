@@ -190,7 +190,7 @@ public class TalentTreeSystem : MonoBehaviour
 	{
 		currentMoney.text = TeldatiaModuleManager.dataModule.playerService.Money.ToString();
 		// Needs exclusivePartnerCrystalItem to have been looked up in OpenTalentTreeSystem. If the
-		// bag lookup found nothing, this throws.
+		// bag lookup found nothing, its placeholder shows 0.
 		exclusivePartnerCrystalCount.text = exclusivePartnerCrystalItem.amount.ToString();
 	}
 
