@@ -17,9 +17,11 @@ public class TeldatiaTextParser {
         return Parse(typeof(T), text).Select(x => (T)x).ToArray();
     }
     public static object[] Parse(Type iType, string text) {
-        // An empty text still yields one line, which is read as the header, so the result is an
-        // empty array.
+        // An empty text yields no lines, so the result is an empty array.
         string[] lines = TeldatiaTextParser.SplitLines(text);
+        if (lines.Length == 0) {
+            return new object[0];
+        }
         // A header name that matches no public field gives a null entry, and a non-empty cell in
         // that column then throws.
         FieldInfo[] header = GetFields(iType, SplitTokens(lines[0]));
