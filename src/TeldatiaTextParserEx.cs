@@ -36,10 +36,10 @@ public class TeldatiaTextParserEx {
                     continue;
                 }
 
-                // The row is only logged here; the keys[k] lookup that follows still throws for
-                // that cell.
+                // The row is only logged here; the surplus cell is skipped.
                 if (k >= keys.Length) {
                     Debug.Log(lines[i]);
+                    continue;
                 }
 
                 FieldInfo field = keys[k];
