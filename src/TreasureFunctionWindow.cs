@@ -39,9 +39,11 @@ public class TreasureFunctionWindow : TreasureInfoWindowBase
         undressTreasureButton.isEnabled = (partner != null);
         if (treasureSystem != null)
         {
-            // Only treasures with the same exclusive job type count; any treasure without an
-            // exclusive partner throws in this filter.
-            List<Packet.Treasure> sameTypeTreasureList = TeldatiaModuleManager.dataModule.treasureService.Treasures.Where(x => x.detail.exclusivePartner.jobType.id == treasure.detail.exclusivePartner.jobType.id).ToList();
+            // Only treasures with the same exclusive job type count; treasures without an
+            // exclusive partner are left out of this filter. A shown treasure without an exclusive
+            // partner counts its wearer's job.
+            long jobTypeId = treasure.detail.exclusivePartner != null ? treasure.detail.exclusivePartner.jobType.id : (partner != null ? partner.detail.jobType.id : -1);
+            List<Packet.Treasure> sameTypeTreasureList = TeldatiaModuleManager.dataModule.treasureService.Treasures.Where(x => x.detail.exclusivePartner != null && x.detail.exclusivePartner.jobType.id == jobTypeId).ToList();
             for (int i = 0; i < sameTypeTreasureList.Count; i++)
             {
                 if (TeldatiaModuleManager.dataModule.treasureService.GetTreasureUser(sameTypeTreasureList[i].id) != null)
@@ -58,9 +60,9 @@ public class TreasureFunctionWindow : TreasureInfoWindowBase
         // branch, because it is assigned later.
         if (treasureListController != null || equipWarehouseTreasureListController != null)
         {
-            List<Packet.Partner> sameTypePartnerList = TeldatiaModuleManager.dataModule.partnerService.partners.Where(x => x.detail.jobType.id == treasure.detail.exclusivePartner.jobType.id).ToList();
-            // The current wearer is left out, so equip is only enabled if another companion of
-            // that job exists.
+            List<Packet.Partner> sameTypePartnerList = TeldatiaModuleManager.dataModule.partnerService.partners.Where(x => treasure.detail.exclusivePartner == null || x.detail.jobType.id == treasure.detail.exclusivePartner.jobType.id).ToList();
+            // A treasure without an exclusive partner fits every companion. The current wearer is
+            // left out, so equip is only enabled if another companion who fits exists.
             if (partner != null)
             {
                 for (int i = 0; i < sameTypePartnerList.Count; i++)
