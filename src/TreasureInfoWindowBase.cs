@@ -48,6 +48,9 @@ public class TreasureInfoWindowBase : MonoBehaviour
     [SerializeField]
     UILabel useState;
 
+    Coroutine loadTreasureModelCoroutine;
+    Coroutine loadTreasureAssetCoroutine;
+
     /// <summary>
     /// Both factors stay 1 here, so the model offset is used without scaling.
     /// </summary>
@@ -88,7 +91,7 @@ public class TreasureInfoWindowBase : MonoBehaviour
             bool nearScreenAspectRatio = Mathf.Abs(screenAspectRatio - desireScreenAspectRatio) < 0.01f;
 
             treasureModelCamera.orthographicSize = nearScreenAspectRatio ? 1.5f : 2f;
-            StartCoroutine(LoadTreasureModel());
+            loadTreasureModelCoroutine = StartCoroutine(LoadTreasureModel());
             
         }
         else
@@ -121,7 +124,7 @@ public class TreasureInfoWindowBase : MonoBehaviour
         // A model that already exists is not loaded again; the info refresh below still runs.
         if ((treasureData != null) && (treasureModel == null))
         {
-            yield return StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(
+            yield return loadTreasureAssetCoroutine = StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(
             treasureData.assetId,
             (GameObject prefab) =>
             {
@@ -224,6 +227,7 @@ public class TreasureInfoWindowBase : MonoBehaviour
         {
             exclusivePartnerIcon.mainTexture = null;
             recommendYoyoTypeIcon.spriteName = string.Empty;
+            exclusivePartnerBuffIntro.text = string.Empty;
         }
         // The exclusive buff panel is shown even when no exclusive partner exists.
         exclusiveBuffObject.SetActive(true);
@@ -297,9 +301,17 @@ public class TreasureInfoWindowBase : MonoBehaviour
 
     public void ClearTreasureInfo()
     {
-        // A fresh enumerator does not match the one started earlier, so a load in progress is not
-        // stopped by this call.
-        StopCoroutine(LoadTreasureModel());
+        // The stored handles stop a load in progress, so no model appears after this call.
+        if (loadTreasureModelCoroutine != null)
+        {
+            StopCoroutine(loadTreasureModelCoroutine);
+            loadTreasureModelCoroutine = null;
+        }
+        if (loadTreasureAssetCoroutine != null)
+        {
+            StopCoroutine(loadTreasureAssetCoroutine);
+            loadTreasureAssetCoroutine = null;
+        }
         treasureName.text = string.Empty;
         if (treasureModel != null)
         {
