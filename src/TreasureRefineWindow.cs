@@ -723,6 +723,14 @@ public class TreasureRefineWindow : MonoBehaviour
 
                 break;
         }
+
+        if (packetRes_.errorCode != 0)
+        {
+            isAutoRefine = false;
+            autoRefineButtonName.text = TeldatiaModuleManager.dataModule.GetGameText("TREASURE_BUTTON_NAME_AUTO_REFINE");
+            autoRefineButtonHint.SetActive(false);
+            SwitchButtons(true);
+        }
     }
 
     /// <summary>
@@ -782,7 +790,7 @@ public class TreasureRefineWindow : MonoBehaviour
                 Packet.TreasureAbilityDetail ability = treasure.treasureAbilities.FirstOrDefault(x => x.index == treasureAbilityControllers[idx].LOCK_INDEX);
 
 
-                if (ability.isLock == 1) continue;
+                if (ability == null || ability.isLock == 1) continue;
 
                 // A missing response entry or a negative type means the slot came back empty. It
                 // is reset to type -1 with value 0, and it only animates if it held a stat before.
