@@ -41,7 +41,7 @@ public class TreasureService : ServiceBase, ITreasureService
 		if (treasureDatas ==null || treasureDatas.Length <= 0) {
 			treasureDatas = TeldatiaModuleManager.dataModule.LoadSourceData<TreasureData>();
 		}
-		TreasureData data = treasureDatas.FirstOrDefault(x => x.exclusivePartner.id == partnerID_);
+		TreasureData data = treasureDatas.FirstOrDefault(x => x.exclusivePartner != null && x.exclusivePartner.id == partnerID_);
 		return data;
 	}
 
