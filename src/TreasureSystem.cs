@@ -221,6 +221,11 @@ public class TreasureSystem : MonoBehaviour
 
 
 
+		RefreshPartnerTreasureView();
+	}
+
+	void RefreshPartnerTreasureView()
+	{
 		int treasureSid_ = partner.treasureSid;
 
 		partnerTreasuresInfoObject.SetActive(false);
@@ -389,7 +394,7 @@ public class TreasureSystem : MonoBehaviour
 				compareTreasureWindow.CloseCompareTreasure();
 
 				// UI 갱신.
-				PartnerTreasureSelected();
+				RefreshPartnerTreasureView();
 
 				partnerInformationUI.CheckCreateTreasure();
 
