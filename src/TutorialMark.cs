@@ -87,7 +87,7 @@ public class TutorialMark : MonoBehaviour
 			this.defaultModelScale = model.transform.localScale;
 		}
 
-		if (execute == ExecuteMethod.OnStart)
+		if (execute == ExecuteMethod.OnStart || execute == ExecuteMethod.OnEnable)
 		{
 			this.Check();
 		}
@@ -165,7 +165,7 @@ public class TutorialMark : MonoBehaviour
 			collider_mask.size = sprite_original.GetComponent<BoxCollider>().size;
 		}
 
-		if (execute == ExecuteMethod.OnEnable)
+		if (execute == ExecuteMethod.OnEnable && this.tutorialService != null)
 		{
 			this.Check();
 		}
