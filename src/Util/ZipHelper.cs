@@ -43,13 +43,12 @@ namespace Util
         {
             MemoryStream input = new MemoryStream(data);
             BZip2InputStream inputStream = new BZip2InputStream(input);
-            // The result matches the original bytes only where Encoding.Default decodes and
-            // re-encodes them unchanged, as with ASCII.
-            StreamReader reader = new StreamReader(inputStream, Encoding.Default);
-            string result = reader.ReadToEnd();
+            // The decompressed bytes are copied as they are, with no text decoding.
+            MemoryStream result = new MemoryStream();
+            inputStream.CopyTo(result);
             inputStream.Close();
             input.Close();
-            return Encoding.Default.GetBytes(result);
+            return result.ToArray();
         }
     }
 }
