@@ -135,14 +135,15 @@ public class VersionInfo
         if (LoginData.isNotCheck)
         {
             // In isNotCheck mode, an unknown version falls back to the last entry for the platform
-            // and is forced to Normal. If the platform has no entries at all, the Status write
-            // throws.
+            // and is forced to Normal. If the platform has no entries at all, versionInfo stays
+            // null.
             LoginData.versionInfo = versionList.FirstOrDefault(x => x.platform == platform && x.version == version);
 
             if (LoginData.versionInfo == null)
                 LoginData.versionInfo = versionList.LastOrDefault(x => x.platform == platform);
 
-            LoginData.versionInfo.status = Status.Normal;
+            if (LoginData.versionInfo != null)
+                LoginData.versionInfo.status = Status.Normal;
         }
         else
             LoginData.versionInfo = versionList.FirstOrDefault(x => x.platform == platform && x.version == version);
