@@ -39,7 +39,10 @@ public abstract class View : ViewAnchor
 		dataModuleCache = TeldatiaModuleManager.dataModule;
 
 		// Hides the home and children of the view that is current before this one starts.
-		ViewManager.Inst.CurrentView.home.SetActive(false);
+		if (ViewManager.Inst.CurrentView.home != null)
+		{
+			ViewManager.Inst.CurrentView.home.SetActive(false);
+		}
 		ViewManager.Inst.CurrentView.CloseChildView();
 		yield return null;
 	}
