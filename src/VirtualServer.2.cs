@@ -727,7 +727,7 @@ public partial class VirtualServer : INetwork
         {
             holyTreasures.Add(GetVirtualHolyTreasure());
         }
-        acquisition.treasures.AddRange(treasures);
+        acquisition.holyTreasures.AddRange(holyTreasures);
         return acquisition;
     }
 
