@@ -204,6 +204,7 @@ public class Weapon : BaseComponet
         Actor tempActor = other.transform.GetComponent<Actor>();
         if (tempActor != null)
         {
+            if (!targetList.Contains(tempActor)) targetList.Add(tempActor);
             Hit(tempActor);
         }
     }
