@@ -250,14 +250,21 @@ public class WebLoginService
 
         yield return www;
 
-        isDone = true;
-
         // Any transport error is replaced by RESPONSE_ERROR, whose check is "0", so
         // GetResponse_Success reads false rather than the parse failing.
         string text = (www.error == null ? www.text : RESPONSE_ERROR);
 
         // response is only set after the request completes; read it only once isDone is true.
-        response = JObject.Parse(text);
+        try
+        {
+            response = JObject.Parse(text);
+        }
+        catch (Newtonsoft.Json.JsonReaderException)
+        {
+            response = JObject.Parse(RESPONSE_ERROR);
+        }
+
+        isDone = true;
     }
 
     /// <summary>
@@ -350,8 +357,7 @@ public class WebLoginService
     }
 
     /// <summary>
-    /// Set false as a request starts and true once the response arrives, before that response is
-    /// parsed.
+    /// Set false as a request starts and true once the response arrives and has been parsed.
     /// </summary>
     public bool isDone { get; private set; }
     #endregion
