@@ -66,18 +66,19 @@ public class placard : FrontView
     }
 
     /// <summary>
-    /// CloseEvent is cleared after it runs so a second close does not call it again.
+    /// CloseEvent is cleared before it runs so a second close does not call it again.
     /// </summary>
     public override void OnClose()
     {
         TeldatiaModuleManager.etceteraModule.CloseWebPage();
 
-        if (CloseEvent != null)
-        {
-            CloseEvent();
-            CloseEvent = null;
-        }
+        System.Action callback = CloseEvent;
+        CloseEvent = null;
         base.OnClose();
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     public static bool IsOpen()
