@@ -307,11 +307,11 @@ public partial class VirtualServer : INetwork
 
     /// <summary>
     /// Keeps a robbery of the rival's mine in the diary (diaryType 1: the player robbed), with the
-    /// mine's type as its serial, by which Diary names what was taken.
+    /// mine's type, by which Diary names what was taken.
     /// </summary>
     private void AddRobDiary(int amount)
     {
-        diarys.Insert(0, new Diary { diaryType = 1, mineType = robMine.type, mineSerial = robMine.type, playerName = robMine.exploerMineOwnerName, amount = amount, time = ServerNow });
+        diarys.Insert(0, new Diary { diaryType = 1, mineType = robMine.type, mineSerial = robMine.mineSerial, playerName = robMine.exploerMineOwnerName, amount = amount, time = ServerNow });
     }
 
     /// <summary>
