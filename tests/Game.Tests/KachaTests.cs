@@ -181,13 +181,27 @@ public class KachaTests
 		while (anim.gameObject.activeInHierarchy)
 		{
 			string pane = null;
-			Assert.True(game.RunUntil(() => (pane = Shown()) != null));
+			Assert.True(game.RunUntil(() => (pane = Shown()) != null || Appraisal() != null));
+			// A draw of a partner of three stars or more ends on the game's request for a rating (till the player
+			// rates it, or puts it off for the day); the player puts it off.
+			if (pane == null)
+			{
+				GameSession.Cancel(Appraisal());
+				continue;
+			}
 			shown.Add(pane);
 			GameSession.Tap(anim, "FullScreenButton");
 		}
 		Assert.Equal(eggs, shown.Count(x => x != ""));
 		Assert.Equal(shown.Count > 1, shown.Last() == "");
 		return shown;
+	}
+
+	/// <summary>The game's request for a rating, if shown.</summary>
+	private static MessageWindow Appraisal()
+	{
+		string title = TeldatiaModuleManager.dataModule.GetGameText("APPRAISAL_TITLE");
+		return UnityEngine.Object.FindObjectsOfType<MessageWindow>().FirstOrDefault(x => x.shortTitle.text == title || x.longTitle.text == title);
 	}
 
 	/// <summary>The name on the result pane whose touch tip shows (a partner's, an item's), "" on the summary's, else null.</summary>
