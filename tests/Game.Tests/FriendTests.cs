@@ -225,6 +225,23 @@ public class FriendTests
 		Assert.Equal(new[] { "50" }, amounts());
 	}
 
+	// A recommend list shown, the social button lists the community friends (none here: its hint), and the recommend
+	// button lists again.
+	[Fact]
+	public void TheSearchSwitchesBetweenTheRecommendAndSocialLists()
+	{
+		StartWithNoFriends();
+		Server.friendPlayers.Add(new Friend { id = 7301, name = "Recommended", partnerId = 2102000044 });
+		SearchFriendController search = Open<SearchFriendController>();
+		GameSession.Tap(ViewManager.Inst.CurrentView, "SearchFriendTag");
+		Func<SingleSendFriendInvitationUIControl[]> rows = () => search.GetComponentsInChildren<SingleSendFriendInvitationUIControl>(true);
+		Assert.True(game.RunUntil(() => rows().Any(x => x.FRIEND.id == 7301)));
+		GameSession.Tap(search, "socialFriendButton");
+		Assert.True(game.RunUntil(() => rows().Length == 0));
+		GameSession.Tap(search, "recommendButton");
+		Assert.True(game.RunUntil(() => rows().Any(x => x.FRIEND.id == 7301)));
+	}
+
 	// The screen's refusals: a second gift to a friend the same day (the server's), a delete past the day's limit,
 	// accepting or inviting with a full list; sending to all skips who got a gift today.
 	[Fact]
