@@ -19,6 +19,9 @@ public class TeldatiaTextParserEx {
     }
     public static object[] Parse(Type iType, string text) {
         string[] lines = TeldatiaTextParserEx.SplitLines(text);
+        if (lines.Length == 0) {
+            return new object[0];
+        }
         FieldInfo[] header = GetFields(iType, SplitTokens(lines[0]));
         ArrayList result = new ArrayList();
         Parse(iType, header, lines.Skip(1).ToArray(), result);
