@@ -33,13 +33,16 @@ public class TeldatiaTextParser {
         for (int i = 0; i < lines.Length; i++) {
             string[] vToken = SplitTokens(lines[i]);
             var obj = Activator.CreateInstance(iType);
-            // Cells map to fields by position; a row with more cells than headers throws once it
-            // reaches a non-empty extra cell.
+            // Cells map to fields by position; a non-empty cell beyond the headers is skipped.
             for (int k = 0; k < vToken.Length; k++) {
                 string token = vToken[k].Trim();
                 // Empty cells and "null" in any case are skipped, so the field keeps the value the
                 // default constructor gave it.
                 if (token.Length == 0 || token.ToLower().Equals("null")) {
+                    continue;
+                }
+
+                if (k >= keys.Length) {
                     continue;
                 }
 
