@@ -92,12 +92,15 @@ public class SingleTreasure : MonoBehaviour
             return;
         }
         treasureName.text = treasure.detail.name;
-        // Assumes every listed treasure has an exclusive partner; a null one throws here.
-        GUIModule.SetSprite(treasureJobTypeIcon, treasure.detail.exclusivePartner.jobType.iconAtlas, treasure.detail.exclusivePartner.jobType.icon);
+        // A treasure without an exclusive partner shows no job icon and no partner name.
+        if (treasure.detail.exclusivePartner != null)
+        {
+            GUIModule.SetSprite(treasureJobTypeIcon, treasure.detail.exclusivePartner.jobType.iconAtlas, treasure.detail.exclusivePartner.jobType.icon);
+        }
         // The icon is drawn from the treasure system's shared batching texture, so treasureSystem
         // must be set first.
         TeldatiaModuleManager.guiModule.SetDynamicBatchingTexture(treasureSystem.GetDBTexture(), treasureData.spriteName, treasureIcon);
-        exclusivePartnerName.text = treasure.detail.exclusivePartner.name;
+        exclusivePartnerName.text = treasure.detail.exclusivePartner != null ? treasure.detail.exclusivePartner.name : string.Empty;
     }
 
     public void OnTreasureButtonClickedToDo(GameObject obj_)
