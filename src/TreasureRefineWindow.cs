@@ -95,7 +95,14 @@ public class TreasureRefineWindow : MonoBehaviour
 
         treasureName.text = treasure.detail.name;
 
-        TeldatiaModuleManager.guiModule.ChangeSprite(jobIcon, treasure.detail.exclusivePartner.jobType.iconAtlas, treasure.detail.exclusivePartner.jobType.icon);
+        if (treasure.detail.exclusivePartner != null)
+        {
+            TeldatiaModuleManager.guiModule.ChangeSprite(jobIcon, treasure.detail.exclusivePartner.jobType.iconAtlas, treasure.detail.exclusivePartner.jobType.icon);
+        }
+        else
+        {
+            jobIcon.spriteName = string.Empty;
+        }
 
         UpdateTreasureRefine();
     }
