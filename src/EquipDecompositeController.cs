@@ -38,6 +38,7 @@ public class EquipDecompositeController : MonoBehaviour
     private HomepageEquipSystemVer5 homepageEquipSystem;
 
     private List<int> selectedDecompositeEquipmentSIDs = new List<int>();
+    private List<int> pendingDecompositeEquipmentSIDs = null;
 
     private List<SingleCanDecompositeEquipUI> canDecompositeUIs = new List<SingleCanDecompositeEquipUI>();
 
@@ -295,15 +296,18 @@ public class EquipDecompositeController : MonoBehaviour
 
     private void OnSendDecompositePacketButtonClickedToDo()
     {
-        if (this.selectedDecompositeEquipmentSIDs == null || this.selectedDecompositeEquipmentSIDs.Count <= 0)
+        if (this.selectedDecompositeEquipmentSIDs == null || this.selectedDecompositeEquipmentSIDs.Count <= 0 || this.pendingDecompositeEquipmentSIDs != null)
         {
             return;
         }
         TeldatiaModuleManager.audioMoule.PlaySE("se_ui_01");
         DecomposeEquipmentPacket decomposeEquipmentPacket = new DecomposeEquipmentPacket();
-        for (int i = 0; i < this.selectedDecompositeEquipmentSIDs.Count; i++)
+        // The ids sent are kept apart from the selection, which may change while the request is
+        // pending.
+        this.pendingDecompositeEquipmentSIDs = new List<int>(this.selectedDecompositeEquipmentSIDs);
+        for (int i = 0; i < this.pendingDecompositeEquipmentSIDs.Count; i++)
         {
-            decomposeEquipmentPacket.equipmentSid.Add(this.selectedDecompositeEquipmentSIDs[i]);
+            decomposeEquipmentPacket.equipmentSid.Add(this.pendingDecompositeEquipmentSIDs[i]);
         }
         View.SendPacketToServer<DecomposeEquipmentPacketRes>(decomposeEquipmentPacket, new Action<DecomposeEquipmentPacketRes>(this.OnReceiveDecompositeEquipmentPacketToDo), true);
     }
@@ -314,18 +318,19 @@ public class EquipDecompositeController : MonoBehaviour
     /// </summary>
     private void OnReceiveDecompositeEquipmentPacketToDo(DecomposeEquipmentPacketRes packetRes_)
     {
+        List<int> sentSIDs_ = this.pendingDecompositeEquipmentSIDs ?? new List<int>();
+        this.pendingDecompositeEquipmentSIDs = null;
         switch (packetRes_.errorCode)
         {
             case 0:
                 {
                     TeldatiaModuleManager.audioMoule.PlaySE("se_wing_03");
-                    // The selection list must still hold the sent SIDs here, so it is only cleared
-                    // after each equipment is removed locally.
-                    for (int i = 0; i < this.selectedDecompositeEquipmentSIDs.Count; i++)
+                    // The sent SIDs are removed locally; the selection is cleared after them.
+                    for (int i = 0; i < sentSIDs_.Count; i++)
                     {
                         // The item is looked up before removal because RemoveEquipment needs the
                         // object and the tutorial hook needs its equipId.
-                        Packet.Equipment equipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(this.selectedDecompositeEquipmentSIDs[i]);
+                        Packet.Equipment equipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(sentSIDs_[i]);
                         ItemData equipData = TeldatiaModuleManager.dataModule.equipService.GetEquipData(equipment.equipId);
                         TeldatiaModuleManager.dataModule.equipService.RemoveEquipment(equipment);
                         TutorialManager.OnDecomposeEquipment(equipment.equipId);
