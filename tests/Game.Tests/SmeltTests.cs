@@ -116,6 +116,30 @@ public class SmeltTests
 		Assert.Equal(slices + 5, Amount(EQUIPMENT_SLICE));
 	}
 
+	// Job 11: the forge workshop's decompose tab (SmeltEquipDecompositeController) breaks down the piece it sent, though its
+	// reset button clears the selection before the answer comes.
+	[Fact]
+	public void TheWorkshopsDecomposeTabRemovesThePieceSentThoughResetBeforeTheAnswer()
+	{
+		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+		int slices = Amount(EQUIPMENT_SLICE);
+		Equipment own = new Equipment { sid = equipService.Equipments.Max(x => x.sid) + 1, equipId = 1720001626, starRank = 1 };
+		equipService.AddNewEquipment(own);
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToSmeltSystem();
+		SmeltSystemEntrance smelt = null;
+		Assert.True(game.RunUntil(() => (smelt = ViewManager.Inst.CurrentView as SmeltSystemEntrance) != null && smelt != before && smelt.IsCurrentChildView(smelt), 1200));
+		GameSession.Tap(smelt, "openDecompositeButtom");
+		SmeltEquipDecompositeController tab = smelt.GetComponentInChildren<SmeltEquipDecompositeController>();
+		SingleSmeltDecompositeEquipUI piece = null;
+		Assert.True(game.RunUntil(() => (piece = tab.GetComponentsInChildren<SingleSmeltDecompositeEquipUI>().FirstOrDefault(x => x.EQUIPMENT.sid == own.sid)) != null));
+		piece.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
+		GameSession.Tap(tab, "sendDecompositePacketButton");
+		GameSession.Tap(tab, "resetDecompositeButton");
+		Assert.True(game.RunUntil(() => Amount(EQUIPMENT_SLICE) == slices + 5));
+		Assert.Null(equipService.GetMyEquipment(own.sid));
+	}
+
 	private ItemCompositeController OpenItems()
 	{
 		View before = ViewManager.Inst.CurrentView;
