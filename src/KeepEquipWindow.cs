@@ -42,8 +42,8 @@ public class KeepEquipWindow : FrontView
         confirmFunc = confirmFunc_;
 
         Open();
-        // The displayed count is taken from the bag entry for the undress ticket. If the bag has
-        // no entry, the following lines throw.
+        // The displayed count is taken from the bag entry for the undress ticket; a ticket not held
+        // reads as the bag's placeholder, with amount 0.
         Packet.Pack pack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(ParameterData.Find(ParameterEnum.TICKET_ID_UNDRESS));
 
         StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset<Texture2D>(pack.detail.spriteName, delegate(Texture2D tex_)

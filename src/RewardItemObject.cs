@@ -222,7 +222,7 @@ public class RewardItemObject : ItemObjectDoubleDynamic
     private void CheckBagItemAmount(ItemData _itemData, int _itemAmount)
     {
         var item = TeldatiaModuleManager.dataModule.bagService.FindByItemId(_itemData.id);
-        // This assumes the bag holds the item; a missing entry would throw here.
+        // An item not held reads as the bag's placeholder, with amount 0.
         var bagItemAmount = item.amount;
 
         // A bag already at or above the item's limit shows the full marker in place of the amount.

@@ -123,7 +123,7 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
 
             ((LeaguePVEBattleView)BattleView.instance).SetClickedUIActived(false);
 
-            // The monster side wins when the player lost, hence the inverted flag.
+            // The flag is the win against the monsters that the grid attack reports (FightMonsterOverState), so it is set when the game is not over.
             LeagueBattleModel.monsterWin = !isGameOver;
 
             ViewManager.ClearPrevViewIds();
