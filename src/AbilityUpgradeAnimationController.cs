@@ -136,7 +136,7 @@ public class AbilityUpgradeAnimationController
                 Reset();
                 yield break;
             }
-            animationControllerObject =  UnityEngine.Object.Instantiate(tempAbilityUpgradeObject_) as GameObject;
+            animationControllerObject =  UnityEngine.Object.Instantiate(tempAbilityUpgradeObject_);
             // Parents the text under the "UI Root" object, which must exist or this throws.
             animationControllerObject.transform.parent = uiRoot_.transform;
             animationControllerObject.transform.localScale = Vector3.one;

@@ -289,7 +289,7 @@ public class AccountInfoView : View
         if (Bar_Exp != null)
         {
             // Both sides are cast to float so 50 / 200 gives 0.25 instead of integer 0.
-            Bar_Exp.fillAmount = (float)playerService.Exp / (float)playerService.MaxExp;
+            Bar_Exp.fillAmount = playerService.Exp / (float)playerService.MaxExp;
         }
 
         if (InviteHintCode != null)

@@ -109,7 +109,7 @@ public class AchievementScrollItem : MonoBehaviour {
                         // of 8 shows "100%".
                         if ((achievementNow.progress / dataBase.targetCount) < 1)
                         {
-                            float percent = (float)achievementNow.progress / (float)dataBase.targetCount * 100f;
+                            float percent = achievementNow.progress / (float)dataBase.targetCount * 100f;
                             progress.text = Mathf.Round((float)percent).ToString() + "%";
                         }
                         else
@@ -129,7 +129,7 @@ public class AchievementScrollItem : MonoBehaviour {
                 }
                 // The fill amount is not clamped. NGUI limits fillAmount to the range 0 to 1, and
                 // a target count of 0 gives NaN or infinity here.
-                progressSprite.fillAmount = (float)achievementNow.progress / (float)dataBase.targetCount;
+                progressSprite.fillAmount = achievementNow.progress / (float)dataBase.targetCount;
             }
             else
             {
@@ -240,7 +240,7 @@ public class AchievementScrollItem : MonoBehaviour {
                     // rounding as daily 5000016.
                     if ((achievementNow.progress / dataBase.targetCount) < 1)
                     {
-                        float percent = (float)achievementNow.progress / (float)dataBase.targetCount * 100f;
+                        float percent = achievementNow.progress / (float)dataBase.targetCount * 100f;
                         progress.text = Mathf.Round((float)percent).ToString() + "%";
                     }
                     else
@@ -252,7 +252,7 @@ public class AchievementScrollItem : MonoBehaviour {
                 {
                     progress.text = achievementNow.progress.ToString() + "/" + dataBase.targetCount.ToString();
                 }
-                progressSprite.fillAmount = (float)achievementNow.progress / (float)dataBase.targetCount;
+                progressSprite.fillAmount = achievementNow.progress / (float)dataBase.targetCount;
             }
             else
             {

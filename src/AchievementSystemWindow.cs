@@ -45,7 +45,7 @@ public class AchievementSystemWindow : FrontView
         {
             ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("AchievementSystem", delegate (UnityEngine.GameObject obj_)
             {
-                UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+                UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
                 objCreate.transform.parent = frontView.transform;
                 objCreate.transform.localScale = UnityEngine.Vector3.one;
                 inst.achievementSystem = objCreate.GetComponent<AchievementView>();

@@ -482,7 +482,7 @@ public class AchievementView : MonoBehaviour
 
                 ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", delegate (GameObject obj_)
                 {
-                    GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+                    GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
                     objCreate.transform.parent = nullActivityTip.transform;
                     objCreate.transform.localScale = Vector3.one;
                     // Set again inside the callback because the load finishes on a later frame,
@@ -569,7 +569,7 @@ public class AchievementVipWindow : FrontView
         {
             ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("AchievementSystem", delegate (UnityEngine.GameObject obj_)
                 {
-                    UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+                    UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
                     objCreate.transform.parent = frontView.transform;
                     objCreate.transform.localScale = UnityEngine.Vector3.one;
                     inst.achievementSystem = objCreate.GetComponent<AchievementView>();

@@ -149,7 +149,7 @@ public class ActivityMixEntrance : View
 			LoadingAnimation.Open(LoadingAnimationType.NoMask);
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("AchievementSystem", delegate (UnityEngine.GameObject obj_)
 				{
-					UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+					UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
 					objCreate.transform.parent = transform;
 					objCreate.transform.localScale = UnityEngine.Vector3.one;
 					achievementSystem = objCreate.GetComponent<AchievementView>();
@@ -180,7 +180,7 @@ public class ActivityMixEntrance : View
 			LoadingAnimation.Open(LoadingAnimationType.NoMask);
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("AchievementSystem", delegate (UnityEngine.GameObject obj_)
 				{
-					UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+					UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
 					objCreate.transform.parent = transform;
 					objCreate.transform.localScale = UnityEngine.Vector3.one;
 					achievementSystem = objCreate.GetComponent<AchievementView>();
@@ -205,7 +205,7 @@ public class ActivityMixEntrance : View
 			LoadingAnimation.Open(LoadingAnimationType.NoMask);
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("ActivitySystem", delegate (UnityEngine.GameObject obj_)
 				{
-					UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+					UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
 					objCreate.transform.parent = transform;
 					objCreate.transform.localScale = UnityEngine.Vector3.one;
 					activitySystem = objCreate.GetComponent<ActivityView>();

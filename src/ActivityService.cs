@@ -52,7 +52,7 @@ public class ActivityService : ServiceBase, IActivityService
 
         var packet = new GetActivityListPacket();
         // Sends the locally stored serial id, or 0 if none has been stored yet.
-        packet.serialId = (int)TeldatiaModuleManager.playerPrefsModule.GetInt("LocalSerialId", 0, true);
+        packet.serialId = TeldatiaModuleManager.playerPrefsModule.GetInt("LocalSerialId", 0, true);
         var _INetworkModule = TeldatiaModuleManager.networkModule;
         _INetworkModule.AddPacketHandler<GetActivityListPacketRes>(obj, 1);
         _INetworkModule.SendPacket(packet, false);

@@ -325,7 +325,7 @@ public class ActivityView : MonoBehaviour {
             TeldatiaDebug.Log("Refresh UI Timer is " + needRefreshTime.ToString());
             // The wait is cut to whole seconds, so 90.7 s waits 90 s. A time already past skips
             // the refresh entirely.
-            yield return new WaitForSeconds((float)(int)(needRefreshTime - timeModule.Now).TotalSeconds);
+            yield return new WaitForSeconds((int)(needRefreshTime - timeModule.Now).TotalSeconds);
             // Reset before refreshing so later SetupRefreshTime calls can arm a new countdown.
             needRefreshTime = DateTime.MaxValue;
             StartCoroutine(UpdateShowList());

@@ -46,7 +46,7 @@ public class ActivityViewWindow : FrontView
         {
             ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(Constants.ViewAssetID.ACTIVITY_SYSTEM, delegate (UnityEngine.GameObject obj_)
             {
-                UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_) as UnityEngine.GameObject;
+                UnityEngine.GameObject objCreate = UnityEngine.Object.Instantiate(obj_);
                 objCreate.transform.parent = frontView.transform;
                 objCreate.transform.localScale = UnityEngine.Vector3.one;
                 inst.activityView = objCreate.GetComponent<ActivityView>();

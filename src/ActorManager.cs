@@ -133,7 +133,7 @@ public class ActorManager : BaseComponet {
     public bool IsUltUsing() {
         var hero = GetUseHero();
         // The active hero must be set. State 16 is compared as a raw number.
-        return (int)hero.fsm.currentState.stateID == 16;
+        return hero.fsm.currentState.stateID == 16;
     }
 		
     /// <summary>
@@ -187,7 +187,7 @@ public class ActorManager : BaseComponet {
         var lockObj = assetWork.Load<GameObject>("Effect_Lock_001");
 		foreach (var hero in heros) {
 			if (hero == null) continue;
-            var obj = (GameObject)Instantiate(lockObj);
+            var obj = Instantiate(lockObj);
 			obj.transform.parent = hero.GetActorView().GetEffectRoot().transform;
 			obj.transform.localPosition = lockObj.transform.localPosition;
 			obj.transform.localRotation = lockObj.transform.localRotation;
@@ -298,7 +298,7 @@ public class ActorManager : BaseComponet {
 
     public GameObject CreateActor3DModel(AssetWork assetWork, string model) {
         var go = assetWork.Load<GameObject>(model);
-        var heroGameObject = (GameObject)UnityEngine.Object.Instantiate(go);
+        var heroGameObject = UnityEngine.Object.Instantiate(go);
         heroGameObject.transform.localPosition = Vector3.zero;
         heroGameObject.transform.localEulerAngles = Vector3.zero;
         heroGameObject.transform.localScale = go.transform.localScale;

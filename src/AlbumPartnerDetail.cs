@@ -287,7 +287,7 @@ public class AlbumPartnerDetail : AlbumPanel
 				        return;
 			        }
 
-                    this.partnerCGObject = GameObject.Instantiate(prefab) as GameObject;
+                    this.partnerCGObject = GameObject.Instantiate(prefab);
 			        this.partnerCGObject.transform.parent = this.partnerCGParent.transform;
 			        this.partnerCGObject.transform.localPosition = Vector3.zero;
 			        this.partnerCGObject.transform.localScale = new Vector3(1, 1, 1);

@@ -240,11 +240,11 @@ public class AngelEyeBossBattleStageManager : StageManager
             case 2:
                 // Half of repeat, rounded; with repeat 6 the round passes once 3 or fewer enemies
                 // remain in the stage.
-                amount = Mathf.RoundToInt((float)roundData.repeat * 0.5f);
+                amount = Mathf.RoundToInt(roundData.repeat * 0.5f);
                 break;
             case 3:
                 // About a third of repeat; with repeat 9, 9 * 0.33 = 2.97 rounds to 3.
-                amount = Mathf.RoundToInt((float)roundData.repeat * 0.33f);
+                amount = Mathf.RoundToInt(roundData.repeat * 0.33f);
                 break;
             case 4:
                 amount = 1;

@@ -85,7 +85,7 @@ public class ArenaBattleInitializer : BattleInitializer
         HurtTextManager.Instance.Init(CameraManager.instance.mainCamera);
 
         //camera start animatin
-        CrossAreaPoint finalPoint = ((Transform)SceneRoot.go.transform).GetComponentsInChildren<CrossAreaPoint>().Where(x => x.type == CrossAreaPoint.Type.End).OrderBy(x => x.index).First();
+        CrossAreaPoint finalPoint = SceneRoot.go.transform.GetComponentsInChildren<CrossAreaPoint>().Where(x => x.type == CrossAreaPoint.Type.End).OrderBy(x => x.index).First();
         var cameraAnimator = CameraManager.instance.GetComponent<Animator>();
         cameraAnimator.Play("Game");
         GestureManager g = CameraManager.instance.GetComponent<GestureManager>();

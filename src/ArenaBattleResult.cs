@@ -206,8 +206,8 @@ public class ArenaBattleResult : View
                 }
 
                 ArenaClassScoreData classData = dataModule.arenaService.GetClassData(arenaGetPlayerInfoPacketRes.playerBasicInfo.rankPoint);
-                GUIModule.SetSprite(DefenderBadge, dataModule.arenaService.GetBadgeSpriteName((int)arenaGetPlayerInfoPacketRes.playerBasicInfo.rank, classData));
-                GUIModule.SetSprite(DefenderClassName, dataModule.arenaService.GetBadgeNickNameSprite((int)arenaGetPlayerInfoPacketRes.playerBasicInfo.rank, classData));
+                GUIModule.SetSprite(DefenderBadge, dataModule.arenaService.GetBadgeSpriteName(arenaGetPlayerInfoPacketRes.playerBasicInfo.rank, classData));
+                GUIModule.SetSprite(DefenderClassName, dataModule.arenaService.GetBadgeNickNameSprite(arenaGetPlayerInfoPacketRes.playerBasicInfo.rank, classData));
             }
         });
     }

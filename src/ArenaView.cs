@@ -63,7 +63,7 @@ public class ArenaView : View
 					ArenaStartPage.ShowArenaTop();
 				// Reads the error code from the last fight response, so that response must already
 				// be stored before the view opens with FightError.
-				GetErrorCodeDoSomething((int)dataModule.arenaService.FightResponce.errorCode);
+				GetErrorCodeDoSomething(dataModule.arenaService.FightResponce.errorCode);
 				break;
 			// 顯示戰鬥結果
 			case ArenaService.ChangeViewType.FightResult:

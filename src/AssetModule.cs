@@ -484,7 +484,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         if (slot.Length > 1)
                         {
                             float[] v = slot[1].Split(',').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                            array.SetValue(fieldType.GetElementType() == typeof(Vector3) ? (object)new Vector3(v[0], v[1], v[2]) : Convert.ChangeType(slot[1], fieldType.GetElementType(), System.Globalization.CultureInfo.InvariantCulture), i);
+                            array.SetValue(fieldType.GetElementType() == typeof(Vector3) ? new Vector3(v[0], v[1], v[2]) : Convert.ChangeType(slot[1], fieldType.GetElementType(), System.Globalization.CultureInfo.InvariantCulture), i);
                         }
                     }
                     // A button slot's tap handed a value of its row (onClick=Method(Script.field)): that method of the script, given that field of the slot's script (the goddess's worship buttons, each its UISaveData's value).
@@ -549,7 +549,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                             {
                                 GameObject tappedObject = button || pressed ? ((Component)blank).gameObject : (GameObject)blank;
                                 tapped.parameters[parameter.Position] = tap.Length > 2 ? new EventDelegate.Parameter(tappedObject.GetComponentInParent(ScriptTypes(new[] { tap[2].Split('.')[0] })[0], true), tap[2].Split('.')[1])
-                                    : new EventDelegate.Parameter(parameter.ParameterType == typeof(GameObject) ? tappedObject : (UnityEngine.Object)tappedObject.GetComponent(parameter.ParameterType), null);
+                                    : new EventDelegate.Parameter(parameter.ParameterType == typeof(GameObject) ? tappedObject : tappedObject.GetComponent(parameter.ParameterType), null);
                             }
                             EventDelegate.Add((button ? (UIButton)blank : (pressed ? ((Component)blank).gameObject : (GameObject)blank).AddComponent<UIButton>()).onClick, tapped);
                         }
@@ -557,7 +557,7 @@ public class AssetModule : TeldatiaModule, IAssetModule
                         // a toggle, input or slider field's blank is that toggle, input or slider (Script.field onChange=Method: a method of the script, given the value if it takes one; onChange=Script.Method: of a script above it, a row's window: PackageObject.doubleToggle).
                         foreach (string[] change in (scripts ?? new string[0]).Select(x => x.Split('=', '.')).Where(x => x[0] == "onChange" && (blank is GameObject || toggled)))
                         {
-                            UnityEngine.Object changing = toggled ? (UnityEngine.Object)blank : ((GameObject)blank).AddComponent<UIToggle>();
+                            UnityEngine.Object changing = toggled ? blank : ((GameObject)blank).AddComponent<UIToggle>();
                             EventDelegate changed = new EventDelegate(toggled ? (change.Length > 2 ? component.GetComponentsInParent<MonoBehaviour>(true).First(x => x.GetType().Name == change[1]) : (MonoBehaviour)component) : ((GameObject)blank).GetComponents<MonoBehaviour>().First(x => x.GetType().Name == change[1]), change.Last());
                             if (changed.parameters.Length > 0) changed.parameters[0] = new EventDelegate.Parameter(changing, "value");
                             EventDelegate.Add(changing is UIToggle toggle ? toggle.onChange : changing is UISlider slider ? slider.onChange : ((UIInput)changing).onChange, changed);

@@ -414,7 +414,7 @@ public class BagWindow : FrontView
 		// Check If Item is Chest
 		if(item.detail.effect == (int)Constants.ItemEffect.Chest && item.detail.value2 != 0)
 		{
-			Packet.Pack itemKey = TeldatiaModuleManager.dataModule.bagService.FindByItemId((long)item.detail.value2);
+			Packet.Pack itemKey = TeldatiaModuleManager.dataModule.bagService.FindByItemId(item.detail.value2);
 			if(itemKey.amount < useAmount)
 			{
 				FloatingMessage.OpenByResources( TeldatiaModuleManager.dataModule.GetGameText("CHEST_KEY_INSUFFICIENT"));
@@ -553,7 +553,7 @@ public class BagWindow : FrontView
 		ItemAmount resultItem = new ItemAmount();
 		resultItem.itemId = item.detail.id;
 		resultItem.amount = 1;
-		ForgingData ItemforgingData = (ForgingData)item.detail.forgingId;
+		ForgingData ItemforgingData = item.detail.forgingId;
 		if (ItemforgingData != null) {
 			TeldatiaDebug.Log("forgingListHave");
 		} else {

@@ -465,7 +465,7 @@ public class BattleAdvancedProcess : Assets.Scripts.Battle.BaseComponet
         GameObject cameraEffectPrefab = (GameObject)TeldatiaModuleManager.assetModule[BattleModel.BundleName.MonsterDeadCamera01.ToString()];
         if (cameraEffectPrefab != null)
         {
-            Camera_Top = (GameObject)GameObject.Instantiate(cameraEffectPrefab);
+            Camera_Top = GameObject.Instantiate(cameraEffectPrefab);
             Camera_Top.transform.parent = boss.transform.parent;
             Camera_Top.transform.localPosition = boss.transform.localPosition;
 

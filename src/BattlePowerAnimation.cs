@@ -58,7 +58,7 @@ public class BattlePowerAnimation : MonoBehaviour
                 r => {
                     // Parented under "UI Root" with scale reset to one so the prefab keeps its
                     // authored size instead of inheriting the root's scale.
-                    GameObject modelObject = GameObject.Instantiate(r) as GameObject;
+                    GameObject modelObject = GameObject.Instantiate(r);
                     modelObject.transform.parent = GameObject.Find("UI Root").transform;
                     modelObject.transform.localScale = Vector3.one;
                     inst = modelObject.GetComponent<BattlePowerAnimation>();
@@ -78,7 +78,7 @@ public class BattlePowerAnimation : MonoBehaviour
         {
             ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("BattlePowerAnimation",
                 r => {
-                    GameObject modelObject = GameObject.Instantiate(r) as GameObject;
+                    GameObject modelObject = GameObject.Instantiate(r);
                     modelObject.transform.parent = GameObject.Find("UI Root").transform;
                     modelObject.transform.localScale = Vector3.one;
                     inst = modelObject.GetComponent<BattlePowerAnimation>();

@@ -93,7 +93,7 @@ public class BattleReportIcon : MonoBehaviour {
             }
             if (ExpBar != null) {
                 // Gives Infinity or NaN if maxExp is 0.
-                ExpBar.fillAmount = (float)setPartner.exp / (float)setPartner.maxExp;          
+                ExpBar.fillAmount = setPartner.exp / (float)setPartner.maxExp;          
             }
             SetupLevelValue(this.defaultLv);
 

@@ -268,7 +268,7 @@ public class BattleReportView : View
             int MaxExp = playerService.MaxExp;
             // MaxExp of -1 marks that there is no next bar, so the bar is shown empty.
             if (MaxExp > -1)
-                RankExpBar.fillAmount = (float)playerService.Exp / (float)MaxExp;
+                RankExpBar.fillAmount = playerService.Exp / (float)MaxExp;
             else
                 RankExpBar.fillAmount = 0.0f;
         }
@@ -605,7 +605,7 @@ public class BattleReportView : View
                 {
                     // AddExpShow reads playerService.Level before this AddExp runs, so the
                     // level-up digits show Level + 1 and Level + 2 ahead of the real change.
-                    yield return StartCoroutine(AddExpShow(RankExpBar, (float)ps.Exp / (float)evoExp, 1.0f, true));
+                    yield return StartCoroutine(AddExpShow(RankExpBar, ps.Exp / (float)evoExp, 1.0f, true));
                     int temp = evoExp - ps.Exp;
                     // The handler is registered before each AddExp so that a level-up raised
                     // inside it sets prevPlayerLv, newPlayerLv and the window flag. It is
@@ -626,7 +626,7 @@ public class BattleReportView : View
                 else
                 {
                     int temp = ps.Exp + addExpTotal;
-                    yield return StartCoroutine(AddExpShow(RankExpBar, (float)ps.Exp / (float)evoExp, (float)temp / (float)evoExp, false));
+                    yield return StartCoroutine(AddExpShow(RankExpBar, ps.Exp / (float)evoExp, temp / (float)evoExp, false));
                     TeldatiaModuleManager.eventModule.RegisterHandler(TeldatiaEventType.PlayerLevelUp, OnReceiveLvUpBroadcastToDo);
                     ps.AddExp(addExpTotal);
                     addExpTotal = 0;

@@ -476,7 +476,7 @@ public class BattleTutorialProcess : BaseComponet
         // 死亡相机特效
         if (cameraEffectPrefab != null)
         {
-            Camera_Top = GameObject.Instantiate(cameraEffectPrefab) as GameObject;
+            Camera_Top = GameObject.Instantiate(cameraEffectPrefab);
             Camera_Top.transform.parent = boss.transform.parent;
             Camera_Top.transform.localPosition = boss.transform.localPosition;
             StageManager.instance.Dead_Camera = Camera_Top;

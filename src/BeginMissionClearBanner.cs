@@ -100,7 +100,7 @@ public class BeginMissionClearBanner : FrontView
                     return;
                 }
 
-                partnerCGObject = Instantiate(prefab) as GameObject;
+                partnerCGObject = Instantiate(prefab);
                 partnerCGObject.transform.parent = this.charactorParent;
                 partnerCGObject.transform.localPosition = Vector3.zero;
                 partnerCGObject.transform.localScale = new Vector3(1, 1, 1);

@@ -127,7 +127,7 @@ public class BeginnerMissionHomeView : MonoBehaviour
 
 
 		var m_dataModule = TeldatiaModuleManager.dataModule;
-		int nowProgress = (int)m_dataModule.beginnerMissionService.getBeginnerMissionprogress();
+		int nowProgress = m_dataModule.beginnerMissionService.getBeginnerMissionprogress();
 
 		// Only progress value 2 opens the appraisal window once the CLEAR animation ends; any
 		// other value does nothing here.

@@ -60,7 +60,7 @@ public class BossDeadShow : EliteDeadShow
         GameObject cameraEffectPrefab = (GameObject)TeldatiaModuleManager.assetModule[cameraAsset];
         if (cameraEffectPrefab != null)
         {
-            Camera_Top = GameObject.Instantiate(cameraEffectPrefab) as GameObject;
+            Camera_Top = GameObject.Instantiate(cameraEffectPrefab);
             Camera_Top.transform.parent = gameObject.transform.parent;
             Camera_Top.transform.localPosition = gameObject.transform.localPosition;
             StageManager.instance.Dead_Camera = Camera_Top;

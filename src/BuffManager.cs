@@ -64,7 +64,7 @@ public class BuffManager : BaseView
 
 		if (reboundInjuryRate != 0)
 		{
-			int reboundInjury = (int)UnityEngine.Mathf.RoundToInt(damage.value * (reboundInjuryRate / 100));
+			int reboundInjury = UnityEngine.Mathf.RoundToInt(damage.value * (reboundInjuryRate / 100));
 			attack.DoBuffHurt(reboundInjury);
 			TeldatiaDebug.Log(string.Format("{0}反彈({1})傷害血量給{2}", defender, reboundInjury, attack));
 		}

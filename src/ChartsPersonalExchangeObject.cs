@@ -115,7 +115,7 @@ public class ChartsPersonalExchangeObject : ScrollItem {
 
     private void CheckButtonState() {
         Action<ChartsGetExchangeListPacketRes> action = (packetRes) => {
-            if (packetRes.errorCode == (int)ErrorCode.SUCCESS) {
+            if (packetRes.errorCode == ErrorCode.SUCCESS) {
                 // The reward is matched by reward id; if it is not found or the request fails, the
                 // old data is kept.
                 var reward = packetRes.rewards.FirstOrDefault(x => x.reward.id == chartsExchangeReward.reward.id);

@@ -197,7 +197,7 @@ public class ChartsSystem : View
 		if (!haveActivity) {
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", (obj_) => { 
 				if (nullActivityTip.transform.childCount == 0) {
-					GameObject obj = (GameObject)GameObject.Instantiate(obj_);
+					GameObject obj = GameObject.Instantiate(obj_);
 					obj.transform.parent = nullActivityTip.transform;
 					obj.transform.localScale = Vector3.one;
 				}

@@ -42,7 +42,7 @@ public class CoBattleView : View
 			// Field of view can be set between 18 and 24 degrees.
 			this.hSliderValue = GUI.HorizontalSlider(new Rect(650.0f, 20.0f, 100.0f, 50.0f), this.hSliderValue, 18.0f, 24.0f);
 			
-			CameraManager.instance.mainCamera.fieldOfView = (float)this.hSliderValue;
+			CameraManager.instance.mainCamera.fieldOfView = hSliderValue;
 			if(GUI.Button(new Rect(750, 20, 25, 25), "切"))
 			{
 				// Both buttons assume the active camera manager is a CoBattleCameraManager; any

@@ -64,7 +64,7 @@ public class CobattleBattleReportView : View {
 		battleMembers = battleMembers.OrderBy(x => x.index).ToList();
 
 		foreach(CobattleMember member in battleMembers) {
-			GameObject newMemberContributeObj = (GameObject)Instantiate(tempMemberContributionObject);
+			GameObject newMemberContributeObj = Instantiate(tempMemberContributionObject);
 			newMemberContributeObj.transform.parent = grid.transform;
 			newMemberContributeObj.transform.localScale = Vector3.one;
 			SingleCobattleMemberContributionUI memberContributeUI = newMemberContributeObj.GetComponent<SingleCobattleMemberContributionUI>();

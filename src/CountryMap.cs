@@ -21,7 +21,7 @@ public class CountryMap : MonoBehaviour
 			return;
 		}
 		// One unit per texel, so the quad matches the texture's pixel size.
-		this.countryMapQuad.localScale = new Vector3((float)this.countryMapTex.width, (float)this.countryMapTex.height, 1f);
+		this.countryMapQuad.localScale = new Vector3(countryMapTex.width, countryMapTex.height, 1f);
 	}
 
 	private void Update()
@@ -34,7 +34,7 @@ public class CountryMap : MonoBehaviour
 		{
 			return;
 		}
-		this.countryMapQuad.localScale = new Vector3((float)this.countryMapTex.width, (float)this.countryMapTex.height, 1f);
+		this.countryMapQuad.localScale = new Vector3(countryMapTex.width, countryMapTex.height, 1f);
 	}
 
 	public Texture2D GetCountryMapTexture()

@@ -25,7 +25,7 @@ public class CreateUtils : MonoBehaviour
 		{
 			return null;
 		}
-		GameObject go = (GameObject)Instantiate(prefab);
+		GameObject go = Instantiate(prefab);
 		// Strips Unity's "(Clone)" suffix so that name lookups match the prefab name.
 		go.name = go.name.Replace("(Clone)", string.Empty);
 		SetParent(go.transform, parent, localPosition, eulerAngles);
@@ -57,7 +57,7 @@ public class CreateUtils : MonoBehaviour
 		{
 			return null;
 		}
-		GameObject go = (GameObject)Instantiate(prefab);
+		GameObject go = Instantiate(prefab);
 		go.name = go.name.Replace("(Clone)", string.Empty);
 		SetParent(go.transform, parent, localPosition, eulerAngles);
 		if(!autoScale)

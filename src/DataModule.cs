@@ -133,7 +133,7 @@ public class DataModule : TeldatiaModule, IDataModule
 
         // Each sheet's first line is a header, so it is left out of the total; if every sheet
         // holds only a header, the total is 0 and progressPerLine is infinite.
-        float totalLines = (float)fileGroup.Values.Sum(x => x.Length - 1);
+        float totalLines = fileGroup.Values.Sum(x => x.Length - 1);
         float progressPerLine = loadingPercent[1] / totalLines;
 
         // The loader yields one frame after each 1800 parsed lines across all sheets, so the
@@ -482,7 +482,7 @@ public class DataModule : TeldatiaModule, IDataModule
 		this.LoadSettings2(table);
 
 		Dictionary<string, string[]> sheets = table.sheets;
-		float totalLines = (float)sheets.Values.Sum((string[] x) => x.Length - 1);
+		float totalLines = sheets.Values.Sum((string[] x) => x.Length - 1);
 		int waitForLines = 500;
 		int cachedLines = waitForLines;
 		// Iterating table.sheets.Keys works here because the dictionary is not changed in the

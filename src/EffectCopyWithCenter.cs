@@ -62,7 +62,7 @@ public class EffectCopyWithCenter : MonoBehaviour
 
         for (int i = 1; i < effect.Length; i++)
         {
-            effect[i] = Instantiate(effectObj) as GameObject;
+            effect[i] = Instantiate(effectObj);
             effect[i].transform.parent = effect[0].transform.parent;
             // Float division: each step is 360/count degrees, so the ring closes evenly.
             effect[i].transform.localPosition = (Quaternion.AngleAxis(360f / effect.Length * i, Vector3.up) * centerVector);

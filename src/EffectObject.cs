@@ -84,7 +84,7 @@ public class EffectObject : MonoBehaviour
         var original = Resources.Load<EffectObject>(assetId);
         yield return new WaitForSeconds(0.01f);
 
-        var clone = Instantiate(original) as EffectObject;
+        var clone = Instantiate(original);
         clone.root = root;
         // The loaded template is kept inactive. Play then copies it or activates it according to
         // action.
@@ -119,7 +119,7 @@ public class EffectObject : MonoBehaviour
     protected virtual EffectObject Instantiate()
     {
         var parent = FindParent();
-        var effect = ((GameObject)UnityEngine.Object.Instantiate(gameObject)).GetComponent<EffectObject>();
+        var effect = UnityEngine.Object.Instantiate(gameObject).GetComponent<EffectObject>();
         effect.type = ObjectType.Clone;
         effect.gameObject.SetActive(true);
         effect.name = name;

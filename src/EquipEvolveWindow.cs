@@ -116,7 +116,7 @@ public class EquipEvolveWindow : FrontView
         equipName.text = t_equipData.name;
 
         StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset<Texture2D>(t_equipData.spriteName,delegate(Texture2D tex_) {                       
-            equipIcon.mainTexture = (Texture)tex_;
+            equipIcon.mainTexture = tex_;
         }));
 
         //星階顯示= 根據星階數量
@@ -516,7 +516,7 @@ public class EquipEvolveWindow : FrontView
         // On close the view manager's parameters are replaced. The partner system gets a long list
         // that includes the wearer's id, and otherwise an int list with the equipment sid.
         if (ViewManager.IsPartnerSystemNow())
-            ViewManager.ChangeCurrentParameter(new List<long>() { partner.id, 5L, (long)equipment.sid });
+            ViewManager.ChangeCurrentParameter(new List<long>() { partner.id, 5L, equipment.sid });
         else
             ViewManager.ChangeCurrentParameter(new List<int>() { 1, equipment.sid });
         this.OnClose();

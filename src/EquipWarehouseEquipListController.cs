@@ -178,7 +178,7 @@ public class EquipWarehouseEquipListController : MonoBehaviour
                 int createAmount = showEquipments.Count - equipWarehouseEquipUIs.Count;
                 for (int i = 0; i < createAmount; i++)
                 {
-                    GameObject temp = Instantiate(singleEquipObject) as GameObject;
+                    GameObject temp = Instantiate(singleEquipObject);
                     temp.name = "SingleHomepageEquipUI";
                     SingleEquipWarehouseEquipUI ui = temp.GetComponent<SingleEquipWarehouseEquipUI>();
                     equipWarehouseEquipUIs.Add(ui);

@@ -73,7 +73,7 @@ public class EquipWarehouseHolyTreasureListController : MonoBehaviour
                 int createAmount = holyTreasures.Count - singleHolyTreasureUIs.Count;
                 for (int i = 0; i < createAmount; i++)
                 {
-                    GameObject temp = Instantiate(singleHomepageHolyTreasureObject) as GameObject;
+                    GameObject temp = Instantiate(singleHomepageHolyTreasureObject);
                     SingleEquipWarehouseHolyTreasureUI holyTreasureUI = temp.GetComponent<SingleEquipWarehouseHolyTreasureUI>();
                     singleHolyTreasureUIs.Add(holyTreasureUI);
                     temp.transform.parent = treasureGrid.transform; ;

@@ -81,7 +81,7 @@ public class EtceteraModule: TeldatiaModule,IEtceteraModule {
         {
             // The found camera fills MainCamera only when none is assigned; the corner conversion
             // below always uses MainCamera.
-            useCamera = GameObject.FindObjectOfType<Camera>() as Camera ;
+            useCamera = GameObject.FindObjectOfType<Camera>() ;
             if( MainCamera == null )
                 MainCamera = useCamera ;
         }

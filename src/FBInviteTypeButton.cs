@@ -85,7 +85,7 @@ public class FBInviteTypeButton : MonoBehaviour
 			GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_INVITE_SUCCESSED_COUNT", NowCount.ToString(), num.ToString()));
 			// The bar is clamped to full. With 7 invites and a goal of 5 it fills to 1 and the
 			// reminder shows.
-			RewardBar.fillAmount = Mathf.Min(1f, (float)NowCount / (float)num);
+			RewardBar.fillAmount = Mathf.Min(1f, NowCount / (float)num);
 			RewardRemindObject.SetActive((NowCount >= num) ? true : false);
 		}
 		else if (num == 0)

@@ -179,8 +179,8 @@ public class FriendInfoWindow : FrontView
 			defenseTeam[i].SetIcon(resFriendInfo.playerTeam[i]);
 		}
 		teamPower.text = resFriendInfo.partnerPower.ToString();
-		float num = (float)Screen.width;
-		float num2 = (float)Screen.height;
+		float num = Screen.width;
+		float num2 = Screen.height;
 		// The camera size is scaled by the aspect ratio relative to 1.775. At 1920 by 1080 that
 		// gives about 1.778 divided by 1.775, times 2, so roughly 2.0.
 		float num3 = num / num2 / 1.775f * 2f;

@@ -75,7 +75,7 @@ public class FriendInvitationController : MonoBehaviour {
             // row each.
             var ui = comfirmInvitationUIs.FirstOrDefault(x => x.FRIEND.id == inviteMeFriends_[i].id);
             if (ui != null)continue;
-            var g = GameObject.Instantiate(tempSingleConfirmFriendInvitationObject) as GameObject;
+            var g = GameObject.Instantiate(tempSingleConfirmFriendInvitationObject);
             ui = g.GetComponent<SingleConfirmFriendInvitationUIControl>();         
             ui.SetFriend(inviteMeFriends_[i], this);
             comfirmInvitationUIs.Add(ui);

@@ -105,7 +105,7 @@ public class FriendListController : MonoBehaviour
                 {
                     continue;
                 }
-                GameObject g = GameObject.Instantiate(tempSingleFriendObject) as GameObject;
+                GameObject g = GameObject.Instantiate(tempSingleFriendObject);
                 ui = g.GetComponent<SingleFriendUIControl>();
                 ui.SetFriend(lstCurrentFriends_[i], this.isSendFriendGift, this);
                 g.transform.parent = friendListGrid.transform;

@@ -1044,7 +1044,7 @@ public class GUIModule : TeldatiaModule, IGUIModule
                 return;
             }
 
-            var gameObject = GameObject.Instantiate(prefab) as GameObject;
+            var gameObject = GameObject.Instantiate(prefab);
             // The parent is set after instantiation, and position and scale are reset to identity
             // under the new parent. Rotation is left as the prefab had it.
             gameObject.transform.parent = Live2DPosition;

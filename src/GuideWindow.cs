@@ -107,7 +107,7 @@ public class GuideWindow : FrontView
 		guideGrid.Reposition ();
 		// Rows are the guide count divided by maxPerLine, rounded up; e.g. 5 guides at 3 per line
 		// gives 2 rows, so height = 362 + 1 * cellHeight. maxPerLine must not be zero.
-		bg.SetDimensions (bg.width, DEFAULT_HEIGHT + (Mathf.CeilToInt ((float)guideCount / (float)guideGrid.maxPerLine) - 1) * (int)guideGrid.cellHeight);
+		bg.SetDimensions (bg.width, DEFAULT_HEIGHT + (Mathf.CeilToInt (guideCount / (float)guideGrid.maxPerLine) - 1) * (int)guideGrid.cellHeight);
 	}
 
 	public override void OnDestroy ()

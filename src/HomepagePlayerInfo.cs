@@ -29,7 +29,7 @@ public class HomepagePlayerInfo : UnityEngine.MonoBehaviour
 
 		SetupText(PlayerRankText, playerService.Level.ToString());
 		if(null != PlayerExpBar)
-			PlayerExpBar.fillAmount = (float)playerService.Exp / (float)playerService.GetPlayerExpMax(playerService.Level);
+			PlayerExpBar.fillAmount = playerService.Exp / (float)playerService.GetPlayerExpMax(playerService.Level);
 		if(null != PlayerIcon)
 		{
 			var path = playerService.playerIconName;

@@ -356,7 +356,7 @@ public class HomepageService : ServiceBase, IHomepageService
 	{
 		if (resPacket.errorCode == 0)
 		{
-			closeSystemIds = resPacket.systemId.Select(x => (int)x).ToList();
+			closeSystemIds = resPacket.systemId.ToList();
 			TeldatiaModuleManager.dataModule.systemIdService.SetSystemClosePacket(resPacket);
 		}
 		IsGetSystemOpenStateSuccess = true;

@@ -90,7 +90,7 @@ public class HttpDownload
 				{
 					fs.Write(item, 0, item.Length);
 					FileBytesReceived += item.Length;
-					Progress = (float)FileBytesReceived / (float)FileTotalBytes;
+					Progress = FileBytesReceived / (float)FileTotalBytes;
 				}
 				// Done is detected only when the bytes written reach exactly the HEAD
 				// content-length; otherwise the stream stays open.

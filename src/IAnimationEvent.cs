@@ -87,7 +87,7 @@ public class IAnimationEvent : MonoBehaviour
         }
 
         var original = go[0];
-        var clone = Instantiate(original) as GameObject;
+        var clone = Instantiate(original);
         clone.SetActive(true);
         // The clone goes under the scene root, so it outlives this actor. Its world scale is
         // copied as its local scale.
@@ -120,7 +120,7 @@ public class IAnimationEvent : MonoBehaviour
             Debug.LogError(string.Format("'{0}'", assetId));
             yield break;
         }
-        var clone = Instantiate(original) as GameObject;
+        var clone = Instantiate(original);
         clone.SetActive(true);
         clone.transform.parent = SceneRoot.go.transform;
         clone.transform.position = transform.position;

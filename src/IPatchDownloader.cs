@@ -57,7 +57,7 @@ public abstract class IPatchDownloader : MonoBehaviour
 	{
 		get
 		{
-			return (float)ZipControl.ExtractZipProgress / 100f;
+			return ZipControl.ExtractZipProgress / 100f;
 		}
 	}
 

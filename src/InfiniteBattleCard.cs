@@ -18,7 +18,7 @@ public class InfiniteBattleCard : MonoBehaviour
         infiniteBattleClearing = _infiniteBattleClearing;
         // The ratio is a percentage multiplier, so the card shows the bonus above 100: a ratio of
         // 150 reads as 50.
-        rankPointText.text = TeldatiaModuleManager.dataModule.GetGameText ("INFINITE_CLEAR_CARD_RANKPOINT" , ((int) infiniteCard.ratio - 100));
+        rankPointText.text = TeldatiaModuleManager.dataModule.GetGameText ("INFINITE_CLEAR_CARD_RANKPOINT" , (infiniteCard.ratio - 100));
         itemNumberText.text = infiniteCard.item.amount.ToString();
         itemNameText.text = infiniteCard.item.item.name;
         // Loaded on the shared TeldatiaThread runner, so the texture may arrive after this method

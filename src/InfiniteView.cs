@@ -299,7 +299,7 @@ public class InfiniteView:View
 			LoadingAnimation.Open(LoadingAnimationType.NoMask);
 			infiniteService.GetSelfRecord((errorCode) =>
 			{
-				if(errorCode == (int)ErrorCode.SUCCESS)
+				if(errorCode == ErrorCode.SUCCESS)
 				{
 					OpenChild("MyRecordSystem", null);//開啟個人戰績
 				}

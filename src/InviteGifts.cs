@@ -157,7 +157,7 @@ public class InviteGifts : UIGetSaveData
         TeldatiaModuleManager.dataModule.homepageService.GetInvitedCountReward(inviteAchieveInfo, (resPacket) =>
         {
             DataModule data = TeldatiaModuleManager.dataModule;
-            if(resPacket.errorCode == (int)ErrorCode.SUCCESS)
+            if(resPacket.errorCode == ErrorCode.SUCCESS)
             {
                 RewardWindow.OpenByResources(resPacket.rewardItemList, null);
                 // The button state is refreshed from inviteAchieveInfo, and this method itself
@@ -166,7 +166,7 @@ public class InviteGifts : UIGetSaveData
             }
             else
             {
-                MessageWindow.OpenServerError((long)resPacket.errorCode);
+                MessageWindow.OpenServerError(resPacket.errorCode);
             }
         });
     }

@@ -36,7 +36,7 @@ public class KachaCourseWindow : FrontView {
         List<KachaCourse> kachaCourse = packetRes.kachaCourse.OrderByDescending(x => x.getTime).ToList();
 
         foreach (KachaCourse item in kachaCourse) {
-            GameObject obj = Instantiate(tempKachaCourseObject) as GameObject;
+            GameObject obj = Instantiate(tempKachaCourseObject);
             obj.transform.parent = grid.transform;
             obj.transform.localScale = Vector3.one;
             SingleKachaCourseUI ui = obj.GetComponent<SingleKachaCourseUI>();

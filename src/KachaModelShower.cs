@@ -92,7 +92,7 @@ public class KachaModelShower : MonoBehaviour
             {
                 return;
             }
-            GameObject model = (GameObject)Instantiate(prefab);
+            GameObject model = Instantiate(prefab);
             model.transform.parent = Root;
             if (reference != null)
             {

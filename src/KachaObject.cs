@@ -122,7 +122,7 @@ public class KachaObject : TeldatiaWrapItem
 								   true, () => 
 								   {
 									   LoadingAnimation.Open(LoadingAnimationType.NoMask);
-									   KachaSystem.Inst.StartCoroutine(CheckKacha((int)KACHA_TYPE_FREE));
+									   KachaSystem.Inst.StartCoroutine(CheckKacha(KACHA_TYPE_FREE));
 								   }
 			);
 		}
@@ -143,7 +143,7 @@ public class KachaObject : TeldatiaWrapItem
 									   true, () => 
 									   {
 										   LoadingAnimation.Open(LoadingAnimationType.NoMask);
-										   KachaSystem.Inst.StartCoroutine(CheckKacha((int)KACHA_TYPE_TICKET));
+										   KachaSystem.Inst.StartCoroutine(CheckKacha(KACHA_TYPE_TICKET));
 									   }
 				);
 			}
@@ -198,7 +198,7 @@ public class KachaObject : TeldatiaWrapItem
 												() =>
 												{
 													LoadingAnimation.Open(LoadingAnimationType.NoMask);
-													KachaSystem.Inst.StartCoroutine(CheckKacha((int)KACHA_TYPE_SINGLE));
+													KachaSystem.Inst.StartCoroutine(CheckKacha(KACHA_TYPE_SINGLE));
 												}
 												);
 		}
@@ -213,7 +213,7 @@ public class KachaObject : TeldatiaWrapItem
 					   true, () =>
 					   {
 						   LoadingAnimation.Open(LoadingAnimationType.NoMask);
-						   KachaSystem.Inst.StartCoroutine(CheckKacha((int)KACHA_TYPE_SINGLE));
+						   KachaSystem.Inst.StartCoroutine(CheckKacha(KACHA_TYPE_SINGLE));
 					   }
 			);
 		}
@@ -272,7 +272,7 @@ public class KachaObject : TeldatiaWrapItem
 		{
 			ItemData ticketItemData = TeldatiaModuleManager.dataModule.bagService.FindByItemId(GetCostTypeItemID()).detail;
 
-			int kachaType = (int)KACHA_TYPE_TEN;
+			int kachaType = KACHA_TYPE_TEN;
 			String costString;
 			int cost = 0;
 
@@ -289,7 +289,7 @@ public class KachaObject : TeldatiaWrapItem
 				costString = TeldatiaModuleManager.dataModule.GetGameText("TEN_TIMES_FRIENDSHIP_SUMMON_MESSAGE", cnt);
 				// A friendship ten-draw switches to KACHA_TYPE_FRIENDS, which CheckCostEnough
 				// always accepts. The server decides whether there are enough points.
-				kachaType = (int)KACHA_TYPE_FRIENDS;
+				kachaType = KACHA_TYPE_FRIENDS;
 				cost = cnt * kachaDetail.singleCost;
 			}
 			else
@@ -398,7 +398,7 @@ public class KachaObject : TeldatiaWrapItem
 	private bool CheckCostEnough(int kachaType)
 	{
 		int requireInventory = GetRequireInventory();
-		if (kachaType == (int)KACHA_TYPE_SINGLE)
+		if (kachaType == KACHA_TYPE_SINGLE)
 		{
 			int cost = GetSingleCost();
 			// The amount owned of costItemId is compared with the current, possibly discounted,
@@ -428,7 +428,7 @@ public class KachaObject : TeldatiaWrapItem
 				return true;
 			}
 		}
-		else if (kachaType == (int)KACHA_TYPE_TEN)
+		else if (kachaType == KACHA_TYPE_TEN)
 		{
 			int cost = GetTenCost();
 			if (requireInventory < cost)
@@ -454,25 +454,25 @@ public class KachaObject : TeldatiaWrapItem
 				return true;
 			}
 		}
-		else if (kachaType == (int)KACHA_TYPE_TICKET ||
-				 kachaType == (int)KACHA_TYPE_MUST_TWO ||
-				 kachaType == (int)KACHA_TYPE_MUST_ONE ||
-				 kachaType == (int)KACHA_TYPE_MUST_THREE)
+		else if (kachaType == KACHA_TYPE_TICKET ||
+				 kachaType == KACHA_TYPE_MUST_TWO ||
+				 kachaType == KACHA_TYPE_MUST_ONE ||
+				 kachaType == KACHA_TYPE_MUST_THREE)
 		{
 			return HasKachaTicket();
 		}
-		else if (kachaType == (int)KACHA_TYPE_PARTNER_TEN_KACHA_TICKET ||
-				 kachaType == (int)KACHA_TYPE_EQUIP_TEN_KACHA_TICKET)
+		else if (kachaType == KACHA_TYPE_PARTNER_TEN_KACHA_TICKET ||
+				 kachaType == KACHA_TYPE_EQUIP_TEN_KACHA_TICKET)
 		{
 			return HasTenKachaTicket();
 		}
-		else if (kachaType == (int)KACHA_TYPE_FREE)
+		else if (kachaType == KACHA_TYPE_FREE)
 		{
 			// A free draw is checked again here because the free time may have changed while the
 			// confirmation was open.
 			return IsFreeKachaTime();
 		}
-		else if (kachaType == (int)KACHA_TYPE_FRIENDS)
+		else if (kachaType == KACHA_TYPE_FRIENDS)
 		{
 			return true;
 		}
@@ -599,40 +599,40 @@ public class KachaObject : TeldatiaWrapItem
 		long costItemId;
 		int costCount;
 
-		if (kachaType == (int)KACHA_TYPE_SINGLE)
+		if (kachaType == KACHA_TYPE_SINGLE)
 		{
 			costItemId = GetCostTypeItemID();
 			costCount = GetSingleCost();
 		}
-		else if (kachaType == (int)KACHA_TYPE_TEN)
+		else if (kachaType == KACHA_TYPE_TEN)
 		{
 			costItemId = GetCostTypeItemID();
 			costCount = GetTenCost();
 		}
-		else if (kachaType == (int)KACHA_TYPE_TICKET || 
-			kachaType == (int)KACHA_TYPE_MUST_THREE ||
-			kachaType == (int)KACHA_TYPE_MUST_ONE ||
-			kachaType == (int)KACHA_TYPE_MUST_TWO)
+		else if (kachaType == KACHA_TYPE_TICKET || 
+			kachaType == KACHA_TYPE_MUST_THREE ||
+			kachaType == KACHA_TYPE_MUST_ONE ||
+			kachaType == KACHA_TYPE_MUST_TWO)
 		{
 			costItemId = GetCostTicketItemID();
 			costCount = 1;
 		}
-		else if (kachaType == (int)KACHA_TYPE_FREE)
+		else if (kachaType == KACHA_TYPE_FREE)
 		{
 			// A free draw sends -1 as the cost item and 0 as the count.
 			costItemId = -1;
 			costCount = 0;
 		}
 		// 友情抽 
-		else if (kachaType == (int)KACHA_TYPE_FRIENDS)
+		else if (kachaType == KACHA_TYPE_FRIENDS)
 		{
 			costItemId = GetCostTypeItemID();
 			// Friendship draws send the draw count from GetFriendTenCount as costCount, not
 			// points. The confirmation window shows that count times singleCost as points.
 			costCount = KachaSystem.Inst.GetFriendTenCount(kachaDetail.singleCost);
 		}
-		else if (kachaType == (int)KACHA_TYPE_PARTNER_TEN_KACHA_TICKET ||
-				 kachaType == (int)KACHA_TYPE_EQUIP_TEN_KACHA_TICKET)
+		else if (kachaType == KACHA_TYPE_PARTNER_TEN_KACHA_TICKET ||
+				 kachaType == KACHA_TYPE_EQUIP_TEN_KACHA_TICKET)
 		{
 			costItemId = GetCostTenKachaTicketItemID();
 			costCount = 1;

@@ -95,7 +95,7 @@ public class KachaObjectFriendType : KachaObjectBase
 
         if (showPartnerDatas.Count <= 0) { return; }
 
-        PartnerData pData = showPartnerDatas[partnerShowIndex] as PartnerData;
+        PartnerData pData = showPartnerDatas[partnerShowIndex];
 
         if (pData == null)
         {
@@ -198,7 +198,7 @@ public class KachaObjectFriendType : KachaObjectBase
 
         if (showKachaTenTime != null)
         {
-            showKachaTenTime.SetupValue((int)tenCount, false);
+            showKachaTenTime.SetupValue(tenCount, false);
         }
     }
 

@@ -896,7 +896,7 @@ public class KachaObjectShopCoinType : KachaObjectBase
         // The bar fills as tenKachaCounting divided by maxMustTrunCount. For example, 7 of 10
         // gives 0.7, with "3" passed to the remaining-count text. At or past the maximum, the lit
         // icon and the guaranteed text replace it.
-        tenKachaBar.fillAmount = (float)tenCount / (float)MAX;
+        tenKachaBar.fillAmount = tenCount / (float)MAX;
         if (tenCount < MAX)
         {
             GUIModule.SetSprite(tenKachaRewardType, "ImgPartnerEquipBlack");
@@ -921,7 +921,7 @@ public class KachaObjectShopCoinType : KachaObjectBase
         }
         int tenCount = kachaDetail.tenKachaCounting;
         int MAX = kachaDetail.maxMustTrunCount;
-        tenKachaBar.fillAmount = (float)tenCount / (float)MAX;
+        tenKachaBar.fillAmount = tenCount / (float)MAX;
         if (tenCount < MAX)
         {
             GUIModule.SetSprite(tenKachaRewardType, "ImgPartnerBlack");
@@ -946,7 +946,7 @@ public class KachaObjectShopCoinType : KachaObjectBase
         }
         int tenCount = kachaDetail.tenKachaCounting;
         int MAX = kachaDetail.maxMustTrunCount;
-        tenKachaBar.fillAmount = (float)tenCount / (float)MAX;
+        tenKachaBar.fillAmount = tenCount / (float)MAX;
         if (tenCount < MAX)
         {
             GUIModule.SetSprite(tenKachaRewardType, "ImgEquipBlack");

@@ -391,7 +391,7 @@ public class LeagueManagementView : MonoBehaviour
         {
             this.ExpString.text = string.Format("{0}/{1}", exp,
                 dataModule.GetGameText("LEAGUE_LEVEL_MAX_VALUE"));
-            this.ExpBar.fillAmount = (float)1;
+            this.ExpBar.fillAmount = 1;
 
             this.MU_BtnUpGameObject.gameObject.SetActive(false);
             this.NoLevelUpButton.SetActive(true);
@@ -404,7 +404,7 @@ public class LeagueManagementView : MonoBehaviour
             // disabled one.
             if (exp >= needExp)
             {
-                this.ExpBar.fillAmount = (float)1;
+                this.ExpBar.fillAmount = 1;
 
                 this.MU_BtnUpGameObject.gameObject.SetActive(true);
                 this.NoLevelUpButton.SetActive(false);

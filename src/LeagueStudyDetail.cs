@@ -57,7 +57,7 @@ public class LeagueStudyDetail : MonoBehaviour {
 		ListOpenBarExTopText.gameObject.SetActive(maxExp);
 
 		// Fill is exp divided by the requirement, e.g. 30 of 120 gives 0.25.
-		ListOpenBarExLine.fillAmount = ((float)i_LeagueResearch.exp / (float)i_LeagueResearchData.requireInvestment);
+		ListOpenBarExLine.fillAmount = (i_LeagueResearch.exp / (float)i_LeagueResearchData.requireInvestment);
 		ListOpenIcon.spriteName = i_LeagueResearchData.iconsprite;
 
 	}

@@ -430,7 +430,7 @@ public class LeagueStudyView : View
 
         // Fill ratio, e.g. exp 30 of 120 gives 0.25. A zero requireInvestment gives Infinity or
         // NaN in float division instead of an exception.
-        Window01_StudyBarLine.fillAmount = (float)i_LeagueResearch.exp / (float)i_LeagueResearchData.requireInvestment;
+        Window01_StudyBarLine.fillAmount = i_LeagueResearch.exp / (float)i_LeagueResearchData.requireInvestment;
 
         Window01_StudyIcon.spriteName = i_LeagueResearchData.iconsprite;
 
@@ -650,7 +650,7 @@ public class LeagueStudyView : View
 
         Window02_StudyBarExNumberText.gameObject.SetActive(i_LeagueResearch.exp >= i_LeagueResearchData.requireInvestment && i_LeagueResearch.lv >= i_LeagueResearchData.projectLevel ? false : true);
 
-        Window02_StudyBarLine.fillAmount = (float)i_LeagueResearch.exp / (float)i_LeagueResearchData.requireInvestment;
+        Window02_StudyBarLine.fillAmount = i_LeagueResearch.exp / (float)i_LeagueResearchData.requireInvestment;
 
         Window02_StudyDetailText.text = i_LeagueResearchData.description;
 

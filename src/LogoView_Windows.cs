@@ -368,7 +368,7 @@ public class LogoView : MonoBehaviour
 		//TrackingSdkManager
 		if( TrackingSdkManager.Inst == null)
 		{
-			GameObject original = GameObject.Instantiate(trackingSdkManagerOriginal) as GameObject;
+			GameObject original = GameObject.Instantiate(trackingSdkManagerOriginal);
 			GameObject.DontDestroyOnLoad(original);
 		}
 

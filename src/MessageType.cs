@@ -4,5 +4,5 @@
 /// </summary>
 public enum MessageType
 {
-    MailBox = (int)SystemIdEnum.MAIL,
+    MailBox = SystemIdEnum.MAIL,
 }

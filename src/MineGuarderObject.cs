@@ -97,7 +97,7 @@ public class MineGuarderObject : MonoBehaviour
         TeldatiaDebug.LogWarning("MineGuarderObject.SetHP()：PartnerTotalAbility能力取得的部分，尚未放入真實的 List<Equipment> 與 List<Treasure> 去計算");
         // The slider takes a 0 to 1 fraction; for example, hp 300 against a total hp of 1200 gives
         // 0.25.
-        this.partnerHpSlider.value = (float)hp / rivalPartnerTotalAbility.hp;
+        this.partnerHpSlider.value = hp / rivalPartnerTotalAbility.hp;
         this.partnerHpSlider.gameObject.SetActive(true);
     }
 

@@ -28,7 +28,7 @@ public class MissionActivityListView : MissionListView
 		ActivityData activityData = (ActivityData)param;
         yield return ViewManager.Inst.StartCoroutine(base.OnStart(ExtActivityData.GetMissionDatas(activityData, true)));
 		// The clip region and grid position follow reference widgets so the list fits the layout.
-		this.missionListPanel.baseClipRegion = new Vector4(0f, 0f, (float)this.missionListPanelSizeReference.width, (float)this.missionListPanelSizeReference.height);
+		this.missionListPanel.baseClipRegion = new Vector4(0f, 0f, missionListPanelSizeReference.width, missionListPanelSizeReference.height);
         this.missionGrid.transform.localPosition = this.missionGrid.transform.parent.parent.InverseTransformPoint(this.missionListWrapPositionReference.position);
         if (this.cgDict == null)
         {

@@ -393,7 +393,7 @@ public class MissionService : ServiceBase, IMissionService
 			case MissionType.Normal:
 				// With no mission, the view opens on the last visited node instead of the stage
 				// page.
-				ViewManager.LoadViewNonAutoCloseLoadingAni(missionViewAssetID, missionData == null ? null : "Stage", missionData == null ? (object)TeldatiaModuleManager.dataModule.missionService.GetLastNodeData((int)NodeType.Dontcare) : missionData);
+				ViewManager.LoadViewNonAutoCloseLoadingAni(missionViewAssetID, missionData == null ? null : "Stage", missionData == null ? TeldatiaModuleManager.dataModule.missionService.GetLastNodeData((int)NodeType.Dontcare) : missionData);
 				break;
 			case MissionType.Daily:
 				Action dailyLoadViewEndFunc = () =>
@@ -1049,7 +1049,7 @@ public class MissionService : ServiceBase, IMissionService
 		//2下封包去拿
 		Action<MissionProgressInitPacketRes> missionProgressInitResponceEvent = (_missionProgressInitPacketRes) =>
 		{
-			missionProgressInitPacketRes = _missionProgressInitPacketRes as MissionProgressInitPacketRes;
+			missionProgressInitPacketRes = _missionProgressInitPacketRes;
 			IsMissionProgressInit = true;
 		};
 
@@ -1070,7 +1070,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		Action<FindKingdomPacketRes> findKingdomResponceEvent = (_findKingdomPacketRes) =>
 		{
-			findKingdomPacketRes = _findKingdomPacketRes as FindKingdomPacketRes;
+			findKingdomPacketRes = _findKingdomPacketRes;
 			isSendToServer = false;
 		};
 
@@ -1127,7 +1127,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		Action<FindCountryPacketRes> findCountryResponceEvent = (_findCountryPacketRes) =>
 		{
-			findCountryPacketRes = _findCountryPacketRes as FindCountryPacketRes;
+			findCountryPacketRes = _findCountryPacketRes;
 			isSendToServer = false;
 		};
 
@@ -1164,7 +1164,7 @@ public class MissionService : ServiceBase, IMissionService
 		// 取得進度時不需要等待封包往返
 		Action<FindNodePacketRes> findNodeResponceEvent = (_findNodePacketRes) =>
 		{
-			if (_findNodePacketRes.errorCode == (int)ErrorCode.NO_ERROR)
+			if (_findNodePacketRes.errorCode == ErrorCode.NO_ERROR)
 			{
 				Node node = GetNodeProgress(_nodeId);
 
@@ -1202,7 +1202,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		Action<FindMissionListPacketRes> findMissionListResponceEvent = (_findMissionListPacketRes) =>
 		{
-			findMissionListPacketRes = _findMissionListPacketRes as FindMissionListPacketRes;
+			findMissionListPacketRes = _findMissionListPacketRes;
 			isSendToServer = false;
 		};
 
@@ -2094,7 +2094,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		View.SendPacketToServer<GetStarGatherListPacketRes>(sendPacket, (Packet.GetStarGatherListPacketRes res) =>
 		{
-			if (res.errorCode == (int)ErrorCode.NO_ERROR)
+			if (res.errorCode == ErrorCode.NO_ERROR)
 			{
 				nowStatusCountryID = id;
 				receiveStatus = res.startGatherList;
@@ -2118,7 +2118,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		View.SendPacketToServer<GetStarGatherRewardPacketRes>(sendPacket, (Packet.GetStarGatherRewardPacketRes res) =>
 		{
-			if (res.errorCode == (int)ErrorCode.NO_ERROR)
+			if (res.errorCode == ErrorCode.NO_ERROR)
 			{
 				Packet.Acquisition rewardList = res.reward;
                 TeldatiaModuleManager.dataModule.bagService.AddAcquisition(rewardList);

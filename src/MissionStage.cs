@@ -495,7 +495,7 @@ public class MissionStage:MonoBehaviour{
 		int raidCount = 0;
 
 		Pack needs = TeldatiaModuleManager.dataModule.bagService.FindByItemId(missionData.battle.costItem.id);
-		int needCount = Mathf.FloorToInt((float)needs.amount / (float)missionData.battle.costItemAmount);
+		int needCount = Mathf.FloorToInt(needs.amount / (float)missionData.battle.costItemAmount);
 		if (needCount <= 0) {
 			return 0;
 		}
@@ -514,7 +514,7 @@ public class MissionStage:MonoBehaviour{
 			return 0;
 		}
 
-		raidCount = (int)Mathf.Min (needCount, ticket.amount, limitCount);
+		raidCount = Mathf.Min(needCount, ticket.amount, limitCount);
 		return Mathf.Min (raidCount, 10);
 	}
 
@@ -595,10 +595,10 @@ public class MissionStage:MonoBehaviour{
 			// Only the time of day is compared, in seconds since midnight (12:30:05 gives 45005).
 			// The window includes its start and excludes its end, and an interval whose end is
 			// earlier in the day than its start never matches.
-			long startTimeSecond = (long)startTime.Hour * 3600 + (long)startTime.Minute * 60 + (long)startTime.Second;
-			long endTimeSecond = (long)endTime.Hour * 3600 + (long)endTime.Minute * 60 + (long)endTime.Second;
+			long startTimeSecond = (long)startTime.Hour * 3600 + (long)startTime.Minute * 60 + startTime.Second;
+			long endTimeSecond = (long)endTime.Hour * 3600 + (long)endTime.Minute * 60 + endTime.Second;
 
-			long nowSecond = (long)TeldatiaModuleManager.timeModule.Now.Hour * 3600 + (long)TeldatiaModuleManager.timeModule.Now.Minute * 60 + (long)TeldatiaModuleManager.timeModule.Now.Second;
+			long nowSecond = (long)TeldatiaModuleManager.timeModule.Now.Hour * 3600 + (long)TeldatiaModuleManager.timeModule.Now.Minute * 60 + TeldatiaModuleManager.timeModule.Now.Second;
 
 			if(nowSecond >= startTimeSecond && nowSecond < endTimeSecond) {
 				// The first interval that contains now wins. Duration() keeps the remaining span

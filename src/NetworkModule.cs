@@ -83,7 +83,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
     {
         timeoutCheckerList = new List<TimeoutChecker>();
 
-        network = Config.useVirtualServer ? (INetwork)new VirtualServer() : new MOMNetwork();
+        network = Config.useVirtualServer ? new VirtualServer() : new MOMNetwork();
 
         network.dispatcher.globalHook -= ReceivePacket;
         network.dispatcher.globalHook += ReceivePacket;
@@ -530,7 +530,7 @@ public class NetworkModule : TeldatiaModule, INetworkModule
     /// </summary>
     void BattleServerInitialize()
     {
-        network_battle = Config.useVirtualServer ? (INetwork)new VirtualServer() : new MOMNetwork();
+        network_battle = Config.useVirtualServer ? new VirtualServer() : new MOMNetwork();
 
         network_battle.dispatcher.globalHook -= ReceivePacket;
         network_battle.dispatcher.globalHook += ReceivePacket;

@@ -289,7 +289,7 @@ public class OpenTalentWindow : FrontView
         {
             // This branch is only reached when the sum covers the cost, so this count is never
             // more than the common crystals held.
-            int useCommonCrystalCount = costData.costPoint - (int)exclusiveCrystalItem.amount;
+            int useCommonCrystalCount = costData.costPoint - exclusiveCrystalItem.amount;
 
             string aa = TeldatiaModuleManager.dataModule.GetGameText("TALENT_USE_COMMON_CRYSTAL_TITLE");
             string bb = TeldatiaModuleManager.dataModule.GetGameText("TALENT_USE_COMMON_CRYSTAL_MESSAGE");

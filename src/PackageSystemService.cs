@@ -501,7 +501,7 @@ public class PackageSystemService : ServiceBase, IPackageSystemService
 
 		Packet.PackageBuyLvUpPacket packet = new Packet.PackageBuyLvUpPacket ();
 		packet.id = i_ItemId;
-		packet.system = (int)i_System;
+		packet.system = i_System;
 		packet.confirmTransactions = i_confirmTransactions;
 		packet.billingData = i_billingData;
 		packet.lv = i_lv;

@@ -13,7 +13,7 @@ public class ParameterData
 	{
 		// Unity's overloaded equality also treats a destroyed module as null, so callers get 1
 		// before the data service exists.
-		if ((UnityEngine.Object)TeldatiaModuleManager.dataModule == (UnityEngine.Object)null)
+		if (TeldatiaModuleManager.dataModule == null)
 		{
 			return 1L;
 		}

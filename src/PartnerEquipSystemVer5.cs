@@ -89,14 +89,14 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
             this.partnerEquipInfo.SetPartnerInformationUI(this.partnerInformationUI);
             // The current view parameters are partner id, page tag and item sid; 5 is the tag used
             // for the plain item page here.
-            List<long> parameters = new List<long> { this.partner.id, 5L, (long) equipment.sid };
+            List<long> parameters = new List<long> { this.partner.id, 5L, equipment.sid };
             ViewManager.ChangeCurrentParameter(parameters);
             if (param_ != null)
             {
                 List<long> lst = param_ as List<long>;
                 // Element 1 of param_ replaces the page tag so the stored parameters point at the
                 // requested sub-page; a list shorter than two elements would throw here.
-                parameters = new List<long> { this.partner.id, (long) ((int) lst[1]), (long) equipment.sid };
+                parameters = new List<long> { this.partner.id, (int)lst[1], equipment.sid };
                 ViewManager.ChangeCurrentParameter(parameters);
                 switch ((PartnerSystem.PageTag) ((int) lst[1]))
                 {
@@ -119,14 +119,14 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
                     case PartnerSystem.PageTag.EquipInformation:
                         // The information page goes back to tag 5 rather than keeping the passed
                         // tag.
-                        parameters = new List<long> { this.partner.id, 5L, (long) equipment.sid };
+                        parameters = new List<long> { this.partner.id, 5L, equipment.sid };
                         ViewManager.ChangeCurrentParameter(parameters);
                         break;
                 }
             }
             else
             {
-                parameters = new List<long> { this.partner.id, 5L, (long) equipment.sid };
+                parameters = new List<long> { this.partner.id, 5L, equipment.sid };
                 ViewManager.ChangeCurrentParameter(parameters);
             }
         }
@@ -149,7 +149,7 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
         this.partnerEquipInfo.OpenEquipInfo(this.partner, equipment_, closeFunc);
         this.partnerEquipInfo.SetPartnerInformationUI(this.partnerInformationUI);
         this.partnerInformationUI.SetPartnerSystemLayer(PartnerInformationUIControl.PartnerFunctionEnum.equip);
-        ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, 5L, (long) equipment_.sid });
+        ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, 5L, equipment_.sid });
     }
 
     public void CloseSeleceEquipWindow()
@@ -209,7 +209,7 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
             };
             this.partnerEquipInfo.OpenEquipInfo(this.partner, equipment, closeFunc);
             this.partnerEquipInfo.SetPartnerInformationUI(this.partnerInformationUI);
-            ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, 5L, (long) equipment.sid });
+            ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, 5L, equipment.sid });
         }
         else
         {

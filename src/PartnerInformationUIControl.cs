@@ -518,7 +518,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
 
             // The CG is attached at the parent's origin with unit scale, so the parent alone
             // controls where it appears.
-            this.partnerCGObject = Instantiate(prefab) as GameObject;
+            this.partnerCGObject = Instantiate(prefab);
             this.partnerCGObject.transform.parent = partnerCGParent.transform;
             this.partnerCGObject.transform.localPosition = Vector3.zero;
             this.partnerCGObject.transform.localScale = new Vector3(1, 1, 1);

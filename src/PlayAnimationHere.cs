@@ -50,7 +50,7 @@ public class PlayAnimationHere : MonoBehaviour
     public void OnTriggerEnter(Collider other)
     {
         var headpageActorRoot = other.gameObject.transform;
-        var headpageActor = ((Component)headpageActorRoot.parent).GetComponent<UIPartnerModelActor>();
+        var headpageActor = headpageActorRoot.parent.GetComponent<UIPartnerModelActor>();
         if (headpageActor == null)
             return;
 
@@ -68,7 +68,7 @@ public class PlayAnimationHere : MonoBehaviour
         if (actor == null)
             yield break;
 
-        var ani = ((Component)actor).GetComponent<Animator>();
+        var ani = actor.GetComponent<Animator>();
         // A state missing from the Animator is skipped with no wait, so the actor resumes running
         // straight away.
         if (ani.HasState(0, Animator.StringToHash(newState.ToString())))

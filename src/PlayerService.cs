@@ -807,7 +807,7 @@ public class PlayerService : ServiceBase, IPlayerService
 			// Time for the AP still missing after the next tick, plus the time left on the current
 			// tick. Example: ApMax 50, AP 47, 300 s per point, 120 s remaining gives 2*300+120 =
 			// 720 s.
-			long value = (long)((ApMax - AP - 1) * num) + TeldatiaModuleManager.apRecoverModule.remaining;
+			long value = (ApMax - AP - 1) * num + TeldatiaModuleManager.apRecoverModule.remaining;
 			TimeSpan result = TimeSpan.FromSeconds(value);
 			if (AP >= ApMax)
 			{

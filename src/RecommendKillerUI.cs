@@ -78,7 +78,7 @@ public class RecommendKillerUI : MonoBehaviour
 			{
 				// roundGroup holds round ids as strings; a non-numeric entry makes int.Parse
 				// throw.
-				long _roundId = (long)int.Parse(this.battleData.roundGroup[i]);
+				long _roundId = int.Parse(this.battleData.roundGroup[i]);
 				RoundData roundData = this.roundDatas.FirstOrDefault((RoundData x) => x.id == _roundId);
 				// Follows the next chain so every linked round of a group adds its monsters, each
 				// monster only once.

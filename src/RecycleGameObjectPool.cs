@@ -73,7 +73,7 @@ public class RecycleGameObjectPool : MonoBehaviour
 		{
 			if(isNullInstantiate)
 			{
-				obj = UnityEngine.Object.Instantiate(effect) as GameObject;
+				obj = UnityEngine.Object.Instantiate(effect);
 				// Instantiate adds "(Clone)" to the name. Stripping it keeps the copy's name equal
 				// to the source name, so the copy lands in the same Cycle when it comes back.
 				obj.name = obj.name.Replace ("(Clone)", string.Empty);
@@ -101,7 +101,7 @@ public class RecycleGameObjectPool : MonoBehaviour
 		{
 			if(isNullInstantiate)
 			{
-				obj = UnityEngine.Object.Instantiate(effect) as GameObject;
+				obj = UnityEngine.Object.Instantiate(effect);
 				obj.name = obj.name.Replace ("(Clone)", string.Empty);
 			}
 			else

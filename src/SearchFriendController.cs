@@ -223,7 +223,7 @@ public class SearchFriendController : MonoBehaviour
             for (int i = 0; i < friends.Count; i++)
             {
                 // 在遊戲中生成UI物件
-                GameObject sendInvitationUIInGameObject = GameObject.Instantiate(tempSingleSendFriendInvitationObject) as GameObject;
+                GameObject sendInvitationUIInGameObject = GameObject.Instantiate(tempSingleSendFriendInvitationObject);
 
                 // 重新設置UI佈局位置，一些UI資料與尋找好友系統中即時尋找的好友物件
                 SingleSendFriendInvitationUIControl sendInvitationUIControl = sendInvitationUIInGameObject.GetComponent<SingleSendFriendInvitationUIControl>();

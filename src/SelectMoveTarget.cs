@@ -58,7 +58,7 @@ public class SelectMoveTarget : MonoBehaviour {
             return;
 
         var movePartnerRoot = other.gameObject.transform;       
-        UIPartnerModelActor movePartner = ((Component)movePartnerRoot.parent).GetComponent<UIPartnerModelActor>();
+        UIPartnerModelActor movePartner = movePartnerRoot.parent.GetComponent<UIPartnerModelActor>();
         if (movePartner == null)
             return;
 

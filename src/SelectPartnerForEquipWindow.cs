@@ -196,7 +196,7 @@ public class SelectPartnerForEquipWindow : FrontView
                 // Entries already built for a partner id are reused, so reopening the window does
                 // not duplicate a partner.
                 GameObject singleObject_ =
-                    Instantiate(tempSingleCanWearEquipPartnerObject) as GameObject;
+                    Instantiate(tempSingleCanWearEquipPartnerObject);
                 singleCanWearEquipPartnerUI_ = singleObject_.GetComponent<SingleCanWearEquipPartner>();
 
                 // The icon atlas is read from this window during setup, so it must be assigned

@@ -111,13 +111,13 @@ public class SingleTalentController : MonoBehaviour {
 			// Effects are created once per node, on the first check that has talent data, and
 			// parented beside the node rather than under it, so they are reused on every later
 			// check.
-			openedEffect = Instantiate(talentTreeSystem.GetTempOpenedEffect()) as GameObject;
+			openedEffect = Instantiate(talentTreeSystem.GetTempOpenedEffect());
 			openedEffect.transform.parent = transform.parent;
 			openedEffect.transform.localScale = Vector3.one;
 			openedEffect.transform.localPosition = effectPos;
 		}
 		if (fullyUpgradeEffect == null) {
-			fullyUpgradeEffect = Instantiate(talentTreeSystem.GetTempFullyUpgradeEffect()) as GameObject;
+			fullyUpgradeEffect = Instantiate(talentTreeSystem.GetTempFullyUpgradeEffect());
 			fullyUpgradeEffect.transform.parent = transform.parent;
 			fullyUpgradeEffect.transform.localScale = Vector3.one;
 			fullyUpgradeEffect.transform.localPosition = effectPos;
@@ -235,7 +235,7 @@ public class SingleTalentController : MonoBehaviour {
 	public void PlayUpgradeEffect(bool isUpLv_) {
 		if (isUpLv_) {
 			if (upLvEffect == null) {
-				upLvEffect = Instantiate(talentTreeSystem.GetTempUpLvEffect()) as GameObject;
+				upLvEffect = Instantiate(talentTreeSystem.GetTempUpLvEffect());
 				upLvEffect.transform.parent = transform.parent;
 				upLvEffect.transform.localScale = Vector3.one;
 				upLvEffect.transform.localPosition = effectPos;
@@ -249,7 +249,7 @@ public class SingleTalentController : MonoBehaviour {
 		}
 		else {
 			if (upStarRankEffect == null) {
-				upStarRankEffect = Instantiate(talentTreeSystem.GetTempUpStarRankEffect()) as GameObject;
+				upStarRankEffect = Instantiate(talentTreeSystem.GetTempUpStarRankEffect());
 				upStarRankEffect.transform.parent = transform.parent;
 				upStarRankEffect.transform.localScale = Vector3.one;
 				upStarRankEffect.transform.localPosition = effectPos;

@@ -93,7 +93,7 @@ public class SmeltEquipCompositeController : MonoBehaviour
             if (bagItems.Count > equipSliceUIs.Count) {
                 int createCount = bagItems.Count - equipSliceUIs.Count;
                 for (int i = 0; i < createCount; i++) {
-                    GameObject createS = Instantiate (singleEquipSliceObject) as GameObject;
+                    GameObject createS = Instantiate (singleEquipSliceObject);
                     SingleSmeltEquipSliceUI singleEquipSliceUI = createS.GetComponent<SingleSmeltEquipSliceUI> ();
                     equipSliceUIs.Add (singleEquipSliceUI);
 

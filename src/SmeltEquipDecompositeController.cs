@@ -382,13 +382,13 @@ public class SmeltEquipDecompositeController : MonoBehaviour
         //再來看是否先讓他固定在下面兩排
         if (_index > canDecompositeUIs.Count - 4)
         {
-            var _moveScrollView = (float)canDecompositeEquipGrid.cellHeight * (canDecompositeUIs.Count / 2 - 2);
+            var _moveScrollView = canDecompositeEquipGrid.cellHeight * (canDecompositeUIs.Count / 2 - 2);
             canDecompositeEquipScrollView.panel.clipOffset = new Vector2(0, -_padding - _moveScrollView);
             canDecompositeEquipScrollView.transform.localPosition = new Vector3(0, _padding + _moveScrollView, 0);
             return;
         }
         {
-            var _moveScrollView = (float)canDecompositeEquipGrid.cellHeight * (_index / 2);
+            var _moveScrollView = canDecompositeEquipGrid.cellHeight * (_index / 2);
             canDecompositeEquipScrollView.panel.clipOffset = new Vector2(0, -_padding - _moveScrollView);
             canDecompositeEquipScrollView.transform.localPosition = new Vector3(0, _padding + _moveScrollView, 0);
         }

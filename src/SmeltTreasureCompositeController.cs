@@ -88,7 +88,7 @@ public class SmeltTreasureCompositeController : MonoBehaviour
                 int createCount = smeltSlices.Count - treasureClipUIs.Count;
                 for (int i = 0; i < createCount; i++)
                 {
-                    GameObject createS = Instantiate(singleTreasureClipObject) as GameObject;
+                    GameObject createS = Instantiate(singleTreasureClipObject);
                     SingleSmeltTreasureSliceUI singleTreasureClipUI = createS.GetComponent<SingleSmeltTreasureSliceUI>();
                     treasureClipUIs.Add(singleTreasureClipUI);
 

@@ -91,7 +91,7 @@ public class StarGatherButton : MonoBehaviour
         progressText.text = isAllClea ? TeldatiaModuleManager.dataModule.GetGameText("STAR_GATHER_BUTTON_ALL_CLEAN") : $"{ nowCleaCount}/{  nextCount}";
         
         // The bar fills fully once the target is reached; otherwise 7 of 10 gives 0.7.
-        SliderBar.fillAmount = (isAllClea || nowCleaCount >= nextCount) ? 1 : ((float)nowCleaCount / (float)nextCount);
+        SliderBar.fillAmount = (isAllClea || nowCleaCount >= nextCount) ? 1 : (nowCleaCount / (float)nextCount);
 
         // True when some reward is unclaimed and already reachable, which swaps the normal icon
         // for the hint icon.

@@ -70,7 +70,7 @@ public class StoreService : ServiceBase, IStoreService {
             string jsonStoreRes = TeldatiaModuleManager.playerPrefsModule.GetString(PlayerPrefsKey_STORE_LIST, null);
             if(string.IsNullOrEmpty(jsonStoreRes)) return null;
 
-            List<Store> storeResList = (List<Store>) JsonConvert.DeserializeObject<List<Store>>(jsonStoreRes);
+            List<Store> storeResList = JsonConvert.DeserializeObject<List<Store>>(jsonStoreRes);
             List<Store> resultList = new List<Store>();
             Dictionary<int, List<Store>> typeToStoreDict = new Dictionary<int, List<Store>>();
 
@@ -206,7 +206,7 @@ public class StoreService : ServiceBase, IStoreService {
             string watchStoresJson = TeldatiaModuleManager.playerPrefsModule.GetString(PlayerPrefsKey_WATCH_STORE, null);
             if(string.IsNullOrEmpty(watchStoresJson)) return null;
 
-            List<long> watchStores = (List<long>) JsonConvert.DeserializeObject<List<long>>(watchStoresJson);
+            List<long> watchStores = JsonConvert.DeserializeObject<List<long>>(watchStoresJson);
             return watchStores;
         } 
         set {
@@ -536,7 +536,7 @@ public class StoreService : ServiceBase, IStoreService {
         Dictionary<long, long> storeRefreshTimes = new Dictionary<long, long>();
 
         if(!string.IsNullOrEmpty(storeRefreshTimeJson)) {
-            storeRefreshTimes = (Dictionary<long, long>) JsonConvert.DeserializeObject<Dictionary<long, long>>(storeRefreshTimeJson);
+            storeRefreshTimes = JsonConvert.DeserializeObject<Dictionary<long, long>>(storeRefreshTimeJson);
         }
 
         if(storeRefreshTimes.ContainsKey(store.id)) {
@@ -569,7 +569,7 @@ public class StoreService : ServiceBase, IStoreService {
 
         if(string.IsNullOrEmpty(storeRefreshTimeJson)) return 0;
         
-        Dictionary<long, long> storeRefreshTimes = (Dictionary<long, long>) JsonConvert.DeserializeObject<Dictionary<long, long>>(storeRefreshTimeJson);
+        Dictionary<long, long> storeRefreshTimes = JsonConvert.DeserializeObject<Dictionary<long, long>>(storeRefreshTimeJson);
         // 0 means no refresh time has been recorded for the store.
         return storeRefreshTimes.ContainsKey(store.id) ? storeRefreshTimes[store.id] : 0;
     }

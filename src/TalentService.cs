@@ -502,11 +502,11 @@ public class TalentService : ServiceBase, ITalentService
         fHPResistant = Mathf.Round(fHPResistant);
 
         // The tuning parameters are read as integers, so a non-integer parameter value throws.
-        float fightTime = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.POWER_FIGHT_TIME));
-        float baseHit = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.HIT_BASE));
-        float baseCri = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.CRI_BASE));
-        float addCriRate = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.CRI_ADD_RATE));
-        float addCriTimeOffset = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.NEGATIVE_CRI_ADD_RATE));
+        float fightTime = Convert.ToInt32(ParameterData.Find(ParameterEnum.POWER_FIGHT_TIME));
+        float baseHit = Convert.ToInt32(ParameterData.Find(ParameterEnum.HIT_BASE));
+        float baseCri = Convert.ToInt32(ParameterData.Find(ParameterEnum.CRI_BASE));
+        float addCriRate = Convert.ToInt32(ParameterData.Find(ParameterEnum.CRI_ADD_RATE));
+        float addCriTimeOffset = Convert.ToInt32(ParameterData.Find(ParameterEnum.NEGATIVE_CRI_ADD_RATE));
 
         //計算psy
         float fAtkTime = fPPDPS * fightTime;
@@ -564,9 +564,9 @@ public class TalentService : ServiceBase, ITalentService
         float fPapsMagic2 = fPapsMagic / fightTime;
 
         //代入
-        float fdpsWeight = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.WEIGHT_DPS));
-        float fepsWeight = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.WEIGHT_EPS));
-        float fFightSec = (float)Convert.ToInt32(ParameterData.Find(ParameterEnum.FIGHT_SEC));
+        float fdpsWeight = Convert.ToInt32(ParameterData.Find(ParameterEnum.WEIGHT_DPS));
+        float fepsWeight = Convert.ToInt32(ParameterData.Find(ParameterEnum.WEIGHT_EPS));
+        float fFightSec = Convert.ToInt32(ParameterData.Find(ParameterEnum.FIGHT_SEC));
 
         float fSECPsyAdd = ((fPapsPsy2 + fPapsMagic2) / 2f - (fSapsyPsy3 + fSapsyMagic3) / 2f) * fdpsWeight / fepsWeight;
         float fSECAdd = ((fPPDPS + fPMDPS) / 2f - (fHPPDPS + fHPMDPS) / 2f) + fSECPsyAdd;

@@ -16,7 +16,7 @@ public class TeldatiaJavaBindings
         AndroidJavaObject packageMgr = jctivity.Call<AndroidJavaObject>("getPackageManager");
 
         // 0x40 is PackageManager.GET_SIGNATURES, needed for the signatures field to be filled.
-        AndroidJavaObject jcinfo = packageMgr.Call<AndroidJavaObject>("getPackageInfo", packageName, ((System.Int32)0x00000040));
+        AndroidJavaObject jcinfo = packageMgr.Call<AndroidJavaObject>("getPackageInfo", packageName, 0x00000040);
         AndroidJavaObject[] signatures = jcinfo.Get<AndroidJavaObject[]>("signatures");
         // Only the first signature is used; Java Signature.hashCode hashes the certificate bytes.
         int hash = signatures[0].Call<int>("hashCode");

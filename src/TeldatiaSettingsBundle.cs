@@ -19,11 +19,11 @@ public class TeldatiaSettingsBundle
 	{
 		foreach (string sheetName in SettingTables.Names)
 		{
-			string path = string.Format("settings/{0}/{1}", (object)Config.i18n, (object)sheetName);
+			string path = string.Format("settings/{0}/{1}", Config.i18n, sheetName);
 			TextAsset textAsset = Resources.Load<TextAsset>(path);
 			table.sheets.Add(sheetName, TeldatiaTextParser.SplitLines(textAsset.text));
 		}
-		string path2 = string.Format("settings/{0}/DataRelative", (object)Config.i18n);
+		string path2 = string.Format("settings/{0}/DataRelative", Config.i18n);
 		TextAsset textAsset2 = Resources.Load<TextAsset>(path2);
 		table.relativeText = DataRelative.ReadLine(textAsset2.text);
 	}

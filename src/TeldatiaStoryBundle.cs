@@ -21,10 +21,10 @@ public class TeldatiaStoryBundle
 
 	private static StoryData[] FindStoryFromResource(long storyId)
 	{
-		string path = string.Format("storydata/{0}/{0}_StoryDataMeta", (object)Config.i18n);
+		string path = string.Format("storydata/{0}/{0}_StoryDataMeta", Config.i18n);
 		TextAsset textAsset = Resources.Load<TextAsset>(path);
 		string storyDataName = GetStoryDataName(storyId, textAsset.text);
-		string path2 = string.Format("storydata/{0}/{1}", (object)Config.i18n, (object)storyDataName);
+		string path2 = string.Format("storydata/{0}/{1}", Config.i18n, storyDataName);
 		TextAsset textAsset2 = Resources.Load<TextAsset>(path2);
 		StoryData[] result = null;
 		if (textAsset2 == null)
@@ -43,7 +43,7 @@ public class TeldatiaStoryBundle
 	{
 		// The meta file is per locale, but the story files it names sit directly in the update
 		// folder without a locale prefix.
-		string path = string.Format("{0}/{1}_StoryDataMeta.txt", (object)SoftUpdateManager.softUpdatesPath, (object)Config.i18n);
+		string path = string.Format("{0}/{1}_StoryDataMeta.txt", SoftUpdateManager.softUpdatesPath, Config.i18n);
 		string text = TeldatiaFile.ReadAllText(path);
 		if (text == null)
 		{
@@ -52,7 +52,7 @@ public class TeldatiaStoryBundle
 		string storyDataName = GetStoryDataName(storyId, text);
 		// When no meta entry lists the id, the name is empty and the path becomes ".txt" in the
 		// update folder.
-		string path2 = string.Format("{0}/{1}.txt", (object)SoftUpdateManager.softUpdatesPath, (object)storyDataName);
+		string path2 = string.Format("{0}/{1}.txt", SoftUpdateManager.softUpdatesPath, storyDataName);
 		string text2 = TeldatiaFile.ReadAllText(path2);
 		if (text2 == null)
 		{

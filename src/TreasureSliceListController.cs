@@ -36,12 +36,12 @@ public class TreasureSliceListController : MonoBehaviour
 
 	private void CreateTreasureSliceUI ()
 	{
-		var treasureSlices = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == (int)PackType.treasureSlice).ToList ();
+		var treasureSlices = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == PackType.treasureSlice).ToList ();
 		if (treasureSlices.Count != treasureClipUIs.Count) {
 			if (treasureSlices.Count > treasureClipUIs.Count) {
 				var createAmount = treasureSlices.Count - treasureClipUIs.Count;
 				for (int i = 0; i < createAmount; i++) {
-					var singleTreasureClip = Instantiate (singleTreasureClipObject) as GameObject;
+					var singleTreasureClip = Instantiate (singleTreasureClipObject);
 					var clip = singleTreasureClip.GetComponent<SingleTreasureClipUI> ();
 					treasureClipUIs.Add (clip);
 					singleTreasureClip.transform.parent = treasureClipGrid.transform;

@@ -137,7 +137,7 @@ public class TreasureSystemEntrance : View
 
 	private void OnTreasureSystemButtonClicked ()
 	{
-		var treasureSlices = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == (int)PackType.treasureSlice).ToList ();
+		var treasureSlices = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == PackType.treasureSlice).ToList ();
 		// If the player has no treasures and no slices, a guide window opens instead and the
 		// system is never loaded.
 		if (TeldatiaModuleManager.dataModule.treasureService.Treasures.Count <= 0 && treasureSlices.Count <= 0) {
@@ -149,7 +149,7 @@ public class TreasureSystemEntrance : View
 			// The prefab load runs on the ViewManager, not on this view, so a loading animation is
 			// opened first. This view hides its buttons before the load finishes.
 			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset ("HomepagetreasureSystem", obj_ => {
-				var obj = Object.Instantiate (obj_) as GameObject;
+				var obj = Object.Instantiate (obj_);
 				obj.transform.parent = transform;
 				obj.transform.localScale = Vector3.one;
 				homepageTreasureSystem = obj.GetComponent<HomepageTreasureSystem> ();
@@ -172,7 +172,7 @@ public class TreasureSystemEntrance : View
 		if (homepageHolyTreasureSystem == null) {
 			LoadingAnimation.Open (LoadingAnimationType.NoMask);
 			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset ("HomepageHolyTreasureSystem", obj_ => {
-				var obj = Object.Instantiate (obj_) as GameObject;
+				var obj = Object.Instantiate (obj_);
 				obj.transform.parent = transform;
 				obj.transform.localScale = Vector3.one;
 				homepageHolyTreasureSystem = obj.GetComponent<HomepageHolyTreasureSystem> ();

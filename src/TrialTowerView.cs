@@ -481,7 +481,7 @@ public class TrialTowerView : View
             yield return StartCoroutine(work.Wait());
             //read source
             var prefab = work.Load<GameObject>("TrialTowerMap3D");
-            var obj3d = Instantiate(prefab) as GameObject;
+            var obj3d = Instantiate(prefab);
             // Removes Unity's "(Clone)" suffix so the object keeps the prefab's name.
             obj3d.name = obj3d.name.Replace("(Clone)", string.Empty);
             obj3d.transform.parent = this.transform;

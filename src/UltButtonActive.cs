@@ -76,7 +76,7 @@ public class UltButtonActive : Assets.Scripts.Battle.BaseComponet
         }
         // The fill is capped at 1. For example, 150 SP against a cost of 100 gives 1, not 1.5. A
         // zero cost gives infinity, which also clamps to 1.
-        UltCooldownBar.fillAmount = Mathf.Min(1f, value / (float)skillData.spCost);
+        UltCooldownBar.fillAmount = Mathf.Min(1f, value / skillData.spCost);
         SetUltButtonActive(UltCooldownBar.fillAmount>=1f, UltCooldownBar.fillAmount);
         oldAmount = UltCooldownBar.fillAmount;
     }

@@ -237,7 +237,7 @@ public class UpPartnerLvUIControl : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject singleEquipmentItemObject = (GameObject)GameObject.Instantiate(this.tempSingleExpItem);
+			GameObject singleEquipmentItemObject = GameObject.Instantiate(this.tempSingleExpItem);
 			singleEquipmentItemObject.name = "SingleExpItem_" + i;
 
 			singleEquipmentItemObject.transform.parent = this.expItemGrid.transform;

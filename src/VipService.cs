@@ -94,19 +94,19 @@ public class VipService : ServiceBase, IVipService
         };
         // The callback receives the raw error code and reward; a null callback just drops the
         // reply.
-        NetworkModule.SendPacketToServer<VipBuyRewardPacketRes>(msg, (Action<VipBuyRewardPacketRes>)((resPacket) =>
+        NetworkModule.SendPacketToServer<VipBuyRewardPacketRes>(msg, (resPacket) =>
         {
             if (getRewardCallback != null)
             {
                 getRewardCallback(resPacket.errorCode, resPacket.getReward);
             }
-        }), true);
+        }, true);
     }
 
     public void GetVipBuyInfo(Action<int> callback)
     {
         VipGetInfoPacket msg = new VipGetInfoPacket();
-        NetworkModule.SendPacketToServer<VipGetInfoPacketRes>(msg, (Action<VipGetInfoPacketRes>)((resPacket) =>
+        NetworkModule.SendPacketToServer<VipGetInfoPacketRes>(msg, (resPacket) =>
         {
             // The list is replaced only when the reply arrives, and the callback always gets 0
             // whatever the reply holds.
@@ -126,7 +126,7 @@ public class VipService : ServiceBase, IVipService
             {
                 callback(0);
             }
-        }),true);
+        },true);
     }
 
     public VipData GetVipDataByLevel(long vipLevel)

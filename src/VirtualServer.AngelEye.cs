@@ -207,7 +207,7 @@ public partial class VirtualServer : INetwork
                 break;
             case AngelEyeService.AngelEyeGridType.Mine_Money:
             case AngelEyeService.AngelEyeGridType.Mine_ShopCoin:
-                grid.time = ServerNow + (long)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L;
+                grid.time = ServerNow + ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L;
                 break;
         }
         return grid;
@@ -376,7 +376,7 @@ public partial class VirtualServer : INetwork
             PayFromBag(ItemId.PURIFY, cost);
             angelEyeExploreCount++;
             resPacket.errorCode = 0;
-            resPacket.finishTime = ServerNow + (long)ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) * 60000L;
+            resPacket.finishTime = ServerNow + ParameterData.Find(ParameterEnum.ANGEL_EYE_PURIFY_TIME) * 60000L;
             angelEyeGrids[packet.index] = new AngelEyeGrid
             {
                 index = packet.index,

@@ -346,7 +346,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private long GetArenaNextAddBpTime()
     {
-        long step = (long)ParameterData.Find(ParameterEnum.ARENA_PVP_COIN_ADD_TIME) * 60000L;
+        long step = ParameterData.Find(ParameterEnum.ARENA_PVP_COIN_ADD_TIME) * 60000L;
         long now = ServerNow;
         if (arenaNextAddBpTime <= 0)
         {
@@ -415,7 +415,7 @@ public partial class VirtualServer : INetwork
             resPacket.errorCode = 0;
             if (!paid)
             {
-                arenaNextRefreshTime = ServerNow + (long)ParameterData.Find(ParameterEnum.ARENA_REFRESH_MATCH_TIME) * 60000L;
+                arenaNextRefreshTime = ServerNow + ParameterData.Find(ParameterEnum.ARENA_REFRESH_MATCH_TIME) * 60000L;
             }
             MakeArenaMatchList();
             resPacket.matchTeamList.AddRange(GetArenaMatchList());

@@ -240,7 +240,7 @@ public partial class VirtualServer : INetwork
     /// </summary>
     private void RecoverInfiniteTickets()
     {
-        long step = (long)ParameterData.Find(ParameterEnum.INFINITE_RECOVER_MIN) * 60000L;
+        long step = ParameterData.Find(ParameterEnum.INFINITE_RECOVER_MIN) * 60000L;
         long now = ServerNow;
         if (infiniteLastAddTicketTime <= 0)
         {
@@ -488,7 +488,7 @@ public partial class VirtualServer : INetwork
                 if (points > infiniteRecord.rankPoint)
                 {
                     infiniteRecord.rankPoint = points;
-                    long roundTime = (long)ParameterData.Find(ParameterEnum.INFINITE_ROUND_TIME);
+                    long roundTime = ParameterData.Find(ParameterEnum.INFINITE_ROUND_TIME);
                     infiniteRecord.costTime = Math.Max(0, roundTime - packet.remineTime);
                 }
                 infiniteRecord.maxRound = Math.Max(infiniteRecord.maxRound, round);

@@ -114,7 +114,7 @@ public partial class VirtualServer : INetwork
             AngelEyeData data = GetAngelEyeData();
             mine.output = data == null ? 0 : (mine.type == MINE_TYPE_MONEY ? data.sliverCoinAmountMin : data.diamondAmountMin);
             // The clock's own value at least, so that a dig of no length still reads as started.
-            mine.finishTime = Math.Max(1, ServerNow + (long)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L);
+            mine.finishTime = Math.Max(1, ServerNow + ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L);
             resPacket.errorCode = 0;
             resPacket.mine = CopyOf(mine);
             SaveMines();
@@ -246,7 +246,7 @@ public partial class VirtualServer : INetwork
             type = type,
             exploerMineOwnerName = owner.info.nickname,
             output = data == null ? 0 : (type == MINE_TYPE_MONEY ? data.sliverCoinAmountMin : data.diamondAmountMin),
-            finishTime = ServerNow + (long)ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L
+            finishTime = ServerNow + ParameterData.Find(ParameterEnum.ANGEL_EYE_TREASURE_SPEND_TIME) * 60000L
         };
         Guarder guarder = new Guarder { locate = 0, name = guard.info.nickname, lv = guard.info.playerLv, power = guard.info.power };
         guarder.leader = new LeaderPartnerDisplay { leaderId = guard.info.leaderId, leaderStar = guard.team.partnerDatas[0].starRank, treasureId = -1, holyTreasureId = -1 };

@@ -38,7 +38,7 @@ public class testAlgorithm3 : MonoBehaviour
             // staggered rows of a hex grid; the row is negated so rows run downward on screen.
             var indexY = -map.ParseRowIndex(i) + (map.IsEven(i) ? -0.5f : 0f);
 
-            var gameobject = Instantiate(origin) as GameObject;
+            var gameobject = Instantiate(origin);
             gameobject.name = i.ToString();
             gameobject.transform.parent = this.transform;
             gameobject.transform.localPosition = new Vector3(indexX, indexY, 0f);

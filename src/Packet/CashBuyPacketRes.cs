@@ -34,7 +34,7 @@ namespace Packet
         /// The only optional field in these replies. DefaultValue null means protobuf-net skips it
         /// when it is null, so readers must null-check it.
         /// </summary>
-        [DefaultValue((string) null), ProtoBuf.ProtoMember(2, IsRequired=false, Name="getItems", DataFormat=ProtoBuf.DataFormat.Default)]
+        [DefaultValue(null), ProtoBuf.ProtoMember(2, IsRequired=false, Name="getItems", DataFormat=ProtoBuf.DataFormat.Default)]
         public Acquisition getItems
         {
             get

@@ -19,7 +19,7 @@ namespace Packet
 		/// <summary>
 		/// A reply without field 2 reads back with equipment null, so check it before use.
 		/// </summary>
-		[ProtoMember(2, IsRequired=false, Name="equipment", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(2, IsRequired=false, Name="equipment", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public Equipment equipment
 		{
 			get

@@ -32,7 +32,7 @@ namespace Packet
 		/// <summary>
 		/// A null treasure is skipped on write. A missing field 2 leaves it null after a read.
 		/// </summary>
-		[ProtoMember(2, IsRequired=false, Name="treasure", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(2, IsRequired=false, Name="treasure", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public Treasure treasure
 		{
 			get

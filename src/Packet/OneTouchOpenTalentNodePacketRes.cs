@@ -45,7 +45,7 @@ namespace Packet
 		/// <summary>
 		/// Not written when null. Readers get null when field 3 is absent.
 		/// </summary>
-		[ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public Acquisition useItem
 		{
 			get

@@ -46,7 +46,7 @@ namespace Packet
 		/// <summary>
 		/// Optional. It is written only when non-null and stays null when field 3 is missing.
 		/// </summary>
-		[ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public Acquisition useItem
 		{
 			get

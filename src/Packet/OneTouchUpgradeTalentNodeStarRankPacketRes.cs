@@ -46,7 +46,7 @@ namespace Packet
 		/// <summary>
 		/// Null means field 3 was absent or deliberately left out. It is not written when null.
 		/// </summary>
-		[ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public Acquisition useItem
 		{
 			get

@@ -32,7 +32,7 @@ namespace Packet
 		/// <summary>
 		/// A reply without field 2 reads back with packages null.
 		/// </summary>
-		[ProtoMember(2, IsRequired=false, Name="packages", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(2, IsRequired=false, Name="packages", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public ValuePackage packages
 		{
 			get

@@ -32,7 +32,7 @@ namespace Packet
 		/// <summary>
 		/// Left out when null, so readers must null-check before use.
 		/// </summary>
-		[ProtoMember(2, IsRequired=false, Name="packages", DataFormat=DataFormat.Default), DefaultValue((string)null)]
+		[ProtoMember(2, IsRequired=false, Name="packages", DataFormat=DataFormat.Default), DefaultValue(null)]
 		public ValuePackage packages
 		{
 			get

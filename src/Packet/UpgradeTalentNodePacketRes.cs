@@ -37,7 +37,7 @@ namespace Packet {
         /// Optional with a null default, so it is written only when set; check for null before use,
         /// for example on an error reply.
         /// </summary>
-        [ProtoBuf.ProtoMember(2, IsRequired=false, Name="talentTree", DataFormat=ProtoBuf.DataFormat.Default), DefaultValue((string) null)]
+        [ProtoBuf.ProtoMember(2, IsRequired=false, Name="talentTree", DataFormat=ProtoBuf.DataFormat.Default), DefaultValue(null)]
         public TalentTree talentTree
         {
             get
@@ -53,7 +53,7 @@ namespace Packet {
         /// <summary>
         /// Optional like the tree; a null value means no tag 3 is written.
         /// </summary>
-        [DefaultValue((string) null), ProtoBuf.ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=ProtoBuf.DataFormat.Default)]
+        [DefaultValue(null), ProtoBuf.ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=ProtoBuf.DataFormat.Default)]
         public Acquisition useItem
         {
             get

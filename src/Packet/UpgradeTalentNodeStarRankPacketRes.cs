@@ -35,7 +35,7 @@ namespace Packet {
         /// <summary>
         /// Null by default and only written when set; readers must handle an absent tree.
         /// </summary>
-        [DefaultValue((string) null), ProtoBuf.ProtoMember(2, IsRequired=false, Name="talentTree", DataFormat=ProtoBuf.DataFormat.Default)]
+        [DefaultValue(null), ProtoBuf.ProtoMember(2, IsRequired=false, Name="talentTree", DataFormat=ProtoBuf.DataFormat.Default)]
         public TalentTree talentTree
         {
             get
@@ -51,7 +51,7 @@ namespace Packet {
         /// <summary>
         /// Null when the server sends no tag 3.
         /// </summary>
-        [DefaultValue((string) null), ProtoBuf.ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=ProtoBuf.DataFormat.Default)]
+        [DefaultValue(null), ProtoBuf.ProtoMember(3, IsRequired=false, Name="useItem", DataFormat=ProtoBuf.DataFormat.Default)]
         public Acquisition useItem
         {
             get

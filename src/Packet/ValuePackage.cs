@@ -35,7 +35,7 @@ namespace Packet {
         /// <summary>
         /// Optional with default 0; a zero finish time is never written and reads back as 0.
         /// </summary>
-        [DefaultValue((long) 0L), ProtoBuf.ProtoMember(2, IsRequired=false, Name="finishTime", DataFormat=ProtoBuf.DataFormat.TwosComplement)]
+        [DefaultValue(0L), ProtoBuf.ProtoMember(2, IsRequired=false, Name="finishTime", DataFormat=ProtoBuf.DataFormat.TwosComplement)]
         public long finishTime
         {
             get

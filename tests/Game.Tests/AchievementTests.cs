@@ -221,7 +221,7 @@ public class AchievementTests
 		Assert.NotEqual(0, Claim(Commander).errorCode);
 		// The daily tab's button goes back to the daily tasks.
 		GameSession.Tap(AchievementView.Instance, "everyDayButton");
-		Assert.True(game.RunUntil(() => AchievementView.Instance.AchievementType == (int)AchievementList.AchievementTypeEnum.EVERY_DAY));
+		Assert.True(game.RunUntil(() => AchievementView.Instance.AchievementType == AchievementList.AchievementTypeEnum.EVERY_DAY));
 
 		GetAchievementRewardPacketRes refused = Claim(Unreached);
 		Assert.NotEqual(0, refused.errorCode);

@@ -186,7 +186,7 @@ public class PackageTests
 	public void TheLevelUpPackStaysUnpaid()
 	{
 		SelectiveKitLevelData kit = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitLevelData>().First();
-		Assert.Contains((long)kit.level, packageService.getLevelUpdateGoodsPackageList());
+		Assert.Contains(kit.level, packageService.getLevelUpdateGoodsPackageList());
 		int money = Amount(ItemId.MONEY);
 		IapSdkModule iap = (IapSdkModule)TeldatiaModuleManager.iapSdkModule;
 
@@ -195,7 +195,7 @@ public class PackageTests
 		iap.OnBuyOneProductSuccess("bm90IGEgcmVjZWlwdA==", "{}");
 
 		game.RunUntil(() => false, 30);
-		Assert.Contains((long)kit.level, packageService.getLevelUpdateGoodsPackageList());
+		Assert.Contains(kit.level, packageService.getLevelUpdateGoodsPackageList());
 		Assert.Equal(money, Amount(ItemId.MONEY));
 	}
 

@@ -85,7 +85,7 @@ namespace Assets.Scripts.Battle
 
 			// The fallback adds AssetModule to the battle object and starts its initialisation as
 			// a coroutine, so it returns before initialisation completes.
-			assetModule = GetApp().gameObject.AddComponent<AssetModule>() as AssetModule;
+			assetModule = GetApp().gameObject.AddComponent<AssetModule>();
 			GetApp().StartCoroutine(assetModule.Initialize());
 			return assetModule;
 		}
@@ -94,7 +94,7 @@ namespace Assets.Scripts.Battle
         {
             if (TeldatiaModuleManager.dataModule != null) { return TeldatiaModuleManager.dataModule; }
 
-            dataModule = GetApp().gameObject.AddComponent<DataModule>() as DataModule;
+            dataModule = GetApp().gameObject.AddComponent<DataModule>();
             dataModule.Initialize2(false);
             return dataModule;
         }

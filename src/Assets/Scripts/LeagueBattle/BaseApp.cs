@@ -148,7 +148,7 @@ namespace Assets.Scripts.LeagueBattle
                     // These join codes need a confirm dialog; any other nonzero code only shows a
                     // floating "錯誤代碼" plus the number.
                     if (jr.errorCode == -420102 || jr.errorCode == -420103)
-                        MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm, "戰場訊息", GameTextManager.GetErrorCodeMessage(jr.errorCode), (Action)null, string.Empty, (Action)null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
+                        MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm, "戰場訊息", GameTextManager.GetErrorCodeMessage(jr.errorCode), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
                     else
                         FloatingMessage.OpenByResources("錯誤代碼" + jr.errorCode);
                 }
@@ -162,7 +162,7 @@ namespace Assets.Scripts.LeagueBattle
                     // use floating text instead.
                     if (ar.errorCode == -420106 || ar.errorCode == -420107 || ar.errorCode == -420110 || ar.errorCode == -421101)
                     {
-                        MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm, "戰場訊息", GameTextManager.GetErrorCodeMessage(ar.errorCode), (Action)null, string.Empty, (Action)null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
+                        MessageWindow.OpenByResources(MessageWindowTypeEnum.Confirm, "戰場訊息", GameTextManager.GetErrorCodeMessage(ar.errorCode), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
                     }
                     else if (ar.errorCode == -421108)
                     {

@@ -99,7 +99,7 @@ namespace Com.Teldatia.Network
 
         public long GetSize()
         {
-            return (long)this.size;
+            return size;
         }
 
         public BinaryWriter GetBinaryWriter()

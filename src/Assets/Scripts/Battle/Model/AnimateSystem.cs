@@ -7,7 +7,7 @@ namespace Assets.Scripts.Battle.Model
         /// </summary>
         public enum TransitionIndex
         {
-            Run = (int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.RunState,
+            Run = Controller.ActorPackage.FSM.StateID.RunState,
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Assets.Scripts.LeagueBattle.View
             // 全部組を作る
             for (int i = viewPartners.Count; i < partners.Count; i++)
             {
-                UnityEngine.GameObject go = UnityEngine.Object.Instantiate(singleJoinPartner) as UnityEngine.GameObject;
+                UnityEngine.GameObject go = UnityEngine.Object.Instantiate(singleJoinPartner);
                 go.name = "SingleJoinPartner_" + i;
                 var view = go.GetComponent<PartnerHeadView>();
                 viewPartners.Add(view);

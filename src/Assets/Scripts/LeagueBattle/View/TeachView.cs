@@ -61,7 +61,7 @@ namespace Assets.Scripts.LeagueBattle.View
       this.page = page;
       // Page n springs the strip to x = -n * cellWidth, e.g. page 2 with cellWidth 400 targets x =
       // -800; 10 is the spring strength.
-      SpringPanel.Begin(this.gbMove, Vector3.zero - ((float)this.page) * Vector3.right * gridStep.cellWidth, 10f);
+      SpringPanel.Begin(this.gbMove, Vector3.zero - this.page * Vector3.right * gridStep.cellWidth, 10f);
       this.UpdatePage();
     }
 

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		/// </summary>
 		public enum State
 		{
-			Dead = (int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.DeadState,
+			Dead = FSM.StateID.DeadState,
 		}
 		public ActorModel model;
 		public FSMSystem<Actor> fsm;
@@ -271,7 +271,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			Formula.Result result = target.DoHurt(weapon);
 			if (this.dpsDebug)
 			{
-				this.dpsList.Add((float)result.value);
+				this.dpsList.Add(result.value);
 			}
 			// For a client-side target, the hurt number is shown locally only for monsters, and
 			// the hit is passed to observers as SetHitTarget.

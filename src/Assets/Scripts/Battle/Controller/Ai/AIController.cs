@@ -91,9 +91,9 @@ namespace Assets.Scripts.Battle.Controller.Ai
         {
             if ((this.runAi.orderJump >= 0) && run)
             {
-                return this.ailist.FirstOrDefault<AIData>((Func<AIData, bool>) (x => (x.order == this.runAi.orderJump)));
+                return this.ailist.FirstOrDefault<AIData>(x => (x.order == this.runAi.orderJump));
             }
-            return this.ailist.FirstOrDefault<AIData>((Func<AIData, bool>) (x => (x.order == (this.runAi.order + 1))));
+            return this.ailist.FirstOrDefault<AIData>(x => (x.order == (this.runAi.order + 1)));
         }
 
         public void MoveNow()

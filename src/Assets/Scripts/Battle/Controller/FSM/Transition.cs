@@ -16,14 +16,14 @@ namespace Assets.Scripts.Battle.Controller.FSM
         /// </summary>
         public enum TransType
         {
-            TT_INIT = (int)CoBattleStateID.InitState,
-            TT_SHOW_START = (int)CoBattleStateID.ShowStartState,
-            TT_ROUND_START = (int)CoBattleStateID.RoundStartState,
-            TT_ROUND_BUILD = (int)CoBattleStateID.RoundBuildState,
-            TT_ROUND_NEXT = (int)CoBattleStateID.RoundBuildState,
-            TT_ROUND_OVER = (int)CoBattleStateID.RoundOverState,
-            TT_CHANGE_SCENE = (int)CoBattleStateID.ChangeSceneState,
-            TT_OVER = (int)CoBattleStateID.OverState,
+            TT_INIT = CoBattleStateID.InitState,
+            TT_SHOW_START = CoBattleStateID.ShowStartState,
+            TT_ROUND_START = CoBattleStateID.RoundStartState,
+            TT_ROUND_BUILD = CoBattleStateID.RoundBuildState,
+            TT_ROUND_NEXT = CoBattleStateID.RoundBuildState,
+            TT_ROUND_OVER = CoBattleStateID.RoundOverState,
+            TT_CHANGE_SCENE = CoBattleStateID.ChangeSceneState,
+            TT_OVER = CoBattleStateID.OverState,
         }
 
         public Transition(TransType type) : this((int)type)

@@ -202,7 +202,7 @@ namespace Assets.Scripts.CoBattle.Controller.Net
             // State key "S" is read but not used.
             int command = Convert.ToInt32(json[cmdState]);
             string name = json[cmdParamer] as string;
-            ((Actor)actor).GetActorView().AnimatorPlay(name);
+            actor.GetActorView().AnimatorPlay(name);
         }
         public void RpcSetAttackTarget(Hashtable json)
         {

@@ -50,7 +50,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.AniState
             }
             // Converts frames into seconds using the current frame time, for example 6 frames at
             // 0.016s gives about 0.096s.
-            actor.GetActorView().hitStopTime = (float)maxStopFrame * Time.deltaTime;
+            actor.GetActorView().hitStopTime = maxStopFrame * Time.deltaTime;
             actor.SetCurrentAttState(this);
         }
 

@@ -6,16 +6,16 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
     /// </summary>
     public enum BattleFSM
     {
-        ShowMap = (int)StateID.ShowMapState,
-        ShowHero = (int)StateID.ShowHeroState,
-        ShowStart = (int)StateID.ShowStartState,
-        RoundStart = (int)StateID.RoundStartState,
-        RoundNext = (int)StateID.RoundBuildState,
-        RoundOver = (int)StateID.RoundOverState,
-        ChangeScene = (int)StateID.ChangeSceneState,
-        BossShow = (int)StateID.BossShowState,
-        BossDead = (int)StateID.BossDeadState,
-        GameOver = (int)StateID.OverState,
-        TutorialTip = (int)StateID.TutorialTipState,
+        ShowMap = StateID.ShowMapState,
+        ShowHero = StateID.ShowHeroState,
+        ShowStart = StateID.ShowStartState,
+        RoundStart = StateID.RoundStartState,
+        RoundNext = StateID.RoundBuildState,
+        RoundOver = StateID.RoundOverState,
+        ChangeScene = StateID.ChangeSceneState,
+        BossShow = StateID.BossShowState,
+        BossDead = StateID.BossDeadState,
+        GameOver = StateID.OverState,
+        TutorialTip = StateID.TutorialTipState,
     }
 }

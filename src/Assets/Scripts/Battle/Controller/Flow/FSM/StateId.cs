@@ -5,12 +5,12 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
     /// </summary>
     public enum StateId
     {
-        Round_Start = (int)StateID.RoundStartState,
-        Round_Build = (int)StateID.RoundBuildState,
-        FadeInScene = (int)StateID.FadeInSceneState,
-        Boss_Show = (int)StateID.BossShowState,
-        Boss_Dead = (int)StateID.BossDeadState,
-        Elite_Dead = (int)StateID.EliteDeadState,
-        Battle_Over = (int)StateID.OverState,
+        Round_Start = StateID.RoundStartState,
+        Round_Build = StateID.RoundBuildState,
+        FadeInScene = StateID.FadeInSceneState,
+        Boss_Show = StateID.BossShowState,
+        Boss_Dead = StateID.BossDeadState,
+        Elite_Dead = StateID.EliteDeadState,
+        Battle_Over = StateID.OverState,
     }
 }

@@ -5,6 +5,6 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
     /// </summary>
     public enum StageState
     {
-        RS_BOSS_DEAD = (int)StateID.BossDeadState,
+        RS_BOSS_DEAD = StateID.BossDeadState,
     }
 }
