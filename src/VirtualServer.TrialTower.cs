@@ -10,7 +10,7 @@ using static Constants;
 /// The trial tower: ten floors, each guarded by a team the server makes from the master data's
 /// partners (stronger on each floor above TRIAL_STANDARD_FLOOR), whose HP and the player's
 /// partners' HP carry over between battles (TrialTowerInfo, with OnTrialTowerEndBattlePacket in
-/// VirtualServer.2.cs); a passed floor's reward (the tower mission's drops, TrialTowerRewardData's
+/// VirtualServer.Session.cs); a passed floor's reward (the tower mission's drops, TrialTowerRewardData's
 /// reward type times), the sweep of the passed floors on a timer, and the daily reset.
 /// </summary>
 public partial class VirtualServer : INetwork
