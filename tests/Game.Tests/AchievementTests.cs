@@ -86,7 +86,7 @@ public class AchievementTests
 		return shown;
 	}
 
-	// Issue 81: on a day's first two visits the daily tab shows the challenge's card (ChallengeItem: AchievementEveryDayData
+	// On a day's first two visits the daily tab shows the challenge's card (ChallengeItem: AchievementEveryDayData
 	// 5500085, counting mission wins), whose go button opens the story map; from the third it is pinned at the list's top,
 	// and its claim pays its piece of equipment once.
 	[Fact]
@@ -125,7 +125,7 @@ public class AchievementTests
 		});
 	}
 
-	// Issue 81: a row whose task is done in a system shows its go button, which opens that system: the daily mission
+	// A row whose task is done in a system shows its go button, which opens that system: the daily mission
 	// wins' and the lifelong mission wins' the story map.
 	[Fact]
 	public void AnUnfinishedRowsGoButtonOpensItsSystem()
@@ -144,8 +144,8 @@ public class AchievementTests
 		});
 	}
 
-	// Issue 86, roll call: in the noon window (IntervalData 1800000201) the daily tab lists the noon roll call (5000001),
-	// whose claim gives its AP once; outside the windows neither roll call is offered. Issue 81: a long press on the
+	// The roll call: in the noon window (IntervalData 1800000201) the daily tab lists the noon roll call (5000001),
+	// whose claim gives its AP once; outside the windows neither roll call is offered. A long press on the
 	// daily tab's rewards shows the item detail window's setter of each kind: the roll call's AP its description
 	// (ItemSetter), the daily task's partner slice its count towards the next star or summon, the challenge's piece of
 	// equipment its power level and abilities (EquipmentAndSliceSetter).

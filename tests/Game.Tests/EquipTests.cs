@@ -325,7 +325,7 @@ public class EquipTests
 		}
 	}
 
-	// Issue 90: with every part 2 piece worn, the partner page's empty part 2 slot opens the guide (GuideWindow), which
+	// With every part 2 piece worn, the partner page's empty part 2 slot opens the guide (GuideWindow), which
 	// shows its systems' buttons only (GuideObject: mission, arena, kacha), the arena's disabled while the server has
 	// closed it; the mission's button opens the country map.
 	[Fact]

@@ -138,7 +138,7 @@ public class RookieCollection : ICollectionFixture<GameSession>
 {
 }
 
-// Issue 76: a new player plays node 9201's rows in the order the map shows them before the banner comes, so both steps'
+// A new player plays node 9201's rows in the order the map shows them before the banner comes, so both steps'
 // missions are won before their windows open; each step then completes as its window opens and mails its reward. A game
 // of its own, as the rookie tests open step 1's window first.
 [Collection("RookieInOrder")]

@@ -156,7 +156,7 @@ public class TreasureTests
 		row.GetComponentInChildren<LongPressListener>(true).SendMessage("OnClick");
 	}
 
-	// Issue 90: a reward of a treasure and a holy treasure, granted and shown as a reply's handler does (the bag's
+	// A reward of a treasure and a holy treasure, granted and shown as a reply's handler does (the bag's
 	// AddAcquisition, RewardWindow), shows each one's detail on a long press of its row (ItemObjectBase): the item detail
 	// window's setter of its kind, whose ItemData.value names its TreasureData or HallowsData, with the count owned and
 	// the exclusive buff's text.

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 20: after login, every view a job loads opens by the game's own call (GUIModule, ViewManager) on its blank
+// After login, every view a job loads opens by the game's own call (GUIModule, ViewManager) on its blank
 // placeholder prefab, and every window opens by its static Open; each stays open, and nothing throws on the way.
 [Collection("Game")]
 public class ViewTests
