@@ -87,7 +87,7 @@ public class AchievementService : ServiceBase, IAchievementService
         AchievementState = null;
         // On response the server counts replace the pushed hint flags, so both flags reset before
         // the homepage dots are recomputed.
-        System.Action<GetAchievementStatePacketRes> obj = delegate(GetAchievementStatePacketRes _AchievementStateInitResponceEvent)
+        System.Action<GetAchievementStatePacketRes> onResponse = delegate(GetAchievementStatePacketRes _AchievementStateInitResponceEvent)
         {
             this.AchievementState = _AchievementStateInitResponceEvent;
             this.IsAchievementStateInit = true;
@@ -100,7 +100,7 @@ public class AchievementService : ServiceBase, IAchievementService
         var _INetworkModule = TeldatiaModuleManager.networkModule;
         // Handler must be registered before the send, or the response could arrive with no
         // listener.
-        _INetworkModule.AddPacketHandler<GetAchievementStatePacketRes>(obj, 1);
+        _INetworkModule.AddPacketHandler<GetAchievementStatePacketRes>(onResponse, 1);
         var packet = new GetAchievementStatePacket();
         _INetworkModule.SendPacket(packet, false);
     }
@@ -112,7 +112,7 @@ public class AchievementService : ServiceBase, IAchievementService
     {
         var packet = new GetAchievementListPacket();
         packet.type = 0;
-        System.Action<GetAchievementListPacketRes> obj = delegate(GetAchievementListPacketRes getAchievementListPacketRes)
+        System.Action<GetAchievementListPacketRes> onResponse = delegate(GetAchievementListPacketRes getAchievementListPacketRes)
         {
             var noonReward = getAchievementListPacketRes.achievementData
                 .FirstOrDefault(x => x.id == NoonReward);
@@ -128,7 +128,7 @@ public class AchievementService : ServiceBase, IAchievementService
             NamedCounterInit();
         };
 
-        View.SendPacketToServer<GetAchievementListPacketRes>(packet, obj, true);
+        View.SendPacketToServer<GetAchievementListPacketRes>(packet, onResponse, true);
     }
 
     private void NamedCounterInit()

@@ -28,13 +28,13 @@ public class ActivityDetailItem : MonoBehaviour
     /// <summary>
     /// 顯示
     /// </summary>
-    /// <param name="obj"></param>
-    public void Show(ActivityAchievementDetail obj)
+    /// <param name="detail"></param>
+    public void Show(ActivityAchievementDetail detail)
     {
-        // The activity is looked up by ActivityId, not by obj, so every entry follows the
+        // The activity is looked up by ActivityId, not by detail, so every entry follows the
         // currently selected activity.
         mainActivityData = ActivityManager.Instance.ActivityDataList.FirstOrDefault(x => x.id == ActivityId);
-        activityDetailNow = obj;
+        activityDetailNow = detail;
         // All icon slots are hidden first so that entries with fewer rewards do not keep icons
         // from a previous fill.
         for (int j = 0; j < detailItem.Length; j++)
@@ -48,11 +48,11 @@ public class ActivityDetailItem : MonoBehaviour
     /// <summary>
     /// 在其他view上顯示
     /// </summary>
-    /// <param name="obj"></param>
-    public void Show(ActivityAchievementDetail obj, Action<string, UITexture> setIconAction_)
+    /// <param name="detail"></param>
+    public void Show(ActivityAchievementDetail detail, Action<string, UITexture> setIconAction_)
     {
         SetIconAction = setIconAction_;
-        Show(obj);
+        Show(detail);
     }
     /// <summary>
     /// 顯示Detail

@@ -34,10 +34,10 @@ public class ActivityItem : MonoBehaviour
     /// <summary>
     /// 顯示
     /// </summary>
-    /// <param name="obj"></param>
-    public void Show(PlayerActivityAchievementData obj)
+    /// <param name="activity"></param>
+    public void Show(PlayerActivityAchievementData activity)
     {
-        activityNow = obj;
+        activityNow = activity;
         if (manager == null)
             manager = view.activityManager;
         ShowActivityList();
@@ -46,14 +46,14 @@ public class ActivityItem : MonoBehaviour
     /// <summary>
     /// 在其他view顯示
     /// </summary>
-    /// <param name="obj"></param>
-    public void Show(PlayerActivityAchievementData obj, ActivityManager manager_, Action<string, UITexture> setIconAction_)
+    /// <param name="activity"></param>
+    public void Show(PlayerActivityAchievementData activity, ActivityManager manager_, Action<string, UITexture> setIconAction_)
     {
         this.view = null;
         if (manager == null)
             manager = manager_;
         SetIconAction = setIconAction_;
-        Show(obj);
+        Show(activity);
     }
     void ShowActivityList()
     {

@@ -107,23 +107,23 @@ public class ActivityObject : TeldatiaWrapItem
 		if (this.duringEndTime != null && now < this.duringEndTime.Value)
 		{
 			TimeSpan? timeSpan = this.duringEndTime - now;
-			TimeSpan value = timeSpan.Value;
-			string text = string.Empty;
+			TimeSpan remaining = timeSpan.Value;
+			string remainingText = string.Empty;
 			// Picks the two largest units: for example, 1 day 5 hours left shows days and hours,
 			// and 45 minutes 10 seconds left shows minutes and seconds.
-			if (value.Days > 0)
+			if (remaining.Days > 0)
 			{
-				text = string.Format(TeldatiaModuleManager.dataModule.GetGameText("ACTIVITY_OPEN_DAY_HOUR", new object[0]), value.Days, value.Hours);
+				remainingText = string.Format(TeldatiaModuleManager.dataModule.GetGameText("ACTIVITY_OPEN_DAY_HOUR", new object[0]), remaining.Days, remaining.Hours);
 			}
-			else if (value.Hours > 0)
+			else if (remaining.Hours > 0)
 			{
-				text = string.Format(TeldatiaModuleManager.dataModule.GetGameText("ACTIVITY_OPEN_HOUR_MINUTE", new object[0]), value.Hours, value.Minutes);
+				remainingText = string.Format(TeldatiaModuleManager.dataModule.GetGameText("ACTIVITY_OPEN_HOUR_MINUTE", new object[0]), remaining.Hours, remaining.Minutes);
 			}
 			else
 			{
-				text = string.Format(TeldatiaModuleManager.dataModule.GetGameText("ACTIVITY_OPEN_MINUTE_SECOND", new object[0]), value.Minutes, value.Seconds);
+				remainingText = string.Format(TeldatiaModuleManager.dataModule.GetGameText("ACTIVITY_OPEN_MINUTE_SECOND", new object[0]), remaining.Minutes, remaining.Seconds);
 			}
-			this.openingHoursText.text = text;
+			this.openingHoursText.text = remainingText;
 		}
 		else
 		{

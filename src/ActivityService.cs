@@ -32,17 +32,17 @@ public class ActivityService : ServiceBase, IActivityService
     public void InitActivityHint()
     {
         IsActivityStateInit = false;
-        System.Action<GetActivityListPacketRes> obj = delegate (GetActivityListPacketRes res)
+        System.Action<GetActivityListPacketRes> onResponse = delegate (GetActivityListPacketRes res)
         {
             IsActivityStateInit = true;
             var data = res.playerActivityData;
             int count = 0;
 
-            foreach (var item in data)
+            foreach (var activity in data)
             {
-                foreach(var item2 in item.detail)
+                foreach(var detail in activity.detail)
                 {
-                    if (item2.type == (int)DetailType.FinishNotReceive)
+                    if (detail.type == (int)DetailType.FinishNotReceive)
                         count++;
                 }
             }
@@ -54,7 +54,7 @@ public class ActivityService : ServiceBase, IActivityService
         // Sends the locally stored serial id, or 0 if none has been stored yet.
         packet.serialId = TeldatiaModuleManager.playerPrefsModule.GetInt("LocalSerialId", 0, true);
         var _INetworkModule = TeldatiaModuleManager.networkModule;
-        _INetworkModule.AddPacketHandler<GetActivityListPacketRes>(obj, 1);
+        _INetworkModule.AddPacketHandler<GetActivityListPacketRes>(onResponse, 1);
         _INetworkModule.SendPacket(packet, false);
     }
 

@@ -99,11 +99,11 @@ public class ActivityView : MonoBehaviour {
             //沒有活動
             TeldatiaDebug.Log("目前沒有活動喔!!");
             //---動態讀取---  
-            ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", delegate (GameObject obj_) {
+            ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", delegate (GameObject prefab) {
                 if (nullActivityTip.transform.childCount == 0) {
-                    GameObject obj = UnityEngine.Object.Instantiate(obj_);
-                    obj.transform.parent = nullActivityTip.transform;
-                    obj.transform.localScale = Vector3.one;
+                    GameObject tip = UnityEngine.Object.Instantiate(prefab);
+                    tip.transform.parent = nullActivityTip.transform;
+                    tip.transform.localScale = Vector3.one;
                 }
                 nullActivityTip.SetActive(true);
             }));

@@ -187,11 +187,11 @@ public class ActorManager : BaseComponet {
         var lockObj = assetWork.Load<GameObject>("Effect_Lock_001");
 		foreach (var hero in heros) {
 			if (hero == null) continue;
-            var obj = Instantiate(lockObj);
-			obj.transform.parent = hero.GetActorView().GetEffectRoot().transform;
-			obj.transform.localPosition = lockObj.transform.localPosition;
-			obj.transform.localRotation = lockObj.transform.localRotation;
-			obj.transform.localScale = lockObj.transform.localScale;
+            var lockEffect = Instantiate(lockObj);
+			lockEffect.transform.parent = hero.GetActorView().GetEffectRoot().transform;
+			lockEffect.transform.localPosition = lockObj.transform.localPosition;
+			lockEffect.transform.localRotation = lockObj.transform.localRotation;
+			lockEffect.transform.localScale = lockObj.transform.localScale;
 		}
 	}
 

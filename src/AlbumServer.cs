@@ -111,8 +111,8 @@ public class AlbumServer
         else
         {
             int entries = string.IsNullOrEmpty(character.partner.infoDetail) ? 0 : JObject.Parse(character.partner.infoDetail).Count;
-            int flag = TeldatiaModuleManager.dataModule.partnerService.HasPartner(req.partnerId) ? 1 : 0;
-            res.partnerDetail.AddRange(Enumerable.Repeat(flag, entries));
+            int owned = TeldatiaModuleManager.dataModule.partnerService.HasPartner(req.partnerId) ? 1 : 0;
+            res.partnerDetail.AddRange(Enumerable.Repeat(owned, entries));
         }
         AddPacket(res);
         yield break;

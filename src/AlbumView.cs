@@ -75,9 +75,9 @@ public class AlbumView : View
 
 	protected void Create3DRoot()
 	{
-		GameObject gameObject = AlbumMap.go;
-		gameObject.transform.parent = GameObject.Find("3DRoot").transform;
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject albumMap = AlbumMap.go;
+		albumMap.transform.parent = GameObject.Find("3DRoot").transform;
+		albumMap.transform.localPosition = Vector3.zero;
 	}
 
 	public void SerializeHistory()

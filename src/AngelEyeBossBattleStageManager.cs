@@ -119,8 +119,8 @@ public class AngelEyeBossBattleStageManager : StageManager
         }
         yield return new WaitForFixedUpdate();
 
-        GameObject obj = assetWork.Load<GameObject>("CharStartCamera");
-        GameObject charCam = CreateUtils.CreateByPrefab(obj, thisHero.transform, true);
+        GameObject charCamPrefab = assetWork.Load<GameObject>("CharStartCamera");
+        GameObject charCam = CreateUtils.CreateByPrefab(charCamPrefab, thisHero.transform, true);
 
         CameraManager.instance.EnableMoving(thisHero);
 

@@ -78,11 +78,11 @@ public class AngelEyeBossBattleView : BattleView {
     }
 
     private IEnumerator CreateCameraRoutine() {
-        yield return this.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("CameraManager", delegate (UnityEngine.GameObject obj) {
-            CreateUtils.CreateByPrefab(obj, SceneRoot.go.transform, obj.transform.position, obj.transform.eulerAngles, true);
+        yield return this.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("CameraManager", delegate (UnityEngine.GameObject cameraPrefab) {
+            CreateUtils.CreateByPrefab(cameraPrefab, SceneRoot.go.transform, cameraPrefab.transform.position, cameraPrefab.transform.eulerAngles, true);
             // The prefab's position is used for placement, then the loaded asset itself is reset
             // to the origin.
-            obj.transform.position = UnityEngine.Vector3.zero;
+            cameraPrefab.transform.position = UnityEngine.Vector3.zero;
             HurtTextManager.Instance.Init(CameraManager.instance.mainCamera);
         }));
         CameraManager.instance.GetComponent<UnityEngine.Animator>().Play("Game");
@@ -101,8 +101,8 @@ public class AngelEyeBossBattleView : BattleView {
     }
 
     private void OnClickPauseButton() {
-        this.PauseGame(delegate (bool b) {
-            this.pauseUI.pauseWindow.SetActive(b);
+        this.PauseGame(delegate (bool paused) {
+            this.pauseUI.pauseWindow.SetActive(paused);
         });
     }
 
@@ -112,14 +112,14 @@ public class AngelEyeBossBattleView : BattleView {
         TeldatiaModuleManager.guiModule.ChangeViewToMissionSystem(null);
     }
 
-    public override void SetClickedUIActived(bool b) {
-        this.pauseUI.SetShow(b);
-        this.actorUI.SetShow(b);
+    public override void SetClickedUIActived(bool active) {
+        this.pauseUI.SetShow(active);
+        this.actorUI.SetShow(active);
         if (this.stageUI.timeAlarm != null) {
-            this.stageUI.timeAlarm.gameObject.SetActive(b);
+            this.stageUI.timeAlarm.gameObject.SetActive(active);
         }
-        this.skillUI.SetShow(b);
-        this.modeUI.SetShow(b);
+        this.skillUI.SetShow(active);
+        this.modeUI.SetShow(active);
     }
 
     private void SetHeroAI() {

@@ -49,20 +49,20 @@ public class AngelGridObject_Editor : MissionGridObjectAbstract {
 		}
     }
     //===================================================================================
-    public void Import(int num)
+    public void Import(int gridType)
     {
         // This sets the start without clearing the previous one, so the caller resets every cell
         // first.
-        if ( num == 1 ) {
+        if ( gridType == 1 ) {
             Angel = this;
         }
 
-        SetStatus(num);
+        SetStatus(gridType);
     }
     //===================================================================================
-    void SetStatus( int num )
+    void SetStatus( int gridType )
     {
-		gridTypeNumber = num;
+		gridTypeNumber = gridType;
         icon.spriteName = iconName[gridTypeNumber];
         // Marked cells draw above empty ones (depth 40 against 10).
         icon.depth = (gridTypeNumber == 0)? 10 : 40;

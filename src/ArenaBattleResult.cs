@@ -82,11 +82,11 @@ public class ArenaBattleResult : View
     private int waitPacketCount = 2;
     private ArenaService.ChangeViewType type = ArenaService.ChangeViewType.FightResult;
     /// <summary>
-    /// Speed multipliers picked by index; s always holds the index last applied, so it stays within
+    /// Speed multipliers picked by index; speedIndex always holds the index last applied, so it stays within
     /// 0..2.
     /// </summary>
     private float[] Speed = new float[] { 1.0f, 1.5f, 2.0f };
-    private int s = 0;
+    private int speedIndex = 0;
 
     protected override IEnumerator OnStart(object param)
     {
@@ -258,9 +258,9 @@ public class ArenaBattleResult : View
 
     public void OnClickPauseButton()
     {
-        arenaBattleView.PauseGame((b) =>
+        arenaBattleView.PauseGame((paused) =>
         {
-            PauseWindow.SetActive(b);
+            PauseWindow.SetActive(paused);
         });
     }
 
@@ -285,12 +285,12 @@ public class ArenaBattleResult : View
         bool issuperman = dataModule.playerService.vipData.arenaSpeedUp ==1;
         if (issuperman)
         {
-            s = (s + 1) % 3;
+            speedIndex = (speedIndex + 1) % 3;
         }
-        else { s = (s + 1) % 2; }
-        SetArenaSpeed(s);
+        else { speedIndex = (speedIndex + 1) % 2; }
+        SetArenaSpeed(speedIndex);
 
-        TeldatiaModuleManager.playerPrefsModule.SetInt(ArenaService.PlayerPrefsKey_ARENA_SPEED_INDEX, s, true);
+        TeldatiaModuleManager.playerPrefsModule.SetInt(ArenaService.PlayerPrefsKey_ARENA_SPEED_INDEX, speedIndex, true);
     }
 
     public void InitArenaSpeed()
@@ -312,7 +312,7 @@ public class ArenaBattleResult : View
 
         ArenaBattleStageManager stageManager = ((ArenaBattleStageManager)StageManager.instance);
         stageManager.BattleSpeedUp(Speed[index]);
-        s = index;
+        speedIndex = index;
         UnityEngine.Debug.Log("競技場遊戲速度:" + Speed[index]);
     }
 

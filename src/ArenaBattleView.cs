@@ -72,12 +72,12 @@ public class ArenaBattleView : BattleView
         }
     }
 
-    public override void SetClickedUIActived(bool b)
+    public override void SetClickedUIActived(bool active)
     {
-        System.Action<GameObject, bool> _setActive = delegate(GameObject obj, bool _out)
+        System.Action<GameObject, bool> _setActive = delegate(GameObject target, bool _out)
         {
-            if (obj != null)
-                obj.SetActive(_out);
+            if (target != null)
+                target.SetActive(_out);
         };
 
         _setActive(pauseUI.pauseButton, false);

@@ -265,14 +265,14 @@ public class ArenaClassBonusNew : MonoBehaviour
         }
 
         // 按鈕燈光效果
-        System.Action<GameObject, ClassType> buttonController = ((obj, index) =>
+        System.Action<GameObject, ClassType> buttonController = ((button, classType) =>
         {
-            Transform lightTrans = obj.transform.FindChild(buttonLightName);
+            Transform lightTrans = button.transform.FindChild(buttonLightName);
             if (lightTrans != null)
             {
                 // Each button's "Light" child is shown only for the selected class; buttons
                 // without that child are skipped.
-                lightTrans.gameObject.SetActive(index == selectType);
+                lightTrans.gameObject.SetActive(classType == selectType);
             }
         });
         buttonController(ClassSpecial.gameObject, ClassType.special);

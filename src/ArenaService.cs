@@ -254,8 +254,8 @@ public class ArenaService : ServiceBase, IArenaService
 	public override void Initialize()
 	{
 		base.Initialize();
-		ArenaData[] array2 = (ArenaStageData = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>());
-		NoFightStage = array2.FirstOrDefault((ArenaData x) => x.id == 150000);
+		ArenaData[] arenaStages = (ArenaStageData = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>());
+		NoFightStage = arenaStages.FirstOrDefault((ArenaData x) => x.id == 150000);
 		RankingDatas = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaRankingRewardData>();
 		classDatas = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaClassScoreData>();
 	}
@@ -544,12 +544,12 @@ public class ArenaService : ServiceBase, IArenaService
 		if (RivalDefendTeam != null && RivalDefendTeam.Count > 0)
 		{
 			// Always returns three slots; slots past the rival's team size stay null.
-			Partner[] array = new Partner[3];
+			Partner[] defendTeam = new Partner[3];
 			for (int i = 0; i < RivalDefendTeam.Count; i++)
 			{
-				array[i] = RivalDefendTeam[i];
+				defendTeam[i] = RivalDefendTeam[i];
 			}
-			return array;
+			return defendTeam;
 		}
 		TeldatiaDebug.LogError("防守隊伍不存在，請找程式處理，目前給假資料");
 		// Placeholder team used when no rival team has been received yet; id -1 marks an empty

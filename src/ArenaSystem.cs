@@ -246,9 +246,9 @@ public class ArenaSystem : View {
 		if (PageStack.Count <= 0) {
 			return;
 		}
-		System.Action<GameObject> OnClear = (obj) => {
-			if (obj != null) {
-				obj.SetActive(false);
+		System.Action<GameObject> OnClear = (page) => {
+			if (page != null) {
+				page.SetActive(false);
 			}
 		};
 		ArenaService.SystemType type = (ArenaService.SystemType)PageStack.Pop();

@@ -28,22 +28,22 @@ public class ArenaTopSceneRoot : MonoBehaviour {
 		
 		// Each position needs CreatePartnerModelAll and UISaveData before UpdateTeamMember reads
 		// UISaveData; the finish callback counts down ArenaTop's pending loads.
-		System.Action<GameObject> SetupPartnerPosition = delegate(GameObject obj) {
-			if (obj != null) {
-				obj.SetActive(true);
-				CreatePartnerModelAll partnerModel = obj.GetComponent<CreatePartnerModelAll>();
+		System.Action<GameObject> SetupPartnerPosition = delegate(GameObject position) {
+			if (position != null) {
+				position.SetActive(true);
+				CreatePartnerModelAll partnerModel = position.GetComponent<CreatePartnerModelAll>();
 				if (partnerModel == null) {
-					partnerModel = obj.AddComponent<CreatePartnerModelAll>();
+					partnerModel = position.AddComponent<CreatePartnerModelAll>();
 				}
 				partnerModel.onCreateFinished = topView.OnCreatePartnerFinished;
-				UISaveData  saveData = obj.GetComponent<UISaveData>();
+				UISaveData  saveData = position.GetComponent<UISaveData>();
 				if (saveData == null) {
-					saveData = obj.AddComponent<UISaveData>();
+					saveData = position.AddComponent<UISaveData>();
 				}
 			}
 		};
-		foreach (var obj in PartnerPosition) {
-			SetupPartnerPosition(obj);
+		foreach (var position in PartnerPosition) {
+			SetupPartnerPosition(position);
 		}
 		// The team is filled in before the wait starts, so partner loads are already counted when
 		// WaitForSceneReady first checks.

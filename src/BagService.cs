@@ -21,12 +21,12 @@ public class BagService : ServiceBase, IBagService
 				_newItemIds = new List<long>();
 				// The list is loaded lazily from player prefs once, dropping duplicates; later
 				// changes live in memory and are written back on each edit.
-				long[] intArray = TeldatiaModuleManager.playerPrefsModule.GetLongArray("NEW_ITEM_LIST", 0L, 0, true);
-				foreach (long num in intArray)
+				long[] savedIds = TeldatiaModuleManager.playerPrefsModule.GetLongArray("NEW_ITEM_LIST", 0L, 0, true);
+				foreach (long itemId in savedIds)
 				{
-					if (!_newItemIds.Contains(num))
+					if (!_newItemIds.Contains(itemId))
 					{
-						_newItemIds.Add(num);
+						_newItemIds.Add(itemId);
 					}
 				}
 			}
@@ -256,16 +256,16 @@ public class BagService : ServiceBase, IBagService
 
 	public int haveEquipmentCount(IList<MailAttachment> items)
 	{
-		int num = 0;
+		int equipmentCount = 0;
 		foreach (MailAttachment item in items)
 		{
 			ItemData itemDataById = GetItemDataById(item.itemId);
 			if (itemDataById != null && itemDataById.type == 8)
 			{
-				num += item.amount;
+				equipmentCount += item.amount;
 			}
 		}
-		return num;
+		return equipmentCount;
 	}
 
 	/// <summary>
@@ -305,15 +305,15 @@ public class BagService : ServiceBase, IBagService
 
 	public int GetCurrentMaxIdx()
 	{
-		int num = 0;
+		int maxId = 0;
 		for (int i = 0; i < items.Count; i++)
 		{
-			if (items[i].id > num)
+			if (items[i].id > maxId)
 			{
-				num = items[i].id;
+				maxId = items[i].id;
 			}
 		}
-		return num;
+		return maxId;
 	}
 
 	private void RemoteAmountEqualsZero(Pack pack)
@@ -429,14 +429,14 @@ public class BagService : ServiceBase, IBagService
 
 	public ItemData GetItemDataById(long itemId)
 	{
-		ItemData[] array = dataModule.LoadSourceData<ItemData>();
-		if (array == null)
+		ItemData[] itemDatas = dataModule.LoadSourceData<ItemData>();
+		if (itemDatas == null)
 		{
 			return null;
 		}
 		try
 		{
-			return array.FirstOrDefault((ItemData c) => c.id == itemId);
+			return itemDatas.FirstOrDefault((ItemData c) => c.id == itemId);
 		}
 		catch (Exception ex)
 		{
@@ -599,18 +599,18 @@ public class BagService : ServiceBase, IBagService
 	{
 		// Type 15 items with no value2 always count; those with a value2 count only while the item
 		// named by value2 is held.
-		List<Pack> list = items.FindAll((Pack x) => x.detail.type == 15 && x.detail.value2 == 0 && x.amount > 0);
-		List<Pack> list2 = items.FindAll((Pack x) => x.detail.type == 15 && x.detail.value2 != 0 && x.amount > 0);
-		int num = 0;
-		foreach (Pack item in list2)
+		List<Pack> plainItems = items.FindAll((Pack x) => x.detail.type == 15 && x.detail.value2 == 0 && x.amount > 0);
+		List<Pack> keyedItems = items.FindAll((Pack x) => x.detail.type == 15 && x.detail.value2 != 0 && x.amount > 0);
+		int missingKeyCount = 0;
+		foreach (Pack item in keyedItems)
 		{
 			Pack pack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(item.detail.value2);
 			if (pack.amount <= 0)
 			{
-				num++;
+				missingKeyCount++;
 			}
 		}
-		if (list.Count + (list2.Count - num) > 0)
+		if (plainItems.Count + (keyedItems.Count - missingKeyCount) > 0)
 		{
 			return true;
 		}

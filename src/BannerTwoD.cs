@@ -109,9 +109,9 @@ public class BannerTwoD : HomepageBanner
 		if (BannerObjList.Count != childList.Count)
 		{
 			childList.Clear();
-			foreach (var item1 in BannerObjList)
+			foreach (var banner in BannerObjList)
 			{
-				childList.Add(item1.transform);
+				childList.Add(banner.transform);
 			}
 			// Sorting by horizontal position makes "next" mean the banner to the right, not
 			// creation order.

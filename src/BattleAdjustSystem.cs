@@ -429,14 +429,14 @@ public class BattleAdjustSystem : View
 	{		
 		// The mask is built asynchronously. HP is read inside the callback, so it reflects the
 		// value at creation time rather than at the time of the call.
-		TeldatiaThread.Start(TeldatiaModuleManager.guiModule.CreateGameObject("SingleHpMask", parent_, obj=> 
+		TeldatiaThread.Start(TeldatiaModuleManager.guiModule.CreateGameObject("SingleHpMask", parent_, hpMask=> 
 		{
 			var trial_ = TeldatiaModuleManager.dataModule.trialService;
 
 			var hp_ = trial_.GetPlayerPartnerHP(memberId_);
 			var mpartner = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(memberId_);
 			var totalHp_ = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(mpartner).hp;
-			obj.GetComponent<SingleHpMask>().SetupValue(hp_, totalHp_, memberId_, defaultSprite);
+			hpMask.GetComponent<SingleHpMask>().SetupValue(hp_, totalHp_, memberId_, defaultSprite);
 		}));
 	}
 

@@ -77,7 +77,7 @@ public class BattleAdvancedInitializer : BattleInitializer
     private void CreateCameraRoutine(AssetWork work) 
     {
         GameObject cameraMan = work.Load<GameObject>("CameraManager");
-        GameObject obj = CreateUtils.CreateByPrefab(cameraMan, SceneRoot.go.transform,
+        GameObject cameraRig = CreateUtils.CreateByPrefab(cameraMan, SceneRoot.go.transform,
         cameraMan.transform.position, cameraMan.transform.eulerAngles, true);
 
         // Must run after the camera prefab is created, because it reads CameraManager.instance.
@@ -92,7 +92,7 @@ public class BattleAdvancedInitializer : BattleInitializer
 
         // Moves the whole rig so its center child sits on the end point, for example a point at
         // (10,0,5) with a center at local (2,0,1) places the rig at (8,0,4).
-        obj.transform.position = point.transform.position - obj.GetComponent<CameraManager>().
+        cameraRig.transform.position = point.transform.position - cameraRig.GetComponent<CameraManager>().
                           center.transform.localPosition;
     }
 }

@@ -102,8 +102,8 @@ public class BattleAdvancedProcess : Assets.Scripts.Battle.BaseComponet
         // and the position is forced.
         yield return new WaitForFixedUpdate();
 
-        GameObject obj = assetWork.Load<GameObject>(BattleModel.BundleName.CharStartCamera.ToString());
-        var charCam = CreateUtils.CreateByPrefab(obj, thisHero.transform, true);
+        GameObject charCamPrefab = assetWork.Load<GameObject>(BattleModel.BundleName.CharStartCamera.ToString());
+        var charCam = CreateUtils.CreateByPrefab(charCamPrefab, thisHero.transform, true);
 
         CameraManager.instance.EnableMoving(thisHero);
         CameraManager.instance.EnableMainCamera(false);

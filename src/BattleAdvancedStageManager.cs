@@ -68,7 +68,7 @@ public class BattleAdvancedStageManager : StageManager
     private void CreateCameraRoutine(AssetWork work)
     {
         GameObject newCameraRef = work.Load<GameObject>(BattleModel.BundleName.CameraManager.ToString());
-        GameObject obj = CreateUtils.CreateByPrefab(newCameraRef, SceneRoot.go.transform, newCameraRef.transform.position, newCameraRef.transform.eulerAngles, true);
+        GameObject cameraRig = CreateUtils.CreateByPrefab(newCameraRef, SceneRoot.go.transform, newCameraRef.transform.position, newCameraRef.transform.eulerAngles, true);
 
         HurtTextManager.Instance.Init(CameraManager.instance.mainCamera);
         CameraManager.instance.GetComponent<Animator>().Play("Game");

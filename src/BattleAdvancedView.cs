@@ -113,15 +113,15 @@ public class BattleAdvancedView: BattleView {
     /// Shows or hides every clickable battle panel together. timeAlarm can be null, so it is the
     /// only one checked.
     /// </summary>
-    public override void SetClickedUIActived(bool b)
+    public override void SetClickedUIActived(bool active)
     {
         
-        this.pauseUI.SetShow(b);
-        this.actorUI.SetShow(b);
+        this.pauseUI.SetShow(active);
+        this.actorUI.SetShow(active);
         if(stageUI.timeAlarm !=null)
-            stageUI.timeAlarm.gameObject.SetActive(b);
-        this.skillUI.SetShow(b);
-        this.modeUI.SetShow(b);
+            stageUI.timeAlarm.gameObject.SetActive(active);
+        this.skillUI.SetShow(active);
+        this.modeUI.SetShow(active);
     }
 
     /// <summary>
@@ -154,10 +154,10 @@ public class BattleAdvancedView: BattleView {
        
         // The callback's flag decides whether the skip window shows, so it opens on pause and
         // closes on resume.
-        PauseGame(delegate(bool b) {
+        PauseGame(delegate(bool paused) {
             //如果不是遊戲暫停，就是返回暫停畫面
             if (battleAdvancedViewTop.SkipTeachingWindow !=null) {
-                battleAdvancedViewTop.SkipTeachingWindow.SetActive(b);
+                battleAdvancedViewTop.SkipTeachingWindow.SetActive(paused);
             }
         });
 

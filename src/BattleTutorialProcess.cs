@@ -119,9 +119,9 @@ public class BattleTutorialProcess : BaseComponet
         // Waits one physics step after PlayHeroStart before the close-up camera is attached to the
         // hero.
         yield return new WaitForFixedUpdate();
-        GameObject obj = assetWork.Load<GameObject>("CharStartCamera");
+        GameObject charCamPrefab = assetWork.Load<GameObject>("CharStartCamera");
 
-        GameObject charCam = CreateUtils.CreateByPrefab(obj, thisHero.transform);
+        GameObject charCam = CreateUtils.CreateByPrefab(charCamPrefab, thisHero.transform);
 
         CameraManager.instance.EnableMoving(thisHero);
 

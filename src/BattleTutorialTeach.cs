@@ -94,13 +94,13 @@ public class BattleTutorialTeach : MonoBehaviour
     }
 
     //最接近主角的怪追蹤
-    private void FollowMonster(GameObject obj)
+    private void FollowMonster(GameObject follower)
     {
-        if (obj == null) return;
+        if (follower == null) return;
         var thisHero = ActorManager.instance.GetUseHero();
         // Picks the enemy nearest the used hero; with an empty enemy list FirstOrDefault gives
         // null and the next line dereferences it.
         var mon = ActorManager.instance.GetEnemyList(1).OrderBy(x => Vector3.Distance(x.transform.position, thisHero.transform.position)).FirstOrDefault();
-        GUIModule.SetUIFollowTarget(obj, mon.transform);
+        GUIModule.SetUIFollowTarget(follower, mon.transform);
     }
 }

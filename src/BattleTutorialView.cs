@@ -137,13 +137,13 @@ public class BattleTutorialView : BattleView
     }
 
     //override battleview
-    public override void SetClickedUIActived(bool b)
+    public override void SetClickedUIActived(bool active)
     {
-        pauseUI.SetShow(b);
-        actorUI.SetShow(b);
-        if (stageUI.timeAlarm != null) stageUI.timeAlarm.gameObject.SetActive(b);
-        skillUI.SetShow(b);
-        modeUI.SetShow(b);
+        pauseUI.SetShow(active);
+        actorUI.SetShow(active);
+        if (stageUI.timeAlarm != null) stageUI.timeAlarm.gameObject.SetActive(active);
+        skillUI.SetShow(active);
+        modeUI.SetShow(active);
     }
 
     public void ShowTeaching() {
@@ -168,9 +168,9 @@ public class BattleTutorialView : BattleView
     {
         // PauseGame passes the paused state, so the skip window follows it, showing on pause and
         // hiding on resume.
-        PauseGame(delegate (bool b) {
+        PauseGame(delegate (bool paused) {
             if (battleTutorialViewTop.SkipTeachingWindow != null)
-                battleTutorialViewTop.SkipTeachingWindow.SetActive(b);
+                battleTutorialViewTop.SkipTeachingWindow.SetActive(paused);
         });
     }
     public void OnClickQuitGame()

@@ -69,11 +69,11 @@ public class BattleView : View
 
     IEnumerator CreateCameraRoutine()
     {
-        yield return StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("CameraManager", (obj) =>
+        yield return StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("CameraManager", (cameraPrefab) =>
         {
 
             //CameraManager
-            GameObject goCameraManager = CreateUtils.CreateByPrefab(obj, StageManager.instance.transform, obj.transform.position, obj.transform.eulerAngles, true);
+            GameObject goCameraManager = CreateUtils.CreateByPrefab(cameraPrefab, StageManager.instance.transform, cameraPrefab.transform.position, cameraPrefab.transform.eulerAngles, true);
 
             // Damage text is tied to the main camera only after the CameraManager prefab has set
             // its instance.
@@ -115,17 +115,17 @@ public class BattleView : View
         }
         callback(timeObj.IsGlobalPaused);
     }
-    public virtual void SetClickedUIActived(bool b)
+    public virtual void SetClickedUIActived(bool active)
     {
-        pauseUI.SetShow(b);
-        actorUI.SetShow(b);
+        pauseUI.SetShow(active);
+        actorUI.SetShow(active);
         // The time alarm is optional, so it is skipped when it is not assigned.
         if (stageUI.timeAlarm != null)
         {
-            stageUI.timeAlarm.gameObject.SetActive(b);
+            stageUI.timeAlarm.gameObject.SetActive(active);
         }
-        skillUI.SetShow(b);
-        modeUI.SetShow(b);
+        skillUI.SetShow(active);
+        modeUI.SetShow(active);
     }
 
     public void ShowNodeName()

@@ -30,10 +30,10 @@ public class BingoLinkBonusGroup : MonoBehaviour {
 		
 		if(complete != null)
 		{
-			int num = TeldatiaModuleManager.dataModule.infiniteService.GetBingoData(view.ViewBingoIdNow).linkCount;
+			int linkCount = TeldatiaModuleManager.dataModule.infiniteService.GetBingoData(view.ViewBingoIdNow).linkCount;
 			// The completed stamp shows once the current bingo's line count reaches this reward's
 			// required count.
-			complete.gameObject.SetActive(num >= RewardData.link);
+			complete.gameObject.SetActive(linkCount >= RewardData.link);
 		}
 		
 		if(titleCount != null)
