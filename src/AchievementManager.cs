@@ -114,11 +114,11 @@ public class AchievementManager : MonoBehaviour {
         View.SendPacketToServer<GetAchievementListPacketRes>(packet, (GetAchievementListPacketRes VIPRes) =>
         {
             vipDataList = VIPRes.achievementData;
-            GetAchievementListPacket packet2 = new GetAchievementListPacket()
+            GetAchievementListPacket monthCardPacket = new GetAchievementListPacket()
             {
                 type = 4,
             };
-            View.SendPacketToServer<GetAchievementListPacketRes>(packet2, (GetAchievementListPacketRes monthCardRes) =>
+            View.SendPacketToServer<GetAchievementListPacketRes>(monthCardPacket, (GetAchievementListPacketRes monthCardRes) =>
             {
                 monthCardDataList = monthCardRes.achievementData;
                 List<AchievementData> combineDataList = new List<AchievementData>();

@@ -93,11 +93,11 @@ public class AlbumCharacterInfo : AlbumInfo
 
 		foreach (Transform t in this.leftGrid.gameObject.transform)
 		{
-			AlbumMasterChapter_ListCell list = t.GetComponent<AlbumMasterChapter_ListCell>();
-			if (list.open.activeSelf)
+			AlbumMasterChapter_ListCell listCell = t.GetComponent<AlbumMasterChapter_ListCell>();
+			if (listCell.open.activeSelf)
 			{
-				list.open_frameLightImg.SetActive(list == cell);
-				list.open_frameImg.SetActive(list != cell);
+				listCell.open_frameLightImg.SetActive(listCell == cell);
+				listCell.open_frameImg.SetActive(listCell != cell);
 			}
 		}
 

@@ -152,12 +152,12 @@ public class AlbumFettersInfo : AlbumInfo
 
         foreach(Transform t in this.leftGrid.gameObject.transform)
         {
-            AlbumMasterChapter_ListCell list = t.GetComponent<AlbumMasterChapter_ListCell>();
+            AlbumMasterChapter_ListCell listCell = t.GetComponent<AlbumMasterChapter_ListCell>();
             
-            if(list.open.activeSelf)
+            if(listCell.open.activeSelf)
             {
-                list.open_frameLightImg.SetActive(list == cell);
-                list.open_frameImg.SetActive(list != cell);
+                listCell.open_frameLightImg.SetActive(listCell == cell);
+                listCell.open_frameImg.SetActive(listCell != cell);
             }
         }
 

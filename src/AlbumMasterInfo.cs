@@ -160,12 +160,12 @@ public class AlbumMasterInfo : AlbumInfo
 
         foreach (Transform t in leftGrid.gameObject.transform)
         {
-            AlbumMasterChapter_ListCell list = t.GetComponent<AlbumMasterChapter_ListCell>();
+            AlbumMasterChapter_ListCell listCell = t.GetComponent<AlbumMasterChapter_ListCell>();
             // Only unlocked cells have a frame to highlight; locked cells are skipped.
-            if (list.open.activeSelf)
+            if (listCell.open.activeSelf)
             {
-                list.open_frameLightImg.SetActive(list == cell);
-                list.open_frameImg.SetActive(list != cell);
+                listCell.open_frameLightImg.SetActive(listCell == cell);
+                listCell.open_frameImg.SetActive(listCell != cell);
             }
         }
 

@@ -29,12 +29,12 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
         if (!isActivation)
             return;
 
-        string temp = e.ToString();
+        string action = e.ToString();
         if (e is NormalEventArgs2)
         {
             Hero useHero = ActorManager.instance.GetUseHero();
             // A roll goes toward moveHit when it has a value, and otherwise uses the default roll.
-            if (temp == NormalEventArgs2.Action.RollButtonDown.ToString())
+            if (action == NormalEventArgs2.Action.RollButtonDown.ToString())
             {
                 if (useHero == null) return;
                 if (moveHit.HasValue)
@@ -45,18 +45,18 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
             else if (useHero != null)
                 useHero.OnNotification(sender, e);
         }
-        else if (temp == NormalEventArgs.Action.ChangeHero.ToString())
+        else if (action == NormalEventArgs.Action.ChangeHero.ToString())
         {
             Hero newHero = ((NormalEventArgs)e).model[1] as Hero;
             Hero oldHero = ActorManager.instance.GetUseHero();
             ChangeHero(newHero, oldHero);   //換人
         }
-        else if (temp == NormalEventArgs.Action.Ult.ToString())
+        else if (action == NormalEventArgs.Action.Ult.ToString())
         {
             Hero hero = ActorManager.instance.GetUseHero();
             hero.OnNotification(sender, e);
         }
-        else if (temp == NormalEventArgs.Action.FriendUlt.ToString())
+        else if (action == NormalEventArgs.Action.FriendUlt.ToString())
         {
             Hero assistHero = ActorManager.instance.GetFriend();
             if (assistHero != null)
@@ -64,7 +64,7 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
                 assistHero.OnNotification(sender, e);
             }
         }
-        else if (temp == NormalEventArgs.Action.ChangeControlType.ToString())
+        else if (action == NormalEventArgs.Action.ChangeControlType.ToString())
         {
             Hero hero = ActorManager.instance.GetUseHero();
             // A result of 0 stops the current attack, sets the hero to idle and hides the move
@@ -77,7 +77,7 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
                 EffectManager.Instance.ShowMovePoint(false);
             }
         }
-        else if (temp == NormalEventArgs.Action.JoystickMove.ToString())
+        else if (action == NormalEventArgs.Action.JoystickMove.ToString())
         {
             Vector2 dir = (Vector2)((NormalEventArgs)e).model[1];
             Hero hero = ActorManager.instance.GetUseHero();
@@ -90,7 +90,7 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
                 hero.OnNotification(sender, NormalEventArgs.GetInstance(NormalEventArgs.Action.FingerDown, target));
             }
         }
-        else if (temp == NormalEventArgs.Action.JoystickMoveEnd.ToString())
+        else if (action == NormalEventArgs.Action.JoystickMoveEnd.ToString())
         {
             Hero hero = ActorManager.instance.GetUseHero();
             if (hero == null) return;
@@ -102,13 +102,13 @@ public class AngelEyeBossBattleController : Assets.Scripts.Battle.Controller.Bat
             // type is checked.
             Vector3 target = (Vector3)((NormalEventArgs)e).model[1];
 
-            if (temp == NormalEventArgs.Action.FingerDown.ToString())
+            if (action == NormalEventArgs.Action.FingerDown.ToString())
             {
                 Hero hero = ActorManager.instance.GetUseHero();
                 hero.OnNotification(this, NormalEventArgs.GetInstance(NormalEventArgs.Action.FingerDown, target));
                 EffectManager.Instance.PlayMovePointAt(target);
             }
-            else if (temp == NormalEventArgs.Action.DoubleDown.ToString())
+            else if (action == NormalEventArgs.Action.DoubleDown.ToString())
             {
                 Hero hero = ActorManager.instance.GetUseHero();
                 hero.OnNotification(this, NormalEventArgs.GetInstance(NormalEventArgs.Action.DoubleDown, target));

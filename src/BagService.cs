@@ -88,21 +88,21 @@ public class BagService : ServiceBase, IBagService
 		}
 		else
 		{
-			Pack pack2 = iItem.CopyNewPack();
-			if (pack2.detail == null)
+			Pack newPack = iItem.CopyNewPack();
+			if (newPack.detail == null)
 			{
 				return false;
 			}
-			if (pack2.amount > pack2.detail.limit)
+			if (newPack.amount > newPack.detail.limit)
 			{
-				pack2.amount = pack2.detail.limit;
+				newPack.amount = newPack.detail.limit;
 			}
-			items.Add(pack2);
+			items.Add(newPack);
 			// Only a newly created pack with a positive amount gets the new tag, and only once per
 			// item id.
-			if (checkNew && !newItemIds.Contains(pack2.itemId) && pack2.amount > 0)
+			if (checkNew && !newItemIds.Contains(newPack.itemId) && newPack.amount > 0)
 			{
-				newItemIds.Add(pack2.itemId);
+				newItemIds.Add(newPack.itemId);
 				TeldatiaModuleManager.playerPrefsModule.SetLongArray("NEW_ITEM_LIST", true, newItemIds.ToArray());
 			}
 		}
@@ -237,7 +237,7 @@ public class BagService : ServiceBase, IBagService
 
 	public IList<Pack> IsAddItemsFull(IList<MailAttachment> items)
 	{
-		List<Pack> list = new List<Pack>();
+		List<Pack> fullPacks = new List<Pack>();
 		foreach (MailAttachment item in items)
 		{
 			Pack pack = FindByItemId(item.itemId);
@@ -248,10 +248,10 @@ public class BagService : ServiceBase, IBagService
 			// Only stacks already held can overflow; placeholders with id -1 are skipped.
 			if (pack.id != -1 && pack.amount + item.amount > pack.detail.limit)
 			{
-				list.Add(pack);
+				fullPacks.Add(pack);
 			}
 		}
-		return list;
+		return fullPacks;
 	}
 
 	public int haveEquipmentCount(IList<MailAttachment> items)

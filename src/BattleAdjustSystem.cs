@@ -855,10 +855,10 @@ public class BattleAdjustSystem : View
 								int cost = md.requires[i].amount;
 								if (TeldatiaModuleManager.dataModule.playerService.ECoin < cost)
 								{
-									string text = TeldatiaModuleManager.dataModule.GetGameText("GUIDE_MESSAGE", md.requires[i].item.name, md.requires[i].item.name);
+									string message = TeldatiaModuleManager.dataModule.GetGameText("GUIDE_MESSAGE", md.requires[i].item.name, md.requires[i].item.name);
 									var systemList = new List<SystemIdEnum>();
 									systemList.Add(SystemIdEnum.IAP_STORE);
-									GuideWindow.OpenByResources(null, text, systemList);
+									GuideWindow.OpenByResources(null, message, systemList);
 									return;
 								}
 							}

@@ -606,13 +606,13 @@ public class BattleReportView : View
                     // AddExpShow reads playerService.Level before this AddExp runs, so the
                     // level-up digits show Level + 1 and Level + 2 ahead of the real change.
                     yield return StartCoroutine(AddExpShow(RankExpBar, ps.Exp / (float)evoExp, 1.0f, true));
-                    int temp = evoExp - ps.Exp;
+                    int missingExp = evoExp - ps.Exp;
                     // The handler is registered before each AddExp so that a level-up raised
                     // inside it sets prevPlayerLv, newPlayerLv and the window flag. It is
                     // registered again on every pass and never removed in this class.
                     TeldatiaModuleManager.eventModule.RegisterHandler(TeldatiaEventType.PlayerLevelUp, OnReceiveLvUpBroadcastToDo);
-                    ps.AddExp(temp);
-                    addExpTotal -= temp;
+                    ps.AddExp(missingExp);
+                    addExpTotal -= missingExp;
                     evoExp = ps.MaxExp;
                     // MaxExp of -1 means there is no next bar, so the bar is emptied and any exp
                     // still left is not added.
@@ -625,8 +625,8 @@ public class BattleReportView : View
                 }
                 else
                 {
-                    int temp = ps.Exp + addExpTotal;
-                    yield return StartCoroutine(AddExpShow(RankExpBar, ps.Exp / (float)evoExp, temp / (float)evoExp, false));
+                    int targetExp = ps.Exp + addExpTotal;
+                    yield return StartCoroutine(AddExpShow(RankExpBar, ps.Exp / (float)evoExp, targetExp / (float)evoExp, false));
                     TeldatiaModuleManager.eventModule.RegisterHandler(TeldatiaEventType.PlayerLevelUp, OnReceiveLvUpBroadcastToDo);
                     ps.AddExp(addExpTotal);
                     addExpTotal = 0;
