@@ -403,8 +403,7 @@ public class AccountInfoView : View
     {
         // Display is capped at the limit, for example 1200 with a limit of 999 shows "999". The
         // stored value is untouched.
-        string strValue = infoValue >= numberLimit ? numberLimit.ToString() : infoValue.ToString();
-        return strValue;
+        return infoValue >= numberLimit ? numberLimit.ToString() : infoValue.ToString();
     }
 
     private void UpdateTime(TimeSpan recoverAllTicketType, UILabel iLabel)

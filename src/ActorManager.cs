@@ -63,8 +63,7 @@ public class ActorManager : BaseComponet {
     }
 
     public IEnumerable<Hero> GetSelfTeam() {
-        var list = all.Values.Where(x => (x is Hero) && x.group == 1);
-        return list.Cast<Hero>();
+        return all.Values.Where(x => (x is Hero) && x.group == 1).Cast<Hero>();
     }
 
     /// <summary>
@@ -327,8 +326,7 @@ public class ActorManager : BaseComponet {
     public void KillAllMonsterForFinished() {
         // Unlike KillAllMonsterForEnd, this takes every actor outside group 1 and checks
         // activeSelf itself, and it does not stop later waves.
-        var list = GetEnemyList(1);
-        foreach (var item in list) {
+        foreach (var item in GetEnemyList(1)) {
             if (item.gameObject.activeSelf)
                 item.Kill();
         }
@@ -336,8 +334,7 @@ public class ActorManager : BaseComponet {
 
     bool isover = false;
     public void KillAllMonsterForEnd() {
-        var list = GetInStageEnemyList(GetUseHero().group);
-        foreach (var item in list) {
+        foreach (var item in GetInStageEnemyList(GetUseHero().group)) {
             item.Kill();
         }
         isover = true;
@@ -349,8 +346,7 @@ public class ActorManager : BaseComponet {
 
         // Picks a hidden, living monster belonging to this round's groups. Monsters are created
         // inactive, so inactive here means not yet brought on stage.
-        var item = this.all.Values.FirstOrDefault(x => (!x.gameObject.activeSelf && x is Monster && !((Monster)x).IsDie() && roundData.monsterGroup.Any(r => r.monster.id == ((Monster)x).GetModel().monsterData.id))) as Monster;
-        return item;
+        return this.all.Values.FirstOrDefault(x => (!x.gameObject.activeSelf && x is Monster && !((Monster)x).IsDie() && roundData.monsterGroup.Any(r => r.monster.id == ((Monster)x).GetModel().monsterData.id))) as Monster;
     }
 
     public List<MonsterGroupData> GetRoundMonster(RoundData roundData) {
@@ -409,8 +405,7 @@ public class ActorManager : BaseComponet {
     }
 
     public Boss GetBoss() {
-        var item = all.Values.FirstOrDefault(x => x is Boss);
-        return item as Boss;
+        return all.Values.FirstOrDefault(x => x is Boss) as Boss;
     }
     public bool IsBossInRound(RoundData roundData) {
         var boss = GetBoss();
@@ -423,8 +418,7 @@ public class ActorManager : BaseComponet {
     }
 
     public IEnumerable<Actor> GetEliteList() {
-        var list = all.Values.Where(x => x.gameObject.activeSelf && x is Elite);
-        return list;
+        return all.Values.Where(x => x.gameObject.activeSelf && x is Elite);
     }
 
     void MonsterItem(long[] itemIdList) {

@@ -142,8 +142,7 @@ public class AngelEyeBossBattleView : BattleView {
     private AIData[] GetAiData(ParacleteData paracleteData, int type, bool isFriend = false) {
         AIData[] allAiData = TeldatiaModuleManager.dataModule.LoadSourceData<AIData>();
         int aiId           = this.GetAiId(paracleteData, type, isFriend);
-        AIData[] aiArray   = allAiData.Where(x => x.aiGroup == aiId).ToArray();
-        return aiArray;
+        return allAiData.Where(x => x.aiGroup == aiId).ToArray();
     }
 
     /// <summary>

@@ -199,8 +199,7 @@ public class ArenaBattleResult : View
                     PartnerData playerPartner = dataModule.partnerService.GetPartnerDataByID(partnerData);
                     if (playerPartner != null)
                     {
-                        string opponentPartner = playerPartner.battleIcon;
-                        GUIModule.SetTexture(DefenderIcon, opponentPartner);
+                        GUIModule.SetTexture(DefenderIcon, playerPartner.battleIcon);
                         break;
                     }
                 }

@@ -49,8 +49,7 @@ public class ArenaService : ServiceBase, IArenaService
 			// Target = local now + targetTime; the matching server time is stored without starting
 			// another counter.
 			TargetTime = targetTime + new TimeSpan(TeldatiaModuleManager.timeModule.Now.Ticks);
-			DateTime dateTime = new DateTime(TargetTime.Ticks);
-			arenaService.SetNextAddBpTimeWithoutCounter(TeldatiaModuleManager.timeModule.ConvertToServerTime(dateTime));
+			arenaService.SetNextAddBpTimeWithoutCounter(TeldatiaModuleManager.timeModule.ConvertToServerTime(new DateTime(TargetTime.Ticks)));
 		}
 
 		public ArenaAddCoinCounter(long nextTime, ArenaService iService)
@@ -72,8 +71,7 @@ public class ArenaService : ServiceBase, IArenaService
 				TimeSpan nextTime = new TimeSpan(0, (int)ParameterData.Find(ParameterEnum.ARENA_PVP_COIN_ADD_TIME), 0);
 				// The next target is the previous due time plus one interval, not now plus one
 				// interval, so delay in running TimeUp does not shift the schedule.
-				ArenaAddCoinCounter counter = new ArenaAddCoinCounter(arenaService.nextAddBpTime + (long)nextTime.TotalMilliseconds, arenaService);
-				TeldatiaModuleManager.counterModule.AddCounter(counter);
+				TeldatiaModuleManager.counterModule.AddCounter(new ArenaAddCoinCounter(arenaService.nextAddBpTime + (long)nextTime.TotalMilliseconds, arenaService));
 				dataModule.arenaService.CheckHomepageHint();
 				yield break;
 			}
@@ -285,8 +283,7 @@ public class ArenaService : ServiceBase, IArenaService
 		AddCallback("ArenaInfoInitPacket", callback);
 		if (ArenaInfo == null)
 		{
-			ArenaInfoInitPacket arenaInfoInitPacket = new ArenaInfoInitPacket();
-			NetworkModule.SendPacketToServer(arenaInfoInitPacket, delegate(ArenaInfoInitPacketRes res)
+			NetworkModule.SendPacketToServer(new ArenaInfoInitPacket(), delegate(ArenaInfoInitPacketRes res)
 			{
 				ReceiveArenaInfo(res);
 			});
@@ -414,8 +411,7 @@ public class ArenaService : ServiceBase, IArenaService
 			RunCallback(arenaGetMatchListPacketRes, "ArenaGetMatchListPacketRes");
 			return;
 		}
-		ArenaGetMatchListPacket arenaGetMatchListPacket = new ArenaGetMatchListPacket();
-		NetworkModule.SendPacketToServer(arenaGetMatchListPacket, delegate(ArenaGetMatchListPacketRes res)
+		NetworkModule.SendPacketToServer(new ArenaGetMatchListPacket(), delegate(ArenaGetMatchListPacketRes res)
 		{
 			GetEnemyCallback(res);
 		});
@@ -462,8 +458,7 @@ public class ArenaService : ServiceBase, IArenaService
 	public TimeSpan GetRefreshFreeWaitTime()
 	{
 		ITimeModule timeModule = TeldatiaModuleManager.timeModule;
-		DateTime dateTime = timeModule.ConvertToLocalTime(RefreshFreeTime);
-		return dateTime - timeModule.Now;
+		return timeModule.ConvertToLocalTime(RefreshFreeTime) - timeModule.Now;
 	}
 
 	private void ReceiveNewEnemyList(ArenaRefreshMatchListPacketRes resPacket)
@@ -488,8 +483,7 @@ public class ArenaService : ServiceBase, IArenaService
 			RunCallback(arenaGetRankingListPacketRes, "ArenaGetRankingListPacketRes");
 			return;
 		}
-		ArenaGetRankingListPacket arenaGetRankingListPacket = new ArenaGetRankingListPacket();
-		NetworkModule.SendPacketToServer(arenaGetRankingListPacket, delegate(ArenaGetRankingListPacketRes res)
+		NetworkModule.SendPacketToServer(new ArenaGetRankingListPacket(), delegate(ArenaGetRankingListPacketRes res)
 		{
 			GetTopTenListRes(res);
 		});
@@ -767,16 +761,14 @@ public class ArenaService : ServiceBase, IArenaService
 		// During the no-fight stage the finish time is the next opening of its first interval.
 		if (NowStage == NoFightStage)
 		{
-			IntervalData intervalData = NowStage.time[0];
-			return intervalData.GetNextOpening();
+			return NowStage.time[0].GetNextOpening();
 		}
 		DateTime endTimeWithoutDaysCheck = NowStage.time.GetEndTimeWithoutDaysCheck();
 		// MaxValue from GetEndTimeWithoutDaysCheck means no end date was found; the first interval's
 		// daily end is used instead.
 		if (endTimeWithoutDaysCheck == DateTime.MaxValue)
 		{
-			IntervalData intervalData2 = NowStage.time[0];
-			return intervalData2.GetNowEnding(TeldatiaModuleManager.timeModule.Now);
+			return NowStage.time[0].GetNowEnding(TeldatiaModuleManager.timeModule.Now);
 		}
 		return endTimeWithoutDaysCheck;
 	}
@@ -930,8 +922,7 @@ public class ArenaService : ServiceBase, IArenaService
 			}
 		}
 		// Reads through the property getter, so this uses the value adjusted above.
-		ArenaAddCoinCounter counter = new ArenaAddCoinCounter(NextAddBPTime, this);
-		TeldatiaModuleManager.counterModule.AddCounter(counter);
+		TeldatiaModuleManager.counterModule.AddCounter(new ArenaAddCoinCounter(NextAddBPTime, this));
 		yield break;
 	}
 

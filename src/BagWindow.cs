@@ -794,12 +794,10 @@ public class BagWindow : FrontView
 					label.text = TeldatiaModuleManager.dataModule.GetGameText("BAG_ITEM_TYPE_TICKET");
 					break;
 			case Constants.ItemType.UseEffect:
-					string text = TeldatiaModuleManager.dataModule.GetGameText("BAG_ITEM_TYPE_EFFECT");
-					label.text = text;
+					label.text = TeldatiaModuleManager.dataModule.GetGameText("BAG_ITEM_TYPE_EFFECT");
 					break;
 			case Constants.ItemType.Goods:
-					text = TeldatiaModuleManager.dataModule.GetGameText("BAG_ITEM_TYPE_GOODS");
-					label.text = text;
+					label.text = TeldatiaModuleManager.dataModule.GetGameText("BAG_ITEM_TYPE_GOODS");
 					break;
 		    default:
 					// A sub-type with no text entry shows as "title" followed by its number, for

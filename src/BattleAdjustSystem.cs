@@ -954,8 +954,7 @@ public class BattleAdjustSystem : View
 				{
 					if (i < teamMemberIds.Count)
 					{
-						Packet.Partner part = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(teamMemberIds[i]);
-						teamList.Add(part);
+						teamList.Add(TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(teamMemberIds[i]));
 					}
 					else
 						teamList.Add(null);

@@ -194,8 +194,7 @@ public class BattleTutorialStageManager : StageManager
 
     public void NonStopMonster(bool enable)
     {
-        IEnumerable<Actor> a = ActorManager.instance.GetEnemyList();
-        foreach (Actor monster in a)
+        foreach (Actor monster in ActorManager.instance.GetEnemyList())
         {
             if (monster.IsDie() == false && monster.gameObject.activeSelf)
             {

@@ -19,8 +19,7 @@ public class BuffManager : BaseView
 
 	public BuffData GetBuffDataById(long Id)
 	{
-		BuffData buffData = TeldatiaModuleManager.dataModule.LoadSourceData<BuffData>().FirstOrDefault(x => x.id == Id);
-		return buffData;
+		return TeldatiaModuleManager.dataModule.LoadSourceData<BuffData>().FirstOrDefault(x => x.id == Id);
 	}
 
 	/// <summary>
@@ -120,7 +119,6 @@ public class BuffManager : BaseView
 	
 	BuffData GetBuffData(string id)
 	{
-		BuffData data = TeldatiaModuleManager.dataModule.LoadSourceData<BuffData>().FirstOrDefault(x => x.assetId == id);
-		return data;
+		return TeldatiaModuleManager.dataModule.LoadSourceData<BuffData>().FirstOrDefault(x => x.assetId == id);
 	}
 }
