@@ -320,7 +320,7 @@ public class AchievementManager : MonoBehaviour {
 	{
 		// The challenge is pinned to the top only on the daily tab and only while it is unfinished
 		// (type 2 means finished).
-		if (AchievementView.Instance.AchievementType == 0 && challengeItem != null && challengeItem.type!=2)
+		if (AchievementView.Instance.AchievementType == 0 && challengeItem != null && challengeItem.type!=(int)AchievementType.HasGet)
 		{ //挑戰任務尚未完成(挑戰任務要一直置頂)
 			if(xAchievement.id > 5500000 && yAchievement.id < 5500000)
 			{ 
@@ -332,17 +332,17 @@ public class AchievementManager : MonoBehaviour {
 			}
 		}
 		//都未達到
-		if (xAchievement.type == 2 && yAchievement.type == 2)
+		if (xAchievement.type == (int)AchievementType.HasGet && yAchievement.type == (int)AchievementType.HasGet)
 		{
             // Two finished entries are ordered by ascending id.
             return xAchievement.id.CompareTo(yAchievement.id);
 		}
 		//未達到與可住前
-		else if (xAchievement.type == 2 && yAchievement.type != 2)
+		else if (xAchievement.type == (int)AchievementType.HasGet && yAchievement.type != (int)AchievementType.HasGet)
 		{
 			return (int)SortingValue.Down;
 		}
-		else if (yAchievement.type == 2 && xAchievement.type != 2)
+		else if (yAchievement.type == (int)AchievementType.HasGet && xAchievement.type != (int)AchievementType.HasGet)
 		{
 			return (int)SortingValue.Up;
 		}

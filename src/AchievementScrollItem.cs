@@ -93,7 +93,7 @@ public class AchievementScrollItem : MonoBehaviour {
             }
 
             title.text = dataBase.title;
-            if (achievementNow.type != 2)
+            if (achievementNow.type != (int)AchievementType.HasGet)
             {
                 reachObj.SetActive(false);
                 progressObj.SetActive(true);
@@ -230,7 +230,7 @@ public class AchievementScrollItem : MonoBehaviour {
 
             }
             title.text = dataBase.type.title;
-            if (achievementNow.type != 2)
+            if (achievementNow.type != (int)AchievementType.HasGet)
             {
                 reachObj.SetActive(false);
                 progressObj.SetActive(true);
@@ -323,7 +323,7 @@ public class AchievementScrollItem : MonoBehaviour {
 
             // Item type 8 first goes through the equipment-full check, which receives the claim
             // action along with the amount.
-            if (item.type == 8)
+            if (item.type == (int)Constants.ItemType.EQUIPMENT)
             {
                 TeldatiaModuleManager.dataModule.equipService.NormalEquipFullChecker(itemAmount, action, null);
             }

@@ -101,7 +101,7 @@ public class ActivityManager : MonoBehaviour {
         sendActivityId = activity.id;
         sendDetailId = detail.id;
         //活動類型
-        if (detail.type == 1) {
+        if (detail.type == (int)ActivityManager.DetailType.FinishNotReceive) {
             GetActivityRewardPacket sendpacket = new GetActivityRewardPacket();
             sendpacket.id = activity.id;
             sendpacket.detailId = detail.id;
@@ -121,7 +121,7 @@ public class ActivityManager : MonoBehaviour {
             // Marks the detail as Received (2) locally, with no new list fetch. Throws if the ids
             // are no longer in playerActivityList.
             var id = playerActivityList.FirstOrDefault((x) => x.id == sendActivityId).detail.FirstOrDefault((y) => y.id == sendDetailId);
-            id.type = 2;
+            id.type = (int)ActivityManager.DetailType.Received;
             // VIP values are applied through the reward window's action rather than right away.
             // They are skipped when vipExp is 0.
             Action action = () => {

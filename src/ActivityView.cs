@@ -211,7 +211,7 @@ public class ActivityView : MonoBehaviour {
         // The anchor is the first detail of the selected activity that is finished but not
         // received (type 1). If there is none, the anchor is null and row 0 is used.
         if (activityManager.PlayerActivityList.First(x => x.id == MainActivity.id).detail != null) {
-            anchorActivityDetail = activityManager.PlayerActivityList.FirstOrDefault(x => x.id == MainActivity.id).detail.FirstOrDefault(x => { return x.type == 1; });
+            anchorActivityDetail = activityManager.PlayerActivityList.FirstOrDefault(x => x.id == MainActivity.id).detail.FirstOrDefault(x => { return x.type == (int)ActivityDetailType.Finished; });
         }
         
 

@@ -131,8 +131,8 @@ public class ActorManager : BaseComponet {
 
     public bool IsUltUsing() {
         var hero = GetUseHero();
-        // The active hero must be set. State 16 is compared as a raw number.
-        return hero.fsm.currentState.stateID == 16;
+        // The active hero must be set.
+        return hero.fsm.currentState.stateID == (int)Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID.UltState;
     }
 		
     /// <summary>

@@ -253,7 +253,7 @@ public class ArenaService : ServiceBase, IArenaService
 	{
 		base.Initialize();
 		ArenaData[] arenaStages = (ArenaStageData = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>());
-		NoFightStage = arenaStages.FirstOrDefault((ArenaData x) => x.id == 150000);
+		NoFightStage = arenaStages.FirstOrDefault((ArenaData x) => x.id == Constants.ArenaSystemData.NoFightStageId);
 		RankingDatas = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaRankingRewardData>();
 		classDatas = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaClassScoreData>();
 	}
@@ -538,7 +538,7 @@ public class ArenaService : ServiceBase, IArenaService
 		if (RivalDefendTeam != null && RivalDefendTeam.Count > 0)
 		{
 			// Always returns three slots; slots past the rival's team size stay null.
-			Partner[] defendTeam = new Partner[3];
+			Partner[] defendTeam = new Partner[Constants.ArenaSystemData.PVP_MEMBER_COUNT];
 			for (int i = 0; i < RivalDefendTeam.Count; i++)
 			{
 				defendTeam[i] = RivalDefendTeam[i];
@@ -832,7 +832,7 @@ public class ArenaService : ServiceBase, IArenaService
 		// Rank 1 uses the class with classType 100, or the last class if none has it.
 		if (NowRanking == 1)
 		{
-			ArenaClassScoreData arenaClassScoreData = classDatas.Where((ArenaClassScoreData x) => x.classType == 100).FirstOrDefault();
+			ArenaClassScoreData arenaClassScoreData = classDatas.Where((ArenaClassScoreData x) => x.classType == Constants.ArenaSystemData.ARENA_RANK_ONE_TYPE).FirstOrDefault();
 			if (arenaClassScoreData != null)
 			{
 				return arenaClassScoreData;
@@ -931,7 +931,7 @@ public class ArenaService : ServiceBase, IArenaService
 		// Rank 1 always shows the classType 100 badge; without such a row this throws.
 		if (rank == 1)
 		{
-			return classDatas.Where((ArenaClassScoreData x) => x.classType == 100).FirstOrDefault().badgeSpriteName;
+			return classDatas.Where((ArenaClassScoreData x) => x.classType == Constants.ArenaSystemData.ARENA_RANK_ONE_TYPE).FirstOrDefault().badgeSpriteName;
 		}
 		return data.badgeSpriteName;
 	}
@@ -940,7 +940,7 @@ public class ArenaService : ServiceBase, IArenaService
 	{
 		if (rank == 1)
 		{
-			return classDatas.Where((ArenaClassScoreData x) => x.classType == 100).FirstOrDefault().className;
+			return classDatas.Where((ArenaClassScoreData x) => x.classType == Constants.ArenaSystemData.ARENA_RANK_ONE_TYPE).FirstOrDefault().className;
 		}
 		return data.className;
 	}
@@ -949,7 +949,7 @@ public class ArenaService : ServiceBase, IArenaService
 	{
 		if (rank == 1)
 		{
-			return classDatas.Where((ArenaClassScoreData x) => x.classType == 100).FirstOrDefault().badgeNameSprite;
+			return classDatas.Where((ArenaClassScoreData x) => x.classType == Constants.ArenaSystemData.ARENA_RANK_ONE_TYPE).FirstOrDefault().badgeNameSprite;
 		}
 		return data.badgeNameSprite;
 	}

@@ -228,7 +228,7 @@ public class BagService : ServiceBase, IBagService
 			return false;
 		}
 		// Types 8, 10 and 12 never count as full.
-		if (pack.detail.type == 8 || pack.detail.type == 10 || pack.detail.type == 12)
+		if (pack.detail.type == (int)Constants.ItemType.EQUIPMENT || pack.detail.type == (int)Constants.ItemType.TREASURE || pack.detail.type == (int)Constants.ItemType.HOLY_TREASURE)
 		{
 			return false;
 		}
@@ -241,7 +241,7 @@ public class BagService : ServiceBase, IBagService
 		foreach (MailAttachment item in items)
 		{
 			Pack pack = FindByItemId(item.itemId);
-			if (pack.detail.type == 8 || pack.detail.type == 10 || pack.detail.type == 12)
+			if (pack.detail.type == (int)Constants.ItemType.EQUIPMENT || pack.detail.type == (int)Constants.ItemType.TREASURE || pack.detail.type == (int)Constants.ItemType.HOLY_TREASURE)
 			{
 				continue;
 			}
@@ -260,7 +260,7 @@ public class BagService : ServiceBase, IBagService
 		foreach (MailAttachment item in items)
 		{
 			ItemData itemDataById = GetItemDataById(item.itemId);
-			if (itemDataById != null && itemDataById.type == 8)
+			if (itemDataById != null && itemDataById.type == (int)Constants.ItemType.EQUIPMENT)
 			{
 				equipmentCount += item.amount;
 			}
@@ -599,8 +599,8 @@ public class BagService : ServiceBase, IBagService
 	{
 		// Type 15 items with no value2 always count; those with a value2 count only while the item
 		// named by value2 is held.
-		List<Pack> plainItems = items.FindAll((Pack x) => x.detail.type == 15 && x.detail.value2 == 0 && x.amount > 0);
-		List<Pack> keyedItems = items.FindAll((Pack x) => x.detail.type == 15 && x.detail.value2 != 0 && x.amount > 0);
+		List<Pack> plainItems = items.FindAll((Pack x) => x.detail.type == (int)Constants.ItemType.EFFECT && x.detail.value2 == 0 && x.amount > 0);
+		List<Pack> keyedItems = items.FindAll((Pack x) => x.detail.type == (int)Constants.ItemType.EFFECT && x.detail.value2 != 0 && x.amount > 0);
 		int missingKeyCount = 0;
 		foreach (Pack item in keyedItems)
 		{
