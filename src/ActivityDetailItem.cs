@@ -78,17 +78,17 @@ public class ActivityDetailItem : MonoBehaviour
             }
             int j = 0;
             // Rewards beyond the length of detailItem go out of range.
-            foreach (var t in activityDetailNow.items)
+            foreach (var reward in activityDetailNow.items)
             {
-                detailItem[j].gameObject.GetComponent<ActivityDetailItemIcon>().thisItem = t;
+                detailItem[j].gameObject.GetComponent<ActivityDetailItemIcon>().thisItem = reward;
                 detailItem[j].gameObject.SetActive(true);
                 if (this.view != null)
                 {
-                    view.SetIcon(t.item.spriteName, detailItem[j]);
+                    view.SetIcon(reward.item.spriteName, detailItem[j]);
                 }
                 else if (this.SetIconAction != null)
                 {
-                    SetIconAction(t.item.spriteName, detailItem[j]);
+                    SetIconAction(reward.item.spriteName, detailItem[j]);
                 }
                 j++;
             }
@@ -157,9 +157,9 @@ public class ActivityDetailItem : MonoBehaviour
         {
 
             int awardEquipCount = 0;
-            foreach (var t in activityDetailNow.items)
+            foreach (var reward in activityDetailNow.items)
             {
-                ItemData itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(t.itemId);
+                ItemData itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(reward.itemId);
                 // An id of -1 means no item data was found, so that reward is left out of the
                 // equipment count.
                 if (itemData.id == -1)
@@ -170,16 +170,16 @@ public class ActivityDetailItem : MonoBehaviour
                 {
                     // Equipment is counted by amount, e.g. two rewards of 3 and 1 equipment need
                     // room for 4.
-                    awardEquipCount += t.amount;
+                    awardEquipCount += reward.amount;
                 }
             }
             Action okCallback = () =>
             {
 				LoadingAnimation.Open(LoadingAnimationType.NoMask);
 				ActivityManager.Instance.SendAskActivityRewardPacket(ActivityManager.Instance.MainActivity ?? ActivityView.Instance.MainActivity, playerActivityDetail);
-				foreach (var c in activityDetailNow.items)
+				foreach (var reward in activityDetailNow.items)
 				{
-					Debug.Log(c.itemId + "Limit:" + TeldatiaModuleManager.dataModule.bagService.FindByItemId(c.itemId).detail.limit);
+					Debug.Log(reward.itemId + "Limit:" + TeldatiaModuleManager.dataModule.bagService.FindByItemId(reward.itemId).detail.limit);
 				}
             };
             // With equipment among the rewards, NormalEquipFullChecker is given the count and

@@ -78,9 +78,9 @@ public class ActivityManager : MonoBehaviour {
         // Orders player entries by the index of the activity with the same id. Every player entry
         // needs a matching activity, or FirstOrDefault returns null and reading .index throws.
         playerActivityList.Sort((x, y) => {
-            var _x = activityDataList.FirstOrDefault((i) => { return i.id == x.id; }).index;
-            var _y = activityDataList.FirstOrDefault((j) => { return j.id == y.id; }).index;
-            return _x.CompareTo(_y);
+            var xIndex = activityDataList.FirstOrDefault((i) => { return i.id == x.id; }).index;
+            var yIndex = activityDataList.FirstOrDefault((j) => { return j.id == y.id; }).index;
+            return xIndex.CompareTo(yIndex);
         });
 
         // 更新顯示層
@@ -120,8 +120,8 @@ public class ActivityManager : MonoBehaviour {
             TeldatiaModuleManager.dataModule.bagService.AddAcquisition(activityPack);
             // Marks the detail as Received (2) locally, with no new list fetch. Throws if the ids
             // are no longer in playerActivityList.
-            var id = playerActivityList.FirstOrDefault((x) => x.id == sendActivityId).detail.FirstOrDefault((y) => y.id == sendDetailId);
-            id.type = (int)ActivityManager.DetailType.Received;
+            var claimedDetail = playerActivityList.FirstOrDefault((x) => x.id == sendActivityId).detail.FirstOrDefault((y) => y.id == sendDetailId);
+            claimedDetail.type = (int)ActivityManager.DetailType.Received;
             // VIP values are applied through the reward window's action rather than right away.
             // They are skipped when vipExp is 0.
             Action action = () => {
@@ -152,9 +152,9 @@ public class ActivityManager : MonoBehaviour {
     private void CheckNewActivityData(List<ActivityAchievementData> data) {
         if (TeldatiaModuleManager.playerPrefsModule.GetString("LocalActivityData", "no found") != "no found") {
             string pref = TeldatiaModuleManager.playerPrefsModule.GetString("LocalActivityData");
-            List<ActivityAchievementData> list = JsonConvert.DeserializeObject<List<ActivityAchievementData>>(pref);
+            List<ActivityAchievementData> cachedList = JsonConvert.DeserializeObject<List<ActivityAchievementData>>(pref);
             //比對本地有沒有新資料
-            newActivityDataList = data.Except(list).ToList();
+            newActivityDataList = data.Except(cachedList).ToList();
         }
         else {
             //全部本地都沒有 因此全為新的資料

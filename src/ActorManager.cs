@@ -53,9 +53,9 @@ public class ActorManager : BaseComponet {
     
     void Update() {
         // Change cooldowns keep ticking for benched heroes too, not just the one on the field.
-        foreach (var item in prepHeros) {
-            if (item != null)
-                item.GetModel().UpdateChangeCD();
+        foreach (var hero in prepHeros) {
+            if (hero != null)
+                hero.GetModel().UpdateChangeCD();
         }
     }
     public void OnDestroy() {
@@ -204,10 +204,10 @@ public class ActorManager : BaseComponet {
     }
 
     public Hero GetFriend() {
-        foreach (var item in prepHeros) {
-            if (item == null) continue;
-            if (item.IsFriend()) {
-                return item;
+        foreach (var hero in prepHeros) {
+            if (hero == null) continue;
+            if (hero.IsFriend()) {
+                return hero;
             }
         }
         return null;
@@ -326,16 +326,16 @@ public class ActorManager : BaseComponet {
     public void KillAllMonsterForFinished() {
         // Unlike KillAllMonsterForEnd, this takes every actor outside group 1 and checks
         // activeSelf itself, and it does not stop later waves.
-        foreach (var item in GetEnemyList(1)) {
-            if (item.gameObject.activeSelf)
-                item.Kill();
+        foreach (var enemy in GetEnemyList(1)) {
+            if (enemy.gameObject.activeSelf)
+                enemy.Kill();
         }
     }
 
     bool isover = false;
     public void KillAllMonsterForEnd() {
-        foreach (var item in GetInStageEnemyList(GetUseHero().group)) {
-            item.Kill();
+        foreach (var enemy in GetInStageEnemyList(GetUseHero().group)) {
+            enemy.Kill();
         }
         isover = true;
     }
@@ -370,9 +370,9 @@ public class ActorManager : BaseComponet {
         return all.Values.Count(x => x is Monster && ((Monster)x).GetModel().monsterData.id == monsterId);
     }
 
-    public IEnumerator NewCreateMonster(List<Assets.Scripts.Battle.Model.RoundMonsterData> list) {
-        foreach (var item in list) {
-            yield return StartCoroutine(item.CreateMonster(this, enemyRoot.transform));
+    public IEnumerator NewCreateMonster(List<Assets.Scripts.Battle.Model.RoundMonsterData> roundMonsters) {
+        foreach (var roundMonster in roundMonsters) {
+            yield return StartCoroutine(roundMonster.CreateMonster(this, enemyRoot.transform));
         }
     }
 
@@ -381,8 +381,8 @@ public class ActorManager : BaseComponet {
         for (int i = 0; i < rounds.Length; i++) {
             roundData = rounds[i];
             var monsterList = GetRoundMonster(roundData);
-            foreach (var item in monsterList) {
-                yield return StartCoroutine(LoadMonster(item.monster, enemyRoot.transform, item.lootAmount));
+            foreach (var monsterGroup in monsterList) {
+                yield return StartCoroutine(LoadMonster(monsterGroup.monster, enemyRoot.transform, monsterGroup.lootAmount));
             }
         }
         // Loot is handed out only after every round's monsters are registered, so all of them are
@@ -410,8 +410,8 @@ public class ActorManager : BaseComponet {
     public bool IsBossInRound(RoundData roundData) {
         var boss = GetBoss();
         if (boss != null) {
-            foreach (var item in roundData.monsterGroup) {
-                if (item.monster.id == boss.GetMonsterData().id) return true;
+            foreach (var monsterGroup in roundData.monsterGroup) {
+                if (monsterGroup.monster.id == boss.GetMonsterData().id) return true;
             }
         }
         return false;

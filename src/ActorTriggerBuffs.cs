@@ -612,14 +612,14 @@ public class ActorTriggerBuffs
 		if (CalculatePercent(skillData.triggerBuffPr))
 		{
 			var SelfList = ActorManager.instance.GetSelfList(actor.group);
-			foreach (var item in SelfList)
+			foreach (var ally in SelfList)
 			{
-				if (item == null || item.IsDie())
+				if (ally == null || ally.IsDie())
 				{
 					continue;
 				}
 
-				item.model.AddBuff(skillData.buffDataID, actor, item);
+				ally.model.AddBuff(skillData.buffDataID, actor, ally);
 			}
 		}
 	}
@@ -670,16 +670,16 @@ public class ActorTriggerBuffs
 				{
 					//觸發我方所有存活角色
 					var SelfList = ActorManager.instance.GetSelfList(actor.group);
-					foreach (var item in SelfList)
+					foreach (var ally in SelfList)
 					{
-						if (item == null || item.IsDie())
+						if (ally == null || ally.IsDie())
 						{
 							continue;
 						}
 
 						// Ally-wide item buffs name each receiver as its own source, so resistance
 						// scaling does not apply.
-						item.model.AddBuff(buff, item, item);
+						ally.model.AddBuff(buff, ally, ally);
 					}
 				}
 				else

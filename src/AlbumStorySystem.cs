@@ -32,7 +32,7 @@ public class AlbumStorySystem : StorySystem
     {
         var assetModule = TeldatiaModuleManager.assetModule;
 
-        foreach (var s in stories)
+        foreach (var story in stories)
         {
             // Assets from the previous story are released and a frame passes before the next one
             // loads.
@@ -40,7 +40,7 @@ public class AlbumStorySystem : StorySystem
 
             yield return null;
 
-            yield return StartCoroutine(LoadResources(s));
+            yield return StartCoroutine(LoadResources(story));
 
             yield return StartCoroutine(PlayStory());
         }

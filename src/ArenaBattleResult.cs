@@ -195,8 +195,8 @@ public class ArenaBattleResult : View
                 // that do not resolve are skipped, and if none do the icon keeps its old texture.
                 for (int i =0; i < arenaGetPlayerInfoPacketRes.playerBasicInfo.partnerId.Count;i++) 
                 {
-                    long partnerData = arenaGetPlayerInfoPacketRes.playerBasicInfo.partnerId[i];
-                    PartnerData playerPartner = dataModule.partnerService.GetPartnerDataByID(partnerData);
+                    long partnerId = arenaGetPlayerInfoPacketRes.playerBasicInfo.partnerId[i];
+                    PartnerData playerPartner = dataModule.partnerService.GetPartnerDataByID(partnerId);
                     if (playerPartner != null)
                     {
                         GUIModule.SetTexture(DefenderIcon, playerPartner.battleIcon);

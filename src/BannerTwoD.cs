@@ -150,9 +150,9 @@ public class BannerTwoD : HomepageBanner
         if(bannerList.Count > 0)
         {
             BannerTop.SetActive(true);
-            foreach (var item in bannerList)
+            foreach (var bannerUrl in bannerList)
             {
-                BannerUrlList.Add(item);
+                BannerUrlList.Add(bannerUrl);
             }
             CreateBanner();
             BannerMoveAuto(true);
