@@ -17,9 +17,9 @@ public class AngelEyeBossBattleReportView : BattleReportView
             if (_totalRank == null)
             {
                 var rank = bossBattleResultPacketRes.rank;
-                System.Collections.BitArray tmpBitarray = new BitArray(BitConverter.GetBytes(rank));
-                bool[] tmpBools = new bool[] { tmpBitarray[0], tmpBitarray[1], tmpBitarray[2] };
-                _totalRank = new System.Collections.BitArray(tmpBools);
+                System.Collections.BitArray rankBits = new BitArray(BitConverter.GetBytes(rank));
+                bool[] starLit = new bool[] { rankBits[0], rankBits[1], rankBits[2] };
+                _totalRank = new System.Collections.BitArray(starLit);
             }
             return _totalRank;
         }

@@ -306,9 +306,9 @@ public class BattleAdvancedProcess : Assets.Scripts.Battle.BaseComponet
         TeldatiaModuleManager.audioMoule.StopBGM();
 
         string CameraAssetId = boss.GetMonsterData().bornCameraAssetId;
-        StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset<GameObject>(CameraAssetId, (Obj) =>
+        StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset<GameObject>(CameraAssetId, (cameraEffectPrefab) =>
         {
-            StartCoroutine(BossEnterShow(Obj, boss));
+            StartCoroutine(BossEnterShow(cameraEffectPrefab, boss));
         }));
         yield return null;
     }

@@ -311,9 +311,9 @@ public class BattleTutorialProcess : BaseComponet
 
         #region Create Camera Effect
         string CameraAssetId = boss.GetMonsterData().bornCameraAssetId;
-        StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(CameraAssetId, (GameObject Obj) =>
+        StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(CameraAssetId, (GameObject cameraEffectPrefab) =>
         {
-            StartCoroutine(BossEnterShow(Obj, boss));
+            StartCoroutine(BossEnterShow(cameraEffectPrefab, boss));
         }));
         #endregion
 
