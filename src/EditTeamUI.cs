@@ -133,7 +133,7 @@ public class EditTeamUI : MonoBehaviour
 
 	private void UpdateContent()
 	{
-		List<long> list = new List<long>();
+		List<long> teamIds = new List<long>();
 		// Each mode loads its saved team from its own store, fills the slots in order, shows one
 		// of the two kill-title toggles and feeds the counter hint. The saved id list must not be
 		// longer than teamMemberUIs, or the indexer throws.
@@ -142,80 +142,80 @@ public class EditTeamUI : MonoBehaviour
 			// Any mode without its own case, MissionAdventure included, reads the team from player
 			// prefs and expects battleAdjustSystem.data to be a MissionData.
 			default:
-				list = TeldatiaModuleManager.playerPrefsModule.GetLongArray("MissionTeam", 0L, 0L, true).ToList<long>();
-				for (int i = 0; i < list.Count; i++)
+				teamIds = TeldatiaModuleManager.playerPrefsModule.GetLongArray("MissionTeam", 0L, 0L, true).ToList<long>();
+				for (int i = 0; i < teamIds.Count; i++)
 				{
-					this.teamMemberUIs[i].SetTeamMemberWithOpenType(list[i], this.openType);
+					this.teamMemberUIs[i].SetTeamMemberWithOpenType(teamIds[i], this.openType);
 				}
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(true);
 				{
 					MissionData missionData = battleAdjustSystem.data as MissionData;
 					this.recommendKillUI.SetRaceKillData(missionData.battle);
-					this.recommendKillUI.UpdateRecommentKillerUI(list);
+					this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				}
 				break;
 			case BattleAdjustSystem.OpenBattleAdjustSystemType.Arena:
-				list = TeldatiaModuleManager.dataModule.arenaService.GetAttackTeamIds().ToList<long>();
-				for (int j = 0; j < list.Count; j++)
+				teamIds = TeldatiaModuleManager.dataModule.arenaService.GetAttackTeamIds().ToList<long>();
+				for (int j = 0; j < teamIds.Count; j++)
 				{
-					this.teamMemberUIs[j].SetTeamMemberWithOpenType(list[j], this.openType);
+					this.teamMemberUIs[j].SetTeamMemberWithOpenType(teamIds[j], this.openType);
 				}
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(true);
 				{
 					ChartsPlayerInfo rivalInfoByID = TeldatiaModuleManager.dataModule.arenaService.GetRivalInfoByID(TeldatiaModuleManager.dataModule.arenaService.SelectRivalPlayerId);
-					List<PartnerData> list2 = new List<PartnerData>();
+					List<PartnerData> rivalPartners = new List<PartnerData>();
 					for (int k = 0; k < rivalInfoByID.partnerId.Count; k++)
 					{
-						list2.Add(TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(rivalInfoByID.partnerId[k]));
+						rivalPartners.Add(TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(rivalInfoByID.partnerId[k]));
 					}
-					this.recommendKillUI.SetStyleKillData(list2);
-					this.recommendKillUI.UpdateRecommentKillerUI(list);
+					this.recommendKillUI.SetStyleKillData(rivalPartners);
+					this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				}
 				break;
 			case BattleAdjustSystem.OpenBattleAdjustSystemType.ArenaDefend:
-				list = TeldatiaModuleManager.dataModule.arenaService.GetDefendTeamSelf().ToList<long>();
-				for (int l = 0; l < list.Count; l++)
+				teamIds = TeldatiaModuleManager.dataModule.arenaService.GetDefendTeamSelf().ToList<long>();
+				for (int l = 0; l < teamIds.Count; l++)
 				{
-					this.teamMemberUIs[l].SetTeamMemberWithOpenType(list[l], this.openType);
+					this.teamMemberUIs[l].SetTeamMemberWithOpenType(teamIds[l], this.openType);
 				}
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(true);
 				this.recommendKillUI.Clear();
 				break;
 			case BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower:
-				list = TeldatiaModuleManager.dataModule.trialService.GetAttackTeamIds().ToList<long>();
-				for (int m = 0; m < list.Count; m++)
+				teamIds = TeldatiaModuleManager.dataModule.trialService.GetAttackTeamIds().ToList<long>();
+				for (int m = 0; m < teamIds.Count; m++)
 				{
-					this.teamMemberUIs[m].SetTeamMemberWithOpenType(list[m], this.openType);
+					this.teamMemberUIs[m].SetTeamMemberWithOpenType(teamIds[m], this.openType);
 					// The HP bar is created asynchronously the first time a slot needs one and is
 					// reused afterwards, so a slot holds at most one SingleHpMask in the normal
 					// flow.
-					SingleHpMask[] componentsInChildren = this.teamMemberUIs[m].GetComponentsInChildren<SingleHpMask>(true);
-					if (componentsInChildren.Length <= 0)
+					SingleHpMask[] hpMasks = this.teamMemberUIs[m].GetComponentsInChildren<SingleHpMask>(true);
+					if (hpMasks.Length <= 0)
 					{
-						this.CreateHpShow(this.teamMemberUIs[m].transform, list[m], this.teamMemberUIs[m].PARTNER_ICON_SPRITE);
+						this.CreateHpShow(this.teamMemberUIs[m].transform, teamIds[m], this.teamMemberUIs[m].PARTNER_ICON_SPRITE);
 					}
 					else
 					{
-						int playerPartnerHP = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(list[m]);
-						Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(list[m]);
+						int playerPartnerHP = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(teamIds[m]);
+						Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(teamIds[m]);
 						int hpMax = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).hp;
-						componentsInChildren[0].SetupValue(playerPartnerHP, hpMax, list[m], this.teamMemberUIs[m].PARTNER_ICON_SPRITE);
+						hpMasks[0].SetupValue(playerPartnerHP, hpMax, teamIds[m], this.teamMemberUIs[m].PARTNER_ICON_SPRITE);
 					}
 				}
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(true);
 				this.recommendKillUI.SetStyleKillData((from x in TeldatiaModuleManager.dataModule.trialService.DefendTeam
 				select x.detail).ToList<PartnerData>());
-				this.recommendKillUI.UpdateRecommentKillerUI(list);
+				this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				break;
 			case BattleAdjustSystem.OpenBattleAdjustSystemType.InfiniteBattle:
-				list = TeldatiaModuleManager.dataModule.infiniteService.GetAttackTeamIds().ToList<long>();
-				for (int j = 0; j < list.Count; j++)
+				teamIds = TeldatiaModuleManager.dataModule.infiniteService.GetAttackTeamIds().ToList<long>();
+				for (int j = 0; j < teamIds.Count; j++)
 				{
-					this.teamMemberUIs[j].SetTeamMemberWithOpenType(list[j], this.openType);
+					this.teamMemberUIs[j].SetTeamMemberWithOpenType(teamIds[j], this.openType);
 				}
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(true);
@@ -233,37 +233,37 @@ public class EditTeamUI : MonoBehaviour
 						battleData = TeldatiaModuleManager.dataModule.infiniteService.GetJumpStageData().missionData.battle;
 					}
 					this.recommendKillUI.SetRaceKillData(battleData);
-					this.recommendKillUI.UpdateRecommentKillerUI(list);
+					this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				}
 				break;
 			case BattleAdjustSystem.OpenBattleAdjustSystemType.AngelEyeBossBattle:
-				list = TeldatiaModuleManager.dataModule.angelEyeService.GetAttackTeamIds().ToList<long>();
-				for (int j = 0; j < list.Count; j++)
+				teamIds = TeldatiaModuleManager.dataModule.angelEyeService.GetAttackTeamIds().ToList<long>();
+				for (int j = 0; j < teamIds.Count; j++)
 				{
-					this.teamMemberUIs[j].SetTeamMemberWithOpenType(list[j], this.openType);
+					this.teamMemberUIs[j].SetTeamMemberWithOpenType(teamIds[j], this.openType);
 				}
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(true);
 				{
 					MissionData missionData = battleAdjustSystem.data as MissionData;
 					this.recommendKillUI.SetRaceKillData(missionData.battle);
-					this.recommendKillUI.UpdateRecommentKillerUI(list);
+					this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				}
 				break;
 			case BattleAdjustSystem.OpenBattleAdjustSystemType.Cobattle:
 				// This assigns the service's own list rather than a copy; the loop below only
 				// reads it.
-				list = TeldatiaModuleManager.dataModule.cobattleService.teamIds;
-				for (int j = 0; j < list.Count; j++)
+				teamIds = TeldatiaModuleManager.dataModule.cobattleService.teamIds;
+				for (int j = 0; j < teamIds.Count; j++)
 				{
-					this.teamMemberUIs[j].SetTeamMemberWithOpenType(list[j], this.openType);
+					this.teamMemberUIs[j].SetTeamMemberWithOpenType(teamIds[j], this.openType);
 				}
 				this.switchPartnerStyleKillTitleButton.gameObject.SetActive(false);
 				this.switchPartnerRaceKillTitleButton.gameObject.SetActive(true);
 				// Cobattle takes its battle from the MissionData passed to OpenEditTeamUI, not
 				// from battleAdjustSystem, so that argument must not be null in this mode.
 				this.recommendKillUI.SetRaceKillData(this.missionData.battle);
-				this.recommendKillUI.UpdateRecommentKillerUI(list);
+				this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				break;
 		}
 		// myPartners is refilled on every open, so partners gained or lost since the last open
@@ -275,11 +275,11 @@ public class EditTeamUI : MonoBehaviour
 		// rows, 4 new rows are added; if the pool is already larger, the loop runs zero times.
 		for (int i = this.myPartners.Count - this.joinPartnerUIs.Count, n = 0; n < i; n++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.tempSingleJoinPartnerObject);
-			SingleJoinPartner component = gameObject.GetComponent<SingleJoinPartner>();
-			this.joinPartnerUIs.Add(component);
-			this.partnerListGrid.AddChild(gameObject.transform);
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			GameObject rowObject = UnityEngine.Object.Instantiate<GameObject>(this.tempSingleJoinPartnerObject);
+			SingleJoinPartner joinPartnerUI = rowObject.GetComponent<SingleJoinPartner>();
+			this.joinPartnerUIs.Add(joinPartnerUI);
+			this.partnerListGrid.AddChild(rowObject.transform);
+			rowObject.transform.localScale = new Vector3(1f, 1f, 1f);
 		}
 		for (int r = 0; r < this.joinPartnerUIs.Count; r++)
 		{
@@ -348,8 +348,8 @@ public class EditTeamUI : MonoBehaviour
 					this.UpdateTeamBattlePower();
 					if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower)
 					{
-						SingleHpMask[] componentsInChildren = this.teamMemberUIs[i].GetComponentsInChildren<SingleHpMask>(true);
-						if (componentsInChildren.Length <= 0)
+						SingleHpMask[] hpMasks = this.teamMemberUIs[i].GetComponentsInChildren<SingleHpMask>(true);
+						if (hpMasks.Length <= 0)
 						{
 							this.CreateHpShow(this.teamMemberUIs[i].transform, partner_.id, singleJoinPartner.PARTNER_ICON_SPRITE);
 						}
@@ -358,15 +358,15 @@ public class EditTeamUI : MonoBehaviour
 							int playerPartnerHP = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(this.teamMemberUIs[i].PARTNER_ID);
 							Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(this.teamMemberUIs[i].PARTNER_ID);
 							int hpMax = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).hp;
-							componentsInChildren[0].SetupValue(playerPartnerHP, hpMax, this.teamMemberUIs[i].PARTNER_ID, this.teamMemberUIs[i].PARTNER_ICON_SPRITE);
+							hpMasks[0].SetupValue(playerPartnerHP, hpMax, this.teamMemberUIs[i].PARTNER_ID, this.teamMemberUIs[i].PARTNER_ICON_SPRITE);
 						}
 					}
-					List<long> list = new List<long>();
+					List<long> teamIds = new List<long>();
 					for (int j = 0; j < this.teamMemberUIs.Count; j++)
 					{
-						list.Add(this.teamMemberUIs[j].PARTNER_ID);
+						teamIds.Add(this.teamMemberUIs[j].PARTNER_ID);
 					}
-					this.recommendKillUI.UpdateRecommentKillerUI(list);
+					this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 					break;
 				}
 			}
@@ -387,10 +387,10 @@ public class EditTeamUI : MonoBehaviour
 				this.teamMemberUIs[i].ClearTeamMember();
 				if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower)
 				{
-					SingleHpMask[] componentsInChildren = this.teamMemberUIs[i].GetComponentsInChildren<SingleHpMask>(true);
+					SingleHpMask[] hpMasks = this.teamMemberUIs[i].GetComponentsInChildren<SingleHpMask>(true);
 					// In the trial tower a member slot is assumed to already hold an HP bar here,
 					// since index 0 is read without a length check.
-					componentsInChildren[0].SetupValue(0, 0, -1L, this.teamMemberUIs[i].PARTNER_ICON_SPRITE);
+					hpMasks[0].SetupValue(0, 0, -1L, this.teamMemberUIs[i].PARTNER_ICON_SPRITE);
 				}
 				SingleJoinPartner singleJoinPartner = this.joinPartnerUIs.FirstOrDefault((SingleJoinPartner x) => x.PARTNER.id == partnerID_);
 				if (singleJoinPartner != null)
@@ -411,40 +411,40 @@ public class EditTeamUI : MonoBehaviour
 					{
 						if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower)
 						{
-							SingleHpMask[] componentsInChildren2 = this.teamMemberUIs[j].GetComponentsInChildren<SingleHpMask>(true);
+							SingleHpMask[] hpMasks = this.teamMemberUIs[j].GetComponentsInChildren<SingleHpMask>(true);
 							int playerPartnerHP = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(this.teamMemberUIs[j + 1].PARTNER_ID);
 							Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(this.teamMemberUIs[j + 1].PARTNER_ID);
 							int hpMax = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).hp;
-							componentsInChildren2[0].SetupValue(playerPartnerHP, hpMax, this.teamMemberUIs[j + 1].PARTNER_ID, this.teamMemberUIs[j].PARTNER_ICON_SPRITE);
-							componentsInChildren2 = this.teamMemberUIs[j + 1].GetComponentsInChildren<SingleHpMask>(true);
-							componentsInChildren2[0].SetupValue(0, 0, -1L, null);
+							hpMasks[0].SetupValue(playerPartnerHP, hpMax, this.teamMemberUIs[j + 1].PARTNER_ID, this.teamMemberUIs[j].PARTNER_ICON_SPRITE);
+							hpMasks = this.teamMemberUIs[j + 1].GetComponentsInChildren<SingleHpMask>(true);
+							hpMasks[0].SetupValue(0, 0, -1L, null);
 						}
 						this.teamMemberUIs[j].SetTeamMemberWithOpenType(this.teamMemberUIs[j + 1].PARTNER_ID, this.openType);
 						this.teamMemberUIs[j + 1].ClearTeamMember();
 					}
 					else if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower)
 					{
-						SingleHpMask[] componentsInChildren3 = this.teamMemberUIs[j].GetComponentsInChildren<SingleHpMask>(true);
-						if (componentsInChildren3.Length <= 0)
+						SingleHpMask[] hpMasks = this.teamMemberUIs[j].GetComponentsInChildren<SingleHpMask>(true);
+						if (hpMasks.Length <= 0)
 						{
 							this.CreateHpShow(this.teamMemberUIs[j].transform, this.teamMemberUIs[j].PARTNER_ID, singleJoinPartner.PARTNER_ICON_SPRITE);
 						}
 						else
 						{
-							int playerPartnerHP2 = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(this.teamMemberUIs[j].PARTNER_ID);
-							Partner myPartnerByID2 = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(this.teamMemberUIs[j + 1].PARTNER_ID);
-							int hpMax2 = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID2).hp;
-							componentsInChildren3[0].SetupValue(playerPartnerHP2, hpMax2, this.teamMemberUIs[j].PARTNER_ID, this.teamMemberUIs[j].PARTNER_ICON_SPRITE);
+							int playerPartnerHP = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(this.teamMemberUIs[j].PARTNER_ID);
+							Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(this.teamMemberUIs[j + 1].PARTNER_ID);
+							int hpMax = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).hp;
+							hpMasks[0].SetupValue(playerPartnerHP, hpMax, this.teamMemberUIs[j].PARTNER_ID, this.teamMemberUIs[j].PARTNER_ICON_SPRITE);
 						}
 					}
 				}
 				this.UpdateTeamBattlePower();
-				List<long> list = new List<long>();
+				List<long> teamIds = new List<long>();
 				for (int k = 0; k < this.teamMemberUIs.Count; k++)
 				{
-					list.Add(this.teamMemberUIs[k].PARTNER_ID);
+					teamIds.Add(this.teamMemberUIs[k].PARTNER_ID);
 				}
-				this.recommendKillUI.UpdateRecommentKillerUI(list);
+				this.recommendKillUI.UpdateRecommentKillerUI(teamIds);
 				break;
 			}
 		}
@@ -461,34 +461,34 @@ public class EditTeamUI : MonoBehaviour
 		PartnerData partnerDataByID = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataByID(partnerID_);
 		GUIModule.SetTexture(this.partnerAnimIcon, partnerDataByID.icon);
 		SingleJoinPartner singleJoinPartner = this.joinPartnerUIs.FirstOrDefault((SingleJoinPartner x) => x.PARTNER.id == partnerDataByID.id);
-		GameObject gameObject = new GameObject();
-		gameObject.transform.parent = singleJoinPartner.transform.parent;
-		gameObject.transform.localPosition = singleJoinPartner.transform.localPosition;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.parent = base.transform;
-		Vector3 localPosition = gameObject.transform.localPosition;
+		GameObject rowMarker = new GameObject();
+		rowMarker.transform.parent = singleJoinPartner.transform.parent;
+		rowMarker.transform.localPosition = singleJoinPartner.transform.localPosition;
+		rowMarker.transform.localScale = Vector3.one;
+		rowMarker.transform.parent = base.transform;
+		Vector3 rowPosition = rowMarker.transform.localPosition;
 		SingleTeamMember singleTeamMember = this.teamMemberUIs[targetMemberNo_];
-		GameObject gameObject2 = new GameObject();
-		gameObject2.transform.parent = singleTeamMember.transform.parent;
-		gameObject2.transform.localPosition = singleTeamMember.transform.localPosition;
-		gameObject2.transform.localScale = Vector3.one;
-		gameObject2.transform.parent = base.transform;
-		Vector3 localPosition2 = gameObject2.transform.localPosition;
+		GameObject slotMarker = new GameObject();
+		slotMarker.transform.parent = singleTeamMember.transform.parent;
+		slotMarker.transform.localPosition = singleTeamMember.transform.localPosition;
+		slotMarker.transform.localScale = Vector3.one;
+		slotMarker.transform.parent = base.transform;
+		Vector3 slotPosition = slotMarker.transform.localPosition;
 		if (isJoinToTeam_)
 		{
-			this.partnerAnimTP.from = new Vector3(localPosition.x, localPosition.y, localPosition.z);
-			this.partnerAnimTP.to = new Vector3(localPosition2.x, localPosition2.y, localPosition2.z);
+			this.partnerAnimTP.from = new Vector3(rowPosition.x, rowPosition.y, rowPosition.z);
+			this.partnerAnimTP.to = new Vector3(slotPosition.x, slotPosition.y, slotPosition.z);
 		}
 		else
 		{
-			this.partnerAnimTP.from = new Vector3(localPosition2.x, localPosition2.y, localPosition2.z);
-			this.partnerAnimTP.to = new Vector3(localPosition.x, localPosition.y, localPosition.z);
+			this.partnerAnimTP.from = new Vector3(slotPosition.x, slotPosition.y, slotPosition.z);
+			this.partnerAnimTP.to = new Vector3(rowPosition.x, rowPosition.y, rowPosition.z);
 		}
 		this.partnerAnimTP.ResetToBeginning();
 		this.partnerAnimObject.gameObject.SetActive(true);
 		this.partnerAnimTP.PlayForward();
-		UnityEngine.Object.DestroyImmediate(gameObject);
-		UnityEngine.Object.DestroyImmediate(gameObject2);
+		UnityEngine.Object.DestroyImmediate(rowMarker);
+		UnityEngine.Object.DestroyImmediate(slotMarker);
 		// This is started by name so that the 0.2 s close-out can be driven by the coroutine
 		// system. Each join or leave starts a new one.
 		base.StartCoroutine("WaitAndClosePartnerAnim");
@@ -510,7 +510,7 @@ public class EditTeamUI : MonoBehaviour
 	/// </summary>
 	protected virtual void UpdateTeamBattlePower()
 	{
-		int num = 0;
+		int totalBattlePower = 0;
 		for (int i = 0; i < this.teamMemberUIs.Count; i++)
 		{
 			if (this.teamMemberUIs[i].PARTNER_ID > 0L)
@@ -518,11 +518,11 @@ public class EditTeamUI : MonoBehaviour
 				Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(this.teamMemberUIs[i].PARTNER_ID);
 				if (myPartnerByID != null)
 				{
-					num += TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).battlePower;
+					totalBattlePower += TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).battlePower;
 				}
 			}
 		}
-		this.teamBattlePower.text = num.ToString();
+		this.teamBattlePower.text = totalBattlePower.ToString();
 	}
 
 	/// <summary>
@@ -533,21 +533,21 @@ public class EditTeamUI : MonoBehaviour
 	/// </summary>
 	public virtual void OnConfirmEditButtonClickedToDo()
 	{
-		long[] array = (from x in this.teamMemberUIs
+		long[] teamIds = (from x in this.teamMemberUIs
 		select x.PARTNER_ID).ToArray<long>();
 		if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.MissionAdventure)
 		{
-			TeldatiaModuleManager.playerPrefsModule.SetLongArray("MissionTeam", true, array);
+			TeldatiaModuleManager.playerPrefsModule.SetLongArray("MissionTeam", true, teamIds);
 			this.battleAdjustSystem.OpenBattleSet();
 		}
 		else if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.Arena)
 		{
-			TeldatiaModuleManager.dataModule.arenaService.SetupAttackTeam(array);
+			TeldatiaModuleManager.dataModule.arenaService.SetupAttackTeam(teamIds);
 			this.battleAdjustSystem.OpenBattleSet();
 		}
 		else if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.ArenaDefend)
 		{
-			if ((from x in array
+			if ((from x in teamIds
 			where x == -1L
 			select x).Count<long>() >= 3)
 			{
@@ -557,7 +557,7 @@ public class EditTeamUI : MonoBehaviour
 			else
 			{
 				LoadingAnimation.Open(LoadingAnimationType.NoMask);
-				TeldatiaModuleManager.dataModule.arenaService.SetupDefendTeam(array, delegate(object _resPacket)
+				TeldatiaModuleManager.dataModule.arenaService.SetupDefendTeam(teamIds, delegate(object _resPacket)
 				{
 					LoadingAnimation.Close();
 					ArenaSetDefeatTeamPacketRes arenaSetDefeatTeamPacketRes = _resPacket as ArenaSetDefeatTeamPacketRes;
@@ -567,45 +567,45 @@ public class EditTeamUI : MonoBehaviour
 					}
 					else
 					{
-						DataModule dataModule2 = TeldatiaModuleManager.dataModule;
-						MessageWindow.OpenByResources(MessageWindowTypeEnum.X, dataModule2.GetGameText("ARENA_DEFEND_TEAM_ERROR", new object[0]), dataModule2.GetGameText("ARENA_DEFEND_TEAM_WAIT", new object[0]), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
+						DataModule dataModule = TeldatiaModuleManager.dataModule;
+						MessageWindow.OpenByResources(MessageWindowTypeEnum.X, dataModule.GetGameText("ARENA_DEFEND_TEAM_ERROR", new object[0]), dataModule.GetGameText("ARENA_DEFEND_TEAM_WAIT", new object[0]), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
 					}
 				});
 			}
 		}
 		else if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower)
 		{
-			if ((from x in array
+			if ((from x in teamIds
 			where x == -1L
 			select x).Count<long>() >= 3)
 			{
-				DataModule dataModule3 = TeldatiaModuleManager.dataModule;
-				MessageWindow.OpenByResources(MessageWindowTypeEnum.X, string.Empty, dataModule3.GetGameText("EDITTRAMUI_CANNOT_EMPTY", new object[0]), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
+				DataModule dataModule = TeldatiaModuleManager.dataModule;
+				MessageWindow.OpenByResources(MessageWindowTypeEnum.X, string.Empty, dataModule.GetGameText("EDITTRAMUI_CANNOT_EMPTY", new object[0]), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
 			}
 			else
 			{
-				TeldatiaModuleManager.dataModule.trialService.SetupAttackTeam(array.ToArray<long>());
+				TeldatiaModuleManager.dataModule.trialService.SetupAttackTeam(teamIds.ToArray<long>());
 				this.battleAdjustSystem.OpenBattleSet();
 			}
 		}
 		else if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.InfiniteBattle)
 		{
-			if ((from x in array
+			if ((from x in teamIds
 			where x == -1L
 			select x).Count<long>() >= 3)
 			{
-				DataModule dataModule4 = TeldatiaModuleManager.dataModule;
-				MessageWindow.OpenByResources(MessageWindowTypeEnum.X, string.Empty, dataModule4.GetGameText("EDITTRAMUI_CANNOT_EMPTY", new object[0]), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
+				DataModule dataModule = TeldatiaModuleManager.dataModule;
+				MessageWindow.OpenByResources(MessageWindowTypeEnum.X, string.Empty, dataModule.GetGameText("EDITTRAMUI_CANNOT_EMPTY", new object[0]), null, string.Empty, null, false, string.Empty, " ", -1, true, FrontView.Priority.Depth500);
 			}
 			else
 			{
-				TeldatiaModuleManager.dataModule.infiniteService.SetupAttackTeam(array.ToArray<long>());
+				TeldatiaModuleManager.dataModule.infiniteService.SetupAttackTeam(teamIds.ToArray<long>());
 				this.battleAdjustSystem.OpenBattleSet();
 			}
 		}
 		else if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.AngelEyeBossBattle)
 		{
-			TeldatiaModuleManager.dataModule.angelEyeService.SetupAttackTeam(array);
+			TeldatiaModuleManager.dataModule.angelEyeService.SetupAttackTeam(teamIds);
 			this.battleAdjustSystem.OpenBattleSet();
 		}
 	}
@@ -830,13 +830,13 @@ public class EditTeamUI : MonoBehaviour
 	/// </summary>
 	private void CreateHpShow(Transform parent_, long memberId_, UITexture defaultSprite)
 	{
-		TeldatiaThread.Start(TeldatiaModuleManager.guiModule.CreateGameObject("SingleHpMask", parent_, delegate(GameObject obj)
+		TeldatiaThread.Start(TeldatiaModuleManager.guiModule.CreateGameObject("SingleHpMask", parent_, delegate(GameObject hpMaskObject)
 		{
 			ITrialTowerService trialService = TeldatiaModuleManager.dataModule.trialService;
 			int playerPartnerHP = trialService.GetPlayerPartnerHP(memberId_);
 			Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(memberId_);
 			int hpMax = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(myPartnerByID).hp;
-			obj.GetComponent<SingleHpMask>().SetupValue(playerPartnerHP, hpMax, memberId_, defaultSprite);
+			hpMaskObject.GetComponent<SingleHpMask>().SetupValue(playerPartnerHP, hpMax, memberId_, defaultSprite);
 		}));
 	}
 
