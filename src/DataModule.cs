@@ -192,16 +192,16 @@ public class DataModule : TeldatiaModule, IDataModule
             object[] arry = targetList.ToArray();
 
             // A typed array is built so LoadSourceData can cast the cached object straight to T[].
-            Array list = Array.CreateInstance(dataType, arry.Length);
+            Array records = Array.CreateInstance(dataType, arry.Length);
 
             //列出所有的SourceClass
             //建立SourceClass
             for (int i = 0;i < arry.Length; i++)
             {
-                list.SetValue(arry[i], i);
+                records.SetValue(arry[i], i);
             }
             //建立一張這表的總索(對應Key)
-            cache.Put(fileName, list);
+            cache.Put(fileName, records);
             //去掉已經建立好表的 SourceClass
            fileGroup.Remove(fileName);
             yield return null;
@@ -507,12 +507,12 @@ public class DataModule : TeldatiaModule, IDataModule
 			}
 			Type dataType = Type.GetType(fileName);
 			object[] items = targetList.ToArray();
-			Array list = Array.CreateInstance(dataType, items.Length);
+			Array records = Array.CreateInstance(dataType, items.Length);
 			for (int i = 0; i < items.Length; i++)
 			{
-				list.SetValue(items[i], i);
+				records.SetValue(items[i], i);
 			}
-			this.cache.Put(fileName, list);
+			this.cache.Put(fileName, records);
 		}
 		DataRelative.LinkSoureData2(table.relativeText, this.cache, this.loadingPercent[2]);
 

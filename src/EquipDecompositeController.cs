@@ -83,12 +83,12 @@ public class EquipDecompositeController : MonoBehaviour
     public void UpdateEquipDecomposite()
     {
         IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
-        List<Packet.Equipment> list = (from x in equipService.Equipments
+        List<Packet.Equipment> unusedEquipments = (from x in equipService.Equipments
                                        where equipService.GetEquipmentUser(x.sid) == null
                                        select x).ToList<Packet.Equipment>();
         // With no unused gear left, every row is destroyed and the screen is switched away: to the
         // owned-gear list if any gear exists, else to the fragment list.
-        if (list.Count <= 0 && this.canDecompositeUIs.Count > 0)
+        if (unusedEquipments.Count <= 0 && this.canDecompositeUIs.Count > 0)
         {
             for (int i = 0; i < this.canDecompositeUIs.Count; i++)
             {
@@ -107,24 +107,24 @@ public class EquipDecompositeController : MonoBehaviour
         }
         // Row widgets are pooled, so only the difference in count is created or destroyed; rows
         // are then refilled in sorted order, not matched by identity.
-        if (list.Count != this.canDecompositeUIs.Count)
+        if (unusedEquipments.Count != this.canDecompositeUIs.Count)
         {
-            if (list.Count > this.canDecompositeUIs.Count)
+            if (unusedEquipments.Count > this.canDecompositeUIs.Count)
             {
-                int num = list.Count - this.canDecompositeUIs.Count;
-                for (int j = 0; j < num; j++)
+                int missingRowCount = unusedEquipments.Count - this.canDecompositeUIs.Count;
+                for (int j = 0; j < missingRowCount; j++)
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.singleCanDecompositeEquipObject);
-                    SingleCanDecompositeEquipUI component = gameObject.GetComponent<SingleCanDecompositeEquipUI>();
-                    this.canDecompositeUIs.Add(component);
-                    gameObject.transform.parent = this.canDecompositeEquipGrid.transform;
-                    gameObject.transform.localScale = UnityEngine.Vector3.one;
+                    GameObject rowObject = UnityEngine.Object.Instantiate<GameObject>(this.singleCanDecompositeEquipObject);
+                    SingleCanDecompositeEquipUI rowUI = rowObject.GetComponent<SingleCanDecompositeEquipUI>();
+                    this.canDecompositeUIs.Add(rowUI);
+                    rowObject.transform.parent = this.canDecompositeEquipGrid.transform;
+                    rowObject.transform.localScale = UnityEngine.Vector3.one;
                 }
             }
             else
             {
-                int num2 = this.canDecompositeUIs.Count - list.Count;
-                for (int k = 0; k < num2; k++)
+                int extraRowCount = this.canDecompositeUIs.Count - unusedEquipments.Count;
+                for (int k = 0; k < extraRowCount; k++)
                 {
                     // Always removes the first row; since every row is rewritten below, which rows
                     // go does not matter.
@@ -137,50 +137,50 @@ public class EquipDecompositeController : MonoBehaviour
         // order is rarity descending, then lockType, then equipPart, then star rank descending,
         // then power level descending, then unidentified first, then id descending. Reordering
         // these passes changes the priority.
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby x.detail.id descending
                 select x).ToList<Packet.Equipment>();
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby !x.IsIdentify() descending
                 select x).ToList<Packet.Equipment>();
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby equipService.GetEquipPowerLevel(x.detail, x.forgeLv) descending
                 select x).ToList<Packet.Equipment>();
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby x.starRank descending
                 select x).ToList<Packet.Equipment>();
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby x.detail.equipPart
                 select x).ToList<Packet.Equipment>();
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby x.detail.lockType
                 select x).ToList<Packet.Equipment>();
-        list = (from x in list
+        unusedEquipments = (from x in unusedEquipments
                 orderby x.detail.rare descending
                 select x).ToList<Packet.Equipment>();
         // The gear whose id matches the tutorial's hide_equipment_id is swapped into the first
         // slot, which moves the item that was first to its old place and breaks the sort for those
         // two.
-        if ((from x in list
+        if ((from x in unusedEquipments
              where x.detail.id == TutorialManager.Inst.hide_equipment_id
              select x).Count<Packet.Equipment>() > 0)
         {
-            for (int l = 0; l < list.Count; l++)
+            for (int l = 0; l < unusedEquipments.Count; l++)
             {
-                if (list[l].detail.id == TutorialManager.Inst.hide_equipment_id)
+                if (unusedEquipments[l].detail.id == TutorialManager.Inst.hide_equipment_id)
                 {
-                    Packet.Equipment value = list[l];
-                    list[l] = list[0];
-                    list[0] = value;
+                    Packet.Equipment tutorialEquipment = unusedEquipments[l];
+                    unusedEquipments[l] = unusedEquipments[0];
+                    unusedEquipments[0] = tutorialEquipment;
                     break;
                 }
             }
         }
-        // Relies on the pool above holding exactly list.Count rows; a mismatch would index past
+        // Relies on the pool above holding exactly unusedEquipments.Count rows; a mismatch would index past
         // the end or leave stale rows.
-        for (int m = 0; m < list.Count; m++)
+        for (int m = 0; m < unusedEquipments.Count; m++)
         {
-            this.canDecompositeUIs[m].SetEquipment(list[m], this);
+            this.canDecompositeUIs[m].SetEquipment(unusedEquipments[m], this);
         }
         this.canDecompositeEquipGrid.Reposition();
         this.canDecompositeEquipScrollView.ResetPosition();
@@ -256,32 +256,32 @@ public class EquipDecompositeController : MonoBehaviour
         }
         this.UpdateDecompositeButton();
         IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
-        List<Packet.Equipment> list = new List<Packet.Equipment>();
-        list.AddRange(equipService.Equipments);
-        for (int j = 0; j < list.Count; j++)
+        List<Packet.Equipment> equipments = new List<Packet.Equipment>();
+        equipments.AddRange(equipService.Equipments);
+        for (int j = 0; j < equipments.Count; j++)
         {
-            if (equipService.GetEquipmentUser(list[j].sid) != null)
+            if (equipService.GetEquipmentUser(equipments[j].sid) != null)
             {
                 // Removing shifts later items down, so the index is stepped back to avoid skipping
                 // the next one.
-                list.Remove(list[j]);
+                equipments.Remove(equipments[j]);
                 j--;
             }
             else if (groupJobs_.Count > 0 && groupRare_.Count > 0)
             {
-                if (groupJobs_.Contains(list[j].detail.lockType) && groupRare_.Contains(list[j].detail.rare))
+                if (groupJobs_.Contains(equipments[j].detail.lockType) && groupRare_.Contains(equipments[j].detail.rare))
                 {
-                    if (!this.selectedDecompositeEquipmentSIDs.Contains(list[j].sid))
+                    if (!this.selectedDecompositeEquipmentSIDs.Contains(equipments[j].sid))
                     {
-                        this.selectedDecompositeEquipmentSIDs.Add(list[j].sid);
+                        this.selectedDecompositeEquipmentSIDs.Add(equipments[j].sid);
                     }
                 }
             }
-            else if (groupJobs_.Contains(list[j].detail.lockType) || groupRare_.Contains(list[j].detail.rare))
+            else if (groupJobs_.Contains(equipments[j].detail.lockType) || groupRare_.Contains(equipments[j].detail.rare))
             {
-                if (!this.selectedDecompositeEquipmentSIDs.Contains(list[j].sid))
+                if (!this.selectedDecompositeEquipmentSIDs.Contains(equipments[j].sid))
                 {
-                    this.selectedDecompositeEquipmentSIDs.Add(list[j].sid);
+                    this.selectedDecompositeEquipmentSIDs.Add(equipments[j].sid);
                 }
             }
         }

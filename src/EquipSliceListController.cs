@@ -37,47 +37,47 @@ public class EquipSliceListController : MonoBehaviour
     private void CreateSingleCompositeEquip()
     {
         base.gameObject.SetActive(true);
-        List<Packet.Pack> list = (from x in TeldatiaModuleManager.dataModule.bagService.items
+        List<Packet.Pack> slices = (from x in TeldatiaModuleManager.dataModule.bagService.items
                                   where x.detail.type == 9
                                   select x).ToList<Packet.Pack>();
-        List<Packet.Pack> list2 = new List<Packet.Pack>();
-        List<Packet.Pack> list3 = new List<Packet.Pack>();
+        List<Packet.Pack> enoughSlices = new List<Packet.Pack>();
+        List<Packet.Pack> shortSlices = new List<Packet.Pack>();
         IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
         // One threshold is used for every fragment. For example, with a cost of 10, an amount of
         // 10 goes in the first group and 9 in the second.
         int equipEvolveMaterialCost = equipService.GetEquipEvolveMaterialCost(0);
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < slices.Count; i++)
         {
-            ItemData equipDataBySliceID = equipService.GetEquipDataBySliceID(list[i].detail.id);
-            if (list[i].amount < equipEvolveMaterialCost)
+            ItemData equipDataBySliceID = equipService.GetEquipDataBySliceID(slices[i].detail.id);
+            if (slices[i].amount < equipEvolveMaterialCost)
             {
-                list3.Add(list[i]);
+                shortSlices.Add(slices[i]);
             }
             else
             {
-                list2.Add(list[i]);
+                enoughSlices.Add(slices[i]);
             }
         }
         // Row widgets are pooled the same way as on the breakdown screen: only the count
         // difference is created or destroyed.
-        if (list.Count != this.equipSliceUIs.Count)
+        if (slices.Count != this.equipSliceUIs.Count)
         {
-            if (list.Count > this.equipSliceUIs.Count)
+            if (slices.Count > this.equipSliceUIs.Count)
             {
-                int num = list.Count - this.equipSliceUIs.Count;
-                for (int j = 0; j < num; j++)
+                int missingRowCount = slices.Count - this.equipSliceUIs.Count;
+                for (int j = 0; j < missingRowCount; j++)
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.singleEquipSliceObject);
-                    SingleEquipSliceUI component = gameObject.GetComponent<SingleEquipSliceUI>();
-                    this.equipSliceUIs.Add(component);
-                    gameObject.transform.parent = this.equipSliceGrid.transform;
-                    gameObject.transform.localScale = UnityEngine.Vector3.one;
+                    GameObject rowObject = UnityEngine.Object.Instantiate<GameObject>(this.singleEquipSliceObject);
+                    SingleEquipSliceUI rowUI = rowObject.GetComponent<SingleEquipSliceUI>();
+                    this.equipSliceUIs.Add(rowUI);
+                    rowObject.transform.parent = this.equipSliceGrid.transform;
+                    rowObject.transform.localScale = UnityEngine.Vector3.one;
                 }
             }
             else
             {
-                int num2 = this.equipSliceUIs.Count - list.Count;
-                for (int k = 0; k < num2; k++)
+                int extraRowCount = this.equipSliceUIs.Count - slices.Count;
+                for (int k = 0; k < extraRowCount; k++)
                 {
                     UnityEngine.Object.DestroyImmediate(this.equipSliceUIs[0].gameObject);
                     this.equipSliceUIs.Remove(this.equipSliceUIs[0]);
@@ -87,44 +87,44 @@ public class EquipSliceListController : MonoBehaviour
         // Stable multi-pass sort. Final order is rarity descending, then lockType, then equipPart,
         // then power level descending, then id descending. GetEquipDataBySliceID is called for
         // every comparison key.
-        list2 = (from x in list2
+        enoughSlices = (from x in enoughSlices
                  orderby x.detail.id descending
                  select x).ToList<Packet.Pack>();
-        list2 = (from x in list2
+        enoughSlices = (from x in enoughSlices
                  orderby equipService.GetEquipDataBySliceID(x.detail.id).powerLevel descending
                  select x).ToList<Packet.Pack>();
-        list2 = (from x in list2
+        enoughSlices = (from x in enoughSlices
                  orderby equipService.GetEquipDataBySliceID(x.detail.id).equipPart
                  select x).ToList<Packet.Pack>();
-        list2 = (from x in list2
+        enoughSlices = (from x in enoughSlices
                  orderby equipService.GetEquipDataBySliceID(x.detail.id).lockType
                  select x).ToList<Packet.Pack>();
-        list2 = (from x in list2
+        enoughSlices = (from x in enoughSlices
                  orderby x.detail.rare descending
                  select x).ToList<Packet.Pack>();
-        list3 = (from x in list3
+        shortSlices = (from x in shortSlices
                  orderby x.detail.id descending
                  select x).ToList<Packet.Pack>();
-        list3 = (from x in list3
+        shortSlices = (from x in shortSlices
                  orderby equipService.GetEquipDataBySliceID(x.detail.id).powerLevel descending
                  select x).ToList<Packet.Pack>();
-        list3 = (from x in list3
+        shortSlices = (from x in shortSlices
                  orderby equipService.GetEquipDataBySliceID(x.detail.id).equipPart
                  select x).ToList<Packet.Pack>();
-        list3 = (from x in list3
+        shortSlices = (from x in shortSlices
                  orderby equipService.GetEquipDataBySliceID(x.detail.id).lockType
                  select x).ToList<Packet.Pack>();
-        list3 = (from x in list3
+        shortSlices = (from x in shortSlices
                  orderby x.detail.rare descending
                  select x).ToList<Packet.Pack>();
         // Concatenating keeps all fragments with enough for crafting ahead of the rest, whatever
         // their rarity.
-        List<Packet.Pack> list4 = new List<Packet.Pack>();
-        list4.AddRange(list2);
-        list4.AddRange(list3);
-        for (int l = 0; l < list4.Count; l++)
+        List<Packet.Pack> sortedSlices = new List<Packet.Pack>();
+        sortedSlices.AddRange(enoughSlices);
+        sortedSlices.AddRange(shortSlices);
+        for (int l = 0; l < sortedSlices.Count; l++)
         {
-            this.equipSliceUIs[l].SetEquipSlice(list4[l], this);
+            this.equipSliceUIs[l].SetEquipSlice(sortedSlices[l], this);
         }
         // Clears the detail panel so it shows no stale fragment after the list is rebuilt.
         this.compositeEquipInfo.UpdateCompositeEquipInfo(null, null);

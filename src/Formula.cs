@@ -338,11 +338,11 @@ public class Formula
         // Steps: base damage, floor at the minimum, element bonus, crit, mitigation, random
         // spread, then damage and defence rates. E.g. 200 × 1.5 × 1.5 × 0.8 = 360 before the
         // spread.
-        float value = 0;
+        float baseDamage = 0;
         var atkType = weapon.GetAtkType();
-        value = GetAtkDamage(hero, atkRate, defActor, atkType);
+        baseDamage = GetAtkDamage(hero, atkRate, defActor, atkType);
         float damage_min = GetInitialDamageMin();
-        value = Mathf.Max(damage_min, value);
+        baseDamage = Mathf.Max(damage_min, baseDamage);
         float elementAdd = GetElementAddRateCurrent(hero, defActor);//元素相克傷害浮動
         float cri_fac = GetCriAddRateCurrent(hero, defActor);//暴擊
         float mitigateRate = GetMitigatePercent(atkType, defActor);
@@ -350,10 +350,10 @@ public class Formula
         bool isHit = GetHitDetermination(hero, defActor);
         // A miss still deals damage, scaled by the negative crit rate instead of being cancelled.
         float negativeRate = (isHit) ? 1 : (GetNegativeRate());
-        float value2 = value * (1 + elementAdd) * (1 + cri_fac) * (mitigateRate);
+        float mitigatedDamage = baseDamage * (1 + elementAdd) * (1 + cri_fac) * (mitigateRate);
         // The result is negative, because GetFinalFloatingDamage returns damage as a negative
         // number.
-        var damage = (int)(GetFinalFloatingDamage(value2, negativeRate) * damageRate * defActor.currentAttValue.defRate);
+        var damage = (int)(GetFinalFloatingDamage(mitigatedDamage, negativeRate) * damageRate * defActor.currentAttValue.defRate);
         return Result.Parse(damage, weapon, cri_fac, atkType, elementAdd, isHit, raceKiller);
     }
     /// <summary>
@@ -370,10 +370,10 @@ public class Formula
         // Hit chance = (hitBase + hit − dodge) / 1000, e.g. (1000 + 200 − 300) / 1000 = 0.9, so a
         // roll of 1..9000 out of 10000 hits. It is not clamped: 1 or more always hits, 0 or less
         // always misses.
-        float value = ((hitBase + atkHit - defHit) / 10 / 100);
+        float hitChance = ((hitBase + atkHit - defHit) / 10 / 100);
         int random = Random.Range(1, 10001);
 
-        if (random <= value * 10000)
+        if (random <= hitChance * 10000)
         {
             rs = true;
         }
@@ -452,12 +452,12 @@ public class Formula
         float defCri = defActor.model.attributes.cri.value;
         // Crit chance uses the same scale as hit chance, floored at 0. A crit adds a fixed
         // cri_add_rate/100 no matter the margin.
-        float value = ((cri_base + atkCri - defCri) / 10 / 100);
-        value = Mathf.Max(0, value);
+        float criChance = ((cri_base + atkCri - defCri) / 10 / 100);
+        criChance = Mathf.Max(0, criChance);
         float cri_fac = 0;
         float cri_add_rate = GetCriAddRate();
         int random = Random.Range(1, 10001);
-        if (random <= value * 10000)
+        if (random <= criChance * 10000)
         {
             cri_fac = cri_add_rate / 100;
         }

@@ -122,8 +122,8 @@ public class FriendInfoWindow : FrontView
 		chatButton.isEnabled = !inBlackList;
 		// Adding is allowed only when status is neither 0 nor 2. A successful invite sets status
 		// to 0, which disables the button.
-		bool flag = thisFriend != null && thisFriend.status != 2 && thisFriend.status != 0;
-		addFriendButton.isEnabled = flag;
+		bool canAddFriend = thisFriend != null && thisFriend.status != 2 && thisFriend.status != 0;
+		addFriendButton.isEnabled = canAddFriend;
 	}
 
 	private void OpenByScene(int playerID, System.Action closeFunc = null)
@@ -179,11 +179,11 @@ public class FriendInfoWindow : FrontView
 			defenseTeam[i].SetIcon(resFriendInfo.playerTeam[i]);
 		}
 		teamPower.text = resFriendInfo.partnerPower.ToString();
-		float num = Screen.width;
-		float num2 = Screen.height;
+		float screenWidth = Screen.width;
+		float screenHeight = Screen.height;
 		// The camera size is scaled by the aspect ratio relative to 1.775. At 1920 by 1080 that
 		// gives about 1.778 divided by 1.775, times 2, so roughly 2.0.
-		float num3 = num / num2 / 1.775f * 2f;
+		float num3 = screenWidth / screenHeight / 1.775f * 2f;
 		partnerModelCamera.orthographicSize = num3;
 		LoadingAnimation.Close();
 	}
@@ -212,9 +212,9 @@ public class FriendInfoWindow : FrontView
 	/// </summary>
 	private void CreateTreasure(Treasure leaderHolyTreasure_, PartnerData partnerData_)
 	{
-		string text = string.Empty;
-		GameObject gameObject = partnerModel.FindInChildrenTrue("Treasure");
-		if (gameObject == null)
+		string treasureAssetId = string.Empty;
+		GameObject treasureRoot = partnerModel.FindInChildrenTrue("Treasure");
+		if (treasureRoot == null)
 		{
 			TeldatiaDebug.Log("沒有treasureRoot");
 		}
@@ -223,29 +223,29 @@ public class FriendInfoWindow : FrontView
 			TreasureData treasureData = TeldatiaModuleManager.dataModule.treasureService.GetTreasureData(leaderHolyTreasure_.treasureId);
 			if (treasureData.exclusivePartner != null && treasureData.exclusivePartner.id == partnerData_.id)
 			{
-				text = treasureData.assetId;
+				treasureAssetId = treasureData.assetId;
 			}
 			else
 			{
-				text = partnerData_.paraclete.baseTreasure;
+				treasureAssetId = partnerData_.paraclete.baseTreasure;
 			}
 		}
 		else
 		{
-			text = partnerData_.paraclete.baseTreasure;
+			treasureAssetId = partnerData_.paraclete.baseTreasure;
 		}
 		// Reloads only when the asset ID changes, so repeated Show calls don't rebuild the same
 		// model.
-		if (!(text == currentTreasureAssetID))
+		if (!(treasureAssetId == currentTreasureAssetID))
 		{
 			if (treasureModel != null)
 			{
 				UnityEngine.Object.DestroyImmediate(treasureModel.gameObject);
 				treasureModel = null;
 			}
-			currentTreasureAssetID = text;
-			StopCoroutine(LoadTreasureModel(gameObject));
-			StartCoroutine(LoadTreasureModel(gameObject));
+			currentTreasureAssetID = treasureAssetId;
+			StopCoroutine(LoadTreasureModel(treasureRoot));
+			StartCoroutine(LoadTreasureModel(treasureRoot));
 		}
 	}
 

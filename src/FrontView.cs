@@ -281,11 +281,11 @@ public class FrontView : MonoBehaviour
 
             // Excludes itself and hidden windows, so reopening the same window does not stack on
             // its own old depth.
-            var obj = FrontViewList.Where(x => x.gameObject.activeSelf && x != this && x.priority == priority);
-            if (obj.Count() == 0)
+            var openViews = FrontViewList.Where(x => x.gameObject.activeSelf && x != this && x.priority == priority);
+            if (openViews.Count() == 0)
                 return (int)priority;
 
-            int maxValue = obj.Max(x => x.GetComponent<UIPanel>().depth);
+            int maxValue = openViews.Max(x => x.GetComponent<UIPanel>().depth);
             // Each new window of a level goes 20 above the highest open one, never below the
             // level's base value; with one open Depth500 window at 500 the next gets 520.
             return Mathf.Max(maxValue, (int)priority) + ADD_DEPTH;
