@@ -106,7 +106,7 @@ public class ChartsBanner : MonoBehaviour
 		// Activities that have not ended come first and ended ones after. Each group is ordered by
 		// start time ascending.
 		var detailList = new List<ChartsActivityDetail>();
-		var detailList2 = new List<ChartsActivityDetail>();
+		var endedDetailList = new List<ChartsActivityDetail>();
 		foreach (var item in chartsActivityDetailList)
 		{
 			var now = TeldatiaModuleManager.timeModule.Now;
@@ -117,16 +117,16 @@ public class ChartsBanner : MonoBehaviour
 			}
 			else
 			{
-				detailList2.Add(item);
+				endedDetailList.Add(item);
 			}
 		}
 
 		// 亦是按照網頁開始日商排序，而非按照編號
 		detailList.Sort((o1, o2) => o1.startTime.CompareTo(o2.startTime));
-		detailList2.Sort((o1, o2) => o1.startTime.CompareTo(o2.startTime));
+		endedDetailList.Sort((o1, o2) => o1.startTime.CompareTo(o2.startTime));
 
 		chartsActivityDetailList = detailList;
-		chartsActivityDetailList.AddRange(detailList2);
+		chartsActivityDetailList.AddRange(endedDetailList);
 	}
 
 	private void CreateBanner()

@@ -197,9 +197,9 @@ public class ChartsSystem : View
 		if (!haveActivity) {
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("Notactivity", (obj_) => { 
 				if (nullActivityTip.transform.childCount == 0) {
-					GameObject obj = GameObject.Instantiate(obj_);
-					obj.transform.parent = nullActivityTip.transform;
-					obj.transform.localScale = Vector3.one;
+					GameObject tipObject = GameObject.Instantiate(obj_);
+					tipObject.transform.parent = nullActivityTip.transform;
+					tipObject.transform.localScale = Vector3.one;
 				}
 
 				nullActivityTip.SetActive(true);

@@ -285,14 +285,14 @@ public class ChatroomUIControl : MonoBehaviour
 		chatWithFriendsList.SetActive(playersInfo.Count > 0);
 		// Existing cells are reused by index, new cells are created only for the extra entries,
 		// and surplus cells are destroyed. The grid ends with exactly one cell per player.
-		List<Transform> list = chatWithFriendsListGrid.GetChildList();
+		List<Transform> cells = chatWithFriendsListGrid.GetChildList();
 
 		for (int i = 0; i < playersInfo.Count; i++)
 		{
 			ChatMessageHereIcon_ListCell cellUI = null;
-			if (i < list.Count)
+			if (i < cells.Count)
 			{
-				cellUI = list[i].GetComponent<ChatMessageHereIcon_ListCell>();
+				cellUI = cells[i].GetComponent<ChatMessageHereIcon_ListCell>();
 			}
 			else
 			{
@@ -306,10 +306,10 @@ public class ChatroomUIControl : MonoBehaviour
 			// Any player with unread messages turns the private tab's new-message marker back on.
 			if (playersInfo[i].hasNewMessage) PrivateChatNewTeg.SetActive(true);
 		}
-		for (int i = playersInfo.Count; i < list.Count; i++)
+		for (int i = playersInfo.Count; i < cells.Count; i++)
 		{
-			chatWithFriendsListGrid.RemoveChild(list[i]);
-			Destroy(list[i].gameObject);
+			chatWithFriendsListGrid.RemoveChild(cells[i]);
+			Destroy(cells[i].gameObject);
 		}
 		chatWithFriendsListGrid.Reposition();
         chatWithFriendsListGrid.transform.parent.GetComponent<UIScrollView>().ResetPosition();
@@ -402,12 +402,12 @@ public class ChatroomUIControl : MonoBehaviour
 	/// </summary>
 	void SetPlayersList(PlayerListType iListType, List<ChatMember> iChatMember)
 	{
-		List<Transform> list = searchPlayersListGrid.GetChildList();
+		List<Transform> cells = searchPlayersListGrid.GetChildList();
 		for (int i = 0; i < iChatMember.Count; i++)
 		{
 			ChatSearchPlayersList_ListCell cellUI = null;
-			if (i < list.Count)
-				cellUI = list[i].GetComponent<ChatSearchPlayersList_ListCell>();
+			if (i < cells.Count)
+				cellUI = cells[i].GetComponent<ChatSearchPlayersList_ListCell>();
 			else
 			{
 				cellUI = Object.Instantiate(searchPlayersCellOriginal).GetComponent<ChatSearchPlayersList_ListCell>();

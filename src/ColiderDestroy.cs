@@ -32,12 +32,12 @@ public class ColiderDestroy : MonoBehaviour
     /// Each flag is checked on its own. Hero and monster hits are read from the collider's parent,
     /// so a collider with no parent throws.
     /// </summary>
-    void Check(GameObject obj)
+    void Check(GameObject hitObject)
     {
 
         if (floor)
         {
-            FloorEvent fe = obj.GetComponent<FloorEvent>();
+            FloorEvent fe = hitObject.GetComponent<FloorEvent>();
             if (fe != null)
             {
                 Destroy();
@@ -46,7 +46,7 @@ public class ColiderDestroy : MonoBehaviour
 
         if (hero)
         {
-            Hero he = obj.transform.parent.GetComponent<Hero>();
+            Hero he = hitObject.transform.parent.GetComponent<Hero>();
             if (he != null)
             {
                 Destroy();
@@ -55,7 +55,7 @@ public class ColiderDestroy : MonoBehaviour
 
         if (monster)
         {
-            Monster mo = obj.transform.parent.GetComponent<Monster>();
+            Monster mo = hitObject.transform.parent.GetComponent<Monster>();
             if (mo != null)
             {
                 Destroy();

@@ -180,11 +180,11 @@ public class CreatePartnerModelAllById : CreatePartnerModel
         var modelInfo = new SingleCreateByPartnerId();
 
         // Data from saveDataCom takes precedence over saveObj.
-        var obj = saveDataCom == null ? saveObj : saveDataCom.GetData();
+        var savedData = saveDataCom == null ? saveObj : saveDataCom.GetData();
 
-        if (obj is SingleCreateByPartnerId)
+        if (savedData is SingleCreateByPartnerId)
         {
-            modelInfo = obj as SingleCreateByPartnerId;
+            modelInfo = savedData as SingleCreateByPartnerId;
         }
         else
         {

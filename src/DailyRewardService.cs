@@ -114,7 +114,7 @@ public class DailyRewardService : ServiceBase, IDailyRewardService
 
         for (int i = 0; i < iRewardListData.Length; i++)
         {
-            DailyRewardState list = new DailyRewardState()
+            DailyRewardState rewardState = new DailyRewardState()
             {
                 item = iRewardListData[i].item,
                 amount = iRewardListData[i].amount,
@@ -125,18 +125,18 @@ public class DailyRewardService : ServiceBase, IDailyRewardService
             // A reward bit counts as Received even when its sign bit is clear.
             if (!SigninArray[i] && !received[i])
             {
-                list.state = enumDailyRewardState.SignInYet;
+                rewardState.state = enumDailyRewardState.SignInYet;
             }
             else if (SigninArray[i] && !received[i])
             {
-                list.state = enumDailyRewardState.ReceiveYet;
+                rewardState.state = enumDailyRewardState.ReceiveYet;
             }
             else
             {
-                list.state = enumDailyRewardState.Received;
+                rewardState.state = enumDailyRewardState.Received;
             }
 
-            dailyRewardList.Add(list);
+            dailyRewardList.Add(rewardState);
         }
     }
     private void ParseSerialStateToList(SerialLogingRewardData[] iRewardListData, DailyRewardListPacketRes resPacket)
@@ -144,7 +144,7 @@ public class DailyRewardService : ServiceBase, IDailyRewardService
         System.Collections.BitArray serialLoginState = new System.Collections.BitArray(new int[] { resPacket.serialLoginState });
         for (int i = 0; i < iRewardListData.Length; i++)
         {
-            SerialRewardState list = new SerialRewardState()
+            SerialRewardState rewardState = new SerialRewardState()
             {
                 item = iRewardListData[i].item,
                 amount = iRewardListData[i].amount,
@@ -152,7 +152,7 @@ public class DailyRewardService : ServiceBase, IDailyRewardService
                 isReceived = serialLoginState[i],
                 month = iRewardListData[i].month,
             };
-            serialRewardList.Add(list);
+            serialRewardList.Add(rewardState);
         }
 
     }

@@ -19,10 +19,10 @@ public static class DropDataExtensions
     /// </summary>
     public static ItemAmount[] GetItems(this DropData dropData)
     {
-        List<ItemAmount> list = new List<ItemAmount>();
-        DropDataExtensions.GetMustDrop(dropData, list);
-        DropDataExtensions.GetReward(dropData, list);
-        return list.ToArray();
+        List<ItemAmount> items = new List<ItemAmount>();
+        DropDataExtensions.GetMustDrop(dropData, items);
+        DropDataExtensions.GetReward(dropData, items);
+        return items.ToArray();
     }
 
     /// <summary>

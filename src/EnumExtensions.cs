@@ -13,9 +13,9 @@ public static class EnumExtensions
 
         // Both values are widened to ulong so that any underlying enum type works. A value of 0
         // always yields true.
-        ulong num = Convert.ToUInt64(value);
-        ulong num2 = Convert.ToUInt64(variable);
+        ulong flagBits = Convert.ToUInt64(value);
+        ulong variableBits = Convert.ToUInt64(variable);
 
-        return (num2 & num) == num;
+        return (variableBits & flagBits) == flagBits;
     }
 }

@@ -122,25 +122,25 @@ public class FBInviteRewardItem : ScrollItem
 		}
 		notOpenButton.SetActive(false);
 		IFriendService friendService = TeldatiaModuleManager.dataModule.friendService;
-		bool flag = false;
+		bool belowGoal = false;
 		switch (rewardItemData.type)
 		{
 		case 2:
 			if (friendService.FBInviteCount < rewardItemData.value_1)
 			{
-				flag = true;
+				belowGoal = true;
 			}
 			break;
 		case 3:
 			if (friendService.FBInviteLevelCount < rewardItemData.value_1)
 			{
-				flag = true;
+				belowGoal = true;
 			}
 			break;
 		case 4:
 			if (friendService.FBInviteNewLevelCount < rewardItemData.value_1)
 			{
-				flag = true;
+				belowGoal = true;
 			}
 			break;
 		}
@@ -156,7 +156,7 @@ public class FBInviteRewardItem : ScrollItem
 			return;
 		}
 		// Goal not yet reached. The server reward state is not checked in this case.
-		if (flag)
+		if (belowGoal)
 		{
 			notReceiveButton.SetActive(true);
 			receiveButton.SetActive(false);
@@ -165,8 +165,8 @@ public class FBInviteRewardItem : ScrollItem
 		}
 		notReceiveButton.SetActive(false);
 		// The goal is met here. A missing record for this type is still shown as not claimable.
-		CommunityFriendData communityInviteFriendData2 = TeldatiaModuleManager.dataModule.friendService.GetCommunityInviteFriendData(rewardItemData.type);
-		if (communityInviteFriendData2 == null)
+		CommunityFriendData typeInviteFriendData = TeldatiaModuleManager.dataModule.friendService.GetCommunityInviteFriendData(rewardItemData.type);
+		if (typeInviteFriendData == null)
 		{
 			notReceiveButton.SetActive(true);
 			receiveButton.SetActive(false);
@@ -174,7 +174,7 @@ public class FBInviteRewardItem : ScrollItem
 		}
 		else
 		{
-			int rewardState = communityInviteFriendData2.GetRewardState(rewardItemData.id);
+			int rewardState = typeInviteFriendData.GetRewardState(rewardItemData.id);
 			// State 1 means claimable and state 2 means already claimed. Any other value falls
 			// back to not open.
 			if (rewardState == 1)

@@ -79,16 +79,16 @@ public class FBInviteTypeButton : MonoBehaviour
 		}
 		// Above zero is the next goal. Zero means every reward is done, and a negative value hides
 		// the bar.
-		int num = friendService.FacebookGetNextRewardCount(FBType);
-		if (num > 0)
+		int nextRewardCount = friendService.FacebookGetNextRewardCount(FBType);
+		if (nextRewardCount > 0)
 		{
-			GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_INVITE_SUCCESSED_COUNT", NowCount.ToString(), num.ToString()));
+			GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_INVITE_SUCCESSED_COUNT", NowCount.ToString(), nextRewardCount.ToString()));
 			// The bar is clamped to full. With 7 invites and a goal of 5 it fills to 1 and the
 			// reminder shows.
-			RewardBar.fillAmount = Mathf.Min(1f, NowCount / (float)num);
-			RewardRemindObject.SetActive((NowCount >= num) ? true : false);
+			RewardBar.fillAmount = Mathf.Min(1f, NowCount / (float)nextRewardCount);
+			RewardRemindObject.SetActive((NowCount >= nextRewardCount) ? true : false);
 		}
-		else if (num == 0)
+		else if (nextRewardCount == 0)
 		{
 			GUIModule.SetupText(RewardNumber, dataModule.GetGameText("FACEBOOK_GET_REWARD_SUCCESS"));
 			RewardBar.fillAmount = 1f;

@@ -87,9 +87,9 @@ public class GMKit : MonoBehaviour
 
 	private void TakeScreenshot()
 	{
-		string text = string.Format("Unity{0}.png", DateTime.Now.ToString("yyyyMMddhhmmss"));
-		Application.CaptureScreenshot(text);
-		UnityEngine.Debug.Log("Capture Screenshot at " + text);
+		string screenshotFileName = string.Format("Unity{0}.png", DateTime.Now.ToString("yyyyMMddhhmmss"));
+		Application.CaptureScreenshot(screenshotFileName);
+		UnityEngine.Debug.Log("Capture Screenshot at " + screenshotFileName);
 	}
 
 	public void OnChangeValue_Alpha(float value)
