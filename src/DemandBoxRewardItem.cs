@@ -93,12 +93,12 @@ public class DemandBoxRewardItem : MonoBehaviour {
             case TypeEquipSlice:
                 // An equip slice takes its job from the lock type of the equip it belongs to.
                 int lockType = TeldatiaModuleManager.dataModule.equipService.GetEquipDataBySliceID(itemData.id).lockType;
-                JobData j = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(lockType);
-                itemJob.spriteName = j.icon;
+                JobData sliceJobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(lockType);
+                itemJob.spriteName = sliceJobData.icon;
                 break;
             case TypeEquip:
-                JobData j2 = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);
-                itemJob.spriteName = j2.icon;
+                JobData equipJobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);
+                itemJob.spriteName = equipJobData.icon;
                 break;
             case TypeTreasureSlice:
                 itemJob.spriteName = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID(itemData.id).exclusivePartner.jobType.icon;                    

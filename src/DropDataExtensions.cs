@@ -45,23 +45,23 @@ public static class DropDataExtensions
     /// </summary>
     private static void GetReward(DropData dropData, List<ItemAmount> ret)
     {
-        ItemData[] itemDatas = (from x in dropData.dropGroup
+        ItemData[] normalItems = (from x in dropData.dropGroup
                                 select x.normalDropID).ToArray<ItemData>();
-        int[] weights = (from x in dropData.dropGroup
+        int[] normalWeights = (from x in dropData.dropGroup
                          select x.normalPr).ToArray<int>();
-        int[] amounts = (from x in dropData.dropGroup
+        int[] normalAmounts = (from x in dropData.dropGroup
                          select x.normalDropAmount).ToArray<int>();
-        ItemData[] itemDatas2 = (from x in dropData.dropGroup
+        ItemData[] materialItems = (from x in dropData.dropGroup
                                  select x.materialDropID).ToArray<ItemData>();
-        int[] weights2 = (from x in dropData.dropGroup
+        int[] materialWeights = (from x in dropData.dropGroup
                           select x.materialPr).ToArray<int>();
-        int[] amounts2 = (from x in dropData.dropGroup
+        int[] materialAmounts = (from x in dropData.dropGroup
                           select x.materialDropAmount).ToArray<int>();
-        ItemData[] itemDatas3 = (from x in dropData.dropGroup
+        ItemData[] equipmentItems = (from x in dropData.dropGroup
                                  select x.equipmentDropID).ToArray<ItemData>();
-        int[] weights3 = (from x in dropData.dropGroup
+        int[] equipmentWeights = (from x in dropData.dropGroup
                           select x.equipmentPr).ToArray<int>();
-        int[] amounts3 = (from x in dropData.dropGroup
+        int[] equipmentAmounts = (from x in dropData.dropGroup
                           select x.equipmentAmount).ToArray<int>();
         for (int i = 0; i < dropData.dropTimes; i++)
         {
@@ -71,13 +71,13 @@ public static class DropDataExtensions
                 switch (randomDropType)
                 {
                     case DropDataExtensions.DropType.NORMAL:
-                        ret.Add(DropDataExtensions.toGetItemReward(itemDatas, weights, amounts));
+                        ret.Add(DropDataExtensions.toGetItemReward(normalItems, normalWeights, normalAmounts));
                         break;
                     case DropDataExtensions.DropType.MATERIAL:
-                        ret.Add(DropDataExtensions.toGetItemReward(itemDatas2, weights2, amounts2));
+                        ret.Add(DropDataExtensions.toGetItemReward(materialItems, materialWeights, materialAmounts));
                         break;
                     case DropDataExtensions.DropType.EQUIP:
-                        ret.Add(DropDataExtensions.toGetEquipmentReward(itemDatas3, weights3, amounts3, dropData.unidentifiedPr));
+                        ret.Add(DropDataExtensions.toGetEquipmentReward(equipmentItems, equipmentWeights, equipmentAmounts, dropData.unidentifiedPr));
                         break;
                 }
             }
