@@ -18,14 +18,12 @@ public class ColiderDestroy : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        GameObject other = collision.gameObject;
-        Check(other);
+        Check(collision.gameObject);
     }
 
     void OnTriggerEnter(Collider other)
     {
-        GameObject gameObject = other.gameObject;
-        Check(gameObject);
+        Check(other.gameObject);
     }
 
     /// <summary>

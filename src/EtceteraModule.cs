@@ -174,9 +174,7 @@ public class EtceteraModule: TeldatiaModule,IEtceteraModule {
                     using(var defaultDisplay = windowManager.Call<AndroidJavaObject>("getDefaultDisplay"))
                     {
                         defaultDisplay.Call("getMetrics",DM);
-                        float value = DM.Get<float>("scaledDensity");
-
-                        return value ;
+                        return DM.Get<float>("scaledDensity");
                     }
                 }
             }

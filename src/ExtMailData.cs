@@ -123,8 +123,7 @@ public static class ExtMailData
                     {
                         return MailCompileErrorContent;
                     }
-                    string firstContent = firstData.value;
-                    return firstContent;
+                    return firstData.value;
                 }
                 else
                 {

@@ -49,8 +49,7 @@ public static class ExtMissionData
     public static ActivityData GetActivityData(this MissionData missionData)
     {
         var countryID = missionData.belong.belong.id;
-        var activityData = TeldatiaModuleManager.dataModule.missionService.GetActivityDataByNodeId(countryID);
-        return activityData;
+        return TeldatiaModuleManager.dataModule.missionService.GetActivityDataByNodeId(countryID);
     }
 
     ///<summary>
@@ -66,8 +65,7 @@ public static class ExtMissionData
     /// </summary>
     public static DailyData GetDailyData(this MissionData missionData)
     {
-        var dailyData = TeldatiaModuleManager.dataModule.missionService.GetDailyDataByMissionListId(missionData.belong.id);
-        return dailyData;
+        return TeldatiaModuleManager.dataModule.missionService.GetDailyDataByMissionListId(missionData.belong.id);
     }
 
     /// <summary>

@@ -484,8 +484,7 @@ public class Formula
 
         }
         mitigate = Mathf.Min(mitigate, 100);
-        var rate = (100 - mitigate) / 100;
-        return rate;
+        return (100 - mitigate) / 100;
     }
 
     /// <summary>

@@ -183,8 +183,7 @@ public class FriendInfoWindow : FrontView
 		float screenHeight = Screen.height;
 		// The camera size is scaled by the aspect ratio relative to 1.775. At 1920 by 1080 that
 		// gives about 1.778 divided by 1.775, times 2, so roughly 2.0.
-		float num3 = screenWidth / screenHeight / 1.775f * 2f;
-		partnerModelCamera.orthographicSize = num3;
+		partnerModelCamera.orthographicSize = screenWidth / screenHeight / 1.775f * 2f;
 		LoadingAnimation.Close();
 	}
 
@@ -413,38 +412,32 @@ public class FriendInfoWindow : FrontView
 		}
 		case -1:
 		{
-			string text6 = dataModule.GetGameText("FRIEND_UNKNOWN_ERROR");
-			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, text6, null, string.Empty, null, false, string.Empty, " ");
+			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("FRIEND_UNKNOWN_ERROR"), null, string.Empty, null, false, string.Empty, " ");
 			break;
 		}
 		case -2:
 		{
-			string text5 = dataModule.GetGameText("FRIEND_HAD_BEEN_FRIEND");
-			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, text5, null, string.Empty, null, false, string.Empty, " ");
+			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("FRIEND_HAD_BEEN_FRIEND"), null, string.Empty, null, false, string.Empty, " ");
 			break;
 		}
 		case -3:
 		{
-			string text4 = dataModule.GetGameText("FRIEND_LISTFULL_ME");
-			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, text4, null, string.Empty, null, false, string.Empty, " ");
+			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("FRIEND_LISTFULL_ME"), null, string.Empty, null, false, string.Empty, " ");
 			break;
 		}
 		case -4:
 		{
-			string text3 = dataModule.GetGameText("FRIEND_LISTFULL_OTHER");
-			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, text3, null, string.Empty, null, false, string.Empty, " ");
+			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("FRIEND_LISTFULL_OTHER"), null, string.Empty, null, false, string.Empty, " ");
 			break;
 		}
 		case -5:
 		{
-			string text2 = dataModule.GetGameText("FRIEND_INVITING");
-			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, text2, null, string.Empty, null, false, string.Empty, " ");
+			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("FRIEND_INVITING"), null, string.Empty, null, false, string.Empty, " ");
 			break;
 		}
 		case -6:
 		{
-			string text = dataModule.GetGameText("FRIEND_FULL_OF_INVITE_TIMES");
-			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, text, null, string.Empty, null, false, string.Empty, " ");
+			MessageWindow.OpenByResources(MessageWindowTypeEnum.X, null, dataModule.GetGameText("FRIEND_FULL_OF_INVITE_TIMES"), null, string.Empty, null, false, string.Empty, " ");
 			break;
 		}
 		}

@@ -26,8 +26,7 @@ public class GCM
 			// Several sender ids go over as one comma-separated string, so {"a","b"} becomes
 			// "a,b".
 			string senderIds = string.Join(",", senderId);
-			string deviceToken = gcm.CallStatic<string>("register", senderIds);
-			return deviceToken;
+			return gcm.CallStatic<string>("register", senderIds);
 		}
 	}
 	
