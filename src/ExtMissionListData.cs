@@ -103,7 +103,7 @@ public static class ExtMissionListData
 	{
 		// Each category accepts both a small code and a 200-range code. Type 101 belongs to both
 		// ExploreNormal and DailyExploreNormal, and 103 to both ExploreHard and DailyExploreHard.
-		return missionListData.type == 0 || missionListData.type == 200;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.Master || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityMaster;
 	}
 	
 	/// <summary>
@@ -111,17 +111,17 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_Fetter(this MissionListData missionListData)
 	{
-		return missionListData.type == 1 || missionListData.type == 201;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.Fetter || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityFetter;
 	}
 
 	public static bool IsType_Character(this MissionListData missionListData)
 	{
-		return missionListData.type == 2 || missionListData.type == 202;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.Character || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityCharacter;
 	}
 
 	public static bool IsType_Monster(this MissionListData missionListData)
 	{
-		return missionListData.type == 5;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.Monster;
 	}
 	
 	/// <summary>
@@ -129,7 +129,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_ExploreNormal(this MissionListData missionListData)
 	{
-		return missionListData.type == 3 || missionListData.type == 101 || missionListData.type == 203 || missionListData.type == 206;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ExploreNormal || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.DailyExploreNormal || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityExploreNormal || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityDailyExploreNormal;
 	}
 	
 	/// <summary>
@@ -137,7 +137,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_ExploreHard(this MissionListData missionListData)
 	{
-		return missionListData.type == 4 || missionListData.type == 103 || missionListData.type == 204;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ExploreHard || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.DailyExploreHard || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityExploreHard;
 	}
 
 	/// <summary>
@@ -145,7 +145,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_Daily(this MissionListData missionListData)
 	{
-		return missionListData.type == 100 || missionListData.type == 205;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.Daily || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityDaily;
 	}
 
 	/// <summary>
@@ -153,7 +153,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_DailyExploreNormal(this MissionListData missionListData)
 	{
-		return missionListData.type == 101 || missionListData.type == 206;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.DailyExploreNormal || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityDailyExploreNormal;
 	}
 
 	/// <summary>
@@ -161,7 +161,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_DailyExploreHard(this MissionListData missionListData)
 	{
-		return missionListData.type == 103;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.DailyExploreHard;
 	}
 
 	/// <summary>
@@ -169,7 +169,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_DailyTime(this MissionListData missionListData)
 	{
-		return missionListData.type == 102 || missionListData.type == 207;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.DailyTime || missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityDailyTime;
 	}
 
 	/// <summary>
@@ -177,7 +177,7 @@ public static class ExtMissionListData
 	/// </summary>
 	public static bool IsType_ActivityLimitedPartner(this MissionListData missionListData)
 	{
-		return missionListData.type == 209;
+		return missionListData.type == (int)Constants.MissionPlayerPrefs.MissionListType.ActivityLimitedPartner;
 	}
 	/// <summary>
 	/// 是否為隱藏任務

@@ -114,7 +114,7 @@ public static class ExtNodeData
 		foreach(var conditionData in nodeData.missionListGroup[0].precondition)
 		{
 			// The first Level condition (type 2) wins. Nodes with no level condition open at 0.
-			if (conditionData.type != 2) continue;	// 只需求等級
+			if (conditionData.type != (int)ExtMissionListData.MissionListConditionType.Level) continue;	// 只需求等級
 			return conditionData.level;
 		}
 		return 0;
