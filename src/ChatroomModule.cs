@@ -920,7 +920,7 @@ public class ChatroomModule : TeldatiaModule
 
                 FloatingMessage.OpenByResources
                     (TeldatiaModuleManager.dataModule.GetGameText("FRIEND_SEND_INVITATION_CONTENT"));
-                iFriend.status = 0;
+                iFriend.status = (int)FriendStatusEnum.Inviting;
                 break;
             case -1:
                 var unknownErrorText = TeldatiaModuleManager.dataModule.GetGameText("FRIEND_UNKNOWN_ERROR");

@@ -365,7 +365,7 @@ public class EquipDecompositeController : MonoBehaviour
                   orderby x.detail.rare descending
                   select x).ToList<Pack>();
         packs_ = (from x in packs_
-                  orderby x.detail.type != 9 descending
+                  orderby x.detail.type != (int)Constants.ItemType.SLICE_EQUIPMENT descending
                   select x).ToList<Pack>();
         // Runs when the reward window is confirmed. It returns the scroll view to the origin, then
         // rebuilds the list, which may leave this screen if no unused gear is left.

@@ -38,7 +38,7 @@ public class EquipSliceListController : MonoBehaviour
     {
         base.gameObject.SetActive(true);
         List<Packet.Pack> slices = (from x in TeldatiaModuleManager.dataModule.bagService.items
-                                  where x.detail.type == 9
+                                  where x.detail.type == (int)Constants.ItemType.SLICE_EQUIPMENT
                                   select x).ToList<Packet.Pack>();
         List<Packet.Pack> enoughSlices = new List<Packet.Pack>();
         List<Packet.Pack> shortSlices = new List<Packet.Pack>();

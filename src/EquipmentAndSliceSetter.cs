@@ -27,7 +27,7 @@ public class EquipmentAndSliceSetter : ItemDetailWinSetter
 
 		// Type 9 shows the bag amount of this item, then swaps data for the equipment it maps to,
 		// so the stats below describe that equipment.
-		if (data.type == 9)
+		if (data.type == (int)Constants.ItemType.SLICE_EQUIPMENT)
 		{
 			itemAmount.text = TeldatiaModuleManager.dataModule.bagService.FindByItemId(data.id).amount.ToString();
 			data = TeldatiaModuleManager.dataModule.equipService.GetEquipDataBySliceID(_data.id);

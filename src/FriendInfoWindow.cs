@@ -122,7 +122,7 @@ public class FriendInfoWindow : FrontView
 		chatButton.isEnabled = !inBlackList;
 		// Adding is allowed only when status is neither 0 nor 2. A successful invite sets status
 		// to 0, which disables the button.
-		bool canAddFriend = thisFriend != null && thisFriend.status != 2 && thisFriend.status != 0;
+		bool canAddFriend = thisFriend != null && thisFriend.status != (int)FriendStatusEnum.Friend && thisFriend.status != (int)FriendStatusEnum.Inviting;
 		addFriendButton.isEnabled = canAddFriend;
 	}
 
@@ -403,7 +403,7 @@ public class FriendInfoWindow : FrontView
 			friend.partnerLv = thisFriend.partnerLv;
 			friend.playerLv = thisFriend.playerLv;
 			// Marking the viewed player as inviting also disables the add button through Update.
-			thisFriend.status = 0;
+			thisFriend.status = (int)FriendStatusEnum.Inviting;
 			friend.status = thisFriend.status;
 			friend.bindingType = thisFriend.bindingType;
 			dataModule.friendService.AddInvitingFriend(friend);

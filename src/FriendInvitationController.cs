@@ -134,7 +134,7 @@ public class FriendInvitationController : MonoBehaviour {
                     tempFriend.partnerStarRank = friend.partnerStarRank;
                     tempFriend.playerLv = friend.playerLv;
                     // Status 2 is the value given to a friend added by accepting an invitation.
-                    tempFriend.status = 2;
+                    tempFriend.status = (int)FriendStatusEnum.Friend;
                     tempFriend.bindingType = friend.bindingType;
 
                     TeldatiaModuleManager.dataModule.friendService.AddNewFriendToList(tempFriend);

@@ -80,7 +80,7 @@ public class FriendService : ServiceBase, IFriendService
             return;
         }
 
-        newFriend_.status = 2;
+        newFriend_.status = (int)FriendStatusEnum.Friend;
         friends.Add(newFriend_);
     }
     public void RemoveFriendFromList(int iFriendIdx_)
@@ -144,7 +144,7 @@ public class FriendService : ServiceBase, IFriendService
         }
 
         // Status 1 is not set when the list had to be created in the null branch above.
-        friend_.status = 1;
+        friend_.status = (int)FriendStatusEnum.InviteMe;
         inviteMeFriends.Add(friend_);
     }
     public void RemoveFriendFromInviteMeList(int iFriendIdx_)
@@ -190,7 +190,7 @@ public class FriendService : ServiceBase, IFriendService
             // Status 0 is set only when the list is created here. Friends added to an existing
             // list keep whatever status they came with, and the Contains check there compares by
             // reference.
-            friend_.status = 0;
+            friend_.status = (int)FriendStatusEnum.Inviting;
             invitingFriends.Add(friend_);
         }
         else
@@ -444,7 +444,7 @@ public class FriendService : ServiceBase, IFriendService
         theNewFriend.partnerId = friend.partnerId;
         theNewFriend.partnerLv = friend.partnerLv;
         theNewFriend.playerLv = friend.playerLv;
-        theNewFriend.status = 2;
+        theNewFriend.status = (int)FriendStatusEnum.Friend;
         theNewFriend.bindingType = friend.bindingType;
 
         AddNewFriendToList(theNewFriend); //added
