@@ -331,8 +331,8 @@ public class ChatroomModule : TeldatiaModule
 
     public bool isPlayerIDInBlackList(int iPlayerID)
     {
-        ChatMember temp = chatBlacklist.Find(x => x.playerId == iPlayerID);
-        return chatBlacklist.Contains(temp);
+        ChatMember blacklistedMember = chatBlacklist.Find(x => x.playerId == iPlayerID);
+        return chatBlacklist.Contains(blacklistedMember);
     }
 
     public void CkeckMessageAndSend(ChatChannelType iType, int iTaID, string iMessage)
@@ -569,10 +569,10 @@ public class ChatroomModule : TeldatiaModule
         {
             case 0:
                 chatBlacklist.Add(blackPlayer);
-                ChatMember temp = chatMemberSearchByKeyWord.Find(x => x.playerId == blackPlayer.playerId);
-                if (temp != null)
+                ChatMember searchedMember = chatMemberSearchByKeyWord.Find(x => x.playerId == blackPlayer.playerId);
+                if (searchedMember != null)
                 {
-                    chatMemberSearchByKeyWord.Remove(temp);
+                    chatMemberSearchByKeyWord.Remove(searchedMember);
                 }
                 //大便將上次聊天玩家列表換成null
                 privateChatPlayer = null;
@@ -634,10 +634,10 @@ public class ChatroomModule : TeldatiaModule
         switch (iPacket.errorCode)
         {
             case 0:
-                ChatMember temp = chatBlacklist.Find(x => x.playerId == removeBlackPlayer);
-                if (temp != null)
+                ChatMember blacklistedMember = chatBlacklist.Find(x => x.playerId == removeBlackPlayer);
+                if (blacklistedMember != null)
                 {
-                    chatBlacklist.Remove(temp);
+                    chatBlacklist.Remove(blacklistedMember);
                     isBlackListNeedUpdata = true;
                 }
                 break;

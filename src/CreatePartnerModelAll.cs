@@ -129,10 +129,10 @@ public class CreatePartnerModelAll : CreatePartnerModel
         // inventory is used.
         if (enemyTreasures != null && enemyTreasures.Count() > 0)
         {
-            var temp = enemyTreasures.FirstOrDefault(x => x.id == partner.treasureSid);
-            if (temp != null)
+            var matchedTreasure = enemyTreasures.FirstOrDefault(x => x.id == partner.treasureSid);
+            if (matchedTreasure != null)
             {
-                treasureData = TeldatiaModuleManager.dataModule.treasureService.GetTreasureData(temp.treasureId);
+                treasureData = TeldatiaModuleManager.dataModule.treasureService.GetTreasureData(matchedTreasure.treasureId);
             }
         }
         else
@@ -165,11 +165,11 @@ public class CreatePartnerModelAll : CreatePartnerModel
         // treasures.
         if (enemyHolyTreasure != null && enemyHolyTreasure.Count() > 0)
         {
-            var temp = enemyHolyTreasure.FirstOrDefault(x => x.id == partner.holyTreasureSid);
-            if (temp != null)
+            var matchedHolyTreasure = enemyHolyTreasure.FirstOrDefault(x => x.id == partner.holyTreasureSid);
+            if (matchedHolyTreasure != null)
             {
                 holyTreasureData =
-                    TeldatiaModuleManager.dataModule.holyTreasureService.GetHolyTreasureData(temp.holyTreasureId);
+                    TeldatiaModuleManager.dataModule.holyTreasureService.GetHolyTreasureData(matchedHolyTreasure.holyTreasureId);
             }
         }
         else

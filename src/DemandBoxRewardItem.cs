@@ -43,12 +43,12 @@ public class DemandBoxRewardItem : MonoBehaviour {
 
         // Each slice lookup returns null when the item is not a slice of that kind. Only the
         // partner result is used further, for the star row.
-        PartnerData p = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataBySliceID(data.itemId.id);
-        bool isPartnerItem = p != null ? true : false;
-        ItemData e = TeldatiaModuleManager.dataModule.equipService.GetEquipDataBySliceID(data.itemId.id);
-        bool isEquipItem = e != null ? true : false;
-        TreasureData t = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID(data.itemId.id);
-        bool isTreasureItem = t != null ? true : false;
+        PartnerData slicePartner = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataBySliceID(data.itemId.id);
+        bool isPartnerItem = slicePartner != null ? true : false;
+        ItemData sliceEquip = TeldatiaModuleManager.dataModule.equipService.GetEquipDataBySliceID(data.itemId.id);
+        bool isEquipItem = sliceEquip != null ? true : false;
+        TreasureData sliceTreasure = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID(data.itemId.id);
+        bool isTreasureItem = sliceTreasure != null ? true : false;
         
 
         // The icon loads asynchronously and is assigned in the callback, so the previous texture
@@ -66,7 +66,7 @@ public class DemandBoxRewardItem : MonoBehaviour {
         if (isPartnerItem) {
             mainIconStars.SetStarIconShow(TeldatiaUIStars.StarShowTypeEnum.setActive, 
                                           MaxStarRank, 
-                                          p.initialRank);
+                                          slicePartner.initialRank);
         }
 
         itemAmount.text = data.amount.ToString();

@@ -178,12 +178,12 @@ public class EquipWarehouseEquipListController : MonoBehaviour
                 int createAmount = showEquipments.Count - equipWarehouseEquipUIs.Count;
                 for (int i = 0; i < createAmount; i++)
                 {
-                    GameObject temp = Instantiate(singleEquipObject);
-                    temp.name = "SingleHomepageEquipUI";
-                    SingleEquipWarehouseEquipUI ui = temp.GetComponent<SingleEquipWarehouseEquipUI>();
+                    GameObject rowObject = Instantiate(singleEquipObject);
+                    rowObject.name = "SingleHomepageEquipUI";
+                    SingleEquipWarehouseEquipUI ui = rowObject.GetComponent<SingleEquipWarehouseEquipUI>();
                     equipWarehouseEquipUIs.Add(ui);
-                    temp.transform.parent = myEquipGrid.transform; ;
-                    temp.transform.localScale = Vector3.one;
+                    rowObject.transform.parent = myEquipGrid.transform; ;
+                    rowObject.transform.localScale = Vector3.one;
                 }
             }
             else

@@ -73,11 +73,11 @@ public class EquipWarehouseHolyTreasureListController : MonoBehaviour
                 int createAmount = holyTreasures.Count - singleHolyTreasureUIs.Count;
                 for (int i = 0; i < createAmount; i++)
                 {
-                    GameObject temp = Instantiate(singleHomepageHolyTreasureObject);
-                    SingleEquipWarehouseHolyTreasureUI holyTreasureUI = temp.GetComponent<SingleEquipWarehouseHolyTreasureUI>();
+                    GameObject rowObject = Instantiate(singleHomepageHolyTreasureObject);
+                    SingleEquipWarehouseHolyTreasureUI holyTreasureUI = rowObject.GetComponent<SingleEquipWarehouseHolyTreasureUI>();
                     singleHolyTreasureUIs.Add(holyTreasureUI);
-                    temp.transform.parent = treasureGrid.transform; ;
-                    temp.transform.localScale = Vector3.one;
+                    rowObject.transform.parent = treasureGrid.transform; ;
+                    rowObject.transform.localScale = Vector3.one;
                 }
             }
             else

@@ -331,15 +331,15 @@ public class EquipmentSystemDetilWindow : FrontView
         var islocked = itemData.lockType != 0;
         if (islocked)
         {
-            JobData rst = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);
+            JobData jobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);
 
-            if (rst == null)
+            if (jobData == null)
             {
                 TeldatiaDebug.LogWarning("EquipmentDetailWindow.SetJobIcon()：裝備道具「" + itemData.id + "」找不到對應的JobData！");
                 return;
             }
 
-            jobIcon.spriteName = rst.icon;
+            jobIcon.spriteName = jobData.icon;
             jobIcon.enabled = true;
         }
     }

@@ -497,8 +497,8 @@ public class Formula
         // is rounded, kept at 1 or more, and returned negated.
         var rs = Random.Range(value * (100 - floatingRate) / 100, value * (100 + floatingRate) / 100);
         rs *= negativeRate;
-        var temp = Mathf.Max(1, Mathf.RoundToInt(rs));
-        return temp * -1;
+        var roundedDamage = Mathf.Max(1, Mathf.RoundToInt(rs));
+        return roundedDamage * -1;
     }
 
     /// <summary>

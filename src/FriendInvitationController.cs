@@ -75,14 +75,14 @@ public class FriendInvitationController : MonoBehaviour {
             // row each.
             var ui = comfirmInvitationUIs.FirstOrDefault(x => x.FRIEND.id == inviteMeFriends_[i].id);
             if (ui != null)continue;
-            var g = GameObject.Instantiate(tempSingleConfirmFriendInvitationObject);
-            ui = g.GetComponent<SingleConfirmFriendInvitationUIControl>();         
+            var rowObject = GameObject.Instantiate(tempSingleConfirmFriendInvitationObject);
+            ui = rowObject.GetComponent<SingleConfirmFriendInvitationUIControl>();         
             ui.SetFriend(inviteMeFriends_[i], this);
             comfirmInvitationUIs.Add(ui);
             // Rows must be parented to the grid before Reposition, because the grid only lays out
             // its own children.
-            g.transform.parent = invitationGrid.transform; 
-            g.transform.localScale = Vector3.one;
+            rowObject.transform.parent = invitationGrid.transform; 
+            rowObject.transform.localScale = Vector3.one;
         }
         invitationGrid.Reposition();
     }

@@ -105,12 +105,12 @@ public class FriendListController : MonoBehaviour
                 {
                     continue;
                 }
-                GameObject g = GameObject.Instantiate(tempSingleFriendObject);
-                ui = g.GetComponent<SingleFriendUIControl>();
+                GameObject rowObject = GameObject.Instantiate(tempSingleFriendObject);
+                ui = rowObject.GetComponent<SingleFriendUIControl>();
                 ui.SetFriend(lstCurrentFriends_[i], this.isSendFriendGift, this);
-                g.transform.parent = friendListGrid.transform;
-                g.transform.localPosition = Vector3.zero;
-                g.transform.localScale = Vector3.one;
+                rowObject.transform.parent = friendListGrid.transform;
+                rowObject.transform.localPosition = Vector3.zero;
+                rowObject.transform.localScale = Vector3.one;
                 friendUIs.Add(ui);
             }
             friendListGrid.Reposition();

@@ -296,12 +296,12 @@ public class FrontView : MonoBehaviour
         if (FrontViewList == null)
             return 0;
 
-        var temp = FrontViewList.Where(x => x.priority == _priority).ToList();
-        if (temp == null || temp.Count <= 0)
+        var levelViews = FrontViewList.Where(x => x.priority == _priority).ToList();
+        if (levelViews == null || levelViews.Count <= 0)
             return 0;
         // Counts every listed window of the level, visible or not, so this can differ from the
         // depth the topDepth getter assigns for the same level.
-        return (int)_priority + (temp.Count * ADD_DEPTH);
+        return (int)_priority + (levelViews.Count * ADD_DEPTH);
     }
 
     /// <summary>
