@@ -507,7 +507,7 @@ public class CostDetailWindow : MonoBehaviour
         }
 
         // A lockType of 0 means the equipment has no job restriction, so no job icon is shown.
-        var hasJob = !(equipItemData.lockType == 0);
+        var hasJob = !(equipItemData.lockType == (int)ED_EQUIP_LOCK_TYPE.NONE);
         if (hasJob)
         {
             var jobDataArray = TeldatiaModuleManager.dataModule.LoadSourceData<JobData>();

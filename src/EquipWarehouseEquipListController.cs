@@ -161,13 +161,13 @@ public class EquipWarehouseEquipListController : MonoBehaviour
         switch (currentJobType)
         {
             case EquipJobType.sword:
-                showEquipments.AddRange((from x in myEquipments where x.detail.lockType == 1 select x).ToList());
+                showEquipments.AddRange((from x in myEquipments where x.detail.lockType == (int)ED_EQUIP_LOCK_TYPE.SWORD select x).ToList());
                 break;
             case EquipJobType.archer:
-                showEquipments.AddRange((from x in myEquipments where x.detail.lockType == 2 select x).ToList());
+                showEquipments.AddRange((from x in myEquipments where x.detail.lockType == (int)ED_EQUIP_LOCK_TYPE.ARCHER select x).ToList());
                 break;
             case EquipJobType.magic:
-                showEquipments.AddRange((from x in myEquipments where x.detail.lockType == 3 select x).ToList());
+                showEquipments.AddRange((from x in myEquipments where x.detail.lockType == (int)ED_EQUIP_LOCK_TYPE.MAGIC select x).ToList());
                 break;
         }
 

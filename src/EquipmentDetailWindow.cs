@@ -328,7 +328,7 @@ public class EquipmentDetailWindow : FrontView
     void SetJobIcon(ItemData itemData)
     {
         // lockType 0 means no class restriction, so no icon is shown.
-        var islocked = itemData.lockType != 0;
+        var islocked = itemData.lockType != (int)ED_EQUIP_LOCK_TYPE.NONE;
         if (islocked)
         {
             JobData jobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);

@@ -328,7 +328,7 @@ public class EquipmentSystemDetilWindow : FrontView
     void SetJobIcon(ItemData itemData)
     {
         // lockType 0 means no class restriction.
-        var islocked = itemData.lockType != 0;
+        var islocked = itemData.lockType != (int)ED_EQUIP_LOCK_TYPE.NONE;
         if (islocked)
         {
             JobData jobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);
