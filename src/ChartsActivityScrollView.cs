@@ -21,9 +21,9 @@ public class ChartsActivityScrollView : LoopScrollView
         // page is not bounds-checked here.
         Next(page);
         ChartsSystem.ShowModel(page);
-        foreach (var obj in GetItemList())
+        foreach (var listItem in GetItemList())
         {
-            obj.LoopScrollViewSetUp();
+            listItem.LoopScrollViewSetUp();
         }
     }
 
@@ -34,9 +34,9 @@ public class ChartsActivityScrollView : LoopScrollView
         ChartsSystem.SetSelectPage(page);
         Prev(page);
         ChartsSystem.ShowModel(page);
-        foreach (var obj in GetItemList())
+        foreach (var listItem in GetItemList())
         {
-            obj.LoopScrollViewSetUp();
+            listItem.LoopScrollViewSetUp();
         }
     }
 
@@ -58,15 +58,15 @@ public class ChartsActivityScrollView : LoopScrollView
 
         ChartsSystem.SetSelectPage(page);
         ChartsSystem.ShowModel(page);
-        foreach (var obj in GetItemList()) {
-            obj.LoopScrollViewSetUp();
+        foreach (var listItem in GetItemList()) {
+            listItem.LoopScrollViewSetUp();
         }
     }
 
     public void UpdateBackgroundSize() {
-        foreach (var obj in GetItemList()) {
+        foreach (var listItem in GetItemList()) {
            // Every item in this list must be a ChartsActivityObject or the cast throws.
-           ChartsActivityObject chartsActivityObject =(ChartsActivityObject) obj;
+           ChartsActivityObject chartsActivityObject =(ChartsActivityObject) listItem;
            chartsActivityObject.UpdateDetail();
         }
     }

@@ -133,9 +133,9 @@ public class CoBattleView : View
 	IEnumerator CreateCameraRoutine()
 	{
 		yield return StartCoroutine(TeldatiaModuleManager.assetModule
-			.LoadAsset("CoBattleCameraManager", delegate (GameObject obj)
+			.LoadAsset("CoBattleCameraManager", delegate (GameObject prefab)
 			{
-				var cameraManager = CreateUtils.CreateByPrefab(obj, StageManager.instance.transform, obj.transform.position, obj.transform.eulerAngles, true);
+				var cameraManager = CreateUtils.CreateByPrefab(prefab, StageManager.instance.transform, prefab.transform.position, prefab.transform.eulerAngles, true);
 				HurtTextManager.Instance.Init(CameraManager.instance.mainCamera);
 
 				var entrancePoint = SceneRoot.Inst.GetStartPoint();				

@@ -968,8 +968,8 @@ public class EditTeamUI : MonoBehaviour
 			}
 			if (this.openType == BattleAdjustSystem.OpenBattleAdjustSystemType.TrialTower)
 			{
-				SingleHpMask[] componentsInChildren = singleJoinPartner.GetComponentsInChildren<SingleHpMask>(true);
-				if (componentsInChildren.Length <= 0)
+				SingleHpMask[] hpMasks = singleJoinPartner.GetComponentsInChildren<SingleHpMask>(true);
+				if (hpMasks.Length <= 0)
 				{
 					this.CreateHpShow(singleJoinPartner.transform, partner.id, singleJoinPartner.PARTNER_ICON_SPRITE);
 				}
@@ -977,7 +977,7 @@ public class EditTeamUI : MonoBehaviour
 				{
 					int playerPartnerHP = TeldatiaModuleManager.dataModule.trialService.GetPlayerPartnerHP(partner.id);
 					int hpMax = (int)TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(partner).hp;
-					componentsInChildren[0].SetupValue(playerPartnerHP, hpMax, partner.id, singleJoinPartner.PARTNER_ICON_SPRITE);
+					hpMasks[0].SetupValue(playerPartnerHP, hpMax, partner.id, singleJoinPartner.PARTNER_ICON_SPRITE);
 				}
 			}
 		}
