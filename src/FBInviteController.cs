@@ -61,15 +61,15 @@ public class FBInviteController : MonoBehaviour {
 			// Uses the entry with ID 1 and its first reward state. State 1 shows the claim button
 			// on the login banner, state 2 switches to the invite banner, and anything else,
 			// including missing data, shows the login button.
-			CommunityFriendData data = TeldatiaModuleManager.dataModule.friendService.GetCommunityInviteFriendData(1);
-			if (data != null && data.rewardState[0] == 1) {
+			CommunityFriendData data = TeldatiaModuleManager.dataModule.friendService.GetCommunityInviteFriendData(Constants.FacebookFriendConstant.Type_Register);
+			if (data != null && data.rewardState[0] == Constants.FacebookFriendConstant.Reward_Can) {
 				FBLoginBanner.SetActive(true);
 				FBInviteFriendBanner.SetActive(false);
 
 				FBGetRewardButton.gameObject.SetActive(true);
 				FBLoginButton.gameObject.SetActive(false);
 			}
-			else if (data != null && data.rewardState[0] == 2) {
+			else if (data != null && data.rewardState[0] == Constants.FacebookFriendConstant.Reward_Already) {
 				FBLoginBanner.SetActive(false);
 				FBInviteFriendBanner.SetActive(true);
 			}

@@ -59,7 +59,7 @@ public class FBInviteRewardController : FrontView {
 		// rewards.
 		fbRewardDatas.AddRange(
 			TeldatiaModuleManager.dataModule.LoadSourceData<FaceBookRewardData>()
-				.Where(x => x.type == 2)
+				.Where(x => x.type == Constants.FacebookFriendConstant.Type_FriendCount)
 		);
 
 		CreateItems();
@@ -77,7 +77,7 @@ public class FBInviteRewardController : FrontView {
 		fbRewardDatas.Clear();
 		fbRewardDatas.AddRange(
 			TeldatiaModuleManager.dataModule.LoadSourceData<FaceBookRewardData>()
-				.Where(x => x.type == 3)
+				.Where(x => x.type == Constants.FacebookFriendConstant.Type_FriendCountLevel)
 		);
 
 		CreateItems();
@@ -95,7 +95,7 @@ public class FBInviteRewardController : FrontView {
 		fbRewardDatas.Clear();
 		fbRewardDatas.AddRange(
 			TeldatiaModuleManager.dataModule.LoadSourceData<FaceBookRewardData>()
-				.Where(x => x.type == 4)
+				.Where(x => x.type == Constants.FacebookFriendConstant.Type_FriendNewCountLevel)
 		);
 
 		CreateItems();

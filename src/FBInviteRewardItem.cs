@@ -83,17 +83,17 @@ public class FBInviteRewardItem : ScrollItem
 		{
 		// The progress label shows the current count over value_1, so with 3 invites and a goal of
 		// 5 it reads 3 over 5. value_2 only feeds the title text.
-		case 2:
+		case Constants.FacebookFriendConstant.Type_FriendCount:
 			GUIModule.SetupText(titleText, dataModule.GetGameText("FACEBOOK_INVITE_COUNT_MESSAGE", rewardItemData.value_1, rewardItemData.value_2));
 			GUIModule.SetupText(nowProgress, dataModule.GetGameText("FACEBOOK_INVITE_COUNT_DIVIDE", friendService.FBInviteCount, rewardItemData.value_1));
 			GUIModule.SetupText(titleNumberOnly, dataModule.GetGameText("INVITE_COUNT_PEOPLE", rewardItemData.value_1));
 			break;
-		case 3:
+		case Constants.FacebookFriendConstant.Type_FriendCountLevel:
 			GUIModule.SetupText(titleText, dataModule.GetGameText("FACEBOOK_INVITE_LEVEL_COUNT_MESSAGE", rewardItemData.value_2));
 			GUIModule.SetupText(nowProgress, dataModule.GetGameText("FACEBOOK_INVITE_COUNT_DIVIDE", friendService.FBInviteLevelCount, rewardItemData.value_1));
 			GUIModule.SetupText(titleNumberOnly, dataModule.GetGameText("INVITE_COUNT_PEOPLE", rewardItemData.value_1));
 			break;
-		case 4:
+		case Constants.FacebookFriendConstant.Type_FriendNewCountLevel:
 			GUIModule.SetupText(titleText, dataModule.GetGameText("FACEBOOK_INVITE_NEW_COUNT_MESSAGE", rewardItemData.value_2));
 			GUIModule.SetupText(nowProgress, dataModule.GetGameText("FACEBOOK_INVITE_COUNT_DIVIDE", friendService.FBInviteNewLevelCount, rewardItemData.value_1));
 			GUIModule.SetupText(titleNumberOnly, dataModule.GetGameText("INVITE_COUNT_PEOPLE", rewardItemData.value_1));
@@ -125,19 +125,19 @@ public class FBInviteRewardItem : ScrollItem
 		bool belowGoal = false;
 		switch (rewardItemData.type)
 		{
-		case 2:
+		case Constants.FacebookFriendConstant.Type_FriendCount:
 			if (friendService.FBInviteCount < rewardItemData.value_1)
 			{
 				belowGoal = true;
 			}
 			break;
-		case 3:
+		case Constants.FacebookFriendConstant.Type_FriendCountLevel:
 			if (friendService.FBInviteLevelCount < rewardItemData.value_1)
 			{
 				belowGoal = true;
 			}
 			break;
-		case 4:
+		case Constants.FacebookFriendConstant.Type_FriendNewCountLevel:
 			if (friendService.FBInviteNewLevelCount < rewardItemData.value_1)
 			{
 				belowGoal = true;
@@ -146,8 +146,8 @@ public class FBInviteRewardItem : ScrollItem
 		}
 		// While reward state zero of type 1 is 0, every row shows as not open, whatever its own
 		// progress.
-		CommunityFriendData communityInviteFriendData = TeldatiaModuleManager.dataModule.friendService.GetCommunityInviteFriendData(1);
-		if (communityInviteFriendData != null && communityInviteFriendData.rewardState[0] == 0)
+		CommunityFriendData communityInviteFriendData = TeldatiaModuleManager.dataModule.friendService.GetCommunityInviteFriendData(Constants.FacebookFriendConstant.Type_Register);
+		if (communityInviteFriendData != null && communityInviteFriendData.rewardState[0] == Constants.FacebookFriendConstant.Reward_Cannot)
 		{
 			notOpenButton.SetActive(true);
 			notReceiveButton.SetActive(false);
@@ -177,12 +177,12 @@ public class FBInviteRewardItem : ScrollItem
 			int rewardState = typeInviteFriendData.GetRewardState(rewardItemData.id);
 			// State 1 means claimable and state 2 means already claimed. Any other value falls
 			// back to not open.
-			if (rewardState == 1)
+			if (rewardState == Constants.FacebookFriendConstant.Reward_Can)
 			{
 				receiveButton.SetActive(true);
 				haveReceivedButton.SetActive(false);
 			}
-			else if (rewardState == 2)
+			else if (rewardState == Constants.FacebookFriendConstant.Reward_Already)
 			{
 				receiveButton.SetActive(false);
 				haveReceivedButton.SetActive(true);

@@ -24,9 +24,9 @@ public class FBInviteTypeButton : MonoBehaviour
 	private void Awake()
 	{
 		// Any out-of-range inspector value is reset to type 2, the invite count.
-		if (FBType != 2 && FBType != 3 && FBType != 4)
+		if (FBType != Constants.FacebookFriendConstant.Type_FriendCount && FBType != Constants.FacebookFriendConstant.Type_FriendCountLevel && FBType != Constants.FacebookFriendConstant.Type_FriendNewCountLevel)
 		{
-			FBType = 2;
+			FBType = Constants.FacebookFriendConstant.Type_FriendCount;
 		}
 	}
 
@@ -64,13 +64,13 @@ public class FBInviteTypeButton : MonoBehaviour
 		IFriendService friendService = dataModule.friendService;
 		switch (FBType)
 		{
-		case 2:
+		case Constants.FacebookFriendConstant.Type_FriendCount:
 			NowCount = friendService.FBInviteCount;
 			break;
-		case 3:
+		case Constants.FacebookFriendConstant.Type_FriendCountLevel:
 			NowCount = friendService.FBInviteLevelCount;
 			break;
-		case 4:
+		case Constants.FacebookFriendConstant.Type_FriendNewCountLevel:
 			NowCount = friendService.FBInviteNewLevelCount;
 			break;
 		default:

@@ -479,7 +479,7 @@ public class FriendService : ServiceBase, IFriendService
             }
             else
             {
-                CommunityFriendData cfd = CommunityRewardInfo.FirstOrDefault(x => x.friendType == 2);
+                CommunityFriendData cfd = CommunityRewardInfo.FirstOrDefault(x => x.friendType == Constants.FacebookFriendConstant.Type_FriendCount);
                 if (cfd == null)
                 {
                     return 0;
@@ -502,7 +502,7 @@ public class FriendService : ServiceBase, IFriendService
             }
             else
             {
-                CommunityFriendData cfd = CommunityRewardInfo.FirstOrDefault(x => x.friendType == 3);
+                CommunityFriendData cfd = CommunityRewardInfo.FirstOrDefault(x => x.friendType == Constants.FacebookFriendConstant.Type_FriendCountLevel);
                 if (cfd == null)
                 {
                     return 0;
@@ -525,7 +525,7 @@ public class FriendService : ServiceBase, IFriendService
             }
             else
             {
-                CommunityFriendData cfd = CommunityRewardInfo.FirstOrDefault(x => x.friendType == 4);
+                CommunityFriendData cfd = CommunityRewardInfo.FirstOrDefault(x => x.friendType == Constants.FacebookFriendConstant.Type_FriendNewCountLevel);
                 if (cfd == null)
                 {
                     return 0;
@@ -554,7 +554,7 @@ public class FriendService : ServiceBase, IFriendService
             int nGetMin = 99999;
             for (int i = 0; i < rewardInfo.rewardId.Count; i++)
             {
-                if (rewardInfo.rewardState[i] == 2)
+                if (rewardInfo.rewardState[i] == Constants.FacebookFriendConstant.Reward_Already)
                 {
                     continue;
                 }
@@ -563,7 +563,7 @@ public class FriendService : ServiceBase, IFriendService
                     GetAll = false;
                 }
 
-                if (rewardInfo.rewardState[i] == 1)
+                if (rewardInfo.rewardState[i] == Constants.FacebookFriendConstant.Reward_Can)
                 {
                     FaceBookRewardData rewardData = source.FirstOrDefault(x => x.id == rewardInfo.rewardId[i]);
                     if (rewardData != null)
@@ -574,7 +574,7 @@ public class FriendService : ServiceBase, IFriendService
                         }
                     }
                 }
-                else if (rewardInfo.rewardState[i] == 0)
+                else if (rewardInfo.rewardState[i] == Constants.FacebookFriendConstant.Reward_Cannot)
                 {
                     FaceBookRewardData rewardData = source.FirstOrDefault(x => x.id == rewardInfo.rewardId[i]);
                     if (rewardData != null)
@@ -682,7 +682,7 @@ public class FriendService : ServiceBase, IFriendService
         {
             // State 2 means claimed. The total claimed across all types is stored for
             // IsCommunityAllFinished, which compares it with the number of table rows.
-            int count = fData.rewardState.Count(x => x == 2);
+            int count = fData.rewardState.Count(x => x == Constants.FacebookFriendConstant.Reward_Already);
             iGetCount += count;
         }
 
@@ -755,7 +755,7 @@ public class FriendService : ServiceBase, IFriendService
                     {
                         // Only the first matching slot in each type is marked. RewardStateCache is
                         // cleared so it no longer holds the old state.
-                        item.rewardState[i] = 2;
+                        item.rewardState[i] = Constants.FacebookFriendConstant.Reward_Already;
                         item.RewardStateCache.Clear();
                         break;
                     }
@@ -806,10 +806,10 @@ public class FriendService : ServiceBase, IFriendService
     public bool CheckFacebookAllTypeHint()
     {
         // Facebook登錄獎勵
-        CommunityFriendData cfd = GetCommunityInviteFriendData(1);
+        CommunityFriendData cfd = GetCommunityInviteFriendData(Constants.FacebookFriendConstant.Type_Register);
         // Type 1 is the registration reward and is expected to have a single slot at index 0.
         // State 1 is treated as claimable.
-        if (SocialModule.IsFacebookLoginingNow() && cfd != null && cfd.rewardState[0] == 1)
+        if (SocialModule.IsFacebookLoginingNow() && cfd != null && cfd.rewardState[0] == Constants.FacebookFriendConstant.Reward_Can)
         {
             return true;
         }
