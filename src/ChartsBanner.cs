@@ -91,7 +91,7 @@ public class ChartsBanner : MonoBehaviour
 		}
 
 		// 檢查是否該顯示此活動
-		chartsActivityDetailList = chartsActivityDetailList.Where(x => x.bannerShow == 1).ToList();
+		chartsActivityDetailList = chartsActivityDetailList.Where(x => x.bannerShow == Constants.Charts.HOMEPAGE_BANNER_SHOW_YES).ToList();
 	}
 
 	/// <summary>檢查資料是否有顯示</summary>
