@@ -48,7 +48,7 @@ public class GUIModule : TeldatiaModule, IGUIModule
             {
                 try
                 {
-                    GameObject gameObject = NGUITools.AddChild(parent.gameObject, prefab);
+                    GameObject instance = NGUITools.AddChild(parent.gameObject, prefab);
 
                     UIWidget parentWidget = parent.gameObject.GetComponent<UIWidget>();
                     if (parentWidget != null)
@@ -57,7 +57,7 @@ public class GUIModule : TeldatiaModule, IGUIModule
                         // every child widget, inactive ones included, keeps the new prefab drawn
                         // above its parent. For example, a parent at 10 with child widgets at 0
                         // and 2 puts the children at 10 and 12.
-                        UIWidget[] widgets = gameObject.GetComponentsInChildren<UIWidget>(true);
+                        UIWidget[] widgets = instance.GetComponentsInChildren<UIWidget>(true);
                         foreach (UIWidget widget in widgets)
                         {
                             widget.depth += parentWidget.depth;
@@ -66,7 +66,7 @@ public class GUIModule : TeldatiaModule, IGUIModule
 
                     if (callback != null)
                     {
-                        callback(gameObject);
+                        callback(instance);
                     }
                 }
                 catch (UnityEngine.MissingReferenceException exp)
@@ -1044,16 +1044,16 @@ public class GUIModule : TeldatiaModule, IGUIModule
                 return;
             }
 
-            var gameObject = GameObject.Instantiate(prefab);
+            var partnerCG = GameObject.Instantiate(prefab);
             // The parent is set after instantiation, and position and scale are reset to identity
             // under the new parent. Rotation is left as the prefab had it.
-            gameObject.transform.parent = Live2DPosition;
-            gameObject.transform.localPosition = Vector3.zero;
-            gameObject.transform.localScale = new Vector3(1, 1, 1);
+            partnerCG.transform.parent = Live2DPosition;
+            partnerCG.transform.localPosition = Vector3.zero;
+            partnerCG.transform.localScale = new Vector3(1, 1, 1);
 
             if (callback != null)
             {
-                callback(gameObject);
+                callback(partnerCG);
             }
         }));
     }

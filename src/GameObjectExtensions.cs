@@ -65,14 +65,14 @@ public static class GameObjectExtensions
     /// </summary>
     public static GameObject FindInChildren(this GameObject go, string name)
 	{
-		Transform transform = go.GetComponentsInChildren<Transform>().FirstOrDefault<Transform>(x => x.name.Equals(name));
-		return (transform == null) ? null : transform.gameObject;
+		Transform found = go.GetComponentsInChildren<Transform>().FirstOrDefault<Transform>(x => x.name.Equals(name));
+		return (found == null) ? null : found.gameObject;
 	}
 
     public static GameObject FindInChildrenTrue(this GameObject go, string name)
 	{
-		Transform transform = go.GetComponentsInChildren<Transform>(true).FirstOrDefault<Transform>(x => x.name.Equals(name));
-		return (transform == null) ? null : transform.gameObject;
+		Transform found = go.GetComponentsInChildren<Transform>(true).FirstOrDefault<Transform>(x => x.name.Equals(name));
+		return (found == null) ? null : found.gameObject;
 	}
 
     /// <summary>
@@ -108,11 +108,11 @@ public static class GameObjectExtensions
     /// Produces a path such as "/Root/Child/Leaf". Names that contain '/' make the path ambiguous.
     /// </summary>
     public static string GetGameObjectPath(GameObject obj) {
-        string str = "/" + obj.name;
+        string path = "/" + obj.name;
         while (obj.transform.parent != null) {
             obj = obj.transform.parent.gameObject;
-            str = "/" + obj.name + str;
+            path = "/" + obj.name + path;
         }
-        return str;
+        return path;
     }
 }

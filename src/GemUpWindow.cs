@@ -126,13 +126,13 @@ public class GemUpWindow : FrontView {
             // and is excluded. Holding 4 with 3 needed leaves 3, which is enough; holding 3 leaves
             // 2, which is short.
             if(MaterialItem[i].id == AgoItem.detail.id) {
-                int temp = MaterialHaveAmount[i] - 1;
-                if(temp < 0) {
-                    temp = 0;
+                int usableAmount = MaterialHaveAmount[i] - 1;
+                if(usableAmount < 0) {
+                    usableAmount = 0;
                 }
 
-                if (temp < MaterialNeedAmount[i]) {
-                    MaterialAmount[i].text = "[FF0000]" + temp.ToString() + "[-][002D53]/" + MaterialNeedAmount[i].ToString() + "[-]";
+                if (usableAmount < MaterialNeedAmount[i]) {
+                    MaterialAmount[i].text = "[FF0000]" + usableAmount.ToString() + "[-][002D53]/" + MaterialNeedAmount[i].ToString() + "[-]";
                     canSynthesis++;
                 } else {
                     MaterialAmount[i].text = "[002D53]" + MaterialNeedAmount[i].ToString()  +  "/"+ MaterialNeedAmount[i].ToString() + "[-]";

@@ -557,9 +557,9 @@ public class HomeSceneRoot : MonoBehaviour
 
         if (MoveTriggerPrefab != null)
 		{
-			var obj = NGUITools.AddChild(partnerModel, MoveTriggerPrefab);
-			CreatePartnerColliderTapEvent(obj, OnPartnerClick);
-			StartCoroutine(WaitForColliderReset(obj));
+			var moveTrigger = NGUITools.AddChild(partnerModel, MoveTriggerPrefab);
+			CreatePartnerColliderTapEvent(moveTrigger, OnPartnerClick);
+			StartCoroutine(WaitForColliderReset(moveTrigger));
 		}
 
 		var data = partnerModel.transform.parent.GetComponent<CreatePartnerModel>().GetData<object>();

@@ -108,39 +108,39 @@ public class HomepageEquipListController : MonoBehaviour
         equipments_ = equipments_.OrderBy(x => x.detail.lockType).ToList();
         equipments_ = equipments_.OrderByDescending(x => x.detail.rare).ToList();
 
-        bool flag = false;
+        bool isTutorialPick = false;
         var dataModule = TeldatiaModuleManager.dataModule;
 
         var tutorialService = dataModule.tutorialService;
 
         // The hes_* arrays are read in parallel at the same index. A partner of -1 means searching
         // owned items; otherwise the search covers only that partner's equipped items.
-        for (int xxx = 0; xxx < TutorialManager.Inst.hes_progress.Length; ++xxx)
+        for (int i = 0; i < TutorialManager.Inst.hes_progress.Length; ++i)
         {
-            if (tutorialService.progress == TutorialManager.Inst.hes_progress[xxx])
+            if (tutorialService.progress == TutorialManager.Inst.hes_progress[i])
             {
-                if (TutorialManager.Inst.hes_partner[xxx] == -1)
+                if (TutorialManager.Inst.hes_partner[i] == -1)
                 {
-                    var tt = equipments_.FirstOrDefault(x => x.equipId == TutorialManager.Inst.hes_equip[xxx]);
-                    if (tt != null)
+                    var equipment = equipments_.FirstOrDefault(x => x.equipId == TutorialManager.Inst.hes_equip[i]);
+                    if (equipment != null)
                     {
-                        // flag marks a tutorial pick: the item still goes to the front, but the
+                        // isTutorialPick marks a tutorial pick: the item still goes to the front, but the
                         // details panel is not opened for it further down.
-                        flag = true;
-                        this.selectSpecificEquipmentSID = tt.sid;
+                        isTutorialPick = true;
+                        this.selectSpecificEquipmentSID = equipment.sid;
                         break;
                     }
                 }
                 else
                 {
-                    var ppp = dataModule.partnerService.GetMyPartnerByID(TutorialManager.Inst.hes_partner[xxx]);
+                    var partner = dataModule.partnerService.GetMyPartnerByID(TutorialManager.Inst.hes_partner[i]);
 
                     // GetMyPartnerByID and GetMyEquipment results are used without null checks.
-                    var tt = ppp.equipmentSids.Select(x => dataModule.equipService.GetMyEquipment(x)).FirstOrDefault(x => x.equipId == TutorialManager.Inst.hes_equip[xxx]);
-                    if (tt != null)
+                    var equipment = partner.equipmentSids.Select(x => dataModule.equipService.GetMyEquipment(x)).FirstOrDefault(x => x.equipId == TutorialManager.Inst.hes_equip[i]);
+                    if (equipment != null)
                     {
-                        flag = true;
-                        this.selectSpecificEquipmentSID = tt.sid;
+                        isTutorialPick = true;
+                        this.selectSpecificEquipmentSID = equipment.sid;
                         break;
                     }
                 }
@@ -154,9 +154,9 @@ public class HomepageEquipListController : MonoBehaviour
             {
                 if (equipments_[i].sid == this.selectSpecificEquipmentSID)
                 {
-                    var ttt = equipments_[i];
+                    var selected = equipments_[i];
                     equipments_[i] = equipments_[0];
-                    equipments_[0] = ttt;
+                    equipments_[0] = selected;
                     break;
                 }
             }
@@ -179,10 +179,10 @@ public class HomepageEquipListController : MonoBehaviour
             if (this.selectSpecificEquipmentSID > 0)
             {
                 var equipment_ = dataModule.equipService.GetMyEquipment(this.selectSpecificEquipmentSID);
-                if (!flag)
+                if (!isTutorialPick)
                     this.EquipSelected(equipment_);
                 else
-                    flag = false;
+                    isTutorialPick = false;
                 // Reset so a later rebuild, for example after equipping, does not move the same
                 // item to the front again.
                 this.selectSpecificEquipmentSID = -1;

@@ -139,32 +139,32 @@ public class HurtTextManager : BaseView
         // also uses one slot for its minus sign.
         string content = value.ToString();
 
-        GameObject g = null;
+        GameObject template = null;
         switch (type)
         {
             case HurtText.Type.Red:
-                g = redTextOriginal;
+                template = redTextOriginal;
                 break;
             case HurtText.Type.RedCri:
-                g = redCriTextOriginal;
+                template = redCriTextOriginal;
                 break;
             case HurtText.Type.White:
-                g = whiteTextOriginal;
+                template = whiteTextOriginal;
                 break;
             case HurtText.Type.WhiteCri:
-                g = whiteCriTextOriginal;
+                template = whiteCriTextOriginal;
                 break;
             case HurtText.Type.Yellow:
-                g = yellowTextOriginal;
+                template = yellowTextOriginal;
                 break;
             case HurtText.Type.YellowCri:
-                g = yellowCriTextOriginal;
+                template = yellowCriTextOriginal;
                 break;
             case HurtText.Type.Green:
-                g = greenTextOriginal;
+                template = greenTextOriginal;
                 break;
             case HurtText.Type.WhiteMin:
-                g = whiteTextMinOriginal;
+                template = whiteTextMinOriginal;
                 break;
             default:
                 break;
@@ -174,7 +174,7 @@ public class HurtTextManager : BaseView
         if (target == null)
             return;
 
-        PlayEffectWithRecycle(g.gameObject.name, Vector3.zero, null, null, delegate (GameObject hurtTextObj)
+        PlayEffectWithRecycle(template.gameObject.name, Vector3.zero, null, null, delegate (GameObject hurtTextObj)
         {
             hurtTextObj.transform.localPosition = Vector3.zero;
             ConverToUIPos(hurtTextObj, target.position);
@@ -232,10 +232,10 @@ public class HurtTextManager : BaseView
             return;
         Vector3 gameCameraVector = gameCamera.WorldToViewportPoint(targetPos);
         buffText.transform.position = uiCamera.ViewportToWorldPoint(gameCameraVector);
-        var temp = buffText.transform.localPosition;
-        temp.x = Mathf.FloorToInt(temp.x);
-        temp.y = Mathf.FloorToInt(temp.y);
-        temp.z = 0;
-        buffText.transform.localPosition = temp;
+        var localPosition = buffText.transform.localPosition;
+        localPosition.x = Mathf.FloorToInt(localPosition.x);
+        localPosition.y = Mathf.FloorToInt(localPosition.y);
+        localPosition.z = 0;
+        buffText.transform.localPosition = localPosition;
     }
 }

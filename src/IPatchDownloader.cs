@@ -115,29 +115,29 @@ public abstract class IPatchDownloader : MonoBehaviour
 	/// </summary>
 	protected static Dictionary<string, object[]> Parse(string text)
 	{
-		Dictionary<string, object[]> dictionary = JsonConvert.DeserializeObject<Dictionary<string, object[]>>(text);
-		List<string> list = new List<string>();
+		Dictionary<string, object[]> entries = JsonConvert.DeserializeObject<Dictionary<string, object[]>>(text);
+		List<string> otherLanguageKeys = new List<string>();
 		Array values = Enum.GetValues(typeof(Config.I18n));
-		foreach (Config.I18n item in values)
+		foreach (Config.I18n language in values)
 		{
-			if (item == Config.i18n)
+			if (language == Config.i18n)
 			{
 				continue;
 			}
-			string text2 = item.ToString() + "_";
-			foreach (string key in dictionary.Keys)
+			string prefix = language.ToString() + "_";
+			foreach (string key in entries.Keys)
 			{
-				if (key.StartsWith(text2))
+				if (key.StartsWith(prefix))
 				{
-					list.Add(key);
+					otherLanguageKeys.Add(key);
 				}
 			}
 		}
-		foreach (string item2 in list)
+		foreach (string key in otherLanguageKeys)
 		{
-			dictionary.Remove(item2);
+			entries.Remove(key);
 		}
-		return dictionary;
+		return entries;
 	}
 
 	protected IEnumerator DownloadFromNode(int node)
@@ -200,28 +200,28 @@ public abstract class IPatchDownloader : MonoBehaviour
 		string json = TeldatiaFile.ReadAllText(path);
 		if (json != null)
 		{
-			Dictionary<string, object[]> dictionary = JsonConvert.DeserializeObject<Dictionary<string, object[]>>(json);
-			string text = Config.SettingsFileName;
-			if (dictionary.ContainsKey(text))
+			Dictionary<string, object[]> localIndex = JsonConvert.DeserializeObject<Dictionary<string, object[]>>(json);
+			string settingsFileName = Config.SettingsFileName;
+			if (localIndex.ContainsKey(settingsFileName))
 			{
-				string text2 = string.Format("{0}/{1}", SoftUpdateManager.softUpdatesPath, text);
-				byte[] array = TeldatiaFile.ReadAllBytes(text2);
-				if (array == null)
+				string settingsPath = string.Format("{0}/{1}", SoftUpdateManager.softUpdatesPath, settingsFileName);
+				byte[] settingsBytes = TeldatiaFile.ReadAllBytes(settingsPath);
+				if (settingsBytes == null)
 				{
-					array = new byte[0];
+					settingsBytes = new byte[0];
 				}
 				// The settings file entry is rebuilt from the bytes on disk, so a local edit or a
 				// missing file shows up as a hash mismatch and the file is downloaded again; a
 				// missing file counts as zero bytes.
-				dictionary[text] = new object[2] { array.Length, HashHelper.GetMd5Hash(array) };
+				localIndex[settingsFileName] = new object[2] { settingsBytes.Length, HashHelper.GetMd5Hash(settingsBytes) };
 			}
-			return dictionary;
+			return localIndex;
 		}
 		// With no local index an empty one is written, so every remote file is queued for
 		// download.
-		Dictionary<string, object[]> dictionary2 = new Dictionary<string, object[]>();
-		WriteIndexFile(dictionary2);
-		return dictionary2;
+		Dictionary<string, object[]> emptyIndex = new Dictionary<string, object[]>();
+		WriteIndexFile(emptyIndex);
+		return emptyIndex;
 	}
 
 	protected void WriteIndexFile(Dictionary<string, object[]> dict)

@@ -7,17 +7,17 @@ using System.Linq;
 /// </summary>
 public static class IntervalDataArrayExtensions
 {
-    public static DateTime GetNextOpening(this IntervalData[] array)
+    public static DateTime GetNextOpening(this IntervalData[] intervals)
     {
-        return array.GetNextOpening(TeldatiaModuleManager.timeModule.Now);
+        return intervals.GetNextOpening(TeldatiaModuleManager.timeModule.Now);
     }
 
     /// <summary>
     /// Intervals with no future opening return MinValue and are dropped before taking the earliest.
     /// </summary>
-    public static DateTime GetNextOpening(this IntervalData[] array, DateTime dt)
+    public static DateTime GetNextOpening(this IntervalData[] intervals, DateTime dt)
     {
-        DateTime[] source = (from x in array
+        DateTime[] source = (from x in intervals
                              select x.GetNextOpening(dt)).Where((DateTime x) => x > DateTime.MinValue).ToArray<DateTime>();
         return source.Length == 0 ? DateTime.MinValue : source.Min<DateTime>();
     }
@@ -25,38 +25,38 @@ public static class IntervalDataArrayExtensions
     /// <summary>
     /// Returns the interval opening soonest, or null if none still opens.
     /// </summary>
-    public static IntervalData GetNextOpenInterval(this IntervalData[] array, DateTime dt)
+    public static IntervalData GetNextOpenInterval(this IntervalData[] intervals, DateTime dt)
     {
-        IntervalData[] array2 = (from x in array
+        IntervalData[] upcoming = (from x in intervals
                                  where x.GetNextOpening(dt) > DateTime.MinValue
                                  orderby x.GetNextOpening(dt)
                                  select x).ToArray<IntervalData>();
-        return array2.Length == 0 ? null : array2[0];
+        return upcoming.Length == 0 ? null : upcoming[0];
     }
 
-    public static bool IsOpening(this IntervalData[] array)
+    public static bool IsOpening(this IntervalData[] intervals)
     {
         DateTime dt = TeldatiaModuleManager.timeModule.Now;
-        return array.IsOpening(dt);
+        return intervals.IsOpening(dt);
     }
 
-    public static bool IsOpening(this IntervalData[] array, DateTime dt)
+    public static bool IsOpening(this IntervalData[] intervals, DateTime dt)
     {
-        return !(array.FindOpeningInterval(dt) == null);
+        return !(intervals.FindOpeningInterval(dt) == null);
     }
 
-    public static IntervalData FindOpeningInterval(this IntervalData[] array)
+    public static IntervalData FindOpeningInterval(this IntervalData[] intervals)
     {
         DateTime dt = TeldatiaModuleManager.timeModule.Now;
-        return array.FindOpeningInterval(dt);
+        return intervals.FindOpeningInterval(dt);
     }
 
     /// <summary>
     /// First match in array order wins when intervals overlap.
     /// </summary>
-    public static IntervalData FindOpeningInterval(this IntervalData[] array, DateTime dt)
+    public static IntervalData FindOpeningInterval(this IntervalData[] intervals, DateTime dt)
     {
-        foreach (IntervalData intervalData in array)
+        foreach (IntervalData intervalData in intervals)
         {
             if (intervalData.IsOpening(dt))
             {
@@ -69,12 +69,12 @@ public static class IntervalDataArrayExtensions
     /// <summary>
     /// Falls back to the next upcoming interval when none is open; with neither, returns MaxValue.
     /// </summary>
-    public static DateTime GetEndTime(this IntervalData[] array)
+    public static DateTime GetEndTime(this IntervalData[] intervals)
     {
-        IntervalData intervalData = array.FindOpeningInterval();
+        IntervalData intervalData = intervals.FindOpeningInterval();
         if (intervalData == null)
         {
-            intervalData = array.GetNextOpenInterval(TeldatiaModuleManager.timeModule.Now);
+            intervalData = intervals.GetNextOpenInterval(TeldatiaModuleManager.timeModule.Now);
         }
         if (intervalData == null)
         {
@@ -86,12 +86,12 @@ public static class IntervalDataArrayExtensions
     /// <summary>
     /// Same choice as GetEndTime but returns the raw end date, skipping day and weekday matching.
     /// </summary>
-    public static DateTime GetEndTimeWithoutDaysCheck(this IntervalData[] array)
+    public static DateTime GetEndTimeWithoutDaysCheck(this IntervalData[] intervals)
     {
-        IntervalData intervalData = array.FindOpeningInterval();
+        IntervalData intervalData = intervals.FindOpeningInterval();
         if (intervalData == null)
         {
-            intervalData = array.GetNextOpenInterval(TeldatiaModuleManager.timeModule.Now);
+            intervalData = intervals.GetNextOpenInterval(TeldatiaModuleManager.timeModule.Now);
         }
         if (intervalData == null)
         {

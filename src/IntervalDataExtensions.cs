@@ -30,13 +30,13 @@ public static class IntervalDataExtensions
     /// </summary>
     private static DateTime Combine(DateTime dt, string hhmmString, int second)
     {
-        string[] array = hhmmString.Split(new char[]
+        string[] parts = hhmmString.Split(new char[]
         {
             ':'
         });
-        int[] numArray = (from x in array
+        int[] hourMinute = (from x in parts
                           select int.Parse(x)).ToArray<int>();
-        return new DateTime(dt.Year, dt.Month, dt.Day, numArray[0], numArray[1], second);
+        return new DateTime(dt.Year, dt.Month, dt.Day, hourMinute[0], hourMinute[1], second);
     }
 
     /// <summary>
@@ -57,8 +57,8 @@ public static class IntervalDataExtensions
         }
         if (weeks != null)
         {
-            int item = (int)dt.DayOfWeek;
-            if (!weeks.Contains(item))
+            int weekday = (int)dt.DayOfWeek;
+            if (!weeks.Contains(weekday))
             {
                 return false;
             }
@@ -83,29 +83,29 @@ public static class IntervalDataExtensions
         {
             return false;
         }
-        TimeSpan t = new TimeSpan(dt.Hour, dt.Minute, dt.Second);
+        TimeSpan timeOfDay = new TimeSpan(dt.Hour, dt.Minute, dt.Second);
         if (intervalData.startTime != "-1")
         {
-            int[] array = (from x in intervalData.startTime.Split(new char[]
+            int[] startParts = (from x in intervalData.startTime.Split(new char[]
             {
                 ':'
             })
                            select int.Parse(x)).ToArray<int>();
-            TimeSpan t2 = new TimeSpan(array[0], array[1], 0);
-            if (t < t2)
+            TimeSpan windowStart = new TimeSpan(startParts[0], startParts[1], 0);
+            if (timeOfDay < windowStart)
             {
                 return false;
             }
         }
         if (intervalData.endTime != "-1")
         {
-            int[] array2 = (from x in intervalData.endTime.Split(new char[]
+            int[] endParts = (from x in intervalData.endTime.Split(new char[]
             {
                 ':'
             })
                             select int.Parse(x)).ToArray<int>();
-            TimeSpan t3 = new TimeSpan(array2[0], array2[1], 0);
-            if (t > t3)
+            TimeSpan windowEnd = new TimeSpan(endParts[0], endParts[1], 0);
+            if (timeOfDay > windowEnd)
             {
                 return false;
             }
@@ -132,12 +132,12 @@ public static class IntervalDataExtensions
         }
         startDateTime = IntervalDataExtensions.Combine(startDateTime, intervalData.startTime, 0);
         endDateTime = IntervalDataExtensions.Combine(endDateTime, intervalData.endTime, 0);
-        DateTime t = IntervalDataExtensions.Combine(dt, intervalData.startTime, 0);
+        DateTime todayStart = IntervalDataExtensions.Combine(dt, intervalData.startTime, 0);
         // Both startTime and endTime must be real "HH:mm" values here, since Combine cannot parse
         // "-1".
-        if (dt < t && intervalData.MatchDaysAndWeeks(dt))
+        if (dt < todayStart && intervalData.MatchDaysAndWeeks(dt))
         {
-            return t;
+            return todayStart;
         }
         // The daily start time comes from the combined start date, not the current time.
         dt = new DateTime(dt.Year, dt.Month, dt.Day, startDateTime.Hour, startDateTime.Minute, startDateTime.Second);
@@ -170,13 +170,13 @@ public static class IntervalDataExtensions
         startDateTime = IntervalDataExtensions.Combine(startDateTime, intervalData.startTime, 0);
         endDateTime = IntervalDataExtensions.Combine(endDateTime, intervalData.endTime, 0);
         // With an open-ended range the interval's own end is used instead of today's end time.
-        DateTime dateTime = (!(intervalData.endDateTime == "-1")) ? IntervalDataExtensions.Combine(dt, intervalData.endTime, 0) : endDateTime;
-        if (dt < dateTime && intervalData.MatchDaysAndWeeks(dt))
+        DateTime windowEnd = (!(intervalData.endDateTime == "-1")) ? IntervalDataExtensions.Combine(dt, intervalData.endTime, 0) : endDateTime;
+        if (dt < windowEnd && intervalData.MatchDaysAndWeeks(dt))
         {
-            DateTime dateTime2 = new DateTime(dt.Year, dt.Month, dt.Day, dateTime.Hour, dateTime.Minute, dateTime.Second);
-            if (dt < dateTime2)
+            DateTime todayEnd = new DateTime(dt.Year, dt.Month, dt.Day, windowEnd.Hour, windowEnd.Minute, windowEnd.Second);
+            if (dt < todayEnd)
             {
-                return dateTime2;
+                return todayEnd;
             }
         }
         dt = new DateTime(dt.Year, dt.Month, dt.Day, endDateTime.Hour, endDateTime.Minute, endDateTime.Second);

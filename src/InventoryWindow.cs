@@ -75,8 +75,8 @@ public class InventoryWindow : FrontView {
         rows.Remove(ListObject.transform);
         for(int i=0;i< itemInfo.Count;i++)
         {
-            InventoryItem obj = rows[i].GetComponent<InventoryItem>();
-            obj.SetItem(itemInfo[i].ItemName, itemInfo[i].amount);
+            InventoryItem inventoryItem = rows[i].GetComponent<InventoryItem>();
+            inventoryItem.SetItem(itemInfo[i].ItemName, itemInfo[i].amount);
         }
 
         

@@ -61,8 +61,8 @@ public class ItemCompositeController : MonoBehaviour
         this.compositeTag = ItemCompositeController.CompositeTag.None;
         if (param != null)
         {
-            List<int> list = param as List<int>;
-            SmeltSystemEntrance.SmeltSystemTagEnum smeltSystemTagEnum = (SmeltSystemEntrance.SmeltSystemTagEnum)list[0];
+            List<int> args = param as List<int>;
+            SmeltSystemEntrance.SmeltSystemTagEnum smeltSystemTagEnum = (SmeltSystemEntrance.SmeltSystemTagEnum)args[0];
             switch (smeltSystemTagEnum)
             {
                 case SmeltSystemEntrance.SmeltSystemTagEnum.gemList:
@@ -73,7 +73,7 @@ public class ItemCompositeController : MonoBehaviour
                     // exists.
                     this.OnOpenSmeltGemControllerButtonClicked();
                     {
-                        long item = Convert.ToInt64(list[1]);
+                        long item = Convert.ToInt64(args[1]);
                         this.OpenGemCompositeWindow(item);
                     }
                     break;
@@ -83,7 +83,7 @@ public class ItemCompositeController : MonoBehaviour
                 case SmeltSystemEntrance.SmeltSystemTagEnum.equipEvolveCrystalComposite:
                     this.OnOpenSmeltEquipEvolveCrystalControllerButtonClicked();
                     {
-                        long item2 = Convert.ToInt64(list[1]);
+                        long item2 = Convert.ToInt64(args[1]);
                         this.OpenEquipEvolveCrystalCompositeWindow(item2);
                     }
                     break;
@@ -94,8 +94,8 @@ public class ItemCompositeController : MonoBehaviour
                 // effect that matches no element falls back to earth.
                 case SmeltSystemEntrance.SmeltSystemTagEnum.expItemComposite:
                     {
-                        long item3 = Convert.ToInt64(list[1]);
-                        ItemData itemDataById = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(item3);
+                        long itemId = Convert.ToInt64(args[1]);
+                        ItemData itemDataById = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(itemId);
                         if (itemDataById.effect == (int)ParameterData.Find(ParameterEnum.EXP_ADDITION_EARTH))
                         {
                             this.OpenSmeltExpItemController(SmeltExpItemController.ExpItemElementType.earth);
@@ -118,7 +118,7 @@ public class ItemCompositeController : MonoBehaviour
                         }
                         // Runs after the tab is open so the selected item belongs to the element
                         // list just built.
-                        this.OpenExpItemCompositeWindow(item3);
+                        this.OpenExpItemCompositeWindow(itemId);
                     }
                     break;
             }
@@ -142,21 +142,21 @@ public class ItemCompositeController : MonoBehaviour
     private void OpenGemCompositeWindow(long _itemId)
     {
         ItemData _itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_itemId);
-        bool flag = true;
-        List<CompositeData> list = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
+        bool noRecipeHasMaterial = true;
+        List<CompositeData> recipes = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
                                     where x.productType == 1 && x.open == 1 && x.product.id == _itemData.id
                                     select x).ToList<CompositeData>();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < recipes.Count; i++)
         {
             // A recipe counts as combinable if any one of its three material slots is set. An
-            // empty recipe list leaves flag true.
-            if (list[i].material1 != null || list[i].material2 != null || list[i].material3 != null)
+            // empty recipe list leaves noRecipeHasMaterial true.
+            if (recipes[i].material1 != null || recipes[i].material2 != null || recipes[i].material3 != null)
             {
-                flag = false;
+                noRecipeHasMaterial = false;
                 break;
             }
         }
-        if (flag)
+        if (noRecipeHasMaterial)
         {
             GetEquipMaterialHintWindow.OpenByResources(_itemData, GetEquipMaterialHintWindow.HINT_TITLE_TYPE.GetHint, null, null, null);
         }
@@ -173,19 +173,19 @@ public class ItemCompositeController : MonoBehaviour
     private void OpenEquipEvolveCrystalCompositeWindow(long _itemId)
     {
         ItemData _itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_itemId);
-        bool flag = true;
-        List<CompositeData> list = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
+        bool noRecipeHasMaterial = true;
+        List<CompositeData> recipes = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
                                     where x.productType == 2 && x.open == 1 && x.product.id == _itemData.id
                                     select x).ToList<CompositeData>();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < recipes.Count; i++)
         {
-            if (list[i].material1 != null || list[i].material2 != null || list[i].material3 != null)
+            if (recipes[i].material1 != null || recipes[i].material2 != null || recipes[i].material3 != null)
             {
-                flag = false;
+                noRecipeHasMaterial = false;
                 break;
             }
         }
-        if (flag)
+        if (noRecipeHasMaterial)
         {
             GetEquipMaterialHintWindow.OpenByResources(_itemData, GetEquipMaterialHintWindow.HINT_TITLE_TYPE.GetHint, null, null, null);
         }
@@ -202,17 +202,17 @@ public class ItemCompositeController : MonoBehaviour
     private void OpenExpItemCompositeWindow(long _itemId)
     {
         ItemData itemDataById = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_itemId);
-        bool flag = true;
+        bool noRecipeHasMaterial = true;
         List<CompositeData> compositeDatasByItemId = TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByItemId(_itemId);
         for (int i = 0; i < compositeDatasByItemId.Count; i++)
         {
             if (compositeDatasByItemId[i].material1 != null || compositeDatasByItemId[i].material2 != null || compositeDatasByItemId[i].material3 != null)
             {
-                flag = false;
+                noRecipeHasMaterial = false;
                 break;
             }
         }
-        if (flag)
+        if (noRecipeHasMaterial)
         {
             GetEquipMaterialHintWindow.OpenByResources(itemDataById, GetEquipMaterialHintWindow.HINT_TITLE_TYPE.GetHint, null, null, null);
         }

@@ -36,10 +36,10 @@ public class KachaCourseWindow : FrontView {
         List<KachaCourse> kachaCourse = packetRes.kachaCourse.OrderByDescending(x => x.getTime).ToList();
 
         foreach (KachaCourse item in kachaCourse) {
-            GameObject obj = Instantiate(tempKachaCourseObject);
-            obj.transform.parent = grid.transform;
-            obj.transform.localScale = Vector3.one;
-            SingleKachaCourseUI ui = obj.GetComponent<SingleKachaCourseUI>();
+            GameObject courseObject = Instantiate(tempKachaCourseObject);
+            courseObject.transform.parent = grid.transform;
+            courseObject.transform.localScale = Vector3.one;
+            SingleKachaCourseUI ui = courseObject.GetComponent<SingleKachaCourseUI>();
             ui.SetKachaCourse(item);
             kachaCourseUIs.Add(ui);
         }

@@ -106,15 +106,15 @@ public class KachaEquipmentSuitWindow : FrontView
 	/// </summary>
 	private void UpdateSuitInfo (int suitGroup_, JobData suitJob)
 	{
-		ItemData[] arr = TeldatiaModuleManager.dataModule.equipService.GetSuitEquipDatas(suitGroup_);
-		if (arr == null || arr.Length <= 0)
+		ItemData[] suitEquips = TeldatiaModuleManager.dataModule.equipService.GetSuitEquipDatas(suitGroup_);
+		if (suitEquips == null || suitEquips.Length <= 0)
 		{
 			ClearSuitInfo(true);
 			return;
 		}
 		
 		// 載入套裝裝備圖示
-		ViewManager.Inst.StartCoroutine(LoadAndSetSuitTexture(arr));
+		ViewManager.Inst.StartCoroutine(LoadAndSetSuitTexture(suitEquips));
 		
 		// 套裝鑲嵌數量的效果
 		string noneSuitEffectStr = "[280000]" + TeldatiaModuleManager.dataModule.GetGameText("NOTHING_OF_SUIT_EFFECT_MESSAGE");

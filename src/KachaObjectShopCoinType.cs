@@ -780,11 +780,11 @@ public class KachaObjectShopCoinType : KachaObjectBase
             if (swap != null)
             {
                 rankTop.SetActive(true);
-                int num = service.kachaService.ChartRank;
+                int chartRank = service.kachaService.ChartRank;
                 // A rank or point value of 0 is shown as "-".
-                GUIModule.SetupText(rankLabel, num == 0 ? "-" : num.ToString());
-                long num2 = service.kachaService.ChartsRankPoint;
-                GUIModule.SetupText(rankPointLabel, num2 == 0 ? "-" : num2.ToString());
+                GUIModule.SetupText(rankLabel, chartRank == 0 ? "-" : chartRank.ToString());
+                long rankPoint = service.kachaService.ChartsRankPoint;
+                GUIModule.SetupText(rankPointLabel, rankPoint == 0 ? "-" : rankPoint.ToString());
 
                 if (GotoChartsbtn != null)
                 {

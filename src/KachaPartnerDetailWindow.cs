@@ -128,21 +128,21 @@ public class KachaPartnerDetailWindow : FrontView
             TeldatiaDebug.LogWarning("KachaPartnerDetailWindow.SetSkill()：PartnerData「" + _partnerData.id + "」找不到 sequence == 1 的 TalentData！");
             return;
         }
-        float num = 0;
+        float scaledValue = 0;
 
         if (talentData.rateEffectTarget == 1)
         {
             // Only the first comma-separated entry of skillRatePlus is used as a percentage, e.g.
             // percentValue 150 with "120,130" gives 150*120/100 = 180.
-            num = Convert.ToSingle(skillData1.percentValue) * Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]) / 100;
+            scaledValue = Convert.ToSingle(skillData1.percentValue) * Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]) / 100;
         }
         else
         {
-            num = Convert.ToSingle(skillData1.buffDataID.hpChange) * Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]) / 100;
+            scaledValue = Convert.ToSingle(skillData1.buffDataID.hpChange) * Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]) / 100;
         }
 
         // Convert.ToInt32 rounds to the nearest even integer on .5, so 12.5 shows as 12.
-        int nowValue = Convert.ToInt32(num);
+        int nowValue = Convert.ToInt32(scaledValue);
 
         skillDescText.text = String.Format(skillData1.effectIntro, nowValue);
         skillTitleText.text = skillData1.name;
@@ -158,7 +158,7 @@ public class KachaPartnerDetailWindow : FrontView
     private void SetBuff(PartnerData _partnerData)
     {
         string b_id = string.Empty;
-        List<int> list = new List<int>();
+        List<int> locations = new List<int>();
 
         for(int i=0; i< _partnerData.talent.Length; i++)
         {
@@ -166,17 +166,17 @@ public class KachaPartnerDetailWindow : FrontView
             {
                 continue;
             }
-            if (list.Contains(_partnerData.talent[i].location))
+            if (locations.Contains(_partnerData.talent[i].location))
             {
                 continue;
             }
-            list.Add(_partnerData.talent[i].location);
+            locations.Add(_partnerData.talent[i].location);
             break;
         }
         
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < locations.Count; i++)
         {
-            TalentData talentData = TeldatiaModuleManager.dataModule.talentService.GetTalentDataByPartnerIDAndSequence(_partnerData.id, list[i]);
+            TalentData talentData = TeldatiaModuleManager.dataModule.talentService.GetTalentDataByPartnerIDAndSequence(_partnerData.id, locations[i]);
 
             if (talentData == null)
             {
@@ -215,7 +215,7 @@ public class KachaPartnerDetailWindow : FrontView
                 }
 
                 GUIModule.SetupText(buffNameText, buffData.name);
-                TeldatiaDebug.LogWarning("角色名：" + _partnerData.name + ",location = " + list[i]);
+                TeldatiaDebug.LogWarning("角色名：" + _partnerData.name + ",location = " + locations[i]);
             }
         }
     }

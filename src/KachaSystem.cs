@@ -324,33 +324,33 @@ public class KachaSystem : View
 					{
 						continue;
 					}
-					List<PartnerData> list = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>()
+					List<PartnerData> jobPartners = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>()
 						where x.jobType != null && x.jobType.id == item.lockType
 						select x).ToList();
-					if (list == null || list.Count <= 0)
+					if (jobPartners == null || jobPartners.Count <= 0)
 					{
 						continue;
 					}
-					List<PartnerData> list2 = new List<PartnerData>();
+					List<PartnerData> pickedPartners = new List<PartnerData>();
 					// This draws random partners of the job until three distinct ones with a CG
 					// asset (cgAssetId not "-1") are found, or as many as the job has.
-					int need = Math.Min(3, list.Where((PartnerData x) => x.cgAssetId != "-1").Distinct().Count());
-					while (list2.Count < need)
+					int need = Math.Min(3, jobPartners.Where((PartnerData x) => x.cgAssetId != "-1").Distinct().Count());
+					while (pickedPartners.Count < need)
 					{
-						PartnerData t = list[UnityEngine.Random.Range(0, list.Count)];
-						if (t.cgAssetId != "-1" && !list2.Contains(t))
+						PartnerData candidate = jobPartners[UnityEngine.Random.Range(0, jobPartners.Count)];
+						if (candidate.cgAssetId != "-1" && !pickedPartners.Contains(candidate))
 						{
-							list2.Add(t);
+							pickedPartners.Add(candidate);
 						}
 					}
 					handled.Add(item.lockType);
 					if (showEquipmentPartners.ContainsKey(item.lockType))
 					{
-						showEquipmentPartners[item.lockType].AddRange(list2);
+						showEquipmentPartners[item.lockType].AddRange(pickedPartners);
 					}
 					else
 					{
-						showEquipmentPartners.Add(item.lockType, list2);
+						showEquipmentPartners.Add(item.lockType, pickedPartners);
 					}
 				}
 				else if (item.type == 12)
@@ -414,9 +414,9 @@ public class KachaSystem : View
 			HallowsData holyTreasureData = holyTreasureService.GetHolyTreasureData(item.value);
 			assetIds.Add(holyTreasureData.assetId);
 		}
-		foreach (string item2 in assetIds)
+		foreach (string assetId in assetIds)
 		{
-			assetWork.Add(item2);
+			assetWork.Add(assetId);
 		}
 		if (isChurch)
 		{
@@ -434,10 +434,10 @@ public class KachaSystem : View
 			if (!(modelPrefab == null))
 			{
 				GameObject model = CreateUtils.CreateByPrefab(modelPrefab, modelParent);
-				Animator component = model.GetComponent<Animator>();
-				component.Play("Idle");
-				TreasureRoot componentInChildren = model.GetComponentInChildren<TreasureRoot>();
-				if (componentInChildren != null)
+				Animator animator = model.GetComponent<Animator>();
+				animator.Play("Idle");
+				TreasureRoot treasureRoot = model.GetComponentInChildren<TreasureRoot>();
+				if (treasureRoot != null)
 				{
 					GameObject treasurePrefab = assetWork.Load<GameObject>(showPartner.paraclete.baseTreasure);
 					if (treasurePrefab == null)
@@ -446,7 +446,7 @@ public class KachaSystem : View
 					}
 					else
 					{
-						CreateUtils.CreateByPrefab(treasurePrefab, componentInChildren.transform);
+						CreateUtils.CreateByPrefab(treasurePrefab, treasureRoot.transform);
 					}
 				}
 				// Two frames pass before the model is hidden, which gives the Idle animation time
@@ -561,8 +561,8 @@ public class KachaSystem : View
 				yield break;
 			}
 			GameObject model = CreateUtils.CreateByPrefab(modelPrefab, modelParent);
-			TreasureRoot componentInChildren = model.GetComponentInChildren<TreasureRoot>();
-			if (componentInChildren == null)
+			TreasureRoot treasureRoot = model.GetComponentInChildren<TreasureRoot>();
+			if (treasureRoot == null)
 			{
 				TeldatiaDebug.LogWarning("TreasureRoot not found " + showPartner[i].model);
 			}
@@ -575,7 +575,7 @@ public class KachaSystem : View
 				}
 				else
 				{
-					CreateUtils.CreateByPrefab(treasurePrefab, componentInChildren.transform);
+					CreateUtils.CreateByPrefab(treasurePrefab, treasureRoot.transform);
 					TeldatiaDebug.LogWarning("Create Weapon Success");
 				}
 			}
@@ -611,8 +611,8 @@ public class KachaSystem : View
 		}
 		for (int i = 0; i < holyTreasure.Count; i++)
 		{
-			GameObject holyTreasureModel2 = assetWork.Load<GameObject>(holyTreasure[i].assetId);
-			GameObject HolyTreasureOnly = CreateUtils.CreateByPrefab(holyTreasureModel2, modelParent);
+			GameObject holyTreasureModel = assetWork.Load<GameObject>(holyTreasure[i].assetId);
+			GameObject HolyTreasureOnly = CreateUtils.CreateByPrefab(holyTreasureModel, modelParent);
 			HolyTreasureOnly.SetActive(value: false);
 			if (modelDict.ContainsKey(holyItemDatas[i].id))
 			{
@@ -695,34 +695,34 @@ public class KachaSystem : View
 		{
 			return null;
 		}
-		List<Transform> list = equipCgDict[jobType].ToList();
-		List<Transform> list2 = new List<Transform>();
+		List<Transform> cgs = equipCgDict[jobType].ToList();
+		List<Transform> shuffledCgs = new List<Transform>();
 		System.Random random = new System.Random();
-		foreach (Transform item in list)
+		foreach (Transform item in cgs)
 		{
 			Transform item2 = item;
 			// Inserting each item at a random position up to Count builds a uniform random
 			// permutation.
-			list2.Insert(random.Next(list2.Count + 1), item2);
+			shuffledCgs.Insert(random.Next(shuffledCgs.Count + 1), item2);
 		}
-		List<Transform> list3 = new List<Transform>();
+		List<Transform> pickedCgs = new List<Transform>();
 		equipCgDict[jobType] = new Stack<Transform>();
-		foreach (Transform cg in list2)
+		foreach (Transform cg in shuffledCgs)
 		{
-			if (list3.Count >= 3)
+			if (pickedCgs.Count >= 3)
 			{
 				equipCgDict[jobType].Push(cg);
 			}
-			else if (list3.FirstOrDefault((Transform x) => x.name == cg.name) != null)
+			else if (pickedCgs.FirstOrDefault((Transform x) => x.name == cg.name) != null)
 			{
 				equipCgDict[jobType].Push(cg);
 			}
 			else
 			{
-				list3.Add(cg);
+				pickedCgs.Add(cg);
 			}
 		}
-		return list3;
+		return pickedCgs;
 	}
 
 	/// <summary>
@@ -812,20 +812,20 @@ public class KachaSystem : View
 
 	private void ShowActivityFlagInButton(GameObject button, Packet.KachaDetail kachaDetail)
 	{
-		Transform transform = button.transform.FindChild("Activity");
-		if (transform != null)
+		Transform activityFlag = button.transform.FindChild("Activity");
+		if (activityFlag != null)
 		{
 			IKachaService kachaService = TeldatiaModuleManager.dataModule.kachaService;
-			transform.gameObject.SetActive(kachaService.IsShowActivity(kachaDetail));
+			activityFlag.gameObject.SetActive(kachaService.IsShowActivity(kachaDetail));
 		}
 	}
 
 	private void HideActivityFlagInButton(GameObject button)
 	{
-		Transform transform = button.transform.FindChild("Activity");
-		if (transform != null)
+		Transform activityFlag = button.transform.FindChild("Activity");
+		if (activityFlag != null)
 		{
-			transform.gameObject.SetActive(value: false);
+			activityFlag.gameObject.SetActive(value: false);
 		}
 	}
 
@@ -1035,8 +1035,8 @@ public class KachaSystem : View
 	private void UpdateTopCoinShow(int index)
 	{
 		Packet.KachaDetail kachaDetail = kachaList[index];
-		bool flag = kachaDetail != null && Constants.KachaPlayerPrefs.IsActivityKacha(kachaDetail.kachaType);
-		if (flag)
+		bool isActivityKacha = kachaDetail != null && Constants.KachaPlayerPrefs.IsActivityKacha(kachaDetail.kachaType);
+		if (isActivityKacha)
 		{
 			topCoinObject.itemId = kachaDetail.costItemId;
 			topCoinObject.ChangeItemType(ShowItemCount.ItemType.NormalItem);
