@@ -138,8 +138,7 @@ public class GetEquipMaterialHintWindow : FrontView
     public int getRadomNember()
     {
         System.Random rand = new System.Random();
-        int number = rand.Next(0, 100);
-        return number;
+        return rand.Next(0, 100);
     }
 
     public void OpenByScene(ItemData itemData_, HINT_TITLE_TYPE hintTitleType_, Transform parent_ = null, Vector3? localPosition_ = null, Action closeAction = null)

@@ -38,8 +38,7 @@ public class HolyTreasureService : ServiceBase, IHolyTreasureService
     public Partner GetHolyTreasureUser(int holytTreasureSid_)
     {
         Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
-        Partner p = partners.FirstOrDefault(x => x.holyTreasureSid == holytTreasureSid_);
-        return p;
+        return partners.FirstOrDefault(x => x.holyTreasureSid == holytTreasureSid_);
     }
 
     public void AddNewHolyTreasure(HolyTreasure holyTreasure_)

@@ -73,8 +73,7 @@ public class ItemCompositeController : MonoBehaviour
                     // exists.
                     this.OnOpenSmeltGemControllerButtonClicked();
                     {
-                        long item = Convert.ToInt64(args[1]);
-                        this.OpenGemCompositeWindow(item);
+                        this.OpenGemCompositeWindow(Convert.ToInt64(args[1]));
                     }
                     break;
                 case SmeltSystemEntrance.SmeltSystemTagEnum.equipEvolveCrystalList:
@@ -83,8 +82,7 @@ public class ItemCompositeController : MonoBehaviour
                 case SmeltSystemEntrance.SmeltSystemTagEnum.equipEvolveCrystalComposite:
                     this.OnOpenSmeltEquipEvolveCrystalControllerButtonClicked();
                     {
-                        long item2 = Convert.ToInt64(args[1]);
-                        this.OpenEquipEvolveCrystalCompositeWindow(item2);
+                        this.OpenEquipEvolveCrystalCompositeWindow(Convert.ToInt64(args[1]));
                     }
                     break;
                 case SmeltSystemEntrance.SmeltSystemTagEnum.expItemList:

@@ -288,8 +288,7 @@ public class KachaSystem : View
 		List<long> showPartnerIds = new List<long>();
 		foreach (Packet.KachaDetail kachaDetail in kachaList)
 		{
-			List<long> collection = kachaDetail.ShowPartnerIds();
-			showPartnerIds.AddRange(collection);
+			showPartnerIds.AddRange(kachaDetail.ShowPartnerIds());
 		}
 		showPartnerDatas = new List<PartnerData>();
 		foreach (long id in showPartnerIds)
@@ -700,10 +699,9 @@ public class KachaSystem : View
 		System.Random random = new System.Random();
 		foreach (Transform item in cgs)
 		{
-			Transform item2 = item;
 			// Inserting each item at a random position up to Count builds a uniform random
 			// permutation.
-			shuffledCgs.Insert(random.Next(shuffledCgs.Count + 1), item2);
+			shuffledCgs.Insert(random.Next(shuffledCgs.Count + 1), item);
 		}
 		List<Transform> pickedCgs = new List<Transform>();
 		equipCgDict[jobType] = new Stack<Transform>();
