@@ -251,8 +251,8 @@ public class GetEquipMaterialHintWindow : FrontView
 
         // Sources are split by the mission's belong.type. Type 3 goes to the normal list and type
         // 4 to the hard list. Missions of any other type are left out of both lists.
-        normalMission = itemIndex.Where(x => x.mission != null).Select(x => x.mission).Where(x => x.belong.type == 3).ToList();
-        hardMission = itemIndex.Where(x => x.mission != null).Select(x => x.mission).Where(x => x.belong.type == 4).ToList();
+        normalMission = itemIndex.Where(x => x.mission != null).Select(x => x.mission).Where(x => x.belong.type == (int)MissionListData.MissionListType.Normal).ToList();
+        hardMission = itemIndex.Where(x => x.mission != null).Select(x => x.mission).Where(x => x.belong.type == (int)MissionListData.MissionListType.Difficult).ToList();
 
         List<ItemSourceData> systemIndex = itemIndex.Where(x => x.system != null).ToList();
 

@@ -61,7 +61,7 @@ public class HomepageTreasureSystem : MonoBehaviour
             iconNames_.AddRange(TeldatiaModuleManager.dataModule.treasureService.Treasures.Select(x => x.detail.spriteName).ToList());
             // Items of type 11 are the treasure fragments; the same filter is used for the tab
             // state and the fragment tab.
-            iconNames_.AddRange(TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 11).Select(x => x.detail.spriteName).ToList());
+            iconNames_.AddRange(TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_TREASURE).Select(x => x.detail.spriteName).ToList());
 
             yield return ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.guiModule.CreateDynamicBatchingTexture(iconNames_.ToArray(), tex_ =>
             {
@@ -149,7 +149,7 @@ public class HomepageTreasureSystem : MonoBehaviour
         List<Treasure> treasureList_ = treasureService_.Treasures;
         treasureListButton.isEnabled = treasureList_.Count > 0;
 
-        List<Pack> treasureSliceList_ = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 11).ToList();
+        List<Pack> treasureSliceList_ = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_TREASURE).ToList();
         treasureCompositeButton.isEnabled = treasureSliceList_.Count > 0;
         // Remind shows only when some fragment stack reaches its combine amount, for example 30
         // held against 30 needed.
@@ -203,7 +203,7 @@ public class HomepageTreasureSystem : MonoBehaviour
 
     private void OnTreasureCompositeButtonClickedToDo()
     {
-        List<Pack> treasureSlice_ = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 11).ToList();
+        List<Pack> treasureSlice_ = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_TREASURE).ToList();
         if (treasureSlice_.Count <= 0)
         {
             string needTextKey = "NOTHING_OF_TREASURE_SLICE";

@@ -62,7 +62,7 @@ public class ItemDetailWindow_Type_2 : FrontView
         itemName.text = itemData.name;
         itemDesc.text = itemData.packDescription;
         // Only type 16 shows a price, and the value comes from itemData.value.
-        itemPriceText.text = (itemData.type == 16) ? "售價：" + itemData.value : string.Empty;
+        itemPriceText.text = (itemData.type == (int)Constants.ItemType.GOODS) ? "售價：" + itemData.value : string.Empty;
 
         Open(parent, localPosition);
     }

@@ -23,7 +23,7 @@ public class ItemSetter : ItemDetailWinSetter
         if(itemAmount != null)
         {
             Pack ownPack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(data.id);
-            if(data.type == 6)
+            if(data.type == (int)Constants.ItemType.SLICE_PARTNER)
             {
                 IPartnerService IPSInstance = TeldatiaModuleManager.dataModule.partnerService;
                 PartnerData partnerData = IPSInstance.GetPartnerDataBySliceID(data.id);

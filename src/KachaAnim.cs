@@ -183,7 +183,7 @@ public partial class KachaAnim : MonoBehaviour
                 }
 
                 // 抽到 3 星以上角色的碎片
-                if (result.itemAmount != null && result.isPartnerBefore == 1)
+                if (result.itemAmount != null && result.isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE)
                 {
                     var partner = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataBySliceID(result.itemAmount.itemId);
                     // Treats the slice lookup as always finding a partner when isPartnerBefore is
@@ -482,7 +482,7 @@ public partial class KachaAnim : MonoBehaviour
         }
         else if (kachaPacketRes.kachaResultList[index].itemAmount != null)
         {
-            if (kachaPacketRes.kachaResultList[index].itemAmount.item.type == 12)
+            if (kachaPacketRes.kachaResultList[index].itemAmount.item.type == (int)Constants.ItemType.HOLY_TREASURE)
             {
                 ShowHolyTreasure(kachaPacketRes.kachaResultList[index].itemAmount.item.value);
             }
@@ -553,18 +553,18 @@ public partial class KachaAnim : MonoBehaviour
         // 資料由 Server 取得，為必定存在的資料
         if (kachaPacketRes.kachaResultList[index].partner != null)
         {
-            partnerResult.ShowPartner(kachaPacketRes.kachaResultList[index].partner, kachaPacketRes.kachaResultList[index].everGet == 0);
+            partnerResult.ShowPartner(kachaPacketRes.kachaResultList[index].partner, kachaPacketRes.kachaResultList[index].everGet == Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_NO);
         }
         else if (kachaPacketRes.kachaResultList[index].itemAmount != null)
         {
             if (partnerSliceItems.Contains(kachaPacketRes.kachaResultList[index].itemAmount.itemId))
             {
                 var partner = TeldatiaModuleManager.dataModule.partnerService.GetPartnerDataBySliceID(kachaPacketRes.kachaResultList[index].itemAmount.itemId);
-                itemResult.ShowItem(kachaPacketRes.kachaResultList[index].itemAmount, kachaPacketRes.kachaResultList[index].everGet == 0, partner);
+                itemResult.ShowItem(kachaPacketRes.kachaResultList[index].itemAmount, kachaPacketRes.kachaResultList[index].everGet == Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_NO, partner);
             }
             else
             {
-                itemResult.ShowItem(kachaPacketRes.kachaResultList[index].itemAmount, kachaPacketRes.kachaResultList[index].everGet == 0);
+                itemResult.ShowItem(kachaPacketRes.kachaResultList[index].itemAmount, kachaPacketRes.kachaResultList[index].everGet == Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_NO);
             }
 
         }
@@ -750,7 +750,7 @@ public partial class KachaAnim : MonoBehaviour
 
     bool IsSlicePartnerBefore(Packet.KachaResult kachaResult)
     {
-        return kachaResult.isPartnerBefore == 1;
+        return kachaResult.isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE;
     }
 
     /// <summary>

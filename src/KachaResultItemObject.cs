@@ -125,7 +125,7 @@ public class KachaResultItemObject : ItemObjectBase
         bonus.SetActive(isBonus);
 
         //顯示角色星星
-        if (itemAmount.item.type == 6)
+        if (itemAmount.item.type == (int)Constants.ItemType.SLICE_PARTNER)
         {
             // Type 6 items are character slices; stars come from the initialRank of the partner
             // whose sliceItem matches the item id.
@@ -189,7 +189,7 @@ public class KachaResultItemObject : ItemObjectBase
         bonus.SetActive(isBonus);
 
         //顯示角色星星
-        if (itemAmount.item.type == 6)
+        if (itemAmount.item.type == (int)Constants.ItemType.SLICE_PARTNER)
         {
             PartnerData matchData = TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>().FirstOrDefault((PartnerData x) =>
             {
@@ -242,11 +242,11 @@ public class KachaResultItemObject : ItemObjectBase
     private string GetItemBackgroundName(ItemAmount itemAmount)
     {
         //這塊的圖片名稱，有很多重複的使用
-        if (itemAmount.item.type == 12)
+        if (itemAmount.item.type == (int)Constants.ItemType.HOLY_TREASURE)
         {
             return kachaBackgroundEquipImgName[6];
         }
-        if (itemAmount.item.type == 8)
+        if (itemAmount.item.type == (int)Constants.ItemType.EQUIPMENT)
         {
             switch (itemAmount.item.rare)
             {
@@ -262,7 +262,7 @@ public class KachaResultItemObject : ItemObjectBase
                     return kachaBackgroundEquipImgName[5];
             }
         }
-        if (itemAmount.item.type == 6) //角色碎片
+        if (itemAmount.item.type == (int)Constants.ItemType.SLICE_PARTNER) //角色碎片
         {
             return kachaBackgroundEquipImgName[0];
         }
@@ -272,7 +272,7 @@ public class KachaResultItemObject : ItemObjectBase
 
     private string GetPartnerToSliceBackgroundName(ItemAmount itemAmount)
     {
-        if (itemAmount.item.type == 6) //角色碎片
+        if (itemAmount.item.type == (int)Constants.ItemType.SLICE_PARTNER) //角色碎片
         {
             PartnerData matchData = TeldatiaModuleManager.dataModule.LoadSourceData<PartnerData>().FirstOrDefault((PartnerData x) =>
             {

@@ -129,7 +129,7 @@ public class KachaResultPane : MonoBehaviour
                 kachaItems[i].SetPartner
                 (
                     kachaPacketRes.kachaResultList[i].partner,
-                    kachaPacketRes.kachaResultList[i].everGet.Equals(1),
+                    kachaPacketRes.kachaResultList[i].everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES),
                     i > 9
                 );
             }
@@ -138,12 +138,12 @@ public class KachaResultPane : MonoBehaviour
                 // An item that was a partner before shows partner-based backgrounds; items without
                 // a partner or item show nothing.
                 if(kachaPacketRes.kachaResultList[i].itemAmount != null
-                   && kachaPacketRes.kachaResultList[i].isPartnerBefore == 1)
+                   && kachaPacketRes.kachaResultList[i].isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE)
                 {
                     kachaItems[i].SetPartnerChangeSlice
                     (
                         kachaPacketRes.kachaResultList[i].itemAmount,
-                        kachaPacketRes.kachaResultList[i].everGet.Equals(1),
+                        kachaPacketRes.kachaResultList[i].everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES),
                         i > 9
                     );
                 }
@@ -152,7 +152,7 @@ public class KachaResultPane : MonoBehaviour
                     kachaItems[i].SetItem
                     (
                         kachaPacketRes.kachaResultList[i].itemAmount,
-                        kachaPacketRes.kachaResultList[i].everGet.Equals(1),
+                        kachaPacketRes.kachaResultList[i].everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES),
                         i > 9
                     );
                 }

@@ -123,25 +123,25 @@ public class KachaService : ServiceBase, IKachaService
 
         // When a type 11 machine is open, every type 9 machine is hidden, so only one of the pair
         // is ever listed.
-        var newKacha = kachaDetailList.FirstOrDefault(x => x.kachaType == 11);
+        var newKacha = kachaDetailList.FirstOrDefault(x => x.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.ShopCoinFalse);
         if (newKacha != null)
         {
-            kachaDetailList.RemoveAll(x => x.kachaType == 9);
+            kachaDetailList.RemoveAll(x => x.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.ShopCoinBaseFalse);
         }
 
         // Likewise an open type 12 machine hides all type 4 machines.
-        var oldKacha = kachaDetailList.FirstOrDefault(x => x.kachaType == 12);
+        var oldKacha = kachaDetailList.FirstOrDefault(x => x.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.FriendActivity);
         if (oldKacha != null)
         {
-            kachaDetailList.RemoveAll(x => x.kachaType == 4);
+            kachaDetailList.RemoveAll(x => x.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.FriendBase);
         }
 
         // And an open type 17 machine hides all type 15 machines. These removals run after the
         // time filter, so a closed replacement never hides its counterpart.
-        var armyPartyNew = kachaDetailList.FirstOrDefault(x => x.kachaType == 17);
+        var armyPartyNew = kachaDetailList.FirstOrDefault(x => x.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.EquipActivityeFalse);
         if (armyPartyNew != null)
         {
-            kachaDetailList.RemoveAll(x => x.kachaType == 15);
+            kachaDetailList.RemoveAll(x => x.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.EquipShopCoinBaseFalse);
         }
 
         return kachaDetailList;
@@ -469,9 +469,9 @@ public class KachaService : ServiceBase, IKachaService
         {
             // Double-reward activity types map to machine categories: 1 to shop coin, 5 to
             // equipment, 2 to activity machines.
-            if ((activity.kachaType == 1 && Constants.KachaPlayerPrefs.IsShopCoinKacha(kachaType)) ||
-                (activity.kachaType == 5 && Constants.KachaPlayerPrefs.IsEquipKacha(kachaType)) ||
-                (activity.kachaType == 2 && Constants.KachaPlayerPrefs.IsActivityKacha(kachaType)))
+            if ((activity.kachaType == Constants.KachaPlayerPrefs.Type_of_double_activity_character && Constants.KachaPlayerPrefs.IsShopCoinKacha(kachaType)) ||
+                (activity.kachaType == Constants.KachaPlayerPrefs.Type_of_double_activity_equip && Constants.KachaPlayerPrefs.IsEquipKacha(kachaType)) ||
+                (activity.kachaType == Constants.KachaPlayerPrefs.Type_of_double_activity_activity && Constants.KachaPlayerPrefs.IsActivityKacha(kachaType)))
             {
                 if (timeModule.ConvertToLocalTime(activity.startTime) <= timeNow && timeNow < timeModule.ConvertToLocalTime(activity.endTime))
                     return true;
@@ -724,7 +724,7 @@ public class KachaService : ServiceBase, IKachaService
                 return (activityNow.isDeafult == (int)Constants.KachaPlayerPrefs.ActivityType.New);
             }
 
-            if (kachaDetail.kachaType == 11) 
+            if (kachaDetail.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.ShopCoinFalse) 
                 return true;
         }
 
@@ -732,7 +732,7 @@ public class KachaService : ServiceBase, IKachaService
             return true;
 
         // Only type 12 among friend machines shows as an event.
-        if (Constants.KachaPlayerPrefs.IsFriendKacha(kachaDetail.kachaType) && kachaDetail.kachaType == 12)
+        if (Constants.KachaPlayerPrefs.IsFriendKacha(kachaDetail.kachaType) && kachaDetail.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.FriendActivity)
             return true;
 
         return false;

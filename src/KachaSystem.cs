@@ -239,7 +239,7 @@ public class KachaSystem : View
 			// always uses the plain button, even when its type is 11.
 			if (TeldatiaModuleManager.dataModule.tutorialService.progress > TutorialManager.Inst.dontShowActivityNormalKacha)
 			{
-				bool isActivityNormalKacha = normalKacha.kachaType == 11;
+				bool isActivityNormalKacha = normalKacha.kachaType == (int)Constants.KachaPlayerPrefs.KachaType.ShopCoinFalse;
 				normalKachaScrollButton.SetActive(!isActivityNormalKacha);
 				normalActivityKachaScrollButton.SetActive(isActivityNormalKacha);
 				if (isActivityNormalKacha)
@@ -317,7 +317,7 @@ public class KachaSystem : View
 			List<int> handled = new List<int>();
 			foreach (ItemData item in showEquipmentItemDatas)
 			{
-				if (item.type == 8)
+				if (item.type == (int)Constants.ItemType.EQUIPMENT)
 				{
 					if (handled.Contains(item.lockType))
 					{
@@ -352,7 +352,7 @@ public class KachaSystem : View
 						showEquipmentPartners.Add(item.lockType, pickedPartners);
 					}
 				}
-				else if (item.type == 12)
+				else if (item.type == (int)Constants.ItemType.HOLY_TREASURE)
 				{
 					showHolyAssetIds.Add(item);
 					if (showPartnerDatas.Count > 0)
@@ -886,25 +886,25 @@ public class KachaSystem : View
 					Packet.KachaResult kachaResult = null;
 					// The result is only reordered when isDeafult is 0. Otherwise, or when the
 					// trulyType is not handled, the server order is kept.
-					if (doubleActivityNow.isDeafult == 0)
+					if (doubleActivityNow.isDeafult == (int)Constants.KachaPlayerPrefs.ActivityType.New)
 					{
 						switch (doubleActivityNow.trulyType)
 						{
 						case 1:
 							// LastOrDefault picks the latest match, so if several results qualify,
 							// the one nearest the end stays at the end.
-							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.partner != null || (x.itemAmount != null && x.isPartnerBefore == 1));
+							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.partner != null || (x.itemAmount != null && x.isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE));
 							break;
 						case 2:
-							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.itemAmount != null && x.itemAmount.item.type == 8);
+							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.itemAmount != null && x.itemAmount.item.type == (int)Constants.ItemType.EQUIPMENT);
 							break;
 						case 3:
 							// This tries the partner condition first and falls back to type 8
 							// items only when no partner result matches.
-							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.partner != null || (x.itemAmount != null && x.isPartnerBefore == 1));
+							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.partner != null || (x.itemAmount != null && x.isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE));
 							if (kachaResult == null)
 							{
-								kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.itemAmount != null && x.itemAmount.item.type == 8);
+								kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.itemAmount != null && x.itemAmount.item.type == (int)Constants.ItemType.EQUIPMENT);
 							}
 							break;
 						}

@@ -49,11 +49,11 @@ public class KachaTenResult : MonoBehaviour
         {
             if (kachaPacketRes.kachaResultList[i].partner != null)
             {
-                kachaItems[i].SetPartner(kachaPacketRes.kachaResultList[i].partner, kachaPacketRes.kachaResultList[i].everGet.Equals(1), false);
+                kachaItems[i].SetPartner(kachaPacketRes.kachaResultList[i].partner, kachaPacketRes.kachaResultList[i].everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES), false);
             }
             else if(kachaPacketRes.kachaResultList[i].itemAmount != null)
             {
-                kachaItems[i].SetItem(kachaPacketRes.kachaResultList[i].itemAmount, kachaPacketRes.kachaResultList[i].everGet.Equals(1), false);
+                kachaItems[i].SetItem(kachaPacketRes.kachaResultList[i].itemAmount, kachaPacketRes.kachaResultList[i].everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES), false);
             }
         }
     }
@@ -70,14 +70,14 @@ public class KachaTenResult : MonoBehaviour
             bonusKacha.SetActive(true);
             if (bonusKachaResult.partner != null)
             {
-                bonusKachaItem.SetPartner(bonusKachaResult.partner, bonusKachaResult.everGet.Equals(1), true);
+                bonusKachaItem.SetPartner(bonusKachaResult.partner, bonusKachaResult.everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES), true);
                 // Returning keeps the bonus cell active; falling through hides it when the result
                 // has neither partner nor item.
                 return;
             }
             else if(bonusKachaResult.itemAmount != null)
             {
-                bonusKachaItem.SetItem(bonusKachaResult.itemAmount, bonusKachaResult.everGet.Equals(1), true);
+                bonusKachaItem.SetItem(bonusKachaResult.itemAmount, bonusKachaResult.everGet.Equals(Constants.KachaPlayerPrefs.KACHA_RESULT_EVER_GET_YES), true);
                 return;
             }
         }
