@@ -227,16 +227,16 @@ public class KachaObjectShopCoinType : KachaObjectBase
             {
                 switch (activity.trulyType)
                 {
-                    case 1:
+                    case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_PARTNER:
                         ShowAccumulateCharacter();
                         break;
-                    case 2:
+                    case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_EQUIP:
                         ShowAccumulateEquip();
                         break;
-                    case 3:
+                    case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_BOTH:
                         ShowAccumulateCharOrEquip();
                         break;
-                    case 0:
+                    case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_NONE:
                     default:
                         HideAccumulateMessage();
                         break;

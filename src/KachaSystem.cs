@@ -890,15 +890,15 @@ public class KachaSystem : View
 					{
 						switch (doubleActivityNow.trulyType)
 						{
-						case 1:
+						case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_PARTNER:
 							// LastOrDefault picks the latest match, so if several results qualify,
 							// the one nearest the end stays at the end.
 							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.partner != null || (x.itemAmount != null && x.isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE));
 							break;
-						case 2:
+						case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_EQUIP:
 							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.itemAmount != null && x.itemAmount.item.type == (int)Constants.ItemType.EQUIPMENT);
 							break;
-						case 3:
+						case Constants.KachaPlayerPrefs.DOUBLE_ACTIVE_BOTH:
 							// This tries the partner condition first and falls back to type 8
 							// items only when no partner result matches.
 							kachaResult = kachaPacketRes.kachaResultList.LastOrDefault((Packet.KachaResult x) => x.partner != null || (x.itemAmount != null && x.isPartnerBefore == Constants.KachaPlayerPrefs.IS_PARTNER_BEFORE));
