@@ -33,13 +33,13 @@ public class HolyTreasureFunctionWindow : HolyTreasureInfoWindowBase
 		if (holyTreasureSystem != null) {
 				// Works on a copy so removing held treasures leaves the service's collection
 				// unchanged.
-				var list = TeldatiaModuleManager.dataModule.holyTreasureService.HolyTreasures.ToList ();
+				var unheldTreasures = TeldatiaModuleManager.dataModule.holyTreasureService.HolyTreasures.ToList ();
 				
-				for (int i = 0; i < list.Count; i++) {
-						Partner havePartner	= TeldatiaModuleManager.dataModule.holyTreasureService.GetHolyTreasureUser (list [i].id);
+				for (int i = 0; i < unheldTreasures.Count; i++) {
+						Partner havePartner	= TeldatiaModuleManager.dataModule.holyTreasureService.GetHolyTreasureUser (unheldTreasures [i].id);
 						
 						if (havePartner != null) {
-								list.Remove (list [i]);
+								unheldTreasures.Remove (unheldTreasures [i]);
 								// The index steps back after a removal so the item that moved into
 								// this slot is not skipped.
 								i--;
@@ -48,7 +48,7 @@ public class HolyTreasureFunctionWindow : HolyTreasureInfoWindowBase
 
 				// In the full treasure system, equipping is possible only if at least one treasure
 				// is not held by anyone.
-				equipHolyTreasureButton.isEnabled = list.Count > 0;
+				equipHolyTreasureButton.isEnabled = unheldTreasures.Count > 0;
 		}
 
 		// These later checks overwrite the result above if several systems are assigned.

@@ -1157,9 +1157,9 @@ public class HomepageView : View
     #region 系統開關
     void UpdateSystemCloseState()
     {
-        // This list is paired by index with boList, so the order and count must match. LEAGUE maps
+        // This list is paired by index with systemPanels, so the order and count must match. LEAGUE maps
         // to GuildPanel, and NEWS maps to BannerPanel.
-        var list = new List<SystemIdEnum>
+        var systemIds = new List<SystemIdEnum>
         {
             SystemIdEnum.MISSION,
             SystemIdEnum.COBATTLE,
@@ -1173,7 +1173,7 @@ public class HomepageView : View
             SystemIdEnum.NEWS,
         };
 
-        var boList = new List<GameObject>
+        var systemPanels = new List<GameObject>
         {
             MissionPanel,
             CobattlePanel,
@@ -1207,11 +1207,11 @@ public class HomepageView : View
             }
         };
 
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < systemIds.Count; i++)
         {
-            // A null panel in boList throws here, because SetActive is called without a null
+            // A null panel in systemPanels throws here, because SetActive is called without a null
             // check.
-            callBack(list[i], boList[i]);
+            callBack(systemIds[i], systemPanels[i]);
         }
     }
     #endregion

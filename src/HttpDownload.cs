@@ -86,10 +86,10 @@ public class HttpDownload
 					FileBytesReceived = 0L;
 				}
 				List<byte[]> streamedFragments = resp.GetStreamedFragments();
-				foreach (byte[] item in streamedFragments)
+				foreach (byte[] fragment in streamedFragments)
 				{
-					fs.Write(item, 0, item.Length);
-					FileBytesReceived += item.Length;
+					fs.Write(fragment, 0, fragment.Length);
+					FileBytesReceived += fragment.Length;
 					Progress = FileBytesReceived / (float)FileTotalBytes;
 				}
 				// Done is detected only when the bytes written reach exactly the HEAD

@@ -17,8 +17,8 @@ public class IAPStoreChancesWindow : FrontView
     public UISprite Sprite_NumForOne;
 
     private string chancesSpriteName = "ImgNumber0";
-    private int[] num = new int[3];
-    private int[] numTotal = new int[3];
+    private int[] shownDigits = new int[3];
+    private int[] chanceDigits = new int[3];
     private int numNext;
     /// <summary>
     /// Spin length in seconds.
@@ -88,17 +88,17 @@ public class IAPStoreChancesWindow : FrontView
 
     private void setChancesSprite()
     {
-        GUIModule.SetSprite(Sprite_NumForOne, chancesSpriteName+num[0]);
-        GUIModule.SetSprite(Sprite_NumForTen, chancesSpriteName+num[1]);
-        GUIModule.SetSprite(Sprite_NumForHundred, chancesSpriteName+num[2]);
+        GUIModule.SetSprite(Sprite_NumForOne, chancesSpriteName+shownDigits[0]);
+        GUIModule.SetSprite(Sprite_NumForTen, chancesSpriteName+shownDigits[1]);
+        GUIModule.SetSprite(Sprite_NumForHundred, chancesSpriteName+shownDigits[2]);
     }
 
     private void setChancesNum()
     {
         // Splits chance into digits: 123 gives hundreds 1, tens 2, ones 3.
-        numTotal[2] = chance / 100;
-        numTotal[1] = (chance - 100 * numTotal[2])/10;
-        numTotal[0] = chance % 10;
+        chanceDigits[2] = chance / 100;
+        chanceDigits[1] = (chance - 100 * chanceDigits[2])/10;
+        chanceDigits[0] = chance % 10;
     }
 
     void Update()
@@ -138,19 +138,19 @@ public class IAPStoreChancesWindow : FrontView
             // the next tap confirm.
             if (nowTime > usingTime)
             {
-                num[0] = numTotal[0];
-                num[1] = numTotal[1];
-                num[2] = numTotal[2];
+                shownDigits[0] = chanceDigits[0];
+                shownDigits[1] = chanceDigits[1];
+                shownDigits[2] = chanceDigits[2];
                 setChancesSprite();
                 Label_Amount.text = randomAmount.ToString();
                 isStop = true;
                 break;
             }
 
-            num[0] = Mathf.CeilToInt(UnityEngine.Random.Range(0, 10));
-            num[1] = Mathf.CeilToInt(UnityEngine.Random.Range(0, 10));
+            shownDigits[0] = Mathf.CeilToInt(UnityEngine.Random.Range(0, 10));
+            shownDigits[1] = Mathf.CeilToInt(UnityEngine.Random.Range(0, 10));
             // The hundreds digit only spins between 0 and 1.
-            num[2] = Mathf.CeilToInt(UnityEngine.Random.Range(0, 2));
+            shownDigits[2] = Mathf.CeilToInt(UnityEngine.Random.Range(0, 2));
             setChancesSprite();
         }
 

@@ -697,11 +697,11 @@ public class KachaSystem : View
 		List<Transform> cgs = equipCgDict[jobType].ToList();
 		List<Transform> shuffledCgs = new List<Transform>();
 		System.Random random = new System.Random();
-		foreach (Transform item in cgs)
+		foreach (Transform cg in cgs)
 		{
 			// Inserting each item at a random position up to Count builds a uniform random
 			// permutation.
-			shuffledCgs.Insert(random.Next(shuffledCgs.Count + 1), item);
+			shuffledCgs.Insert(random.Next(shuffledCgs.Count + 1), cg);
 		}
 		List<Transform> pickedCgs = new List<Transform>();
 		equipCgDict[jobType] = new Stack<Transform>();
