@@ -488,9 +488,9 @@ public class HomeSceneRoot : MonoBehaviour
 			{
 				if (myPartners.Count == 0) break;
 				if (partnerObjects.Count >= ShowMemberNumber) break;
-				var r = UnityEngine.Random.Range(0, myPartners.Count);
-				partnerObjects.Add(myPartners[r]);
-				myPartners.RemoveAt(r);
+				var index = UnityEngine.Random.Range(0, myPartners.Count);
+				partnerObjects.Add(myPartners[index]);
+				myPartners.RemoveAt(index);
 			}
 		}
 

@@ -420,12 +420,12 @@ public class HomepageView : View
                 StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject("BonusMonster_005", RewardBonusPositions[ranIndex].transform, (GameObject obj) =>
                 {
                     BonusMonster = obj;
-                    var btn = BonusMonster.GetComponentsInChildren<Collider>();
-                    foreach (var cutBn in btn) 
+                    var colliders = BonusMonster.GetComponentsInChildren<Collider>();
+                    foreach (var partCollider in colliders) 
                     {
                         // A tap handler is added to every collider in the spawned monster so that
                         // any part of it can be clicked.
-                        var tap = cutBn.gameObject.AddComponent<FingerTapEvent>();
+                        var tap = partCollider.gameObject.AddComponent<FingerTapEvent>();
                         tap.onClick = OnBonusClick;
                     }
                 }));

@@ -274,14 +274,14 @@ public class InviteNumberView : View
                 return;
             }
 
-            var c = CreateUtils.CreateByPrefab<StoryCharLive2D>(prefab, Live2dPosition.transform, true);
-            if (c == null)
+            var live2D = CreateUtils.CreateByPrefab<StoryCharLive2D>(prefab, Live2dPosition.transform, true);
+            if (live2D == null)
             {
                 return;
             }
 
-            c.ShowLive2D(CameraBack.Inst.GetComponent<Camera>());
-            c.ShowLive2DExpression(StoryEnum.Expression.Default);
+            live2D.ShowLive2D(CameraBack.Inst.GetComponent<Camera>());
+            live2D.ShowLive2DExpression(StoryEnum.Expression.Default);
         }));
     }
 
