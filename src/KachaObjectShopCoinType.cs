@@ -476,7 +476,7 @@ public class KachaObjectShopCoinType : KachaObjectBase
         equipmentSuitButton.SetActive(itemData.type == (int)ITEM_TYPE.EQUIPMENT && itemData.suit != null && itemData.suit.Length > 0);
         // lockType 0 means an item with no job. Job items must map to 1, 2 or 3, otherwise
         // GetEquipmenJobTitleSprite throws.
-        bool isJobEquip = itemData.lockType != 0;
+        bool isJobEquip = itemData.lockType != (int)Constants.ItemDataLockType.Common;
         if (isJobEquip)
         {
             JobData jobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(itemData.lockType);
@@ -760,9 +760,9 @@ public class KachaObjectShopCoinType : KachaObjectBase
     {
         switch (jobType)
         {
-            case 1: return "ImgTitleSoldier";
-            case 2: return "ImgTitleShooting";
-            case 3: return "ImgTitleMagic";
+            case (int)Constants.ItemDataLockType.Soldier: return "ImgTitleSoldier";
+            case (int)Constants.ItemDataLockType.Archer: return "ImgTitleShooting";
+            case (int)Constants.ItemDataLockType.Magician: return "ImgTitleMagic";
             default: throw new NotSupportedException("未知的jobType：" + jobType);
         }
     }
