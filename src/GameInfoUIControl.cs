@@ -27,13 +27,13 @@ public class GameInfoUIControl : MonoBehaviour
     {
         // Reuses existing grid children as cells and instantiates new ones only for articles
         // beyond that count.
-        List<Transform> lst = infoGrid.GetChildList();
+        List<Transform> cellTransforms = infoGrid.GetChildList();
         for (int i = 0; i < gameInfoData.Length; ++i)
         {
             GameInfo_ListCell cell = null;
-            if (i < lst.Count)
+            if (i < cellTransforms.Count)
             {
-                cell = lst[i].GetComponent<GameInfo_ListCell>();
+                cell = cellTransforms[i].GetComponent<GameInfo_ListCell>();
             }
             else
             {
@@ -78,15 +78,15 @@ public class GameInfoUIControl : MonoBehaviour
         infoIndex = infoGrid.GetChildList().IndexOf(cell.transform);
         InitGameInfoContents(infoIndex);
 
-        List<Transform> lst = infoGrid.GetChildList();
+        List<Transform> cellTransforms = infoGrid.GetChildList();
         // The template's sprites are the source. The selected cell shows pressedSprite in every
         // state, and all other cells show normalSprite.
         string normalSprite = infoCellOriginal.GetComponent<UIButton>().normalSprite;
         string pressedSprite = infoCellOriginal.GetComponent<UIButton>().pressedSprite;
 
-        foreach (Transform t in lst)
+        foreach (Transform cellTransform in cellTransforms)
         {
-            UIButton button = t.GetComponent<UIButton>();
+            UIButton button = cellTransform.GetComponent<UIButton>();
             button.normalSprite = normalSprite;
             button.hoverSprite = normalSprite;
             button.pressedSprite = normalSprite;
@@ -94,7 +94,7 @@ public class GameInfoUIControl : MonoBehaviour
         }
 
 
-        UIButton targetBT = lst[infoIndex].GetComponent<UIButton>();
+        UIButton targetBT = cellTransforms[infoIndex].GetComponent<UIButton>();
         targetBT.normalSprite = pressedSprite;
         targetBT.hoverSprite = pressedSprite;
         targetBT.pressedSprite = pressedSprite;

@@ -14,7 +14,7 @@ public class HUDTextManager : MonoBehaviour
 	/// <summary>
 	/// Keyed by the target's hash code, so each target reuses one HUDText for all its numbers.
 	/// </summary>
-	IDictionary<int, HUDText> list;
+	IDictionary<int, HUDText> hudTexts;
 	float elapsedTime;
 
 
@@ -36,7 +36,7 @@ public class HUDTextManager : MonoBehaviour
 
 		// init interval timer
 		elapsedTime = interval;
-		list = new Dictionary<int, HUDText> ();
+		hudTexts = new Dictionary<int, HUDText> ();
 	}
 
 	void Update ()
@@ -46,20 +46,20 @@ public class HUDTextManager : MonoBehaviour
 		if (elapsedTime <= 0) {
 			// Keys are collected first because removing from the dictionary during its enumeration
 			// would throw.
-			var eList = new List<int> ();
+			var deadTargetIds = new List<int> ();
 
-			foreach (var key in list.Keys) {
-				var hudText = list [key];
+			foreach (var key in hudTexts.Keys) {
+				var hudText = hudTexts [key];
 				var target = hudText.GetComponent<UIFollowTarget> ().target;
 				// A destroyed Transform compares equal to null in Unity, which is how dead targets
 				// are found.
 				if (target == null) {
-					eList.Add (key);
+					deadTargetIds.Add (key);
 				}
 			}
 
-			foreach (var key in eList) {
-				list.Remove (key);
+			foreach (var key in deadTargetIds) {
+				hudTexts.Remove (key);
 			}
 
 			elapsedTime = interval;
@@ -71,7 +71,7 @@ public class HUDTextManager : MonoBehaviour
 		// The same GameObject always gives the same hash, so repeated hits reuse its HUDText.
 		var targetID = target.GetHashCode ();
 
-		HUDText text = list.ContainsKey (targetID) ? list [targetID] : null;
+		HUDText text = hudTexts.ContainsKey (targetID) ? hudTexts [targetID] : null;
 		if (text == null) {
 			var go = NGUITools.AddChild (HUDRoot.go, HUDTextPrefab);
 			text = go.GetComponent<HUDText> ();
@@ -83,7 +83,7 @@ public class HUDTextManager : MonoBehaviour
 			// made.
 			follower.gameCamera = GameObject.FindGameObjectWithTag ("GameCamera").GetComponent<Camera> ();
 			
-			list.Add (targetID, text);
+			hudTexts.Add (targetID, text);
 		}
 		text.Add (message, color, stayDuration);
 	}
