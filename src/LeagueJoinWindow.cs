@@ -219,10 +219,10 @@ public class LeagueJoinWindow : MonoBehaviour
                 this.leagueList.AddRange(infoList);
                 // Pending requests are placed ahead of the fetched leagues in what is displayed.
                 // leagueList itself holds only fetched entries and supplies the paging offset.
-                List<LeagueInfo> temp = new List<LeagueInfo>();
-                temp.AddRange(this.askLeagueList);
-                temp.AddRange(this.leagueList);
-                this.loopScrollView.Show<LeagueInfo>(this.DefaultObj, this.ShowCount, temp, delegate (ScrollItem scrollItem)
+                List<LeagueInfo> shownLeagues = new List<LeagueInfo>();
+                shownLeagues.AddRange(this.askLeagueList);
+                shownLeagues.AddRange(this.leagueList);
+                this.loopScrollView.Show<LeagueInfo>(this.DefaultObj, this.ShowCount, shownLeagues, delegate (ScrollItem scrollItem)
                 {
                 }, string.Empty);
                 LoadingAnimation.Close();
@@ -297,23 +297,23 @@ public class LeagueJoinWindow : MonoBehaviour
                         }
                     }
                 }
-                List<LeagueInfo> temp = new List<LeagueInfo>();
-                temp.AddRange(this.askLeagueList);
-                temp.AddRange(this.leagueList);
+                List<LeagueInfo> shownLeagues = new List<LeagueInfo>();
+                shownLeagues.AddRange(this.askLeagueList);
+                shownLeagues.AddRange(this.leagueList);
                 // If the combined count did not grow, the page added nothing new, and paging of
                 // the default list stops for good.
-                if (this.defaultListCount == temp.Count)
+                if (this.defaultListCount == shownLeagues.Count)
                 {
                     this.isAllList = true;
                 }
                 else
                 {
-                    this.defaultListCount = temp.Count;
+                    this.defaultListCount = shownLeagues.Count;
                 }
                 // The view is checked again before it is updated.
                 if (LeagueJoinWindow.Inst != null && base.gameObject.activeInHierarchy && this.loopScrollView != null)
                 {
-                    this.loopScrollView.UpdateData<LeagueInfo>(temp);
+                    this.loopScrollView.UpdateData<LeagueInfo>(shownLeagues);
                 }
             }
             this.isDefaulting = true;

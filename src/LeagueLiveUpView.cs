@@ -73,7 +73,7 @@ public class LeagueLiveUpView : MonoBehaviour
 		LeagueLevelData levelData = data.leagueService.getLeagueLevelData(data.leagueService.LeagueLevel);
 		if (PreLevelData != null)
 		{
-			string[] data2 = new string[]
+			string[] levelUpLines = new string[]
 			{
 				string.Format(data.GetGameText("LEAGUE_MEMBER_TOP") + " : " + data.GetGameText("LEAGUE_LEVEL_BEFORE_AFTER"), levelData.members, PreLevelData.members),
 				string.Format(data.GetGameText("LEAGUE_RESEARCH_NEMBER") + " : " + data.GetGameText("LEAGUE_LEVEL_BEFORE_AFTER"), levelData.investmentMax, PreLevelData.investmentMax),
@@ -81,26 +81,26 @@ public class LeagueLiveUpView : MonoBehaviour
 			};
 			// The rows are rebuilt only when their count changes. Otherwise the existing rows are
 			// reused and only their text is updated.
-			if (LevelUpMessages.Count != data2.Length)
+			if (LevelUpMessages.Count != levelUpLines.Length)
 			{
 				for (int m = 0; m < LevelUpMessages.Count; m++)
 				{
 					UnityEngine.Object.Destroy(LevelUpMessages[m].gameObject);
 				}
 				LevelUpMessages.Clear();
-				for (int n = 0; n < data2.Length; n++)
+				for (int n = 0; n < levelUpLines.Length; n++)
 				{
 					LevelUpScrollInfo tempLevelUpScrollInfo = CreateUtils.CreateByPrefab<LevelUpScrollInfo>(LevelUpInfoGameObject, LevelUpInfoGrid.transform, true);
-					tempLevelUpScrollInfo.setLevelUpScrollInfoUpdate(data2[n]);
+					tempLevelUpScrollInfo.setLevelUpScrollInfoUpdate(levelUpLines[n]);
 					tempLevelUpScrollInfo.gameObject.SetActive(true);
 					LevelUpMessages.Add(tempLevelUpScrollInfo);
 				}
 			}
 			else
 			{
-				for (int k = 0; k < data2.Length; k++)
+				for (int k = 0; k < levelUpLines.Length; k++)
 				{
-					LevelUpMessages[k].setLevelUpScrollInfoUpdate(data2[k]);
+					LevelUpMessages[k].setLevelUpScrollInfoUpdate(levelUpLines[k]);
 				}
 			}
 			LevelUpInfoScrollView.gameObject.SetActive(true);

@@ -840,10 +840,10 @@ public class LeagueView : View
         if (leagueService.LeagueLevel >= ParameterData.Find(ParameterEnum.LEAGUE_FUNTION_OPEN_FEAST))
         {
             LeagueFoodGameObject.SetActive(true);
-            LeagueFoodView tmp = LeagueFoodGameObject.GetComponent<LeagueFoodView>();
+            LeagueFoodView foodView = LeagueFoodGameObject.GetComponent<LeagueFoodView>();
             // The food view is activated first so its component is live before its state check
             // runs.
-            tmp.OnCheckFoodStatic();
+            foodView.OnCheckFoodStatic();
         }
         else
         {
@@ -945,10 +945,10 @@ public class LeagueView : View
         // 設定管理畫面內容
         Action<List<GameObject>, GameObject, string> setupTarget = delegate(List<GameObject> objList_, GameObject target, string targetName)
         {
-            GameObject temp = objList_.FirstOrDefault(x => x.name == targetName);
-            if (temp != null)
+            GameObject namedTarget = objList_.FirstOrDefault(x => x.name == targetName);
+            if (namedTarget != null)
             {
-                target = temp;
+                target = namedTarget;
             }
         };
         Management = transform.FindChild("Management").gameObject;

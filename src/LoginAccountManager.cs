@@ -100,16 +100,16 @@ public class LoginAccountManager
   {
     CheckChangeAccountAndLogoutSocialAccount();
     this.IsFirstLogin = false;
-    var text = Newtonsoft.Json.JsonConvert.SerializeObject(this);
-    PlayerPrefs.SetString("login_account", text);
+    var json = Newtonsoft.Json.JsonConvert.SerializeObject(this);
+    PlayerPrefs.SetString("login_account", json);
   }
 
   private void CheckChangeAccountAndLogoutSocialAccount()
   {
-    var text = PlayerPrefs.GetString("login_account");
-    if (!string.IsNullOrEmpty(text))
+    var json = PlayerPrefs.GetString("login_account");
+    if (!string.IsNullOrEmpty(json))
     {
-      var account = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginAccountManager>(text);
+      var account = Newtonsoft.Json.JsonConvert.DeserializeObject<LoginAccountManager>(json);
       // A different active account on this device logs out every social session except the current
       // type's.
       if (account.CurrentAccount.Account != this.CurrentAccount.Account)

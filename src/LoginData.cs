@@ -85,19 +85,19 @@ public class LoginData
                 try
                 {
                     var dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(www.text);
-                    string value = string.Empty;
-                    if (dict.TryGetValue(version, out value))
+                    string versionFlags = string.Empty;
+                    if (dict.TryGetValue(version, out versionFlags))
                     {
                         // Entries are read in Config.I18n order. Tokens after len are ignored, and
                         // any token other than "1" after trimming, such as "10", counts as off.
-                        var tokens = value.Split(',');
+                        var tokens = versionFlags.Split(',');
                         int i = 0;
                         foreach (var token in tokens)
                         {
                             if (i >= len) break;
-                            bool result = token.Trim().Equals("1");
-                            hasOn = hasOn | result;
-                            i18nBtns[i++] = result;
+                            bool isOn = token.Trim().Equals("1");
+                            hasOn = hasOn | isOn;
+                            i18nBtns[i++] = isOn;
                         }
                     }
                 }

@@ -197,27 +197,27 @@ public class LoginView : View
     /// Keeps entries whose platform and type match the downloaded versionInfo, which must already
     /// be set.
     /// </summary>
-    private ServerInfo[] GetPlatformServerInfo(string text)
+    private ServerInfo[] GetPlatformServerInfo(string json)
     {
-        return JsonConvert.DeserializeObject<List<ServerInfo>>(text).Where(x => x.platform == LoginData.versionInfo.platform && x.type == LoginData.versionInfo.type).ToArray();
+        return JsonConvert.DeserializeObject<List<ServerInfo>>(json).Where(x => x.platform == LoginData.versionInfo.platform && x.type == LoginData.versionInfo.type).ToArray();
     }
 
-    private ServerInfo[] GetAllServerInfo(string text)
+    private ServerInfo[] GetAllServerInfo(string json)
     {
-        var serverInformations = JsonConvert.DeserializeObject<List<ServerInfo>>(text);
+        var serverInformations = JsonConvert.DeserializeObject<List<ServerInfo>>(json);
 
         // Distinct with a key selector is not a standard LINQ overload here, so it must come from
         // a project extension keyed on id.
-        var res = serverInformations.Distinct(x=>x.id).ToArray();
+        var servers = serverInformations.Distinct(x=>x.id).ToArray();
 
         // This is always true here, because this method is called only in isNotCheck mode. The
         // title becomes, for example, "S1(3)" for title "S1" and id "3".
         if (LoginData.isNotCheck)
-            foreach (var item in res)
-                item.title = string.Format("{0}({1})",item.title, item.id);
+            foreach (var server in servers)
+                server.title = string.Format("{0}({1})",server.title, server.id);
             
 
-        return res;
+        return servers;
     }
 
     /// <summary>
@@ -239,19 +239,19 @@ public class LoginView : View
     /// </summary>
     private ServerInfo[] GetServerList(ServerInfo[] serverList)
     {
-        var list = serverList.Where(x => x.status == VersionInfo.Status.Normal).ToList();
+        var normalServers = serverList.Where(x => x.status == VersionInfo.Status.Normal).ToList();
 
         var server_id = PlayerPrefs.GetString("last_login_server", string.Empty);
 
-        var lastPlay = list.FirstOrDefault(x => x.id == server_id);
+        var lastPlay = normalServers.FirstOrDefault(x => x.id == server_id);
 
         if (lastPlay == null)
-            return list.ToArray();
+            return normalServers.ToArray();
 
-        list.Remove(lastPlay);
-        list.Insert(0, lastPlay);
+        normalServers.Remove(lastPlay);
+        normalServers.Insert(0, lastPlay);
 
-        return list.ToArray();
+        return normalServers.ToArray();
     }
 
     /// <summary>

@@ -876,10 +876,10 @@ public class LogoView : MonoBehaviour
 
 			if (string.IsNullOrEmpty(www.error))
 			{
-				var list = JsonConvert.DeserializeObject<Announcement[]>(www.text);
+				var announcements = JsonConvert.DeserializeObject<Announcement[]>(www.text);
 				// The announcement must match both the platform and the version's type. With no
 				// match, the result is null.
-				announcement = list.FirstOrDefault(x => x.platform == this.platform &&
+				announcement = announcements.FirstOrDefault(x => x.platform == this.platform &&
 				                                    x.type == LoginData.versionInfo.type);
 
 			}

@@ -230,39 +230,39 @@ public class MailWindow : FrontView
     /// </summary>
     public void MailClick(GameObject ItemList)
     {
-        var setSaveData = new System.Action<GameObject, object>((obj, saveData) =>
+        var setSaveData = new System.Action<GameObject, object>((target, saveData) =>
         {
-            var d = obj.GetComponent<UISaveData>();
-            if (d == null)
+            var saveDataComp = target.GetComponent<UISaveData>();
+            if (saveDataComp == null)
             {
-                d = obj.AddComponent<UISaveData>();
+                saveDataComp = target.AddComponent<UISaveData>();
             }
 
-            d.SetData(saveData);
+            saveDataComp.SetData(saveData);
         });
 
-        MailScrollItem item = ItemList.GetComponent<MailScrollItem>();
-        this.mailManager.SelectMail = item.SelectMail;
+        MailScrollItem mailItem = ItemList.GetComponent<MailScrollItem>();
+        this.mailManager.SelectMail = mailItem.SelectMail;
         MailNormalWindow.SetActive(true);
-        setSaveData(MailNormalWindow.gameObject, item.SelectMail);
+        setSaveData(MailNormalWindow.gameObject, mailItem.SelectMail);
 
         // State 2 is treated as unread. Opening the mail moves it to 3 if it has attachments and
         // to 4 if it has none. The state changes locally before the read packet is sent, so the
         // list refreshes right away.
-        if (item.SelectMail.state == 2)
+        if (mailItem.SelectMail.state == 2)
         {
             LoadingAnimation.Open(LoadingAnimationType.NoMask);
-            if (item.SelectMail.attachments.Count > 0)
+            if (mailItem.SelectMail.attachments.Count > 0)
             {
-                item.SelectMail.state = 3;
+                mailItem.SelectMail.state = 3;
             }
             else
             {
-                item.SelectMail.state = 4;
+                mailItem.SelectMail.state = 4;
             }
 
-            mailManager.SendReadMailPacket(item.SelectMail.id);
-            item.UpdateShow();
+            mailManager.SendReadMailPacket(mailItem.SelectMail.id);
+            mailItem.UpdateShow();
         }
 
         // Every row is refreshed, not just the clicked one, so the highlight on the previously
@@ -669,16 +669,16 @@ public class MailWindow : FrontView
             ItemData firstItem = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_m.attachments[0].itemId);
             if (firstItem != null)
                 mailItemNames.Add(firstItem.spriteName);
-            List<string> name = new List<string>();
+            List<string> spriteNames = new List<string>();
             foreach (var _i in _m.attachments)
             {
                 ItemData item = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_i.itemId);
                 if (item != null)
-                    name.Add(item.spriteName);
+                    spriteNames.Add(item.spriteName);
             }
 
             mailItemNames.AddRange(
-                    name.GroupBy(x => x)
+                    spriteNames.GroupBy(x => x)
                 .Where(y => y.Count() > 1)
                 .Select(z => z.Key).ToList()
                 );

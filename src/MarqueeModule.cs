@@ -468,38 +468,38 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
             module.RemoveCounter(timer[0]);
         }
 
-        var timer2 = module.GetCounters<CheckMarqueeTimer>();
-        if (timer2.Count > 0)
+        var checkTimers = module.GetCounters<CheckMarqueeTimer>();
+        if (checkTimers.Count > 0)
         {
-            module.RemoveCounter(timer2[0]);
+            module.RemoveCounter(checkTimers[0]);
         }
     }
 
     public void AddMarquees(Packet.Marquee[] marquees)
     {
         // 抓出所有預設類的
-        var dics = marquees.Where(x => x.type == Packet.Marquee.MarqueeType.DEFAULT);
+        var defaultMarquees = marquees.Where(x => x.type == Packet.Marquee.MarqueeType.DEFAULT);
 
         // 再抓出預設類中不包含時間條件的
-        var list = dics.Where(x => x.isTimeLimit == false && x.isSpecificTime == false);
-        foreach (var l in list)
+        var untimedMarquees = defaultMarquees.Where(x => x.isTimeLimit == false && x.isSpecificTime == false);
+        foreach (var marquee in untimedMarquees)
         {
             // 獨立插入預設list
-            AddMarqueeToDefaultMarqueeList(l);
+            AddMarqueeToDefaultMarqueeList(marquee);
         }
 
         // 再抓出預設類中包含時間條件的
-        var list2 = dics.Where(x => x.isTimeLimit == true);
-        foreach (var l2 in list2)
+        var timedMarquees = defaultMarquees.Where(x => x.isTimeLimit == true);
+        foreach (var marquee in timedMarquees)
         {
             // 特定時間點
-            if (l2.isSpecificTime)
+            if (marquee.isSpecificTime)
             {
-                AddMarqueeToSystemOnTimeList(l2);
+                AddMarqueeToSystemOnTimeList(marquee);
             }
             else
             {
-                defaultTimeMarqueeList.Add(l2);
+                defaultTimeMarqueeList.Add(marquee);
             }
         }
 
@@ -516,57 +516,57 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
         long timeNow = module.ConvertToServerTime(module.Now);
 
         // 先刪過期的
-        var del = defaultTimeMarqueeList.Where(x =>
+        var expiredMarquees = defaultTimeMarqueeList.Where(x =>
             x.isTimeLimit &&
             x.endTime <= timeNow
         );
-        foreach (var l in del)
+        foreach (var marquee in expiredMarquees)
         {
-            if (l.isSpecificTime)
+            if (marquee.isSpecificTime)
             {
-                RemoveMarqueeFromDefaultMarqueeList(l, defaultSystemOnTimeList);
+                RemoveMarqueeFromDefaultMarqueeList(marquee, defaultSystemOnTimeList);
             }
             else
             {
-                RemoveMarqueeFromDefaultMarqueeList(l, defaultMarqueeList);
+                RemoveMarqueeFromDefaultMarqueeList(marquee, defaultMarqueeList);
             }
         }
 
-        var list2 = defaultTimeMarqueeList.Where(x => 
+        var unexpiredMarquees = defaultTimeMarqueeList.Where(x => 
             x.isTimeLimit &&
             x.endTime > timeNow
         );
-        var list3 = list2.Where(x => x.startTime <= timeNow);
-        foreach (var l in list3)
+        var startedMarquees = unexpiredMarquees.Where(x => x.startTime <= timeNow);
+        foreach (var marquee in startedMarquees)
         {
             // 特定時間點
-            if (l.isSpecificTime)
+            if (marquee.isSpecificTime)
             {
-                AddMarqueeToSystemOnTimeList(l);
+                AddMarqueeToSystemOnTimeList(marquee);
             }
             else
             {
-                AddMarqueeToDefaultMarqueeList(l);
+                AddMarqueeToDefaultMarqueeList(marquee);
             }
         }
 
         // 時間到後要重排程
         long maxTimeLimit = long.MaxValue;
-        foreach (var l2 in list2)
+        foreach (var marquee in unexpiredMarquees)
         {
             // 找未開始的
-            if (timeNow < l2.startTime)
+            if (timeNow < marquee.startTime)
             {
-                if (maxTimeLimit > l2.startTime)
+                if (maxTimeLimit > marquee.startTime)
                 {
-                    maxTimeLimit = l2.startTime;
+                    maxTimeLimit = marquee.startTime;
                 }
             }
             else
             {
-                if (maxTimeLimit > l2.endTime)
+                if (maxTimeLimit > marquee.endTime)
                 {
-                    maxTimeLimit = l2.endTime;
+                    maxTimeLimit = marquee.endTime;
                 }
             }
         }

@@ -805,56 +805,56 @@ public class MissionService : ServiceBase, IMissionService
 	{
 		#region 關卡進入判斷
 
-		List<ActivityData> list = new List<ActivityData>();
+		List<ActivityData> shownActivities = new List<ActivityData>();
 
-		foreach (var d in activityDataList)
+		foreach (var activity in activityDataList)
 		{
 			//取得此時間是否可以開啟
-			if (!ExtActivityData.IsShow(d))
+			if (!ExtActivityData.IsShow(activity))
 				continue;
 
-			list.Add(d);
+			shownActivities.Add(activity);
 		}
 
 		#endregion
 
-		return list;
+		return shownActivities;
 	}
 
 	public List<DailyData> GetDailyDataList()
 	{
 		#region 關卡進入判斷
 
-		List<DailyData> list = new List<DailyData>();
+		List<DailyData> openDailies = new List<DailyData>();
 
-		foreach (var d in dailyDataList)
+		foreach (var daily in dailyDataList)
 		{
 			//測試者附加關卡，不參與關卡列表
-			if (d.type.Equals(DailyData.DailyTestEnum.Test)) continue;
-			if (d.state.Equals(DailyData.DailyState.Close)) continue;
-			if (d.openingHours == null) continue;
+			if (daily.type.Equals(DailyData.DailyTestEnum.Test)) continue;
+			if (daily.state.Equals(DailyData.DailyState.Close)) continue;
+			if (daily.openingHours == null) continue;
 
-			foreach (var i in d.openingHours)
+			foreach (var interval in daily.openingHours)
 			{
 				//1.無時間約束(requireTime = none)
-				if (i.weeks == null && i.startDateTime == "-1" && i.startTime == "-1")
+				if (interval.weeks == null && interval.startDateTime == "-1" && interval.startTime == "-1")
 				{
-					TeldatiaDebug.LogWarning("MissionService.GetDailyDataList()：表格時間格式有誤！IntervalData" + "「" + i.id + "」");
+					TeldatiaDebug.LogWarning("MissionService.GetDailyDataList()：表格時間格式有誤！IntervalData" + "「" + interval.id + "」");
 					continue;
 				}
 
-				if (i.weeks == null)
+				if (interval.weeks == null)
 				{
-					list.Add(d);
+					openDailies.Add(daily);
 					break;
 				}
 				//2.有時間約束(requireTime != none)
 				else
 				{
 					//取得此時間是否可以開啟
-					if (!i.IsOpening()) continue;
+					if (!interval.IsOpening()) continue;
 
-					list.Add(d);
+					openDailies.Add(daily);
 					break;
 				}
 			}
@@ -862,7 +862,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		#endregion
 
-		return list;
+		return openDailies;
 	}
 
 	public DailyData GetDailyDataByMissionListId(long missionListId)

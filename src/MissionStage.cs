@@ -308,15 +308,15 @@ public class MissionStage:MonoBehaviour{
 
 		if(childCnt > recommends.Length){
 			for(int i = childCnt; i > recommends.Length; i--){
-				Transform item = recommendGrid.gameObject.transform.GetChild(i-1);
-				NGUITools.Destroy(item.gameObject);
+				Transform child = recommendGrid.gameObject.transform.GetChild(i-1);
+				NGUITools.Destroy(child.gameObject);
 			}
 		}else if(recommends.Length > childCnt){
 			for(int i = childCnt; i < recommends.Length; i++){
-				GameObject item = NGUITools.AddChild(recommendGrid.gameObject, recommendObject.gameObject);
+				GameObject recommendItem = NGUITools.AddChild(recommendGrid.gameObject, recommendObject.gameObject);
 				// The clone suffix is replaced with the child index so the names stay unique.
-				item.name = item.name.Replace("(Clone)", i.ToString());
-				item.SetActive(true);
+				recommendItem.name = recommendItem.name.Replace("(Clone)", i.ToString());
+				recommendItem.SetActive(true);
 			}
 		}
 

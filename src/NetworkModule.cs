@@ -291,9 +291,9 @@ public class NetworkModule : TeldatiaModule, INetworkModule
     PacketType GetResponseType(object obj)
     {
         PacketType modelType = GamePacket.GetPacketType(obj);
-        string text = modelType.ToString() + "Res";
+        string responseTypeName = modelType.ToString() + "Res";
 
-        return GamePacket.GetPacketType(text);
+        return GamePacket.GetPacketType(responseTypeName);
     }
 
     /// <summary>

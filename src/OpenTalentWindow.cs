@@ -95,25 +95,25 @@ public class OpenTalentWindow : FrontView
                     {
                         skills = partner.detail.activeSkillGroup1;
                         int iValue = 0;
-                        float fTemp1 = 0, fTemp2 = 0;
+                        float fRatePercent = 0, fBonus = 0;
 
                         // Only the first comma entry and skill level 1 are used, because this
                         // shows the effect at unlock.
                         skill = skills.FirstOrDefault(x => x.level == 1);       // 取得技能等級
-                        fTemp1 = Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]);
+                        fRatePercent = Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]);
 
                         if (talentData.rateEffectTarget == 1)    // 取得所加百分比效果
                         {
                             // The value is a percentage of the skill's base. For example,
                             // percentValue 200 with a rate of 15 gives 30.
-                            fTemp2 = Convert.ToSingle(skill.percentValue) * fTemp1 / 100;
+                            fBonus = Convert.ToSingle(skill.percentValue) * fRatePercent / 100;
                         }
                         else
                         {
-                            fTemp2 = Convert.ToSingle(skill.buffDataID.hpChange) * fTemp1 / 100;
+                            fBonus = Convert.ToSingle(skill.buffDataID.hpChange) * fRatePercent / 100;
                         }
                         // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and 3.5 becomes 4.
-                        iValue = Convert.ToInt32(fTemp2);
+                        iValue = Convert.ToInt32(fBonus);
 
                         talentIntro.text = "[280000]" + string.Format(skill.effectIntro, iValue);
                         break;
@@ -122,18 +122,18 @@ public class OpenTalentWindow : FrontView
                 case 2:
                     {
                         skills = partner.detail.activeSkillGroup2;
-                        float fTemp1 = 0;
+                        float fRatePercent = 0;
                         int iValue = 0;
-                        float fTemp2 = 0;
+                        float fBonus = 0;
 
                         skill = skills.FirstOrDefault(x => x.level == 1);
-                        fTemp1 = Convert.ToSingle(talentData.skillSPPlus.Split(',')[0]);
+                        fRatePercent = Convert.ToSingle(talentData.skillSPPlus.Split(',')[0]);
 
                         iValue = skill.spCost;
                         // This is a percentage of the skill's SP cost. For example, spCost 40 with
                         // 25 gives 10.
-                        fTemp2 = Convert.ToSingle(iValue) * fTemp1 / 100;
-                        iValue = Convert.ToInt32(fTemp2);
+                        fBonus = Convert.ToSingle(iValue) * fRatePercent / 100;
+                        iValue = Convert.ToInt32(fBonus);
 
                         talentIntro.text = "[280000]" + string.Format(skill.effectIntro, iValue);
                         break;
@@ -158,7 +158,7 @@ public class OpenTalentWindow : FrontView
             BuffData buffData = dm.talentService.GetBuffDataByID(Convert.ToInt64(talentData.buffId.Split(',')[0]));
 
             int iValue = 0;
-            int iChargeTemp = 0;
+            int iTriggerChance = 0;
 
             // The string "-1" means no value in the table. The parsed value then stays 0.
             if (talentData.value != "-1")
@@ -168,18 +168,18 @@ public class OpenTalentWindow : FrontView
 
             if (talentData.triggerChance != "-1")
             {
-                iChargeTemp = Convert.ToInt32(talentData.triggerChance.Split(',')[0]); //---- 觸發機率
+                iTriggerChance = Convert.ToInt32(talentData.triggerChance.Split(',')[0]); //---- 觸發機率
             }
 
             // When there is no bonus value, the arguments are swapped so that placeholder {0}
             // receives the trigger chance.
             if (iValue > 0)
             {
-                talentIntro.text = string.Format(talentData.description, iValue, iChargeTemp) + buffData.description;
+                talentIntro.text = string.Format(talentData.description, iValue, iTriggerChance) + buffData.description;
             }
             else
             {
-                talentIntro.text = string.Format(talentData.description, iChargeTemp, iValue) + buffData.description;
+                talentIntro.text = string.Format(talentData.description, iTriggerChance, iValue) + buffData.description;
             }
         }
         else

@@ -614,7 +614,7 @@ public class PackageSystemService : ServiceBase, IPackageSystemService
 	public List<string> getSelectiveKitTipData (PackageSystemEnum.ePackageSystemType i_PackageSystemType)
 	{
 
-		IEnumerable<SelectiveKitTipData> temp = null;
+		IEnumerable<SelectiveKitTipData> tipRows = null;
 
 		switch (i_PackageSystemType) {
 				//升級包
@@ -622,20 +622,20 @@ public class PackageSystemService : ServiceBase, IPackageSystemService
 
 				// The kitType values map each package kind to its tip rows: 2 for level-up, 0 for
 				// God of Wealth, 1 for material.
-				temp = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitTipData> ().Where (x => x.kitType == 2);
+				tipRows = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitTipData> ().Where (x => x.kitType == 2);
 
 				break;
 				//大富翁包
 			case PackageSystemEnum.ePackageSystemType.SmallMoneyGodPackage_Type:
 
-				temp = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitTipData> ().Where (x => x.kitType == 0);
+				tipRows = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitTipData> ().Where (x => x.kitType == 0);
 
 				break;
 
 				//材料包
 			case PackageSystemEnum.ePackageSystemType.Material_TypePackage_Type:
 
-				temp = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitTipData> ().Where (x => x.kitType == 1);
+				tipRows = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitTipData> ().Where (x => x.kitType == 1);
 
 				break;
 
@@ -643,11 +643,11 @@ public class PackageSystemService : ServiceBase, IPackageSystemService
 		}
 		List<string> _SelectiveKitTipData = new List<string> ();
 
-		// Unlisted package types leave temp null and return an empty list.
-		if (temp != null) {
+		// Unlisted package types leave tipRows null and return an empty list.
+		if (tipRows != null) {
 
-            foreach (var item in temp) {
-                _SelectiveKitTipData.Add(item.content);
+            foreach (var tipRow in tipRows) {
+                _SelectiveKitTipData.Add(tipRow.content);
            }
 		}
 		return _SelectiveKitTipData;

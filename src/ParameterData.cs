@@ -17,13 +17,13 @@ public class ParameterData
 		{
 			return 1L;
 		}
-		ParameterData[] array = TeldatiaModuleManager.dataModule.LoadSourceData<ParameterData>();
-		if (array == null)
+		ParameterData[] parameters = TeldatiaModuleManager.dataModule.LoadSourceData<ParameterData>();
+		if (parameters == null)
 		{
 			return 0L;
 		}
 		// The first entry whose key matches wins; duplicates are ignored, and no match yields 0.
-		ParameterData parameterData = array.Where((ParameterData text) => text.key == (int)key).FirstOrDefault();
+		ParameterData parameterData = parameters.Where((ParameterData parameter) => parameter.key == (int)key).FirstOrDefault();
 		if (parameterData != null)
 		{
 			return parameterData.value;

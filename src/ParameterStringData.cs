@@ -20,15 +20,15 @@ public class ParameterStringData
         {
             return string.Empty;
         }
-        var array = TeldatiaModuleManager.dataModule.LoadSourceData<ParameterStringData>();
+        var parameters = TeldatiaModuleManager.dataModule.LoadSourceData<ParameterStringData>();
         // A table that failed to load is treated the same as a missing entry.
-        if (array == null)
+        if (parameters == null)
         {
             return string.Empty;
         }
         // The first row whose enumName matches wins, so duplicate names in the table shadow later
         // rows; the integer key field plays no part in the lookup.
-        var parameterStringData = array.Where((ParameterStringData text) => text.enumName == key).FirstOrDefault<ParameterStringData>();
+        var parameterStringData = parameters.Where((ParameterStringData parameter) => parameter.enumName == key).FirstOrDefault<ParameterStringData>();
         if (parameterStringData != null)
         {
             return parameterStringData.value;
