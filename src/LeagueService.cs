@@ -2112,13 +2112,13 @@ public class LeagueService : ServiceBase, ILeagueService
             dataModule.bagService.RemoveItemByItemId(invD.useMoney.id, invD.cost);
             if (memberList.Count > 0)
             {
-                LeagueMemberInfo vp = memberList.FirstOrDefault(x => x.playerId == dataModule.playerService.playerId);
-                if (vp != null)
+                LeagueMemberInfo selfMember = memberList.FirstOrDefault(x => x.playerId == dataModule.playerService.playerId);
+                if (selfMember != null)
                 {
                     // Contribution is credited with the exp gained, not the fund gained, to both
                     // today's and the total.
-                    vp.todayContribution += invD.gainLeagueExp;
-                    vp.totalContribution += invD.gainLeagueExp;
+                    selfMember.todayContribution += invD.gainLeagueExp;
+                    selfMember.totalContribution += invD.gainLeagueExp;
                 }
             }
         }

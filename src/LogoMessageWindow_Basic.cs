@@ -42,9 +42,9 @@ public class LogoMessageWindow_Basic : MonoBehaviour
         if (Inst == null)
         {
             var prefab = Resources.Load<GameObject>(typeof(LogoMessageWindow_Basic).Name);
-			var o = NGUITools.AddChild(UIRoot.list[0].gameObject, prefab);
-			Inst = o.GetComponent<LogoMessageWindow_Basic>();
-            TeldatiaUILabel.InitTeldatiaUILabel(o);
+			var windowObject = NGUITools.AddChild(UIRoot.list[0].gameObject, prefab);
+			Inst = windowObject.GetComponent<LogoMessageWindow_Basic>();
+            TeldatiaUILabel.InitTeldatiaUILabel(windowObject);
         }
 
         // An empty button name falls back to the localized confirm text.

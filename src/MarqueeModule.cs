@@ -671,10 +671,10 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
     {
         // Entries are matched by sid, not by reference, so a packet from a new refresh matches the
         // one already stored.
-        var m = marList.FirstOrDefault(x => x.sid == mar.sid);
-        if (m != null)
+        var storedMarquee = marList.FirstOrDefault(x => x.sid == mar.sid);
+        if (storedMarquee != null)
         {
-            marList.Remove(m);
+            marList.Remove(storedMarquee);
         }
     }
 

@@ -81,8 +81,8 @@ public class MissionListItem : MonoBehaviour
         }
         else if (ExtMissionListData.IsType_ExploreHard(listData))
         {
-            int x = ExtMissionListData.MissionCompleteTimes(listData);
-            missionProgress.text = string.Format("{0}/{1}", x, ParameterData.Find(ParameterEnum.HARD_MISSION_EXPLORE_TIMES));
+            int completeTimes = ExtMissionListData.MissionCompleteTimes(listData);
+            missionProgress.text = string.Format("{0}/{1}", completeTimes, ParameterData.Find(ParameterEnum.HARD_MISSION_EXPLORE_TIMES));
         }
 
         missionMask.SetActive(ExtMissionListData.IsLockMission(data.belong));

@@ -222,9 +222,9 @@ public class MissionObject : TeldatiaWrapItem
             else
                 return 0;
         };
-        var i = GetColorKey();
-        missionTitle.color = missionTitleColor[i];
-        missionName.color = missionNameColor[i];
+        var colorKey = GetColorKey();
+        missionTitle.color = missionTitleColor[colorKey];
+        missionName.color = missionNameColor[colorKey];
     }
 
     bool isMissionMoveOut = false;
