@@ -255,18 +255,18 @@ public class OpenTalentWindow : FrontView
         // first one that fails shows its message and stops.
         if (!isFinishPreCondition)
         {
-            string aa = TeldatiaModuleManager.dataModule.GetGameText("TALENT_NOT_OPEN_TITLE");
-            string bb = TeldatiaModuleManager.dataModule.GetGameText("TALENT_NOT_OPEN_MESSAGE");
-            NewMessageWindow.Basic(aa, bb);
+            string title = TeldatiaModuleManager.dataModule.GetGameText("TALENT_NOT_OPEN_TITLE");
+            string message = TeldatiaModuleManager.dataModule.GetGameText("TALENT_NOT_OPEN_MESSAGE");
+            NewMessageWindow.Basic(title, message);
             return;
         }
 
         // The level requirement for unlocking comes from the first comma entry.
         if (this.partner.lv < Convert.ToInt32(talentData.requirementLevel.Split(',')[0]))
         {
-            string aa = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_LV_NOT_ENOUGH_TITLE");
-            string bb = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_LV_NOT_ENOUGH_MESSAGE");
-            NewMessageWindow.Basic(aa, bb);
+            string title = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_LV_NOT_ENOUGH_TITLE");
+            string message = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_LV_NOT_ENOUGH_MESSAGE");
+            NewMessageWindow.Basic(title, message);
             return;
         }
 
@@ -291,9 +291,9 @@ public class OpenTalentWindow : FrontView
             // more than the common crystals held.
             int useCommonCrystalCount = costData.costPoint - exclusiveCrystalItem.amount;
 
-            string aa = TeldatiaModuleManager.dataModule.GetGameText("TALENT_USE_COMMON_CRYSTAL_TITLE");
-            string bb = TeldatiaModuleManager.dataModule.GetGameText("TALENT_USE_COMMON_CRYSTAL_MESSAGE");
-            CostWindow.OpenConsumeWinByResources(aa, bb, partner.detail, commonCrystalItem.detail, useCommonCrystalCount, FinishSureDo);
+            string title = TeldatiaModuleManager.dataModule.GetGameText("TALENT_USE_COMMON_CRYSTAL_TITLE");
+            string message = TeldatiaModuleManager.dataModule.GetGameText("TALENT_USE_COMMON_CRYSTAL_MESSAGE");
+            CostWindow.OpenConsumeWinByResources(title, message, partner.detail, commonCrystalItem.detail, useCommonCrystalCount, FinishSureDo);
             return;
         }
 
