@@ -156,8 +156,7 @@ public class LeagueMissionView : View {
 					// The local bag is charged only after the server accepts the refresh,
 					// mirroring the cost shown by setCionNumber.
 					dataModule.bagService.FindByItemId(Constants.ItemId.SHOP_COIN).amount -=System.Convert.ToInt32( ParameterData.Find(ParameterEnum.LEAGUE_REFRESH_MISSION_COST));
-					long[] resetTaskIds = taskIds.ToArray();
-					SetMissionInfos(resetTaskIds);
+					SetMissionInfos(taskIds.ToArray());
 				}
 				// Closes the loading overlay on every reply, success or error, so a failed refresh
 				// does not leave the screen blocked.
@@ -283,8 +282,7 @@ public class LeagueMissionView : View {
 							{
 							if(LeagueGetTask_errorCode == 0)
 							{
-								long[] pass_taskIds = taskIds.ToArray();
-								SetMissionInfos(pass_taskIds);
+								SetMissionInfos(taskIds.ToArray());
 							}
 
 							});
@@ -315,8 +313,7 @@ public class LeagueMissionView : View {
 		dataModule.leagueService.SendLeagueGetTaskListPacket(LeagueGetTaskListPacket.GetTaskType.NORMAL,(errorCode,taskIds) =>
 			{
 			// errorCode is not checked here, so taskIds must be usable on every reply.
-			long[] getTaskIds =taskIds.ToArray();
-			SetMissionInfos(getTaskIds);
+			SetMissionInfos(taskIds.ToArray());
 			LoadingAnimation.Close();
 
 			});

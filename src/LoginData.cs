@@ -60,8 +60,7 @@ public class LoginData
     /// <returns></returns>
     public static int GetMiniGameCurrentEcoin()
     {
-        var courrentECoin = PlayerPrefs.GetInt(sid + "CurrentCoin", 0);
-        return courrentECoin;
+        return PlayerPrefs.GetInt(sid + "CurrentCoin", 0);
     }
 
     /// <summary>

@@ -247,9 +247,7 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
         // 一般訊息
         if (lstNormal.Count > 0)
         {
-            var msg = lstNormal.First();
-
-            return msg;
+            return lstNormal.First();
         }
 
         return null;

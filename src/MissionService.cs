@@ -1690,9 +1690,7 @@ public class MissionService : ServiceBase, IMissionService
 	public List<MissionData> GetShowActivityMissionDatas(NodeData nodeData, bool returnHidde)
 	{
 		//回傳資料調整
-		List<MissionData> datas = GetShowMissionDatas(nodeData.id, returnHidde);
-
-		return MissionDataListSort(datas);
+		return MissionDataListSort(GetShowMissionDatas(nodeData.id, returnHidde));
 	}
 	
 	/// <summary>

@@ -592,11 +592,10 @@ public class PackageSystemService : ServiceBase, IPackageSystemService
 	{
 
 		SelectiveKitDiamondData[] _SelectiveKitDiamondDatas = TeldatiaModuleManager.dataModule.LoadSourceData<SelectiveKitDiamondData> ();
-		SelectiveKitDiamondData[] _List = _SelectiveKitDiamondDatas.Where (x => x.order == i_id).ToArray ();
 
 
 
-		return _List;
+		return _SelectiveKitDiamondDatas.Where (x => x.order == i_id).ToArray ();
 	}
 
 	public SelectiveKitMaterialData[] getMaterialPackageData (long i_id)
