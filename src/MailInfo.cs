@@ -103,7 +103,7 @@ public class MailInfo : UIGetSaveData
         {
             // State 2 or MAIL_ATTACHED means the attachments are unclaimed, so receiving is
             // offered and removing is hidden.
-            if (selectMail.state==2 || selectMail.state==(int) Packet.Mail.EMailState.MAIL_ATTACHED)
+            if (selectMail.state==(int)MailState.haveNotReceived || selectMail.state==(int) Packet.Mail.EMailState.MAIL_ATTACHED)
             {
                 SetupActive(receiveButton, true);
                 SetupActive(removeButton, false);

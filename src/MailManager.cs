@@ -198,11 +198,11 @@ public class MailManager : MonoBehaviour
 
                         if (mailList.Where(x => x.id == index).FirstOrDefault().attachments.Count > 0)
                         {
-                            mailList.Where(x => x.id == index).FirstOrDefault().state = 3;
+                            mailList.Where(x => x.id == index).FirstOrDefault().state = (int)MailState.haveReceived;
                         }
                         else
                         {
-                            mailList.Where(x => x.id == index).FirstOrDefault().state = 4;
+                            mailList.Where(x => x.id == index).FirstOrDefault().state = (int)MailState.alreadyReceived;
                         }
                     }
 
@@ -336,7 +336,7 @@ public class MailManager : MonoBehaviour
             }
             else
             {
-                mailList.Where(x => x.id == SelectMail.id).FirstOrDefault().state = 4;
+                mailList.Where(x => x.id == SelectMail.id).FirstOrDefault().state = (int)MailState.alreadyReceived;
             }
             mailList.Sort(mailSort);
             TeldatiaModuleManager.dataModule.mailService.OnReceiveAttachmenMail(SelectMail.id);
@@ -416,7 +416,7 @@ public class MailManager : MonoBehaviour
     #region Sort
     public void SetMailToReadReceived(Mail m)
     {
-        mailList.Where(x => x.id == m.id).FirstOrDefault().state = 4;
+        mailList.Where(x => x.id == m.id).FirstOrDefault().state = (int)MailState.alreadyReceived;
         mailList.Sort(mailSort);
         TeldatiaModuleManager.dataModule.mailService.OnReceiveAttachmenMail(m.id);
     }
@@ -464,8 +464,8 @@ public class MailManager : MonoBehaviour
     /// </summary>
     private bool MailIsMask(Mail _m)
     {
-        if ((_m.attachments.Count > 0 && _m.state == 4) ||
-            (_m.attachments.Count == 0 && _m.state >= 3))
+        if ((_m.attachments.Count > 0 && _m.state == (int)MailState.alreadyReceived) ||
+            (_m.attachments.Count == 0 && _m.state >= (int)MailState.haveReceived))
         {
             return true;
         }

@@ -86,7 +86,7 @@ public class MailScrollItem : NodeBehaviour {
         }                      
 
         // State 4 gets the grey read-and-claimed look and hides the type and attachment icons.
-        if (mailNow.state == 4)
+        if (mailNow.state == (int)MailState.alreadyReceived)
         {
 
             listBg.spriteName = "ImgMailFrame_02";
@@ -175,7 +175,7 @@ public class MailScrollItem : NodeBehaviour {
             {
                 // The new badge appears only for state 2. Read-but-unclaimed mail (state 3) shows
                 // no badge.
-                if (mailNow.state == 2)
+                if (mailNow.state == (int)MailState.haveNotReceived)
                 {
                     newIcon.gameObject.SetActive(true);
                 }

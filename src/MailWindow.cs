@@ -249,16 +249,16 @@ public class MailWindow : FrontView
         // State 2 is treated as unread. Opening the mail moves it to 3 if it has attachments and
         // to 4 if it has none. The state changes locally before the read packet is sent, so the
         // list refreshes right away.
-        if (mailItem.SelectMail.state == 2)
+        if (mailItem.SelectMail.state == (int)MailState.haveNotReceived)
         {
             LoadingAnimation.Open(LoadingAnimationType.NoMask);
             if (mailItem.SelectMail.attachments.Count > 0)
             {
-                mailItem.SelectMail.state = 3;
+                mailItem.SelectMail.state = (int)MailState.haveReceived;
             }
             else
             {
-                mailItem.SelectMail.state = 4;
+                mailItem.SelectMail.state = (int)MailState.alreadyReceived;
             }
 
             mailManager.SendReadMailPacket(mailItem.SelectMail.id);
@@ -371,7 +371,7 @@ public class MailWindow : FrontView
         {
             List<Mail> mailList =
                 mailManager.MailList.Where(x => x.from == 1)
-                    .Where(x => x.state == 4)
+                    .Where(x => x.state == (int)MailState.alreadyReceived)
                     .ToList();
             if (mailList.Count() != mailManager.MailList.Count)
             {
@@ -400,7 +400,7 @@ public class MailWindow : FrontView
         // Gathers attachments from every mail that has any and is not yet in state 4, so they are
         // checked in one pass against bag and equipment capacity.
         List<Mail> mailList =
-            mailManager.MailList.Where(x => x.attachments.Count() > 0).Where(x => x.state != 4).ToList();
+            mailManager.MailList.Where(x => x.attachments.Count() > 0).Where(x => x.state != (int)MailState.alreadyReceived).ToList();
         List<MailAttachment> items = new List<MailAttachment>();
         foreach (Mail m in mailList)
         {
@@ -623,7 +623,7 @@ public class MailWindow : FrontView
         // OnGetAllSystemttTachment.
         if (MailManager.IsMailEmpty() == false)
         {
-            if (mailManager.MailList.Where(x => x.from == 1).Where(x => x.state == 4).Count() !=
+            if (mailManager.MailList.Where(x => x.from == 1).Where(x => x.state == (int)MailState.alreadyReceived).Count() !=
                 mailManager.MailList.Count)
             {
                 ActionButten[0].SetActive(true);
