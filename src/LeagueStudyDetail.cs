@@ -84,11 +84,11 @@ public class LeagueStudyDetail : MonoBehaviour {
 		LeagueStudyView luv = BuffStudyGameObject.GetComponent<LeagueStudyView>();
 		// Closed entries: rank 0 sees the info dialog; other ranks get the leader dialog unless
 		// every research slot for the current guild level is already used.
-		if(!openOrClose && dataModule.leagueService.SelfClass == 0)
+		if(!openOrClose && dataModule.leagueService.SelfClass == LeagueMemberInfo.LeagueMemberClass.NORMAL)
 		{
 			luv.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyInfo, m_LeagueResearch, m_LeagueResearchData);
 		}
-		else if (!openOrClose && dataModule.leagueService.SelfClass != 0)
+		else if (!openOrClose && dataModule.leagueService.SelfClass != LeagueMemberInfo.LeagueMemberClass.NORMAL)
 		{
 			if(dataModule.leagueService.GetLevelDataNow().investmentMax == dataModule.leagueService.getLeagueResearchList().Length)
 			{

@@ -492,7 +492,7 @@ public class MissionService : ServiceBase, IMissionService
 		}
 
 		//只有主線和支線有通關時掛起視窗
-		if (missionData.belong.type != 0 && missionData.belong.type != 5)
+		if (missionData.belong.type != (int)MissionEnum.MissionType.MissionMeun && missionData.belong.type != (int)MissionEnum.MissionType.Boss)
 		{
 			OpenBattleBonus(battleResultPacketRes);
 			return;
@@ -1909,7 +1909,7 @@ public class MissionService : ServiceBase, IMissionService
 					MissionListData _missionListData = GetMissionListData(long.Parse(_id));
 					if (_missionListData == null)
 						UnityEngine.Debug.Log(curNode.id+"__next"+_id);
-					if(_missionListData.type == 0 || _missionListData.type == 5)
+					if(_missionListData.type == (int)MissionEnum.MissionType.MissionMeun || _missionListData.type == (int)MissionEnum.MissionType.Boss)
 						_tempPointingToDataList.Add(_missionListData);
 
 				}
