@@ -1652,7 +1652,7 @@ public class MissionService : ServiceBase, IMissionService
 		//計算大關關卡進度
 		foreach (MissionListData missionListData in nodeData.missionListGroup)
 		{
-			//task#13882 規格修改
+			//規格修改
 			#region 新的計算規則
 
 			//若MissionListData.needShow == false，就跳過檢測(只會配置在主線任務)
