@@ -2071,13 +2071,13 @@ public class LeagueService : ServiceBase, ILeagueService
         }
 
         worshipType = type;
-        // Assumes the type matches a worship row. invD is dereferenced without a null check.
-        LeagueInvestmentData invD = GetWorshipList().FirstOrDefault(x => x.investmentNumber == worshipType);
+        // Assumes the type matches a worship row. worshipData is dereferenced without a null check.
+        LeagueInvestmentData worshipData = GetWorshipList().FirstOrDefault(x => x.investmentNumber == worshipType);
 
         //確認消除的貨幣是否有足夠
-        int commitAmount = dataModule.bagService.FindByItemId(invD.useMoney.id).amount;
+        int commitAmount = dataModule.bagService.FindByItemId(worshipData.useMoney.id).amount;
         // Compares the bag amount of the row's currency with its cost. Equal amounts pass.
-        if (commitAmount < invD.cost)
+        if (commitAmount < worshipData.cost)
         {
             errorCode_Callback((int)ErrorCodeNumber.WorshipItemNotEnough);
             return;
@@ -2104,12 +2104,12 @@ public class LeagueService : ServiceBase, ILeagueService
 
             // The row is looked up again by the stored type, because the response does not say
             // which worship was made.
-            LeagueInvestmentData invD = GetWorshipList().FirstOrDefault(x => x.investmentNumber == worshipType);
-            Foundation += invD.gainLeagueFund;
-            Experience += invD.gainLeagueExp;
+            LeagueInvestmentData worshipData = GetWorshipList().FirstOrDefault(x => x.investmentNumber == worshipType);
+            Foundation += worshipData.gainLeagueFund;
+            Experience += worshipData.gainLeagueExp;
             // Adds the reward pack and takes the cost locally, mirroring what the server applied.
             dataModule.bagService.AddItem(resPacket.leagueCoin, true);
-            dataModule.bagService.RemoveItemByItemId(invD.useMoney.id, invD.cost);
+            dataModule.bagService.RemoveItemByItemId(worshipData.useMoney.id, worshipData.cost);
             if (memberList.Count > 0)
             {
                 LeagueMemberInfo selfMember = memberList.FirstOrDefault(x => x.playerId == dataModule.playerService.playerId);
@@ -2117,8 +2117,8 @@ public class LeagueService : ServiceBase, ILeagueService
                 {
                     // Contribution is credited with the exp gained, not the fund gained, to both
                     // today's and the total.
-                    selfMember.todayContribution += invD.gainLeagueExp;
-                    selfMember.totalContribution += invD.gainLeagueExp;
+                    selfMember.todayContribution += worshipData.gainLeagueExp;
+                    selfMember.totalContribution += worshipData.gainLeagueExp;
                 }
             }
         }

@@ -81,12 +81,12 @@ public class LeagueStudyDetail : MonoBehaviour {
 	public void OnStudyClick()
 	{
 		DataModule dataModule = TeldatiaModuleManager.dataModule;
-		LeagueStudyView luv = BuffStudyGameObject.GetComponent<LeagueStudyView>();
+		LeagueStudyView studyView = BuffStudyGameObject.GetComponent<LeagueStudyView>();
 		// Closed entries: rank 0 sees the info dialog; other ranks get the leader dialog unless
 		// every research slot for the current guild level is already used.
 		if(!openOrClose && dataModule.leagueService.SelfClass == LeagueMemberInfo.LeagueMemberClass.NORMAL)
 		{
-			luv.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyInfo, m_LeagueResearch, m_LeagueResearchData);
+			studyView.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyInfo, m_LeagueResearch, m_LeagueResearchData);
 		}
 		else if (!openOrClose && dataModule.leagueService.SelfClass != LeagueMemberInfo.LeagueMemberClass.NORMAL)
 		{
@@ -96,12 +96,12 @@ public class LeagueStudyDetail : MonoBehaviour {
 			}
 			else
 			{
-				luv.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyleaderInfo, m_LeagueResearch, m_LeagueResearchData);
+				studyView.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyleaderInfo, m_LeagueResearch, m_LeagueResearchData);
 			}
 		}
 		else if(openOrClose && dataModule.leagueService.IsStudyResearch)
 		{
-			luv.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyOver, m_LeagueResearch, m_LeagueResearchData);
+			studyView.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudyOver, m_LeagueResearch, m_LeagueResearchData);
 		}
 		else if (openOrClose && !dataModule.leagueService.IsStudyResearch)
 		{
@@ -113,7 +113,7 @@ public class LeagueStudyDetail : MonoBehaviour {
 			}
 			else
 			{
-				luv.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudySelect, m_LeagueResearch, m_LeagueResearchData);
+				studyView.ShowLeagueStudyWindowsStatic(LeagueEnum.eLeagueStudyStatic.LeagueStudySelect, m_LeagueResearch, m_LeagueResearchData);
 			}
 		}
 	}

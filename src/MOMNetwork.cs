@@ -46,8 +46,8 @@ public class MOMNetwork : TeldatiaNetwork, INetwork
 
         // An unknown type id leads to whatever GetType and deserializeProtoObject return. A null
         // packet is reported as PACKET_NOT_DEFINE by the read loop.
-        System.Type t = GamePacket.GetType((PacketType)type);
-        packet = ProtoLoader.deserializeProtoObject(t, bytes);
+        System.Type packetClass = GamePacket.GetType((PacketType)type);
+        packet = ProtoLoader.deserializeProtoObject(packetClass, bytes);
 
         return 6 + 1 * bytes.Length;
     }

@@ -192,8 +192,8 @@ public class MailManager : MonoBehaviour
                 // attachments moves to state 4, which is the final read state.
                 if (resPacket.errorCode == 0)
                 {
-                    Mail m = mailList.FirstOrDefault(x => x.id == index);
-                    if (m != null)
+                    Mail readMail = mailList.FirstOrDefault(x => x.id == index);
+                    if (readMail != null)
                     {
 
                         if (mailList.Where(x => x.id == index).FirstOrDefault().attachments.Count > 0)
@@ -385,8 +385,8 @@ public class MailManager : MonoBehaviour
     public void SendAskGetAllMailAttachment()
     {
 
-        var p = new GetAllMailAttachmentPacket();
-        View.SendPacketToServer<GetAllMailAttachmentPacketRes>(p, OnAskGetAllMailAttachmentPacketRes, true);
+        var packet = new GetAllMailAttachmentPacket();
+        View.SendPacketToServer<GetAllMailAttachmentPacketRes>(packet, OnAskGetAllMailAttachmentPacketRes, true);
     }
 
     public void OnAskGetAllMailAttachmentPacketRes(GetAllMailAttachmentPacketRes resPacket)
