@@ -78,19 +78,19 @@ public class LeagueCreateWindow : MonoBehaviour
             {
                 // Each known error code maps to a game-text message. Only -390103 opens the coin
                 // shop guide instead of a message.
-                case -390101:
+                case (int)LeagueService.ErrorCodeNumber.CreateEmpty:
                     NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_CREATE_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_CREATE_EMPTY"), true);
                     break;
-                case -390102:
+                case (int)LeagueService.ErrorCodeNumber.CreateTooLong:
                     NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_CREATE_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_CREATE_TOO_LONG"), true);
                     break;
-                case -390103:
+                case (int)LeagueService.ErrorCodeNumber.CreateCostNotEnough:
                     GuideWindow.OpenShopCoinGuideWindow();
                     break;
-                case -390104:
+                case (int)LeagueService.ErrorCodeNumber.CreateHasTheSameName:
                     NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_CREATE_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_CREATE_EXIST"), true);
                     break;
-                case -390105:
+                case (int)LeagueService.ErrorCodeNumber.CreateAlreadyHave:
                     // -390105 and any unknown code send the player to the homepage when the
                     // message is closed.
                     NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_CREATE_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_CREATE_ALREADY"), false, delegate()
@@ -98,7 +98,7 @@ public class LeagueCreateWindow : MonoBehaviour
                         TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
                     });
                     break;
-                case -390106:
+                case (int)LeagueService.ErrorCodeNumber.CreateWithBanWord:
                     NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_CREATE_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_CREATE_BANWORD"), true);
                     break;
                 default:

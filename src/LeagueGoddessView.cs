@@ -133,7 +133,7 @@ public class LeagueGoddessView : View {
             UpdateWorshipedWindow();
             WorshipedWindow.SetActive(true);
         }
-        else if (errorCode == -393503)  //元寶(價格)不足
+        else if (errorCode == (int)LeagueService.ErrorCodeNumber.WorshipItemNotEnough)  //元寶(價格)不足
         {
             // On a currency shortfall the entry is looked up by investmentNumber, the same value
             // the button sends.
@@ -151,7 +151,7 @@ public class LeagueGoddessView : View {
             }
             LoadingAnimation.Close();
         }
-        else if (errorCode == -393502)  //今日膜拜已達上限
+        else if (errorCode == (int)LeagueService.ErrorCodeNumber.WorshipAlready)  //今日膜拜已達上限
         {
             NewMessageWindow.ErrorCode(dataModule.GetGameText("LEAGUE_WORSHIP_TITLE_ERROR"), errorCode, false, () =>
             {
@@ -161,7 +161,7 @@ public class LeagueGoddessView : View {
             });
             LoadingAnimation.Close();
         }
-        else if (errorCode == -393501)  //玩家不在聯盟中
+        else if (errorCode == (int)LeagueService.ErrorCodeNumber.WorshipNotJoin)  //玩家不在聯盟中
         {
             NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_WORSHIP_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_ALREADY_NOT_JOIN"), false, () =>
             {
@@ -170,7 +170,7 @@ public class LeagueGoddessView : View {
             });
             LoadingAnimation.Close();
         }
-        else if (errorCode == -393504)  //退出聯盟後未滿xx小時，無法任命開啟副本
+        else if (errorCode == (int)LeagueService.ErrorCodeNumber.WorshipChangeWaitTime)  //退出聯盟後未滿xx小時，無法任命開啟副本
         {
             NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_WORSHIP_TITLE_ERROR"), dataModule.GetGameText("LEAGUE_CHANGE_LEAGUE_WAIT"), true);
             LoadingAnimation.Close();

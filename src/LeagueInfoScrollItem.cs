@@ -128,7 +128,7 @@ public class LeagueInfoScrollItem : ScrollItem
         // is never sent and one handler covers both paths.
         if( infoData.memberCount == leagueLevly.members )
         {
-            OnApplyReturn( -390703 );
+            OnApplyReturn( (int)LeagueService.ErrorCodeNumber.JoinMemberMax );
             return;
         }
 
@@ -155,15 +155,15 @@ public class LeagueInfoScrollItem : ScrollItem
         var service = TeldatiaModuleManager.dataModule;
         switch( errorCode )
         {
-            case -390702:
+            case (int)LeagueService.ErrorCodeNumber.JoinAskMax:
                 FloatingMessage.OpenByResources( service.GetGameText( "LEAGUE_ASK_JOIN_MAX" ) );
                 break;
-            case -390704:
+            case (int)LeagueService.ErrorCodeNumber.JoinAlreadyHave:
                 NewMessageWindow.Basic( service.GetGameText( "LEAGUE_TITLE_MESSAGE" ), service.GetGameText( "LEAGUE_ALREADY_JOIN" ), false, ()=>{
 					TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 				});
                 break;
-            case -390703:
+            case (int)LeagueService.ErrorCodeNumber.JoinMemberMax:
                 // After confirming, the count is pinned to capacity so the entry shows the
                 // alliance as full, e.g. 30/30.
                 NewMessageWindow.Basic( service.GetGameText( "LEAGUE_TITLE_MESSAGE" ), service.GetGameText( "LEAGUE_JOIN_MEMBER_MAX" ), false, ()=>{
@@ -172,7 +172,7 @@ public class LeagueInfoScrollItem : ScrollItem
                     GUIModule.SetupText( Amount, TeldatiaModuleManager.dataModule.GetGameText( "LEAGUE_MEMBER_COUNT", infoData.memberCount, leagueLevly.members ) );
                 });
                 break;
-            case -390701:
+            case (int)LeagueService.ErrorCodeNumber.JoinNotFound:
                 // The alliance no longer exists, so the whole join window is closed rather than
                 // this entry.
                 NewMessageWindow.Basic(service.GetGameText("LEAGUE_TITLE_MESSAGE"), service.GetGameText("LEAGUE_NOT_EXIST"),false, ()=>{
@@ -212,7 +212,7 @@ public class LeagueInfoScrollItem : ScrollItem
         }
 
         // Other failures only close the loading animation and leave the entry unchanged.
-        if (errorCode == -390901)
+        if (errorCode == (int)LeagueService.ErrorCodeNumber.CancelJoinNotFound)
         {
             var service = TeldatiaModuleManager.dataModule;
             NewMessageWindow.Basic( service.GetGameText( "LEAGUE_TITLE_MESSAGE" ), service.GetGameText( "LEAGUE_NOT_EXIST" ), false, () =>

@@ -71,12 +71,12 @@ public class LeagueJoinApplyWindow : MonoBehaviour
             var service = TeldatiaModuleManager.dataModule;
             switch (errorCode)
             {
-                case -393102:
+                case (int)LeagueService.ErrorCodeNumber.JoinListNoPower:
                     NewMessageWindow.Basic(service.GetGameText("LEAGUE_TITLE_MESSAGE"), service.GetGameText("LEAGUE_DISMISS_VICE_NO_POWER"),false, ()=>{
 						TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 					});
                     break;
-                case -393101:
+                case (int)LeagueService.ErrorCodeNumber.JoinListNotJoin:
                     NewMessageWindow.Basic(service.GetGameText("LEAGUE_TITLE_MESSAGE"), service.GetGameText("LEAGUE_ALREADY_NOT_JOIN"),false, ()=>{
 						TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 					});
@@ -106,17 +106,17 @@ public class LeagueJoinApplyWindow : MonoBehaviour
             var service = TeldatiaModuleManager.dataModule;
             switch (errorCode)
             {
-                case -393301:
+                case (int)LeagueService.ErrorCodeNumber.JoinAnswerNotJoin:
                     NewMessageWindow.Basic(service.GetGameText("LEAGUE_TITLE_MESSAGE"), service.GetGameText("LEAGUE_ALREADY_NOT_JOIN"),false, ()=>{
 						TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 					});
                     break;
-                case -393302:
+                case (int)LeagueService.ErrorCodeNumber.JoinAnswerNoPower:
                     NewMessageWindow.Basic(service.GetGameText("LEAGUE_TITLE_MESSAGE"), service.GetGameText("LEAGUE_DISMISS_VICE_NO_POWER"),false, ()=>{
 						TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
 					});
                     break;
-                case -393303:
+                case (int)LeagueService.ErrorCodeNumber.JoinAnswerNoAsk:
                     // The applicant is gone; after confirming, loading is reopened and the list
                     // reloaded to drop the stale entry.
                     NewMessageWindow.Basic(service.GetGameText("LEAGUE_TITLE_MESSAGE"), service.GetGameText("LEAGUE_MEMBER_NOT_EXIST"),false, ()=>{
@@ -124,14 +124,14 @@ public class LeagueJoinApplyWindow : MonoBehaviour
                         TeldatiaModuleManager.dataModule.leagueService.GetJoinMemberList(OnGetJoinMemberListReturn);
 					});
                     break;
-                case -393304:
+                case (int)LeagueService.ErrorCodeNumber.JoinAnswerTypeNoDefine:
                     NewMessageWindow.ErrorCode(service.GetGameText("LEAGUE_TITLE_MESSAGE"), errorCode,false, ()=>{
 						TeldatiaModuleManager.guiModule.ChangeViewToLogin();
 					});
                     break;
                 // Full alliance: the dedicated popup offering member management or upgrade is used
                 // when present, otherwise a plain message.
-                case -393305:
+                case (int)LeagueService.ErrorCodeNumber.JoinAnswerJoinMax:
                     if (MemberMaxWindow != null)
                     {
                         MemberMaxWindow.SetActive( true );

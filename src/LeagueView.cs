@@ -294,7 +294,7 @@ public class LeagueView : View
             leagueService.RegisterFeastUseEvent(OnFeastClose);
             LoadingAnimation.Close();
         }
-        else if (errorCode == -391101)
+        else if (errorCode == (int)LeagueService.ErrorCodeNumber.GetInfoNotJoin)
         {
             NewMessageWindow.Basic(dataModule.GetGameText("LEAGUE_TITLE_MESSAGE"), dataModule.GetGameText("LEAGUE_ALREADY_NOT_JOIN"), false, delegate
             {
