@@ -202,14 +202,14 @@ public class LeagueManagementView : MonoBehaviour
                 // Checked against the description limit; the same limit is applied to the input
                 // box when the window opens, so the length check here covers text that reaches the
                 // value some other way.
-                int rule_1 = LeagueManager.CheckLeagueTextRule(detail, ParameterData.Find(ParameterEnum.LEAGUE_DESCRIPTION_MAX_CHARACTER));
-                if (rule_1 == -220201)
+                int descriptionCheck = LeagueManager.CheckLeagueTextRule(detail, ParameterData.Find(ParameterEnum.LEAGUE_DESCRIPTION_MAX_CHARACTER));
+                if (descriptionCheck == -220201)
                 {
                     detail = string.Empty;
-                    rule_1 = 1;
+                    descriptionCheck = 1;
                 }
 
-                if (rule_1 == 1)
+                if (descriptionCheck == 1)
                 {
                     LoadingAnimation.Open(LoadingAnimationType.NoMask);
 
@@ -232,20 +232,20 @@ public class LeagueManagementView : MonoBehaviour
                 {
                     // Only codes other than 1 reach here; the same limit is passed so the too-long
                     // message can show the allowed count.
-                    this.CheckLeagueTextRule(rule_1, ParameterData.Find(ParameterEnum.LEAGUE_DESCRIPTION_MAX_CHARACTER));
+                    this.CheckLeagueTextRule(descriptionCheck, ParameterData.Find(ParameterEnum.LEAGUE_DESCRIPTION_MAX_CHARACTER));
                 }
                 break;
             case eManagementBtnType.Announcement:
                 // Same flow as the description, but uses the announcement limit.
-                int rule_2 = LeagueManager.CheckLeagueTextRule(detail, ParameterData.Find(ParameterEnum.LEAGUE_ANNOUNCEMENT_MAX_CHARACTER));
-                if (rule_2 == -220201)
+                int announcementCheck = LeagueManager.CheckLeagueTextRule(detail, ParameterData.Find(ParameterEnum.LEAGUE_ANNOUNCEMENT_MAX_CHARACTER));
+                if (announcementCheck == -220201)
                 {
                     detail = string.Empty;
-                    rule_2 = 1;
+                    announcementCheck = 1;
                 }
 
 
-                if (rule_2 == 1)
+                if (announcementCheck == 1)
                 {
                     LoadingAnimation.Open(LoadingAnimationType.NoMask);
                     dataModule.leagueService.SendEditAnnouncementPacket(detail, i_ErrorCode =>
@@ -260,7 +260,7 @@ public class LeagueManagementView : MonoBehaviour
                 }
                 else
                 {
-                    this.CheckLeagueTextRule(rule_2, ParameterData.Find(ParameterEnum.LEAGUE_ANNOUNCEMENT_MAX_CHARACTER));
+                    this.CheckLeagueTextRule(announcementCheck, ParameterData.Find(ParameterEnum.LEAGUE_ANNOUNCEMENT_MAX_CHARACTER));
                 }
                 break;
         }
