@@ -45,8 +45,8 @@ public class LeaguePVEBattleView : BattleView {
 	/// </summary>
 	IEnumerator CreateCameraRoutine()
 	 {
-	 	yield return StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("CameraManager", (GameObject obj) => {
-			GameObject cameraManagerObj = CreateUtils.CreateByPrefab(obj, StageManager.instance.transform, obj.transform.position, obj.transform.eulerAngles);
+	 	yield return StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset("CameraManager", (GameObject cameraManagerPrefab) => {
+			GameObject cameraManagerObj = CreateUtils.CreateByPrefab(cameraManagerPrefab, StageManager.instance.transform, cameraManagerPrefab.transform.position, cameraManagerPrefab.transform.eulerAngles);
 			HurtTextManager.Instance.Init(CameraManager.instance.mainCamera);
 		}));
 	 }

@@ -178,8 +178,8 @@ public class MailWindow : FrontView
                 // children 6, 5 and 4.
                 for (int i = nowCount; i > mailManager.MailList.Count; i--)
                 {
-                    Transform more = Grid.gameObject.transform.GetChild(i-1);
-                    NGUITools.Destroy(more.gameObject);
+                    Transform surplusRow = Grid.gameObject.transform.GetChild(i-1);
+                    NGUITools.Destroy(surplusRow.gameObject);
                 }
 
                 Grid.Reposition();
@@ -188,9 +188,9 @@ public class MailWindow : FrontView
             {
                 for (int i = 0; i < (mailManager.MailList.Count - nowCount); i++)
                 {
-                    GameObject add =
+                    GameObject addedRow =
                         NGUITools.AddChild(Grid.gameObject, MailListItem);
-                    add.SetActive(true);
+                    addedRow.SetActive(true);
 
                 }
 

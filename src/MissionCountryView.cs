@@ -425,19 +425,19 @@ public class MissionCountryView : View {
 			// are kept and reused. The loop below only reads those lower indices.
 			for(int i = nowCount;i>listData.Count;i--)
 			{
-				Transform more = mainMissionListGrid.gameObject.transform.GetChild(i-1);
-				Destroy(more.gameObject);
+				Transform surplusRow = mainMissionListGrid.gameObject.transform.GetChild(i-1);
+				Destroy(surplusRow.gameObject);
 			}
 		}
 		else if(listData.Count > nowCount)
 		{
 			for(int i = nowCount;i<listData.Count;i++)
 			{
-				GameObject add = NGUITools.AddChild(mainMissionListGrid.gameObject,mainMissionObject);
+				GameObject addedRow = NGUITools.AddChild(mainMissionListGrid.gameObject,mainMissionObject);
 				// The clone suffix is replaced with the row index, so each row gets a distinct
 				// name in its grid order.
-				add.name = add.name.Replace("(Clone)",i.ToString());
-				add.SetActive(true);
+				addedRow.name = addedRow.name.Replace("(Clone)",i.ToString());
+				addedRow.SetActive(true);
 			}
 		}
 		
@@ -659,17 +659,17 @@ public class MissionCountryView : View {
 		{
 			for(int i = nowCount;i>listData.Count;i--)
 			{
-				Transform more = nodeGrid.gameObject.transform.GetChild(i-1);
-				Destroy(more.gameObject);
+				Transform surplusNode = nodeGrid.gameObject.transform.GetChild(i-1);
+				Destroy(surplusNode.gameObject);
 			}
 		}
 		else if(listData.Count > nowCount)
 		{
 			for(int i = nowCount;i<listData.Count;i++)
 			{
-				GameObject add = NGUITools.AddChild(nodeGrid.gameObject,mainMissionObject);
-				add.name = add.name.Replace("(Clone)",i.ToString());
-				add.SetActive(true);
+				GameObject addedNode = NGUITools.AddChild(nodeGrid.gameObject,mainMissionObject);
+				addedNode.name = addedNode.name.Replace("(Clone)",i.ToString());
+				addedNode.SetActive(true);
 			}
 		}
 		
@@ -876,14 +876,14 @@ public class MissionCountryView : View {
         if (status != activityBannerStatus.inactive)
 		{
             //新手任務
-            StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject("activityBanner", TeldatiaModuleManager.guiModule.UI_ROOT.transform, (obj) =>
+            StartCoroutine(TeldatiaModuleManager.guiModule.CreateGameObject("activityBanner", TeldatiaModuleManager.guiModule.UI_ROOT.transform, (banner) =>
             {
                 if (CtrlBeginnerMissionGameObject != null)
                 {
                     Destroy(CtrlBeginnerMissionGameObject);
                 }
-                CtrlBeginnerMissionGameObject = obj;
-                UIPanel panel = obj.GetComponent<UIPanel>();
+                CtrlBeginnerMissionGameObject = banner;
+                UIPanel panel = banner.GetComponent<UIPanel>();
                 // The banner panel depth is set to 14 before it is placed under the main list
                 // group, so it draws in that group's panel order.
                 panel.depth = 14;

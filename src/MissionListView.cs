@@ -47,17 +47,17 @@ public class MissionListView : View
             // so the child count still includes them on this frame.
             for (var i = nowCount; i > listData.Count; i--)
             {
-                Transform more = missionGrid.gameObject.transform.GetChild(i - 1);
-                Destroy(more.gameObject);
+                Transform surplusRow = missionGrid.gameObject.transform.GetChild(i - 1);
+                Destroy(surplusRow.gameObject);
             }
         }
         else if(listData.Count > nowCount)
         {                
             for (var i = nowCount; i < listData.Count; i++)
             {
-                GameObject add = NGUITools.AddChild(missionGrid.gameObject , missionObject);
-                add.name = add.name.Replace("(Clone)" , i.ToString());
-                add.SetActive(true);
+                GameObject addedRow = NGUITools.AddChild(missionGrid.gameObject , missionObject);
+                addedRow.name = addedRow.name.Replace("(Clone)" , i.ToString());
+                addedRow.SetActive(true);
             }
         }
 

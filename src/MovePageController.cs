@@ -180,8 +180,8 @@ public class MovePageController :MonoBehaviour
 	public void RemoveAllObject ()
 	{
 		// Removed pages are hidden, not destroyed.
-		foreach (var obj in GameObjectList) { 
-			obj.SetActive (false);
+		foreach (var page in GameObjectList) { 
+			page.SetActive (false);
 		}
 		GameObjectList.Clear ();
 	}
