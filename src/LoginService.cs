@@ -84,9 +84,9 @@ public partial class LoginService : ServiceBase, ILoginService
     /// The flag reports whether the socket connected; on success the stored sid, token and server
     /// id are used to log in.
     /// </summary>
-    void OnConnectedToGameServer(bool arg)
+    void OnConnectedToGameServer(bool connected)
     {
-        if (arg){
+        if (connected){
             var playerService = TeldatiaModuleManager.dataModule.playerService;
             var sid = playerService.sid;
             var token = playerService.token;
@@ -219,10 +219,10 @@ public partial class LoginService : ServiceBase, ILoginService
     }
 
     // 行動點廣播
-    private void OnActionPointSyncPacket(ActionPointSyncPacket p)
+    private void OnActionPointSyncPacket(ActionPointSyncPacket packet)
     {
-        TeldatiaModuleManager.FindModule<DataModule>().playerService.AP = p.apAmount;
-        TeldatiaModuleManager.apRecoverModule.SetLastAddApTime(p.lastAddApTime);
+        TeldatiaModuleManager.FindModule<DataModule>().playerService.AP = packet.apAmount;
+        TeldatiaModuleManager.apRecoverModule.SetLastAddApTime(packet.lastAddApTime);
     }
 
     // 登入封包回應

@@ -36,7 +36,7 @@ public class LogoLocalization : MonoBehaviour
     /// Button visibility follows LoginData.i18nBtns by index. Extra flags or extra buttons are
     /// ignored, so i18nBtns must be loaded before this is called.
     /// </summary>
-    public static void Show(bool b)
+    public static void Show(bool visible)
     {
         var btnBools = LoginData.i18nBtns;
         for (int i = 0; i < btnBools.Length; i++)
@@ -45,7 +45,7 @@ public class LogoLocalization : MonoBehaviour
             Inst.btns[i].gameObject.SetActive(btnBools[i]);
         }
         Inst.grid.Reposition();
-        Inst.panel.gameObject.SetActive(b);
+        Inst.panel.gameObject.SetActive(visible);
     }
 
     /// <summary>
