@@ -108,9 +108,9 @@ public class LeagueFoodView : MonoBehaviour {
         for (int i = 0; i < m_FeastList.Length; i++) {
             // The icon ids are read in parallel with the rows, so i_LeaguFoodIconData must be at
             // least as long as the row list.
-            ItemData m_dataModule = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(i_LeaguFoodIconData[i]);
+            ItemData m_FoodItemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(i_LeaguFoodIconData[i]);
             LeagueFoodScrollInfo m_LeagueFoodScrollInfo = m_FeastList[i].gameObject.GetComponent<LeagueFoodScrollInfo>();
-            m_LeagueFoodScrollInfo.setFoodIcon(m_dataModule.spriteName);
+            m_LeagueFoodScrollInfo.setFoodIcon(m_FoodItemData.spriteName);
         }
         // The template is hidden only after every row has been cloned from it.
         Receive_InfoGameObject.SetActive(false);

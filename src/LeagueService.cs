@@ -1953,7 +1953,7 @@ public class LeagueService : ServiceBase, ILeagueService
     /// <param name="i_LeagueResearch">公會研究類型與等級</param>
     public void setLeagueResearchStatic(LeagueResearchData[] i_LeagueResearchData,  List<Packet.LeagueResearch> i_LeagueResearch)
     {
-        Packet.LeagueResearch[] m_temp = i_LeagueResearch.ToArray();
+        Packet.LeagueResearch[] m_researchArray = i_LeagueResearch.ToArray();
         m_IsOpenLeagueResearch.Clear();
         m_IsCloseLeagueResearch.Clear();
 
@@ -1961,7 +1961,7 @@ public class LeagueService : ServiceBase, ILeagueService
         //m_LeagueResearch 封包的研究
 
         //封包有東西，就把有的研究加進去
-        if (m_temp.Length != 0 )
+        if (m_researchArray.Length != 0 )
         {
             // Each static row is matched against m_LeagueResearch, the stored array, not the list
             // argument. The argument only decides whether this matching runs at all.

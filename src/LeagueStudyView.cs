@@ -271,19 +271,19 @@ public class LeagueStudyView : View
         // so setDeleteGameObject cannot destroy it.
         for (int i = 0; i < i_OpenLeagueResearchData.Length; i++)
         {
-            var m_go = CreateUtils.CreateByPrefab<LeagueStudyDetail>(StudyList, StudyCountGrid.transform, true);
+            var m_StudyDetail = CreateUtils.CreateByPrefab<LeagueStudyDetail>(StudyList, StudyCountGrid.transform, true);
 
-            foreach (var iii in m_LeagueResearch)
+            foreach (var m_BoughtResearch in m_LeagueResearch)
             {
                 // Two bought entries with the same researchType fill the same row twice and add it
                 // to StudyListGroup twice.
-                if (iii.researchType == i_OpenLeagueResearchData[i].researchType)
+                if (m_BoughtResearch.researchType == i_OpenLeagueResearchData[i].researchType)
                 {
-                    m_go.setStudyDetailList(iii, i_OpenLeagueResearchData[i], true);
+                    m_StudyDetail.setStudyDetailList(m_BoughtResearch, i_OpenLeagueResearchData[i], true);
 
-                    StudyListGroup.Add(m_go);
-                } // End if (iii.researchType == i_OpenLeagueResearchData[i].researchType)
-            } // foreach (var iii in m_LeagueResearch) 
+                    StudyListGroup.Add(m_StudyDetail);
+                } // End if (m_BoughtResearch.researchType == i_OpenLeagueResearchData[i].researchType)
+            } // foreach (var m_BoughtResearch in m_LeagueResearch) 
         } // End for (int i = 0; i < i_OpenLeagueResearchData.Length; i++)
     } // End void setLeagueResearchOpenCount
 
@@ -295,11 +295,11 @@ public class LeagueStudyView : View
     {
         for (int i = 0; i < i_OpenLeagueResearchData.Length; i++)
         {
-            var m_go = CreateUtils.CreateByPrefab<LeagueStudyDetail>(StudyList, StudyCountGrid.transform, true);
+            var m_StudyDetail = CreateUtils.CreateByPrefab<LeagueStudyDetail>(StudyList, StudyCountGrid.transform, true);
 
-            m_go.setCloseStudyDetailList(i_OpenLeagueResearchData[i], false);
+            m_StudyDetail.setCloseStudyDetailList(i_OpenLeagueResearchData[i], false);
 
-            StudyListGroup.Add(m_go);
+            StudyListGroup.Add(m_StudyDetail);
         } // End for (int i = 0; i < i_OpenLeagueResearchData.Length; i++)
     } // End void setLeagueResearchCloseCount
 
@@ -715,12 +715,12 @@ public class LeagueStudyView : View
                     m_LeagueResearchList.AddRange(m_dataModule.leagueService.getLeagueResearchList());
                     // Appends the new project locally at lv 1 and exp 0 instead of fetching the
                     // list again, so the rebuilt grid shows it at once.
-                    var m_ecs = new LeagueResearch();
-                    m_ecs.researchType = i_LeagueResearchData.researchType;
-                    m_ecs.lv = 1;
-                    m_ecs.exp = 0;
+                    var m_NewResearch = new LeagueResearch();
+                    m_NewResearch.researchType = i_LeagueResearchData.researchType;
+                    m_NewResearch.lv = 1;
+                    m_NewResearch.exp = 0;
 
-                    m_LeagueResearchList.Add(m_ecs);
+                    m_LeagueResearchList.Add(m_NewResearch);
 
                     StartCoroutine(setDeleteGameObject(m_LeagueResearchList));
                 }
