@@ -90,10 +90,10 @@ public class LeagueLiveUpView : MonoBehaviour
 				LevelUpMessages.Clear();
 				for (int n = 0; n < levelUpLines.Length; n++)
 				{
-					LevelUpScrollInfo tempLevelUpScrollInfo = CreateUtils.CreateByPrefab<LevelUpScrollInfo>(LevelUpInfoGameObject, LevelUpInfoGrid.transform, true);
-					tempLevelUpScrollInfo.setLevelUpScrollInfoUpdate(levelUpLines[n]);
-					tempLevelUpScrollInfo.gameObject.SetActive(true);
-					LevelUpMessages.Add(tempLevelUpScrollInfo);
+					LevelUpScrollInfo levelUpRow = CreateUtils.CreateByPrefab<LevelUpScrollInfo>(LevelUpInfoGameObject, LevelUpInfoGrid.transform, true);
+					levelUpRow.setLevelUpScrollInfoUpdate(levelUpLines[n]);
+					levelUpRow.gameObject.SetActive(true);
+					LevelUpMessages.Add(levelUpRow);
 				}
 			}
 			else

@@ -667,8 +667,8 @@ public class LeagueService : ServiceBase, ILeagueService
 
             // A copy is needed because the applicant response replaces askJoinList before this
             // delegate runs. Without the copy, every applicant would look already seen.
-            List<int> tempaskList = new List<int>();
-            tempaskList.AddRange(askJoinList);
+            List<int> seenApplicantIds = new List<int>();
+            seenApplicantIds.AddRange(askJoinList);
             // For non-officers this returns JoinListNoPower at once. The check is then skipped
             // without a request.
             GetJoinMemberList(delegate(int errorCode, List<LeagueApplicantInfo> askList)
@@ -680,7 +680,7 @@ public class LeagueService : ServiceBase, ILeagueService
 
                     foreach (Packet.LeagueApplicantInfo askFor in askList)
                     {
-                        if (tempaskList.Contains(askFor.playerId) == false)
+                        if (seenApplicantIds.Contains(askFor.playerId) == false)
                         {
                             hasNewAsk = true;
                             break;

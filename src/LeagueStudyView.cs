@@ -313,9 +313,9 @@ public class LeagueStudyView : View
         // below runs either way.
         if (StudyListGroup.ToArray().Length != 0)
         {
-            foreach (var ii in StudyListGroup)
+            foreach (var studyDetail in StudyListGroup)
             {
-                Destroy(ii.gameObject);
+                Destroy(studyDetail.gameObject);
             }
         }
 

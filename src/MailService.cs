@@ -23,8 +23,8 @@ public class MailService : ServiceBase, IMailService
         // "no found" is the default value for a missing key, and a missing key means there is no
         // cache.
         if (TeldatiaModuleManager.playerPrefsModule.GetString("LocalMailData", "no found", true) != "no found") {
-            List<Mail> tempMailList = GetLocalMailList();
-            return tempMailList != null ? tempMailList.Count() : 0;
+            List<Mail> localMails = GetLocalMailList();
+            return localMails != null ? localMails.Count() : 0;
         }
         return 0;
     }
@@ -89,12 +89,12 @@ public class MailService : ServiceBase, IMailService
 
     public List<Mail> GetNewAndLocalMailList(long serverTime)
     {
-        List<Mail> tempMailList = GetLocalMailList();
+        List<Mail> localMails = GetLocalMailList();
 
         // 返回服務器時間之前的信變
-        if (tempMailList != null&&tempMailList.Count!=0){
+        if (localMails != null&&localMails.Count!=0){
             // Mails whose time is later than the server time are left out and stay hidden.
-            return tempMailList.Where(x=> x.time<=serverTime).ToList();
+            return localMails.Where(x=> x.time<=serverTime).ToList();
         }
         return new List<Mail>();
     }
@@ -107,11 +107,11 @@ public class MailService : ServiceBase, IMailService
         if (haveNewMail) {
             return true;
         }
-        List<Mail> tempMailList = GetNewAndLocalMailList(serverTime);
-        if (tempMailList !=null) {
+        List<Mail> shownMails = GetNewAndLocalMailList(serverTime);
+        if (shownMails !=null) {
             // A mail counts when it has attachments not yet received, or when it has no
             // attachments and its state is at or below haveNotReceived.
-            readNotReceiveCount = tempMailList.Where(x=>
+            readNotReceiveCount = shownMails.Where(x=>
                                 (x.attachments.Count > 0 && x.state != (int)MailState.alreadyReceived)||
                                 (x.attachments.Count == 0 &&  x.state <= (int)MailState.haveNotReceived)).Count();
         }
@@ -141,32 +141,32 @@ public class MailService : ServiceBase, IMailService
     // 讀取並調整信件
     public void OnReadMail(int id)
     {
-        List<Mail> tempMail = GetLocalMailList();    
-        Mail localMail = tempMail.Where(x => x.id == id).FirstOrDefault();
+        List<Mail> localMails = GetLocalMailList();    
+        Mail localMail = localMails.Where(x => x.id == id).FirstOrDefault();
         if (localMail == null)   return;
         // Reading a mail with attachments moves it to haveReceived, which keeps it pending. A mail
         // without attachments becomes alreadyReceived at once.
         if (localMail.attachments.Count > 0) {            
-            tempMail.Where(x => x.id == id).FirstOrDefault().state = (int)MailState.haveReceived;
+            localMails.Where(x => x.id == id).FirstOrDefault().state = (int)MailState.haveReceived;
         }else{
-            tempMail.Where(x => x.id == id).FirstOrDefault().state = (int)MailState.alreadyReceived;
+            localMails.Where(x => x.id == id).FirstOrDefault().state = (int)MailState.alreadyReceived;
         }
-        SetLocalMailList(tempMail);
+        SetLocalMailList(localMails);
     }
     // 收到信件後調整
     public void OnReceiveAttachmenMail(int id)
     {
-        List<Mail> tempMail = GetLocalMailList();
-        Mail localMail = tempMail.Where(x => x.id == id).FirstOrDefault();
+        List<Mail> localMails = GetLocalMailList();
+        Mail localMail = localMails.Where(x => x.id == id).FirstOrDefault();
         if (localMail == null)   return;
         // When a mail with sender 0 has its attachment claimed, it is removed from the cache.
         // Other mails are kept and marked alreadyReceived.
         if (localMail.from == 0){
-            tempMail.Remove(localMail);
+            localMails.Remove(localMail);
         }else{
-            tempMail.Where(x => x.id == id).FirstOrDefault().state = (int)MailState.alreadyReceived;
+            localMails.Where(x => x.id == id).FirstOrDefault().state = (int)MailState.alreadyReceived;
         }
-        SetLocalMailList(tempMail);
+        SetLocalMailList(localMails);
     }
     public void OnAskGetAllMailAttachment(List<Mail> showMailList)
     {

@@ -257,7 +257,7 @@ public class MissionService : ServiceBase, IMissionService
 
 		// rank and result are fixed values, so this packet always reports the same outcome
 		// regardless of the battle.
-		BattleResultPacket tempBattlePacket = new BattleResultPacket()
+		BattleResultPacket resultPacket = new BattleResultPacket()
 		{
 			battleId = _battleSevice.battleId,
 			rank = 7,
@@ -274,7 +274,7 @@ public class MissionService : ServiceBase, IMissionService
 			TeldatiaModuleManager.guiModule.ChangeViewToBattleResult(false);
 		});
 
-		networkModule.SendPacket(tempBattlePacket, true);
+		networkModule.SendPacket(resultPacket, true);
 	}
 
 	/// <summary>
