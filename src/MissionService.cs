@@ -261,7 +261,7 @@ public class MissionService : ServiceBase, IMissionService
 		{
 			battleId = _battleSevice.battleId,
 			rank = 7,
-			result = 1
+			result = Constants.BattleResultType.Win
 		};
 
 
