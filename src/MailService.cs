@@ -171,24 +171,24 @@ public class MailService : ServiceBase, IMailService
     public void OnAskGetAllMailAttachment(List<Mail> showMailList)
     {
         //從"要一次取回" 列表內的郵件取出"本地端"有的"郵件" （從本機列表分類)
-        List<Mail> localMail = GetLocalMailList();
+        List<Mail> localMails = GetLocalMailList();
         // When all attachments are claimed together, player mails are removed from the cache and
         // system mails are kept and marked alreadyReceived. Ids that are not in the cache are
         // skipped.
         List<Mail> showMailAWList = showMailList.Where(x => x.from == (int)MailSenderType.Player).ToList();
-        foreach (Mail _m in showMailAWList) //玩家
+        foreach (Mail mail in showMailAWList) //玩家
         {
-            if (localMail.Where(x => x.id == _m.id).FirstOrDefault() != null) {
-                localMail.Remove(localMail.Where(x => x.id == _m.id).FirstOrDefault());
+            if (localMails.Where(x => x.id == mail.id).FirstOrDefault() != null) {
+                localMails.Remove(localMails.Where(x => x.id == mail.id).FirstOrDefault());
             }
         }
         List<Mail> showMailNewsList = showMailList.Where(x => x.from == (int)MailSenderType.System).ToList();
-        foreach (Mail _m in showMailNewsList) {
-            if (localMail.Where(x => x.id == _m.id).FirstOrDefault() != null) {
-                localMail.Where(x => x.id == _m.id).FirstOrDefault().state = (int)MailState.alreadyReceived;
+        foreach (Mail mail in showMailNewsList) {
+            if (localMails.Where(x => x.id == mail.id).FirstOrDefault() != null) {
+                localMails.Where(x => x.id == mail.id).FirstOrDefault().state = (int)MailState.alreadyReceived;
             }
         }
-        SetLocalMailList(localMail);
+        SetLocalMailList(localMails);
     }
     public void CleanLocalData()
     {

@@ -664,15 +664,15 @@ public class MailWindow : FrontView
         List<string> mailItemNames = new List<string>();
         
         var mailList = mailManager.MailList.Where(x => x.attachments.Count > 0).ToList();
-        foreach (var _m in mailList)
+        foreach (var mail in mailList)
         {
-            ItemData firstItem = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_m.attachments[0].itemId);
+            ItemData firstItem = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(mail.attachments[0].itemId);
             if (firstItem != null)
                 mailItemNames.Add(firstItem.spriteName);
             List<string> spriteNames = new List<string>();
-            foreach (var _i in _m.attachments)
+            foreach (var attachment in mail.attachments)
             {
-                ItemData item = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_i.itemId);
+                ItemData item = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(attachment.itemId);
                 if (item != null)
                     spriteNames.Add(item.spriteName);
             }

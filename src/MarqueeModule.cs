@@ -573,9 +573,9 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
         {
             var cModule = TeldatiaModuleManager.counterModule;
             var timers = cModule.GetCounters<CheckMarqueeTimer>();
-            foreach (var t in timers)
+            foreach (var oldTimer in timers)
             {
-                cModule.RemoveCounter(t);
+                cModule.RemoveCounter(oldTimer);
             }
 
             DateTime targetTime = module.ConvertToLocalTime(maxTimeLimit);
@@ -593,9 +593,9 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
     {
         DateTime maxTime = DateTime.MaxValue;
         DateTime skipBefore = TeldatiaModuleManager.timeModule.Now.AddMinutes(2.0f);
-        foreach (var l in this.defaultSystemOnTimeList)
+        foreach (var marquee in this.defaultSystemOnTimeList)
         {
-            foreach (var dt in l.SpecificTime)
+            foreach (var dt in marquee.SpecificTime)
             {
                 // Slots already past or inside the match window of AddOnTimeMarquee are skipped.
                 // The wake-up lands on the earliest remaining slot, inside that window.
@@ -609,9 +609,9 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
         // 有指定時間
         var module = TeldatiaModuleManager.counterModule;
         var timers = module.GetCounters<SpecificTimer>();
-        foreach( var t in timers )
+        foreach( var oldTimer in timers )
         {
-            module.RemoveCounter(t);
+            module.RemoveCounter(oldTimer);
         }
         SpecificTimer timer = new SpecificTimer(new TimeSpan(maxTime.Ticks), this); 
         
@@ -628,14 +628,14 @@ public class MarqueeModule : TeldatiaModule, IMarqueeModule
         DateTime targetTimeMin = now.AddMinutes(-2.0f);
         DateTime targetTimeMax = now.AddMinutes(2.0f);
 
-        foreach (var l in this.defaultSystemOnTimeList)
+        foreach (var marquee in this.defaultSystemOnTimeList)
         {
-            foreach (var dt in l.SpecificTime)
+            foreach (var dt in marquee.SpecificTime)
             {
                 // 一但時間合理就先秀一次
                 if (targetTimeMin < dt && dt < targetTimeMax)
                 {
-                    this.AddNewMessage(l, defaultOnTime: true);
+                    this.AddNewMessage(marquee, defaultOnTime: true);
                 }
             }
         }
