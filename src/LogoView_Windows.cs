@@ -368,8 +368,8 @@ public class LogoView : MonoBehaviour
 		//TrackingSdkManager
 		if( TrackingSdkManager.Inst == null)
 		{
-			GameObject original = GameObject.Instantiate(trackingSdkManagerOriginal);
-			GameObject.DontDestroyOnLoad(original);
+			GameObject trackingSdkManagerObject = GameObject.Instantiate(trackingSdkManagerOriginal);
+			GameObject.DontDestroyOnLoad(trackingSdkManagerObject);
 		}
 
 		//讀取上次設定的i18n

@@ -342,10 +342,10 @@ public class MissionStage:MonoBehaviour{
 		}
 	}
 	void SetProgress(){
-		bool status = ExtMissionListData.IsShowMissionProgress(missionData.belong);
-		progressStatus.SetActive(status);
+		bool showProgress = ExtMissionListData.IsShowMissionProgress(missionData.belong);
+		progressStatus.SetActive(showProgress);
 
-		if(status){
+		if(showProgress){
 			progressText.text = string.Format ("{0}/{1}", ExtMissionListData.MissionProgress(missionData.belong).ToString(), ExtMissionListData.MissionScheduleLength(missionData.belong).ToString());
 			progressText.color = ExtMissionListData.IsMissionComplete(missionData.belong) ? statusTextColor_Red : statusTextColor_Blue;
 		}
@@ -421,8 +421,8 @@ public class MissionStage:MonoBehaviour{
 			// the prefab is loading.
 			ViewManager.Inst.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(typeof(ItemObject).Name, (GameObject missionStageItemObjectPrefab) =>{
 				for(int i = 0; i < addCount; i++){
-					GameObject item = CreateUtils.CreateByPrefab(missionStageItemObjectPrefab, missionDropObjectGrid.transform, true);
-					missionDropObjectList.Add(item.GetComponent<ItemObject>());
+					GameObject dropSlot = CreateUtils.CreateByPrefab(missionStageItemObjectPrefab, missionDropObjectGrid.transform, true);
+					missionDropObjectList.Add(dropSlot.GetComponent<ItemObject>());
 				}
 				showDropObject();
 			}));
