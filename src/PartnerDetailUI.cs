@@ -93,21 +93,21 @@ public class PartnerDetailUI : MonoBehaviour
         this.partnerPositionIntro.text = this.partner.detail.position;
         // An attackType of exactly 1 shows the physical-attack text. Any other value, 0 included,
         // falls through to the magic-attack text.
-        string text = (this.partner.detail.paraclete.attackType != 1) ? TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_MAGIC_ATK", new object[0]) : TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_PHYSICAL_ATK", new object[0]);
+        string normalAtkTypeText = (this.partner.detail.paraclete.attackType != 1) ? TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_MAGIC_ATK", new object[0]) : TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_PHYSICAL_ATK", new object[0]);
         // The [00FF00]...[-] pair is NGUI colour markup, so the label shows the text in green.
-        this.normalAtkTriggerBuffIntro.text = "[00FF00]" + text + "[-]";
-        string text2 = (this.partner.detail.paraclete.thrownAttackType != 1) ? TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_MAGIC_ATK", new object[0]) : TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_PHYSICAL_ATK", new object[0]);
+        this.normalAtkTriggerBuffIntro.text = "[00FF00]" + normalAtkTypeText + "[-]";
+        string thrownAtkTypeText = (this.partner.detail.paraclete.thrownAttackType != 1) ? TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_MAGIC_ATK", new object[0]) : TeldatiaModuleManager.dataModule.GetGameText("PARTNER_ABILITY_NAME_PHYSICAL_ATK", new object[0]);
         // gameText is always empty here, so only the first branch ever runs.
         string gameText = string.Empty;
         if (string.IsNullOrEmpty(gameText))
         {
-            this.throwAtkTriggerBuffIntro.text = "[00FF00]" + text2 + "[-]";
+            this.throwAtkTriggerBuffIntro.text = "[00FF00]" + thrownAtkTypeText + "[-]";
         }
         else
         {
             this.throwAtkTriggerBuffIntro.text = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUFF_TRIGGER_DESCRIPTION", new object[]
             {
-                text2,
+                thrownAtkTypeText,
                 gameText
             });
         }
@@ -162,16 +162,16 @@ public class PartnerDetailUI : MonoBehaviour
             if (talentDataByPartnerIDAndSequence.skillGroupOn > 0)
             {
                 SkillData skillData = null;
-                SkillData[] array = null;
+                SkillData[] groupSkills = null;
                 string desp = string.Empty;
                 switch (talentDataByPartnerIDAndSequence.skillGroupOn)
                 {
                     case 1:
                         {
-                            array = this.partner.detail.activeSkillGroup1;
-                            int num = 0;
-                            float num2 = 0f;
-                            float num3 = 0f;
+                            groupSkills = this.partner.detail.activeSkillGroup1;
+                            int shownValue = 0;
+                            float ratePlus = 0f;
+                            float effectValue = 0f;
                             // For every group the value is picked the same way. Below level 1 the
                             // first entry and the level-1 skill are used. With LevelUpType 1 the
                             // value list is indexed by lv and the skill is matched by starRank.
@@ -181,24 +181,24 @@ public class PartnerDetailUI : MonoBehaviour
                             {
                                 // FirstOrDefault returns null when no skill has that level, and
                                 // the later skillData reads then throw.
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == 1);
-                                num2 = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillRatePlus.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == 1);
+                                ratePlus = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillRatePlus.Split(new char[]
                                 {
                                     ','
                                 })[0]);
                             }
                             else if (talentDataByPartnerIDAndSequence.skillRatePlusLevelUpType == 1)
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].starRank);
-                                num2 = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillRatePlus.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].starRank);
+                                ratePlus = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillRatePlus.Split(new char[]
                                 {
                                     ','
                                 })[this.partner.talentTrees[i].lv - 1]);
                             }
                             else
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].lv);
-                                num2 = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillRatePlus.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].lv);
+                                ratePlus = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillRatePlus.Split(new char[]
                                 {
                                     ','
                                 })[this.partner.talentTrees[i].starRank - 1]);
@@ -208,88 +208,88 @@ public class PartnerDetailUI : MonoBehaviour
                                 // Worked example: percentValue 40 with skillRatePlus 150 gives
                                 // 40*150/100 = 60. Convert.ToInt32 rounds half to even, so 2.5
                                 // becomes 2.
-                                num3 = Convert.ToSingle(skillData.percentValue) * num2 / 100f;
+                                effectValue = Convert.ToSingle(skillData.percentValue) * ratePlus / 100f;
                             }
                             else
                             {
                                 // For any rateEffectTarget other than 1, the bonus applies to the
                                 // buff's hpChange instead.
-                                num3 = Convert.ToSingle(skillData.buffDataID.hpChange) * num2 / 100f;
+                                effectValue = Convert.ToSingle(skillData.buffDataID.hpChange) * ratePlus / 100f;
                             }
-                            num = Convert.ToInt32(num3);
+                            shownValue = Convert.ToInt32(effectValue);
                             // effectIntro must contain a {0} placeholder to show the computed
                             // number. [280000] sets the NGUI text colour.
-                            desp = "[280000]" + string.Format(skillData.effectIntro, num);
+                            desp = "[280000]" + string.Format(skillData.effectIntro, shownValue);
                             break;
                         }
                     case 2:
                         {
-                            array = this.partner.detail.activeSkillGroup2;
-                            int num = 0;
-                            float num2 = 0f;
+                            groupSkills = this.partner.detail.activeSkillGroup2;
+                            int shownValue = 0;
+                            float spPlus = 0f;
                             if (this.partner.talentTrees[i].lv <= 0)
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == 1);
-                                num2 = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillSPPlus.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == 1);
+                                spPlus = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillSPPlus.Split(new char[]
                                 {
                                     ','
                                 })[0]);
                             }
                             else if (talentDataByPartnerIDAndSequence.skillSPPlusLevelUpType == 1)
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].starRank);
-                                num2 = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillSPPlus.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].starRank);
+                                spPlus = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillSPPlus.Split(new char[]
                                 {
                                     ','
                                 })[this.partner.talentTrees[i].lv - 1]);
                             }
                             else
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].lv);
-                                num2 = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillSPPlus.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].lv);
+                                spPlus = Convert.ToSingle(talentDataByPartnerIDAndSequence.skillSPPlus.Split(new char[]
                                 {
                                     ','
                                 })[this.partner.talentTrees[i].starRank - 1]);
                             }
-                            num = skillData.spCost;
+                            shownValue = skillData.spCost;
                             // Worked example: spCost 30 with skillSPPlus 50 gives 30*50/100 = 15
                             // SP.
-                            float num3 = Convert.ToSingle(num) * num2 / 100f;
-                            num = Convert.ToInt32(num3);
-                            desp = "[280000]" + string.Format(skillData.effectIntro, num);
+                            float spValue = Convert.ToSingle(shownValue) * spPlus / 100f;
+                            shownValue = Convert.ToInt32(spValue);
+                            desp = "[280000]" + string.Format(skillData.effectIntro, shownValue);
                             break;
                         }
                     case 3:
                         {
-                            array = this.partner.detail.activeSkillGroup3;
-                            int num = 0;
+                            groupSkills = this.partner.detail.activeSkillGroup3;
+                            int duration = 0;
                             if (this.partner.talentTrees[i].lv <= 0)
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == 1);
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == 1);
                                 // Group 3 shows the duration entry directly, with no percentage
                                 // applied.
-                                num = Convert.ToInt32(talentDataByPartnerIDAndSequence.duration.Split(new char[]
+                                duration = Convert.ToInt32(talentDataByPartnerIDAndSequence.duration.Split(new char[]
                                 {
                                     ','
                                 })[0]);
                             }
                             else if (talentDataByPartnerIDAndSequence.durationLevelUpType == 1)
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].starRank);
-                                num = Convert.ToInt32(talentDataByPartnerIDAndSequence.duration.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].starRank);
+                                duration = Convert.ToInt32(talentDataByPartnerIDAndSequence.duration.Split(new char[]
                                 {
                                     ','
                                 })[this.partner.talentTrees[i].lv - 1]);
                             }
                             else
                             {
-                                skillData = array.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].lv);
-                                num = Convert.ToInt32(talentDataByPartnerIDAndSequence.duration.Split(new char[]
+                                skillData = groupSkills.FirstOrDefault((SkillData x) => x.level == this.partner.talentTrees[i].lv);
+                                duration = Convert.ToInt32(talentDataByPartnerIDAndSequence.duration.Split(new char[]
                                 {
                                     ','
                                 })[this.partner.talentTrees[i].starRank - 1]);
                             }
-                            desp = "[280000]" + string.Format(skillData.effectIntro, num);
+                            desp = "[280000]" + string.Format(skillData.effectIntro, duration);
                             break;
                         }
                 }
@@ -300,12 +300,12 @@ public class PartnerDetailUI : MonoBehaviour
         }
     }
     /// <summary>
-    /// Shows the special effect of the first talent node that has a buff. The num counter stops the
+    /// Shows the special effect of the first talent node that has a buff. The shownCount counter stops the
     /// method after that one node. If no node has a buff, the text and hint are left as they were.
     /// </summary>
     public void UpdateSpecialEffect()
     {
-        int num = 0;
+        int shownCount = 0;
         for (int i = 0; i < this.partner.talentTrees.Count; i++)
         {
             TalentData talentDataByPartnerIDAndSequence = TeldatiaModuleManager.dataModule.talentService.GetTalentDataByPartnerIDAndSequence(this.partner.id, this.partner.talentTrees[i].sequence);
@@ -316,7 +316,7 @@ public class PartnerDetailUI : MonoBehaviour
             // A buffId of "-1" means the node grants no buff.
             if (talentDataByPartnerIDAndSequence.buffId != "-1")
             {
-                if (num >= 1)
+                if (shownCount >= 1)
                 {
                     return;
                 }
@@ -331,25 +331,25 @@ public class PartnerDetailUI : MonoBehaviour
                     this.specialEffectText.color = Color.white;
                 }
                 BuffData buffData = null;
-                int num2 = 0;
-                int num3 = 0;
-                string[] array = talentDataByPartnerIDAndSequence.buffId.Split(new char[]
+                int value = 0;
+                int triggerChance = 0;
+                string[] buffIds = talentDataByPartnerIDAndSequence.buffId.Split(new char[]
                 {
                     ','
                 });
                 if (this.partner.talentTrees[i].lv <= 0)
                 {
-                    buffData = TeldatiaModuleManager.dataModule.talentService.GetBuffDataByID(Convert.ToInt64(array[0]));
+                    buffData = TeldatiaModuleManager.dataModule.talentService.GetBuffDataByID(Convert.ToInt64(buffIds[0]));
                     if (talentDataByPartnerIDAndSequence.value != "-1")
                     {
-                        num2 = Convert.ToInt32(talentDataByPartnerIDAndSequence.value.Split(new char[]
+                        value = Convert.ToInt32(talentDataByPartnerIDAndSequence.value.Split(new char[]
                         {
                             ','
                         })[0]);
                     }
                     if (talentDataByPartnerIDAndSequence.triggerChance != "-1")
                     {
-                        num3 = Convert.ToInt32(talentDataByPartnerIDAndSequence.triggerChance.Split(new char[]
+                        triggerChance = Convert.ToInt32(talentDataByPartnerIDAndSequence.triggerChance.Split(new char[]
                         {
                             ','
                         })[0]);
@@ -359,64 +359,64 @@ public class PartnerDetailUI : MonoBehaviour
                 {
                     if (talentDataByPartnerIDAndSequence.buffIdLevelUpType == 1)
                     {
-                        buffData = TeldatiaModuleManager.dataModule.talentService.GetBuffDataByID(Convert.ToInt64(array[this.partner.talentTrees[i].lv - 1]));
+                        buffData = TeldatiaModuleManager.dataModule.talentService.GetBuffDataByID(Convert.ToInt64(buffIds[this.partner.talentTrees[i].lv - 1]));
                     }
                     else
                     {
-                        buffData = TeldatiaModuleManager.dataModule.talentService.GetBuffDataByID(Convert.ToInt64(array[this.partner.talentTrees[i].starRank - 1]));
+                        buffData = TeldatiaModuleManager.dataModule.talentService.GetBuffDataByID(Convert.ToInt64(buffIds[this.partner.talentTrees[i].starRank - 1]));
                     }
                     if (talentDataByPartnerIDAndSequence.value != "-1")
                     {
-                        string[] array2 = talentDataByPartnerIDAndSequence.value.Split(new char[]
+                        string[] values = talentDataByPartnerIDAndSequence.value.Split(new char[]
                         {
                             ','
                         });
                         // A list with a single value applies at every level. Otherwise it is
                         // indexed by lv or starRank, the same way as the skill values.
-                        if (array2.Length == 1)
+                        if (values.Length == 1)
                         {
-                            num2 = int.Parse(array2[0]);
+                            value = int.Parse(values[0]);
                         }
                         else if (talentDataByPartnerIDAndSequence.valueLevelUpType == 1)
                         {
-                            num2 = int.Parse(array2[this.partner.talentTrees[i].lv - 1]);
+                            value = int.Parse(values[this.partner.talentTrees[i].lv - 1]);
                         }
                         else
                         {
-                            num2 = int.Parse(array2[this.partner.talentTrees[i].starRank - 1]);
+                            value = int.Parse(values[this.partner.talentTrees[i].starRank - 1]);
                         }
                     }
                     if (talentDataByPartnerIDAndSequence.triggerChance != "-1")
                     {
-                        string[] array3 = talentDataByPartnerIDAndSequence.triggerChance.Split(new char[]
+                        string[] triggerChances = talentDataByPartnerIDAndSequence.triggerChance.Split(new char[]
                         {
                             ','
                         });
-                        if (array3.Length == 1)
+                        if (triggerChances.Length == 1)
                         {
-                            num3 = int.Parse(array3[0]);
+                            triggerChance = int.Parse(triggerChances[0]);
                         }
                         else if (talentDataByPartnerIDAndSequence.triggerChanceLevelUpType == 1)
                         {
-                            num3 = int.Parse(array3[this.partner.talentTrees[i].lv - 1]);
+                            triggerChance = int.Parse(triggerChances[this.partner.talentTrees[i].lv - 1]);
                         }
                         else
                         {
-                            num3 = int.Parse(array3[this.partner.talentTrees[i].starRank - 1]);
+                            triggerChance = int.Parse(triggerChances[this.partner.talentTrees[i].starRank - 1]);
                         }
                     }
                 }
                 // The placeholder order depends on value: {0} gets value when it is positive, and
                 // trigger chance otherwise.
-                if (num2 > 0)
+                if (value > 0)
                 {
-                    this.specialEffectText.text = string.Format(talentDataByPartnerIDAndSequence.description, num2, num3) + buffData.description;
+                    this.specialEffectText.text = string.Format(talentDataByPartnerIDAndSequence.description, value, triggerChance) + buffData.description;
                 }
                 else
                 {
-                    this.specialEffectText.text = string.Format(talentDataByPartnerIDAndSequence.description, num3, num2) + buffData.description;
+                    this.specialEffectText.text = string.Format(talentDataByPartnerIDAndSequence.description, triggerChance, value) + buffData.description;
                 }
-                num++;
+                shownCount++;
             }
         }
     }

@@ -25,15 +25,15 @@ public class PartnerSingleEquipInfo : EquipFunctionInfoBase
         base.prevBattlePower = base.newBattlePower;
         // Keys missing from the previous dictionary are added, so it ends holding every current
         // ability.
-        foreach (int num in base.newPartnerAbilities.Keys)
+        foreach (int abilityType in base.newPartnerAbilities.Keys)
         {
-            if (!base.prevPartnerAbilities.ContainsKey(num))
+            if (!base.prevPartnerAbilities.ContainsKey(abilityType))
             {
-                base.prevPartnerAbilities.Add(num, base.newPartnerAbilities[num]);
+                base.prevPartnerAbilities.Add(abilityType, base.newPartnerAbilities[abilityType]);
             }
             else
             {
-                base.prevPartnerAbilities[num] = base.newPartnerAbilities[num];
+                base.prevPartnerAbilities[abilityType] = base.newPartnerAbilities[abilityType];
             }
         }
     }
@@ -56,8 +56,8 @@ public class PartnerSingleEquipInfo : EquipFunctionInfoBase
 
     public override void UpdateButton()
     {
-        bool flag = base.equipment.IsCanForge();
-        bool flag2 = base.equipment.IsCanEvolve();
+        bool canForge = base.equipment.IsCanForge();
+        bool canEvolve = base.equipment.IsCanEvolve();
         int equipDataForgingLevel = TeldatiaModuleManager.dataModule.equipService.GetEquipDataForgingLevel(base.equipment.detail, base.equipment.forgeLv);
         // Forging stays enabled while the forged level is within both the item's own maximum and
         // the MAX_KNIGHT_LEVEL parameter.
@@ -68,11 +68,11 @@ public class PartnerSingleEquipInfo : EquipFunctionInfoBase
         base.identifyButton.gameObject.SetActive(base.equipment.isIdentify == 0);
         if (base.forgeRemindObject != null)
         {
-            base.forgeRemindObject.SetActive(flag);
+            base.forgeRemindObject.SetActive(canForge);
         }
         if (base.evolveRemindObject != null)
         {
-            base.evolveRemindObject.SetActive(flag2);
+            base.evolveRemindObject.SetActive(canEvolve);
         }
         base.unloadEquipButton.isEnabled = true;
         // With no items owned at all, changing is disabled and its reminder hidden.
@@ -80,16 +80,16 @@ public class PartnerSingleEquipInfo : EquipFunctionInfoBase
         {
             if (base.equipment != null)
             {
-                bool flag3 = TeldatiaModuleManager.dataModule.equipService.CheckCanInherit(base.partner, base.equipment);
-                base.changeEquipButton.isEnabled = flag3;
+                bool canInherit = TeldatiaModuleManager.dataModule.equipService.CheckCanInherit(base.partner, base.equipment);
+                base.changeEquipButton.isEnabled = canInherit;
                 // The reminder needs both tutorial progress and player level to reach
                 // equipChangeCondition, and the item to pass CheckCanInherit.
-                bool flag4 = TeldatiaModuleManager.dataModule.tutorialService.progress >= TutorialManager.Inst.equipChangeCondition.progress;
+                bool isChangeUnlocked = TeldatiaModuleManager.dataModule.tutorialService.progress >= TutorialManager.Inst.equipChangeCondition.progress;
                 if (TeldatiaModuleManager.dataModule.playerService.Level < TutorialManager.Inst.equipChangeCondition.level)
                 {
-                    flag4 = false;
+                    isChangeUnlocked = false;
                 }
-                this.changeEquipRemindObject.SetActive(flag3 && flag4);
+                this.changeEquipRemindObject.SetActive(canInherit && isChangeUnlocked);
             }
         }
         else

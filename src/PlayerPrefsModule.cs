@@ -213,12 +213,12 @@ public class PlayerPrefsModule : TeldatiaModule, IPlayerPrefsModule
         }
 
         StringBuilder stringBuilder = new StringBuilder();
-        int num = 0;
+        int index = 0;
         // Every byte except the last is followed by "|", so {1, 2, 3} is stored as "1|2|3".
-        while (num < iByteArray.Length - 1)
+        while (index < iByteArray.Length - 1)
         {
-            stringBuilder.Append(iByteArray[num]).Append("|");
-            num++;
+            stringBuilder.Append(iByteArray[index]).Append("|");
+            index++;
         }
 
         stringBuilder.Append(iByteArray[iByteArray.Length - 1]);
@@ -237,29 +237,29 @@ public class PlayerPrefsModule : TeldatiaModule, IPlayerPrefsModule
     public byte[] GetByteArray(string iKey, byte iDefaultValue = 0, int iDefaultSize = 0, bool iIsBindAccount = true)
     {
         string title = iIsBindAccount ? FormatKeyWithBindAccount(iKey, eRecordType.GET) : iKey;
-        byte[] array;
+        byte[] bytes;
 
         if (UnityEngine.PlayerPrefs.HasKey(title))
         {
-            string[] array2 = UnityEngine.PlayerPrefs.GetString(title).Split("|"[0]);
-            array = new byte[array2.Length];
-            for (int i = 0; i < array2.Length; i++)
+            string[] entries = UnityEngine.PlayerPrefs.GetString(title).Split("|"[0]);
+            bytes = new byte[entries.Length];
+            for (int i = 0; i < entries.Length; i++)
             {
                 // There is no per-entry catch here. A non-numeric entry or one above 255 throws
                 // out of this method instead of becoming 0.
-                array[i] = System.Convert.ToByte(array2[i]);
+                bytes[i] = System.Convert.ToByte(entries[i]);
             }
         }
         else
         {
-            array = new byte[iDefaultSize];
+            bytes = new byte[iDefaultSize];
             for (int j = 0; j < iDefaultSize; j++)
             {
-                array[j] = iDefaultValue;
+                bytes[j] = iDefaultValue;
             }
         }
 
-        return array;
+        return bytes;
     }
 
     public bool SetStringArray(string iKey, bool iIsBindAccount = true, params string[] iStringArray)

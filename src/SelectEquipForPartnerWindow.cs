@@ -174,7 +174,7 @@ public class SelectEquipForPartnerWindow : MonoBehaviour
             this.currentSelectedEquipment = equipment_;
             View.SendPacketToServer<ChangeEquipmentPacketRes>(packet, new Action<ChangeEquipmentPacketRes>(this.ReceiveChangeEquipmentPacketToDo), true);
         };
-        bool flag = false;
+        bool isPartWorn = false;
         Packet.Equipment myEquipment = null;
         for (int i = 0; i < this.partner.equipmentSids.Count; i++)
         {
@@ -183,40 +183,40 @@ public class SelectEquipForPartnerWindow : MonoBehaviour
             {
                 if (myEquipment.detail.equipPart == equipment_.detail.equipPart)
                 {
-                    flag = true;
+                    isPartWorn = true;
                     break;
                 }
             }
         }
         string gameText = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_TEXT_CONFIRM", new object[0]);
         string secondaryButtonText = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_TEXT_WAIT", new object[0]);
-        if (flag)
+        if (isPartWorn)
         {
             // When the item's forged level is above the player level, a warning dialog is shown;
             // here firstFunc goes in the other callback position than in the two plain dialogs.
             if (TeldatiaModuleManager.dataModule.equipService.GetEquipDataForgingLevel(equipment_.detail, equipment_.forgeLv) > TeldatiaModuleManager.dataModule.playerService.Level)
             {
-                string text = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_TITLE", new object[0]);
+                string titleText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_TITLE", new object[0]);
                 string sub = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_MESSAGE", new object[0]);
-                string text2 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_SUB_MESSAGE", new object[0]);
-                string text3 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_BUTTON_NAME_CONFIRM", new object[0]);
-                string text4 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_BUTTON_NAME_CANCEL", new object[0]);
-                NewMessageWindow.Subtitle(text, sub, text2, false, null, firstFunc, text4, text3, false);
+                string subTitleText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_SUB_MESSAGE", new object[0]);
+                string confirmButtonText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_BUTTON_NAME_CONFIRM", new object[0]);
+                string cancelButtonText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_INHERIT_HINT_WINDOW_BUTTON_NAME_CANCEL", new object[0]);
+                NewMessageWindow.Subtitle(titleText, sub, subTitleText, false, null, firstFunc, cancelButtonText, confirmButtonText, false);
             }
             else
             {
-                string text5 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_CHANGE_HINT_TITLE", new object[0]);
-                string text6 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_CHANGE_HINT_MESSAGE", new object[0]);
+                string titleText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_CHANGE_HINT_TITLE", new object[0]);
+                string messageText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_CHANGE_HINT_MESSAGE", new object[0]);
                 string subTitleText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_CHANGE_HINT_SUBTITLE", new object[0]);
-                NewMessageWindow.Subtitle(text5, text6, subTitleText, false, firstFunc, null, gameText, secondaryButtonText, false);
+                NewMessageWindow.Subtitle(titleText, messageText, subTitleText, false, firstFunc, null, gameText, secondaryButtonText, false);
             }
         }
         else
         {
-            string text = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_TITLE", new object[0]);
-            string text6 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_MESSAGE", new object[0]);
-            string text2 = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_SUBTITLE", new object[0]);
-            NewMessageWindow.Subtitle(text, text6, text2, false, firstFunc, null, gameText, secondaryButtonText, false);
+            string titleText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_TITLE", new object[0]);
+            string messageText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_MESSAGE", new object[0]);
+            string subTitleText = TeldatiaModuleManager.dataModule.GetGameText("EQUIP_DRESS_HINT_SUBTITLE", new object[0]);
+            NewMessageWindow.Subtitle(titleText, messageText, subTitleText, false, firstFunc, null, gameText, secondaryButtonText, false);
         }
     }
 
@@ -303,9 +303,9 @@ public class SelectEquipForPartnerWindow : MonoBehaviour
                     GameObject child = UnityEngine.Object.Instantiate<GameObject>(this.tempSingleChangedEquipObject);
                     child.transform.parent = this.grid.transform;
                     child.transform.localScale = Vector3.one;
-                    SinglePartnerCanWearEquip component = child.GetComponent<SinglePartnerCanWearEquip>();
-                    component.SetChangedEquipment(this.partner, equipmentsByPartIndex[idx], this, dBTexture);
-                    this.singleChangedEquipUIs.Add(component);
+                    SinglePartnerCanWearEquip newChangedEquipUI = child.GetComponent<SinglePartnerCanWearEquip>();
+                    newChangedEquipUI.SetChangedEquipment(this.partner, equipmentsByPartIndex[idx], this, dBTexture);
+                    this.singleChangedEquipUIs.Add(newChangedEquipUI);
                 }
             }
             this.grid.Reposition();

@@ -126,10 +126,10 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
                 {
                     // An empty slot counts as MAX_KNIGHT_LEVEL, so it never blocks a level
                     // condition.
-                    int num = ((partner1 != null) ? partner1.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
-                    int num2 = ((partner2 != null) ? partner2.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
-                    int num3 = ((partner3 != null) ? partner3.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
-                    if (num >= bondingData.levelCondition1 && num2 >= bondingData.levelCondition2 && num3 >= bondingData.levelCondition3)
+                    int partner1Lv = ((partner1 != null) ? partner1.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
+                    int partner2Lv = ((partner2 != null) ? partner2.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
+                    int partner3Lv = ((partner3 != null) ? partner3.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
+                    if (partner1Lv >= bondingData.levelCondition1 && partner2Lv >= bondingData.levelCondition2 && partner3Lv >= bondingData.levelCondition3)
                     {
                         upBondingLvObject.SetActive(true);
                         // The reminder shows only when the player can afford the cost, using the
@@ -180,75 +180,75 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
                 // Keys 1 to 12 are ability type ids passed to GetPartnerAbilityTypeName, and only
                 // positive stats are added. abilityNames and abilityValues need a label for every
                 // positive stat. Labels past the last stat keep their old text.
-                Dictionary<int, float> dictionary = new Dictionary<int, float>();
+                Dictionary<int, float> abilities = new Dictionary<int, float>();
                 if (bondingData.physicalAtk > 0)
                 {
-                    dictionary.Add(1, bondingData.physicalAtk);
+                    abilities.Add(1, bondingData.physicalAtk);
                 }
 
                 if (bondingData.magicAtk > 0)
                 {
-                    dictionary.Add(2, bondingData.magicAtk);
+                    abilities.Add(2, bondingData.magicAtk);
                 }
 
                 if (bondingData.physicalDef > 0)
                 {
-                    dictionary.Add(3, bondingData.physicalDef);
+                    abilities.Add(3, bondingData.physicalDef);
                 }
 
                 if (bondingData.magicDef > 0)
                 {
-                    dictionary.Add(4, bondingData.magicDef);
+                    abilities.Add(4, bondingData.magicDef);
                 }
 
                 if (bondingData.cri > 0)
                 {
-                    dictionary.Add(5, bondingData.cri);
+                    abilities.Add(5, bondingData.cri);
                 }
 
                 if (bondingData.atkSpeed > 0)
                 {
-                    dictionary.Add(6, bondingData.atkSpeed);
+                    abilities.Add(6, bondingData.atkSpeed);
                 }
 
                 if (bondingData.hit > 0)
                 {
-                    dictionary.Add(7, bondingData.hit);
+                    abilities.Add(7, bondingData.hit);
                 }
 
                 if (bondingData.dodge > 0)
                 {
-                    dictionary.Add(8, bondingData.dodge);
+                    abilities.Add(8, bondingData.dodge);
                 }
 
                 if (bondingData.hp > 0)
                 {
-                    dictionary.Add(9, bondingData.hp);
+                    abilities.Add(9, bondingData.hp);
                 }
 
                 if (bondingData.sp > 0)
                 {
-                    dictionary.Add(10, bondingData.sp);
+                    abilities.Add(10, bondingData.sp);
                 }
 
                 if (bondingData.moveSpeed > 0)
                 {
-                    dictionary.Add(11, bondingData.moveSpeed);
+                    abilities.Add(11, bondingData.moveSpeed);
                 }
 
                 if (bondingData.resistant > 0)
                 {
-                    dictionary.Add(12, bondingData.resistant);
+                    abilities.Add(12, bondingData.resistant);
                 }
 
-                if (dictionary.Count >= 0)
+                if (abilities.Count >= 0)
                 {
-                    int num4 = 0;
-                    foreach (int key in dictionary.Keys)
+                    int labelIndex = 0;
+                    foreach (int key in abilities.Keys)
                     {
-                        abilityNames[num4].text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key);
-                        abilityValues[num4].text = dictionary[key].ToString();
-                        num4++;
+                        abilityNames[labelIndex].text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key);
+                        abilityValues[labelIndex].text = abilities[key].ToString();
+                        labelIndex++;
                     }
                 }
             }
@@ -258,105 +258,105 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
             bondingNotOpenHintObject.SetActive(false);
             currentBondingLvObject.SetActive(true);
             // Current level data is the entry whose sequence equals the saved section.
-            BondingData bondingData2 = bondingDatas_.FirstOrDefault(x => x.sequence == partnerBondingDetail_.section);
-            if (bondingData2 != null)
+            BondingData currentBondingData = bondingDatas_.FirstOrDefault(x => x.sequence == partnerBondingDetail_.section);
+            if (currentBondingData != null)
             {
-                Dictionary<int, float> dictionary2 = new Dictionary<int, float>();
-                if (bondingData2.physicalAtk > 0)
+                Dictionary<int, float> abilities = new Dictionary<int, float>();
+                if (currentBondingData.physicalAtk > 0)
                 {
-                    dictionary2.Add(1, bondingData2.physicalAtk);
+                    abilities.Add(1, currentBondingData.physicalAtk);
                 }
 
-                if (bondingData2.magicAtk > 0)
+                if (currentBondingData.magicAtk > 0)
                 {
-                    dictionary2.Add(2, bondingData2.magicAtk);
+                    abilities.Add(2, currentBondingData.magicAtk);
                 }
 
-                if (bondingData2.physicalDef > 0)
+                if (currentBondingData.physicalDef > 0)
                 {
-                    dictionary2.Add(3, bondingData2.physicalDef);
+                    abilities.Add(3, currentBondingData.physicalDef);
                 }
 
-                if (bondingData2.magicDef > 0)
+                if (currentBondingData.magicDef > 0)
                 {
-                    dictionary2.Add(4, bondingData2.magicDef);
+                    abilities.Add(4, currentBondingData.magicDef);
                 }
 
-                if (bondingData2.cri > 0)
+                if (currentBondingData.cri > 0)
                 {
-                    dictionary2.Add(5, bondingData2.cri);
+                    abilities.Add(5, currentBondingData.cri);
                 }
 
-                if (bondingData2.atkSpeed > 0)
+                if (currentBondingData.atkSpeed > 0)
                 {
-                    dictionary2.Add(6, bondingData2.atkSpeed);
+                    abilities.Add(6, currentBondingData.atkSpeed);
                 }
 
-                if (bondingData2.hit > 0)
+                if (currentBondingData.hit > 0)
                 {
-                    dictionary2.Add(7, bondingData2.hit);
+                    abilities.Add(7, currentBondingData.hit);
                 }
 
-                if (bondingData2.dodge > 0)
+                if (currentBondingData.dodge > 0)
                 {
-                    dictionary2.Add(8, bondingData2.dodge);
+                    abilities.Add(8, currentBondingData.dodge);
                 }
 
-                if (bondingData2.hp > 0)
+                if (currentBondingData.hp > 0)
                 {
-                    dictionary2.Add(9, bondingData2.hp);
+                    abilities.Add(9, currentBondingData.hp);
                 }
 
-                if (bondingData2.sp > 0)
+                if (currentBondingData.sp > 0)
                 {
-                    dictionary2.Add(10, bondingData2.sp);
+                    abilities.Add(10, currentBondingData.sp);
                 }
 
-                if (bondingData2.moveSpeed > 0)
+                if (currentBondingData.moveSpeed > 0)
                 {
-                    dictionary2.Add(11, bondingData2.moveSpeed);
+                    abilities.Add(11, currentBondingData.moveSpeed);
                 }
 
-                if (bondingData2.resistant > 0)
+                if (currentBondingData.resistant > 0)
                 {
-                    dictionary2.Add(12, bondingData2.resistant);
+                    abilities.Add(12, currentBondingData.resistant);
                 }
 
-                if (dictionary2.Count >= 0)
+                if (abilities.Count >= 0)
                 {
-                    int num5 = 0;
-                    foreach (int key2 in dictionary2.Keys)
+                    int labelIndex = 0;
+                    foreach (int key in abilities.Keys)
                     {
-                        abilityNames[num5].text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key2);
-                        abilityValues[num5].text = dictionary2[key2].ToString();
-                        num5++;
+                        abilityNames[labelIndex].text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key);
+                        abilityValues[labelIndex].text = abilities[key].ToString();
+                        labelIndex++;
                     }
                 }
 
-                bondingName.text = bondingData2.bondingName;
+                bondingName.text = currentBondingData.bondingName;
                 // The level shown is the first slot's level condition for the current section.
-                currentBondingLv.text = bondingData2.levelCondition1.ToString();
+                currentBondingLv.text = currentBondingData.levelCondition1.ToString();
             }
 
             // The next level is section + 1. If no entry has that sequence, the bond is at its top
             // level.
             int nextSection_ = partnerBondingDetail_.section;
             nextSection_++;
-            BondingData bondingData3 = bondingDatas_.FirstOrDefault(x => x.sequence == nextSection_);
-            if (bondingData3 != null)
+            BondingData nextBondingData = bondingDatas_.FirstOrDefault(x => x.sequence == nextSection_);
+            if (nextBondingData != null)
             {
                 // The max hint also shows when the next level asks for more than MAX_KNIGHT_LEVEL,
                 // because that level can never be reached.
-                maxHintObject.SetActive(bondingData3.levelCondition1 > ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL));
-                int num6 = ((partner1 != null) ? partner1.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
-                int num7 = ((partner2 != null) ? partner2.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
-                int num8 = ((partner3 != null) ? partner3.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
-                if (num6 >= bondingData3.levelCondition1 && num7 >= bondingData3.levelCondition2 && num8 >= bondingData3.levelCondition3)
+                maxHintObject.SetActive(nextBondingData.levelCondition1 > ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL));
+                int partner1Lv = ((partner1 != null) ? partner1.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
+                int partner2Lv = ((partner2 != null) ? partner2.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
+                int partner3Lv = ((partner3 != null) ? partner3.lv : Convert.ToInt32(ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL)));
+                if (partner1Lv >= nextBondingData.levelCondition1 && partner2Lv >= nextBondingData.levelCondition2 && partner3Lv >= nextBondingData.levelCondition3)
                 {
                     upBondingLvObject.SetActive(true);
-                    remindObject.SetActive(bondingData3.bondingLevelCost <= TeldatiaModuleManager.dataModule.playerService.Money);
+                    remindObject.SetActive(nextBondingData.bondingLevelCost <= TeldatiaModuleManager.dataModule.playerService.Money);
                     nextBondingLvObject.SetActive(false);
-                    if (TeldatiaModuleManager.dataModule.playerService.Money >= bondingData3.bondingLevelCost)
+                    if (TeldatiaModuleManager.dataModule.playerService.Money >= nextBondingData.bondingLevelCost)
                     {
                         costCoin.text = "[FFFFFF]";
                     }
@@ -365,15 +365,15 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
                         costCoin.text = "[FF0000]";
                     }
 
-                    costCoin.text += bondingData3.bondingLevelCost;
+                    costCoin.text += nextBondingData.bondingLevelCost;
                 }
                 else
                 {
                     upBondingLvObject.SetActive(false);
                     // The requirement is hidden when it exceeds the level cap, leaving only the
                     // max hint.
-                    nextBondingLvObject.SetActive(bondingData3.levelCondition1 <= ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL));
-                    nextBondingLv.text = bondingData3.levelCondition1.ToString();
+                    nextBondingLvObject.SetActive(nextBondingData.levelCondition1 <= ParameterData.Find(ParameterEnum.MAX_KNIGHT_LEVEL));
+                    nextBondingLv.text = nextBondingData.levelCondition1.ToString();
                 }
             }
             else
@@ -381,7 +381,7 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
                 // This is the top level: no upgrade row is shown, only the current level and the
                 // max hint.
                 currentBondingLvObject.SetActive(true);
-                currentBondingLv.text = bondingData2.levelCondition1.ToString();
+                currentBondingLv.text = currentBondingData.levelCondition1.ToString();
                 maxHintObject.SetActive(true);
                 bondingNotOpenHintObject.SetActive(false);
                 upBondingLvObject.SetActive(false);
@@ -405,17 +405,17 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
         bondingPartnerUIs[0].SetBondingPartner(partnerData);
         bondingPartnerUIs[1].SetBondingPartner(partnerData2);
         bondingPartnerUIs[2].SetBondingPartner(partnerData3);
-        Partner partner = null;
+        Partner partner1 = null;
         Partner partner2 = null;
         Partner partner3 = null;
         if (partnerData != null)
-            partner = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(partnerData.id);
+            partner1 = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(partnerData.id);
         if (partnerData2 != null)
             partner2 = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(partnerData2.id);
         if (partnerData3 != null)
             partner3 = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(partnerData3.id);
         bool foundAllPartner = true;
-        if (partnerData != null && partner == null)
+        if (partnerData != null && partner1 == null)
             foundAllPartner = false;
         if (partnerData2 != null && partner2 == null)
             foundAllPartner = false;
@@ -483,11 +483,11 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
         }
 
         myPartnerTotalAbility = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerTotalAbility(partner);
-        Dictionary<int, int> partnerAbilitiesDictionary2 = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilitiesDictionary(myPartnerTotalAbility);
-        int battlePower2 = myPartnerTotalAbility.battlePower;
+        Dictionary<int, int> newPartnerAbilitiesDictionary = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilitiesDictionary(myPartnerTotalAbility);
+        int newBattlePower = myPartnerTotalAbility.battlePower;
         // Marks the partner so its changed data is synced later.
         TeldatiaModuleManager.dataModule.partnerService.AddNeedSyncPartnerID(partner.id);
-        AbilityUpgradeAnimationController.Inst.OpenAbilityUpgradeAnimationWithBattlePower(partnerAbilitiesDictionary, partnerAbilitiesDictionary2, battlePower, battlePower2);
+        AbilityUpgradeAnimationController.Inst.OpenAbilityUpgradeAnimationWithBattlePower(partnerAbilitiesDictionary, newPartnerAbilitiesDictionary, battlePower, newBattlePower);
         // Redraws the screen with the new section, which moves it to the next level or to the max
         // state.
         UpdateBondingInfo(partner, bondingDatas);

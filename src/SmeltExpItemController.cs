@@ -97,35 +97,35 @@ public class SmeltExpItemController : MonoBehaviour
         }
         // An item belongs to an element when its effect equals that element's EXP_ADDITION
         // parameter.
-        List<CompositeData> list = (from x in this.compositeDatas
+        List<CompositeData> elementCompositeDatas = (from x in this.compositeDatas
                                     where x.product.effect == expAdditionType_
                                     select x).ToList<CompositeData>();
-        List<ItemData> list2 = new List<ItemData>();
-        for (int i = 0; i < list.Count; i++)
+        List<ItemData> products = new List<ItemData>();
+        for (int i = 0; i < elementCompositeDatas.Count; i++)
         {
-            if (!list2.Contains(list[i].product))
+            if (!products.Contains(elementCompositeDatas[i].product))
             {
-                list2.Add(list[i].product);
+                products.Add(elementCompositeDatas[i].product);
             }
         }
         // For example, 5 rows existing and 3 items needed destroys 2 rows; 3 existing and 5 needed
         // creates 2.
-        int num = Mathf.Abs(list2.Count - this.smeltSmeltExpItemUIs.Count);
-        if (list2.Count > this.smeltSmeltExpItemUIs.Count)
+        int rowDifference = Mathf.Abs(products.Count - this.smeltSmeltExpItemUIs.Count);
+        if (products.Count > this.smeltSmeltExpItemUIs.Count)
         {
-            for (int j = 0; j < num; j++)
+            for (int j = 0; j < rowDifference; j++)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.tempSmeltExpItemObject);
-                gameObject.transform.parent = this.grid.transform;
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.transform.localPosition = Vector3.zero;
-                SingleSmeltExpItemUI component = gameObject.GetComponent<SingleSmeltExpItemUI>();
+                GameObject rowObject = UnityEngine.Object.Instantiate<GameObject>(this.tempSmeltExpItemObject);
+                rowObject.transform.parent = this.grid.transform;
+                rowObject.transform.localScale = Vector3.one;
+                rowObject.transform.localPosition = Vector3.zero;
+                SingleSmeltExpItemUI component = rowObject.GetComponent<SingleSmeltExpItemUI>();
                 this.smeltSmeltExpItemUIs.Add(component);
             }
         }
-        else if (list2.Count < this.smeltSmeltExpItemUIs.Count)
+        else if (products.Count < this.smeltSmeltExpItemUIs.Count)
         {
-            for (int k = 0; k < num; k++)
+            for (int k = 0; k < rowDifference; k++)
             {
                 // Always removes from the front, so the surviving rows are the last ones and are
                 // then rebound in order.
@@ -134,9 +134,9 @@ public class SmeltExpItemController : MonoBehaviour
             }
         }
         // Every row is rebound, because reused rows still show the previous element's items.
-        for (int l = 0; l < list2.Count; l++)
+        for (int l = 0; l < products.Count; l++)
         {
-            this.smeltSmeltExpItemUIs[l].SetItemData(list2[l], this);
+            this.smeltSmeltExpItemUIs[l].SetItemData(products[l], this);
         }
         this.grid.Reposition();
         this.scrollView.ResetPosition();
@@ -182,17 +182,17 @@ public class SmeltExpItemController : MonoBehaviour
     /// </summary>
     public void ItemSelected(ItemData _itemData)
     {
-        bool flag = true;
+        bool hasNoMaterials = true;
         List<CompositeData> compositeDatasByItemId = TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByItemId(_itemData.id);
         for (int i = 0; i < compositeDatasByItemId.Count; i++)
         {
             if (compositeDatasByItemId[i].material1 != null || compositeDatasByItemId[i].material2 != null || compositeDatasByItemId[i].material3 != null)
             {
-                flag = false;
+                hasNoMaterials = false;
                 break;
             }
         }
-        if (flag)
+        if (hasNoMaterials)
         {
             GetEquipMaterialHintWindow.OpenByResources(_itemData, GetEquipMaterialHintWindow.HINT_TITLE_TYPE.GetHint, null, null, null);
         }

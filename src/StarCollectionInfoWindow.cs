@@ -139,43 +139,43 @@ public class StarCollectionInfoWindow : FrontView
         preSetEvenNumberStarCollectionObject.SetActive(false);
         grid.Reposition();
         int starRankSum = TeldatiaModuleManager.dataModule.partnerService.GetPartnerStarRankSum();
-        int num = Math.Max(0, starCollectionDatas.Count - 1);
-        // num becomes the index of the last reached milestone, one before the first unreached one.
+        int reachedIndex = Math.Max(0, starCollectionDatas.Count - 1);
+        // reachedIndex becomes the index of the last reached milestone, one before the first unreached one.
         // It stays at the final milestone when every milestone is reached.
         for (int j = 0; j < starCollectionDatas.Count; j++)
         {
             if (starRankSum < starCollectionDatas[j].allStars)
             {
-                num = j - 1;
+                reachedIndex = j - 1;
                 break;
             }
         }
 
         // Entries are 150 units apart with a 15 unit margin. clipOffset and localPosition move in
-        // opposite directions so the content stays in view. For example, num 9 gives an offset of
+        // opposite directions so the content stays in view. For example, reachedIndex 9 gives an offset of
         // 15 + 150 × 4 = 615 and a position of −615, which puts the reached entry fifth from the
         // left.
-        if (num < 7)
+        if (reachedIndex < 7)
         {
             scrollView.panel.clipOffset = Vector2.zero;
             scrollView.transform.localPosition = Vector3.zero;
         }
-        else if (num > starCollectionDatas.Count - 1)
+        else if (reachedIndex > starCollectionDatas.Count - 1)
         {
             scrollView.panel.clipOffset = new Vector2(15 + 150 * (starCollectionDatas.Count - 1), 0f);
             scrollView.transform.localPosition = new Vector3(-15 + -150 * (starCollectionDatas.Count - 1), 0f, 0f);
         }
         else
         {
-            scrollView.panel.clipOffset = new Vector2(15 + 150 * (num - 5), 0f);
-            scrollView.transform.localPosition = new Vector3(-15 + -150 * (num - 5), 0f, 0f);
+            scrollView.panel.clipOffset = new Vector2(15 + 150 * (reachedIndex - 5), 0f);
+            scrollView.transform.localPosition = new Vector3(-15 + -150 * (reachedIndex - 5), 0f, 0f);
         }
 
         // Draws the scroll panel above this window's panel.
         scrollView.panel.depth = this.panel.depth + 1;
         if (TeldatiaModuleManager.dataModule.partnerService.IsAchieveNextStarCollection())
         {
-            UpdateSpecificStarCollectionInfo(starCollectionUIs[num].STAR_COLLECTION_DATA);
+            UpdateSpecificStarCollectionInfo(starCollectionUIs[reachedIndex].STAR_COLLECTION_DATA);
         }
         else
         {
@@ -207,72 +207,72 @@ public class StarCollectionInfoWindow : FrontView
             topHint.SetActive(false);
             abilityParentObject.SetActive(true);
             nextStarCollectionReq.text = starCollectionData_.allStars.ToString();
-            Dictionary<int, float> dictionary = new Dictionary<int, float>();
+            Dictionary<int, float> abilities = new Dictionary<int, float>();
             if (starCollectionData_.physicalAtk > 0)
             {
-                dictionary.Add(1, starCollectionData_.physicalAtk);
+                abilities.Add(1, starCollectionData_.physicalAtk);
             }
 
             if (starCollectionData_.magicAtk > 0)
             {
-                dictionary.Add(2, starCollectionData_.magicAtk);
+                abilities.Add(2, starCollectionData_.magicAtk);
             }
 
             if (starCollectionData_.physicalDef > 0)
             {
-                dictionary.Add(3, starCollectionData_.physicalDef);
+                abilities.Add(3, starCollectionData_.physicalDef);
             }
 
             if (starCollectionData_.magicDef > 0)
             {
-                dictionary.Add(4, starCollectionData_.magicDef);
+                abilities.Add(4, starCollectionData_.magicDef);
             }
 
             if (starCollectionData_.cri > 0)
             {
-                dictionary.Add(5, starCollectionData_.cri);
+                abilities.Add(5, starCollectionData_.cri);
             }
 
             if (starCollectionData_.atkSpeed > 0)
             {
-                dictionary.Add(6, starCollectionData_.atkSpeed);
+                abilities.Add(6, starCollectionData_.atkSpeed);
             }
 
             if (starCollectionData_.hit > 0)
             {
-                dictionary.Add(7, starCollectionData_.hit);
+                abilities.Add(7, starCollectionData_.hit);
             }
 
             if (starCollectionData_.dodge > 0)
             {
-                dictionary.Add(8, starCollectionData_.dodge);
+                abilities.Add(8, starCollectionData_.dodge);
             }
 
             if (starCollectionData_.hp > 0)
             {
-                dictionary.Add(9, starCollectionData_.hp);
+                abilities.Add(9, starCollectionData_.hp);
             }
 
             if (starCollectionData_.sp > 0)
             {
-                dictionary.Add(10, starCollectionData_.sp);
+                abilities.Add(10, starCollectionData_.sp);
             }
 
             if (starCollectionData_.moveSpeed > 0)
             {
-                dictionary.Add(11, starCollectionData_.moveSpeed);
+                abilities.Add(11, starCollectionData_.moveSpeed);
             }
 
             if (starCollectionData_.resistant > 0)
             {
-                dictionary.Add(12, starCollectionData_.resistant);
+                abilities.Add(12, starCollectionData_.resistant);
             }
 
             // Each milestone should grant at most two ability types. A breach is only logged, and
             // all of them are still shown.
-            if (dictionary.Count > 2)
+            if (abilities.Count > 2)
             {
-                TeldatiaDebug.Log(string.Format("檢查到集星數量 {0} 不符至多2個能力種類規範，該資料能力種類數量為 {1}", starCollectionData_.allStars, dictionary.Count));
+                TeldatiaDebug.Log(string.Format("檢查到集星數量 {0} 不符至多2個能力種類規範，該資料能力種類數量為 {1}", starCollectionData_.allStars, abilities.Count));
             }
 
             // All name labels are hidden first, then one is shown per ability. nextAbilityNames
@@ -282,13 +282,13 @@ public class StarCollectionInfoWindow : FrontView
                 nextAbilityNames[i].gameObject.SetActive(false);
             }
 
-            int num = 0;
-            foreach (int key in dictionary.Keys)
+            int labelIndex = 0;
+            foreach (int key in abilities.Keys)
             {
-                nextAbilityNames[num].text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key);
-                nextAbilityValues[num].text = dictionary[key].ToString();
-                nextAbilityNames[num].gameObject.SetActive(true);
-                num++;
+                nextAbilityNames[labelIndex].text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key);
+                nextAbilityValues[labelIndex].text = abilities[key].ToString();
+                nextAbilityNames[labelIndex].gameObject.SetActive(true);
+                labelIndex++;
             }
 
             grid.Reposition();
