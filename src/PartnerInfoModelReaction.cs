@@ -85,8 +85,8 @@ public class PartnerInfoModelReaction : MonoBehaviour
         Ray ray = this.rayCamera.ScreenPointToRay(Input.mousePosition);
         RaycastHit raycastHit;
         // Hits beyond 150 units are ignored, and only this model's own collider is tested.
-        bool flag = base.GetComponent<Collider>().Raycast(ray, out raycastHit, 150f);
-        if (flag)
+        bool isModelHit = base.GetComponent<Collider>().Raycast(ray, out raycastHit, 150f);
+        if (isModelHit)
         {
             this.isPress = true;
             this.modelCurrentRot = base.transform.eulerAngles;

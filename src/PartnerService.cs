@@ -128,9 +128,9 @@ public class PartnerService : ServiceBase, IPartnerService
 		{
 			return;
 		}
-		List<Partner> list = (partners == null) ? new List<Partner>() : partners.ToList();
-		list.Add(partner_);
-		partners = list.ToArray();
+		List<Partner> newPartners = (partners == null) ? new List<Partner>() : partners.ToList();
+		newPartners.Add(partner_);
+		partners = newPartners.ToArray();
 	}
 	#endregion
 

@@ -523,8 +523,8 @@ public class PlayerService : ServiceBase, IPlayerService
 		{
 			// FirstOrDefault is dereferenced directly here, so a level missing from the table
 			// throws instead of falling back the way ApMax does.
-			int num = TeldatiaModuleManager.dataModule.LoadSourceData<PlayerLevelData>().FirstOrDefault((PlayerLevelData x) => x.level == Level).maxFriend;
-			return num + vipData.friendMaxUp;
+			int maxFriend = TeldatiaModuleManager.dataModule.LoadSourceData<PlayerLevelData>().FirstOrDefault((PlayerLevelData x) => x.level == Level).maxFriend;
+			return maxFriend + vipData.friendMaxUp;
 		}
 	}
 
@@ -790,12 +790,12 @@ public class PlayerService : ServiceBase, IPlayerService
 	{
 		get
 		{
-			TimeSpan timeSpan = TimeSpan.FromSeconds(TeldatiaModuleManager.apRecoverModule.remaining);
+			TimeSpan timeToNext = TimeSpan.FromSeconds(TeldatiaModuleManager.apRecoverModule.remaining);
 			if (AP >= ApMax)
 			{
 				return TimeSpan.Zero;
 			}
-			return timeSpan;
+			return timeToNext;
 		}
 	}
 
@@ -803,12 +803,12 @@ public class PlayerService : ServiceBase, IPlayerService
 	{
 		get
 		{
-			long num = ParameterData.Find(ParameterEnum.AP_RECOVER_SEC);
+			long apRecoverSec = ParameterData.Find(ParameterEnum.AP_RECOVER_SEC);
 			// Time for the AP still missing after the next tick, plus the time left on the current
 			// tick. Example: ApMax 50, AP 47, 300 s per point, 120 s remaining gives 2*300+120 =
 			// 720 s.
-			long value = (ApMax - AP - 1) * num + TeldatiaModuleManager.apRecoverModule.remaining;
-			TimeSpan result = TimeSpan.FromSeconds(value);
+			long remainingSeconds = (ApMax - AP - 1) * apRecoverSec + TeldatiaModuleManager.apRecoverModule.remaining;
+			TimeSpan result = TimeSpan.FromSeconds(remainingSeconds);
 			if (AP >= ApMax)
 			{
 				return TimeSpan.Zero;
@@ -825,12 +825,12 @@ public class PlayerService : ServiceBase, IPlayerService
 			int arenaPoint = playerService.ArenaPoint;
 			int arenaPointMax = playerService.ArenaPointMax;
 			long nextAddBPTime = TeldatiaModuleManager.dataModule.arenaService.NextAddBPTime;
-			TimeSpan timeSpan = TeldatiaModuleManager.timeModule.ConvertToLocalTime(nextAddBPTime) - TeldatiaModuleManager.timeModule.Now;
+			TimeSpan timeToNext = TeldatiaModuleManager.timeModule.ConvertToLocalTime(nextAddBPTime) - TeldatiaModuleManager.timeModule.Now;
 			if (arenaPoint >= arenaPointMax)
 			{
 				return TimeSpan.Zero;
 			}
-			return timeSpan;
+			return timeToNext;
 		}
 	}
 
@@ -842,12 +842,12 @@ public class PlayerService : ServiceBase, IPlayerService
 			int arenaPoint = playerService.ArenaPoint;
 			int arenaPointMax = playerService.ArenaPointMax;
 			long nextAddBPTime = TeldatiaModuleManager.dataModule.arenaService.NextAddBPTime;
-			TimeSpan timeSpan = TeldatiaModuleManager.timeModule.ConvertToLocalTime(nextAddBPTime) - TeldatiaModuleManager.timeModule.Now;
+			TimeSpan timeToNext = TeldatiaModuleManager.timeModule.ConvertToLocalTime(nextAddBPTime) - TeldatiaModuleManager.timeModule.Now;
 			// Clamped at zero so a full or near-full gauge adds no extra intervals. Example: max
 			// 5, current 2, 30 min interval gives 2*30 = 60 minutes after the next point.
 			int minutes = Mathf.Max(0, arenaPointMax - arenaPoint - 1) * (int)ParameterData.Find(ParameterEnum.ARENA_PVP_COIN_ADD_TIME);
 			TimeSpan t = new TimeSpan(0, minutes, 0);
-			TimeSpan result = timeSpan + t;
+			TimeSpan result = timeToNext + t;
 			if (arenaPoint >= arenaPointMax)
 			{
 				return TimeSpan.Zero;
@@ -863,12 +863,12 @@ public class PlayerService : ServiceBase, IPlayerService
 			int amount = TeldatiaModuleManager.dataModule.bagService.itemInfiniteTicket.amount;
 			int maxInfiniteTicket = TeldatiaModuleManager.dataModule.playerService.vipData.maxInfiniteTicket;
 			DateTime nextAddTicketTime = TeldatiaModuleManager.dataModule.infiniteService.NextAddTicketTime;
-			TimeSpan timeSpan = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
+			TimeSpan timeToNext = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
 			if (amount >= maxInfiniteTicket)
 			{
 				return TimeSpan.Zero;
 			}
-			return timeSpan;
+			return timeToNext;
 		}
 	}
 
@@ -879,12 +879,12 @@ public class PlayerService : ServiceBase, IPlayerService
 			int amount = TeldatiaModuleManager.dataModule.bagService.itemInfiniteTicket.amount;
 			int maxInfiniteTicket = TeldatiaModuleManager.dataModule.playerService.vipData.maxInfiniteTicket;
 			DateTime nextAddTicketTime = TeldatiaModuleManager.dataModule.infiniteService.NextAddTicketTime;
-			TimeSpan timeSpan = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
+			TimeSpan timeToNext = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
 			// Same pattern as the arena points, using the infinite-ticket cap from the VIP rank
 			// and the recovery interval counted in minutes.
 			int minutes = Mathf.Max(0, maxInfiniteTicket - amount - 1) * (int)ParameterData.Find(ParameterEnum.INFINITE_RECOVER_MIN);
 			TimeSpan t = new TimeSpan(0, minutes, 0);
-			TimeSpan result = timeSpan + t;
+			TimeSpan result = timeToNext + t;
 			if (amount >= maxInfiniteTicket)
 			{
 				return TimeSpan.Zero;
@@ -904,8 +904,8 @@ public class PlayerService : ServiceBase, IPlayerService
 			{
 				return TimeSpan.Zero;
 			}
-			TimeSpan timeSpan = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
-			return timeSpan;
+			TimeSpan timeToNext = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
+			return timeToNext;
 		}
 	}
 
@@ -920,12 +920,12 @@ public class PlayerService : ServiceBase, IPlayerService
 			{
 				return TimeSpan.Zero;
 			}
-			TimeSpan timeSpan = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
+			TimeSpan timeToNext = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
 			// The CP_RECOVER_SEC value is passed as minutes to TimeSpan, so its unit decides the
 			// result.
 			int minutes = Mathf.Max(0, cooperationTicketMax - amount - 1) * (int)ParameterData.Find(ParameterEnum.CP_RECOVER_SEC);
 			TimeSpan t = new TimeSpan(0, minutes, 0);
-			TimeSpan result = timeSpan + t;
+			TimeSpan result = timeToNext + t;
 			return result;
 		}
 	}

@@ -69,10 +69,10 @@ public class RecommendKillerUI : MonoBehaviour
 				TeldatiaDebug.Log("未正確設定資料");
 				return;
 			}
-			List<MonsterData> list = new List<MonsterData>();
+			List<MonsterData> monsters = new List<MonsterData>();
 			if (this.battleData.bossInfo != null)
 			{
-				list.Add(this.battleData.bossInfo);
+				monsters.Add(this.battleData.bossInfo);
 			}
 			for (int i = 0; i < this.battleData.roundGroup.Length; i++)
 			{
@@ -89,27 +89,27 @@ public class RecommendKillerUI : MonoBehaviour
 						for (int j = 0; j < roundData.monsterGroup.Length; j++)
 						{
 							MonsterData monster = roundData.monsterGroup[j].monster;
-							if (monster != null && !list.Contains(monster))
+							if (monster != null && !monsters.Contains(monster))
 							{
-								list.Add(monster);
+								monsters.Add(monster);
 							}
 						}
 					}
 					roundData = roundData.next;
 				}
 			}
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < monsters.Count; k++)
 			{
 				// Races are capped at the label count, so the race loop below never indexes past
 				// killNames or killNameBGs; the element list has no such cap.
-				if (!this.usedRaceDatas.Contains(list[k].race) && k < this.killNames.Count)
+				if (!this.usedRaceDatas.Contains(monsters[k].race) && k < this.killNames.Count)
 				{
-					this.usedRaceDatas.Add(list[k].race);
+					this.usedRaceDatas.Add(monsters[k].race);
 				}
 				// Records each enemy's elementDisadvantage, the element to recommend against it.
-				if (!this.usedElementDatas.Contains(list[k].elementType.elementDisadvantage))
+				if (!this.usedElementDatas.Contains(monsters[k].elementType.elementDisadvantage))
 				{
-					this.usedElementDatas.Add(list[k].elementType.elementDisadvantage);
+					this.usedElementDatas.Add(monsters[k].elementType.elementDisadvantage);
 				}
 			}
 			for (int l = 0; l < this.usedRaceDatas.Count; l++)
@@ -145,10 +145,10 @@ public class RecommendKillerUI : MonoBehaviour
 		}
 		// Sorting by id keeps the icon order stable whatever order enemies were listed in.
 		this.usedElementDatas = this.usedElementDatas.OrderBy((ElementData x) => x.id).ToList<ElementData>();
-		for (int num = 0; num < this.usedElementDatas.Count; num++)
+		for (int elementIndex = 0; elementIndex < this.usedElementDatas.Count; elementIndex++)
 		{
-			this.elementIcons[num].gameObject.SetActive(true);
-			TeldatiaModuleManager.guiModule.ChangeSprite(this.elementIcons[num], this.usedElementDatas[num].iconAtlas, this.usedElementDatas[num].iconSprite);
+			this.elementIcons[elementIndex].gameObject.SetActive(true);
+			TeldatiaModuleManager.guiModule.ChangeSprite(this.elementIcons[elementIndex], this.usedElementDatas[elementIndex].iconAtlas, this.usedElementDatas[elementIndex].iconSprite);
 		}
 	}
 
@@ -158,12 +158,12 @@ public class RecommendKillerUI : MonoBehaviour
 	/// </summary>
 	public void UpdateRecommentKillerUI(List<long> _teamMemberIDs)
 	{
-		List<PartnerData> list = new List<PartnerData>();
+		List<PartnerData> teamPartnerDatas = new List<PartnerData>();
 		for (int i = 0; i < _teamMemberIDs.Count; i++)
 		{
 			Packet.Partner myPartnerByID = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(_teamMemberIDs[i]);
 			// Unknown ids add a null, which the matching lambdas below skip.
-			list.Add((myPartnerByID != null) ? myPartnerByID.detail : null);
+			teamPartnerDatas.Add((myPartnerByID != null) ? myPartnerByID.detail : null);
 		}
 		switch (this.updateType)
 		{
@@ -177,7 +177,7 @@ public class RecommendKillerUI : MonoBehaviour
 			{
 				this.killNameBGs[j].gameObject.SetActive(true);
 				// A race counts as covered when any member's raceKiller has the same id.
-				if (list.FirstOrDefault((PartnerData x) => x != null && x.raceKiller.id == this.usedRaceDatas[j].id) != null)
+				if (teamPartnerDatas.FirstOrDefault((PartnerData x) => x != null && x.raceKiller.id == this.usedRaceDatas[j].id) != null)
 				{
 					this.killNameBGs[j].color = Color.white;
 				}
@@ -199,7 +199,7 @@ public class RecommendKillerUI : MonoBehaviour
 			for (int k = 0; k < this.usedRivalStyleDatas.Count; k++)
 			{
 				this.killNameBGs[k].gameObject.SetActive(true);
-				if (list.FirstOrDefault((PartnerData x) => x != null && x.styleKiller.id == this.usedRivalStyleDatas[k].id) != null)
+				if (teamPartnerDatas.FirstOrDefault((PartnerData x) => x != null && x.styleKiller.id == this.usedRivalStyleDatas[k].id) != null)
 				{
 					this.killNameBGs[k].color = Color.white;
 				}
@@ -214,7 +214,7 @@ public class RecommendKillerUI : MonoBehaviour
 		for (int l = 0; l < this.usedElementDatas.Count; l++)
 		{
 			this.elementIcons[l].gameObject.SetActive(true);
-			if (list.FirstOrDefault((PartnerData x) => x != null && x.elementType.id == this.usedElementDatas[l].id) != null)
+			if (teamPartnerDatas.FirstOrDefault((PartnerData x) => x != null && x.elementType.id == this.usedElementDatas[l].id) != null)
 			{
 				this.elementIcons[l].color = Color.white;
 			}

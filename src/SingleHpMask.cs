@@ -54,14 +54,14 @@ public class SingleHpMask : MonoBehaviour
 			this.deadIcon.mainTexture = tex_;
 		}));
 		// hpMax of zero gives infinity or NaN here.
-		float num = hp / (float)hpMax;
-		partnerIcon.fillAmount = num;
+		float hpRatio = hp / (float)hpMax;
+		partnerIcon.fillAmount = hpRatio;
 		// The line is shown only for hp between 0 and 85% of max; e.g. 40/100 puts it 0.4 - 0.5 =
 		// -0.1 of the icon height below centre.
 		if (hp > 0 && hp < hpMax * 0.85f)
 		{
 			this.hpLine.gameObject.SetActive(true);
-			this.hpLine.gameObject.transform.localPosition = new Vector3(0f, (num - 0.5f) * aliveIcon.height, 0f);
+			this.hpLine.gameObject.transform.localPosition = new Vector3(0f, (hpRatio - 0.5f) * aliveIcon.height, 0f);
 		}
 		else
 		{
@@ -72,7 +72,7 @@ public class SingleHpMask : MonoBehaviour
 	[ContextMenu("測試血條變化位置")]
 	public void HpLinePositionTest()
 	{
-		float num = hpTest / (float)this.hpMaxTest;
-		this.hpLine.gameObject.transform.localPosition = new Vector3(0f, (num - 0.5f) * aliveIcon.height, 0f);
+		float hpRatio = hpTest / (float)this.hpMaxTest;
+		this.hpLine.gameObject.transform.localPosition = new Vector3(0f, (hpRatio - 0.5f) * aliveIcon.height, 0f);
 	}
 }

@@ -57,76 +57,76 @@ public class SingleSelectedGemUI : MonoBehaviour
 		GemAbilityData gemAbilityData = TeldatiaModuleManager.dataModule.equipService.GetGemAbilityData(detail.value);
 		// Keys are the ability type numbers 1 to 12 used by GetPartnerAbilityTypeName; only
 		// bonuses above zero are listed.
-		Dictionary<int, int> dictionary = new Dictionary<int, int>();
+		Dictionary<int, int> gemAbilities = new Dictionary<int, int>();
 		if (gemAbilityData.physicalAtk > 0)
 		{
-			dictionary.Add(1, gemAbilityData.physicalAtk);
+			gemAbilities.Add(1, gemAbilityData.physicalAtk);
 		}
 		if (gemAbilityData.magicAtk > 0)
 		{
-			dictionary.Add(2, gemAbilityData.magicAtk);
+			gemAbilities.Add(2, gemAbilityData.magicAtk);
 		}
 		if (gemAbilityData.physicalDef > 0)
 		{
-			dictionary.Add(3, gemAbilityData.physicalDef);
+			gemAbilities.Add(3, gemAbilityData.physicalDef);
 		}
 		if (gemAbilityData.magicDef > 0)
 		{
-			dictionary.Add(4, gemAbilityData.magicDef);
+			gemAbilities.Add(4, gemAbilityData.magicDef);
 		}
 		if (gemAbilityData.cri > 0)
 		{
-			dictionary.Add(5, gemAbilityData.cri);
+			gemAbilities.Add(5, gemAbilityData.cri);
 		}
 		if (gemAbilityData.atkSpeed > 0)
 		{
-			dictionary.Add(6, gemAbilityData.atkSpeed);
+			gemAbilities.Add(6, gemAbilityData.atkSpeed);
 		}
 		if (gemAbilityData.hit > 0)
 		{
-			dictionary.Add(7, gemAbilityData.hit);
+			gemAbilities.Add(7, gemAbilityData.hit);
 		}
 		if (gemAbilityData.dodge > 0)
 		{
-			dictionary.Add(8, gemAbilityData.dodge);
+			gemAbilities.Add(8, gemAbilityData.dodge);
 		}
 		if (gemAbilityData.hp > 0)
 		{
-			dictionary.Add(9, gemAbilityData.hp);
+			gemAbilities.Add(9, gemAbilityData.hp);
 		}
 		if (gemAbilityData.sp > 0)
 		{
-			dictionary.Add(10, gemAbilityData.sp);
+			gemAbilities.Add(10, gemAbilityData.sp);
 		}
 		if (gemAbilityData.moveSpeed > 0)
 		{
-			dictionary.Add(11, gemAbilityData.moveSpeed);
+			gemAbilities.Add(11, gemAbilityData.moveSpeed);
 		}
 		if (gemAbilityData.resistant > 0)
 		{
-			dictionary.Add(12, gemAbilityData.resistant);
+			gemAbilities.Add(12, gemAbilityData.resistant);
 		}
 		// Only two labels exist, so a third or later bonus overwrites the second label; the log
 		// flags table data that breaks this limit.
-		if (dictionary.Count > 2)
+		if (gemAbilities.Count > 2)
 		{
 			TeldatiaDebug.Log("檢查到寶石能力超過兩種，請檢查表格。 gemAbilityData ID : " + gemAbilityData.id);
 		}
 		// The first bonus goes to gemAbility and any later one to gemAbility_2, which is turned on
 		// only when a second bonus exists.
-		int num = 1;
-		foreach (int key in dictionary.Keys)
+		int bonusNumber = 1;
+		foreach (int key in gemAbilities.Keys)
 		{
-			if (num == 1)
+			if (bonusNumber == 1)
 			{
-				gemAbility.text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key) + " +" + dictionary[key];
+				gemAbility.text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key) + " +" + gemAbilities[key];
 			}
 			else
 			{
 				gemAbility_2.gameObject.SetActive(value: true);
-				gemAbility_2.text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key) + " +" + dictionary[key];
+				gemAbility_2.text = TeldatiaModuleManager.dataModule.partnerService.GetPartnerAbilityTypeName(key) + " +" + gemAbilities[key];
 			}
-			num++;
+			bonusNumber++;
 		}
 		// Run after the second label may be turned on, so the grid lays out one or two rows to
 		// match.

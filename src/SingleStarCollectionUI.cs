@@ -60,9 +60,9 @@ public class SingleStarCollectionUI : MonoBehaviour
     {
         // The selected milestone always shows the not-enough icon, whatever the progress. The
         // other milestones recompute their icon from the current star sum.
-        bool flag = starCollectionData.allStars == starCollectionReqCount_;
+        bool isSelected = starCollectionData.allStars == starCollectionReqCount_;
         selectHint.SetActive(starCollectionData.allStars == starCollectionReqCount_);
-        if (flag)
+        if (isSelected)
         {
             notEnoughIcon.gameObject.SetActive(true);
             enoughIcon.gameObject.SetActive(false);

@@ -31,26 +31,26 @@ public class SmeltEquipEvolveCrystalController : MonoBehaviour
         compositeDatasByProductType = (from x in compositeDatasByProductType
                                        orderby x.id
                                        select x).ToList<CompositeData>();
-        List<ItemData> list = new List<ItemData>();
+        List<ItemData> products = new List<ItemData>();
         for (int i = 0; i < compositeDatasByProductType.Count; i++)
         {
             // Products are deduplicated by reference, so two recipes for the same product yield
             // one row only if they share the same ItemData instance.
-            if (!list.Contains(compositeDatasByProductType[i].product))
+            if (!products.Contains(compositeDatasByProductType[i].product))
             {
-                list.Add(compositeDatasByProductType[i].product);
+                products.Add(compositeDatasByProductType[i].product);
             }
         }
         base.gameObject.SetActive(true);
-        for (int j = 0; j < list.Count; j++)
+        for (int j = 0; j < products.Count; j++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.tempSmeltEquipEvolveCrystalObject);
-            gameObject.transform.parent = this.grid.transform;
-            gameObject.transform.localScale = Vector3.one;
-            gameObject.transform.localPosition = Vector3.zero;
-            SingleSmeltEquipEvolveCrystalUI component = gameObject.GetComponent<SingleSmeltEquipEvolveCrystalUI>();
-            component.SetItemData(list[j], this);
-            this.smeltEquipEvolveCrystalUIs.Add(component);
+            GameObject rowObject = UnityEngine.Object.Instantiate<GameObject>(this.tempSmeltEquipEvolveCrystalObject);
+            rowObject.transform.parent = this.grid.transform;
+            rowObject.transform.localScale = Vector3.one;
+            rowObject.transform.localPosition = Vector3.zero;
+            SingleSmeltEquipEvolveCrystalUI crystalUI = rowObject.GetComponent<SingleSmeltEquipEvolveCrystalUI>();
+            crystalUI.SetItemData(products[j], this);
+            this.smeltEquipEvolveCrystalUIs.Add(crystalUI);
         }
         this.grid.Reposition();
         this.scrollView.ResetPosition();
@@ -87,19 +87,19 @@ public class SmeltEquipEvolveCrystalController : MonoBehaviour
     /// </summary>
     public void ItemSelected(ItemData _itemData)
     {
-        bool flag = true;
-        List<CompositeData> list = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
+        bool hasNoMaterials = true;
+        List<CompositeData> openCompositeDatas = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
                                     where x.productType == 2 && x.open == 1 && x.product.id == _itemData.id
                                     select x).ToList<CompositeData>();
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < openCompositeDatas.Count; i++)
         {
-            if (list[i].material1 != null || list[i].material2 != null || list[i].material3 != null)
+            if (openCompositeDatas[i].material1 != null || openCompositeDatas[i].material2 != null || openCompositeDatas[i].material3 != null)
             {
-                flag = false;
+                hasNoMaterials = false;
                 break;
             }
         }
-        if (flag)
+        if (hasNoMaterials)
         {
             GetEquipMaterialHintWindow.OpenByResources(_itemData, GetEquipMaterialHintWindow.HINT_TITLE_TYPE.GetHint, null, null, null);
         }

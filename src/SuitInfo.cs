@@ -118,7 +118,7 @@ public class SuitInfo : MonoBehaviour
 		// Runs on the ViewManager so the load keeps going even if this object is turned off
 		// meanwhile.
 		ViewManager.Inst.StartCoroutine(LoadAndSetSuitTexture(suitEquipDatas));
-		int num = 0;
+		int wornCount = 0;
 		if (equipment_ != null)
 		{
 			// Counts the set's pieces worn by whoever wears this equipment; icons start gray and
@@ -149,7 +149,7 @@ public class SuitInfo : MonoBehaviour
 								// The icon index follows the order of suitEquipDatas, so that
 								// order must match the order of equipIcons.
 								equipIcons[l].color = Color.white;
-								num++;
+								wornCount++;
 								break;
 							}
 						}
@@ -160,7 +160,7 @@ public class SuitInfo : MonoBehaviour
 		else
 		{
 			// 6 reaches every tier, so the preview without a wearer shows all bonuses as active.
-			num = 6;
+			wornCount = 6;
 		}
 		SuitData[] suitDatasByGroupID = TeldatiaModuleManager.dataModule.equipService.GetSuitDatasByGroupID(suitGroup_);
 		// Table rows with an equipCount other than 3 to 6 are ignored.
@@ -184,19 +184,19 @@ public class SuitInfo : MonoBehaviour
 		}
 		// The checks build on each other: 4 worn pieces light the 3- and 4-piece tiers and leave 5
 		// and 6 dimmed.
-		if (num >= 3)
+		if (wornCount >= 3)
 		{
 			suitEffectParent_3parts.alpha = 1f;
 		}
-		if (num >= 4)
+		if (wornCount >= 4)
 		{
 			suitEffectParent_4parts.alpha = 1f;
 		}
-		if (num >= 5)
+		if (wornCount >= 5)
 		{
 			suitEffectParent_5parts.alpha = 1f;
 		}
-		if (num >= 6)
+		if (wornCount >= 6)
 		{
 			suitEffectParent_6parts.alpha = 1f;
 		}
