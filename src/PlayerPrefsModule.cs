@@ -39,8 +39,7 @@ public class PlayerPrefsModule : TeldatiaModule, IPlayerPrefsModule
 	        if (mBindAccountKeys == null)
 	        {
 		        mBindAccountKeys = new List<string>();
-		        string[] array = GetStringArray(BIND_ACCOUNT_KEYS, iDefaultValue: null);
-		        mBindAccountKeys.AddRange(array);
+		        mBindAccountKeys.AddRange(GetStringArray(BIND_ACCOUNT_KEYS, iDefaultValue: null));
 	        }
 
 	        return mBindAccountKeys;
@@ -337,7 +336,6 @@ public class PlayerPrefsModule : TeldatiaModule, IPlayerPrefsModule
 		    return default(T);
 	    }
 
-	    T o = JsonConvert.DeserializeObject<T>(json);
-	    return o;
+	    return JsonConvert.DeserializeObject<T>(json);
     }
 }

@@ -615,8 +615,7 @@ public class PlayerService : ServiceBase, IPlayerService
 	{
 		get
 		{
-			VipData vipData = base.dataModule.LoadSourceData<VipData>().FirstOrDefault((VipData x) => x.vipLevel == vipLevel);
-			return vipData;
+			return base.dataModule.LoadSourceData<VipData>().FirstOrDefault((VipData x) => x.vipLevel == vipLevel);
 		}
 	}
 
@@ -625,8 +624,7 @@ public class PlayerService : ServiceBase, IPlayerService
 		get
 		{
 			int nextVip = vipLevel + 1;
-			VipData vipData = base.dataModule.LoadSourceData<VipData>().FirstOrDefault((VipData x) => x.vipLevel == nextVip);
-			return vipData;
+			return base.dataModule.LoadSourceData<VipData>().FirstOrDefault((VipData x) => x.vipLevel == nextVip);
 		}
 	}
 
@@ -904,8 +902,7 @@ public class PlayerService : ServiceBase, IPlayerService
 			{
 				return TimeSpan.Zero;
 			}
-			TimeSpan timeToNext = nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
-			return timeToNext;
+			return nextAddTicketTime - TeldatiaModuleManager.timeModule.Now;
 		}
 	}
 
@@ -925,8 +922,7 @@ public class PlayerService : ServiceBase, IPlayerService
 			// result.
 			int minutes = Mathf.Max(0, cooperationTicketMax - amount - 1) * (int)ParameterData.Find(ParameterEnum.CP_RECOVER_SEC);
 			TimeSpan t = new TimeSpan(0, minutes, 0);
-			TimeSpan result = timeToNext + t;
-			return result;
+			return timeToNext + t;
 		}
 	}
 

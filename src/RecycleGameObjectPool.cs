@@ -60,9 +60,7 @@ public class RecycleGameObjectPool : MonoBehaviour
 		if( cycle == null )
 			return null;
 		
-		GameObject obj = cycle.Dequeue();
-		
-		return obj;
+		return cycle.Dequeue();
 	}
 	
 	public GameObject Dequeue(GameObject effect, Transform parent, Vector3 localPosition, bool isNullInstantiate = false)

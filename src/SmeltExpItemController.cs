@@ -119,8 +119,7 @@ public class SmeltExpItemController : MonoBehaviour
                 rowObject.transform.parent = this.grid.transform;
                 rowObject.transform.localScale = Vector3.one;
                 rowObject.transform.localPosition = Vector3.zero;
-                SingleSmeltExpItemUI component = rowObject.GetComponent<SingleSmeltExpItemUI>();
-                this.smeltSmeltExpItemUIs.Add(component);
+                this.smeltSmeltExpItemUIs.Add(rowObject.GetComponent<SingleSmeltExpItemUI>());
             }
         }
         else if (products.Count < this.smeltSmeltExpItemUIs.Count)

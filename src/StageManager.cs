@@ -213,8 +213,7 @@ public class StageManager : MonoBehaviour
     {
         var enemys = ActorManager.instance.GetEnemyList(1);
         // Counts only dead monsters whose class is 2.
-        var count = enemys.Count(x => x != null && x is Monster && x.IsDie() && ((Monster)x).GetMonsterData().monsterClass == 2);
-        return count;
+        return enemys.Count(x => x != null && x is Monster && x.IsDie() && ((Monster)x).GetMonsterData().monsterClass == 2);
     }
 
     public void GotoBattleResult(bool isGameOver)

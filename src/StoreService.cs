@@ -156,8 +156,7 @@ public class StoreService : ServiceBase, IStoreService {
         RefreshGoodsPacketRes refreshGoodsPacketRes = GetGoodsPacket(store);
         if(refreshGoodsPacketRes == null) return null;
 
-        StoreGoods storeGoods = refreshGoodsPacketRes.storeGoodsList.FirstOrDefault(x => x.id.Equals(storeGoodsId));
-        return storeGoods;
+        return refreshGoodsPacketRes.storeGoodsList.FirstOrDefault(x => x.id.Equals(storeGoodsId));
     }
 
     /// <summary>
@@ -206,8 +205,7 @@ public class StoreService : ServiceBase, IStoreService {
             string watchStoresJson = TeldatiaModuleManager.playerPrefsModule.GetString(PlayerPrefsKey_WATCH_STORE, null);
             if(string.IsNullOrEmpty(watchStoresJson)) return null;
 
-            List<long> watchStores = JsonConvert.DeserializeObject<List<long>>(watchStoresJson);
-            return watchStores;
+            return JsonConvert.DeserializeObject<List<long>>(watchStoresJson);
         } 
         set {
             // Assigning null deletes the saved key, which makes every unlocked store show a hint
