@@ -60,7 +60,7 @@ public class SelectInlaidGemWindow : MonoBehaviour {
 	IEnumerator LoadSingleUI() {
 		// Bag items of type 3 are the gem entries listed here.
 		List<Packet.Pack> gemItems_ = TeldatiaModuleManager.dataModule.bagService.items.Where(x =>
-            x.detail.type == 3).ToList();
+            x.detail.type == (int)Constants.ItemType.GEM).ToList();
 	
 		string[] gemIconNames_ = gemItems_.Select(x => x.detail.spriteName).ToArray();
 		

@@ -298,7 +298,7 @@ public class SingleEquipHoleController : MonoBehaviour
     private void OnInlaidGemButtonClickedToDo()
     {
         // Item type 3 counts as a gem here; an empty list stops the select window from opening.
-        var gems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 3).ToList();//寶石列表
+        var gems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.GEM).ToList();//寶石列表
 
         //寶石數量不足
         if (gems.Count <= 0)

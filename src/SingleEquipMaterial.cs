@@ -57,10 +57,10 @@ public class SingleEquipMaterial : MonoBehaviour
         }));
 
         // These item types get the fragment overlay icon; every other type hides it.
-        if (itemData.type == 9
-           || itemData.type == 6
-            || itemData.type == 13
-            || itemData.type == 11)
+        if (itemData.type == (int)Constants.ItemType.SLICE_EQUIPMENT
+           || itemData.type == (int)Constants.ItemType.SLICE_PARTNER
+            || itemData.type == (int)Constants.ItemType.SLICE_PET
+            || itemData.type == (int)Constants.ItemType.SLICE_TREASURE)
         {
             if (sliceIcon != null)
             {

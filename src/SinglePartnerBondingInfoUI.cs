@@ -183,62 +183,62 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
                 Dictionary<int, float> abilities = new Dictionary<int, float>();
                 if (bondingData.physicalAtk > 0)
                 {
-                    abilities.Add(1, bondingData.physicalAtk);
+                    abilities.Add(PartnerData.PHYSICAL_ATK, bondingData.physicalAtk);
                 }
 
                 if (bondingData.magicAtk > 0)
                 {
-                    abilities.Add(2, bondingData.magicAtk);
+                    abilities.Add(PartnerData.MAGIC_ATK, bondingData.magicAtk);
                 }
 
                 if (bondingData.physicalDef > 0)
                 {
-                    abilities.Add(3, bondingData.physicalDef);
+                    abilities.Add(PartnerData.PHYSICAL_DEF, bondingData.physicalDef);
                 }
 
                 if (bondingData.magicDef > 0)
                 {
-                    abilities.Add(4, bondingData.magicDef);
+                    abilities.Add(PartnerData.MAGIC_DEF, bondingData.magicDef);
                 }
 
                 if (bondingData.cri > 0)
                 {
-                    abilities.Add(5, bondingData.cri);
+                    abilities.Add(PartnerData.CRI, bondingData.cri);
                 }
 
                 if (bondingData.atkSpeed > 0)
                 {
-                    abilities.Add(6, bondingData.atkSpeed);
+                    abilities.Add(PartnerData.ATK_SPEED, bondingData.atkSpeed);
                 }
 
                 if (bondingData.hit > 0)
                 {
-                    abilities.Add(7, bondingData.hit);
+                    abilities.Add(PartnerData.HIT, bondingData.hit);
                 }
 
                 if (bondingData.dodge > 0)
                 {
-                    abilities.Add(8, bondingData.dodge);
+                    abilities.Add(PartnerData.DODGE, bondingData.dodge);
                 }
 
                 if (bondingData.hp > 0)
                 {
-                    abilities.Add(9, bondingData.hp);
+                    abilities.Add(PartnerData.HP, bondingData.hp);
                 }
 
                 if (bondingData.sp > 0)
                 {
-                    abilities.Add(10, bondingData.sp);
+                    abilities.Add(PartnerData.SP_MAX, bondingData.sp);
                 }
 
                 if (bondingData.moveSpeed > 0)
                 {
-                    abilities.Add(11, bondingData.moveSpeed);
+                    abilities.Add(PartnerData.MOVE_SPEED, bondingData.moveSpeed);
                 }
 
                 if (bondingData.resistant > 0)
                 {
-                    abilities.Add(12, bondingData.resistant);
+                    abilities.Add(PartnerData.RESISTANT, bondingData.resistant);
                 }
 
                 if (abilities.Count >= 0)
@@ -264,62 +264,62 @@ public class SinglePartnerBondingInfoUI : MonoBehaviour
                 Dictionary<int, float> abilities = new Dictionary<int, float>();
                 if (currentBondingData.physicalAtk > 0)
                 {
-                    abilities.Add(1, currentBondingData.physicalAtk);
+                    abilities.Add(PartnerData.PHYSICAL_ATK, currentBondingData.physicalAtk);
                 }
 
                 if (currentBondingData.magicAtk > 0)
                 {
-                    abilities.Add(2, currentBondingData.magicAtk);
+                    abilities.Add(PartnerData.MAGIC_ATK, currentBondingData.magicAtk);
                 }
 
                 if (currentBondingData.physicalDef > 0)
                 {
-                    abilities.Add(3, currentBondingData.physicalDef);
+                    abilities.Add(PartnerData.PHYSICAL_DEF, currentBondingData.physicalDef);
                 }
 
                 if (currentBondingData.magicDef > 0)
                 {
-                    abilities.Add(4, currentBondingData.magicDef);
+                    abilities.Add(PartnerData.MAGIC_DEF, currentBondingData.magicDef);
                 }
 
                 if (currentBondingData.cri > 0)
                 {
-                    abilities.Add(5, currentBondingData.cri);
+                    abilities.Add(PartnerData.CRI, currentBondingData.cri);
                 }
 
                 if (currentBondingData.atkSpeed > 0)
                 {
-                    abilities.Add(6, currentBondingData.atkSpeed);
+                    abilities.Add(PartnerData.ATK_SPEED, currentBondingData.atkSpeed);
                 }
 
                 if (currentBondingData.hit > 0)
                 {
-                    abilities.Add(7, currentBondingData.hit);
+                    abilities.Add(PartnerData.HIT, currentBondingData.hit);
                 }
 
                 if (currentBondingData.dodge > 0)
                 {
-                    abilities.Add(8, currentBondingData.dodge);
+                    abilities.Add(PartnerData.DODGE, currentBondingData.dodge);
                 }
 
                 if (currentBondingData.hp > 0)
                 {
-                    abilities.Add(9, currentBondingData.hp);
+                    abilities.Add(PartnerData.HP, currentBondingData.hp);
                 }
 
                 if (currentBondingData.sp > 0)
                 {
-                    abilities.Add(10, currentBondingData.sp);
+                    abilities.Add(PartnerData.SP_MAX, currentBondingData.sp);
                 }
 
                 if (currentBondingData.moveSpeed > 0)
                 {
-                    abilities.Add(11, currentBondingData.moveSpeed);
+                    abilities.Add(PartnerData.MOVE_SPEED, currentBondingData.moveSpeed);
                 }
 
                 if (currentBondingData.resistant > 0)
                 {
-                    abilities.Add(12, currentBondingData.resistant);
+                    abilities.Add(PartnerData.RESISTANT, currentBondingData.resistant);
                 }
 
                 if (abilities.Count >= 0)

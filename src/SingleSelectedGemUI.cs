@@ -60,51 +60,51 @@ public class SingleSelectedGemUI : MonoBehaviour
 		Dictionary<int, int> gemAbilities = new Dictionary<int, int>();
 		if (gemAbilityData.physicalAtk > 0)
 		{
-			gemAbilities.Add(1, gemAbilityData.physicalAtk);
+			gemAbilities.Add(PartnerData.PHYSICAL_ATK, gemAbilityData.physicalAtk);
 		}
 		if (gemAbilityData.magicAtk > 0)
 		{
-			gemAbilities.Add(2, gemAbilityData.magicAtk);
+			gemAbilities.Add(PartnerData.MAGIC_ATK, gemAbilityData.magicAtk);
 		}
 		if (gemAbilityData.physicalDef > 0)
 		{
-			gemAbilities.Add(3, gemAbilityData.physicalDef);
+			gemAbilities.Add(PartnerData.PHYSICAL_DEF, gemAbilityData.physicalDef);
 		}
 		if (gemAbilityData.magicDef > 0)
 		{
-			gemAbilities.Add(4, gemAbilityData.magicDef);
+			gemAbilities.Add(PartnerData.MAGIC_DEF, gemAbilityData.magicDef);
 		}
 		if (gemAbilityData.cri > 0)
 		{
-			gemAbilities.Add(5, gemAbilityData.cri);
+			gemAbilities.Add(PartnerData.CRI, gemAbilityData.cri);
 		}
 		if (gemAbilityData.atkSpeed > 0)
 		{
-			gemAbilities.Add(6, gemAbilityData.atkSpeed);
+			gemAbilities.Add(PartnerData.ATK_SPEED, gemAbilityData.atkSpeed);
 		}
 		if (gemAbilityData.hit > 0)
 		{
-			gemAbilities.Add(7, gemAbilityData.hit);
+			gemAbilities.Add(PartnerData.HIT, gemAbilityData.hit);
 		}
 		if (gemAbilityData.dodge > 0)
 		{
-			gemAbilities.Add(8, gemAbilityData.dodge);
+			gemAbilities.Add(PartnerData.DODGE, gemAbilityData.dodge);
 		}
 		if (gemAbilityData.hp > 0)
 		{
-			gemAbilities.Add(9, gemAbilityData.hp);
+			gemAbilities.Add(PartnerData.HP, gemAbilityData.hp);
 		}
 		if (gemAbilityData.sp > 0)
 		{
-			gemAbilities.Add(10, gemAbilityData.sp);
+			gemAbilities.Add(PartnerData.SP_MAX, gemAbilityData.sp);
 		}
 		if (gemAbilityData.moveSpeed > 0)
 		{
-			gemAbilities.Add(11, gemAbilityData.moveSpeed);
+			gemAbilities.Add(PartnerData.MOVE_SPEED, gemAbilityData.moveSpeed);
 		}
 		if (gemAbilityData.resistant > 0)
 		{
-			gemAbilities.Add(12, gemAbilityData.resistant);
+			gemAbilities.Add(PartnerData.RESISTANT, gemAbilityData.resistant);
 		}
 		// Only two labels exist, so a third or later bonus overwrites the second label; the log
 		// flags table data that breaks this limit.

@@ -51,7 +51,7 @@ public class SmeltEquipCompositeController : MonoBehaviour
         if (dbTexture == null) {
             LoadingAnimation.Open (LoadingAnimationType.NoMask);
 
-            List<string> _iconNames = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type==9).Select (x => x.detail.spriteName).ToList ();
+            List<string> _iconNames = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type==(int)Constants.ItemType.SLICE_EQUIPMENT).Select (x => x.detail.spriteName).ToList ();
             // Waits for the batched texture before building the rows, because each row asks
             // SetTexture for its icon and needs dbTexture already set.
             yield return ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.guiModule.CreateDynamicBatchingTexture (_iconNames.ToArray (), (DynamicBatchingTexture tex_) => {
@@ -70,7 +70,7 @@ public class SmeltEquipCompositeController : MonoBehaviour
     /// </summary>
     private void CreateSingleCompositeEquip ()
     {
-        var bagItems = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == 9).ToList ();
+        var bagItems = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == (int)Constants.ItemType.SLICE_EQUIPMENT).ToList ();
         var canCompoundItems = new List<Packet.Pack> ();
         var cannotCompoundItems = new List<Packet.Pack> ();
         var equipSlService = TeldatiaModuleManager.dataModule.equipService;

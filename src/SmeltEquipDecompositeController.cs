@@ -566,7 +566,7 @@ public class SmeltEquipDecompositeController : MonoBehaviour
         // Stable sorts again: packs whose type is not 9 come first, and within each group higher
         // rarity comes first.
         packs_ = packs_.OrderByDescending(x => x.detail.rare).ToList();
-        packs_ = packs_.OrderByDescending(x => x.detail.type != 9).ToList();
+        packs_ = packs_.OrderByDescending(x => x.detail.type != (int)Constants.ItemType.SLICE_EQUIPMENT).ToList();
 
         // The rows are rebuilt only after the reward window is confirmed, so the list does not
         // change while the animation and rewards are showing.

@@ -25,7 +25,7 @@ public class SmeltEquipEvolveCrystalController : MonoBehaviour
     /// </summary>
     public void OpenSmeltEquipEvolveCrystalController()
     {
-        List<CompositeData> compositeDatasByProductType = TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByProductType(2);
+        List<CompositeData> compositeDatasByProductType = TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByProductType((int)ProductType.EQUIP_EVOLVE_CRYSTAL);
         // Sorting by recipe id fixes the row order. A product appears at the position of its
         // lowest-id recipe.
         compositeDatasByProductType = (from x in compositeDatasByProductType
@@ -89,7 +89,7 @@ public class SmeltEquipEvolveCrystalController : MonoBehaviour
     {
         bool hasNoMaterials = true;
         List<CompositeData> openCompositeDatas = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
-                                    where x.productType == 2 && x.open == 1 && x.product.id == _itemData.id
+                                    where x.productType == (int)ProductType.EQUIP_EVOLVE_CRYSTAL && x.open == 1 && x.product.id == _itemData.id
                                     select x).ToList<CompositeData>();
         for (int i = 0; i < openCompositeDatas.Count; i++)
         {

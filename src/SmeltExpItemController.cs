@@ -53,7 +53,7 @@ public class SmeltExpItemController : MonoBehaviour
     /// </summary>
     public void OpenSmeltExpItemController(SmeltExpItemController.ExpItemElementType type)
     {
-        this.compositeDatas = TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByProductType(3);
+        this.compositeDatas = TeldatiaModuleManager.dataModule.smeltService.GetCompositeDatasByProductType((int)ProductType.EXP_ITEM);
         this.compositeDatas = (from x in this.compositeDatas
                                orderby x.id
                                select x).ToList<CompositeData>();

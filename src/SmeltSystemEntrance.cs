@@ -200,7 +200,7 @@ public class SmeltSystemEntrance : View
     public static bool IsShowHomepageRemindObject()
     {
         int neededAmount = TeldatiaModuleManager.dataModule.equipService.GetEquipEvolveMaterialCost(0);
-        var equipCompositeItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 9 && x.amount >= neededAmount).ToList();
+        var equipCompositeItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_EQUIPMENT && x.amount >= neededAmount).ToList();
 
         if (equipCompositeItems.Count > 0)
         {
@@ -208,7 +208,7 @@ public class SmeltSystemEntrance : View
         }
 
         var treasureSvc = TeldatiaModuleManager.dataModule.treasureService;
-        var treasureCompositeItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x=> x.detail.type == 11 && x.amount>= treasureSvc.GetTreasureDataBySliceID(x.detail.id).compositeSliceItemAmount).ToList();
+        var treasureCompositeItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x=> x.detail.type == (int)Constants.ItemType.SLICE_TREASURE && x.amount>= treasureSvc.GetTreasureDataBySliceID(x.detail.id).compositeSliceItemAmount).ToList();
 
         if (treasureCompositeItems.Count > 0)
         {

@@ -62,7 +62,7 @@ public class SmeltTreasureCompositeController : MonoBehaviour
         if (dbTexture == null) {
             LoadingAnimation.Open(LoadingAnimationType.NoMask);
 
-            List<string> _iconNames = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type==11).Select (x => x.detail.spriteName).ToList ();
+            List<string> _iconNames = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type==(int)Constants.ItemType.SLICE_TREASURE).Select (x => x.detail.spriteName).ToList ();
             yield return ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.guiModule.CreateDynamicBatchingTexture (_iconNames.ToArray (), (DynamicBatchingTexture tex_) => {
                 dbTexture = tex_;
             }));
@@ -79,7 +79,7 @@ public class SmeltTreasureCompositeController : MonoBehaviour
     /// </summary>
     private void CreateTreasureSliceUI()
     {
-        var smeltSlices = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 11).ToList();
+        var smeltSlices = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.SLICE_TREASURE).ToList();
 
         if (smeltSlices.Count != treasureClipUIs.Count)
         {

@@ -210,62 +210,62 @@ public class StarCollectionInfoWindow : FrontView
             Dictionary<int, float> abilities = new Dictionary<int, float>();
             if (starCollectionData_.physicalAtk > 0)
             {
-                abilities.Add(1, starCollectionData_.physicalAtk);
+                abilities.Add(PartnerData.PHYSICAL_ATK, starCollectionData_.physicalAtk);
             }
 
             if (starCollectionData_.magicAtk > 0)
             {
-                abilities.Add(2, starCollectionData_.magicAtk);
+                abilities.Add(PartnerData.MAGIC_ATK, starCollectionData_.magicAtk);
             }
 
             if (starCollectionData_.physicalDef > 0)
             {
-                abilities.Add(3, starCollectionData_.physicalDef);
+                abilities.Add(PartnerData.PHYSICAL_DEF, starCollectionData_.physicalDef);
             }
 
             if (starCollectionData_.magicDef > 0)
             {
-                abilities.Add(4, starCollectionData_.magicDef);
+                abilities.Add(PartnerData.MAGIC_DEF, starCollectionData_.magicDef);
             }
 
             if (starCollectionData_.cri > 0)
             {
-                abilities.Add(5, starCollectionData_.cri);
+                abilities.Add(PartnerData.CRI, starCollectionData_.cri);
             }
 
             if (starCollectionData_.atkSpeed > 0)
             {
-                abilities.Add(6, starCollectionData_.atkSpeed);
+                abilities.Add(PartnerData.ATK_SPEED, starCollectionData_.atkSpeed);
             }
 
             if (starCollectionData_.hit > 0)
             {
-                abilities.Add(7, starCollectionData_.hit);
+                abilities.Add(PartnerData.HIT, starCollectionData_.hit);
             }
 
             if (starCollectionData_.dodge > 0)
             {
-                abilities.Add(8, starCollectionData_.dodge);
+                abilities.Add(PartnerData.DODGE, starCollectionData_.dodge);
             }
 
             if (starCollectionData_.hp > 0)
             {
-                abilities.Add(9, starCollectionData_.hp);
+                abilities.Add(PartnerData.HP, starCollectionData_.hp);
             }
 
             if (starCollectionData_.sp > 0)
             {
-                abilities.Add(10, starCollectionData_.sp);
+                abilities.Add(PartnerData.SP_MAX, starCollectionData_.sp);
             }
 
             if (starCollectionData_.moveSpeed > 0)
             {
-                abilities.Add(11, starCollectionData_.moveSpeed);
+                abilities.Add(PartnerData.MOVE_SPEED, starCollectionData_.moveSpeed);
             }
 
             if (starCollectionData_.resistant > 0)
             {
-                abilities.Add(12, starCollectionData_.resistant);
+                abilities.Add(PartnerData.RESISTANT, starCollectionData_.resistant);
             }
 
             // Each milestone should grant at most two ability types. A breach is only logged, and
@@ -313,18 +313,18 @@ public class StarCollectionInfoWindow : FrontView
     {
         int starRankSum = TeldatiaModuleManager.dataModule.partnerService.GetPartnerStarRankSum();
         Dictionary<int, float> totalStarCollectionAbilities = TeldatiaModuleManager.dataModule.partnerService.GetTotalStarCollectionAbilities(starRankSum);
-        physicalAtk.text = totalStarCollectionAbilities[1].ToString();
-        magicAtk.text = totalStarCollectionAbilities[2].ToString();
-        physicalDef.text = totalStarCollectionAbilities[3].ToString();
-        magicDef.text = totalStarCollectionAbilities[4].ToString();
-        cri.text = totalStarCollectionAbilities[5].ToString();
-        atkSpeed.text = totalStarCollectionAbilities[6].ToString();
-        hit.text = totalStarCollectionAbilities[7].ToString();
-        dodge.text = totalStarCollectionAbilities[8].ToString();
-        hp.text = totalStarCollectionAbilities[9].ToString();
-        spMax.text = totalStarCollectionAbilities[10].ToString();
-        moveSpeed.text = totalStarCollectionAbilities[11].ToString();
-        resistant.text = totalStarCollectionAbilities[12].ToString();
+        physicalAtk.text = totalStarCollectionAbilities[PartnerData.PHYSICAL_ATK].ToString();
+        magicAtk.text = totalStarCollectionAbilities[PartnerData.MAGIC_ATK].ToString();
+        physicalDef.text = totalStarCollectionAbilities[PartnerData.PHYSICAL_DEF].ToString();
+        magicDef.text = totalStarCollectionAbilities[PartnerData.MAGIC_DEF].ToString();
+        cri.text = totalStarCollectionAbilities[PartnerData.CRI].ToString();
+        atkSpeed.text = totalStarCollectionAbilities[PartnerData.ATK_SPEED].ToString();
+        hit.text = totalStarCollectionAbilities[PartnerData.HIT].ToString();
+        dodge.text = totalStarCollectionAbilities[PartnerData.DODGE].ToString();
+        hp.text = totalStarCollectionAbilities[PartnerData.HP].ToString();
+        spMax.text = totalStarCollectionAbilities[PartnerData.SP_MAX].ToString();
+        moveSpeed.text = totalStarCollectionAbilities[PartnerData.MOVE_SPEED].ToString();
+        resistant.text = totalStarCollectionAbilities[PartnerData.RESISTANT].ToString();
     }
 
     /// <summary>
