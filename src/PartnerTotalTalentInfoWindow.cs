@@ -122,34 +122,34 @@ public class PartnerTotalTalentInfoWindow : FrontView
                         {
                             skills = partner_.detail.activeSkillGroup1;
                             int iValue = 0;
-                            float fTemp1 = 0, fTemp2 = 0;
+                            float fRatePlus = 0, fEffectValue = 0;
 
                             //---- 順著名稱列表
                             if (partner_.talentTrees[i].lv <= 0)
                             {
                                 skill = skills.FirstOrDefault(x => x.level == 1);       // 取得技能等級
-                                fTemp1 = Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]);
+                                fRatePlus = Convert.ToSingle(talentData.skillRatePlus.Split(',')[0]);
                             }
                             else if (talentData.skillRatePlusLevelUpType == 1)
                             {
                                 skill = skills.FirstOrDefault(x => x.level == partner_.talentTrees[i].starRank);
-                                fTemp1 = Convert.ToSingle(talentData.skillRatePlus.Split(',')[partner_.talentTrees[i].lv - 1]);
+                                fRatePlus = Convert.ToSingle(talentData.skillRatePlus.Split(',')[partner_.talentTrees[i].lv - 1]);
                             }
                             else
                             {
                                 skill = skills.FirstOrDefault(x => x.level == partner_.talentTrees[i].lv);
-                                fTemp1 = Convert.ToSingle(talentData.skillRatePlus.Split(',')[partner_.talentTrees[i].starRank - 1]);
+                                fRatePlus = Convert.ToSingle(talentData.skillRatePlus.Split(',')[partner_.talentTrees[i].starRank - 1]);
                             }
 
                             if (talentData.rateEffectTarget == 1)    // 取得所加百分比效果
                             {
-                                fTemp2 = Convert.ToSingle(skill.percentValue) * fTemp1 / 100;
+                                fEffectValue = Convert.ToSingle(skill.percentValue) * fRatePlus / 100;
                             }
                             else
                             {
-                                fTemp2 = Convert.ToSingle(skill.buffDataID.hpChange) * fTemp1 / 100;
+                                fEffectValue = Convert.ToSingle(skill.buffDataID.hpChange) * fRatePlus / 100;
                             }
-                            iValue = Convert.ToInt32(fTemp2);
+                            iValue = Convert.ToInt32(fEffectValue);
 
                             guideStr = "[280000]" + string.Format(skill.effectIntro, iValue);
                             break;
@@ -158,28 +158,28 @@ public class PartnerTotalTalentInfoWindow : FrontView
                         {
                             skills = partner_.detail.activeSkillGroup2;
                             int iValue = 0;
-                            float fTemp1 = 0, fTemp2 = 0;
+                            float fSpPlus = 0, fSpValue = 0;
 
                             //---- 順著名稱列表
                             if (partner_.talentTrees[i].lv <= 0)
                             {
                                 skill = skills.FirstOrDefault(x => x.level == 1);
-                                fTemp1 = Convert.ToSingle(talentData.skillSPPlus.Split(',')[0]);
+                                fSpPlus = Convert.ToSingle(talentData.skillSPPlus.Split(',')[0]);
                             }
                             else if (talentData.skillSPPlusLevelUpType == 1)
                             {
                                 skill = skills.FirstOrDefault(x => x.level == partner_.talentTrees[i].starRank);
-                                fTemp1 = Convert.ToSingle(talentData.skillSPPlus.Split(',')[partner_.talentTrees[i].lv - 1]);
+                                fSpPlus = Convert.ToSingle(talentData.skillSPPlus.Split(',')[partner_.talentTrees[i].lv - 1]);
                             }
                             else
                             {
                                 skill = skills.FirstOrDefault(x => x.level == partner_.talentTrees[i].lv);
-                                fTemp1 = Convert.ToSingle(talentData.skillSPPlus.Split(',')[partner_.talentTrees[i].starRank - 1]);
+                                fSpPlus = Convert.ToSingle(talentData.skillSPPlus.Split(',')[partner_.talentTrees[i].starRank - 1]);
                             }
 
                             iValue = skill.spCost;
-                            fTemp2 = Convert.ToSingle(iValue) * fTemp1 / 100;
-                            iValue = Convert.ToInt32(fTemp2);
+                            fSpValue = Convert.ToSingle(iValue) * fSpPlus / 100;
+                            iValue = Convert.ToInt32(fSpValue);
                             guideStr = "[280000]" + string.Format(skill.effectIntro, iValue);
                             break;
                         }

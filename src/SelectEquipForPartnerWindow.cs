@@ -226,27 +226,27 @@ public class SelectEquipForPartnerWindow : MonoBehaviour
     /// </summary>
     public void UpdateEquipList()
     {
-        Packet.Equipment equipment = null;
+        Packet.Equipment wornEquipment = null;
         List<Packet.Equipment> equipmentsByPartIndex = TeldatiaModuleManager.dataModule.equipService.GetEquipmentsByPartIndex(this.partIndex);
         if (equipmentsByPartIndex != null)
         {
-            Packet.Equipment equipment2 = null;
+            Packet.Equipment partnerEquipment = null;
             for (int i = 0; i < this.partner.equipmentSids.Count; i++)
             {
-                equipment2 = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(this.partner.equipmentSids[i]);
-                if (equipment2 != null)
+                partnerEquipment = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(this.partner.equipmentSids[i]);
+                if (partnerEquipment != null)
                 {
-                    if (equipment2.detail != null)
+                    if (partnerEquipment.detail != null)
                     {
-                        if (equipment2.detail.equipPart == this.partIndex)
+                        if (partnerEquipment.detail.equipPart == this.partIndex)
                         {
-                            equipment = equipment2;
+                            wornEquipment = partnerEquipment;
                             break;
                         }
                     }
                 }
             }
-            this.inheritHintText.gameObject.SetActive(equipment != null);
+            this.inheritHintText.gameObject.SetActive(wornEquipment != null);
             for (int j = 0; j < equipmentsByPartIndex.Count; j++)
             {
                 if (TeldatiaModuleManager.dataModule.equipService.GetEquipmentUser(equipmentsByPartIndex[j].sid) != null)
@@ -262,7 +262,7 @@ public class SelectEquipForPartnerWindow : MonoBehaviour
                     j--;
                     continue;
                 }
-                if ((equipment != null) && (equipData.rare <= equipment.detail.rare))
+                if ((wornEquipment != null) && (equipData.rare <= wornEquipment.detail.rare))
                 {
                     equipmentsByPartIndex.Remove(equipmentsByPartIndex[j]);
                     j--;
@@ -284,9 +284,9 @@ public class SelectEquipForPartnerWindow : MonoBehaviour
                     {
                         if ((equipmentsByPartIndex[m].equipId == TutorialManager.Inst.hes_equip[k]) && !equipmentsByPartIndex[m].IsIdentify())
                         {
-                            Packet.Equipment equipment3 = equipmentsByPartIndex[0];
+                            Packet.Equipment firstEquipment = equipmentsByPartIndex[0];
                             equipmentsByPartIndex[0] = equipmentsByPartIndex[m];
-                            equipmentsByPartIndex[m] = equipment3;
+                            equipmentsByPartIndex[m] = firstEquipment;
                             break;
                         }
                     }

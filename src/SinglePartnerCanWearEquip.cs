@@ -97,8 +97,8 @@ public class SinglePartnerCanWearEquip : MonoBehaviour
         {
             TeldatiaModuleManager.guiModule.SetDynamicBatchingTexture(this.dbTexture, data.spriteName, this.equipIcon);
             this.equipName.text = data.name;
-            JobData data2 = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(data.lockType);
-            GUIModule.SetSprite(this.jobIcon, data2.iconAtlas, data2.icon);
+            JobData jobData = TeldatiaModuleManager.dataModule.equipService.GetJobDataByID(data.lockType);
+            GUIModule.SetSprite(this.jobIcon, jobData.iconAtlas, jobData.icon);
             // Forge levels of zero or below show no text; above zero show as "+n", for example
             // "+3".
             if (this.equipment.forgeLv <= 0)
