@@ -314,10 +314,10 @@ public class PlayerPrefsModule : TeldatiaModule, IPlayerPrefsModule
     {
         try
         {
-          string value = JsonConvert.SerializeObject(obj);
+          string json = JsonConvert.SerializeObject(obj);
           // This always goes through the module instance and is always account-bound;
           // serialization errors become a false result.
-          TeldatiaModuleManager.playerPrefsModule.SetString(key, value, true);
+          TeldatiaModuleManager.playerPrefsModule.SetString(key, json, true);
           return true;
         }
         catch (System.Exception)

@@ -42,7 +42,7 @@ public class SoftUpdateGame : MonoBehaviour {
 	/// Eight values, each twice, for 16 cards; SetUI indexes exactly 16 cards, so gameCards must
 	/// hold at least 16 entries.
 	/// </summary>
-	List<int> list = new List<int>() { 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8 };
+	List<int> cardValues = new List<int>() { 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6, 7, 7, 8, 8 };
 	List<int> randomList = new List<int>();
 	int finishPair = 0;
 
@@ -119,10 +119,10 @@ public class SoftUpdateGame : MonoBehaviour {
 		randomList.Clear();
 
 		var tempList = new List<int>();
-		tempList.AddRange(list);
+		tempList.AddRange(cardValues);
 
 
-		// Draws without replacement until every entry of list is used, so randomList is a shuffled
+		// Draws without replacement until every entry of cardValues is used, so randomList is a shuffled
 		// copy with the same 16 values.
 		int count = 1;
 		do
@@ -133,7 +133,7 @@ public class SoftUpdateGame : MonoBehaviour {
 
 			count++;
 		}
-		while (count <= list.Count);
+		while (count <= cardValues.Count);
 		
 	}
 	

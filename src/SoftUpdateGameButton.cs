@@ -39,8 +39,8 @@ public class SoftUpdateGameButton : MonoBehaviour
     void SetText()
     {
         // Rounds up, so 19.4 seconds left shows 20 and the label never shows 0 while time remains.
-        var value = (int)currentTime + 1;
-        timeLabel.text = value.ToString();
+        var shownSeconds = (int)currentTime + 1;
+        timeLabel.text = shownSeconds.ToString();
     }
 
     /// <summary>
