@@ -272,16 +272,16 @@ public class PartnerListUIControl : MonoBehaviour {
                 case PartnerListSortType.Earth:
                     // Sorting on a bool descending puts true (matching element) before false and
                     // keeps the prior order within each half.
-                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == 1).ToList();
+                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == (int)ElementEnum.Type.Earth).ToList();
                     break;
                 case PartnerListSortType.Water:
-                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == 2).ToList();
+                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == (int)ElementEnum.Type.Water).ToList();
                     break;
                 case PartnerListSortType.Fire:
-                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == 3).ToList();
+                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == (int)ElementEnum.Type.Fire).ToList();
                     break;
                 case PartnerListSortType.Wind:
-                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == 4).ToList();
+                    myPartnerIDs = myPartnerIDs.OrderByDescending(x => partnerService_.GetPartnerDataByID(x).elementType.id == (int)ElementEnum.Type.Wind).ToList();
                     break;
             }
 		}
