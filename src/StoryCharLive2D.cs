@@ -400,7 +400,7 @@ public class StoryCharLive2D : StoryCharAbstract
             return;
 
         #region Calculate Sound Frequency
-        float f = 0;
+        float volume = 0;
 
         // Clamped every frame so a zero or oversized inspector value still gives a mouth scale in
         // 1..100.
@@ -427,33 +427,33 @@ public class StoryCharLive2D : StoryCharAbstract
             float now = calculateSoundFreq();
             if (Mathf.Abs(lastVolume - now) < 0.2f)
             {
-                f = lastVolume * 0.9f + now * 0.1f;
+                volume = lastVolume * 0.9f + now * 0.1f;
             }
             else if (lastVolume - now > 0.2f)
             {
-                f = lastVolume * 0.7f + now * 0.3f;
+                volume = lastVolume * 0.7f + now * 0.3f;
             }
             else
             {
-                f = lastVolume * 0.2f + now * 0.8f;
+                volume = lastVolume * 0.2f + now * 0.8f;
             }
 
-            lastVolume = f;
+            lastVolume = volume;
         }
         else
         {
-            f = calculateSoundFreq();
+            volume = calculateSoundFreq();
         }
         #endregion
 
         // Only the first model gets mouth movement; SetAudio is called only for model 0.
-        live2DModels[0].setParamFloat("PARAM_MOUTH_OPEN_Y", f * scaleVolume);
+        live2DModels[0].setParamFloat("PARAM_MOUTH_OPEN_Y", volume * scaleVolume);
 
         if (currentExpression == StoryEnum.Expression.Default && defaultMotion != null)
         {
             // With silence the default motion starts without fade, otherwise with the 3000 ms
             // fade-in.
-            defaultMotion.setFadeIn(f == 0 ? 0 : DEFAULT_MTN_FADE_IN_MSEC);
+            defaultMotion.setFadeIn(volume == 0 ? 0 : DEFAULT_MTN_FADE_IN_MSEC);
         }
     }
 

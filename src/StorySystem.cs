@@ -308,13 +308,13 @@ public class StorySystem : View
                             int fromChapterID = -1;
                             int toChapterID = -1;
                             long targetMissionListID = 3000020007;
-                            long mission1 = 1100000001;
-                            long mission2 = 1100000002;
+                            long firstCountryId = 1100000001;
+                            long secondCountryId = 1100000002;
                             long lastMissionLisuID = 0;
                             List<MissionListData> dataList = new List<MissionListData>();
                             Dictionary<int, MissionListData> chapterIndexDict = new Dictionary<int, MissionListData>();
-                            dataList.AddRange(TeldatiaModuleManager.dataModule.missionService.GetMainStory(mission1));
-                            dataList.AddRange(TeldatiaModuleManager.dataModule.missionService.GetMainStory(mission2));
+                            dataList.AddRange(TeldatiaModuleManager.dataModule.missionService.GetMainStory(firstCountryId));
+                            dataList.AddRange(TeldatiaModuleManager.dataModule.missionService.GetMainStory(secondCountryId));
 
                             for (int i = 0; i < dataList.Count; i++)
                             {
