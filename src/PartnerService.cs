@@ -692,15 +692,15 @@ public class PartnerService : ServiceBase, IPartnerService
 
 			if (talent.skillGroupOn >= 1 && talent.skillGroupOn <= 3)
 			{
-				int g = talent.skillGroupOn - 1;
-				skillLevels[g] = Mathf.Max(skillLevels[g], talent.skillGroupSetting > 0 ? talent.skillGroupSetting : tree.lv);
+				int groupIndex = talent.skillGroupOn - 1;
+				skillLevels[groupIndex] = Mathf.Max(skillLevels[groupIndex], talent.skillGroupSetting > 0 ? talent.skillGroupSetting : tree.lv);
 				// By star rank, or by level with a LevelUpType of 1; no list leaves the cost whole.
 				int spRate = ValueAtLevel(talent.skillSPPlus, talent.skillSPPlusLevelUpType == 1 ? tree.lv : tree.starRank);
 				if (spRate > 0)
 				{
-					spRates[g] = spRate;
+					spRates[groupIndex] = spRate;
 				}
-				if (g == 2)
+				if (groupIndex == 2)
 				{
 					skill3Duration += ValueAtLevel(talent.duration, talent.durationLevelUpType == 1 ? tree.lv : tree.starRank);
 				}

@@ -136,8 +136,8 @@ public class SinglePartnerEquip : MonoBehaviour {
         starGrid.Reposition();
 
 		//玩家等級有達到引導需求，才會出現搭配新裝備的提示泡泡。
-		bool eq = TeldatiaModuleManager.dataModule.tutorialService.progress>=TutorialManager.Inst.equipChangeCondition.progress;
-		eq&= TeldatiaModuleManager.dataModule.playerService.Level>=TutorialManager.Inst.equipChangeCondition.level;
+		bool isChangeUnlocked = TeldatiaModuleManager.dataModule.tutorialService.progress>=TutorialManager.Inst.equipChangeCondition.progress;
+		isChangeUnlocked&= TeldatiaModuleManager.dataModule.playerService.Level>=TutorialManager.Inst.equipChangeCondition.level;
 
 		bool canChange = TeldatiaModuleManager.dataModule.equipService.CheckCanInherit(this.partner, this.equipment);
 
@@ -147,7 +147,7 @@ public class SinglePartnerEquip : MonoBehaviour {
 
 		// The reminder shows when the gate passes and at least one of inherit, forge or evolve is
 		// possible.
-		if(eq && (canChange || canForge ||canEvolve)) remindObject.SetActive(true); else remindObject.SetActive(false);
+		if(isChangeUnlocked && (canChange || canForge ||canEvolve)) remindObject.SetActive(true); else remindObject.SetActive(false);
     }
     /// <summary>
     /// Handles the equip button clicked to do.
