@@ -53,8 +53,7 @@ public class SingleSmeltEquipEvolveCrystalUI : MonoBehaviour
     /// </summary>
     public void UpdateCanCompositeHint()
     {
-        bool a = TeldatiaModuleManager.dataModule.smeltService.IsThisItemCanComposite(this.itemData.id);
-        this.canCompositeHitObject.SetActive(a);
+        this.canCompositeHitObject.SetActive(TeldatiaModuleManager.dataModule.smeltService.IsThisItemCanComposite(this.itemData.id));
     }
 
     public void UpdateAmount()
