@@ -654,8 +654,7 @@ public class PlayerService : ServiceBase, IPlayerService
 			// instead of an exception.
 			try
 			{
-				PartnerData partnerDataByID = base.dataModule.partnerService.GetPartnerDataByID(playerIconID);
-				return partnerDataByID.icon;
+				return base.dataModule.partnerService.GetPartnerDataByID(playerIconID).icon;
 			}
 			catch (Exception ex)
 			{
@@ -671,8 +670,7 @@ public class PlayerService : ServiceBase, IPlayerService
 		{
 			try
 			{
-				PartnerData partnerDataByID = base.dataModule.partnerService.GetPartnerDataByID(playerIconID);
-				return partnerDataByID.battleIcon;
+				return base.dataModule.partnerService.GetPartnerDataByID(playerIconID).battleIcon;
 			}
 			catch (Exception ex)
 			{
@@ -711,8 +709,7 @@ public class PlayerService : ServiceBase, IPlayerService
 	{
 		get
 		{
-			Packet.Partner myPartnerByID = base.dataModule.partnerService.GetMyPartnerByID(playerIconID);
-			return myPartnerByID.lv;
+			return base.dataModule.partnerService.GetMyPartnerByID(playerIconID).lv;
 		}
 	}
 
@@ -720,27 +717,23 @@ public class PlayerService : ServiceBase, IPlayerService
 	{
 		get
 		{
-			Packet.Partner myPartnerByID = base.dataModule.partnerService.GetMyPartnerByID(playerIconID);
-			return myPartnerByID.starRank;
+			return base.dataModule.partnerService.GetMyPartnerByID(playerIconID).starRank;
 		}
 	}
 
 	public string[] GetBanWord()
 	{
-		BanWord[] source = base.dataModule.LoadSourceData<BanWord>();
-		return source.Select((BanWord x) => x.text).Where((string x) => x != string.Empty).ToArray();
+		return base.dataModule.LoadSourceData<BanWord>().Select((BanWord x) => x.text).Where((string x) => x != string.Empty).ToArray();
 	}
 
 	public string[] GetRandomFirstName()
 	{
-		RandomNameData[] source = base.dataModule.LoadSourceData<RandomNameData>();
-		return source.Select((RandomNameData x) => x.surname).Where((string x) => x != string.Empty).ToArray();
+		return base.dataModule.LoadSourceData<RandomNameData>().Select((RandomNameData x) => x.surname).Where((string x) => x != string.Empty).ToArray();
 	}
 
 	public string[] GetRandomSecondName()
 	{
-		RandomNameData[] source = base.dataModule.LoadSourceData<RandomNameData>();
-		return source.Select((RandomNameData x) => x.name).Where((string x) => x != string.Empty).ToArray();
+		return base.dataModule.LoadSourceData<RandomNameData>().Select((RandomNameData x) => x.name).Where((string x) => x != string.Empty).ToArray();
 	}
 
 	public bool HasToken()
