@@ -27,10 +27,10 @@ public class SetWeapons : MonoBehaviour
         // negative index throws.
         if (value != null && value != string.Empty)
         {
-            string[] s = value.Split(',');
-            foreach (string item in s)
+            string[] indexTexts = value.Split(',');
+            foreach (string indexText in indexTexts)
             {
-                int index = int.Parse(item);
+                int index = int.Parse(indexText);
                 if (index < weapons.Length)
                 {
                     weapons[index].Open();
@@ -46,10 +46,10 @@ public class SetWeapons : MonoBehaviour
     {
         if (value != null && value != string.Empty)
         {
-            string[] s = value.Split(',');
-            foreach (string item in s)
+            string[] indexTexts = value.Split(',');
+            foreach (string indexText in indexTexts)
             {
-                int index = int.Parse(item);
+                int index = int.Parse(indexText);
                 if (index < weapons.Length)
                 {
                     weapons[index].Close();

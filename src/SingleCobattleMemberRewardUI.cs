@@ -41,10 +41,10 @@ public class SingleCobattleMemberRewardUI : MonoBehaviour
     {
         foreach (ItemAmount itemAmount in rewardItems)
         {
-            GameObject obj = GameObject.Instantiate(tempRewardItemObject);
-            obj.transform.parent = grid.transform;
-            obj.transform.localScale = Vector3.one;
-            RewardItemObject itemUI = obj.GetComponent<RewardItemObject>();
+            GameObject rewardObject = GameObject.Instantiate(tempRewardItemObject);
+            rewardObject.transform.parent = grid.transform;
+            rewardObject.transform.localScale = Vector3.one;
+            RewardItemObject itemUI = rewardObject.GetComponent<RewardItemObject>();
             ItemData itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(itemAmount.itemId);
             int showAmount = 0;
             // For the leader, a stack of 2 or more starts at half, rounded down: 5 shows 2 and 1

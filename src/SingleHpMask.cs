@@ -29,14 +29,14 @@ public class SingleHpMask : MonoBehaviour
 			return;
 		}
 		base.gameObject.SetActive(true);
-		UITexture[] componentsInChildren = partnerIcon.GetComponentsInChildren<UITexture>();
-		foreach (UITexture uitexture in componentsInChildren)
+		UITexture[] childTextures = partnerIcon.GetComponentsInChildren<UITexture>();
+		foreach (UITexture childTexture in childTextures)
 		{
 			// Child textures are pushed up one depth to stay above the portrait and the layers
 			// placed round it.
-			if (!(uitexture.gameObject == partnerIcon.gameObject))
+			if (!(childTexture.gameObject == partnerIcon.gameObject))
 			{
-				uitexture.depth++;
+				childTexture.depth++;
 			}
 		}
 		partnerIcon.type = UIBasicSprite.Type.Filled;
