@@ -26,12 +26,12 @@ public class PictureSymbolTool : MonoBehaviour
     /// </summary>
     public void SetByText(string prefix,string text, Vector2 size, UIAtlas _atlas, UIWidget.Pivot pivot, float space,int depth = 100)
     {
-        var c = text.ToCharArray();
-        byte[] b = new byte[c.Length];
-        for (int i =0; i < c.Length; i++ )
+        var chars = text.ToCharArray();
+        byte[] charCodes = new byte[chars.Length];
+        for (int i =0; i < chars.Length; i++ )
         {
             // Convert.ToByte throws OverflowException for characters above code 255.
-            b[i] = System.Convert.ToByte(c[i]);
+            charCodes[i] = System.Convert.ToByte(chars[i]);
             if (sprites == null)
             {
                 sprites = new List<UISprite>();
@@ -49,14 +49,14 @@ public class PictureSymbolTool : MonoBehaviour
         }
 
         Vector3 tPos = Vector3.zero;
-        var temp = UIWidget.Pivot.Center;
+        var spritePivot = UIWidget.Pivot.Center;
         switch (pivot)
         {
             case UIWidget.Pivot.TopLeft:
             case UIWidget.Pivot.Left:
             case UIWidget.Pivot.BottomLeft:
                 tPos = Vector3.zero;
-                temp = UIWidget.Pivot.Left;
+                spritePivot = UIWidget.Pivot.Left;
                 break;
 
             case UIWidget.Pivot.Top:
@@ -64,29 +64,29 @@ public class PictureSymbolTool : MonoBehaviour
             case UIWidget.Pivot.Bottom:
                 // Centres the run of characters. For example, with 3 characters, space 20 and
                 // size.x 20, the first sprite sits at x = -20, so the three fall at -20, 0 and 20.
-                tPos = new Vector3(-((b.Length - 1) * space + size.x) / 2 + size.x / 2, 0, 0);
-                temp = UIWidget.Pivot.Center;
+                tPos = new Vector3(-((charCodes.Length - 1) * space + size.x) / 2 + size.x / 2, 0, 0);
+                spritePivot = UIWidget.Pivot.Center;
                 break;
 
             case UIWidget.Pivot.TopRight:
             case UIWidget.Pivot.Right:
             case UIWidget.Pivot.BottomRight:
                 // With the Right pivot, the last character ends at x 0.
-                tPos = new Vector3(-(b.Length - 1) * space, 0, 0);
-                temp = UIWidget.Pivot.Right;
+                tPos = new Vector3(-(charCodes.Length - 1) * space, 0, 0);
+                spritePivot = UIWidget.Pivot.Right;
                 break;
         }
         Vector3 pos = tPos;
         for (int i = 0; i < sprites.Count; i++)
         {
-            if (i < b.Length)
+            if (i < charCodes.Length)
             {
                 sprites[i].atlas = _atlas;
-                sprites[i].spriteName = prefix + b[i].ToString().PadLeft(3, '0');
+                sprites[i].spriteName = prefix + charCodes[i].ToString().PadLeft(3, '0');
                 sprites[i].SetDimensions((int)size.x, (int)size.y);
                 sprites[i].depth = depth;
                 sprites[i].gameObject.layer = LayerMask.NameToLayer("2D UI");
-                sprites[i].pivot = temp;
+                sprites[i].pivot = spritePivot;
                 sprites[i].transform.localPosition = pos;
                 sprites[i].gameObject.SetActive(true);
             }
