@@ -125,10 +125,10 @@ public class RaycastCutOff : MonoBehaviour   //  射出光線遮蔽用
 	RaycastHit[] GetHit(GameObject target)
 	{
 		List<RaycastHit> result = new List<RaycastHit>();
-		foreach (var item in OtherLocalPosition)
+		foreach (var offset in OtherLocalPosition)
 		{
 			// Despite the name, this is a world position: target position plus the offset.
-			Vector3 targetLocalPosition = target.transform.position + item;
+			Vector3 targetLocalPosition = target.transform.position + offset;
 			// Distance is exactly camera-to-point, so the target's own collider may be hit and is
 			// filtered later.
 			result.AddRange(Physics.RaycastAll(this.transform.position, Vector3.Normalize(targetLocalPosition - this.transform.position), 
@@ -191,13 +191,13 @@ public class RaycastCutOff : MonoBehaviour   //  射出光線遮蔽用
                 // Restored entries stay in the dictionary; they are hidden again if hit later.
                 if (hitStructList != null && hitStructList.Count > 0)
                 {
-                    foreach (var obj in hitStructList)
+                    foreach (var hit in hitStructList)
                     {
-                        if (!hitIds.Contains(obj.Value.cutObject.GetInstanceID()))
+                        if (!hitIds.Contains(hit.Value.cutObject.GetInstanceID()))
                         {
-                            if (obj.Value.cutObject != null)
+                            if (hit.Value.cutObject != null)
                             {
-                                obj.Value.cutObject.SetLayerRecursively(obj.Value.defaultLayer);
+                                hit.Value.cutObject.SetLayerRecursively(hit.Value.defaultLayer);
                             }
                         }
                     }
@@ -216,15 +216,15 @@ public class RaycastCutOff : MonoBehaviour   //  射出光線遮蔽用
             if (hitTarget != null)
             {
                 var hits = GetHit(hitTarget);
-                foreach (var item in hits)
+                foreach (var hit in hits)
                 {
-                    if (item.collider.gameObject != hitTarget && item.collider.gameObject.activeInHierarchy)
+                    if (hit.collider.gameObject != hitTarget && hit.collider.gameObject.activeInHierarchy)
                     {
-                        item.collider.gameObject.SetActive(false);
+                        hit.collider.gameObject.SetActive(false);
 
-                        if (!hitList.ContainsKey(item.collider.gameObject.GetInstanceID()))
+                        if (!hitList.ContainsKey(hit.collider.gameObject.GetInstanceID()))
                         {
-                            hitList.Add(item.collider.gameObject.GetInstanceID(), item.collider);
+                            hitList.Add(hit.collider.gameObject.GetInstanceID(), hit.collider);
                         }
                     }
                 }
@@ -241,10 +241,10 @@ public class RaycastCutOff : MonoBehaviour   //  射出光線遮蔽用
         isStarted = false;
         if (hitList != null && hitList.Count > 0)
         {
-            foreach (var item in hitList)
+            foreach (var hit in hitList)
             {
-                if (item.Value != null)
-                    item.Value.gameObject.SetActive(true);
+                if (hit.Value != null)
+                    hit.Value.gameObject.SetActive(true);
             }
             hitList.Clear();
         }
@@ -340,13 +340,13 @@ public class RaycastCutOff : MonoBehaviour   //  射出光線遮蔽用
                 if (rayCamera != null)
                 {
                     List<int> keyList = new List<int>();
-                    foreach (KeyValuePair<int, Collider> item in hitList)
+                    foreach (KeyValuePair<int, Collider> hit in hitList)
                     {
-                        var screenPos = rayCamera.WorldToViewportPoint(item.Value.gameObject.transform.position);
+                        var screenPos = rayCamera.WorldToViewportPoint(hit.Value.gameObject.transform.position);
                         if (screenPos.x < 0f || screenPos.x > 1f) // 不在螢幕內
                         {
 
-                            var _mesh = item.Value.gameObject.GetComponent<MeshRenderer>();
+                            var _mesh = hit.Value.gameObject.GetComponent<MeshRenderer>();
                             if (_mesh != null)
                             {
                                 _mesh.enabled = true;
