@@ -89,7 +89,7 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
             this.partnerEquipInfo.SetPartnerInformationUI(this.partnerInformationUI);
             // The current view parameters are partner id, page tag and item sid; 5 is the tag used
             // for the plain item page here.
-            List<long> parameters = new List<long> { this.partner.id, 5L, equipment.sid };
+            List<long> parameters = new List<long> { this.partner.id, (long)PartnerSystem.PageTag.EquipInformation, equipment.sid };
             ViewManager.ChangeCurrentParameter(parameters);
             if (param_ != null)
             {
@@ -119,14 +119,14 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
                     case PartnerSystem.PageTag.EquipInformation:
                         // The information page goes back to tag 5 rather than keeping the passed
                         // tag.
-                        parameters = new List<long> { this.partner.id, 5L, equipment.sid };
+                        parameters = new List<long> { this.partner.id, (long)PartnerSystem.PageTag.EquipInformation, equipment.sid };
                         ViewManager.ChangeCurrentParameter(parameters);
                         break;
                 }
             }
             else
             {
-                parameters = new List<long> { this.partner.id, 5L, equipment.sid };
+                parameters = new List<long> { this.partner.id, (long)PartnerSystem.PageTag.EquipInformation, equipment.sid };
                 ViewManager.ChangeCurrentParameter(parameters);
             }
         }
@@ -149,7 +149,7 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
         this.partnerEquipInfo.OpenEquipInfo(this.partner, equipment_, closeFunc);
         this.partnerEquipInfo.SetPartnerInformationUI(this.partnerInformationUI);
         this.partnerInformationUI.SetPartnerSystemLayer(PartnerInformationUIControl.PartnerFunctionEnum.equip);
-        ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, 5L, equipment_.sid });
+        ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, (long)PartnerSystem.PageTag.EquipInformation, equipment_.sid });
     }
 
     public void CloseSeleceEquipWindow()
@@ -209,7 +209,7 @@ public class PartnerEquipSystemVer5 : MonoBehaviour
             };
             this.partnerEquipInfo.OpenEquipInfo(this.partner, equipment, closeFunc);
             this.partnerEquipInfo.SetPartnerInformationUI(this.partnerInformationUI);
-            ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, 5L, equipment.sid });
+            ViewManager.ChangeCurrentParameter(new List<long> { this.partner.id, (long)PartnerSystem.PageTag.EquipInformation, equipment.sid });
         }
         else
         {

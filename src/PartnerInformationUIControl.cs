@@ -894,7 +894,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
                     this.paracleteButton.isEnabled = false;
                     
                     // The current view's parameters are recorded with -1 in place of a partner id.
-                    ViewManager.ChangeCurrentParameter(new List<long> { -1, 1 });
+                    ViewManager.ChangeCurrentParameter(new List<long> { -1, (long)PartnerSystem.PageTag.PartnerInformation });
                 }
                 else
                 {
@@ -926,7 +926,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
 						this.upStarRankButton.isEnabled = true;
 					}
 					
-                    ViewManager.ChangeCurrentParameter(new List<long> { partner.id, 1 });
+                    ViewManager.ChangeCurrentParameter(new List<long> { partner.id, (long)PartnerSystem.PageTag.PartnerInformation });
                 }
                 if (this.partnerData.jobType != null)
                 {
@@ -1724,7 +1724,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
 
                 this.talentTreeSystem.OpenTalentTreeSystem(partner, this);
 
-                ViewManager.ChangeCurrentChildIdAndParameter(string.Empty, new List<long> { partner.id, 3 });
+                ViewManager.ChangeCurrentChildIdAndParameter(string.Empty, new List<long> { partner.id, (long)PartnerSystem.PageTag.TalentTree });
 
                 LoadingAnimation.Close();
             }));
@@ -1736,7 +1736,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
 
             this.talentTreeSystem.OpenTalentTreeSystem(partner, this);
 
-            ViewManager.ChangeCurrentChildIdAndParameter(string.Empty, new List<long> { partner.id, 3 });
+            ViewManager.ChangeCurrentChildIdAndParameter(string.Empty, new List<long> { partner.id, (long)PartnerSystem.PageTag.TalentTree });
         }        
     }
 
@@ -1816,6 +1816,6 @@ public class PartnerInformationUIControl : MonoBehaviour {
         };
 
         this.bondingInfoWindow.OpenPartnerBondingInfoWindow(partner, bondingInfoWindowClose_);
-        ViewManager.ChangeCurrentParameter(new List<long>() { partner.id, 13 });
+        ViewManager.ChangeCurrentParameter(new List<long>() { partner.id, (long)PartnerSystem.PageTag.Bonding });
     }
 }
