@@ -236,16 +236,16 @@ public class TalentTreeSystem : MonoBehaviour
 	/// </summary>
 	private void CheckRedCircle()
 	{
-		bool flag = true;
+		bool allOpened = true;
 		for (int i = 0; i < partner.talentTrees.Count; i++)
 		{
 			if (partner.talentTrees[i].lv <= 0)
 			{
-				flag = false;
+				allOpened = false;
 				break;
 			}
 		}
-		redTextObject.SetActive(flag);
+		redTextObject.SetActive(allOpened);
 	}
 
 	/// <summary>
@@ -254,10 +254,10 @@ public class TalentTreeSystem : MonoBehaviour
 	/// </summary>
 	private void CheckOneTouchButton()
 	{
-		bool flag = (from x in partner.talentTrees.Select((TalentTree x) => x.lv).Where((int x) => x <= 0)
+		bool allOpened = (from x in partner.talentTrees.Select((TalentTree x) => x.lv).Where((int x) => x <= 0)
 			select x).ToList().Count <= 0;
-		oneTouchOpenButton.gameObject.SetActive(!flag);
-		oneTouchUpgradeButton.gameObject.SetActive(flag);
+		oneTouchOpenButton.gameObject.SetActive(!allOpened);
+		oneTouchUpgradeButton.gameObject.SetActive(allOpened);
 	}
 
 	public void SetGesture()

@@ -23,21 +23,21 @@ public class TeldatiaSettingsBundle
 			TextAsset textAsset = Resources.Load<TextAsset>(path);
 			table.sheets.Add(sheetName, TeldatiaTextParser.SplitLines(textAsset.text));
 		}
-		string path2 = string.Format("settings/{0}/DataRelative", Config.i18n);
-		TextAsset textAsset2 = Resources.Load<TextAsset>(path2);
-		table.relativeText = DataRelative.ReadLine(textAsset2.text);
+		string relativePath = string.Format("settings/{0}/DataRelative", Config.i18n);
+		TextAsset relativeTextAsset = Resources.Load<TextAsset>(relativePath);
+		table.relativeText = DataRelative.ReadLine(relativeTextAsset.text);
 	}
 
 	private static void LoadSettingsFromSoftupdate(DataModule.SettingTable table)
 	{
 		string path = Path.Combine(SoftUpdateManager.softUpdatesPath, Config.SettingsFileName);
-		byte[] array = TeldatiaFile.ReadAllBytes(path);
+		byte[] packageBytes = TeldatiaFile.ReadAllBytes(path);
 		// A missing package leaves the table untouched, with no sheets and no relative text.
-		if (array == null)
+		if (packageBytes == null)
 		{
 			return;
 		}
-		using (MemoryStream stream = new MemoryStream(array))
+		using (MemoryStream stream = new MemoryStream(packageBytes))
 		{
 			ZipFile zipFile = new ZipFile(stream);
 			{
@@ -54,15 +54,15 @@ public class TeldatiaSettingsBundle
 					using (MemoryStream memoryStream = new MemoryStream())
 					{
 						StreamUtils.Copy(zipFile.GetInputStream(item), memoryStream, buffer);
-						bool flag = fileNameWithoutExtension.Equals(typeof(DataRelative).Name);
+						bool isDataRelative = fileNameWithoutExtension.Equals(typeof(DataRelative).Name);
 						// Entries whose name matches neither a known sheet nor DataRelative are
 						// still decompressed, then skipped.
-						if (!SettingTables.Names.Contains(fileNameWithoutExtension) && !flag)
+						if (!SettingTables.Names.Contains(fileNameWithoutExtension) && !isDataRelative)
 						{
 							continue;
 						}
 						string text = Encoding.UTF8.GetString(memoryStream.ToArray());
-						if (flag)
+						if (isDataRelative)
 						{
 							table.relativeText = DataRelative.ReadLine(text);
 						}

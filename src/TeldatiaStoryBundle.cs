@@ -24,17 +24,17 @@ public class TeldatiaStoryBundle
 		string path = string.Format("storydata/{0}/{0}_StoryDataMeta", Config.i18n);
 		TextAsset textAsset = Resources.Load<TextAsset>(path);
 		string storyDataName = GetStoryDataName(storyId, textAsset.text);
-		string path2 = string.Format("storydata/{0}/{1}", Config.i18n, storyDataName);
-		TextAsset textAsset2 = Resources.Load<TextAsset>(path2);
+		string storyPath = string.Format("storydata/{0}/{1}", Config.i18n, storyDataName);
+		TextAsset storyTextAsset = Resources.Load<TextAsset>(storyPath);
 		StoryData[] result = null;
-		if (textAsset2 == null)
+		if (storyTextAsset == null)
 		{
-			TeldatiaDebug.LogError(path2 + " not Found.");
+			TeldatiaDebug.LogError(storyPath + " not Found.");
 			result = new StoryData[0];
 		}
 		else
 		{
-			result = ParseStoryData(storyId, textAsset2.text);
+			result = ParseStoryData(storyId, storyTextAsset.text);
 		}
 		return result;
 	}
@@ -52,13 +52,13 @@ public class TeldatiaStoryBundle
 		string storyDataName = GetStoryDataName(storyId, text);
 		// When no meta entry lists the id, the name is empty and the path becomes ".txt" in the
 		// update folder.
-		string path2 = string.Format("{0}/{1}.txt", SoftUpdateManager.softUpdatesPath, storyDataName);
-		string text2 = TeldatiaFile.ReadAllText(path2);
-		if (text2 == null)
+		string storyPath = string.Format("{0}/{1}.txt", SoftUpdateManager.softUpdatesPath, storyDataName);
+		string storyText = TeldatiaFile.ReadAllText(storyPath);
+		if (storyText == null)
 		{
 			return null;
 		}
-		return ParseStoryData(storyId, text2);
+		return ParseStoryData(storyId, storyText);
 	}
 
 	private static StoryData[] ParseStoryData(long storyId, string text)
@@ -73,9 +73,9 @@ public class TeldatiaStoryBundle
 
 	private static string GetStoryDataName(long storyId, string text)
 	{
-		StoryDataMeta[] array = JsonConvert.DeserializeObject<StoryDataMeta[]>(text);
+		StoryDataMeta[] storyDataMetas = JsonConvert.DeserializeObject<StoryDataMeta[]>(text);
 		// The first meta entry listing the id wins if several do.
-		StoryDataMeta storyDataMeta = array.FirstOrDefault((StoryDataMeta x) => x.storyId.Contains(storyId));
+		StoryDataMeta storyDataMeta = storyDataMetas.FirstOrDefault((StoryDataMeta x) => x.storyId.Contains(storyId));
 		return (storyDataMeta != null) ? storyDataMeta.byteName : string.Empty;
 	}
 }

@@ -32,7 +32,7 @@ public class TeldatiaTextParser {
     public static void Parse(Type iType, FieldInfo[] keys, string[] lines, ArrayList result) {
         for (int i = 0; i < lines.Length; i++) {
             string[] vToken = SplitTokens(lines[i]);
-            var obj = Activator.CreateInstance(iType);
+            var record = Activator.CreateInstance(iType);
             // Cells map to fields by position; a non-empty cell beyond the headers is skipped.
             for (int k = 0; k < vToken.Length; k++) {
                 string token = vToken[k].Trim();
@@ -47,9 +47,9 @@ public class TeldatiaTextParser {
                 }
 
                 FieldInfo field = keys[k];
-                field.SetValue(obj, ChangeType(token, field));
+                field.SetValue(record, ChangeType(token, field));
             }
-            result.Add(obj);
+            result.Add(record);
         }
     }
     public static FieldInfo[] GetFields(Type iType, string line) {
@@ -64,29 +64,29 @@ public class TeldatiaTextParser {
         return result.ToArray();
     }
     private static object ChangeType(string value, FieldInfo fieldInfo) {
-        object obj = null;
+        object converted = null;
         if (fieldInfo.FieldType.IsArray == true) {
             // Array cells are comma separated, so "1,2,3" for int[] gives three elements; element
             // values are not trimmed.
             string[] v = value.Split(',');
             Type elementType = fieldInfo.FieldType.GetElementType();
-            var array = Array.CreateInstance(elementType, v.Length);
+            var elements = Array.CreateInstance(elementType, v.Length);
             for (int i = 0; i < v.Length; i++) {
-                array.SetValue(Convert.ChangeType(v[i], elementType), i);
+                elements.SetValue(Convert.ChangeType(v[i], elementType), i);
             }
-            obj = array;
+            converted = elements;
         }
         else if (fieldInfo.FieldType.BaseType == typeof(Enum)) {
-            obj = Enum.Parse(fieldInfo.FieldType, value);
+            converted = Enum.Parse(fieldInfo.FieldType, value);
         }
         else if (fieldInfo.FieldType.Name == typeof(bool).Name) {
             // Only the exact text "0" gives false; "1", "false" or any other text gives true.
-            obj = value.Equals("0") ? false : true;
+            converted = value.Equals("0") ? false : true;
         }
         else {
-            obj = Convert.ChangeType(value, fieldInfo.FieldType);
+            converted = Convert.ChangeType(value, fieldInfo.FieldType);
         }
-        return obj;
+        return converted;
     }
     public static string[] SplitLines(string text) {
         string[] lines = text.Split(LINE_SEPERATOR);

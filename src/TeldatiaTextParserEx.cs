@@ -30,7 +30,7 @@ public class TeldatiaTextParserEx {
     public static void Parse(Type iType, FieldInfo[] keys, string[] lines, ArrayList result) {
         for (int i = 0; i < lines.Length; i++) {
             string[] tokens = SplitTokens(lines[i]);
-            object obj = Activator.CreateInstance(iType);
+            object record = Activator.CreateInstance(iType);
             for (int k = 0; k < tokens.Length; k++) {
                 string token = tokens[k].Trim();
                 // Empty cells and "null" are skipped before the column check, so surplus empty
@@ -46,9 +46,9 @@ public class TeldatiaTextParserEx {
                 }
 
                 FieldInfo field = keys[k];
-                field.SetValue(obj, ChangeType(token, field));
+                field.SetValue(record, ChangeType(token, field));
             }
-            result.Add(obj);
+            result.Add(record);
         }
     }
     public static FieldInfo[] GetFields(Type iType, string line) {
@@ -63,29 +63,29 @@ public class TeldatiaTextParserEx {
         return result.ToArray();
     }
     private static object ChangeType(string value, FieldInfo fieldInfo) {
-        object obj = null;
+        object converted = null;
         if (fieldInfo.FieldType.IsArray == true) {
             // Comma-separated cell, e.g. "4,5" into int[] gives {4, 5}; elements are not trimmed
             // before conversion.
             string[] v = value.Split(',');
             Type elementType = fieldInfo.FieldType.GetElementType();
-            var array = Array.CreateInstance(elementType, v.Length);
+            var elements = Array.CreateInstance(elementType, v.Length);
             for (int i = 0; i < v.Length; i++) {
-                array.SetValue(Convert.ChangeType(v[i], elementType), i);
+                elements.SetValue(Convert.ChangeType(v[i], elementType), i);
             }
-            obj = array;
+            converted = elements;
         }
         else if (fieldInfo.FieldType.BaseType == typeof(Enum)) {
-            obj = Enum.Parse(fieldInfo.FieldType, value);
+            converted = Enum.Parse(fieldInfo.FieldType, value);
         }
         else if (fieldInfo.FieldType.Name == typeof(bool).Name) {
             // Only the exact text "0" is false, so "false" parses as true.
-            obj = value.Equals("0") ? false : true;
+            converted = value.Equals("0") ? false : true;
         }
         else {
-            obj = Convert.ChangeType(value, fieldInfo.FieldType);
+            converted = Convert.ChangeType(value, fieldInfo.FieldType);
         }
-        return obj;
+        return converted;
     }
     public static string[] SplitLines(string text) {
         string[] lines = text.Split(LINE_SEPERATOR);

@@ -148,11 +148,11 @@ public class TreasureSystemEntrance : View
 			LoadingAnimation.Open (LoadingAnimationType.NoMask);
 			// The prefab load runs on the ViewManager, not on this view, so a loading animation is
 			// opened first. This view hides its buttons before the load finishes.
-			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset ("HomepagetreasureSystem", obj_ => {
-				var obj = Object.Instantiate (obj_);
-				obj.transform.parent = transform;
-				obj.transform.localScale = Vector3.one;
-				homepageTreasureSystem = obj.GetComponent<HomepageTreasureSystem> ();
+			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset ("HomepagetreasureSystem", prefab => {
+				var treasureSystemObject = Object.Instantiate (prefab);
+				treasureSystemObject.transform.parent = transform;
+				treasureSystemObject.transform.localScale = Vector3.one;
+				homepageTreasureSystem = treasureSystemObject.GetComponent<HomepageTreasureSystem> ();
 				homepageTreasureSystem.OpenTreasureSystem (this, parameter);
 			}));
 		} else {
@@ -171,11 +171,11 @@ public class TreasureSystemEntrance : View
 		}
 		if (homepageHolyTreasureSystem == null) {
 			LoadingAnimation.Open (LoadingAnimationType.NoMask);
-			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset ("HomepageHolyTreasureSystem", obj_ => {
-				var obj = Object.Instantiate (obj_);
-				obj.transform.parent = transform;
-				obj.transform.localScale = Vector3.one;
-				homepageHolyTreasureSystem = obj.GetComponent<HomepageHolyTreasureSystem> ();
+			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset ("HomepageHolyTreasureSystem", prefab => {
+				var holyTreasureSystemObject = Object.Instantiate (prefab);
+				holyTreasureSystemObject.transform.parent = transform;
+				holyTreasureSystemObject.transform.localScale = Vector3.one;
+				homepageHolyTreasureSystem = holyTreasureSystemObject.GetComponent<HomepageHolyTreasureSystem> ();
 				homepageHolyTreasureSystem.OpenHolyTreasureSystem (this);
 			}));
 		} else {

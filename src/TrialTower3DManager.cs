@@ -528,9 +528,9 @@ public class TrialTower3DManager : MonoBehaviour
         }
         if (trialService.IsCanGetReward())
         {
-            foreach (var obj in alreadyDeadParents)
+            foreach (var deadParent in alreadyDeadParents)
             {
-                obj.SetActive(false);
+                deadParent.SetActive(false);
             }
             // Short delay after hiding the slots before the reward effect and statue animation
             // start.

@@ -325,17 +325,17 @@ public class TrialTowerView : View
 
     private void UpdateResetButton()
     {
-        bool b = trialService.IsCanReset();
-        ResetButton.gameObject.SetActive(b);
-        ResetButton2.gameObject.SetActive(b);
-        ResetButtonNoUse.SetActive(!b);
-        ResetButton2NoUse.SetActive(!b);
+        bool canReset = trialService.IsCanReset();
+        ResetButton.gameObject.SetActive(canReset);
+        ResetButton2.gameObject.SetActive(canReset);
+        ResetButtonNoUse.SetActive(!canReset);
+        ResetButton2NoUse.SetActive(!canReset);
     }
     private void UpdateVipButton()
     {
-        bool b = trialService.IsCanStartSearch();
-        StartSerachButton.gameObject.SetActive(b);
-        StartSerachButtonNoUse.SetActive(!b);
+        bool canStartSearch = trialService.IsCanStartSearch();
+        StartSerachButton.gameObject.SetActive(canStartSearch);
+        StartSerachButtonNoUse.SetActive(!canStartSearch);
     }
     /// <summary>
     /// A chain of states checked in order, where the first match wins. Each branch sets the fight

@@ -122,12 +122,12 @@ public class TutorialService : ServiceBase, ITutorialService
     /// </summary>
     public void Init(int value, int advancedValue)
     {
-        MissionData[] array = this.dataModule.LoadSourceData<MissionData>();
+        MissionData[] missionDatas = this.dataModule.LoadSourceData<MissionData>();
         this._progress = value;
         this.advanced = advancedValue;
         // Either mission may be absent from the data, which leaves the property null.
-        this.battleTutorialMissionData = array.FirstOrDefault((MissionData x) => x.id == 1300000425L);
-        this.battleAdvancedMissionData = array.FirstOrDefault((MissionData x) => x.id == 1300001135L);
+        this.battleTutorialMissionData = missionDatas.FirstOrDefault((MissionData x) => x.id == 1300000425L);
+        this.battleAdvancedMissionData = missionDatas.FirstOrDefault((MissionData x) => x.id == 1300001135L);
     }
 
     public long FindFirstStoryId()
@@ -189,8 +189,8 @@ public class TutorialService : ServiceBase, ITutorialService
             case 1:
                 // Accepts both 0 and -1; advanced is set to 1 before any reply, so this sends at
                 // most once even if the server fails.
-                bool flag = this.advanced == 0 || this.advanced == -1;
-                if (flag)
+                bool isAdvancedUnsent = this.advanced == 0 || this.advanced == -1;
+                if (isAdvancedUnsent)
                 {
                     INetworkModule networkModule2 = TeldatiaModuleManager.networkModule;
                     CompleteBattleTutorialPacket completeBattleTutorialPacket2 = new CompleteBattleTutorialPacket();
@@ -321,10 +321,10 @@ public class TutorialService : ServiceBase, ITutorialService
 
     private void SetProgressAction(int value)
     {
-        int num = value;
+        int progressId = value;
         // Reaching 1300 also ends the tutorial travel store before the progress itself is
         // reported.
-        if (num == 1300)
+        if (progressId == 1300)
         {
             TeldatiaModuleManager.networkModule.SendPacketWithoutTimeout(new EndTutorialBusinessPacket());
             TeldatiaModuleManager.dataModule.storeService.ClearTravelStoreKey();
@@ -347,22 +347,22 @@ public class TutorialService : ServiceBase, ITutorialService
         // neither is checked against missions.
         if (value >= 10 && value < 2147483647)
         {
-            MissionListData[] array = this.dataModule.LoadSourceData<MissionListData>();
-            MissionListData missionListData = array.FirstOrDefault((MissionListData x) => x.id == 3000010001L);
+            MissionListData[] missionListDatas = this.dataModule.LoadSourceData<MissionListData>();
+            MissionListData missionListData = missionListDatas.FirstOrDefault((MissionListData x) => x.id == 3000010001L);
             Packet.MissionList missionList = missionListData.MissionList();
             // A missing mission list counts as progress 0; a missing MissionListData row is not
             // guarded.
-            int num = (missionList != null) ? missionList.progress : 0;
-            MissionListData missionListData2 = array.FirstOrDefault((MissionListData x) => x.id == 3005010001L);
+            int firstListProgress = (missionList != null) ? missionList.progress : 0;
+            MissionListData missionListData2 = missionListDatas.FirstOrDefault((MissionListData x) => x.id == 3005010001L);
             Packet.MissionList missionList2 = missionListData2.MissionList();
-            int num2 = (missionList2 != null) ? missionList2.progress : 0;
-            MissionListData missionListData3 = array.FirstOrDefault((MissionListData x) => x.id == 3000010002L);
+            int secondListProgress = (missionList2 != null) ? missionList2.progress : 0;
+            MissionListData missionListData3 = missionListDatas.FirstOrDefault((MissionListData x) => x.id == 3000010002L);
             Packet.MissionList missionList3 = missionListData3.MissionList();
-            int num3 = (missionList3 != null) ? missionList3.progress : 0;
+            int thirdListProgress = (missionList3 != null) ? missionList3.progress : 0;
             // Maps the three mission counters to the allowed progress band; a value outside the
             // band is snapped to its lower bound. Example: counters 1,0,0 with value 35 returns
             // 20, with value 25 keeps 25.
-            if (num == 0 && num2 == 0 && num3 == 0)
+            if (firstListProgress == 0 && secondListProgress == 0 && thirdListProgress == 0)
             {
                 if (value >= 20)
                 {
@@ -372,7 +372,7 @@ public class TutorialService : ServiceBase, ITutorialService
             }
             else
             {
-                if (num == 1 && num2 == 0 && num3 == 0)
+                if (firstListProgress == 1 && secondListProgress == 0 && thirdListProgress == 0)
                 {
                     if (value >= 30 || value < 20)
                     {
@@ -382,7 +382,7 @@ public class TutorialService : ServiceBase, ITutorialService
                 }
                 else
                 {
-                    if (num == 2 && num2 == 0 && num3 == 0)
+                    if (firstListProgress == 2 && secondListProgress == 0 && thirdListProgress == 0)
                     {
                         if (value >= 40 || value < 30)
                         {
@@ -392,7 +392,7 @@ public class TutorialService : ServiceBase, ITutorialService
                     }
                     else
                     {
-                        if (num == 3 && num2 == 0 && num3 == 0)
+                        if (firstListProgress == 3 && secondListProgress == 0 && thirdListProgress == 0)
                         {
                             if (value >= 50 || value < 40)
                             {
@@ -402,7 +402,7 @@ public class TutorialService : ServiceBase, ITutorialService
                         }
                         else
                         {
-                            if (num == 3 && num2 == 1 && num3 == 0)
+                            if (firstListProgress == 3 && secondListProgress == 1 && thirdListProgress == 0)
                             {
                                 if (value >= 60 || value < 50)
                                 {
@@ -412,7 +412,7 @@ public class TutorialService : ServiceBase, ITutorialService
                             }
                             else
                             {
-                                if (num == 3 && num2 == 1 && num3 == 1)
+                                if (firstListProgress == 3 && secondListProgress == 1 && thirdListProgress == 1)
                                 {
                                     if (value >= 70 || value < 60)
                                     {
@@ -422,7 +422,7 @@ public class TutorialService : ServiceBase, ITutorialService
                                 }
                                 else
                                 {
-                                    if (num == 3 && num2 == 1 && num3 >= 2)
+                                    if (firstListProgress == 3 && secondListProgress == 1 && thirdListProgress >= 2)
                                     {
                                         // The final band has no upper limit, so any value from 70
                                         // up is kept.

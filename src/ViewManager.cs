@@ -184,11 +184,11 @@ public class ViewManager : MonoBehaviour
 			yield break;
 		}
 
-		GameObject obj = CreateUtils.CreateByPrefab(viewPrefab, transform, true);
+		GameObject viewObject = CreateUtils.CreateByPrefab(viewPrefab, transform, true);
 		// Kept inactive until it passes the View check and onChangeView has run, so a prefab
 		// without a View is never shown.
-		obj.SetActive(false);
-		View nextView = obj.GetComponent<View>();
+		viewObject.SetActive(false);
+		View nextView = viewObject.GetComponent<View>();
 
 		if (nextView == null)
 		{

@@ -131,15 +131,15 @@ public class VipService : ServiceBase, IVipService
 
     public VipData GetVipDataByLevel(long vipLevel)
     {
-        VipData[] array = this.dataModule.LoadSourceData<VipData>();
-        if (array == null)
+        VipData[] vipDatas = this.dataModule.LoadSourceData<VipData>();
+        if (vipDatas == null)
         {
             return null;
         }
         try
         {
             // Returns null both when no row matches and when the lookup throws.
-            return array.FirstOrDefault((VipData x) => x.vipLevel == vipLevel);
+            return vipDatas.FirstOrDefault((VipData x) => x.vipLevel == vipLevel);
         }
         catch (Exception ex)
         {
