@@ -458,8 +458,8 @@ public class SystemIdService : ServiceBase, ISystemIdService
     /// </summary>
     public SystemIdData GetSystemIdDataByKey(int key)
     {
-        var json = dataModule.LoadSourceData<SystemIdData>();
-        var systemIdData = json.FirstOrDefault(x => x.key == key);
+        var systemIdDatas = dataModule.LoadSourceData<SystemIdData>();
+        var systemIdData = systemIdDatas.FirstOrDefault(x => x.key == key);
         return systemIdData;
     }
 

@@ -193,10 +193,10 @@ public class TalentService : ServiceBase, ITalentService
         }
         // Both the partner's own crystal and the generic crystal ticket count toward costPoint;
         // both packs are assumed to be found, since their amounts are read without a null check.
-        Pack pack1 = TeldatiaModuleManager.dataModule.bagService.FindByItemId(partner_.detail.partnerCrystal.id);
-        Pack pack2 = TeldatiaModuleManager.dataModule.bagService.FindByItemId(ParameterData.Find(ParameterEnum.TICKET_ID_GENERIC_CRYSTAL));
+        Pack partnerCrystalPack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(partner_.detail.partnerCrystal.id);
+        Pack genericCrystalPack = TeldatiaModuleManager.dataModule.bagService.FindByItemId(ParameterData.Find(ParameterEnum.TICKET_ID_GENERIC_CRYSTAL));
 
-        if (pack1.amount + pack2.amount < costData.costPoint)
+        if (partnerCrystalPack.amount + genericCrystalPack.amount < costData.costPoint)
         {
             return false;
         }

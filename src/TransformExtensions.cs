@@ -10,7 +10,7 @@ public static class TransformExtensions
 	/// <returns>The array.</returns>
 	public static Transform[][] To2DArray (this Transform transform)
 	{
-		List<Transform[]> arr2 = new List<Transform[]>();
+		List<Transform[]> levels = new List<Transform[]>();
 		List<Transform> cur;
 		List<Transform> pre = new List<Transform>();
 		List<Transform> next = new List<Transform>();
@@ -34,9 +34,9 @@ public static class TransformExtensions
 			}
 			pre.Clear();
 			
-			arr2.Add(cur.ToArray());
+			levels.Add(cur.ToArray());
 		}
 		
-		return arr2.ToArray();
+		return levels.ToArray();
 	}
 }

@@ -477,8 +477,8 @@ public class TutorialManager : MonoBehaviour
 
 			// The box is raised 70 units but capped at half the UI root's active height, so it
 			// stays on screen.
-			int h2 = UIRoot.list[0].activeHeight / 2;
-			XY.y = Mathf.Min(h2, XY.y);
+			int halfHeight = UIRoot.list[0].activeHeight / 2;
+			XY.y = Mathf.Min(halfHeight, XY.y);
 
 			//對白上色，目前為黑色
 			string message = string.Format("[{0}]{1}[-]", "000000", act.dialog);

@@ -87,14 +87,14 @@ public class VortexSwirlEffect : MonoBehaviour
 
         // For the first 55% of the time, angle rises to 360. For the rest it returns to 0 with
         // overshoot. For example, 2 s splits into 1.1 s and 0.9 s.
-        float time1 = motionTime * 0.55f;
-        float time2 = motionTime * 0.45000002f;
+        float riseTime = motionTime * 0.55f;
+        float returnTime = motionTime * 0.45000002f;
 
-        HOTween.To(this, time1, new TweenParms().Prop("angle", 360).Ease(EaseType.EaseInOutQuad));
-        yield return new WaitForSeconds(time1);
+        HOTween.To(this, riseTime, new TweenParms().Prop("angle", 360).Ease(EaseType.EaseInOutQuad));
+        yield return new WaitForSeconds(riseTime);
 
-        HOTween.To(this, time2, new TweenParms().Prop("angle", 0).Ease(EaseType.EaseOutBack));
-        yield return new WaitForSeconds(time2);
+        HOTween.To(this, returnTime, new TweenParms().Prop("angle", 0).Ease(EaseType.EaseOutBack));
+        yield return new WaitForSeconds(returnTime);
 
         isMotioning = false;
     }
