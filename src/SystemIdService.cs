@@ -459,8 +459,7 @@ public class SystemIdService : ServiceBase, ISystemIdService
     public SystemIdData GetSystemIdDataByKey(int key)
     {
         var systemIdDatas = dataModule.LoadSourceData<SystemIdData>();
-        var systemIdData = systemIdDatas.FirstOrDefault(x => x.key == key);
-        return systemIdData;
+        return systemIdDatas.FirstOrDefault(x => x.key == key);
     }
 
     /// <summary>

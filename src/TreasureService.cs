@@ -24,8 +24,7 @@ public class TreasureService : ServiceBase, ITreasureService
 		if (treasureDatas ==null || treasureDatas.Length <= 0) {
 			treasureDatas = TeldatiaModuleManager.dataModule.LoadSourceData<TreasureData>();
 		}
-		TreasureData data = treasureDatas.FirstOrDefault(x => x.id == treasureID_);
-		return data;
+		return treasureDatas.FirstOrDefault(x => x.id == treasureID_);
 	}
 
 	public TreasureData GetTreasureDataBySliceID(long treasureSliceID_) {
@@ -33,16 +32,14 @@ public class TreasureService : ServiceBase, ITreasureService
 			treasureDatas = TeldatiaModuleManager.dataModule.LoadSourceData<TreasureData>();
 		}
 		// Definitions without a slice item are skipped, so they never match a slice ID.
-		TreasureData data = treasureDatas.FirstOrDefault(x => x.sliceItem!= null && x.sliceItem.id == treasureSliceID_);
-		return data;
+		return treasureDatas.FirstOrDefault(x => x.sliceItem!= null && x.sliceItem.id == treasureSliceID_);
 	}
 
 	public TreasureData GetTreasureDataByPartnerID(long partnerID_) {
 		if (treasureDatas ==null || treasureDatas.Length <= 0) {
 			treasureDatas = TeldatiaModuleManager.dataModule.LoadSourceData<TreasureData>();
 		}
-		TreasureData data = treasureDatas.FirstOrDefault(x => x.exclusivePartner != null && x.exclusivePartner.id == partnerID_);
-		return data;
+		return treasureDatas.FirstOrDefault(x => x.exclusivePartner != null && x.exclusivePartner.id == partnerID_);
 	}
 
 	/// <summary>

@@ -105,8 +105,7 @@ public class TrialTowerStageManager : StageManager
 
     private void SetHeroAIAuto()
     {
-        var ControlType = OutSideData.ControlType;
-        ActorManager.instance.SetAiType(ControlType);
+        ActorManager.instance.SetAiType(OutSideData.ControlType);
     }
 
     public IEnumerator ReadyRoutine()

@@ -184,8 +184,7 @@ public class TutorialMark : MonoBehaviour
 	public void OnClick_Mask()
 	{
 		// Tells the player the level needed to unlock this feature.
-		var text = TeldatiaModuleManager.dataModule.GetGameText("SYSTEM_LIMIT_TOOLTIP", lv);
-		FloatingMessage.OpenByResources(text);
+		FloatingMessage.OpenByResources(TeldatiaModuleManager.dataModule.GetGameText("SYSTEM_LIMIT_TOOLTIP", lv));
 	}
 
 	/// <summary>

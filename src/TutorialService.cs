@@ -249,8 +249,7 @@ public class TutorialService : ServiceBase, ITutorialService
                         TeldatiaModuleManager.guiModule.ChangeViewBySystemId(SystemIdEnum.BUSINESSMAN);
                     }
                 }, 1);
-                GetTutorialBusinessPacket packet = new GetTutorialBusinessPacket();
-                networkModule.SendPacket(packet, true);
+                networkModule.SendPacket(new GetTutorialBusinessPacket(), true);
             }
         }
         else

@@ -279,8 +279,7 @@ public partial class VirtualServer : INetwork
         marq.isSpecificTime = false;
         marq.inervalTime = 10;
         marq.repeat = 2;
-        var mar = marq;
-        marqueeInitPacket.defaultMarquees.Add(mar);
+        marqueeInitPacket.defaultMarquees.Add(marq);
 
         LeagueInitPacket leagueInitPacket = new LeagueInitPacket
         {
