@@ -25,13 +25,13 @@ public class TreasureAndSliceSetter : ItemDetailWinSetter
         string holderIcon = "ImgHeroIcon_000";
         TreasureData treasureInfo = new TreasureData();
 
-        if(data.type == 10)
+        if(data.type == (int)Constants.ItemType.TREASURE)
         {
             treasureInfo = TeldatiaModuleManager.dataModule.treasureService.GetTreasureData(data.value);
             int ownAmount = TeldatiaModuleManager.dataModule.treasureService.Treasures.Where(x => x.detail.id == treasureInfo.id).Count();
             itemAmount.text = ownAmount.ToString();
         }
-        else if(data.type == 11)
+        else if(data.type == (int)Constants.ItemType.SLICE_TREASURE)
         {
             treasureInfo = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID(data.id);
             Pack ownAmount = TeldatiaModuleManager.dataModule.bagService.FindByItemId(data.id);

@@ -276,40 +276,40 @@ public class TreasureRefineWindow : MonoBehaviour
     {
         switch (abilityType_)
         {
-            case 1:
+            case (int)AUTH.PARTNER_ABILITY.ATK_P:
                 this.isRetainPhysicalAtk = value_;
                 break;
-            case 2:
+            case (int)AUTH.PARTNER_ABILITY.ATK_M:
                 this.isRetainMagicAtk = value_;
                 break;
-            case 3:
+            case (int)AUTH.PARTNER_ABILITY.DEF_P:
                 this.isRetainPhysicalDef = value_;
                 break;
-            case 4:
+            case (int)AUTH.PARTNER_ABILITY.DEF_M:
                 this.isRetainMagicDef = value_;
                 break;
-            case 5:
+            case (int)AUTH.PARTNER_ABILITY.CRITICAL:
                 this.isRetainCri = value_;
                 break;
-            case 6:
+            case (int)AUTH.PARTNER_ABILITY.ATK_SPEED:
                 this.isRetainAtkSpeed = value_;
                 break;
-            case 7:
+            case (int)AUTH.PARTNER_ABILITY.HIT:
                 this.isRetainHit = value_;
                 break;
-            case 8:
+            case (int)AUTH.PARTNER_ABILITY.DODGE:
                 this.isRetainDodge = value_;
                 break;
-            case 9:
+            case (int)AUTH.PARTNER_ABILITY.HP:
                 this.isRetainHp = value_;
                 break;
-            case 10:
+            case (int)AUTH.PARTNER_ABILITY.SP_MAX:
                 this.isRetainSpMax = value_;
                 break;
-            case 11:
+            case (int)AUTH.PARTNER_ABILITY.MOVE_SPEED:
                 this.isRetainMoveSpeed = value_;
                 break;
-            case 12:
+            case (int)AUTH.PARTNER_ABILITY.RESISTANT:
                 this.isRetainResistant = value_;
                 break;
         }
@@ -322,29 +322,29 @@ public class TreasureRefineWindow : MonoBehaviour
     {
         switch (abilityType_)
         {
-            case 1:
+            case (int)AUTH.PARTNER_ABILITY.ATK_P:
                 return isRetainPhysicalAtk;
-            case 2:
+            case (int)AUTH.PARTNER_ABILITY.ATK_M:
                 return isRetainMagicAtk;
-            case 3:
+            case (int)AUTH.PARTNER_ABILITY.DEF_P:
                 return isRetainPhysicalDef;
-            case 4:
+            case (int)AUTH.PARTNER_ABILITY.DEF_M:
                 return isRetainMagicDef;
-            case 5:
+            case (int)AUTH.PARTNER_ABILITY.CRITICAL:
                 return isRetainCri;
-            case 6:
+            case (int)AUTH.PARTNER_ABILITY.ATK_SPEED:
                 return isRetainAtkSpeed;
-            case 7:
+            case (int)AUTH.PARTNER_ABILITY.HIT:
                 return isRetainHit;
-            case 8:
+            case (int)AUTH.PARTNER_ABILITY.DODGE:
                 return isRetainDodge;
-            case 9:
+            case (int)AUTH.PARTNER_ABILITY.HP:
                 return isRetainHp;
-            case 10:
+            case (int)AUTH.PARTNER_ABILITY.SP_MAX:
                 return isRetainSpMax;
-            case 11:
+            case (int)AUTH.PARTNER_ABILITY.MOVE_SPEED:
                 return isRetainMoveSpeed;
-            case 12:
+            case (int)AUTH.PARTNER_ABILITY.RESISTANT:
                 return isRetainResistant;
             default:
                 return false;
@@ -863,51 +863,51 @@ public class TreasureRefineWindow : MonoBehaviour
 
                 if (!IsRetainNothing())
                 {
-                    if (treasure.treasureAbilities[idx].abilityType == 1)
+                    if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.ATK_P)
                     {
                         if (isRetainPhysicalAtk == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 2)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.ATK_M)
                     {
                         if (isRetainMagicAtk == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 3)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.DEF_P)
                     {
                         if (isRetainPhysicalDef == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 4)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.DEF_M)
                     {
                         if (isRetainMagicDef == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 5)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.CRITICAL)
                     {
                         if (isRetainCri == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 6)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.ATK_SPEED)
                     {
                         if (isRetainAtkSpeed == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 7)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.HIT)
                     {
                         if (isRetainHit == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 8)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.DODGE)
                     {
                         if (isRetainDodge == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 9)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.HP)
                     {
                         if (isRetainHp == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 10)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.SP_MAX)
                     {
                         if (isRetainSpMax == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 11)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.MOVE_SPEED)
                     {
                         if (isRetainMoveSpeed == false) continue;
                     }
-                    else if (treasure.treasureAbilities[idx].abilityType == 12)
+                    else if (treasure.treasureAbilities[idx].abilityType == (int)AUTH.PARTNER_ABILITY.RESISTANT)
                     {
                         if (isRetainResistant == false) continue;
                     }

@@ -185,7 +185,7 @@ public class TreasureService : ServiceBase, ITreasureService
 
 		// A bag item counts once its amount reaches the slice amount needed to assemble the
 		// treasure whose slice ID matches.
-		var treasures = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == 11 &&
+		var treasures = TeldatiaModuleManager.dataModule.bagService.items.Where (x => x.detail.type == (int)Constants.ItemType.SLICE_TREASURE &&
 		                                                                  x.amount >= GetTreasureDataBySliceID (x.itemId).compositeSliceItemAmount).ToList();
 
 		if (treasures.Count > 0) {

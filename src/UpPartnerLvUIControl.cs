@@ -197,7 +197,7 @@ public class UpPartnerLvUIControl : MonoBehaviour
 		this.expItemsScrollView.transform.localPosition = Vector3.zero;
 		this.expItemsScrollView.panel.clipOffset = Vector2.zero;
 
-		List<Pack> packExpItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == 5).ToList();
+		List<Pack> packExpItems = TeldatiaModuleManager.dataModule.bagService.items.Where(x => x.detail.type == (int)Constants.ItemType.EXP).ToList();
 		int expAdditionType = 0;
 		switch ((ElementEnum.Type)this.partner.detail.elementType.id)
 		{

@@ -73,10 +73,10 @@ public class VIPScrollItem : MonoBehaviour
         }
         // type 0 is not yet claimable, 1 claimable with the hint shown, 2 already claimed; other
         // values hide all three states.
-        buttonUnFinish.SetActive(thisData.type == 0);
-        buttonFinish.SetActive(thisData.type == 1);
-        hint.SetActive(thisData.type == 1);
-        finish.SetActive(thisData.type == 2);
+        buttonUnFinish.SetActive(thisData.type == (int)VIPScrollItemType.NotReach);
+        buttonFinish.SetActive(thisData.type == (int)VIPScrollItemType.Receive);
+        hint.SetActive(thisData.type == (int)VIPScrollItemType.Receive);
+        finish.SetActive(thisData.type == (int)VIPScrollItemType.Received);
     }
     void ShowMonthCard()
     {
@@ -97,10 +97,10 @@ public class VIPScrollItem : MonoBehaviour
         string text = thisData.progress != 0 ? string.Format(textCanGet, thisData.progress) : textNotCanGet;
 
         progressValue.text = text;
-        buttonUnFinish.SetActive(thisData.type == 0);
-        buttonFinish.SetActive(thisData.type == 1);
-        hint.SetActive(thisData.type == 1);
-        finish.SetActive(thisData.type == 2);
+        buttonUnFinish.SetActive(thisData.type == (int)VIPScrollItemType.NotReach);
+        buttonFinish.SetActive(thisData.type == (int)VIPScrollItemType.Receive);
+        hint.SetActive(thisData.type == (int)VIPScrollItemType.Receive);
+        finish.SetActive(thisData.type == (int)VIPScrollItemType.Received);
     }
 
     void SetItem(ItemData _data, int amount, int index)
