@@ -126,15 +126,15 @@ public class TreasureCompositeUI : FrontView
 	{
 		// The treasure data is looked up again here, so a slice with no matching treasure sends
 		// nothing.
-		var t = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID (sliceItem.detail.id);
-		if (t == null) {
+		var treasure = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID (sliceItem.detail.id);
+		if (treasure == null) {
 			return;
 		}
-		if (sliceItem.amount < t.compositeSliceItemAmount) {//拼圖數量不足
+		if (sliceItem.amount < treasure.compositeSliceItemAmount) {//拼圖數量不足
 			GetEquipMaterialHintWindow.OpenByResources (sliceItem.detail);
 		} else {
 			View.SendPacketToServer<MixTreasurePacketRes> (new MixTreasurePacket () {
-				treasureId = t.id
+				treasureId = treasure.id
 			}, OnReceiveMixTreasurePacketToDo, true);
 		}
 	}

@@ -68,8 +68,8 @@ public class TreasureSystemEntrance : View
 		// TreasureTagEnum.
 		parameter = param;
 		if (param != null) {
-			var lst = param as List<int>;
-			switch ((TreasureTagEnum)lst [0]) {
+			var tags = param as List<int>;
+			switch ((TreasureTagEnum)tags [0]) {
 			case TreasureTagEnum.treasureList:
 			case TreasureTagEnum.treasureInfo:
 			case TreasureTagEnum.treasureRefine:

@@ -291,31 +291,31 @@ public class TrialTowerStageManager : StageManager
 
     protected void TakeOutHeros(List<Transform> f_begin)
     {
-        var arr = actorManager.Attackers;
-        for (int i = 0; i < arr.Length; i++)
+        var actors = actorManager.Attackers;
+        for (int i = 0; i < actors.Length; i++)
         {
-            if (arr[i] == null)
+            if (actors[i] == null)
                 continue;
             if (i == 0)
             {
-                actorManager.TakeOut(arr[i], f_begin[i]);
+                actorManager.TakeOut(actors[i], f_begin[i]);
             }
             else
-                actorManager.TakeOut(arr[i], f_begin[i], false);
+                actorManager.TakeOut(actors[i], f_begin[i], false);
         }
-        arr = actorManager.Defenders;
-        for (int i = 0; i < arr.Length; i++)
+        actors = actorManager.Defenders;
+        for (int i = 0; i < actors.Length; i++)
         {
-            if (arr[i] == null)
+            if (actors[i] == null)
                 continue;
 
             // Defenders use points 3 and up, after the three attacker points. The sorted End point
             // list needs at least 3 plus the number of defender slots entries.
-            actorManager.TakeOut(arr[i], f_begin[i+3], false);
+            actorManager.TakeOut(actors[i], f_begin[i+3], false);
         }
         // The first living defender becomes the player's direct opponent. It is kept out of the
         // run-in, resumed at battle start, and loot drops at its position.
-        thisDefendersAI = arr.FirstOrDefault(x => x != null && x.GetHP() > 0);
+        thisDefendersAI = actors.FirstOrDefault(x => x != null && x.GetHP() > 0);
     }
 
     protected void TakeBack(Hero hero)

@@ -176,8 +176,8 @@ public class TutorialService : ServiceBase, ITutorialService
             case 0:
                 // The flag is set only after a successful server reply, so a failed or unanswered
                 // send is retried on the next call.
-                bool @bool = TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true);
-                if (!@bool)
+                bool isBattleTutorialSent = TeldatiaModuleManager.playerPrefsModule.GetBool("BattleTutorialStateKey", false, true);
+                if (!isBattleTutorialSent)
                 {
                     INetworkModule networkModule = TeldatiaModuleManager.networkModule;
                     CompleteBattleTutorialPacket completeBattleTutorialPacket = new CompleteBattleTutorialPacket();

@@ -94,7 +94,7 @@ public partial class VirtualServer : INetwork
         // talent-type slot in its data.
         Action<long> addPartner = (_id) =>
         {
-            var p = new Partner
+            var partner = new Partner
             {
                 id = _id,
                 lv = charLv,
@@ -103,15 +103,15 @@ public partial class VirtualServer : INetwork
                 treasureSid = -1,
                 holyTreasureSid = -1
             };
-            for (int i = 0; i < p.detail.talent.Length; i++)
+            for (int i = 0; i < partner.detail.talent.Length; i++)
             {
-                p.talentTrees.Add(new TalentTree { lv = 1, sequence = p.detail.talent[i].location, starRank = 1 });
+                partner.talentTrees.Add(new TalentTree { lv = 1, sequence = partner.detail.talent[i].location, starRank = 1 });
             }
-            for (int i = 0; i < p.detail.talentType.Length; i++)
+            for (int i = 0; i < partner.detail.talentType.Length; i++)
             {
-                p.talentTrees.Add(new TalentTree { lv = 1, sequence = p.detail.talentType[i].location, starRank = 1 });
+                partner.talentTrees.Add(new TalentTree { lv = 1, sequence = partner.detail.talentType[i].location, starRank = 1 });
             }
-            partnerInitPacket.partners.Add(p);
+            partnerInitPacket.partners.Add(partner);
         };
         addPartner(2101000001);
         addPartner(2101000002);
@@ -675,15 +675,15 @@ public partial class VirtualServer : INetwork
 
             // Only packs with a known, non-fragment type may be chosen; the shop coin pack added
             // above makes this list non-empty as long as its type passes the filter.
-            var r = package.acquisition.packs.Where((x) => x.detail.type != ItemData.ItemDataType.UNKNOW && x.detail.type != ItemData.ItemDataType.FRAGMENT).ToList();
-            var lp = r[UnityEngine.Random.Range(0, r.Count)];
+            var candidates = package.acquisition.packs.Where((x) => x.detail.type != ItemData.ItemDataType.UNKNOW && x.detail.type != ItemData.ItemDataType.FRAGMENT).ToList();
+            var luckyPack = candidates[UnityEngine.Random.Range(0, candidates.Count)];
             // An odd amount is rounded up to even, so 37 becomes 38. The change is made on the
             // original pack before it is copied, so both show the new amount.
-            if (lp.amount % 2 != 0)
+            if (luckyPack.amount % 2 != 0)
             {
-                lp.amount++;
+                luckyPack.amount++;
             }
-            package.luckyPack.Add(lp.CopyNewPack());
+            package.luckyPack.Add(luckyPack.CopyNewPack());
         }
         return package;
     }
