@@ -457,10 +457,10 @@ public class TalentTreeSystem : MonoBehaviour
 		UpdateCrystalCount();
 		for (int i = 0; i < packetRes.talentTrees.Count; i++)
 		{
-			TalentTree t = packetRes.talentTrees[i];
+			TalentTree returnedTree = packetRes.talentTrees[i];
 			// Assumes every returned sequence exists locally. An unknown one makes FirstOrDefault
 			// return null and throws.
-			partner.talentTrees.FirstOrDefault((TalentTree x) => x.sequence == t.sequence).lv = t.lv;
+			partner.talentTrees.FirstOrDefault((TalentTree x) => x.sequence == returnedTree.sequence).lv = returnedTree.lv;
 		}
 		// The end callback runs before the UI refresh below.
 		if (OneTouchOpenTalentNodePacketEndFunc != null)
@@ -486,8 +486,8 @@ public class TalentTreeSystem : MonoBehaviour
 		int i = 0;
 		while (i < talents.Count)
 		{
-			TalentTree t = talents[i];
-			SingleTalentController talentController = talentControllers.FirstOrDefault((SingleTalentController x) => x != null && x.TALENT_TREE.sequence == t.sequence);
+			TalentTree talent = talents[i];
+			SingleTalentController talentController = talentControllers.FirstOrDefault((SingleTalentController x) => x != null && x.TALENT_TREE.sequence == talent.sequence);
 			if (talentController != null)
 			{
 				talentController.PlayUpgradeEffect(true);
@@ -521,8 +521,8 @@ public class TalentTreeSystem : MonoBehaviour
 		UpdateCrystalCount();
 		for (int i = 0; i < packetRes.talentTrees.Count; i++)
 		{
-			TalentTree t = packetRes.talentTrees[i];
-			partner.talentTrees.FirstOrDefault((TalentTree x) => x.sequence == t.sequence).lv = t.lv;
+			TalentTree returnedTree = packetRes.talentTrees[i];
+			partner.talentTrees.FirstOrDefault((TalentTree x) => x.sequence == returnedTree.sequence).lv = returnedTree.lv;
 		}
 		CheckOneTouchButton();
 		CheckPoint();
@@ -559,8 +559,8 @@ public class TalentTreeSystem : MonoBehaviour
 		TeldatiaModuleManager.dataModule.bagService.AddAcquisition(packetRes.useItem);
 		for (int i = 0; i < packetRes.talentTrees.Count; i++)
 		{
-			TalentTree t = packetRes.talentTrees[i];
-			partner.talentTrees.FirstOrDefault((TalentTree x) => x.sequence == t.sequence).starRank = t.starRank;
+			TalentTree returnedTree = packetRes.talentTrees[i];
+			partner.talentTrees.FirstOrDefault((TalentTree x) => x.sequence == returnedTree.sequence).starRank = returnedTree.starRank;
 		}
 		CheckOneTouchButton();
 		CheckPoint();

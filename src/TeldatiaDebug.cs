@@ -33,14 +33,14 @@ public class TeldatiaDebug : MonoBehaviour
       {
         return false;
       }
-      Message o = obj as Message;
-      if (o == null)
+      Message other = obj as Message;
+      if (other == null)
       {
         return false;
       }
       // Timestamp, version and device are ignored, so identical repeats match even when logged at
       // different times.
-      return logType.Equals(o.logType) && logString.Equals(o.logString) && stackTrace.Equals(o.stackTrace);
+      return logType.Equals(other.logType) && logString.Equals(other.logString) && stackTrace.Equals(other.stackTrace);
     }
 
     public override string ToString()

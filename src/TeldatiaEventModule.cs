@@ -24,13 +24,13 @@ public class TeldatiaEventModule : TeldatiaModule, ITeldatiaEventModule
 
     public int RegisterHandler(TeldatiaEventType type, Action<object[]> handler, int count = 1)
     {
-        Handler h = new Handler();
-        h.id = ++lastId;
-        h.type = type;
-        h.action = handler;
-        h.count = count;
-        handlers.Add(h);
-        return h.id;
+        Handler entry = new Handler();
+        entry.id = ++lastId;
+        entry.type = type;
+        entry.action = handler;
+        entry.count = count;
+        handlers.Add(entry);
+        return entry.id;
     }
 
     public void RemoveHandler(TeldatiaEventType type)

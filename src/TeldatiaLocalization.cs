@@ -47,9 +47,9 @@ public class TeldatiaLocalization : MonoBehaviour
 		}
 
 		public string GetKey (string value) {
-			string sv = TeldatiaTextWrapper.TrimNewLine (value);
+			string trimmedValue = TeldatiaTextWrapper.TrimNewLine (value);
 			foreach (KeyValuePair<string, string> kv in mDict) {
-				if (kv.Value == sv)
+				if (kv.Value == trimmedValue)
 					return kv.Key;
 			}
 			return null;

@@ -373,15 +373,15 @@ public class TrialTowerStageManager : StageManager
             hero.model.SetSp(hpData.SP);
         }
 
-        var h = actorManager.Defenders;
-        var hp = dataModule.trialService.DefendTeamHpList;
-        for (int i = 0; i < h.Length; i++)
+        var defHeroes = actorManager.Defenders;
+        var defHpList = dataModule.trialService.DefendTeamHpList;
+        for (int i = 0; i < defHeroes.Length; i++)
         {
-            if (h[i] == null)
+            if (defHeroes[i] == null)
                 continue;
 
-            var hero = h[i];
-            var hpData = hp.FirstOrDefault(x => x.partnerId == hero.GetPartner().id);
+            var hero = defHeroes[i];
+            var hpData = defHpList.FirstOrDefault(x => x.partnerId == hero.GetPartner().id);
 
             if (hpData == null)
             {

@@ -242,8 +242,8 @@ public class TrialTowerView : View
         EnemyNickname.SetupText(levelInfo.nickName);
         // FirstOrDefault returns null when no VipData matches the level, and the next line would
         // then throw.
-        VipData vd = dataModule.LoadSourceData<VipData>().FirstOrDefault(x => x.vipLevel == levelInfo.vipLevel);
-        EnemyVip.SetupText(vd.vipName);
+        VipData vipData = dataModule.LoadSourceData<VipData>().FirstOrDefault(x => x.vipLevel == levelInfo.vipLevel);
+        EnemyVip.SetupText(vipData.vipName);
         EnemyRank.SetupText(levelInfo.rank.ToString());
         EnemyIconTex.SetTexture(levelInfo.iconSprite);
         ResetNumber.SetupText(dataModule.GetGameText("COMMON_VALUE_DIVIDE_VALUE", trialService.ResetCount, trialService.ResetMaxCount));

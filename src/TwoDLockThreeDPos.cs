@@ -23,10 +23,10 @@ public class TwoDLockThreeDPos : MonoBehaviour
         if ( twoCamera == null || threeCamera == null || threeTarget == null)
             return;
 
-        Vector3 nn = threeCamera.WorldToViewportPoint(threeTarget.transform.position);
+        Vector3 targetPoint = threeCamera.WorldToViewportPoint(threeTarget.transform.position);
 
 
-        nn = twoCamera.ViewportToWorldPoint(nn);
-        gameObject.transform.position = new Vector3(nn.x, nn.y, 0f);
+        targetPoint = twoCamera.ViewportToWorldPoint(targetPoint);
+        gameObject.transform.position = new Vector3(targetPoint.x, targetPoint.y, 0f);
     }
 }

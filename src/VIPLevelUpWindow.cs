@@ -57,8 +57,8 @@ public class VIPLevelUpWindow : FrontView
 		yield return new WaitForSeconds(0.5f);
 		vipContentLabel.text = vipData[playerVipLevel].vipContent;
 		
-		UIPlaySound ps = vipContentLabel.gameObject.GetComponent<UIPlaySound>();
-		if(ps != null){ ps.Play(); }
+		UIPlaySound playSound = vipContentLabel.gameObject.GetComponent<UIPlaySound>();
+		if(playSound != null){ playSound.Play(); }
 	}
 	
 	public void OnCloseClick()

@@ -377,12 +377,12 @@ public class ViewManager : MonoBehaviour
 		}
 		if (currentRecordLoadView.param is List<T>)
 		{
-			List<T> tmp = (List<T>)currentRecordLoadView.param;
-			if (tmp == null || index < 0 || tmp.Count <= index)
+			List<T> parameters = (List<T>)currentRecordLoadView.param;
+			if (parameters == null || index < 0 || parameters.Count <= index)
 			{
 				return;
 			}
-			tmp[index] = (T)param;
+			parameters[index] = (T)param;
 		}
 	}
 

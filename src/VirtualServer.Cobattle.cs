@@ -363,14 +363,14 @@ public partial class VirtualServer : INetwork
     private IEnumerator OnCobattleActionSyncPacket(CobattleActionSyncPacket packet)
     {
         CobattleRoom room = GetMyCobattleRoom((int)packet.partyToken);
-        Hashtable value = MiniJSON.jsonDecode(packet.data) as Hashtable;
-        if (room != null && Convert.ToInt32(value["T"]) == (int)Assets.Scripts.CoBattle.Controller.Net.NetSync.Target.Flow
-            && Convert.ToInt32(value["C"]) == (int)Assets.Scripts.CoBattle.Controller.Net.FlowSync.Command.GameReady)
+        Hashtable syncMessage = MiniJSON.jsonDecode(packet.data) as Hashtable;
+        if (room != null && Convert.ToInt32(syncMessage["T"]) == (int)Assets.Scripts.CoBattle.Controller.Net.NetSync.Target.Flow
+            && Convert.ToInt32(syncMessage["C"]) == (int)Assets.Scripts.CoBattle.Controller.Net.FlowSync.Command.GameReady)
         {
             foreach (CobattleMember member in room.members.Where(x => x.index != cobattleIndex))
             {
-                value["r"] = member.index;
-                AddPacket(new CobattleActionSyncPacketBc { data = MiniJSON.jsonEncode(value) });
+                syncMessage["r"] = member.index;
+                AddPacket(new CobattleActionSyncPacketBc { data = MiniJSON.jsonEncode(syncMessage) });
             }
         }
         if (packet.isAll && room != null)

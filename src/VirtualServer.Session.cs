@@ -468,10 +468,10 @@ public partial class VirtualServer : INetwork
     private int GetRandomPackId()
     {
         int id = 1;
-        var db = TeldatiaModuleManager.dataModule;
+        var dataModule = TeldatiaModuleManager.dataModule;
         for (; ; )
         {
-            if (db.bagService.Find(id) == null)
+            if (dataModule.bagService.Find(id) == null)
             {
                 return id;
             }
