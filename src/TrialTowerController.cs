@@ -70,7 +70,7 @@ public class TrialTowerController : Assets.Scripts.Battle.Controller.BattleContr
             int type = ChangeContorlType();
             // Only switching to joystick mode (type 0) clears the attack target, sets the hero to
             // Idle and hides the move marker.
-            if (type == 0)
+            if (type == (int)OutSideData.ControllerType.Joystick)
             { //摇桿模式
                 //移除選定英雄
                 useHero.RemoveAttackTarget();

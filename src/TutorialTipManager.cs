@@ -164,7 +164,7 @@ public class TutorialTipManager : MonoBehaviour
 
     public void ChangeHeroProcess() {
         var thisHero = ActorManager.instance.GetUseHero();
-        if (Assets.Scripts.Battle.Model.OutSideData.ControlType != 0)
+        if (Assets.Scripts.Battle.Model.OutSideData.ControlType != (int)Assets.Scripts.Battle.Model.OutSideData.ControllerType.Joystick)
         {
             thisHero.aiControll.isRun = true;
         }
