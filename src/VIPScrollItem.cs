@@ -62,10 +62,10 @@ public class VIPScrollItem : MonoBehaviour
 
         // The VIP level name comes from the VipData row whose daily item matches this reward; rows
         // with no daily item are skipped to avoid null access.
-        VipData showText = TeldatiaModuleManager.dataModule.LoadSourceData<VipData>().Where(x => x.dailyItem != null).FirstOrDefault(x => x.dailyItem.id == thisData.id);
-        if (showText != null)
+        VipData rewardVipData = TeldatiaModuleManager.dataModule.LoadSourceData<VipData>().Where(x => x.dailyItem != null).FirstOrDefault(x => x.dailyItem.id == thisData.id);
+        if (rewardVipData != null)
         {
-            progressValue.text = showText.className;
+            progressValue.text = rewardVipData.className;
         }
         else
         {

@@ -250,8 +250,8 @@ public partial class VirtualServer : INetwork
     private IEnumerator OnExchangeCodePacket(ExchangeCodePacket packet)
     {
         ExchangeCodePacketRes resPacket = new ExchangeCodePacketRes();
-        string text = packet.exchangeCode == null ? string.Empty : packet.exchangeCode.Trim();
-        ExchangeCode code = exchangeCodes.FirstOrDefault(x => string.Equals(x.code, text, StringComparison.OrdinalIgnoreCase));
+        string enteredCode = packet.exchangeCode == null ? string.Empty : packet.exchangeCode.Trim();
+        ExchangeCode code = exchangeCodes.FirstOrDefault(x => string.Equals(x.code, enteredCode, StringComparison.OrdinalIgnoreCase));
         List<string> usedExchangeCodes = SplitRecord(PlayerPrefs.GetString(USED_EXCHANGE_CODES_KEY + accountInviteCode, string.Empty)).ToList();
         long now = ServerNow;
         if (code == null)

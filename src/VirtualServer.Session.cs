@@ -623,11 +623,11 @@ public partial class VirtualServer : INetwork
     public static Equipment GetVirtualEquipment()
     {
         var itemData = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>();
-        var itemDataEnumerator = itemData.Where((x) => x.type == ItemData.ItemDataType.FRAGMENT).ToList();
+        var fragments = itemData.Where((x) => x.type == ItemData.ItemDataType.FRAGMENT).ToList();
 
         var equipment = new Equipment
         {
-            equipId = itemDataEnumerator[UnityEngine.Random.Range(0, itemDataEnumerator.Count)].id,
+            equipId = fragments[UnityEngine.Random.Range(0, fragments.Count)].id,
         };
 
         return equipment;
