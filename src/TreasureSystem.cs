@@ -172,17 +172,17 @@ public class TreasureSystem : MonoBehaviour
 			if (singleTreasure_ != null)
 				continue;
 
-			GameObject obj_ = Instantiate(tempSingleTreasureObject);
-			obj_.name = "SingleTreasure_" + idx_;
+			GameObject singleTreasureObject_ = Instantiate(tempSingleTreasureObject);
+			singleTreasureObject_.name = "SingleTreasure_" + idx_;
 
-			SingleTreasure com_ = obj_.GetComponent<SingleTreasure>();
+			SingleTreasure newSingleTreasure_ = singleTreasureObject_.GetComponent<SingleTreasure>();
 
-			com_.SetTreasure(myTreasures_[idx_], partner.id, this);
-			singleTreasures.Add(com_);
+			newSingleTreasure_.SetTreasure(myTreasures_[idx_], partner.id, this);
+			singleTreasures.Add(newSingleTreasure_);
 
-			obj_.transform.parent = treasureGrid.transform;
-			obj_.transform.localPosition = Vector3.zero;
-			obj_.transform.localScale = new Vector3(1f, 1f, 1f);
+			singleTreasureObject_.transform.parent = treasureGrid.transform;
+			singleTreasureObject_.transform.localPosition = Vector3.zero;
+			singleTreasureObject_.transform.localScale = new Vector3(1f, 1f, 1f);
 
 		}
 		treasureGrid.Reposition();

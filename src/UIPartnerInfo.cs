@@ -120,24 +120,24 @@ public class UIPartnerInfo : UIGetSaveData
 		// Editor helper that rebuilds starList at its current length. Stars are found by name with
 		// 1-based numbering, so the default format gives StarImg_01 for index 0.
 		starList = new GameObject[starList.Length];
-		Transform[] trans =
+		Transform[] children =
 			gameObject.GetComponentsInChildren<Transform>(true);
 		
 		for ( int i = 0; i < starList.Length ; i++)
 		{
-			Transform get = trans.FirstOrDefault(
+			Transform starTransform = children.FirstOrDefault(
 									x => x.name == 
 										string.Format(AutoSetStarName, i+1)
 			);
 			// A missing child only logs. Its slot stays null, and the loops that use starList skip
 			// null entries.
-			if ( get == null)
+			if ( starTransform == null)
 			{
 				TeldatiaDebug.LogError("Star not found..." + string.Format(AutoSetStarName, i+1));
 				continue;
 			}
 
-			starList[i] = get.gameObject;
+			starList[i] = starTransform.gameObject;
 		}
 	}
 }
