@@ -331,9 +331,7 @@ public class TalentService : ServiceBase, ITalentService
 
         int minStarRank = starRankList.Count == 0 ? 0 : starRankList.Min();
 
-        List<TalentTree> resultTalentTreeList = partner.talentTrees.Where(x=>x.starRank == minStarRank).ToList();
-
-        return resultTalentTreeList;
+        return partner.talentTrees.Where(x=>x.starRank == minStarRank).ToList();
     }
     /// <summary>
     /// Keys 1 to 12 map, in order, to physicalAtk, magicAtk, physicalDef, magicDef, cri, atkSpeed,

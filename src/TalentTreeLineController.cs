@@ -125,9 +125,7 @@ public class TalentTreeLineController : MonoBehaviour {
 		}
 		
 		if (isFill) {
-			TalentTreeSystem.LineAnimationStatus lineAnimationStatus = SetLine(LineStatus.fill);
-
-			return lineAnimationStatus;
+			return SetLine(LineStatus.fill);
 		}
 
 		return TalentTreeSystem.LineAnimationStatus.NoNeedToPlay;

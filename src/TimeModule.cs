@@ -60,9 +60,7 @@ public class TimeModule : TeldatiaModule, ITimeModule
         var remoteDateTime = ConvertToLocalTime(value);
 
         // Positive when the given server time is already in the past on the synced clock.
-        var distance = Now - remoteDateTime;
-
-        return distance;
+        return Now - remoteDateTime;
     }
 
     public void SetServerTime(long value)

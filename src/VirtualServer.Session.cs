@@ -625,12 +625,10 @@ public partial class VirtualServer : INetwork
         var itemData = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>();
         var fragments = itemData.Where((x) => x.type == ItemData.ItemDataType.FRAGMENT).ToList();
 
-        var equipment = new Equipment
+        return new Equipment
         {
             equipId = fragments[UnityEngine.Random.Range(0, fragments.Count)].id,
         };
-
-        return equipment;
     }
 
     public static Treasure GetVirtualTreasure()
