@@ -59,14 +59,14 @@ public class TreasureService : ServiceBase, ITreasureService
 		}
 		Packet.Treasure treasure = GetMyTreasure (treasureSId_);
 		TreasureData data = GetTreasureData (treasure.treasureId);
-		foreach (Packet.Partner p in partners) {
-			int sid = p.treasureSid;
+		foreach (Packet.Partner partner in partners) {
+			int sid = partner.treasureSid;
 			// A partner with a non-positive sid holds no treasure and is never returned.
 			if (sid <= 0) {
 				continue;
 			}
 			if (sid == treasureSId_) {
-				return p;
+				return partner;
 			}
 		}
 		return null;

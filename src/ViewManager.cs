@@ -448,12 +448,12 @@ public class ViewManager : MonoBehaviour
 				// rebuilt as the newest 10 in the same order.
 				if (recordLoadViews.Count > 10)
 				{
-					RecordLoadView[] ary = recordLoadViews.ToArray();
+					RecordLoadView[] records = recordLoadViews.ToArray();
 					recordLoadViews.Clear();
 
-					for (int i = ary.Length - 2; i >= 0; --i)
+					for (int i = records.Length - 2; i >= 0; --i)
 					{
-						recordLoadViews.Push(ary[i]);
+						recordLoadViews.Push(records[i]);
 					}
 				}
 			}

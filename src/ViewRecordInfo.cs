@@ -212,17 +212,17 @@ public class ViewRecordInfo : MonoBehaviour
             {
                 // Treasure id 1 and holy treasure id 2 are the links that the entries added below
                 // carry.
-                var spartner = new Partner() { id = res.playerBasicInfo.leaderId, treasureSid = 1, holyTreasureSid = 2 };
-                var sm = new CreatePartnerModelAll.SingleCreatPartner()
+                var leaderPartner = new Partner() { id = res.playerBasicInfo.leaderId, treasureSid = 1, holyTreasureSid = 2 };
+                var leaderModel = new CreatePartnerModelAll.SingleCreatPartner()
                 {
-                    partner = spartner,
+                    partner = leaderPartner,
                     enemyTreasures = new List<Treasure>(),
                     enemyHolyTreasures = new List<HolyTreasure>(),
                 };
                 // -1 means the leader has no treasure equipped, so the list stays empty.
                 if (res.playerBasicInfo.leaderTreasure != -1)
                 {
-                    sm.enemyTreasures.Add(new Treasure()
+                    leaderModel.enemyTreasures.Add(new Treasure()
                     {
                         id = 1,
                         treasureId = res.playerBasicInfo.leaderTreasure
@@ -230,13 +230,13 @@ public class ViewRecordInfo : MonoBehaviour
                 }
                 if (res.playerBasicInfo.leaderHolyTreasure != -1)
                 {
-                    sm.enemyHolyTreasures.Add(new HolyTreasure()
+                    leaderModel.enemyHolyTreasures.Add(new HolyTreasure()
                     {
                         id = 2,
                         holyTreasureId = res.playerBasicInfo.leaderHolyTreasure
                     });
                 }
-                createModelScript.SetData(sm);
+                createModelScript.SetData(leaderModel);
             }
         }
         // The overlay stays up 0.3 s longer after the data is applied.
