@@ -59,7 +59,7 @@ public class TutorialService : ServiceBase, ITutorialService
     {
         get
         {
-            return this.progress < 10;
+            return this.progress < STEP_10;
         }
     }
 
@@ -67,7 +67,7 @@ public class TutorialService : ServiceBase, ITutorialService
     {
         get
         {
-            return this.progress == 10;
+            return this.progress == STEP_10;
         }
     }
 
@@ -126,18 +126,18 @@ public class TutorialService : ServiceBase, ITutorialService
         this._progress = value;
         this.advanced = advancedValue;
         // Either mission may be absent from the data, which leaves the property null.
-        this.battleTutorialMissionData = missionDatas.FirstOrDefault((MissionData x) => x.id == 1300000425L);
-        this.battleAdvancedMissionData = missionDatas.FirstOrDefault((MissionData x) => x.id == 1300001135L);
+        this.battleTutorialMissionData = missionDatas.FirstOrDefault((MissionData x) => x.id == BATTLE_MISSION_ID);
+        this.battleAdvancedMissionData = missionDatas.FirstOrDefault((MissionData x) => x.id == BATTLE_ADVANCED_MISSION_ID);
     }
 
     public long FindFirstStoryId()
     {
-        return 1100010100L;
+        return FIRST_STORY_ID;
     }
 
     public MissionData FindSecondMissionData()
     {
-        return this.dataModule.LoadSourceData<MissionData>().FirstOrDefault((MissionData x) => x.id == 1300000001L);
+        return this.dataModule.LoadSourceData<MissionData>().FirstOrDefault((MissionData x) => x.id == SECOND_MISSION_ID);
     }
 
     public void CompleteBattleTutorial()
@@ -261,7 +261,7 @@ public class TutorialService : ServiceBase, ITutorialService
     public void QuitBattleTutorialFromPause()
     {
         // Past the battle tutorial (above 10) quitting from pause changes nothing.
-        if (this.progress > 10)
+        if (this.progress > STEP_10)
         {
             return;
         }
@@ -276,9 +276,9 @@ public class TutorialService : ServiceBase, ITutorialService
     public void QuitBattleTutorialFromReport()
     {
         // Clamps up to 10, so the second story tutorial starts even if the player quit mid-battle.
-        if (this.progress <= 10)
+        if (this.progress <= STEP_10)
         {
-            this.progress = 10;
+            this.progress = STEP_10;
         }
     }
 
@@ -286,7 +286,7 @@ public class TutorialService : ServiceBase, ITutorialService
     {
         // Each stage only raises progress to its even step (2, 4, 6, 8), so replays never move it
         // backwards.
-        if (this.progress <= 10)
+        if (this.progress <= STEP_10)
         {
             switch (step)
             {
@@ -344,7 +344,7 @@ public class TutorialService : ServiceBase, ITutorialService
     {
         // Below 10 the battle tutorial is still running and int.MaxValue is passed through;
         // neither is checked against missions.
-        if (value >= 10 && value < 2147483647)
+        if (value >= STEP_10 && value < int.MaxValue)
         {
             MissionListData[] missionListDatas = this.dataModule.LoadSourceData<MissionListData>();
             MissionListData missionListData = missionListDatas.FirstOrDefault((MissionListData x) => x.id == 3000010001L);
@@ -365,7 +365,7 @@ public class TutorialService : ServiceBase, ITutorialService
             {
                 if (value >= 20)
                 {
-                    return 10;
+                    return STEP_10;
                 }
                 return value;
             }
