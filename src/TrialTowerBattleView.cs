@@ -76,9 +76,9 @@ public class TrialTowerBattleView : BattleView
 
     /// <summary>
     /// Shows or hides the battle controls together; the old pause button and old timer are always
-    /// hidden, whatever the value of b.
+    /// hidden, whatever the value of active.
     /// </summary>
-    public override void SetClickedUIActived(bool b)
+    public override void SetClickedUIActived(bool active)
     {
         System.Action<GameObject, bool> CanActivedAction = (GameObject obj, bool _out) =>
         {
@@ -86,38 +86,38 @@ public class TrialTowerBattleView : BattleView
         };
 
         // 大招
-        CanActivedAction(skillUI.ultSkillBtnTop, b);
+        CanActivedAction(skillUI.ultSkillBtnTop, active);
 
         //換模式按鈕
-        CanActivedAction(stageUI.changeModeBtnTop, b);
+        CanActivedAction(stageUI.changeModeBtnTop, active);
 
         //敵我英雄資訊
-        CanActivedAction(trialTowerBattleViewTop.revalIconTop, b);
+        CanActivedAction(trialTowerBattleViewTop.revalIconTop, active);
 
         //暫停按鈕
         CanActivedAction(pauseUI.pauseButton, false);
-        CanActivedAction(trialTowerBattleViewTop.pauseButton.gameObject, b);
+        CanActivedAction(trialTowerBattleViewTop.pauseButton.gameObject, active);
 
         //舊倒數計時盒子
         CanActivedAction(stageUI.timeAlarm.gameObject, false);
 
         //新倒數計時盒子
-        CanActivedAction(trialTowerBattleViewTop.timeStatus, b);
+        CanActivedAction(trialTowerBattleViewTop.timeStatus, active);
 
         //魂分量
-        CanActivedAction(skillUI.soulTop, b);
+        CanActivedAction(skillUI.soulTop, active);
 
         //下方兩個英雄
         foreach (var item in BottomHpSpList)
         {
-            CanActivedAction(item, b);
+            CanActivedAction(item, active);
         }
 
         //頭像列
-        CanActivedAction(actorUI.gameObject, b);
+        CanActivedAction(actorUI.gameObject, active);
 
         //攻守方式(Touch,Joystrick)
-        modeUI.SetShow(b);
+        modeUI.SetShow(active);
 
     }
 
