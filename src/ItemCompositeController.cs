@@ -142,7 +142,7 @@ public class ItemCompositeController : MonoBehaviour
         ItemData _itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_itemId);
         bool noRecipeHasMaterial = true;
         List<CompositeData> recipes = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
-                                    where x.productType == 1 && x.open == 1 && x.product.id == _itemData.id
+                                    where x.productType == (int)ProductType.GEM && x.open == 1 && x.product.id == _itemData.id
                                     select x).ToList<CompositeData>();
         for (int i = 0; i < recipes.Count; i++)
         {
@@ -173,7 +173,7 @@ public class ItemCompositeController : MonoBehaviour
         ItemData _itemData = TeldatiaModuleManager.dataModule.bagService.GetItemDataById(_itemId);
         bool noRecipeHasMaterial = true;
         List<CompositeData> recipes = (from x in TeldatiaModuleManager.dataModule.LoadSourceData<CompositeData>()
-                                    where x.productType == 2 && x.open == 1 && x.product.id == _itemData.id
+                                    where x.productType == (int)ProductType.EQUIP_EVOLVE_CRYSTAL && x.open == 1 && x.product.id == _itemData.id
                                     select x).ToList<CompositeData>();
         for (int i = 0; i < recipes.Count; i++)
         {

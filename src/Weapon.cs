@@ -6,6 +6,7 @@ using UnityEngine;
 using Assets.Scripts.Battle.Controller;
 using Packet;
 using Assets.Scripts.Battle.Controller.ActorPackage;
+using Assets.Scripts.Battle.Controller.ActorPackage.FSM;
 using Assets.Scripts.Battle.Controller.Manager;
 
 /// <summary>
@@ -221,7 +222,7 @@ public class Weapon : BaseComponet
 
     public bool IsFever()
     {
-        return holderStateId == 11 || holderStateId == 12;
+        return holderStateId == (int)StateID.FeverState || holderStateId == (int)StateID.FeverReleaseState;
     }
 
     void HitAll()
