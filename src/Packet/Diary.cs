@@ -127,7 +127,7 @@ namespace Packet
         private string GetMoneyName()
         {
             IBagService service = TeldatiaModuleManager.dataModule.bagService;
-            string str = string.Empty;
+            string moneyName = string.Empty;
             if (mineType == 6)
             {
                 return service.GetItemDataById(Constants.ItemId.MONEY).name;
@@ -136,7 +136,7 @@ namespace Packet
             {
                 return service.GetItemDataById(Constants.ItemId.SHOP_COIN).name;
             }
-            return str;
+            return moneyName;
         }
 
         /// <summary>

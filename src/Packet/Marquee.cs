@@ -120,10 +120,10 @@ namespace Packet
                     return specificTimeList.ToArray();
                 foreach (var time in this.specificTimes)
                 {
-                    // Each entry must contain a colon. Without one, str[1] throws an
+                    // Each entry must contain a colon. Without one, timeParts[1] throws an
                     // IndexOutOfRangeException.
-                    string[] str = time.Split(':');
-                    this.specificTimeList.Add(new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, str[0].ToInt(), str[1].ToInt(), 0));
+                    string[] timeParts = time.Split(':');
+                    this.specificTimeList.Add(new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, timeParts[0].ToInt(), timeParts[1].ToInt(), 0));
                 }
                 return specificTimeList.ToArray();
             }

@@ -35,8 +35,8 @@ namespace Packet
 				// the same object is reused for another treasure.
 				if (this._detail == null || this._detail.id != this.treasureId)
 				{
-					TreasureData[] array = TeldatiaModuleManager.dataModule.LoadSourceData<TreasureData>();
-					this._detail = Enumerable.FirstOrDefault<TreasureData>(array, (TreasureData x) => x.id == this.treasureId);
+					TreasureData[] treasureTable = TeldatiaModuleManager.dataModule.LoadSourceData<TreasureData>();
+					this._detail = Enumerable.FirstOrDefault<TreasureData>(treasureTable, (TreasureData x) => x.id == this.treasureId);
 				}
 				return this._detail;
 			}
@@ -51,8 +51,8 @@ namespace Packet
 		{
 			get
 			{
-				ItemData[] array = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>();
-				ItemData itemData = Enumerable.FirstOrDefault<ItemData>(array, (ItemData x) => x.value == this.id);
+				ItemData[] itemTable = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>();
+				ItemData itemData = Enumerable.FirstOrDefault<ItemData>(itemTable, (ItemData x) => x.value == this.id);
 				if (itemData != null)
 				{
 					return itemData;

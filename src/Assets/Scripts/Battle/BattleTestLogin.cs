@@ -44,7 +44,7 @@ namespace Assets.Scripts.Battle
             // the partner's level, counted up from 0.
             if (isUseTalent)
             {
-                System.Collections.Generic.List<TalentTree> list = new System.Collections.Generic.List<TalentTree>();
+                System.Collections.Generic.List<TalentTree> talentTrees = new System.Collections.Generic.List<TalentTree>();
                 ITalentService talentService = TeldatiaModuleManager.dataModule.talentService;
                 foreach (TalentData talent in partner.detail.talent)
                 {
@@ -58,7 +58,7 @@ namespace Assets.Scripts.Battle
                     }
                     int starRank = partner.starRank;
 
-                    list.Add(new TalentTree {lv = lv, starRank = starRank, sequence = talent.location});
+                    talentTrees.Add(new TalentTree {lv = lv, starRank = starRank, sequence = talent.location});
                 }
                 foreach (TalentData talent in partner.detail.talentType)
                 {
@@ -71,19 +71,19 @@ namespace Assets.Scripts.Battle
                     }
                     int starRank = partner.starRank;
 
-                    list.Add(new TalentTree { lv = lv, starRank = starRank, sequence = talent.location });
+                    talentTrees.Add(new TalentTree { lv = lv, starRank = starRank, sequence = talent.location });
                 }
 
-                partner.talentTrees.AddRange(list);
+                partner.talentTrees.AddRange(talentTrees);
             }
             else
             {
                 // Without talents, three level-1 talents in slots 1 to 3 are used.
-                System.Collections.Generic.List<TalentTree> list = new System.Collections.Generic.List<TalentTree>();
-                list.Add(new TalentTree {lv = 1, starRank = rank, sequence = 1});
-                list.Add(new TalentTree { lv = 1, starRank = rank, sequence = 2 });
-                list.Add(new TalentTree { lv = 1, starRank = rank, sequence = 3 });
-                partner.talentTrees.AddRange(list);
+                System.Collections.Generic.List<TalentTree> talentTrees = new System.Collections.Generic.List<TalentTree>();
+                talentTrees.Add(new TalentTree {lv = 1, starRank = rank, sequence = 1});
+                talentTrees.Add(new TalentTree { lv = 1, starRank = rank, sequence = 2 });
+                talentTrees.Add(new TalentTree { lv = 1, starRank = rank, sequence = 3 });
+                partner.talentTrees.AddRange(talentTrees);
             }
 
            

@@ -21,7 +21,7 @@ namespace Com.Teldatia.Network
             public HookMode mode;
             public int remnant = 1;
 
-            public virtual void Invoke(object obj)
+            public virtual void Invoke(object packet)
             {
 
             }
@@ -31,9 +31,9 @@ namespace Com.Teldatia.Network
         {
             public Action<T> callback;
 
-            public override void Invoke(object obj)
+            public override void Invoke(object packet)
             {
-                callback((T)obj);
+                callback((T)packet);
             }
         }
 
@@ -53,14 +53,14 @@ namespace Com.Teldatia.Network
             hooks.Add(hook);
         }
 
-        public bool Dispatch(object obj)
+        public bool Dispatch(object packet)
         {
             // Removal is deferred until after the loop so the indexed iteration over hooks stays
             // valid.
             List<Hook> removeList = new List<Hook>();
             bool isHandled = false;
 
-            if (globalHook != null) globalHook(obj);
+            if (globalHook != null) globalHook(packet);
 
             for (int i = 0, size = hooks.Count; i < size; i++)
             {
@@ -72,11 +72,11 @@ namespace Com.Teldatia.Network
                     continue;
                 }
 
-                if (hook.filter.DoFilter(obj))
+                if (hook.filter.DoFilter(packet))
                 {
                     // The callback is scheduled rather than called, so it runs later as a
                     // coroutine and not on the read thread.
-                    TeldatiaThread.Start(InvokeCallback(hook, obj));
+                    TeldatiaThread.Start(InvokeCallback(hook, packet));
 
                     if (Equals(hook.mode, HookMode.Count))
                         hook.remnant--;
@@ -99,7 +99,7 @@ namespace Com.Teldatia.Network
 
             if (!isHandled)
             {
-                PacketType pktType = GamePacket.GetPacketType(obj);
+                PacketType pktType = GamePacket.GetPacketType(packet);
                 TeldatiaDebug.LogWarning("Packet not receiver:" + pktType);
             }
 
@@ -146,9 +146,9 @@ namespace Com.Teldatia.Network
             return hooks;
         }
 
-        private IEnumerator InvokeCallback(Hook hook, object obj)
+        private IEnumerator InvokeCallback(Hook hook, object packet)
         {
-            hook.Invoke(obj);
+            hook.Invoke(packet);
             yield return null;
         }
 

@@ -83,12 +83,12 @@ namespace Assets.Scripts.Battle.Model
         /// </summary>
         public float GetAddFeverValue(bool isCri)
         {
-            float value = feverAdd;
+            float feverGain = feverAdd;
             if (isCri)
             {
-                value *= feverCritRate;
+                feverGain *= feverCritRate;
             }
-            return value;
+            return feverGain;
         }
         /// <summary>
         /// 增加集氣值

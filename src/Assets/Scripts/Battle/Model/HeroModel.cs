@@ -114,13 +114,13 @@ namespace Assets.Scripts.Battle.Model
         private int[] GetStringToIntArray(string value)
         {
             var res   = value.Split(',');
-            var array = new int[res.Length];
+            var numbers = new int[res.Length];
             for (var i = 0; i < res.Length; i++)
             {
-                array[i] = int.Parse(res[i]);
+                numbers[i] = int.Parse(res[i]);
             }
 
-            return array;
+            return numbers;
         }
 
         public void InitHeroTriggerBuff(Actor actor)
@@ -306,9 +306,9 @@ namespace Assets.Scripts.Battle.Model
 
             this.time = time;
             // Lerp clamps its factor, so the value stays in 0..1; e.g. 5s left of 20s gives 0.25.
-            var value = Mathf.Lerp(0, 1, time / friendUltCDTime);
+            var cdRatio = Mathf.Lerp(0, 1, time / friendUltCDTime);
 
-            notify(MvEventArgs.GetInstance(MvEventArgs.Action.FriendCDTime, value));
+            notify(MvEventArgs.GetInstance(MvEventArgs.Action.FriendCDTime, cdRatio));
         }
 
         public bool IsFriendUlt()

@@ -58,7 +58,7 @@ namespace Assets.Scripts.Battle.Model
 
         public void AddValue(float value)
         {
-            float value2 = currentShieldValue;
+            float previousShieldValue = currentShieldValue;
 
             currentShieldValue += value;
             // Any damage restarts the regeneration delay.
@@ -77,7 +77,7 @@ namespace Assets.Scripts.Battle.Model
 
             // isCharge is true only when the clamped value actually changed, so adding to a full
             // shield leaves it false.
-            isCharge = value2 != currentShieldValue;
+            isCharge = previousShieldValue != currentShieldValue;
         }
     }
 }

@@ -26,16 +26,16 @@ namespace Assets.Scripts.Battle.Model
         public List<RoundMonsterData> GetRoundDataArray(BattleData battleData)
         {
             DataModule module = TeldatiaModuleManager.dataModule;
-            List<RoundMonsterData> list = new List<RoundMonsterData>();
+            List<RoundMonsterData> rounds = new List<RoundMonsterData>();
             foreach (var item in battleData.roundGroup)
             {
                 var                    roundItem    = int.Parse(item);
                 // A round id that is not found gives a null first round, so that group spawns
                 // nothing.
                 var firstRound = module.LoadSourceData<RoundData>().FirstOrDefault(x => x.id == roundItem);
-                list.Add(new RoundMonsterData(firstRound));
+                rounds.Add(new RoundMonsterData(firstRound));
             }
-            return list;
+            return rounds;
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace Assets.Scripts.Battle.Model
         public void initDoor(Transform transform)
         {
             // Doors are ordered by their index field so the 1-based slots line up.
-            var array = transform.GetComponentsInChildren<Door>().OrderBy(x => x.index);
-            doors = array.Select(x => x.gameObject).ToArray();
+            var sortedDoors = transform.GetComponentsInChildren<Door>().OrderBy(x => x.index);
+            doors = sortedDoors.Select(x => x.gameObject).ToArray();
             CheckDoor();
         }
 

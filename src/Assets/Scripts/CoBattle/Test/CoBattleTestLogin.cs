@@ -83,7 +83,7 @@ namespace Assets.Scripts.CoBattle.Test {
 
 
 		#region 封包
-		void ConnectFinish(bool b){
+		void ConnectFinish(bool connected){
 			// Handlers from an earlier connect are removed first so a reconnect does not leave two
 			// hooks per packet type.
 			networkModule.RemovePacketHandler<BagInitPacket>();

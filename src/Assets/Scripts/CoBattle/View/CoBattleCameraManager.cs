@@ -117,7 +117,7 @@ namespace Assets.Scripts.CoBattle.View
 			
 			if(Physics.Linecast(actorT.position, pos, out hitInfo))
 			{
-				var str = hitInfo.collider.gameObject.tag;
+				var hitTag = hitInfo.collider.gameObject.tag;
 				
 				if(hitInfo.collider.gameObject.layer == walllayer)
 				{

@@ -51,16 +51,16 @@ namespace Assets.Scripts.LeagueBattle.Model
                     format = string.Join(" ", action.argument.ToArray());
                     break;
             }
-            string text;
+            string actionText;
             try
             {
-                text = string.Format(format, args);
+                actionText = string.Format(format, args);
             }
             catch (FormatException)
             {
-                text = string.Join(" ", action.argument.ToArray());
+                actionText = string.Join(" ", action.argument.ToArray());
             }
-            return GetTime().ToString("HH:mm") + " " + text;
+            return GetTime().ToString("HH:mm") + " " + actionText;
         }
     }
 }

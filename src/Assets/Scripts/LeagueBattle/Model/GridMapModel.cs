@@ -81,14 +81,14 @@ namespace Assets.Scripts.LeagueBattle.Model
             // higher one on its own row and the row above.
             int sideRow = IsEven(index) ? row + 1 : row - 1;
             int[,] offsets = new int[,] { { 0, -1 }, { 0, 1 }, { -1, 0 }, { 1, 0 }, { -1, sideRow - row }, { 1, sideRow - row } };
-            List<GridItemModel> list = new List<GridItemModel>();
+            List<GridItemModel> neighbors = new List<GridItemModel>();
             for (int i = 0; i < offsets.GetLength(0); i++)
             {
                 GridItemModel grid = GetGrid(col + offsets[i, 0], row + offsets[i, 1]);
                 if (grid != null)
-                    list.Add(grid);
+                    neighbors.Add(grid);
             }
-            return list;
+            return neighbors;
         }
     }
 }

@@ -989,9 +989,9 @@ namespace Assets.Scripts.LeagueBattle.Model
 
         public Packet.Partner[] ChangeIdToPartner(long[] ids, int teamCount = 3)
         {
-            List<long> list = new List<long>();
-            list.AddRange(ids);
-            return ChangeIdToPartner(list, teamCount);
+            List<long> idList = new List<long>();
+            idList.AddRange(ids);
+            return ChangeIdToPartner(idList, teamCount);
         }
 
         public Packet.Partner[] ChangeIdToPartner(List<long> ids, int teamCount = 3)

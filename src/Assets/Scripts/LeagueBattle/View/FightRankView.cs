@@ -144,14 +144,14 @@ namespace Assets.Scripts.LeagueBattle.View
                 //判斷是否為自己的聯盟
                 if (sortList[i].leagueName == res.myLeagueData.leagueName)
                 {
-                    var obj = CreateUtils.CreateByPrefab(gbPlayer, gridView.transform, UnityEngine.Vector3.zero);
-                    playerResultList.Add(obj.GetComponent<FightRankPlayerView>());
+                    var rowObject = CreateUtils.CreateByPrefab(gbPlayer, gridView.transform, UnityEngine.Vector3.zero);
+                    playerResultList.Add(rowObject.GetComponent<FightRankPlayerView>());
                     continue;
                 }
 
                 {
-                    var obj = CreateUtils.CreateByPrefab(gbEnemy, gridView.transform, UnityEngine.Vector3.zero);
-                    playerResultList.Add(obj.GetComponent<FightRankPlayerView>());
+                    var rowObject = CreateUtils.CreateByPrefab(gbEnemy, gridView.transform, UnityEngine.Vector3.zero);
+                    playerResultList.Add(rowObject.GetComponent<FightRankPlayerView>());
                 }
             }
 

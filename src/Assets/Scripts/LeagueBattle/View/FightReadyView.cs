@@ -142,13 +142,13 @@ namespace Assets.Scripts.LeagueBattle.View
             // format adds days, e.g. 1d 2h 3m 4s gives (1,2,3,4).
             if (ts.Days < 1)
             {
-                string text = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_HOUR");
-                labelTime.text = string.Format(text, ts.Hours, ts.Minutes, ts.Seconds);
+                string hourFormat = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_HOUR");
+                labelTime.text = string.Format(hourFormat, ts.Hours, ts.Minutes, ts.Seconds);
             }
             else
             {
-                string text = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_DAY");
-                labelTime.text = string.Format(text, ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
+                string dayFormat = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_DAY");
+                labelTime.text = string.Format(dayFormat, ts.Days, ts.Hours, ts.Minutes, ts.Seconds);
             }
 
         }

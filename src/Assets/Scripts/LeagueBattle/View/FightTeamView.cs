@@ -156,8 +156,8 @@ namespace Assets.Scripts.LeagueBattle.View
             // are hidden by the loop below.
             for (int i = listTeamView.Count; i < res.gridData.teamNumbers; i++)
             {
-                var obj = CreateUtils.CreateByPrefab(gbTeamView, gridView.transform, UnityEngine.Vector3.zero);
-                listTeamView.Add(obj.GetComponent<FightTeamViewItem>());
+                var teamItemObject = CreateUtils.CreateByPrefab(gbTeamView, gridView.transform, UnityEngine.Vector3.zero);
+                listTeamView.Add(teamItemObject.GetComponent<FightTeamViewItem>());
             }
 
             foreach (var v in listTeamView)

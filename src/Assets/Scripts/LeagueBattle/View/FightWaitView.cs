@@ -47,13 +47,13 @@ namespace Assets.Scripts.LeagueBattle.View
                     // text takes the day count as its first argument.
                     if (t.Days < 1)
                     {
-                        string str1 = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_HOUR");
-                        labelOpenOver.text = string.Format(str1, t.Hours, t.Minutes, t.Seconds);
+                        string hourFormat = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_HOUR");
+                        labelOpenOver.text = string.Format(hourFormat, t.Hours, t.Minutes, t.Seconds);
                     }
                     else
                     {
-                        string str2 = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_DAY");
-                        labelOpenOver.text = string.Format(str2, t.Days, t.Hours, t.Minutes, t.Seconds);
+                        string dayFormat = TeldatiaModuleManager.dataModule.GetGameText("LEAGUE_BATTLE_COUNTDOWN_DAY");
+                        labelOpenOver.text = string.Format(dayFormat, t.Days, t.Hours, t.Minutes, t.Seconds);
                     }
                 }
             }

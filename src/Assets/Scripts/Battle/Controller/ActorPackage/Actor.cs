@@ -511,16 +511,16 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		}
 		public float GetDpsValue()
 		{
-			float num = 0f;
+			float totalDps = 0f;
 			using (List<float>.Enumerator enumerator = this.dpsList.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
 					float current = enumerator.Current;
-					num += current;
+					totalDps += current;
 				}
 			}
-			return num;
+			return totalDps;
 		}
 	}
 }

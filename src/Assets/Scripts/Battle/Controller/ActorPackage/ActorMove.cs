@@ -232,10 +232,10 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		public float MovePosition(Vector3 targetPos, float speed)
 		{
 			// Distance per step is speed times frame time. For example, 10 × 0.02 = 0.2 units.
-			float num = speed * Time.deltaTime;
+			float stepDistance = speed * Time.deltaTime;
 			Rigidbody rigibody = this.GetRigibody();
-			rigibody.MovePosition(rigibody.position + num * this.moveDirection);
-			return num;
+			rigibody.MovePosition(rigibody.position + stepDistance * this.moveDirection);
+			return stepDistance;
 		}
 		public Vector3 GetDirection(Vector3 current, Vector3 target)
 		{

@@ -51,14 +51,14 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 
         public override void OnNotification(object sender, EventArgs e)
         {
-            string str = e.ToString();
+            string action = e.ToString();
             // Events are matched by their string form, so ToString of the event args must return
             // the action name.
-            if (str == NormalEventArgs.Action.SetAtkTarget.ToString())
+            if (action == NormalEventArgs.Action.SetAtkTarget.ToString())
             {
                 this.GetMonsterView().SetLockRootActive(true);
             }
-            else if (str == NormalEventArgs.Action.RemoveAtkTarget.ToString())
+            else if (action == NormalEventArgs.Action.RemoveAtkTarget.ToString())
             {
                 this.GetMonsterView().SetLockRootActive(false);
             }

@@ -274,16 +274,16 @@ namespace Assets.Scripts.Battle.View.ActorPackage
         /// </summary>
         public void HitEffect(Hero hero, bool isCrit)
         {
-            string temp = "Hit_001";
+            string hitAssetId = "Hit_001";
             if (hero != null)
             {
                 string result = hero.GetActorView().GetEffectView().GetHitAssetId(isCrit);
                 if (result != null)
                 {
-                    temp = result;
+                    hitAssetId = result;
                 }
             }
-            EffectManager.Instance.PlayHit(temp, GetBuffRootCenter());
+            EffectManager.Instance.PlayHit(hitAssetId, GetBuffRootCenter());
 
         }
 
@@ -299,9 +299,9 @@ namespace Assets.Scripts.Battle.View.ActorPackage
 
             if (result.value < 0)
             {
-                int value = Mathf.Abs(result.value); //防止負負得正
+                int damage = Mathf.Abs(result.value); //防止負負得正
                 // Uses GetBuffRootHead, which runs InitBuffRoot on first use.
-                HurtTextManager.Instance.Play(GetBuffRootHead(), value,
+                HurtTextManager.Instance.Play(GetBuffRootHead(), damage,
                     result.elementHurtAdd,
                     result.isCrit(),
                     result.isHit);

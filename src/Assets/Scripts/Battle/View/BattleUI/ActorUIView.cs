@@ -271,8 +271,8 @@ namespace Assets.Scripts.Battle.View.BattleUI
                 if (action == MvEventArgs.Action.ChangeCDTime.ToString())
                 {
                     // Index 1 of the event payload holds the cooldown fraction as a float.
-                    float value = (float)((MvEventArgs)e).model[1];
-                    UpdateHeroChangeCD(model,value);
+                    float cdRatio = (float)((MvEventArgs)e).model[1];
+                    UpdateHeroChangeCD(model,cdRatio);
                 }
                 else if (action == MvEventArgs.Action.HpCahnge.ToString())
                 {
@@ -290,8 +290,8 @@ namespace Assets.Scripts.Battle.View.BattleUI
                 }
                 else if (action == MvEventArgs.Action.FriendCDTime.ToString())
                 {
-                    float value = (float)((MvEventArgs)e).model[1];
-                    UpdateFriendUltCD(model, value);
+                    float cdRatio = (float)((MvEventArgs)e).model[1];
+                    UpdateFriendUltCD(model, cdRatio);
                 }
 
             }

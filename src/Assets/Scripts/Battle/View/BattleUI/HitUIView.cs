@@ -19,9 +19,9 @@ namespace Assets.Scripts.Battle.View.BattleUI
         [Tooltip("HIT數字")]
         public GameObject hitNumber;
 
-        public void SetActiveHit(bool b)
+        public void SetActiveHit(bool active)
         {
-            hit.SetActive(b);
+            hit.SetActive(active);
         }
 
         private void UpdateCombo()

@@ -158,9 +158,9 @@ namespace Assets.Scripts.Battle.View.BattleUI
         /// </summary>
         public void SetModeButton(bool show, int type)
         {
-            foreach (var b in buttons)
+            foreach (var button in buttons)
             {
-                b.gameObject.SetActive(false);
+                button.gameObject.SetActive(false);
             }
             buttons[type].gameObject.SetActive(show);
 

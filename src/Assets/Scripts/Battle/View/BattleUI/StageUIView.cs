@@ -43,27 +43,27 @@ namespace Assets.Scripts.Battle.View.BattleUI
             panel.SetActive(show);
         }
 
-        public void SetActiveGameover(bool b)
+        public void SetActiveGameover(bool active)
         {
-            if (b)
+            if (active)
             {
                 //播放戰鬥失敗音樂
                 TeldatiaModuleManager.audioMoule.PlaySE("se_battle_fail");
             }
-            gameover.SetActive(b);
+            gameover.SetActive(active);
         }
         /// <summary>
         /// 返回勝利特效持續的時間
         /// </summary>
-        public float SetActiveVictory(bool b)
+        public float SetActiveVictory(bool active)
         {
-            victoryEffect.SetActive(b);
+            victoryEffect.SetActive(active);
             return victoryTime;
         }
 
-        public void SetActiveTimeUp(bool b)
+        public void SetActiveTimeUp(bool active)
         {
-            timeUp.SetActive(b);
+            timeUp.SetActive(active);
         }
 
         /// <summary>

@@ -343,16 +343,16 @@ namespace Assets.Scripts.Battle.View.Effect
         {
             if (throwballTarget != null)
             {
-                FlyItem item = throwballTarget.GetComponent<FlyItem>();
-                if (item != null)
+                FlyItem flyItem = throwballTarget.GetComponent<FlyItem>();
+                if (flyItem != null)
                 {
-                    item.actor = actor;
+                    flyItem.actor = actor;
                 }
 
-                ShootItem item2 = throwballTarget.GetComponent<ShootItem>();
-                if (item2 != null)
+                ShootItem shootItem = throwballTarget.GetComponent<ShootItem>();
+                if (shootItem != null)
                 {
-                    item2.Fire(actor, actor.currentAttValue, actor.GetAttackTargetGameObject(), item2.transform.position);
+                    shootItem.Fire(actor, actor.currentAttValue, actor.GetAttackTargetGameObject(), shootItem.transform.position);
                 }
 
                 if (!throwballTarget.activeSelf)
@@ -363,16 +363,16 @@ namespace Assets.Scripts.Battle.View.Effect
             }
             else if (throwballSelf != null)
             {
-                FlyItem item = throwballSelf.GetComponent<FlyItem>();
-                if (item != null)
+                FlyItem flyItem = throwballSelf.GetComponent<FlyItem>();
+                if (flyItem != null)
                 {
-                    item.actor = actor;
+                    flyItem.actor = actor;
                 }
 
-                ShootItem item2 = throwballSelf.GetComponent<ShootItem>();
-                if (item2 != null)
+                ShootItem shootItem = throwballSelf.GetComponent<ShootItem>();
+                if (shootItem != null)
                 {
-                    item2.Fire(actor, actor.currentAttValue, actor.GetAttackTargetGameObject(), item2.transform.position);
+                    shootItem.Fire(actor, actor.currentAttValue, actor.GetAttackTargetGameObject(), shootItem.transform.position);
                 }
 
                 if (!throwballSelf.activeSelf)
@@ -524,8 +524,8 @@ namespace Assets.Scripts.Battle.View.Effect
                 {
                     FlyItemManager.Instance.PlayEffect(assetId, currentPos, null, null, delegate(GameObject gb)
                     {
-                        FlyItem item = gb.GetComponent<FlyItem>();
-                        item.Fire(actor, actor.currentAttValue, currentPos, target, null, -1);
+                        FlyItem flyItem = gb.GetComponent<FlyItem>();
+                        flyItem.Fire(actor, actor.currentAttValue, currentPos, target, null, -1);
                     });
                     return true;
                 }

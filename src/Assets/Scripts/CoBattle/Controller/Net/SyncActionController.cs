@@ -61,8 +61,8 @@ public class SyncActionController : BaseComponet
 	{
 		if(CoBattleModel.instance.IsServer())
 		{
-			Hashtable value = new Hashtable();
-			SendCommand(value,-1,-1,0);
+			Hashtable actionData = new Hashtable();
+			SendCommand(actionData,-1,-1,0);
 		}
 	}
 
@@ -74,7 +74,7 @@ public class SyncActionController : BaseComponet
 	/// Flow->初始化  
 	/// </param>
 	/// <param name="targetIndex">玩家Index-1000 由0開始</param>
-	public void SendCommand(Hashtable value,int target,int command,int targetIndex)
+	public void SendCommand(Hashtable actionData,int target,int command,int targetIndex)
 	{
         // Nothing is sent before SetNetwork or while roomId is -1, which means not in a room.
         if (network == null) return;
@@ -82,13 +82,13 @@ public class SyncActionController : BaseComponet
 			return;
 		// This adds the routing keys into the caller's table. Sending the same table again without
 		// Clear would throw on the duplicate keys.
-		value.Add(cmdTarget,target);
-		value.Add(cmd,command);
-		value.Add(pIndex,targetIndex);
+		actionData.Add(cmdTarget,target);
+		actionData.Add(cmd,command);
+		actionData.Add(pIndex,targetIndex);
 
 		CobattleActionSyncPacket packet = new CobattleActionSyncPacket();
 		packet.partyToken = CoBattleModel.instance.roomId;
-		packet.data = MiniJSON.jsonEncode(value);
+		packet.data = MiniJSON.jsonEncode(actionData);
         packet.isAll = isAll;
         network.SendPacket(packet);
 	}
@@ -96,17 +96,17 @@ public class SyncActionController : BaseComponet
 
     public void OnCobattleActionSyncRes(CobattleActionSyncPacketBc res)
     {
-        Hashtable value = MiniJSON.jsonDecode(res.data) as Hashtable;
-        int targetId = System.Convert.ToInt32(value[cmdTarget]);
-        int idx = System.Convert.ToInt32(value[cmd]);
-        int partyIndex = System.Convert.ToInt32(value[pIndex]);
+        Hashtable actionData = MiniJSON.jsonDecode(res.data) as Hashtable;
+        int targetId = System.Convert.ToInt32(actionData[cmdTarget]);
+        int commandId = System.Convert.ToInt32(actionData[cmd]);
+        int partyIndex = System.Convert.ToInt32(actionData[pIndex]);
         // The start signal goes straight to the test login instead of through listeners.
-        if(targetId==-1&&idx==-1)
+        if(targetId==-1&&commandId==-1)
         {
             GameObject.FindObjectOfType<Test.CoBattleTestLogin>().StartFight();
             return;
         }
-        notify(SyncEventArgs.GetInstance(new object[]{targetId, idx, value,partyIndex }));
+        notify(SyncEventArgs.GetInstance(new object[]{targetId, commandId, actionData,partyIndex }));
     }
 
 	public void OnDisconnectionSyncRes(CobattleDisconnectionSyncPacketBc res)

@@ -19,7 +19,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
 
         public override void OnNotification(object sender, EventArgs e)
         {
-            string obj = e.ToString();
+            string cmd = e.ToString();
         }
     }
 }

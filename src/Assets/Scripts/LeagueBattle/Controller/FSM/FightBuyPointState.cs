@@ -43,8 +43,8 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             if (cmd == OnClickEventArgs.Action.BuyWp.ToString())
             {
                 // The request has no fields set; the server decides what is bought.
-                Packet.BuyWpPacket b = new Packet.BuyWpPacket();
-                BaseApp.SendPackOnece<Packet.BuyWpPacketRes>(b, new Action<BuyWpPacketRes>(Response), true);
+                Packet.BuyWpPacket packetSend = new Packet.BuyWpPacket();
+                BaseApp.SendPackOnece<Packet.BuyWpPacketRes>(packetSend, new Action<BuyWpPacketRes>(Response), true);
             }
             else if (cmd == OnClickEventArgs.Action.Close.ToString())
                 lbc.fsm.PerformTransition(toFightNormal);

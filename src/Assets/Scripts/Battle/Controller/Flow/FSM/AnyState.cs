@@ -32,7 +32,7 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
         /// <returns></returns>
         private bool IsGameOver()
         {
-            int num = 0;
+            int aliveCount = 0;
             if (ActorManager.instance != null)
             {
                 // Only the first three prepHeros slots count, and null slots count as dead. With
@@ -42,12 +42,12 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
                     Hero h = ActorManager.instance.prepHeros[i];
                     if (h != null && !h.IsDie())
                     {
-                        ++num;
+                        ++aliveCount;
                     }
                 }
             }
 
-            return num == 0;
+            return aliveCount == 0;
         }
 
         /// <summary>

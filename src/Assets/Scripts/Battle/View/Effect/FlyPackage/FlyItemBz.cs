@@ -46,20 +46,20 @@ namespace Assets.Scripts.Battle.View.Effect.FlyPackage
             // up to 5 units.
             Vector3 pos2 = pos3 * 0.3f + pos1;
             Vector3 p0 = Quaternion.AngleAxis(90, Vector3.up) * (pos2 - pos1);
-            Vector3 v8 = pos2 + p0.normalized * UnityEngine.Random.Range(5.0f, -5.0f);
+            Vector3 controlPoint = pos2 + p0.normalized * UnityEngine.Random.Range(5.0f, -5.0f);
             if (bx == null)
             {
                 bx = new float[3];
             }
             bx[0] = pos1.x;
-            bx[1] = v8.x;
+            bx[1] = controlPoint.x;
             bx[2] = targetPos.x;
             if (bz == null)
             {
                 bz = new float[3];
             }
             bz[0] = pos1.z;
-            bz[1] = v8.z;
+            bz[1] = controlPoint.z;
             bz[2] = targetPos.z;
         }
 
