@@ -103,7 +103,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		{
 			// In states 18 and 19 these commands are ignored. Resume has no such check, so it
 			// always passes through.
-			if (this.fsm.currentState.stateID == 18 || this.fsm.currentState.stateID == 19)
+			if (this.fsm.currentState.stateID == (int)FSM.StateID.ChangeInState || this.fsm.currentState.stateID == (int)FSM.StateID.ChangeOutState)
 			{
 				return;
 			}
@@ -121,7 +121,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		}
 		public void Ice()
 		{
-			if (this.fsm.currentState.stateID == 18 || this.fsm.currentState.stateID == 19)
+			if (this.fsm.currentState.stateID == (int)FSM.StateID.ChangeInState || this.fsm.currentState.stateID == (int)FSM.StateID.ChangeOutState)
 			{
 				return;
 			}
@@ -132,7 +132,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		}
 		public void Pause()
 		{
-			if (this.fsm.currentState.stateID == 18 || this.fsm.currentState.stateID == 19)
+			if (this.fsm.currentState.stateID == (int)FSM.StateID.ChangeInState || this.fsm.currentState.stateID == (int)FSM.StateID.ChangeOutState)
 			{
 				return;
 			}
@@ -175,7 +175,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			// on respawn.
 			this.model.SetHp(this.GetMaxHP(), true);
 			this.InitLayer();
-			this.fsm.PerformTransition(0, new object[0]);
+			this.fsm.PerformTransition((int)FSM.StateID.IdleState, new object[0]);
 		}
 		public void ReturnPreState()
 		{
@@ -236,13 +236,13 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		}
 		public bool IsCanUlt()
 		{
-			return this.fsm.currentState.stateID != 2 && this.fsm.currentState.stateID != 10 && this.fsm.currentState.stateID != 20 && this.fsm.currentState.stateID != 18 && this.fsm.currentState.stateID != 19;
+			return this.fsm.currentState.stateID != (int)FSM.StateID.IdleNoDoState && this.fsm.currentState.stateID != (int)FSM.StateID.DownState && this.fsm.currentState.stateID != (int)FSM.StateID.DeadState && this.fsm.currentState.stateID != (int)FSM.StateID.ChangeInState && this.fsm.currentState.stateID != (int)FSM.StateID.ChangeOutState;
 		}
 		public bool IsControll()
 		{
 			// The fighter takes commands only outside the listed states, and not while knocked
 			// airborne or during a Y move.
-			return this.fsm.currentState.stateID != 2 && this.fsm.currentState.stateID != 15 && this.fsm.currentState.stateID != 7 && this.fsm.currentState.stateID != 10 && this.fsm.currentState.stateID != 13 && this.fsm.currentState.stateID != 20 && this.fsm.currentState.stateID != 6 && this.fsm.currentState.stateID != 20 && this.fsm.currentState.stateID != 18 && this.fsm.currentState.stateID != 19 && this.fsm.currentState.stateID != 16 && !this.tempActorMove.IsRepelFly() && !this.isYMove;
+			return this.fsm.currentState.stateID != (int)FSM.StateID.IdleNoDoState && this.fsm.currentState.stateID != (int)FSM.StateID.IceState && this.fsm.currentState.stateID != (int)FSM.StateID.HurtState && this.fsm.currentState.stateID != (int)FSM.StateID.DownState && this.fsm.currentState.stateID != (int)FSM.StateID.PauseState && this.fsm.currentState.stateID != (int)FSM.StateID.DeadState && this.fsm.currentState.stateID != (int)FSM.StateID.RollState && this.fsm.currentState.stateID != (int)FSM.StateID.DeadState && this.fsm.currentState.stateID != (int)FSM.StateID.ChangeInState && this.fsm.currentState.stateID != (int)FSM.StateID.ChangeOutState && this.fsm.currentState.stateID != (int)FSM.StateID.UltState && !this.tempActorMove.IsRepelFly() && !this.isYMove;
 		}
 		public void SetCurrentAttState(AttState state)
 		{
@@ -375,12 +375,12 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			// HP is set to 0 before the transition, so IsDie is already true while state 20 is
 			// being entered.
 			this.model.attributes.hp.value = 0f;
-			this.fsm.PerformTransition(new Transition(20));
+			this.fsm.PerformTransition(new Transition((int)FSM.StateID.DeadState));
 		}
 		public bool IsDie()
 		{
 			// Before the state machine exists, this is false even when HP is 0.
-			return this.fsm != null && (this.fsm.currentState.stateID == 20 || this.GetHP() <= 0f);
+			return this.fsm != null && (this.fsm.currentState.stateID == (int)FSM.StateID.DeadState || this.GetHP() <= 0f);
 		}
 		public virtual bool IsBreak()
 		{
@@ -392,7 +392,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 		}
 		public bool IsInvincible()
 		{
-			return this.fsm != null && (this.model.states.isInvincible || this.fsm.currentState.stateID == 16 || this.fsm.currentState.stateID == 30 || this.fsm.currentState.stateID == 6 || this.fsm.currentState.stateID == 19 || this.fsm.currentState.stateID == 18 || this.fsm.currentState.stateID == 1);
+			return this.fsm != null && (this.model.states.isInvincible || this.fsm.currentState.stateID == (int)FSM.StateID.UltState || this.fsm.currentState.stateID == (int)FSM.StateID.AiUseSpecialSkillState || this.fsm.currentState.stateID == (int)FSM.StateID.RollState || this.fsm.currentState.stateID == (int)FSM.StateID.ChangeOutState || this.fsm.currentState.stateID == (int)FSM.StateID.ChangeInState || this.fsm.currentState.stateID == (int)FSM.StateID.ShowStartState);
 		}
 		public virtual Formula.Result DoHurt(Weapon weapon)
 		{

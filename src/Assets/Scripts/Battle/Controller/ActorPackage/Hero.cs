@@ -104,7 +104,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
         public bool IsChangeOut()
         {
             // State ids 16, 18, 19, 8 and 13 count as changed out.
-            return (((((base.fsm.currentState.stateID == 0x10) || (base.fsm.currentState.stateID == 0x12)) || ((base.fsm.currentState.stateID == 0x13) || (base.fsm.currentState.stateID == 8))) || (base.fsm.currentState.stateID == 13)) ? true : false);
+            return (((((base.fsm.currentState.stateID == (int)FSM.StateID.UltState) || (base.fsm.currentState.stateID == (int)FSM.StateID.ChangeInState)) || ((base.fsm.currentState.stateID == (int)FSM.StateID.ChangeOutState) || (base.fsm.currentState.stateID == (int)FSM.StateID.HurtFlyState))) || (base.fsm.currentState.stateID == (int)FSM.StateID.PauseState)) ? true : false);
         }
 
         public override bool IsBreak()
@@ -114,17 +114,17 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 
         public bool IsFever()
         {
-            return (base.fsm.currentState.stateID == 11);
+            return (base.fsm.currentState.stateID == (int)FSM.StateID.FeverState);
         }
 
         public bool IsFeverRelease()
         {
-            return (base.fsm.currentState.stateID == 12);
+            return (base.fsm.currentState.stateID == (int)FSM.StateID.FeverReleaseState);
         }
 
         public bool IsIdle()
         {
-            return (base.fsm.currentState.stateID == 0);
+            return (base.fsm.currentState.stateID == (int)FSM.StateID.IdleState);
         }
 
         public bool IsLastAtk()

@@ -261,7 +261,7 @@ namespace Assets.Scripts.Battle.Controller.Ai
         {
             // The table only advances while the state id is 0, so a running action holds the
             // cursor until the actor returns to idle.
-            if (this.isRun && (this.actor.GetCurrentStateId() == 0))
+            if (this.isRun && (this.actor.GetCurrentStateId() == (int)ActorPackage.FSM.StateID.IdleState))
             {
                 if (this.runAi == null)
                 {

@@ -71,7 +71,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
                     Actor target = hero.GetAttackTarget();
                     if (target != null)
                     {
-                        actor.PerformTransition(5, new object[] { target.GetCanPos(2), 2 });
+                        actor.PerformTransition((int)StateID.RunWithTimeState, new object[] { target.GetCanPos(2), 2 });
                         return;
                     }
                 }

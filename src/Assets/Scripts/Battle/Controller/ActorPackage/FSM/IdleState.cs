@@ -32,17 +32,17 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             this.toDie = new Transition(DieState);
             // AI transitions go to numeric state IDs 22 to 32; each number must match the
             // registered state for that AI action.
-            this.toAiNothing = new Transition(22);
-            this.toAiAttack = new Transition(26);
-            this.toAiCircleMove = new Transition(23);
-            this.toAiRunOut = new Transition(24);
-            this.toAiRunDistance = new Transition(25);
-            this.toAiMonsterUseSkill = new Transition(27);
-            this.toAiComboAttack = new Transition(28);
-            this.toAiUseThrow = new Transition(29);
-            this.toAiUseSpecialSkill = new Transition(30);
-            this.toAiMoveNow = new Transition(31);
-            this.toAiFollowTarget = new Transition(32);
+            this.toAiNothing = new Transition((int)StateID.AiNothingState);
+            this.toAiAttack = new Transition((int)StateID.AiAttackState);
+            this.toAiCircleMove = new Transition((int)StateID.AiCircleMoveState);
+            this.toAiRunOut = new Transition((int)StateID.AiRunOutState);
+            this.toAiRunDistance = new Transition((int)StateID.AiRunDistanceState);
+            this.toAiMonsterUseSkill = new Transition((int)StateID.AiMonsterUseSkillState);
+            this.toAiComboAttack = new Transition((int)StateID.AiComboAttackState);
+            this.toAiUseThrow = new Transition((int)StateID.AiUseThrowState);
+            this.toAiUseSpecialSkill = new Transition((int)StateID.AiUseSpecialSkillState);
+            this.toAiMoveNow = new Transition((int)StateID.AiMoveNowState);
+            this.toAiFollowTarget = new Transition((int)StateID.AiFollowTargetState);
         }
 
         public override void OnEnter(Assets.Scripts.Battle.Controller.FSM.FSMState<Actor> preState, object message = null)

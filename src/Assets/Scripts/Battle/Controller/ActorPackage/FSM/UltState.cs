@@ -124,9 +124,9 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
         {
             // Checks the state being left, not the target id: an ultimate cannot start from these
             // states, including the knockback flight.
-            if (this.actor.fsm.currentState.stateID == 16 || this.actor.fsm.currentState.stateID == 18
-                || this.actor.fsm.currentState.stateID == 19 || this.actor.fsm.currentState.stateID == Hurt_FlyState
-                || this.actor.fsm.currentState.stateID == 13 || this.actor.fsm.currentState.stateID == 2)
+            if (this.actor.fsm.currentState.stateID == (int)StateID.UltState || this.actor.fsm.currentState.stateID == (int)StateID.ChangeInState
+                || this.actor.fsm.currentState.stateID == (int)StateID.ChangeOutState || this.actor.fsm.currentState.stateID == Hurt_FlyState
+                || this.actor.fsm.currentState.stateID == (int)StateID.PauseState || this.actor.fsm.currentState.stateID == (int)StateID.IdleNoDoState)
             {
                 return false;
             }
