@@ -110,7 +110,7 @@ namespace Assets.Scripts.Battle.Controller
         var hero = ActorManager.instance.GetUseHero();
         var type=ChangeContorlType();
         // Returning to control type 0 drops the target, idles the hero and hides the move marker.
-        if (type == 0)
+        if (type == (int)OutSideData.ControllerType.Joystick)
         {
           hero.RemoveAttackTarget();
           hero.OnNotification(sender, NormalEventArgs.GetInstance(NormalEventArgs.Action.Idle));

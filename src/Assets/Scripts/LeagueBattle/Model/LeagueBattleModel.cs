@@ -648,7 +648,7 @@ namespace Assets.Scripts.LeagueBattle.Model
 
         private void SetFightWaitPacket(Packet.LeagueBattleGridData data)
         {
-            if (data.state == 6)
+            if (data.state == (int)InitPlayerData.STATE.WAIT_OTHER_REMOVE)
             {
                 // StopCoroutine is given a new enumerator here, not the one that is running, so an
                 // earlier wait is not cancelled and repeated calls can each refresh the grid.

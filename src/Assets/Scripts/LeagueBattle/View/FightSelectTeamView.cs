@@ -75,11 +75,11 @@ namespace Assets.Scripts.LeagueBattle.View
             enemy.gameObject.SetActive(false);
             noCommand.gameObject.SetActive(false);
 
-            if (res.gridData.state == 4)
+            if (res.gridData.state == (int)InitPlayerData.STATE.JY)
             {
                 my.gameObject.SetActive(true);
             }
-            else if (res.gridData.state == 2)
+            else if (res.gridData.state == (int)InitPlayerData.STATE.RESIDENT)
             {
                 return;
             }

@@ -85,7 +85,7 @@ namespace Assets.Scripts.LeagueBattle.View
         {
             // In state 4 the cooldown label is shown. When the cooldown arrives, the team items
             // are refreshed once; setting stop prevents this repeating on later ticks.
-            if (res.gridData.state == 4)
+            if (res.gridData.state == (int)InitPlayerData.STATE.JY)
             {
                 labelCoolTime.gameObject.SetActive(true);
                 labelCoolTime.text = item.coolTime.GetDurationTime().ToString("mm:ss");
@@ -133,7 +133,7 @@ namespace Assets.Scripts.LeagueBattle.View
 
             // In state 3 with no teams and attack allowed, the occupy button replaces the team
             // list. In state 6 the fighting label replaces it.
-            if (res.gridData.state == 3)
+            if (res.gridData.state == (int)InitPlayerData.STATE.PQ)
             {
                 if (teamCount == 0 && atk == true)
                 {
@@ -141,7 +141,7 @@ namespace Assets.Scripts.LeagueBattle.View
                     show = false;
                 }
             }
-            else if (res.gridData.state == 6)
+            else if (res.gridData.state == (int)InitPlayerData.STATE.WAIT_OTHER_REMOVE)
             {
                 show = false;
                 labelFighting.gameObject.SetActive(true);

@@ -118,7 +118,7 @@ namespace Assets.Scripts.LeagueBattle.View
             labelGiveUpWp.text = gModel.GetGiveUpCost() + string.Empty;
 
             //有队伍
-            if (state == 3)
+            if (state == (int)InitPlayerData.STATE.PQ)
             {
                 if (teamData == null)
                 {
@@ -142,7 +142,7 @@ namespace Assets.Scripts.LeagueBattle.View
                     buttonFight.gameObject.SetActive(isCanAtk);
                 }
             }
-            else if (state == 4)
+            else if (state == (int)InitPlayerData.STATE.JY)
             {
                 if (teamData == null)
                 {

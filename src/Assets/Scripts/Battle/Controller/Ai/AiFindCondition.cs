@@ -23,11 +23,11 @@ namespace Assets.Scripts.Battle.Controller.Ai
       }
       // These branches follow the TargetType values: 1 means any other group, 2 means the same
       // group but not itself, and 3 means only itself.
-      if (targetType == 1)
+      if (targetType == (int)TargetType.Enemy)
       {
         return actor.group != target.group;
       }
-      if (targetType == 2)
+      if (targetType == (int)TargetType.Team)
       {
         if (target == actor)
         {
@@ -35,7 +35,7 @@ namespace Assets.Scripts.Battle.Controller.Ai
         }
         return actor.group == target.group;
       }
-      if (targetType == 3)
+      if (targetType == (int)TargetType.Self)
       {
         return actor == target;
       }

@@ -95,7 +95,7 @@ namespace Assets.Scripts.Battle.View.BattleUI
             UpdateButton(type);
             if (buttonAni != null)
             {
-                if (type == 0)
+                if (type == (int)OutSideData.ControllerType.Joystick)
                 {
                     buttonAni.Play("RightButtonAutoOff");
                     aniName = "RightButtonBack";
@@ -113,7 +113,7 @@ namespace Assets.Scripts.Battle.View.BattleUI
             UpdateButton(type);
             if (buttonAni != null)
             {
-                if (type == 0)
+                if (type == (int)OutSideData.ControllerType.Joystick)
                 {
                     // aniName stops the transition from replaying when the mode has not changed.
                     if (aniName != "RightButtonBack")

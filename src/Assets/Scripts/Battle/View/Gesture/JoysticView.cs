@@ -98,7 +98,7 @@ namespace Assets.Scripts.Battle.View.Gesture
 			if (buttonAttack == null) {
 				return ;
 			}
-			if (type == 0) {
+			if (type == (int)OutSideData.ControllerType.Joystick) {
 				buttonAttack.GetComponent<PositionSetting> ().Change (0);
 				buttonFever.GetComponent<PositionSetting> ().Change (0);
 				buttonRoll.GetComponent<PositionSetting> ().Change (0);
@@ -126,7 +126,7 @@ namespace Assets.Scripts.Battle.View.Gesture
 			// In control type 0 the joystick is turned off while the pointer is over NGUI. The
 			// isMoveing check stops a drag that started on the joystick from being cut off when it
 			// crosses a widget.
-			if (OutSideData.ControlType == 0) {
+			if (OutSideData.ControlType == (int)OutSideData.ControllerType.Joystick) {
 				if (!isMoveing)
 					joystick.activated = !UICamera.hoveredObject;
 			}

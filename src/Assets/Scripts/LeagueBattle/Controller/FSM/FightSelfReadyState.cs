@@ -145,7 +145,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             }
             // State 6 sends the player back to the normal map with a "fighting" message; the grid
             // data is still stored after that.
-            if (res.gridData.state == 6)
+            if (res.gridData.state == (int)InitPlayerData.STATE.WAIT_OTHER_REMOVE)
             {
                 lbc.fsm.PerformTransition(toFightNormal);
                 FloatingMessage.OpenByResources(GameTextManager.GetFighting());

@@ -47,7 +47,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
                             lbc.fsm.PerformTransition(toWaitJoinState);
                         }
                     }
-                    else if (res.state == 0)
+                    else if (res.state == LeagueBattleGetBattleOpenStatePacketRes.LeagueTimeState.Pair)
                     {
                         //開放時間過了, (因由於報名階段是拿server時間)
                         //是否參加

@@ -36,7 +36,7 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage.FSM
             if (this.actor is Hero)
             {
                 Hero hero = this.actor as Hero;
-                if (hero.GetParacleteData().paracleteType == 1)
+                if (hero.GetParacleteData().paracleteType == Constants.ParacleteType.Soldier)
                 {
                     hero.RemoveAttackTarget();
                 }

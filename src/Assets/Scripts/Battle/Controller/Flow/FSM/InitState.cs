@@ -63,13 +63,13 @@ namespace Assets.Scripts.Battle.Controller.Flow.FSM
         {
             int id = 101;
 
-            if (paracleteData.paracleteType == 1)
+            if (paracleteData.paracleteType == Constants.ParacleteType.Soldier)
             {
                 if (isFriend) id = 105;
                 else if (type == 1) id = 107;
                 else if (type == 2) id = 101;
             }
-            else if (paracleteData.paracleteType == 3 || paracleteData.paracleteType == 2)
+            else if (paracleteData.paracleteType == Constants.ParacleteType.Magician || paracleteData.paracleteType == Constants.ParacleteType.Archer)
             {
                 if (isFriend) id = 106;
                 else if (type == 1) id = 108;

@@ -102,7 +102,7 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
             }
 
             //設定目標點
-            if (OutSideData.ControlType != 0)
+            if (OutSideData.ControlType != (int)OutSideData.ControllerType.Joystick)
             {
                 AutoToTarget();
             }
@@ -248,7 +248,7 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
                 // the cast.
                 Vector3 key = (Vector3)((NormalEventArgs)e).model[1];
                 
-                if (OutSideData.ControlType == 0) {
+                if (OutSideData.ControlType == (int)OutSideData.ControllerType.Joystick) {
                     MoveTarget(key);
                 }
             }

@@ -113,7 +113,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
         public int GetAiId(ParacleteData paracleteData, int type, bool isFriend = false)//1.远程  2.近战
         {
             var id = 101;
-            if (paracleteData.paracleteType == 1)
+            if (paracleteData.paracleteType == Constants.ParacleteType.Soldier)
             {
                 if (isFriend)
                 {
@@ -129,7 +129,7 @@ namespace Assets.Scripts.CoBattle.Controller.Flow.FSM
                 }
             }
 
-            if (paracleteData.paracleteType == 3 || paracleteData.paracleteType == 2)
+            if (paracleteData.paracleteType == Constants.ParacleteType.Magician || paracleteData.paracleteType == Constants.ParacleteType.Archer)
             {
                 if (isFriend)
                 {
