@@ -109,7 +109,7 @@ namespace Packet
         /// </summary>
         private bool IsRobType()
         {
-            return (diaryType == 1);
+            return (diaryType == (int)RobType.Rob);
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Packet
         /// </summary>
         private bool IsRobbedType()
         {
-            return (diaryType == 0);
+            return (diaryType == (int)RobType.Robbed);
         }
 
         /// <summary>
@@ -128,11 +128,11 @@ namespace Packet
         {
             IBagService service = TeldatiaModuleManager.dataModule.bagService;
             string moneyName = string.Empty;
-            if (mineType == 6)
+            if (mineType == (int)AngelEyeService.AngelEyeGridType.Mine_Money)
             {
                 return service.GetItemDataById(Constants.ItemId.MONEY).name;
             }
-            if (mineType == 7)
+            if (mineType == (int)AngelEyeService.AngelEyeGridType.Mine_ShopCoin)
             {
                 return service.GetItemDataById(Constants.ItemId.SHOP_COIN).name;
             }

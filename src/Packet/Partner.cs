@@ -335,7 +335,7 @@ namespace Packet
             // Items of type 5 are experience books; value2 picks the book tier 1 to 8, and any
             // other tier adds nothing.
             List<Pack> expBooks = TeldatiaModuleManager.dataModule.bagService.items
-                .Where(x => x.detail.type == 5)
+                .Where(x => x.detail.type == (int)Constants.ItemType.EXP)
                 .ToList();
             for (int i = 0; i < expBooks.Count; i++)
             {
