@@ -58,17 +58,17 @@ namespace Assets.Scripts.LeagueBattle
         {
             switch (gridData.state)
             {
-                case 0:
+                case (int)Model.InitPlayerData.STATE.START:
                     return "我方起點";
-                case 1:
+                case (int)Model.InitPlayerData.STATE.ENEMY_START:
                     return "敵方起點";
-                case 2:
+                case (int)Model.InitPlayerData.STATE.RESIDENT:
                     return "怪物駐守";
-                case 3:
+                case (int)Model.InitPlayerData.STATE.PQ:
                     return "敵方佔領";
-                case 4:
+                case (int)Model.InitPlayerData.STATE.JY:
                     return "我方佔領";
-                case 6:
+                case (int)Model.InitPlayerData.STATE.WAIT_OTHER_REMOVE:
                     return "戰鬥中";
                 default:
                     return "無人佔領";

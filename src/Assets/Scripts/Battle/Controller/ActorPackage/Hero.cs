@@ -323,16 +323,16 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
                 this.aiControll = base.gameObject.AddComponent<AIController>();
             }
             this.aiControll.actor = this;
-            if (type == 0)
+            if (type == (int)OutSideData.ControllerType.Joystick)
             {
                 this.aiControll.isRun = false;
             }
-            else if (type == 1)
+            else if (type == (int)OutSideData.ControllerType.Support)
             {
                 this.aiControll.isRun = true;
                 this.aiControll.InitAiData(this, this.aiDataSupport);
             }
-            else if (type == 2)
+            else if (type == (int)OutSideData.ControllerType.Auto)
             {
                 this.aiControll.isRun = true;
                 this.aiControll.InitAiData(this, this.aiDataAuto);
