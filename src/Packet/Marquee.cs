@@ -249,8 +249,7 @@ namespace Packet
                         {
                             return "-1";
                         }
-                        var desString = marqueeContextStr.value;
-                        return desString;//原字符返回
+                        return marqueeContextStr.value;//原字符返回
                     }
                 }
             }

@@ -15,8 +15,7 @@ namespace Util
             // ASCII turns non-ASCII characters into '?', so only ASCII text round-trips.
             byte[] bytes = Encoding.ASCII.GetBytes(value);
             byte[] stream = Compress(bytes);
-            string base64String = Convert.ToBase64String(stream);
-            return base64String;
+            return Convert.ToBase64String(stream);
         }
 
         public static string Decompress(string base64Text)

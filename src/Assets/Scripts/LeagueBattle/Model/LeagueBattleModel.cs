@@ -882,8 +882,7 @@ namespace Assets.Scripts.LeagueBattle.Model
         {
             if (this.selectGridData == null || this.selectGridData.teamData == null)
                 return null;
-            Packet.LeagueBattleTeamData res = this.selectGridData.teamData.FirstOrDefault(x => x.teamId == SelectTeamId);
-            return res;
+            return this.selectGridData.teamData.FirstOrDefault(x => x.teamId == SelectTeamId);
         }
 
         public List<long> GetTeamPartnerIds(long teamId)

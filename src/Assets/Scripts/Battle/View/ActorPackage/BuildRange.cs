@@ -71,8 +71,7 @@ namespace Assets.Scripts.Battle.View.ActorPackage
 
 
 
-			Mesh mesh = new Mesh { vertices = vertices, triangles = triangles, uv = uv };
-			return mesh;
+			return new Mesh { vertices = vertices, triangles = triangles, uv = uv };
 		}
 	}
 }
