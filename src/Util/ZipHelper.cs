@@ -14,14 +14,14 @@ namespace Util
         {
             // ASCII turns non-ASCII characters into '?', so only ASCII text round-trips.
             byte[] bytes = Encoding.ASCII.GetBytes(value);
-            byte[] stream = Compress(bytes);
-            return Convert.ToBase64String(stream);
+            byte[] compressed = Compress(bytes);
+            return Convert.ToBase64String(compressed);
         }
 
         public static string Decompress(string base64Text)
         {
-            byte[] stream = Convert.FromBase64String(base64Text);
-            byte[] bytes = Decompress(stream);
+            byte[] compressed = Convert.FromBase64String(base64Text);
+            byte[] bytes = Decompress(compressed);
             return Encoding.ASCII.GetString(bytes);
         }
 
@@ -33,9 +33,9 @@ namespace Util
             // Closing flushes the final bzip2 block, so ToArray must come after it. ToArray still
             // works on a closed MemoryStream.
             bZip2OutputStream.Close();
-            byte[] byteArray = zipStream.ToArray();
+            byte[] compressed = zipStream.ToArray();
             zipStream.Close();
-            return byteArray;
+            return compressed;
         }
 
         public static byte[] Decompress(byte[] data)

@@ -999,10 +999,10 @@ namespace Assets.Scripts.LeagueBattle.Model
             List<Packet.Partner> selectedPartner = new List<Packet.Partner>();
             foreach (long id in ids)
             {
-                Packet.Partner selectId = allPartner.FirstOrDefault(x => x.id == id);
-                if (selectId != null)
+                Packet.Partner partner = allPartner.FirstOrDefault(x => x.id == id);
+                if (partner != null)
                 {
-                    selectedPartner.Add(selectId);
+                    selectedPartner.Add(partner);
                 }
             }
             // Always returns teamCount slots, with empty slots left null. More matched partners

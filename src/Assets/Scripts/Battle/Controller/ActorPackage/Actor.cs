@@ -449,16 +449,16 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			Vector3 thisPosition = base.transform.position;
 			if (enemyList != null)
 			{
-			    var tempActor = (from y in
+			    var nearest = (from y in
 			            (from x in enemyList
 			             select new beh<Actor, float>(x, Vector3.Distance(thisPosition, x.transform.position)))
 			        where y.dist <= scope && this.@group != y.obj.@group && y.obj.GetHP() > 0f && !y.obj.isYMove
 			        select y).OrderBy(x => x.dist).FirstOrDefault();
-                if (tempActor == null)
+                if (nearest == null)
                 {
                     return null;
                 }
-			    return tempActor.obj;
+			    return nearest.obj;
 			}
 			return null;
 		}

@@ -71,10 +71,10 @@ public class MoveSync:NetSync
 		{
 			return;
 		}
-		float temp=InterpolationDuration - _accumulatedDelta;
+		float remainingTime=InterpolationDuration - _accumulatedDelta;
 		// Clamps the last step so the total moved is exactly _interpolateDirection. For example,
 		// with 0.25s duration and 0.2s already used, a 0.1s frame only adds 0.05s.
-		float t = Mathf.Min(temp,Time.deltaTime);
+		float t = Mathf.Min(remainingTime,Time.deltaTime);
 		_accumulatedDelta += t;
 		transform.position += (_interpolateDirection * t / InterpolationDuration);
 	}
