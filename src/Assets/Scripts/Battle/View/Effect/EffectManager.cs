@@ -167,11 +167,11 @@ namespace Assets.Scripts.Battle.View.Effect
         public void PlayMonsterBornAt(Transform parent, int monsterClass)
         {
             string monsterBornID = null;
-            if (monsterClass == 1 || monsterClass == 8 || monsterClass == 6)
+            if (monsterClass == Constants.MonsterClass.NormalMonster || monsterClass == Constants.MonsterClass.TeachingMonster || monsterClass == Constants.MonsterClass.TrashMonster)
             {
                 monsterBornID = MonsterBorn01;
             }
-            else if (monsterClass == 2)
+            else if (monsterClass == Constants.MonsterClass.EliteMonster)
             {
                 monsterBornID = MonsterBorn02;
             }
