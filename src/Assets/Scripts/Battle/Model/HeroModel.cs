@@ -113,11 +113,11 @@ namespace Assets.Scripts.Battle.Model
         /// </summary>
         private int[] GetStringToIntArray(string value)
         {
-            var res   = value.Split(',');
-            var numbers = new int[res.Length];
-            for (var i = 0; i < res.Length; i++)
+            var parts   = value.Split(',');
+            var numbers = new int[parts.Length];
+            for (var i = 0; i < parts.Length; i++)
             {
-                numbers[i] = int.Parse(res[i]);
+                numbers[i] = int.Parse(parts[i]);
             }
 
             return numbers;
