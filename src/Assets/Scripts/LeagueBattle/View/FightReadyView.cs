@@ -241,8 +241,8 @@ namespace Assets.Scripts.LeagueBattle.View
                 if (action == MVEventArgs.Action.JoinAlert.ToString())
                 {
                     // The bool payload controls the join-alert teaching hint.
-                    var bol = (bool)(e as MVEventArgs).model[1];
-                    ShowAlertView(bol);
+                    var showTeach = (bool)(e as MVEventArgs).model[1];
+                    ShowAlertView(showTeach);
                 }
             }
         }

@@ -23,10 +23,10 @@ namespace Assets.Scripts.Battle.View.BattleUI
             if (hateTarget == null && !checkHateTarget)
             {
                 checkHateTarget = true;
-                Transform t1 = gameObject.transform.Find("Target");
-                if (t1 != null)
+                Transform child = gameObject.transform.Find("Target");
+                if (child != null)
                 {
-                    hateTarget = t1.gameObject;
+                    hateTarget = child.gameObject;
                 }
             }
             return hateTarget;
@@ -37,10 +37,10 @@ namespace Assets.Scripts.Battle.View.BattleUI
             if (shield == null && !checkShield)
             {
                 checkShield = true;
-                Transform t1 = gameObject.transform.Find("Shield");
-                if (t1 != null)
+                Transform child = gameObject.transform.Find("Shield");
+                if (child != null)
                 {
-                    shield = t1.gameObject;
+                    shield = child.gameObject;
                 }
             }
             return shield;

@@ -61,12 +61,12 @@ public class NetSync : BaseComponet
 			targetId=System.Convert.ToInt32((e as SyncEventArgs).model[0]);
 			if(targetId!=cmdTarget)
 				return;
-			int idx=System.Convert.ToInt32((e as SyncEventArgs).model[1]);
+			int command=System.Convert.ToInt32((e as SyncEventArgs).model[1]);
 			Hashtable table=(e as SyncEventArgs).model[2] as Hashtable;
 			int targetIndex=System.Convert.ToInt32((e as SyncEventArgs).model[3]);
 			if(this.partyIndex!=targetIndex)
 				return;
-			RunRpc(idx,table);
+			RunRpc(command,table);
 		}catch(Exception ee){
 			Debug.Log(targetId+" "+cmdTarget);
 			Debug.LogError(ee);

@@ -38,9 +38,9 @@ public class TestActorManagerSync : NetSync
 	public override void OnNotification(object sender, EventArgs e)
 	{
 		int targetId=System.Convert.ToInt32((e as SyncEventArgs).model[0]);
-		// The command is read here as a string, while SyncActionController sends an int, so idx is
+		// The command is read here as a string, while SyncActionController sends an int, so command is
 		// null. This override also does not check partyIndex.
-		string idx=(e as SyncEventArgs).model[1] as string;
+		string command=(e as SyncEventArgs).model[1] as string;
 		Hashtable json=(e as SyncEventArgs).model[2] as Hashtable;
 		if(targetId!=cmdTarget)
 			return;

@@ -158,11 +158,11 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
             //目標點特效
             EffectManager.Instance.PlayFeverBormAt(actorView.GetEffectRoot().transform.position);
             //怪物雙Fever托播放特效
-            Hero f = ActorManager.instance.GetFriend();
+            Hero friend = ActorManager.instance.GetFriend();
             // A dead friend gets no fever effect.
-            if (f != null && !f.IsDie() )
+            if (friend != null && !friend.IsDie() )
             {
-                EffectManager.Instance.PlayFeverBormAt(f.GetActorView().GetEffectRoot().transform.position);
+                EffectManager.Instance.PlayFeverBormAt(friend.GetActorView().GetEffectRoot().transform.position);
             }
 
             //音效 球體氣息
