@@ -99,7 +99,7 @@ namespace Assets.Scripts.CoBattle.Controller
                         Hero hero = x.gameObject.GetComponent<Hero>();
                         // The callback runs before i++ below, so it sees this member's index.
                         ActorManager.instance.prepHeros[i] = hero;
-                        hero.group = 1;
+                        hero.group = GroupType.Player;
                         hero.gameObject.SetActive(false);
                         hero.playerName = p.nickname;
                         InitSync(hero, i);
