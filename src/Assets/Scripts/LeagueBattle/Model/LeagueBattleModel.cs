@@ -457,7 +457,7 @@ namespace Assets.Scripts.LeagueBattle.Model
             {
                 res.gridData = new Packet.LeagueBattleGridData();
                 res.gridData.gridIndex = gridIndex;
-                res.gridData.state = 2;
+                res.gridData.state = (int)InitPlayerData.STATE.RESIDENT;
                 res.gridData.missionId = this.GetTerritoryWarData(gridIndex).pveMissionId;
             }
 
@@ -527,29 +527,29 @@ namespace Assets.Scripts.LeagueBattle.Model
             TimeSpan showSpan = openTime - TeldatiaModuleManager.timeModule.Now;
             if (showSpan.Ticks > 0)
             {
-                return 6;
+                return (int)InitPlayerData.STATE.WAIT_OTHER_REMOVE;
             }
 
             int myLeagueId = TeldatiaModuleManager.dataModule.leagueService.LeagueId;
             Packet.LeagueBattleGridLeague myLeague = gridInitData.leagueInfo.FirstOrDefault(x => x.leagueSid == myLeagueId);
             if (myLeague.startGridIndex.Contains(gridInfo.gridId))
             {
-                return 0;
+                return (int)InitPlayerData.STATE.START;
             }
             if (gridInfo.occupyLeagueSid == myLeagueId)
             { 
-                return 4;
+                return (int)InitPlayerData.STATE.JY;
             }
             Packet.LeagueBattleGridLeague pkLeague = gridInitData.leagueInfo.FirstOrDefault(x => x.leagueSid != myLeagueId);
             if (pkLeague.startGridIndex.Contains(gridInfo.gridId))
             {
-                return 1;
+                return (int)InitPlayerData.STATE.ENEMY_START;
             }
             if (gridInfo.occupyLeagueSid == pkLeague.leagueSid)
             {
-                return 3;
+                return (int)InitPlayerData.STATE.PQ;
             }
-            return 2;
+            return (int)InitPlayerData.STATE.RESIDENT;
         }
 
         public Packet.LeagueBattleGridPlayer GetGridPlayer(int playerId)
@@ -683,11 +683,11 @@ namespace Assets.Scripts.LeagueBattle.Model
             // state from CheckGridState.
             if (gridInfo.occupyLeagueSid == myLeagueId)
             {
-                gridData.state = 4;
+                gridData.state = (int)InitPlayerData.STATE.JY;
             }
             else if (gridInfo.occupyLeagueSid == pkLeague.leagueSid)
             {
-                gridData.state = 3;
+                gridData.state = (int)InitPlayerData.STATE.PQ;
             }
             else
             {

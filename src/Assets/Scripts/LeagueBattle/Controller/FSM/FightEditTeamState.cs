@@ -98,7 +98,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
             lbsgap.partnerId.AddRange(lbc.GetModel().editTeam);
             if (lbsgap.teamId == -1)
             {
-                lbsgap.action = 4;
+                lbsgap.action = (int)LeagueAtkAction.GridOccupied;
                 BaseApp.SendPackOnece<Packet.LeagueBattleSetGridAtkPacketRes>(lbsgap, new Action<LeagueBattleSetGridAtkPacketRes>(Occupied), true);
 
             }

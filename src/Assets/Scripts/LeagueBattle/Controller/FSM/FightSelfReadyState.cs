@@ -84,7 +84,7 @@ namespace Assets.Scripts.LeagueBattle.Controller.FSM
                     packetSend.gridIndex = lbc.GetModel().GetSelectItemModel().gridIndex;
                     long[] partnerId = lbc.GetModel().GetTeamPartnerIds(lbc.GetModel().SelectTeamId).ToArray();
                     // action 2 is the give-up request for this grid.
-                    packetSend.action = 2;
+                    packetSend.action = (int)LeagueAtkAction.GridGiveUp;
                     if (partnerId != null)
                     {
                         packetSend.partnerId.AddRange(partnerId);
