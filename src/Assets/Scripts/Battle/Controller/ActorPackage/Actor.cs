@@ -223,13 +223,13 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			Assembly executingAssembly = Assembly.GetExecutingAssembly();
 			Array values = Enum.GetValues(typeof(Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID));
 			this.fsm = new FSMSystem<Actor>();
-			foreach (object current in values)
+			foreach (object stateValue in values)
 			{
-				Type type = executingAssembly.GetType("Assets.Scripts.Battle.Controller.ActorPackage.FSM." + Enum.GetName(typeof(Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID), current));
+				Type type = executingAssembly.GetType("Assets.Scripts.Battle.Controller.ActorPackage.FSM." + Enum.GetName(typeof(Assets.Scripts.Battle.Controller.ActorPackage.FSM.StateID), stateValue));
 				this.fsm.AddState((FSMState<Actor>)Activator.CreateInstance(type, new object[]
 				{
 					this,
-					(int)current
+					(int)stateValue
 				}));
 			}
 			this.fsm.Start();
@@ -516,8 +516,8 @@ namespace Assets.Scripts.Battle.Controller.ActorPackage
 			{
 				while (enumerator.MoveNext())
 				{
-					float current = enumerator.Current;
-					totalDps += current;
+					float dps = enumerator.Current;
+					totalDps += dps;
 				}
 			}
 			return totalDps;
