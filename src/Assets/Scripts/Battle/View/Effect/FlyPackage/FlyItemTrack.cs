@@ -35,8 +35,8 @@ namespace Assets.Scripts.Battle.View.Effect.FlyPackage
             }
 
             Vector3 vt = target.transform.position;
-            var f = speed * Time.deltaTime;
-            runDistance += f;
+            var stepDistance = speed * Time.deltaTime;
+            runDistance += stepDistance;
 
             Vector3 importForward = vt - transform.position;
             if (!IsYMove)
@@ -49,11 +49,11 @@ namespace Assets.Scripts.Battle.View.Effect.FlyPackage
             if (Vector3.Angle(transform.forward, importForward) < maxTrackAngle)
             {
                 // setAngle is in degrees per second here, and the turn each step is scaled by the frame time.
-                Vector3 v = Vector3.RotateTowards(transform.forward, importForward, setAngle * Mathf.Deg2Rad * Time.deltaTime, f);
+                Vector3 v = Vector3.RotateTowards(transform.forward, importForward, setAngle * Mathf.Deg2Rad * Time.deltaTime, stepDistance);
                 transform.rotation = Quaternion.LookRotation(v);
             }
             
-            transform.Translate(transform.forward * f, Space.World);
+            transform.Translate(transform.forward * stepDistance, Space.World);
         }
     }
 }

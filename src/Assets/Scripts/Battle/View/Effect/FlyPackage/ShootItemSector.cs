@@ -24,9 +24,9 @@ namespace Assets.Scripts.Battle.View.Effect.FlyPackage
                 sign = -(shootCount / 2 + 1);
             }
 
-            var f = Quaternion.Euler(0, fireDAngle * sign, 0);
+            var turn = Quaternion.Euler(0, fireDAngle * sign, 0);
             // The point is one unit from the start, so only its direction matters.
-            return startPos + (f * actor.transform.forward);
+            return startPos + (turn * actor.transform.forward);
         }
     }
 }
