@@ -121,7 +121,7 @@ public class ActorManager : BaseComponet {
             // sent onto the field. This line assumes the callback already filled prepHeros[i], so
             // a creation routine that ends without calling back throws here.
             prepHeros[i].gameObject.SetActive(false);
-            prepHeros[i].group = 1;
+            prepHeros[i].group = GroupType.Player;
         }
         // Slot 0 becomes the active hero, so team[0] must not be null or SetUseHero throws on
         // hero.model.

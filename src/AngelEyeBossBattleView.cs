@@ -152,7 +152,7 @@ public class AngelEyeBossBattleView : BattleView {
     /// </summary>
     private int GetAiId(ParacleteData paracleteData, int type, bool isFriend = false) {
         int aiId = 101;
-        if (paracleteData.paracleteType == 1) {
+        if (paracleteData.paracleteType == Constants.ParacleteType.Soldier) {
             if (isFriend) {
                 aiId = 105;
             } else if (type == 1) {
@@ -160,7 +160,7 @@ public class AngelEyeBossBattleView : BattleView {
             } else if (type == 2) {
                 aiId = 101;
             }
-        } else if (paracleteData.paracleteType == 3 || paracleteData.paracleteType == 2) {
+        } else if (paracleteData.paracleteType == Constants.ParacleteType.Magician || paracleteData.paracleteType == Constants.ParacleteType.Archer) {
             if (isFriend) {
                 aiId = 106;
             } else if (type == 1) {

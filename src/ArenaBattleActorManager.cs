@@ -7,6 +7,7 @@ using UnityEngine;
 using Assets.Scripts.Battle.Controller.ActorPackage;
 
 using Assets.Scripts.Battle.Event;
+using Assets.Scripts.Battle.Model;
 using Packet;
 
 /// <summary>
@@ -50,7 +51,7 @@ public class ArenaBattleActorManager : ActorManager
             // Creation is awaited one hero at a time, so ids from NextID follow slot order.
             yield return StartCoroutine(CreateHeroRoutine(true, attackTeam[i], id, null, null, null, 0, null, false, x =>
             {
-                x.group = 1;
+                x.group = GroupType.Player;
                 x.InitAI(GetAiData(x));
                 // The lambda writes into the slot captured by index, so heros keeps the same order
                 // as teamId even when slots are null.

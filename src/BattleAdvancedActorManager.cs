@@ -28,7 +28,7 @@ public class BattleAdvancedActorManager : ActorManager
             // uses prepHeros[i].
             yield return StartCoroutine(CreateHeroRoutine(false, team[i], id, _battleView.equipList, _battleView.treasureList, _battleView.holyTreasureList, 0, null, false, (Hero hero) => {
 
-                hero.group = 1;
+                hero.group = GroupType.Player;
             
                 var ai = GetAiData(hero.GetParacleteData(), 1);
                 var ai2 = GetAiData(hero.GetParacleteData(), 2);
@@ -69,14 +69,14 @@ public class BattleAdvancedActorManager : ActorManager
         int aiId = 101;
         switch (paracleteData.paracleteType)
         {
-            case 1:
+            case Constants.ParacleteType.Soldier:
                 if (type == 1)
                     aiId = 107;
                 else if (type == 2)
                     aiId = 101;
                 break;
-            case 2:
-            case 3:
+            case Constants.ParacleteType.Archer:
+            case Constants.ParacleteType.Magician:
                 if (type == 1)
                     aiId = 108;
                 else if (type == 2)

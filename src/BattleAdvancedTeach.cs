@@ -79,7 +79,7 @@ public class BattleAdvancedTeach : MonoBehaviour
     public void ChangeSecondHero()
     {
         Hero hero = ActorManager.instance.GetUseHero();
-        if (OutSideData.ControlType != 0)
+        if (OutSideData.ControlType != (int)OutSideData.ControllerType.Joystick)
         {
             hero.aiControll.isRun = true;
             
@@ -104,7 +104,7 @@ public class BattleAdvancedTeach : MonoBehaviour
     {
         Hero hero = ActorManager.instance.GetUseHero();
 
-        if (OutSideData.ControlType != 0)
+        if (OutSideData.ControlType != (int)OutSideData.ControllerType.Joystick)
         {
             hero.aiControll.isRun = true;
 

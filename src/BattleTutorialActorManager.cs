@@ -2,6 +2,7 @@ using System.Collections;
 
 using Assets.Scripts.Battle.Controller.ActorPackage;
 using Assets.Scripts.Battle.Event;
+using Assets.Scripts.Battle.Model;
 
 /// <summary>
 /// Actor manager of the first battle tutorial: its heroes are not the player's own, so they are
@@ -27,7 +28,7 @@ public class BattleTutorialActorManager : ActorManager
 
             // Every hero starts hidden in the player's group; SetUseHero picks the active one.
             prepHeros[i].gameObject.SetActive(false);
-            prepHeros[i].group = 1;
+            prepHeros[i].group = GroupType.Player;
         }
 
         SetUseHero(prepHeros[0]);

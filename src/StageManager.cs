@@ -213,7 +213,7 @@ public class StageManager : MonoBehaviour
     {
         var enemys = ActorManager.instance.GetEnemyList(1);
         // Counts only dead monsters whose class is 2.
-        return enemys.Count(x => x != null && x is Monster && x.IsDie() && ((Monster)x).GetMonsterData().monsterClass == 2);
+        return enemys.Count(x => x != null && x is Monster && x.IsDie() && ((Monster)x).GetMonsterData().monsterClass == Constants.MonsterClass.EliteMonster);
     }
 
     public void GotoBattleResult(bool isGameOver)

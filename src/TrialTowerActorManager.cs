@@ -164,7 +164,7 @@ public class TrialTowerActorManager : ActorManager
         var id = 101;//默認
         // paracleteType 1 maps to ids 107 (type 1) and 101 (type 2); types 2 and 3 map to 108 and
         // 102; anything else uses 101.
-        if (paracleteData.paracleteType == 1)
+        if (paracleteData.paracleteType == Constants.ParacleteType.Soldier)
         {
             if (type == 1)
             {
@@ -175,7 +175,7 @@ public class TrialTowerActorManager : ActorManager
                 id = 101;
             }
         }
-        else if (paracleteData.paracleteType == 3 || paracleteData.paracleteType == 2)
+        else if (paracleteData.paracleteType == Constants.ParacleteType.Magician || paracleteData.paracleteType == Constants.ParacleteType.Archer)
         {
             if (type == 1)
             {
