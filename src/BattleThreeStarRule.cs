@@ -328,19 +328,19 @@ public class BattleThreeStarRule
                 }
                 break;
             case EventProgressLogic_GreaterEqua:
-                if (value > threeStarRuleData.conditionValue)
+                if (value >= threeStarRuleData.conditionValue)
                 {
                     isPass = true;
                 }
                 break;
             case EventProgressLogic_LessEqua:
-                if (value >= threeStarRuleData.conditionValue)
+                if (value <= threeStarRuleData.conditionValue)
                 {
                     isPass = true;
                 }       
                 break;
             case EventProgressLogic_Equal:
-                if (value <= threeStarRuleData.conditionValue)
+                if (value == threeStarRuleData.conditionValue)
                 {
                     isPass = true;
                 }   

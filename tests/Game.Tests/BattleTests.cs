@@ -104,6 +104,14 @@ public class BattleTests
 		Assert.True(pause.starPauseWindow.activeSelf);
 		Assert.Equal(rules, pause.starPauseWindowTexts.Select(x => x.text));
 		EventDelegate.Execute(pause.starPauseWindowBackBtn.onClick);
+		// A star rule's comparison (logic 3 at least, as the rule of HP 50% and above has it; 4 at most; 5 equal) on
+		// the heroes' count (type 9): each holds at its bound and fails past it.
+		int heroes = ActorManager.instance.GetSelfList(1).Count();
+		System.Func<int, int, ThreeStarRuleData> rule = (logic, value) => new ThreeStarRuleData { type = 9, logic = logic, conditionValue = value };
+		System.Collections.BitArray held = BattleThreeStarRule.GetBattleStar(new BattleData { firstStarCondition = rule(3, heroes), secondStarCondition = rule(4, heroes), thirdStarCondition = rule(5, heroes) });
+		Assert.True(held[0] && held[1] && held[2]);
+		held = BattleThreeStarRule.GetBattleStar(new BattleData { firstStarCondition = rule(3, heroes + 1), secondStarCondition = rule(4, heroes - 1), thirdStarCondition = rule(5, heroes + 1) });
+		Assert.False(held[0] || held[1] || held[2]);
 
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is BattleReportView, 6000));
 		BattleReportView report = (BattleReportView)ViewManager.Inst.CurrentView;
