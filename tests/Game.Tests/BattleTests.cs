@@ -163,6 +163,11 @@ public class BattleTests
 		float skilled = atk * blow.GetAtkRate() - def;
 		Assert.True(Formula.GetInitialDamageMin() < atk - def && atk - def < skilled);
 		Assert.InRange(hp - foe.model.attributes.hp.value, System.Math.Min(hp, skilled * 0.45f - 1), skilled * 1.65f + 1);
+		// A crit's hit shows the hero's second hit effect; a hero with only one shows that one.
+		Assets.Scripts.Battle.View.Effect.EffectView effects = hero.GetActorView().GetEffectView();
+		Assert.Equal(effects.hitEffect[1].name, effects.GetHitAssetId(true));
+		effects.hitEffect = effects.hitEffect.Take(1).ToArray();
+		Assert.Equal(effects.hitEffect[0].name, effects.GetHitAssetId(true));
 	}
 
 	// A fever as a player starts it (story stage 9487, by hand): the joystick's attack button, tapped once the round's

@@ -308,7 +308,7 @@ namespace Assets.Scripts.Battle.View.Effect
         }
 
         /// <summary>
-        /// A crit needs at least two hit effects, with index 1 as the crit and index 0 as normal.
+        /// Index 1 is the crit and index 0 the normal hit; with a single hit effect a crit uses index 0.
         /// </summary>
         public string GetHitAssetId(bool isCrit)
         {
@@ -318,7 +318,7 @@ namespace Assets.Scripts.Battle.View.Effect
                 return hitAssetId;
             }
 
-            if (isCrit)
+            if (isCrit && hitEffect.Length > 1)
             {
                 hitAssetId = hitEffect[1].name;
             }
