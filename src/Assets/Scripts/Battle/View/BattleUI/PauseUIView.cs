@@ -37,15 +37,11 @@ namespace Assets.Scripts.Battle.View.BattleUI
 
         /// <summary>
         /// Runs as a coroutine because mission data may not be in the model yet; it polls once per
-        /// frame until it appears, fills the star window once, then stops.
+        /// frame until it appears, adds the back-button hookup and fills the star window once, then
+        /// stops.
         /// </summary>
         IEnumerator Start()
         {
-            if (BattleModel.instance.battleType == CommonBattleType.Battle)
-            {
-                // The Android back-button hookup is added only in campaign battles.
-                AddBackComponents();
-            }
             EventDelegate.Add(pauseButton.GetComponent<UIButton>().onClick, OnClickPauseButton);
             EventDelegate.Add(pauseWindowQuitBtn.onClick, OnClickQuitGame);
             EventDelegate.Add(pauseWindowBackBtn.onClick, OnClickPauseButton);
@@ -58,6 +54,12 @@ namespace Assets.Scripts.Battle.View.BattleUI
             {
                 if (BattleModel.instance.missionData != null)
                 {
+                    // The battle type is set with the mission data, and the hookup reads it too.
+                    if (BattleModel.instance.battleType == CommonBattleType.Battle)
+                    {
+                        // The Android back-button hookup is added only in campaign battles.
+                        AddBackComponents();
+                    }
                     SetStarPauseWindowInfo(BattleModel.instance.missionData);
                     yield break;
                 }
