@@ -46,12 +46,8 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
             //飛行中一直看著球
             var pos = EffectManager.Instance.feverTarget.transform.position;
             actorMove.FaceToTarget(pos);
-            
-            //distance to ball
-            float distToBall = GetDistanceToBall();
-            // Zoom is not restricted to the hero in use, unlike the base ThrownBallZooming.
-            mainCamera.fieldOfView = Mathf.Lerp(CameraManager.instance.FovOriginal, 
-                CameraManager.instance.FovZoomOut, distToBall / (atkRang / 2));
+
+            ThrownBallZooming();
         }
 
         public override void ThrowEnd()
