@@ -52,12 +52,17 @@ public class CompareChangedEquipWindow : FrontView
     {
         if( inst == null )
         {
-            // The view is created with new rather than loaded from a prefab, so its serialized
-            // references are not filled in this path.
-            inst = new CompareChangedEquipWindow();
+            // Loaded from its prefab, whose serialized references the window needs.
+            GetFrontView<CompareChangedEquipWindow>( delegate( CompareChangedEquipWindow win )
+            {
+                inst = win;
+                win.OpenByScene( parent_, pos_, currentEquipment_, changedEquipment_, confirmFunc_ );
+            } );
         }
-
-        inst.OpenByScene( parent_, pos_, currentEquipment_, changedEquipment_, confirmFunc_ );
+        else
+        {
+            inst.OpenByScene( parent_, pos_, currentEquipment_, changedEquipment_, confirmFunc_ );
+        }
     }
     public void OpenByScene( Transform parent_, Vector3 pos_, Equipment currentEquipment_, Equipment changedEquipment_, Action<Equipment> confirmFunc_ )
     {
