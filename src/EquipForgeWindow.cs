@@ -102,10 +102,16 @@ public class EquipForgeWindow : FrontView
     {
         if (inst == null)
         {
-            inst = new EquipForgeWindow();
+            GetFrontView<EquipForgeWindow>(delegate (EquipForgeWindow win)
+            {
+                inst = win;
+                win.OpenByScene(parent_, pos_, equipment_);
+            });
         }
-
-        inst.OpenByScene(parent_, pos_, equipment_);
+        else
+        {
+            inst.OpenByScene(parent_, pos_, equipment_);
+        }
     }
 
     /// <summary>

@@ -287,6 +287,29 @@ public class EquipTests
 		Assert.Equal(new[] { before.magicAtk + 192, before.hp + 384 }, new[] { after.magicAtk, after.hp });
 	}
 
+	// The forge and compare windows opened by their own loaders (OpenByResource) load their prefabs and show their
+	// pieces: the forge window the piece's name, the compare window the replacement's forge level.
+	[Fact]
+	public void TheForgeAndCompareWindowsOpenedByTheirLoadersShowTheirPieces()
+	{
+		Assert.True(game.LoggedIn);
+		IEquipService equipService = TeldatiaModuleManager.dataModule.equipService;
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageEquipSystemVer5 system && system != before && system.GetDBTexture() != null, 1200));
+		Equipment piece = equipService.GetMyEquipment(4), other = equipService.GetMyEquipment(5);
+
+		EquipForgeWindow.OpenByResource(null, Vector3.zero, piece);
+		Assert.True(game.RunUntil(() => EquipForgeWindow.inst != null && EquipForgeWindow.inst.gameObject.activeInHierarchy));
+		Assert.Equal(piece.detail.name, Label(EquipForgeWindow.inst, "equipName").text);
+		EquipForgeWindow.inst.OnClose();
+
+		CompareChangedEquipWindow.OpenByResource(null, Vector3.zero, piece, other);
+		Assert.True(game.RunUntil(() => CompareChangedEquipWindow.inst != null && CompareChangedEquipWindow.inst.gameObject.activeInHierarchy));
+		Assert.Equal("+" + other.forgeLv, Label(CompareChangedEquipWindow.inst, "inheritedForgeLvText").text);
+		CompareChangedEquipWindow.inst.CloseCompareChangedEquipWindow();
+	}
+
 	// Job 8: the partner page (PartnerInformationUIControl) has a slot a part (SinglePartnerEquip); an empty slot's tap
 	// lists the held unworn pieces of its part for the partner's job (SelectEquipForPartnerWindow), a row's tap, once
 	// confirmed, puts that piece on, and back on the page its slot shows it (its stars, no hint of pieces to wear) and
