@@ -238,13 +238,13 @@ public class HomepageEquipListController : MonoBehaviour
         this.homepageEquipInfo.OpenEquipInfo(null, equipment_, updateInfoAction);
         if (equipment_ == null)
         {
-            // Parameter pair: {1, ...} for the list screen, {3, sid} for a specific item's
-            // details.
+            // Parameter pair (EquipTagEnum.equipInfo, sid): sid -1 for the list screen, an item's
+            // sid for its details.
             ViewManager.ChangeCurrentParameter(new List<int>() { 1, -1 });
         }
         else
         {
-            ViewManager.ChangeCurrentParameter(new List<int>() { 3, equipment_.sid });
+            ViewManager.ChangeCurrentParameter(new List<int>() { 1, equipment_.sid });
         }
 
     }

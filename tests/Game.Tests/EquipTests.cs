@@ -310,6 +310,27 @@ public class EquipTests
 		CompareChangedEquipWindow.inst.CloseCompareChangedEquipWindow();
 	}
 
+	// The equipment system opened on a piece's details, left and come back to, is on that piece's details again, with
+	// no evolve window.
+	[Fact]
+	public void TheEquipmentSystemLeftOnAPiecesDetailsComesBackToThem()
+	{
+		Assert.True(game.LoggedIn);
+		Equipment piece = TeldatiaModuleManager.dataModule.equipService.GetMyEquipment(4);
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageEquipSystemWithParam(HomepageEquipSystemVer5.EquipTagEnum.equipInfo, piece.sid);
+		HomepageEquipSystemVer5 system = null;
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system != before && system.CURRENT_LAYER == HomepageEquipSystemVer5.EquipLayerEnum.equipInfo, 1200));
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageTreasureSystem();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is TreasureSystemEntrance, 1200));
+
+		ViewManager.ChangeViewToPrevView();
+		Assert.True(game.RunUntil(() => (system = ViewManager.Inst.CurrentView as HomepageEquipSystemVer5) != null && system.CURRENT_LAYER == HomepageEquipSystemVer5.EquipLayerEnum.equipInfo, 1200));
+		HomepageEquipListController list = system.GetComponentInChildren<HomepageEquipListController>(true);
+		Assert.True(game.RunUntil(() => Label(list.homepageEquipInfo, "equipName").text == piece.detail.name));
+		Assert.Null(Shown<EquipEvolveWindow>());
+	}
+
 	// Job 8: the partner page (PartnerInformationUIControl) has a slot a part (SinglePartnerEquip); an empty slot's tap
 	// lists the held unworn pieces of its part for the partner's job (SelectEquipForPartnerWindow), a row's tap, once
 	// confirmed, puts that piece on, and back on the page its slot shows it (its stars, no hint of pieces to wear) and
