@@ -38,7 +38,7 @@ public class ItemDetailWinSetter : MonoBehaviour {
 
         // The icon object is reactivated because CleanAllUI hides it.
         ItemIcon.gameObject.SetActive(true);
-        GUIModule.SetTexture(ItemIcon, data.spriteName);
+        GUIModule.SetTexture(ItemIcon, data.GetSpriteName());
 
         if (sliceIcon != null)
         {
