@@ -6,6 +6,14 @@ using System.Linq;
 /// </summary>
 public static class IntervalDataExtensions
 {
+    /// <summary>
+    /// Where a daily start or end time is "-1", the window runs from the day's start or to its last
+    /// second, as IsOpening reads it.
+    /// </summary>
+    private static readonly TimeSpan DayStart = TimeSpan.Zero;
+
+    private static readonly TimeSpan DayEnd = new TimeSpan(23, 59, 59);
+
     public static DateTime GetStartDateTime(this IntervalData intervalData)
     {
         string startDateTime = intervalData.startDateTime;
@@ -25,11 +33,15 @@ public static class IntervalDataExtensions
     }
 
     /// <summary>
-    /// Takes the date from dt and the hour and minute from an "HH:mm" string; throws on "-1" or
-    /// malformed text.
+    /// Takes the date from dt and the hour and minute from an "HH:mm" string; "-1" (no daily bound
+    /// on that side) gives dt's day plus unbounded instead. Throws on malformed text.
     /// </summary>
-    private static DateTime Combine(DateTime dt, string hhmmString, int second)
+    private static DateTime Combine(DateTime dt, string hhmmString, int second, TimeSpan unbounded)
     {
+        if (hhmmString == "-1")
+        {
+            return dt.Date + unbounded;
+        }
         string[] parts = hhmmString.Split(new char[]
         {
             ':'
@@ -130,11 +142,9 @@ public static class IntervalDataExtensions
         {
             return DateTime.MinValue;
         }
-        startDateTime = IntervalDataExtensions.Combine(startDateTime, intervalData.startTime, 0);
-        endDateTime = IntervalDataExtensions.Combine(endDateTime, intervalData.endTime, 0);
-        DateTime todayStart = IntervalDataExtensions.Combine(dt, intervalData.startTime, 0);
-        // Both startTime and endTime must be real "HH:mm" values here, since Combine cannot parse
-        // "-1".
+        startDateTime = IntervalDataExtensions.Combine(startDateTime, intervalData.startTime, 0, DayStart);
+        endDateTime = IntervalDataExtensions.Combine(endDateTime, intervalData.endTime, 0, DayEnd);
+        DateTime todayStart = IntervalDataExtensions.Combine(dt, intervalData.startTime, 0, DayStart);
         if (dt < todayStart && intervalData.MatchDaysAndWeeks(dt))
         {
             return todayStart;
@@ -167,10 +177,10 @@ public static class IntervalDataExtensions
         {
             return DateTime.MinValue;
         }
-        startDateTime = IntervalDataExtensions.Combine(startDateTime, intervalData.startTime, 0);
-        endDateTime = IntervalDataExtensions.Combine(endDateTime, intervalData.endTime, 0);
+        startDateTime = IntervalDataExtensions.Combine(startDateTime, intervalData.startTime, 0, DayStart);
+        endDateTime = IntervalDataExtensions.Combine(endDateTime, intervalData.endTime, 0, DayEnd);
         // With an open-ended range the interval's own end is used instead of today's end time.
-        DateTime windowEnd = (!(intervalData.endDateTime == "-1")) ? IntervalDataExtensions.Combine(dt, intervalData.endTime, 0) : endDateTime;
+        DateTime windowEnd = (!(intervalData.endDateTime == "-1")) ? IntervalDataExtensions.Combine(dt, intervalData.endTime, 0, DayEnd) : endDateTime;
         if (dt < windowEnd && intervalData.MatchDaysAndWeeks(dt))
         {
             DateTime todayEnd = new DateTime(dt.Year, dt.Month, dt.Day, windowEnd.Hour, windowEnd.Minute, windowEnd.Second);

@@ -158,6 +158,35 @@ public class ArenaTests : System.IDisposable
 		}
 	}
 
+	// A stage's daily hours may be open on a side ("-1", IntervalData): the season's from the day's start, the
+	// no-fight hours to the day's end. The season still ends at 23:55, opens next at midnight, and the no-fight hours
+	// end at the day's last second.
+	[Fact]
+	public void HoursOpenFromTheDaysStartOrToItsEndKeepTheirTimes()
+	{
+		ArenaData[] stages = TeldatiaModuleManager.dataModule.LoadSourceData<ArenaData>();
+		IntervalData season = stages.First(x => x.id == 150001).time[0], noFight = stages.First(x => x.id == 150000).time[0];
+		string seasonStart = season.startTime, noFightEnd = noFight.endTime;
+		season.startTime = noFight.endTime = "-1";
+		try
+		{
+			// The arena's info taken anew, as on its opening after the home button, sets the stage open now.
+			Arena.ClearData();
+			object info = null;
+			Arena.GetArenaInfo(x => info = x);
+			Assert.True(game.RunUntil(() => info != null));
+			System.DateTime today = TeldatiaModuleManager.timeModule.Now.Date;
+			Assert.Equal(today.AddHours(23).AddMinutes(55), Arena.GetFinishedTime());
+			Assert.Equal(today.AddDays(1), Arena.GetNextStartTime());
+			Assert.Equal(today.AddDays(1).AddSeconds(-1), Arena.GetStartTime());
+		}
+		finally
+		{
+			season.startTime = seasonStart;
+			noFight.endTime = noFightEnd;
+		}
+	}
+
 	// ArenaTop's four buttons show the System view's pages, each its content, and back (View.Prev) returns to the top:
 	// the hall of fame (the server's top ten), the player's own record, the class rewards (ArenaClassRewardData of the
 	// class a button picks, ClassFour's: the second) and the ranking rewards (a row each ArenaRankRewardData of the stage);
