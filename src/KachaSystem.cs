@@ -362,7 +362,7 @@ public class KachaSystem : View
 					else
 					{
 						Packet.Partner[] partners = TeldatiaModuleManager.dataModule.partnerService.partners;
-						showHolyPartner.Add(showPartnerDatas[UnityEngine.Random.Range(0, partners.Length)]);
+						showHolyPartner.Add(partners[UnityEngine.Random.Range(0, partners.Length)].detail);
 					}
 				}
 			}

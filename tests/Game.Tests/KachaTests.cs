@@ -110,6 +110,38 @@ public class KachaTests
 		Assert.True(game.RunUntil(() => window.GetComponentsInChildren<SingleKachaCourseUI>().Length > 0));
 	}
 
+	// A machine may show a holy treasure (an item of the HOLY_TREASURE type among the equipment it shows); with no
+	// machine showing partners, the treasure is shown on one of the player's own partners, and the kacha still loads.
+	[Fact]
+	public void AHolyTreasureShownWithNoShowcasePartnersStillLoadsTheKacha()
+	{
+		OpenKacha();
+		List<KachaDetail> list = TeldatiaModuleManager.dataModule.kachaService.GetKachaList();
+		string[] partners = list.Select(x => x.showPartners).ToArray(), equipment = list.Select(x => x.equipToShow).ToArray();
+		long holy = TeldatiaModuleManager.dataModule.LoadSourceData<ItemData>().First(x => x.type == (int)Constants.ItemType.HOLY_TREASURE).id;
+		list.ForEach(x => x.showPartners = string.Empty);
+		list.Find(x => x.kachaType == (int)KachaPlayerPrefs.KachaType.EquipBase).equipToShow = holy.ToString();
+		try
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+			OpenKacha();
+			// Its loading goes on to the church, where the draws play.
+			Assert.True(game.RunUntil(() => KachaSystem.Inst.GetChurch() != null, 1200));
+		}
+		finally
+		{
+			for (int i = 0; i < list.Count; i++)
+			{
+				list[i].showPartners = partners[i];
+				list[i].equipToShow = equipment[i];
+			}
+			// Left for the home page, so the next test opens the kacha on its own machines.
+			TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+			Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView, 1200));
+		}
+	}
+
 	/// <summary>A draw of one partner: the partner the player gained, or whose slices came.</summary>
 	// The partner machine's detail button lists its partners (KachaDetailWindow); its showcase's detail button opens
 	// KachaPartnerDetailWindow on the partner shown, with its first skill's name and text (level 1, 150% times its
