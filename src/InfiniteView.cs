@@ -613,8 +613,8 @@ public class InfiniteView:View
 
 	#region 清除
 	/// <summary>
-	/// Claims the ranking reward, asks for the next stage, rebuilds the models, then polls once a
-	/// second until the serial id changes before refreshing the record.
+	/// Claims the ranking reward, asks for the next stage, polls once a second until the serial id
+	/// changes, then rebuilds the models and refreshes the record.
 	/// </summary>
 	IEnumerator ClearAndReCreate()
 	{
@@ -648,14 +648,15 @@ public class InfiniteView:View
 			yield return null;
 		}
 
-		//創建怪物
-		yield return StartCoroutine(Create3DModel());
-
-		// This loop never ends if the server keeps sending the same serial id.
+		// The models are made from the next stage's data, so its serial id is awaited first. This
+		// loop never ends if the server keeps sending the same serial id.
 		while (infiniteService.InfiniteSerialId == oldId)
 		{
             yield return new WaitForSeconds(1f);
 		}
+
+		//創建怪物
+		yield return StartCoroutine(Create3DModel());
 
         UpdateWeekRecord();
         LoadingAnimation.Close();
