@@ -409,8 +409,8 @@ public class LoopScrollView : MonoBehaviour
 			return;
 		}
 		// The spring target uses the current firstDataIndex, read before it is changed to index
-		// below.
-		springPanel = SpringPanel.Begin (gameObject, startPos + (isHorizontal ? -(Vector3.right * grid.cellWidth * firstDataIndex) : (transform.localPosition + Vector3.up * grid.cellHeight * firstDataIndex)), 50);
+		// below: the panel comes to rest on the first row, which ShowItem then fills from index.
+		springPanel = SpringPanel.Begin (gameObject, startPos + (isHorizontal ? -(Vector3.right * grid.cellWidth * firstDataIndex) : (Vector3.up * grid.cellHeight * firstDataIndex)), 50);
 		isSpring = true;
 		springPanel.onFinished = OnSpringFinish;
 		if (index == firstDataIndex) {
