@@ -34,6 +34,7 @@ public class SingleHomepageTreasureUI : MonoBehaviour
     void Start()
     {
         longPressListener.onClick = OnButtonClickedToDo;
+        longPressListener.onLongPress = OnlongPress;
     }
     //----------------
     public void SetTreasure(Treasure treasure_, HomepageTreasureListController homepageTreasureListController_)

@@ -147,6 +147,33 @@ public class TreasureTests
 		Assert.Equal(-270901, game.Send<ChangeHolyTreasurePacketRes>(new ChangeHolyTreasurePacket { partnerId = partner.id, holyTreasureSid = 999999 }).errorCode);
 	}
 
+	// The home page's treasure system lists the owned treasures (HomepageTreasureListController); a row's long press
+	// opens that treasure's detail window (TreasureSystemDetailWindow) once released.
+	[Fact]
+	public void ALongPressOnATreasureListsRowOpensItsDetail()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		int sid = dataModule.treasureService.Treasures.Select(x => x.id).DefaultIfEmpty().Max() + 1;
+		dataModule.treasureService.AddNewTreasure(new Treasure { id = sid, treasureId = TreasureId, starRank = 1 });
+		View before = ViewManager.Inst.CurrentView;
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepageTreasureSystem();
+		TreasureSystemEntrance entrance = null;
+		Assert.True(game.RunUntil(() => (entrance = ViewManager.Inst.CurrentView as TreasureSystemEntrance) != null && entrance != before && entrance.IsCurrentChildView(entrance), 1200));
+		GameSession.Tap(entrance, "treasureButton");
+		SingleHomepageTreasureUI row = null;
+		Assert.True(game.RunUntil(() => (row = Object.FindObjectsOfType<SingleHomepageTreasureUI>().FirstOrDefault(x => x.TREASURE != null && x.TREASURE.id == sid)) != null, 1200));
+		EngineLoop.RunFrame();
+		GameObject press = row.GetComponentInChildren<LongPressListener>(true).gameObject;
+		press.SendMessage("OnPress", true);
+		float pressed = Time.realtimeSinceStartup;
+		game.RunUntil(() => Time.realtimeSinceStartup - pressed > 1f);
+		press.SendMessage("OnPress", false);
+		TreasureSystemDetailWindow detail = null;
+		Assert.True(game.RunUntil(() => (detail = Object.FindObjectOfType<TreasureSystemDetailWindow>()) != null && detail.gameObject.activeInHierarchy));
+		TreasureSystemDetailWindow.Close();
+	}
+
 	private const long HolyTreasureId = 1712001001;
 
 	/// <summary>A tap on a row, once it has started: its long press listener's click.</summary>
