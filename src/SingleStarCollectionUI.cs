@@ -58,21 +58,12 @@ public class SingleStarCollectionUI : MonoBehaviour
 
     public void SwitchSelectHint(int starCollectionReqCount_)
     {
-        // The selected milestone always shows the not-enough icon, whatever the progress. The
-        // other milestones recompute their icon from the current star sum.
+        // Every milestone, the selected one too, recomputes its icon from the current star sum.
         bool isSelected = starCollectionData.allStars == starCollectionReqCount_;
-        selectHint.SetActive(starCollectionData.allStars == starCollectionReqCount_);
-        if (isSelected)
-        {
-            notEnoughIcon.gameObject.SetActive(true);
-            enoughIcon.gameObject.SetActive(false);
-        }
-        else
-        {
-            var starRankSum = TeldatiaModuleManager.dataModule.partnerService.GetPartnerStarRankSum();
-            notEnoughIcon.gameObject.SetActive(starRankSum < starCollectionData.allStars);
-            enoughIcon.gameObject.SetActive(starRankSum >= starCollectionData.allStars);
-        }
+        selectHint.SetActive(isSelected);
+        var starRankSum = TeldatiaModuleManager.dataModule.partnerService.GetPartnerStarRankSum();
+        notEnoughIcon.gameObject.SetActive(starRankSum < starCollectionData.allStars);
+        enoughIcon.gameObject.SetActive(starRankSum >= starCollectionData.allStars);
     }
 
     private void OnButtonClicked()

@@ -273,6 +273,21 @@ public class PartnerTests
 		Assert.Equal("300", Label(window, "nextStarCollectionReq").text);
 		Assert.Equal("200", Label(window, "Value1").text);
 		Assert.False(Label(window, "Name2").gameObject.activeSelf);
+
+		// Once the partners' stars sum to 100, a tap on that milestone shows it reached.
+		Partner raised = TeldatiaModuleManager.dataModule.partnerService.partners[0];
+		raised.starRank += 100;
+		try
+		{
+			SingleStarCollectionUI reached = rows.First(x => x.STAR_COLLECTION_DATA.allStars == 100);
+			GameSession.Tap(reached, "button");
+			System.Func<string, bool> shown = icon => reached.GetComponentsInChildren<UISprite>(true).First(x => x.name == icon).gameObject.activeSelf;
+			Assert.Equal(new[] { true, false }, new[] { shown("enoughIcon"), shown("notEnoughIcon") });
+		}
+		finally
+		{
+			raised.starRank -= 100;
+		}
 	}
 
 	// Job 6: the partner list's cell (NewSinglePartnerUIControl) summons a partner the player lacks from the slices of
