@@ -142,7 +142,8 @@ public class SingleTalentController : MonoBehaviour {
 
 				int afterChangeLv_ = talentTree.lv;
 				afterChangeLv_++;
-				nextTalentData_ = TeldatiaModuleManager.dataModule.talentService.GetTalentDataByPartnerIDAndSequence(partner.id, talentTree.sequence);
+				// talentClass is the talent's level cap, so no level past it has talent data.
+				nextTalentData_ = afterChangeLv_ <= talentData.talentClass ? talentData : null;
 
 				if (nextTalentData_ != null) {
 					//檢查後續talent or crystal是否依然允許升等，以此判定talent是否完全強化

@@ -170,6 +170,35 @@ public class PartnerTests
 		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
 	}
 
+	// Job 6: the talent tree (TalentTreeSystem) shows an opened talent at its level cap (TalentData.talentClass) and at its
+	// partner's top star (rankMax) with the fully-upgraded effect (SingleTalentController).
+	[Fact]
+	public void ATalentAtItsTopLevelAndStarShowsFullyUpgraded()
+	{
+		Assert.True(game.LoggedIn);
+		Partner partner = TeldatiaModuleManager.dataModule.partnerService.GetMyPartnerByID(2101000003);
+		TalentTree node = partner.talentTrees.Single(x => x.sequence == 1);
+		int lv = node.lv, starRank = node.starRank;
+		node.lv = TeldatiaModuleManager.dataModule.talentService.GetTalentDataByPartnerIDAndSequence(partner.id, 1).talentClass;
+		node.starRank = partner.detail.rankMax;
+		try
+		{
+			TeldatiaModuleManager.guiModule.ChangeViewToPartnerSystemWithParam(partner.id, PartnerSystem.PageTag.TalentTree, 0);
+			TalentTreeSystem talents = null;
+			Assert.True(game.RunUntil(() => (talents = Object.FindObjectOfType<TalentTreeSystem>()) != null && talents.gameObject.activeInHierarchy, 1200));
+			Transform tree = talents.GetComponentsInChildren<SingleTalentController>(true).Single(x => x.SEQUENCE == 1).transform.parent;
+			Assert.Equal(1, tree.GetComponentsInChildren<Transform>().Count(x => x.name == talents.GetTempFullyUpgradeEffect().name + "(Clone)"));
+		}
+		finally
+		{
+			node.lv = lv;
+			node.starRank = starRank;
+			// Home, so that the next look at the partners opens their list anew.
+			TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+			game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView);
+		}
+	}
+
 	private const long SummonedPartnerId = 2101001001;
 	private const long SummonSliceItemId = 1708001001;
 
