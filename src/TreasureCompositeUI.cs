@@ -67,19 +67,20 @@ public class TreasureCompositeUI : FrontView
 		TeldatiaNGUITools.SetSliceIcon (sliceTypeIcon, sliceItem.detail);
 
 		treasureData = TeldatiaModuleManager.dataModule.treasureService.GetTreasureDataBySliceID (sliceItem.detail.id);
-		// Icons, job sprite and buff text are filled only when the treasure has an exclusive
-		// partner, so for other treasures these widgets keep whatever was shown before.
+		ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset<Texture2D> (sliceItem.detail.spriteName, tex_ => {
+			if (tex_ != null) {
+				sliceIcon.mainTexture = tex_;
+			}
+		}));
+		ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset<Texture2D> (treasureData.spriteName, tex_ => {
+			if (tex_ != null) {
+				treasureIcon.mainTexture = tex_;
+			}
+		}));
+		// The partner icon, job sprite and buff text are filled only when the treasure has an
+		// exclusive partner; for other treasures they keep the blanks ClearTreasureComposite left
+		// on close.
 		if (treasureData.exclusivePartner != null) {
-			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset<Texture2D> (sliceItem.detail.spriteName, tex_ => {
-				if (tex_ != null) {
-					sliceIcon.mainTexture = tex_;
-				}
-			}));
-			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset<Texture2D> (treasureData.spriteName, tex_ => {
-				if (tex_ != null) {
-					treasureIcon.mainTexture = tex_;
-				}
-			}));
 			ViewManager.Inst.StartCoroutine (TeldatiaModuleManager.assetModule.LoadAsset<Texture2D> (treasureData.exclusivePartner.icon, tex_ => {
 				if (tex_ != null) {
 					exclusivePartnerIcon.mainTexture = tex_;
@@ -115,6 +116,7 @@ public class TreasureCompositeUI : FrontView
 		treasureName.text = string.Empty;
 		exclusivePartnerIcon.mainTexture = null;
 		treasureJobIcon.spriteName = string.Empty;
+		exclusiveBuffIntro.text = string.Empty;
 	}
 
 	private void OnCloseButtonClickedToDo ()
