@@ -402,12 +402,21 @@ public class PartnerInformationUIControl : MonoBehaviour {
         this.rotatePartnerModelButton.gameObject.SetActive(!isShowL2D);
         this.live2DExpressionButton.gameObject.SetActive(this.isShowL2D);
 
-        Packet.Pack item = TeldatiaModuleManager.dataModule.bagService.FindByItemId(this.partnerData.sliceItem.id);
-        // The label depends on the slice count needed for the next rank. For example, at star rank
-        // 3 the amount required for rank 4 is compared with the amount held in the bag.
-        int nextStarRank = this.partner.starRank; 
-        nextStarRank += 1;
-        this.upStarRankButtonText.text = item.amount < TeldatiaModuleManager.dataModule.partnerService.GetPartnerReqClipAmount(nextStarRank) ? TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_NAME_GET_SLICE") : TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_NAME_UP_STAR_RANK");
+        // An unowned partner has no star rank; its button opens the window for getting the slice
+        // item (OnUpPartnerStarRankButtonClickedToDo).
+        if (this.partner == null)
+        {
+            this.upStarRankButtonText.text = TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_NAME_GET_SLICE");
+        }
+        else
+        {
+            Packet.Pack item = TeldatiaModuleManager.dataModule.bagService.FindByItemId(this.partnerData.sliceItem.id);
+            // The label depends on the slice count needed for the next rank. For example, at star rank
+            // 3 the amount required for rank 4 is compared with the amount held in the bag.
+            int nextStarRank = this.partner.starRank; 
+            nextStarRank += 1;
+            this.upStarRankButtonText.text = item.amount < TeldatiaModuleManager.dataModule.partnerService.GetPartnerReqClipAmount(nextStarRank) ? TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_NAME_GET_SLICE") : TeldatiaModuleManager.dataModule.GetGameText("PARTNER_BUTTON_NAME_UP_STAR_RANK");
+        }
 
         // This is the baseline for ClosePartnerInformationUI. A partner is queued for sync only if
         // its battle power differs from this value on close.
