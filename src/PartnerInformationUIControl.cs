@@ -521,7 +521,7 @@ public class PartnerInformationUIControl : MonoBehaviour {
         this.StartCoroutine(TeldatiaModuleManager.assetModule.LoadAsset(partnerData.cg, prefab => {
             if (prefab == null)
             {
-                TeldatiaDebug.LogWarning("StoryCharManager.Preload()：欲產生的角色『" + partner.detail.cg + "』的資源「" + partner.detail.cg + "」不在專案內，請找 UI 視覺 Lina 協助處理！");
+                TeldatiaDebug.LogWarning("StoryCharManager.Preload()：欲產生的角色『" + partnerData.cg + "』的資源「" + partnerData.cg + "」不在專案內，請找 UI 視覺 Lina 協助處理！");
                 return;
             }
 
@@ -542,6 +542,8 @@ public class PartnerInformationUIControl : MonoBehaviour {
     /// </summary>
     public void CheckCreateTreasure()
     {
+        if (this.partner == null) return;
+
         // The treasure model hangs off a "Treasure" child of the partner model, so nothing can be
         // attached before the model has loaded.
         if (this.partnerModel == null) return;
