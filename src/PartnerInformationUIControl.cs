@@ -1418,6 +1418,14 @@ public class PartnerInformationUIControl : MonoBehaviour {
 		{
 			return;
 		}
+        // An unowned partner has no star rank to raise; as its cell in the partner list does when
+        // the slices fall short, the button opens the window for getting the slice item.
+        if (this.partner == null)
+        {
+            GetEquipMaterialHintWindow.OpenByResources(this.partnerData.sliceItem);
+
+            return;
+        }
         Packet.Pack item = TeldatiaModuleManager.dataModule.bagService.FindByItemId(partnerData.sliceItem.id);
         int nextStarRank = this.partner.starRank;
         nextStarRank += 1;

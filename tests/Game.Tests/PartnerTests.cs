@@ -199,6 +199,29 @@ public class PartnerTests
 		}
 	}
 
+	// Job 6: the page of a partner the player lacks (PartnerSystem.OpenPartnerInformationUI, as for one he has) labels its
+	// star button for getting the slices, and the button opens the hint to them (GetEquipMaterialHintWindow).
+	[Fact]
+	public void AnUnownedPartnersStarButtonOpensTheHintToItsSlices()
+	{
+		Assert.True(game.LoggedIn);
+		var dataModule = TeldatiaModuleManager.dataModule;
+		PartnerSystem system = OpenPartnerSystem();
+		PartnerData unowned = dataModule.LoadSourceData<PartnerData>().First(x => dataModule.partnerService.GetMyPartnerByID(x.id) == null && x.sliceItem != null);
+		PartnerInformationUIControl page = system.GetComponentInChildren<PartnerInformationUIControl>(true);
+		UILabel starRank = Label(page, "upStarRankButtonText");
+		starRank.text = "";
+		system.OpenPartnerInformationUI(unowned.id);
+		Assert.Equal(dataModule.GetGameText("PARTNER_BUTTON_NAME_GET_SLICE"), starRank.text);
+		GameSession.Tap(page, "upStarRankButton");
+		GetEquipMaterialHintWindow hint = null;
+		Assert.True(game.RunUntil(() => (hint = Object.FindObjectOfType<GetEquipMaterialHintWindow>()) != null));
+		GameSession.Tap(hint, "closeButton");
+		// Home, so that the next look at the partners opens their list anew.
+		TeldatiaModuleManager.guiModule.ChangeViewToHomepage();
+		Assert.True(game.RunUntil(() => ViewManager.Inst.CurrentView is HomepageView));
+	}
+
 	private const long SummonedPartnerId = 2101001001;
 	private const long SummonSliceItemId = 1708001001;
 
