@@ -79,9 +79,9 @@ public class SmeltGemManager : MonoBehaviour
             return;
         }
 
-        // Blocks the request when one more would go over the item's limit, for example holding 99
-        // with a limit of 99.
-        if (gemData.amount + 1 > gemData.detail.limit)
+        // Blocks the request when one more of the next gem would go over its limit, for example
+        // holding 99 with a limit of 99; the base gem is used up, so its own stack does not matter.
+        if (TeldatiaModuleManager.dataModule.bagService.FindByItemId(gemData.detail.forgingEquip.id).amount + 1 > gemData.detail.forgingEquip.limit)
         {
             FloatingMessage.OpenByResources(TeldatiaModuleManager.dataModule.GetGameText("GEM_FULL_OF_AMOUNT"));
             return;

@@ -46,6 +46,29 @@ public class SmeltTests
 		Assert.Equal(next + 1, Amount(NEXT_GEM));
 	}
 
+	// Only the next gem's stack limit stops a synthesis: a full stack of the gem evolved goes ahead, a full stack of the
+	// next gem is refused before the request and keeps everything.
+	[Fact]
+	public void OnlyAFullStackOfTheNextGemStopsASynthesis()
+	{
+		IBagService bag = TeldatiaModuleManager.dataModule.bagService;
+		GameSession.Give(GEM, 99);
+		int next = Amount(NEXT_GEM);
+		bool done = false;
+		Manager().GemSynthesis(bag.FindByItemId(GEM), () => done = true);
+		Assert.True(game.RunUntil(() => done));
+		Assert.Equal(96, Amount(GEM));
+		Assert.Equal(next + 1, Amount(NEXT_GEM));
+
+		GameSession.Give(NEXT_GEM, 99);
+		done = false;
+		Manager().GemSynthesis(bag.FindByItemId(GEM), () => done = true);
+		Assert.False(game.RunUntil(() => done, 30));
+		Assert.Equal(96, Amount(GEM));
+		Assert.Equal(99, Amount(NEXT_GEM));
+		bag.RemoveItemByItemId(NEXT_GEM, 99 - next);
+	}
+
 	[Fact]
 	public void ABagShortOfTheGemItselfIsRefusedAndKeepsEverything()
 	{
