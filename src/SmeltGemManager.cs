@@ -70,7 +70,7 @@ public class SmeltGemManager : MonoBehaviour
 
     /// <summary>
     /// Does nothing when none of the base gem is held or its materials are short. The callback runs
-    /// after every server reply, including errors, but never when the method returns early.
+    /// only after a successful server reply, never after an error or when the method returns early.
     /// </summary>
     public void GemSynthesis(Packet.Pack gemData, System.Action callback)
     {
@@ -111,7 +111,7 @@ public class SmeltGemManager : MonoBehaviour
                         break;
                 }
 
-                if (callback != null)
+                if (callback != null && resPacket.errorCode == Packet.ErrorCode.Ok)
                 {
                     callback();
                 }

@@ -79,9 +79,13 @@ public class SmeltTests
 		else bag.AddItem(GEM, 2 - held);
 		int next = Amount(NEXT_GEM);
 
+		// The refusal shows the error window and is not reported as done, which would play the window's success effect.
 		bool done = false;
 		Manager().GemSynthesis(bag.FindByItemId(GEM), () => done = true);
-		Assert.True(game.RunUntil(() => done));
+		MessageWindow refusal = null;
+		Assert.True(game.RunUntil(() => (refusal = Object.FindObjectOfType<MessageWindow>()) != null));
+		Assert.False(done);
+		GameSession.Confirm(refusal);
 		Assert.Equal(2, Amount(GEM));
 		Assert.Equal(next, Amount(NEXT_GEM));
 
