@@ -82,6 +82,11 @@ namespace Assets.Scripts.Battle.View.ActorPackage.Throw
 
         private new void ThrownBallZooming()
         {
+            // As in the base, only the player's hero drives the camera, whose restore skips AI heroes.
+            if (ActorManager.instance.GetUseHero () != hero) {
+                return;
+            }
+
             //distance to ball
             var distToBall = GetDistanceToBall();
             // Field of view reaches FovZoomOut when the ball is atkRang/2 away; with atkRang 8 a
