@@ -169,6 +169,7 @@ public class InfiniteTests
 		InfiniteBuyData row = buyItem.GetBuyInfiniteTicketDataById(BuyId);
 		long ticket = Constants.ItemId.INFINITE_TICKET;
 		long diamond = Constants.ItemId.SHOP_COIN;
+		GameSession.Give(diamond, TeldatiaModuleManager.dataModule.playerService.vipData.buyInfiniteTicketCount * row.costShopCoin);
 		// The server counts the day's purchases between runs, and the season info tells the client.
 		while (buyItem.CheckBuyInfiniteTicketRule(BuyId) == 0)
 		{

@@ -439,7 +439,8 @@ public class LeagueTests
 		LeagueView view = Open();
 		LeagueInvestmentData row = League.GetWorshipList()[0];
 		var time = TeldatiaModuleManager.timeModule;
-		game.Later((int)(time.Now.Date.AddHours(36) - time.Now).TotalMinutes, () =>
+		// Tomorrow, half an hour before the opening hours: the hour the setup sets below (their first) must not come while the test runs.
+		game.Later((int)(time.Now.Date.AddHours(35.5) - time.Now).TotalMinutes, () =>
 		{
 			for (int day = 0; League.LeagueLevel < ParameterData.Find(ParameterEnum.LEAGUE_FUNTION_OPEN_FEAST); day++)
 			{
@@ -473,7 +474,7 @@ public class LeagueTests
 			Assert.Equal(0, game.Call(c => League.SendFeastOpenToServer(13, c)));
 			// The server's watch sees the feast not yet open, then open at its hour.
 			game.RunUntil(() => false, 310);
-			game.Later(61, () => Assert.True(game.RunUntil(() => League.FeastStartTime.Hour == 13 && view.LeagueFeastTimeText_1.gameObject.activeSelf
+			game.Later(91, () => Assert.True(game.RunUntil(() => League.FeastStartTime.Hour == 13 && view.LeagueFeastTimeText_1.gameObject.activeSelf
 				&& view.LeagueFeastTimeText_1.text != string.Empty, 900)));
 			Assert.Equal(0, game.Call(c => League.SendFeastOpenToServer(15, c)));
 		});
